@@ -1,0 +1,14 @@
+namespace GARBEZO
+{
+    public enum EventTriggerType
+    {
+        Up, Down, Click, BeginDrag, Drag, EndDrag,
+        Select, Deselect,
+
+        LongPressBegin, LongPressInProgress, LongPressInterrupt, LongPressEnd,
+        /// <summary>
+        /// Stays last: its value, 12, counts the triggers above it.
+        /// </summary>
+        NumEventTrigger
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace GARBEZO.UI
+{
+    /// <summary>
+    /// Placed on a parent to forward its size changes to RectTransformScaler children.
+    /// </summary>
+    [ExecuteAlways]
+    [RequireComponent(typeof(RectTransform))]
+    [DisallowMultipleComponent]
+    public class RectTransformScaleParent : UIBehaviour
+    {
+        private bool m_Flag;
+
+        public event Action OnSizeChanged;
+
+        public void Init(bool flag)
+        {
+            m_Flag = flag;
+        }
+
+        /// <summary>
+        /// Raises the event only after Init(true), so a parent left by its scaler stops notifying.
+        /// </summary>
+        protected override void OnRectTransformDimensionsChange()
+        {
+            if (m_Flag)
+            {
+                OnSizeChanged?.Invoke();
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using MongoDB.Bson.Serialization.Attributes;
+
+namespace DataModel
+{
+    /// <summary>
+    /// Per-soldier upgrade progress; the fields default to 0 for a new record.
+    /// </summary>
+    [BsonModel]
+    public sealed class SoldierEnhanceData
+    {
+        public int level;
+        public int exp;
+        public int freeTimes;
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameCommon.Cfg
+{
+  public sealed partial class CChatEmojyReplyCfg
+  {
+    /// <summary>
+    /// Null until Name is first read.
+    /// </summary>
+    private string mName;
+  }
+}

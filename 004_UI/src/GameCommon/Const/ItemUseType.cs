@@ -1,0 +1,13 @@
+namespace GameCommon.Const
+{
+    /// <summary>
+    /// Zero means the item has no use action.
+    /// </summary>
+    public static class ItemUseType
+    {
+        public const int NOUSE = 0; // 无使用类型
+        public const int AUTOUSE = 1; // 获得立即使用
+        public const int CLICK_USE_SINGLE = 2; // 点击使用 单类
+        public const int CLICK_USE_MORE = 3; // 点击使用 多类
+    }
+}

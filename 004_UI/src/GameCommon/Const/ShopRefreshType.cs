@@ -1,0 +1,16 @@
+namespace GameCommon.Const
+{
+    public enum ShopRefreshType
+    {
+        /// <summary>
+        /// Daily, weekly and monthly refreshes happen at midnight.
+        /// </summary>
+        Daily = 1, //天刷新(0点）
+        Weekly = 2, //每周1刷新(0点）
+        Monthly = 3, //1号刷新(0点）
+        TimeCycle = 4, //时间周期刷新
+        None = 5, //不自动刷新
+        ActivityCycle = 6,
+        Privilege = 7
+    }
+}

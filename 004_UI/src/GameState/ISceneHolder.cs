@@ -1,0 +1,8 @@
+namespace GameState
+{
+    public interface ISceneHolder
+    {
+        void ActivateScene();
+        void DeactivateScene();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Map
+{
+    public sealed class BattleFieldSystem : SceneSystem
+    {
+        public BattleFieldSystem(Scene scene) : base(scene)
+        {
+        }
+    }
+}

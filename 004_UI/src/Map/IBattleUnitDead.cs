@@ -1,0 +1,10 @@
+namespace Map
+{
+	/// <summary>
+	/// Callback raised when a battle unit dies.
+	/// </summary>
+	public interface IBattleUnitDead
+	{
+		void OnUnitDead();
+	}
+}

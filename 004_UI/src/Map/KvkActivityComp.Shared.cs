@@ -1,0 +1,16 @@
+using Extend;
+using GameCommon;
+using GameCommon.Pool;
+using GameEvent;
+using Map.HUD;
+using MapCommon;
+using GARBEZO;
+using UI;
+using UnityEngine;
+
+namespace Map
+{
+    public sealed partial class KvkActivityComp : UnitComp
+    {
+    }
+}

@@ -1,0 +1,44 @@
+using GameCommon;
+using GameCommon.Cfg;
+using GameCommon.Const;
+
+namespace Map.UnitBuilder
+{
+    /// <summary>
+    /// Builder for expedition general temples. Only ExpdThrone city configs are accepted.
+    /// </summary>
+    public sealed class UnitExpdThroneBuilder: UnitBuilderBase
+    {
+        public override int UnitType()
+        {
+            return CUnitType.ExpdGenTemple;
+        }
+
+        public override IUnitConfigBase GetUnitConfig(int typeid)
+        {
+            var config = CUnitConfigCity.I(typeid);
+            if (config.BuildingType != (int) CCityBuildingType.ExpdThrone)
+            {
+                return null;
+            }
+            
+            return config;
+        }
+
+        protected override void RegisterUnitCompTypes()
+        {
+            // 注意：每个组件类型必须都继承自同一个基类
+            RegisterCompType<TimerComp>();
+            RegisterCompType<DisplayComp>();
+            RegisterCompType<KvkActivityComp>();
+            RegisterCompType<NumericComp>();
+            // FillUnitFightSummary reads BuildingBattleTroopComp for this unit type.
+            RegisterCompType<BuildingBattleTroopComp>();
+            RegisterCompType<ObstacleComp>();
+            RegisterCompType<TroopTargetsComp>();
+            RegisterCompType<ExpdThroneComp>();
+            RegisterCompType<BuffComp>();
+            RegisterCompType<MessageBoardComp>();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Red
+{
+	public interface IRedUpdate
+	{
+		/// <summary>
+		/// deltaTime is the frame time in seconds.
+		/// </summary>
+		void Update(float deltaTime);
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI.Extensions;
+
+namespace UI
+{
+    public class FancySelectScroller : Scroller
+    {}
+}

@@ -1,0 +1,9 @@
+namespace UI
+{
+    /// <summary>
+    /// Base type for large news widgets.
+    /// </summary>
+    public abstract class INewsBigPrefab : UINewsPrefab
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace UI
+{
+    /// <summary>
+    /// Base type for small news widgets.
+    /// </summary>
+    public abstract class INewsMiniPrefab : UINewsPrefab
+    {
+    }
+}

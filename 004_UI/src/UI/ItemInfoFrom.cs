@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+using GARBEZO;
+using GARBEZO.DataModel;
+using GameCommon;
+using Foundation;
+
+namespace UI
+{
+    /// <summary>
+    /// 道具信息来源 
+    /// </summary>
+    public enum ItemInfoFrom
+    {
+        /// <summary>
+        /// None is the default source.
+        /// </summary>
+        None,
+        Warehouse   // 仓库
+    }
+}

@@ -1,0 +1,24 @@
+using alteria;
+using DG.Tweening;
+using Foundation;
+using GameCommon;
+using UnityEngine;
+using UnityEngine.UI;
+using GARBEZO;
+using GARBEZO.DataModel;
+using Utils;
+using Utils.MapWord;
+using Object = UnityEngine.Object;
+
+namespace UI
+{
+    /// <summary>
+    /// Grey is 0, so a default value shows the grey state.
+    /// </summary>
+    public enum MFStatus
+    {
+        Grey,
+        Normal,
+        Master
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+using alteria;
+using TMPro;
+using Protocol;
+using GameCommon;
+using Logic;
+using Google.Protobuf.Collections;
+
+namespace UI
+{
+    /// <summary>
+    /// Tab结构
+    /// </summary>
+    public class TabItemData
+    {
+        public int id;
+        public string name;
+        public string iconDK;
+    }
+}

@@ -1,0 +1,21 @@
+namespace UI
+{
+    using alteria;
+    using GameCommon;
+    using GameCommon.Cfg;
+    using GameCommon.Const;
+    using GameEvent;
+    using GARBEZO;
+    using GARBEZO.UI;
+    using ClientText;
+    using Logic;
+    using GARBEZO.Localization;
+    
+    /// <summary>
+    /// Data passed to the alliance settings window.
+    /// </summary>
+    public class UIAllianceSettingData : UIData
+    {
+        public int UnionSettingType;
+    }
+}

@@ -1,0 +1,12 @@
+using alteria;
+
+namespace UI
+{
+    public class UIExerciseBattleReplayData : UIData
+    {
+        public ReplayInfos replayInfos;
+        public bool includeTryOut;
+        public bool isShipEquipBattle;
+        public bool showTotalDamage = true;
+    }
+}

@@ -1,0 +1,10 @@
+namespace UI
+{
+    /// <summary>
+    /// Arguments for the floating power tip showing power.
+    /// </summary>
+    public class UIFloatPowerTipsData: UIData
+    {
+        public long power;
+    }
+}

@@ -1,0 +1,23 @@
+using Bian;
+using BianYue;
+using Cysharp.Threading.Tasks;
+using Framework;
+using GameCommon;
+using GameCommon.Cfg;
+using Proto;
+using Services.Asset;
+using UnityEngine;
+
+namespace UI
+{
+    #region 获取英雄接口
+    
+    public class UIGetHeroData : UIData 
+    {
+        public int HeroCfgID;
+        public bool IsRepeat;
+        public int SkinID;
+        public int FromHeroCfgID;
+    }
+    #endregion
+}

@@ -1,0 +1,9 @@
+using Map;
+
+namespace UI
+{
+    public class UIHUDCityLocationData : UIData
+    {
+        public MapSceneHandle SceneHandle { get; set; }
+    }
+}

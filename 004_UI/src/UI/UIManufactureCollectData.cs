@@ -1,0 +1,12 @@
+namespace UI
+{
+    /// <summary>
+    /// 收集物品列表数据
+    /// </summary>
+    public class UIManufactureCollectData : UIData
+    {
+        public int itemID;
+        public ManufactureCollectFrom from;
+    }
+
+}

@@ -1,0 +1,12 @@
+using alteria;
+using GameCommon.Const.UIPath;
+
+namespace UI
+{
+    public class UIMapMarkModifyPopupData : UIData
+    {
+        public int serverId;
+        public long sceneId;
+        public MapMarkData markData;
+    }
+}

@@ -1,0 +1,11 @@
+using alteria;
+
+namespace UI
+{
+    public class UIMapMarkPopupData : UIData
+    {
+        public UnitShortSummary unitSummary;
+        public long sceneID;
+        public int serverID;
+    }
+}

@@ -1,0 +1,7 @@
+namespace UI
+{
+    public class UIMapQuarterData:UIData
+    {
+        public long wonderId;
+    }
+}

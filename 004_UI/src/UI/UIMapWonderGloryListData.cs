@@ -1,0 +1,7 @@
+namespace UI
+{
+    public class UIMapWonderGloryListData:UIData
+    {
+        public long unitID;
+    }
+}

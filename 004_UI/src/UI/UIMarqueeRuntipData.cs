@@ -1,0 +1,8 @@
+using Logic;
+
+namespace UI {
+	public class UIMarqueeRuntipData : UIData
+	{
+		public MarqueeMgr marqueeMgr;
+	}
+}

@@ -1,0 +1,16 @@
+using GameCommon;
+using UnityEngine;
+using Logic;
+using Framework.UI;
+using GARBEZO.UI;
+
+namespace UI
+{
+    public class UIMemoryStarUpData : UIData
+    {
+        /// <summary>
+        /// The memory whose stars are shown.
+        /// </summary>
+        public int memoryID;
+    }
+}

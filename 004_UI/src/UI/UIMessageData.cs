@@ -1,0 +1,9 @@
+using Map;
+
+namespace UI
+{
+    public class UIMessageData : UIData
+    {
+        public MapUnitHandle unitHandle;
+    }
+}

@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using GameCommon;
+using GameCommon.Resources.UINode;
+using GARBEZO;
+using GARBEZO.Localization;
+using GARBEZO.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using Util;
+
+namespace UI
+{
+	/// <summary>
+	/// UI_News_HeadPlayer_RouteHeroArcherLevel类
+	/// </summary>
+	[UINodeDescribe(t:null, p:"Assets/Res/UI/Prefab/News/UINewsHeadPlayerRouteHeroArcherLevel.prefab")]
+	public class UINewsHeadPlayerRouteHeroArcherLevel : INewsBigPrefab
+	{
+		#region Component
+
+		private GameObject mGoUIPlayerAvatar;
+		private GARBEZOText mGARBEZOTextTxt;
+		#endregion
+
+		#region Life
+
+		/// <summary>
+		/// Parameterless form for the UI system to create the node and attach the GameObject later.
+		/// </summary>
+		public UINewsHeadPlayerRouteHeroArcherLevel()
+		{
+		}
+
+		public UINewsHeadPlayerRouteHeroArcherLevel(GameObject go) : base()
+		{
+			GameObject = go;
+		}
+
+		#endregion
+
+		#region Load
+		/// <summary>
+		/// Node paths must exist in the prefab named in the attribute, or these fields stay null.
+		/// </summary>
+		private void OnAutoLoad()
+		{
+			mGoUIPlayerAvatar = mGo.FindByFullPath("Bg/PlayerAvatarRoot/UIPlayerAvatar");
+			mGARBEZOTextTxt = mGo.GetComponent<GARBEZOText>("txt");
+		}
+		protected override void OnLoad()
+		{
+			OnAutoLoad();
+
+			// The avatar widget must exist before BindData, since the callback fills it.
+			mPlayerAvatar = (UIPlayerAvatar)WidgetContainer.AddSingle<UIPlayerAvatar>(mGoUIPlayerAvatar);
+			OnNewsAutoLoad();
+		}
+		#endregion
+		#region Bind
+		/// <summary>
+		/// 绑定到数据
+		/// </summary>
+		/// <param name="dailyNewsInfo">Daily news info.</param>
+		public override void BindData(alteria.DailyNewsInfo dailyNewsInfo)
+		{
+			// Both keys are required. A missing key gives null here, and IsNullOrEmpty treats it
+			// like an empty value.
+			string playerId 	 	= dailyNewsInfo.content.GetValueOrDefault("user_id", "");
+			string explorationLevel = dailyNewsInfo.content.GetValueOrDefault("exploration_chnl_level");
+
+			if (string.IsNullOrEmpty(playerId) || string.IsNullOrEmpty(explorationLevel))
+			{
+				return;
+			}
+
+			// Shown only after validation, so incomplete news leaves the card hidden.
+			if (!IsActive)
+			{
+				Show();
+			}
+				
+			// long.Parse throws on non-numeric or out-of-range text, which aborts the bind.
+			long longUserId		 			= long.Parse(playerId);
+			long longExplorationChnlLevel 	= long.Parse(explorationLevel);
+
+			UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(longUserId, mGARBEZOTextTxt, playerAvatarIcon: mPlayerAvatar, onLoad: (cache) => {
+				var cur_player_name = cache.ShowRankName;
+				// The name and the formatted level must follow the placeholder order of the
+				// configured text.
+				SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new System.Collections.Generic.List<string>() { cur_player_name, UIHelper.ThreeDigitsCommaSeparated(longExplorationChnlLevel) });
+				mGARBEZOTextTxt.text = LocalizationMgr.Format(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], cur_player_name, UIHelper.ThreeDigitsCommaSeparated(longExplorationChnlLevel));
+
+			});
+		}
+		#endregion
+	}
+}

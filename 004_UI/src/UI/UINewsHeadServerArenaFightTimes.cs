@@ -1,0 +1,62 @@
+using City.Data;
+using GARBEZO.Localization;
+using UnityEngine;
+using GameCommon;
+
+namespace UI
+{
+    /// <summary>
+    /// Server-wide card showing the total number of arena challenges.
+    /// </summary>
+    [UINodeDescribe(typeof(UINewsHeadServerArenaFightTimes), "Assets/Res/UI/Prefab/News/UINewsHeadServerArenaFightTimes.prefab")]
+    public class UINewsHeadServerArenaFightTimes : INewsBigPrefab
+    {
+        private GARBEZO.UI.GARBEZOText mGARBEZOTextTxt;
+
+        public UINewsHeadServerArenaFightTimes()
+        {
+        }
+
+        public UINewsHeadServerArenaFightTimes(GameObject go)
+        {
+            GameObject = go;
+        }
+
+        private void OnAutoLoad()
+        {
+            mGARBEZOTextTxt = mGo.GetComponent<GARBEZO.UI.GARBEZOText>("txt");
+        }
+
+        protected override void OnLoad()
+        {
+            OnAutoLoad();
+            OnNewsAutoLoad();
+        }
+
+        /// <summary>
+        /// If ArenaChallenge_count is missing or empty, the card stays as it was. The key is
+        /// case-sensitive.
+        /// </summary>
+        public override void BindData(alteria.DailyNewsInfo dailyNewsInfo)
+        {
+            var count = dailyNewsInfo.content.GetValueOrDefault("ArenaChallenge_count", "");
+            if (string.IsNullOrEmpty(count))
+            {
+                return;
+            }
+
+            if (!IsActive)
+            {
+                Show();
+            }
+
+            // The count must be an integer, since long.Parse throws otherwise. It is shown with
+            // separators, e.g. 45000 becomes "45,000".
+            SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId],
+                new() {UIHelper.ThreeDigitsCommaSeparated(long.Parse(count))});
+
+            mGARBEZOTextTxt.text = LocalizationMgr.Format(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId],
+                UIHelper.ThreeDigitsCommaSeparated(long.Parse(count)));
+        }
+    }
+}

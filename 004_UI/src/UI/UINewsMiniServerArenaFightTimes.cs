@@ -1,0 +1,63 @@
+namespace UI
+{
+    using LocalizationData;
+    using System;
+    using System.Collections.Generic;
+    using GARBEZO;
+    using GARBEZO.Localization;
+    using GARBEZO.UI;
+    using GARBEZO.UIWidget;
+    using UnityEngine;
+    using UnityEngine.UI;
+
+    /// <summary>
+    /// Loaded from its own prefab. Same flow as the level count cards, but it reads the
+    /// "ArenaChallenge_count" key.
+    /// </summary>
+    [UINodeDescribe((Type) null, "Assets/Res/UI/Prefab/News/UINewsMiniServerArenaFightTimes.prefab")]
+    public class UINewsMiniServerArenaFightTimes : INewsMiniPrefab
+    {
+        private GARBEZOText mGARBEZOTextTxt;
+
+        public UINewsMiniServerArenaFightTimes()
+        {
+        }
+
+        public UINewsMiniServerArenaFightTimes(GameObject go)
+        {
+            this.GameObject = go;
+        }
+
+        private void OnAutoLoad()
+        {
+            this.mGARBEZOTextTxt = this.mGo.GetComponent<GARBEZOText>("txt");
+        }
+
+        protected override void OnLoad()
+        {
+            this.OnAutoLoad();
+            this.OnNewsAutoLoad();
+        }
+
+        /// <summary>
+        /// An empty or absent "ArenaChallenge_count" returns before Show, so the card only appears
+        /// when the server sent a count. Text that is not a whole number makes long.Parse throw.
+        /// </summary>
+        public override void BindData(alteria.DailyNewsInfo dailyNewsInfo)
+        {
+            string str = dailyNewsInfo.content.GetValueOrDefault<string, string>("ArenaChallenge_count", "");
+            if (string.IsNullOrEmpty(str))
+            {
+                return;
+            }
+            if (!base.IsActive)
+            {
+                base.Show();
+            }
+            // cfgId must be a key in CNewsText Groups, or the indexer fails before any text is
+            // set.
+            base.SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string> { UI.UIHelper.ThreeDigitsCommaSeparated(long.Parse(str)) });
+            this.mGARBEZOTextTxt.text = LocalizationMgr.Format(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new object[] { UI.UIHelper.ThreeDigitsCommaSeparated(long.Parse(str)) });
+        }
+    }
+}

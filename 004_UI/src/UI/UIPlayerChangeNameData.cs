@@ -1,0 +1,7 @@
+namespace UI
+{
+    public class UIPlayerChangeNameData : UIData
+    {
+        public bool showTips;
+    }
+}

@@ -1,0 +1,7 @@
+namespace UI
+{
+    public class UIQuickUseItemPanelData:UIData
+    {
+        public int itemID;
+    }
+}

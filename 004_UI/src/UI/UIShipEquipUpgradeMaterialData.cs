@@ -1,0 +1,10 @@
+namespace UI
+{
+    /// <summary>
+    /// Arguments for the upgrade material window with the preselected material id.
+    /// </summary>
+    public class UIShipEquipUpgradeMaterialData: UIData
+    {
+        public int selectMaterialId;
+    }
+}

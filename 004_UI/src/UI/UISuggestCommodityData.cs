@@ -1,0 +1,10 @@
+namespace UI
+{
+    /// <summary>
+    /// Arguments for the suggested commodity window, keyed by customerID.
+    /// </summary>
+    public class UISuggestCommodityData : UIData
+    {
+        public long customerID;
+    }
+}

@@ -1,0 +1,16 @@
+using Cysharp.Threading.Tasks;
+using DG.Tweening;
+using Framework;
+using GameCommon.Cfg;
+using Proto;
+using Sirenix.OdinInspector;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace UI
+{
+    public class UITechPopupData : UIData
+    {
+        public int ResearchID;
+    }
+}

@@ -1,0 +1,87 @@
+using GARBEZO.Google.Protobuf;
+namespace alteria {
+	
+	
+	/// <summary>
+	/// errCode is field 1004 (tag 8032). The alliance snapshot is field 3, length-delimited (tag
+	/// 26).
+	/// </summary>
+	public sealed class ActivityBountyReceiveUnionTaskRewardAck : IResponse, IMessage {
+		#region Properties
+		
+		public int errCode {get;set;}
+		
+		public long activityId {get;set;}
+		
+		public int index {get;set;}
+		
+		public UnionActivityItemInfo unionData {get;set;}
+
+		#endregion
+		
+		#region Methods
+
+		/// <summary>
+		/// Zero and null fields are omitted on the wire.
+		/// </summary>
+		public void Encode(CodedOutputStream writer) {
+			if (errCode != 0) {
+				writer.WriteTag(8032);
+				writer.WriteInt32(errCode);
+			}
+			if (activityId != 0L) {
+				writer.WriteTag(8);
+				writer.WriteInt64(activityId);
+			}
+			if (index != 0) {
+				writer.WriteTag(16);
+				writer.WriteInt32(index);
+			}
+			if (unionData != null) {
+				writer.WriteTag(26);
+				writer.WriteMessageStart();
+				if (unionData != null)
+					unionData.Encode(writer);
+				writer.WriteMessageEnd();
+			}
+		}
+		
+		/// <summary>
+		/// Cleared up front, so an absent unionData reads as null.
+		/// </summary>
+		public void Decode(CodedInputStream reader) {
+			errCode = 0;
+			activityId = 0L;
+			index = 0;
+			unionData = null;
+			uint tag;
+			while(( tag = reader.ReadTag()) != 0) {
+				switch (tag) {
+					case 8032: errCode = reader.ReadInt32(); break;
+					case 8: activityId = reader.ReadInt64(); break;
+					case 16: index = reader.ReadInt32(); break;
+					case 26:{
+						// Created before the frame check, so a failed ReadMessageStart leaves an
+						// empty, non-null object.
+						unionData = new UnionActivityItemInfo();
+						if (reader.ReadMessageStart()) {
+							unionData.Decode(reader);
+							reader.ReadMessageEnd();
+						}
+					} break;
+					// Unknown tags are skipped.
+					default: reader.SkipLastField(); break;
+				}
+			}
+		}
+		
+		public void Reset() {
+			errCode = 0;
+			activityId = 0L;
+			index = 0;
+			unionData = null;
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,61 @@
+using System;
+using GARBEZO.Google.Protobuf;
+
+namespace alteria
+{
+    /// <summary>
+    /// Reply to the invasion recall: errCode at field 1004 and activityId at field 1.
+    /// </summary>
+    public sealed class RecallInvadeActivityAck : IResponse
+    {
+        public Int32 errCode { get; set; }
+        public Int64 activityId { get; set; }
+
+    public void Encode(CodedOutputStream writer)
+    {
+        // Zero values are skipped on the wire, so a success reply may contain only the activity
+        // id.
+        if (errCode != 0) {
+            writer.WriteTag(8032);
+            writer.WriteInt32(errCode);
+        }
+        if (activityId != 0) {
+            writer.WriteTag(8);
+            writer.WriteInt64(activityId);
+        }
+    }
+
+    public void Decode(CodedInputStream reader)
+    {
+        // Both fields are reset first so an absent errCode reads as 0.
+        errCode = 0;
+        activityId = 0;
+        uint __tag;
+        while ((__tag = reader.ReadTag()) != 0) {
+            switch (__tag) {
+                case 8: {
+                    activityId = reader.ReadInt64();
+                    break;
+                }
+                default:
+                    // Tag 8032 is handled inside the default branch, and any other unknown tag is
+                    // skipped.
+                    if (__tag == 8032) {
+                        errCode = reader.ReadInt32();
+                    } else {
+                        reader.SkipLastField();
+                    }
+                    break;
+            }
+        }
+    }
+
+    public void Reset()
+    {
+        errCode = 0;
+        activityId = 0;
+    }
+    
+
+    }
+}

@@ -1,0 +1,125 @@
+using System.Collections.Generic;
+using GARBEZO;
+using GARBEZO.Google.Protobuf;
+
+namespace alteria {
+    public sealed class ServerRecordKvkSlotData : global::GARBEZO.Google.Protobuf.IMessage
+    {
+      public long id {
+        get;
+        set;
+      }
+    
+      public long endTime {
+        get;
+        set;
+      }
+      
+      public Dictionary<int, int> serverRanks { get; private set; } = new Dictionary<int, int>();
+
+      public void Encode(global::GARBEZO.Google.Protobuf.CodedOutputStream writer)
+      {
+        if (this.id != 0L)
+        {
+          writer.WriteTag(8);
+          writer.WriteInt64(this.id);
+        }
+
+        if (this.endTime != 0L)
+        {
+          writer.WriteTag(16);
+          writer.WriteInt64(this.endTime);
+        }
+
+        // Ranks are int-to-int map entries under tag 26. A rank of 0 is not written and reads back
+        // as 0.
+        foreach (var kv in serverRanks)
+        {
+          writer.WriteTag(26);
+          writer.WriteMessageStart();
+
+          if (kv.Key  != 0)
+          {
+            writer.WriteTag(8);
+            writer.WriteInt32(kv.Key);
+          }
+          
+          if (kv.Value != 0)
+          {
+            writer.WriteTag(16);
+            writer.WriteInt32(kv.Value);
+          }
+
+          writer.WriteMessageEnd();
+        }
+      }
+    
+      public void Decode(global::GARBEZO.Google.Protobuf.CodedInputStream reader)
+      {
+        this.id = 0L;
+        this.endTime = 0L;
+        this.serverRanks.Clear();
+        
+        uint num;
+        while ((num = reader.ReadTag()) != 0U)
+        {
+          switch (num)
+          {
+            case 8:
+              this.id = reader.ReadInt64();
+              continue;
+            case 16:
+              this.endTime = reader.ReadInt64();
+              continue;
+            // KV_MAP attr
+            case 26:
+            {
+              if (reader.ReadMessageStart())
+              {
+                int key   = 0;
+                int value = 0;
+                uint num2;
+                while ((num2 = reader.ReadTag()) != 0)
+                {
+                  switch (num2)
+                  {
+                    case 8:
+                    {
+                      key = (int)reader.ReadInt32();
+                      continue;
+                    }
+                    case 16:
+                    {
+                      value         = (int)reader.ReadInt32();
+                      continue;
+                    }
+                    default:
+                    {
+                      reader.SkipLastField();
+                      continue;
+                    }
+                  }
+                }
+                // Add throws on a duplicate server key, and key 0 is also the value used when the
+                // key field is absent.
+                this.serverRanks.Add(key, value);
+                reader.ReadMessageEnd(false);
+                continue;
+              }
+              break;
+            }
+            default:
+              reader.SkipLastField();
+              break;
+          }
+        }
+      }
+    
+      public void Reset()
+      {
+        this.id = 0L;
+        this.endTime = 0L;
+        this.serverRanks.Clear();
+      }
+    }
+}
