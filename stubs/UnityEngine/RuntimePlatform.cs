@@ -1,0 +1,8 @@
+// Stand-in for Unity's UnityEngine.RuntimePlatform (the engine is the host and is not rebuilt here).
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+    }
+}
