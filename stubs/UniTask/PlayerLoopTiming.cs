@@ -1,0 +1,25 @@
+// Stand-in for the UniTask plug-in's Cysharp.Threading.Tasks.PlayerLoopTiming (each value runs in a phase of the stand-in engine's frame).
+namespace Cysharp.Threading.Tasks
+{
+    public enum PlayerLoopTiming
+    {
+        Initialization = 0,
+        LastInitialization = 1,
+        EarlyUpdate = 2,
+        LastEarlyUpdate = 3,
+        FixedUpdate = 4,
+        LastFixedUpdate = 5,
+        PreUpdate = 6,
+        LastPreUpdate = 7,
+        Update = 8,
+        LastUpdate = 9,
+        PreLateUpdate = 10,
+        LastPreLateUpdate = 11,
+        PostLateUpdate = 12,
+        LastPostLateUpdate = 13,
+        TimeUpdate = 14,
+        LastTimeUpdate = 15,
+        // Named by the project's callers (DelayFrame(1, PlayerLoopTiming.NextFrame, …)); runs at Update.
+        NextFrame = 16
+    }
+}
