@@ -171,6 +171,10 @@ namespace GameCommon {
 			return removed;
 		}
 
+		public bool Remove(KeyValuePair<TKey, TValue> item) {
+			return Contains(item) && Remove(item.Key);
+		}
+
 		public bool TryGetValue(TKey key, out TValue value) {
 			if (!IsArrayMode)
 				return mDictionaryStorage.TryGetValue(key, out value);

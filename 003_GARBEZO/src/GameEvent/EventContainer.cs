@@ -47,6 +47,27 @@ namespace GameEvent
         }
 
         /// <summary>
+        /// Removes every listener of one type.
+        /// </summary>
+        public void RemoveEvents(TType type)
+        {
+            var events = GetEvents(type, false);
+            if (events is null)
+                return;
+
+            foreach (var listener in new List<object>(events.Keys))
+            {
+                events.Remove(listener);
+                RemoveListenerEvent(listener, type);
+            }
+        }
+
+        public bool HasListener(object listener)
+        {
+            return listener is not null && mAllEventsOfListener.TryGetValue(listener, out var types) && types.Count > 0;
+        }
+
+        /// <summary>
         /// Marks the type as queried, with no copy made yet. Each call must be paired with
         /// EndQueryingEvent for the same type. Querying the same type again before that only logs
         /// an error and keeps the existing mark.

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace UI
 {
     public interface IUIWidgetCollection
@@ -17,5 +19,19 @@ namespace UI
         void Hide();
 
         void Destroy();
+    }
+
+    /// <summary>
+    /// An ordered collection of widgets (built at once or loaded asynchronously).
+    /// </summary>
+    public interface IUIWidgetList<T> : IUIWidgetCollection, IReadOnlyCollection<T> where T : UIWidget
+    {
+    }
+
+    /// <summary>
+    /// A keyed collection of widgets (built at once or loaded asynchronously).
+    /// </summary>
+    public interface IUIWidgetDictionary<TKey, TWidget> : IUIWidgetCollection, IReadOnlyDictionary<TKey, TWidget> where TWidget : UIWidget
+    {
     }
 }
