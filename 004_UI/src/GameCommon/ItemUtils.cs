@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using alteria;
-using Game.Utility;
 using GameCommon.Cfg;
 using Google.Protobuf;
 using GARBEZO;

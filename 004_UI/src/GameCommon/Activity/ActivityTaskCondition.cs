@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Cfg;
 using GameCommon.Cfg;
 using GameCommon.Pool;
 using Logic;

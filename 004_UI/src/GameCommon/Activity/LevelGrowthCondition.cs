@@ -5,7 +5,6 @@ using GameCommon.Cfg;
 using GameEvent;
 using GARBEZO.Localization;
 using Logic;
-using Protocols;
 using UI;
 
 namespace GameCommon.Activity

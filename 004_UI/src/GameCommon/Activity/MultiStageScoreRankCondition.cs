@@ -8,7 +8,6 @@ using GameCommon.Task;
 using GameEvent;
 using GARBEZO.Localization;
 using Logic;
-using Protocols;
 using UI;
 
 namespace GameCommon.Activity

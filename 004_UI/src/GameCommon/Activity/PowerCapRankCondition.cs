@@ -6,7 +6,6 @@ using GameCommon.Pool;
 using GameEvent;
 using GARBEZO.Localization;
 using Logic;
-using Protocols;
 using UI;
 
 namespace GameCommon.Activity

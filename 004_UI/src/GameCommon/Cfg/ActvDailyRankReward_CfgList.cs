@@ -5,7 +5,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 每日排名奖励
     /// </summary>
-    public sealed class CActvDailyRankReward : GARBEZO.ConfigBase<CActvDailyRankReward, CActvDailyRankRewardCfg, int>
+    public sealed class CActvDailyRankReward : ConfigBase<CActvDailyRankReward, CActvDailyRankRewardCfg, int>, IConfig<CActvDailyRankRewardCfg, int>
     {
         /// <summary>
         /// 数据源路径
@@ -209,7 +209,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 配置类
     /// </summary>
-    public sealed class CActvDailyRankRewardCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
+    public sealed class CActvDailyRankRewardCfg : ICfgProtoBase
     {
         /// <summary>
         /// ID

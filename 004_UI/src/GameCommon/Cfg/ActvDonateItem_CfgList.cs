@@ -5,7 +5,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 捐赠道具表
     /// </summary>
-    public sealed class CActvDonateItem : GARBEZO.ConfigBase<CActvDonateItem, CActvDonateItemCfg, int>
+    public sealed class CActvDonateItem : ConfigBase<CActvDonateItem, CActvDonateItemCfg, int>, IConfig<CActvDonateItemCfg, int>
     {
         /// <summary>
         /// 数据源路径
@@ -309,7 +309,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 配置类
     /// </summary>
-    public sealed class CActvDonateItemCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
+    public sealed class CActvDonateItemCfg : ICfgProtoBase
     {
         /// <summary>
         /// ID

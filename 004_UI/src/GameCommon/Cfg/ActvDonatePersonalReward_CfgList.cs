@@ -5,7 +5,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 捐赠个人奖励配置表
     /// </summary>
-    public sealed class CActvDonatePersonalReward : GARBEZO.ConfigBase<CActvDonatePersonalReward, CActvDonatePersonalRewardCfg, int>
+    public sealed class CActvDonatePersonalReward : ConfigBase<CActvDonatePersonalReward, CActvDonatePersonalRewardCfg, int>, IConfig<CActvDonatePersonalRewardCfg, int>
     {
         /// <summary>
         /// 数据源路径
@@ -238,7 +238,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 配置类
     /// </summary>
-    public sealed class CActvDonatePersonalRewardCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
+    public sealed class CActvDonatePersonalRewardCfg : ICfgProtoBase
     {
         /// <summary>
         /// ID

@@ -5,7 +5,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 捐赠区服奖励配置表
     /// </summary>
-    public sealed class CActvDonateServerReward : GARBEZO.ConfigBase<CActvDonateServerReward, CActvDonateServerRewardCfg, int>
+    public sealed class CActvDonateServerReward : ConfigBase<CActvDonateServerReward, CActvDonateServerRewardCfg, int>, IConfig<CActvDonateServerRewardCfg, int>
     {
         /// <summary>
         /// 数据源路径
@@ -237,7 +237,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 配置类
     /// </summary>
-    public sealed class CActvDonateServerRewardCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
+    public sealed class CActvDonateServerRewardCfg : ICfgProtoBase
     {
         /// <summary>
         /// ID

@@ -5,7 +5,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 运营活动基础配置
     /// </summary>
-    public sealed class CActvDonate : GARBEZO.ConfigBase<CActvDonate, CActvDonateCfg, int>
+    public sealed class CActvDonate : ConfigBase<CActvDonate, CActvDonateCfg, int>, IConfig<CActvDonateCfg, int>
     {
         /// <summary>
         /// 数据源路径
@@ -157,7 +157,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 配置类
     /// </summary>
-    public sealed class CActvDonateCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
+    public sealed class CActvDonateCfg : ICfgProtoBase
     {
         /// <summary>
         /// ID

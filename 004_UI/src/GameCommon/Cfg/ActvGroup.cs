@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using Google.Protobuf;
 using GARBEZO.Google.Protobuf;
 using GARBEZO.Google.Protobuf.Collections;
-using GARBEZO.Google.Protobuf.Reflection;
 using pb = GARBEZO.Google.Protobuf;
 
 namespace GameCommon.Cfg {

@@ -231,7 +231,7 @@ namespace GameCommon.Cfg
     /// A table of hero verification rows keyed by int. The file is decoded once into Configs and
     /// served through the static accessors.
     /// </summary>
-    public sealed class CActvHeroVerify : ConfigBase<CActvHeroVerify, CActvHeroVerifyCfg, int>
+    public sealed class CActvHeroVerify : ConfigBase<CActvHeroVerify, CActvHeroVerifyCfg, int>, IConfig<CActvHeroVerifyCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvHeroVerify.bytes";
         public const string FileName = "ActvHeroVerify.bytes";
@@ -422,7 +422,7 @@ namespace GameCommon.Cfg
     /// A table of idle rows keyed by int, with the same layout and load rules as the other tables:
     /// a count in field 1 and key/row entries in field 2.
     /// </summary>
-    public sealed class CActvIdle : ConfigBase<CActvIdle, CActvIdleCfg, int>
+    public sealed class CActvIdle : ConfigBase<CActvIdle, CActvIdleCfg, int>, IConfig<CActvIdleCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvIdle.bytes";
         public const string FileName = "ActvIdle.bytes";
@@ -633,7 +633,7 @@ namespace GameCommon.Cfg
     /// The level reward table. Besides the rows it has a second map of group info from field 3.
     /// Both maps follow the same entry layout.
     /// </summary>
-    public sealed class CActvIdleLvReward : ConfigBase<CActvIdleLvReward, CActvIdleLvRewardCfg, int>
+    public sealed class CActvIdleLvReward : ConfigBase<CActvIdleLvReward, CActvIdleLvRewardCfg, int>, IConfig<CActvIdleLvRewardCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvIdleLvReward.bytes";
         public const string FileName = "ActvIdleLvReward.bytes";
@@ -834,7 +834,7 @@ namespace GameCommon.Cfg
     /// The intelligence task table. It holds three maps: rows (field 2), stage infos (field 3) and
     /// content ID flags (field 4).
     /// </summary>
-    public sealed class CActvIntelligence : ConfigBase<CActvIntelligence, CActvIntelligenceCfg, int>
+    public sealed class CActvIntelligence : ConfigBase<CActvIntelligence, CActvIntelligenceCfg, int>, IConfig<CActvIntelligenceCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvIntelligence.bytes";
         public const string FileName = "ActvIntelligence.bytes";
@@ -1127,7 +1127,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// The invasion event table, keyed by int, with a count in field 1 and entries in field 2.
     /// </summary>
-    public sealed class CActvInvasion : ConfigBase<CActvInvasion, CActvInvasionCfg, int>
+    public sealed class CActvInvasion : ConfigBase<CActvInvasion, CActvInvasionCfg, int>, IConfig<CActvInvasionCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvInvasion.bytes";
         public const string FileName = "ActvInvasion.bytes";

@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// ActvPack
     /// </summary>
-    public sealed class CActvPack : ConfigBase<CActvPack, CActvPackCfg, int>
+    public sealed class CActvPack : ConfigBase<CActvPack, CActvPackCfg, int>, IConfig<CActvPackCfg, int>
     {
         /// <summary>
         /// Path used by CreateInstance for lazy loading and for Reload.

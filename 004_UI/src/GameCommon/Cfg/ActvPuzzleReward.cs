@@ -10,7 +10,7 @@ namespace GameCommon.Cfg
     /// 用于实现将策划在策划表格中配置的实际数据进行通读、加载、验证并转换。
     /// ConfigBase基类用于IConfig、ICfgBase的属性及方法的实现。
     /// </summary>
-    public sealed class CActvPuzzleReward : ConfigBase<CActvPuzzleReward, CActvPuzzleRewardCfg, int>
+    public sealed class CActvPuzzleReward : ConfigBase<CActvPuzzleReward, CActvPuzzleRewardCfg, int>, IConfig<CActvPuzzleRewardCfg, int>
     {
         /// <summary>
         /// Asset read by CreateInstance at first access and on Reload.

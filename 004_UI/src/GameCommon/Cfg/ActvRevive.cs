@@ -10,7 +10,7 @@ namespace GameCommon.Cfg
     /// 用于实现将策划在策划表格中配置的实际数据进行通读、加载、验证并转换。
     /// ConfigBase基类用于IConfig、ICfgBase的属性及方法的实现。
     /// </summary>
-    public sealed class CActvRevive : ConfigBase<CActvRevive, CActvReviveCfg, int>
+    public sealed class CActvRevive : ConfigBase<CActvRevive, CActvReviveCfg, int>, IConfig<CActvReviveCfg, int>
     {
         /// <summary>
         /// Asset read on first access and on Reload.

@@ -24,7 +24,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 联盟积分内部
     /// </summary>
-    public sealed class CActvScoreGuidInternal : ConfigBase<CActvScoreGuidInternal, CActvScoreGuidInternalCfg, int>, GARBEZO.IConfig<CActvScoreGuidInternalCfg, int>
+    public sealed class CActvScoreGuidInternal : ConfigBase<CActvScoreGuidInternal, CActvScoreGuidInternalCfg, int>, IConfig<CActvScoreGuidInternalCfg, int>
     {
         /// <summary>
         /// Asset path the shared Instance and Reload load from; FileName is the bare file name of
@@ -135,7 +135,7 @@ namespace GameCommon.Cfg
             sInstance = CreateInstance(AssetPath);
         }
     }
-    public sealed class CActvScoreGuidInternalCfg : GARBEZO.ICfgProtoBase
+    public sealed class CActvScoreGuidInternalCfg : ICfgProtoBase
     {
         /// <summary> ID </summary>
         public int ID { get; }
@@ -196,7 +196,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 积分奖励(公会)
     /// </summary>
-    public sealed class CActvScoreGuidInternalReward : ConfigBase<CActvScoreGuidInternalReward, CActvScoreGuidInternalRewardCfg, int>, GARBEZO.IConfig<CActvScoreGuidInternalRewardCfg, int>
+    public sealed class CActvScoreGuidInternalReward : ConfigBase<CActvScoreGuidInternalReward, CActvScoreGuidInternalRewardCfg, int>, IConfig<CActvScoreGuidInternalRewardCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvScoreGuidInternalReward.bytes";
         public const string FileName = "ActvScoreGuidInternalReward.bytes";
@@ -312,7 +312,7 @@ namespace GameCommon.Cfg
             sInstance = CreateInstance(AssetPath);
         }
     }
-    public sealed class CActvScoreGuidInternalRewardCfg : GARBEZO.ICfgProtoBase
+    public sealed class CActvScoreGuidInternalRewardCfg : ICfgProtoBase
     {
         /// <summary> ID </summary>
         public int ID { get; }

@@ -24,7 +24,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 联盟积分
     /// </summary>
-    public sealed class CActvScoreGuild : ConfigBase<CActvScoreGuild, CActvScoreGuildCfg, int>, GARBEZO.IConfig<CActvScoreGuildCfg, int>
+    public sealed class CActvScoreGuild : ConfigBase<CActvScoreGuild, CActvScoreGuildCfg, int>, IConfig<CActvScoreGuildCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvScoreGuild.bytes";
         public const string FileName = "ActvScoreGuild.bytes";
@@ -109,7 +109,7 @@ namespace GameCommon.Cfg
             sInstance = CreateInstance(AssetPath);
         }
     }
-    public sealed class CActvScoreGuildCfg : GARBEZO.ICfgProtoBase
+    public sealed class CActvScoreGuildCfg : ICfgProtoBase
     {
         /// <summary> ID </summary>
         public int ID { get; }

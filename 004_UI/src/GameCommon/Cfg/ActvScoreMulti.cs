@@ -24,7 +24,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 多人积分
     /// </summary>
-    public sealed class CActvScoreMulti : ConfigBase<CActvScoreMulti, CActvScoreMultiCfg, int>, GARBEZO.IConfig<CActvScoreMultiCfg, int>
+    public sealed class CActvScoreMulti : ConfigBase<CActvScoreMulti, CActvScoreMultiCfg, int>, IConfig<CActvScoreMultiCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvScoreMulti.bytes";
         public const string FileName = "ActvScoreMulti.bytes";
@@ -174,7 +174,7 @@ namespace GameCommon.Cfg
             sInstance = CreateInstance(AssetPath);
         }
     }
-    public sealed class CActvScoreMultiCfg : GARBEZO.ICfgProtoBase
+    public sealed class CActvScoreMultiCfg : ICfgProtoBase
     {
         /// <summary> ID </summary>
         public int ID { get; }
@@ -296,7 +296,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 多人积分--服务器
     /// </summary>
-    public sealed class CActvScoreMultiServer : ConfigBase<CActvScoreMultiServer, CActvScoreMultiServerCfg, int>, GARBEZO.IConfig<CActvScoreMultiServerCfg, int>
+    public sealed class CActvScoreMultiServer : ConfigBase<CActvScoreMultiServer, CActvScoreMultiServerCfg, int>, IConfig<CActvScoreMultiServerCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvScoreMultiServer.bytes";
         public const string FileName = "ActvScoreMultiServer.bytes";
@@ -381,7 +381,7 @@ namespace GameCommon.Cfg
             sInstance = CreateInstance(AssetPath);
         }
     }
-    public sealed class CActvScoreMultiServerCfg : GARBEZO.ICfgProtoBase
+    public sealed class CActvScoreMultiServerCfg : ICfgProtoBase
     {
         /// <summary> ID </summary>
         public int ID { get; }

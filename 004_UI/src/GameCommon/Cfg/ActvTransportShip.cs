@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
     /// Table of ship rows keyed by column id, plus group info, group legend lists and a
     /// quality-to-name map, each read from its own top-level field of the packed data.
     /// </summary>
-    public sealed class CActvTransportShip : ConfigBase<CActvTransportShip, CActvTransportShipCfg, int>
+    public sealed class CActvTransportShip : ConfigBase<CActvTransportShip, CActvTransportShipCfg, int>, IConfig<CActvTransportShipCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvTransportShip.bytes";
         public const string FileName = "ActvTransportShip.bytes";

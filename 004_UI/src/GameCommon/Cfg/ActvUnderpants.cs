@@ -5,7 +5,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Task table keyed by column id, plus group lists read from field 3.
     /// </summary>
-    public sealed class CActvUnderpants : ConfigBase<CActvUnderpants, CActvUnderpantsCfg, int>
+    public sealed class CActvUnderpants : ConfigBase<CActvUnderpants, CActvUnderpantsCfg, int>, IConfig<CActvUnderpantsCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvUnderpants.bytes";
         public const string FileName = "ActvUnderpants.bytes";

@@ -5,7 +5,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Table of final rewards keyed by column id, with only a count hint and row entries.
     /// </summary>
-    public sealed class CActvUnderpantsBase : ConfigBase<CActvUnderpantsBase, CActvUnderpantsBaseCfg, int>
+    public sealed class CActvUnderpantsBase : ConfigBase<CActvUnderpantsBase, CActvUnderpantsBaseCfg, int>, IConfig<CActvUnderpantsBaseCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvUnderpantsBase.bytes";
         public const string FileName = "ActvUnderpantsBase.bytes";

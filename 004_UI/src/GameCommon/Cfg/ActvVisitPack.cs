@@ -5,7 +5,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Visit-pack table keyed by column id.
     /// </summary>
-    public sealed class CActvVisitPack : ConfigBase<CActvVisitPack, CActvVisitPackCfg, int>
+    public sealed class CActvVisitPack : ConfigBase<CActvVisitPack, CActvVisitPackCfg, int>, IConfig<CActvVisitPackCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvVisitPack.bytes";
         public const string FileName = "ActvVisitPack.bytes";

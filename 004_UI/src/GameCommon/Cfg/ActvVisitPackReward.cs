@@ -5,7 +5,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Reward table keyed by column id, plus index id lists per group read from field 3.
     /// </summary>
-    public sealed class CActvVisitPackReward : ConfigBase<CActvVisitPackReward, CActvVisitPackRewardCfg, int>
+    public sealed class CActvVisitPackReward : ConfigBase<CActvVisitPackReward, CActvVisitPackRewardCfg, int>, IConfig<CActvVisitPackRewardCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvVisitPackReward.bytes";
         public const string FileName = "ActvVisitPackReward.bytes";

@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
     /// The event table keyed by event id, plus grouped lookups (weights and ids per group) that are
     /// read from the asset, not computed here.
     /// </summary>
-    public sealed class CActvVoyageEvent : ConfigBase<CActvVoyageEvent, CActvVoyageEventCfg, int>
+    public sealed class CActvVoyageEvent : ConfigBase<CActvVoyageEvent, CActvVoyageEventCfg, int>, IConfig<CActvVoyageEventCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvVoyageEvent.bytes";
         public const string FileName = "ActvVoyageEvent.bytes";

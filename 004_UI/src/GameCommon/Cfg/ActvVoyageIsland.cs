@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
     /// The island table keyed by id, with per-group id lists, first-reward and box land ids, and
     /// weights as stored in the asset.
     /// </summary>
-    public sealed class CActvVoyageIsland : ConfigBase<CActvVoyageIsland, CActvVoyageIslandCfg, int>
+    public sealed class CActvVoyageIsland : ConfigBase<CActvVoyageIsland, CActvVoyageIslandCfg, int>, IConfig<CActvVoyageIslandCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvVoyageIsland.bytes";
         public const string FileName = "ActvVoyageIsland.bytes";

@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
     /// The experience level table keyed by id, plus Group2Exp, an int-to-int map per experience
     /// group read from the asset.
     /// </summary>
-    public sealed class CActvVoyageLevel : ConfigBase<CActvVoyageLevel, CActvVoyageLevelCfg, int>
+    public sealed class CActvVoyageLevel : ConfigBase<CActvVoyageLevel, CActvVoyageLevelCfg, int>, IConfig<CActvVoyageLevelCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvVoyageLevel.bytes";
         public const string FileName = "ActvVoyageLevel.bytes";

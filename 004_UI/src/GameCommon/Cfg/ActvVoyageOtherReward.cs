@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
     /// The timed extra reward table keyed by id, plus per-index id lists and per-index maximum
     /// counts.
     /// </summary>
-    public sealed class CActvVoyageOtherReward : ConfigBase<CActvVoyageOtherReward, CActvVoyageOtherRewardCfg, int>
+    public sealed class CActvVoyageOtherReward : ConfigBase<CActvVoyageOtherReward, CActvVoyageOtherRewardCfg, int>, IConfig<CActvVoyageOtherRewardCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvVoyageOtherReward.bytes";
         public const string FileName = "ActvVoyageOtherReward.bytes";

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameCommon.Core;
 using GARBEZO.Google.Protobuf;
 
 namespace GameCommon.Cfg
@@ -8,7 +7,7 @@ namespace GameCommon.Cfg
     /// 表名     : 黑市对话表
     /// 表描述   : Assets/Res/Config/ProtoGen/BlackMarketDialogue.bytes
     /// </summary>
-    public sealed class CBlackMarketDialogue : ConfigBase<CBlackMarketDialogue, CBlackMarketDialogueCfg, int>
+    public sealed class CBlackMarketDialogue : ConfigBase<CBlackMarketDialogue, CBlackMarketDialogueCfg, int>, IConfig<CBlackMarketDialogueCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/BlackMarketDialogue.bytes";
         public const string FileName = "BlackMarketDialogue.bytes";

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameCommon.Core;
 using GARBEZO.Google.Protobuf;
 
 namespace GameCommon.Cfg
@@ -9,7 +8,7 @@ namespace GameCommon.Cfg
     /// 表名     : 黑市兑换道具表
     /// 表描述   : Assets/Res/Config/ProtoGen/BlackMarketItem.bytes
     /// </summary>
-    public sealed class CBlackMarketItem : ConfigBase<CBlackMarketItem, CBlackMarketItemCfg, int>
+    public sealed class CBlackMarketItem : ConfigBase<CBlackMarketItem, CBlackMarketItemCfg, int>, IConfig<CBlackMarketItemCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/BlackMarketItem.bytes";
         public const string FileName = "BlackMarketItem.bytes";

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameCommon.Core;
 using GameCommon.Pool;
 using GARBEZO.Google.Protobuf;
 
@@ -9,7 +8,7 @@ namespace GameCommon.Cfg
     /// 表名     : 黑市排行榜活动设置
     /// 表描述   : Assets/Res/Config/ProtoGen/BlackMarketLeaderboardAct.bytes
     /// </summary>
-    public sealed class CBlackMarketLeaderboardAct : ConfigBase<CBlackMarketLeaderboardAct, CBlackMarketLeaderboardActCfg, int>
+    public sealed class CBlackMarketLeaderboardAct : ConfigBase<CBlackMarketLeaderboardAct, CBlackMarketLeaderboardActCfg, int>, IConfig<CBlackMarketLeaderboardActCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/BlackMarketLeaderboardAct.bytes";
         public const string FileName = "BlackMarketLeaderboardAct.bytes";

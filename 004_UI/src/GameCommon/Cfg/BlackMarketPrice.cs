@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameCommon.Core;
 using GARBEZO.Google.Protobuf;
 
 namespace GameCommon.Cfg
@@ -8,7 +7,7 @@ namespace GameCommon.Cfg
     /// 表名     : 星级价格表
     /// 表描述   : Assets/Res/Config/ProtoGen/BlackMarketPrice.bytes
     /// </summary>
-    public sealed class CBlackMarketPrice : ConfigBase<CBlackMarketPrice, CBlackMarketPriceCfg, int>
+    public sealed class CBlackMarketPrice : ConfigBase<CBlackMarketPrice, CBlackMarketPriceCfg, int>, IConfig<CBlackMarketPriceCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/BlackMarketPrice.bytes";
         public const string FileName = "BlackMarketPrice.bytes";

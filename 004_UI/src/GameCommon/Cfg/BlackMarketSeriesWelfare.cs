@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameCommon.Core;
 using GameCommon.Pool;
 using GARBEZO.Google.Protobuf;
 
@@ -9,7 +8,7 @@ namespace GameCommon.Cfg
     /// 表名     : 黑市系列福利配置
     /// 表描述   : Assets/Res/Config/ProtoGen/BlackMarketSeriesWelfare.bytes
     /// </summary>
-    public sealed class CBlackMarketSeriesWelfare : ConfigBase<CBlackMarketSeriesWelfare, CBlackMarketSeriesWelfareCfg, int>
+    public sealed class CBlackMarketSeriesWelfare : ConfigBase<CBlackMarketSeriesWelfare, CBlackMarketSeriesWelfareCfg, int>, IConfig<CBlackMarketSeriesWelfareCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/BlackMarketSeriesWelfare.bytes";
         public const string FileName = "BlackMarketSeriesWelfare.bytes";

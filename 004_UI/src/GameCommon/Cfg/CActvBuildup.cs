@@ -1,17 +1,14 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Cysharp.Threading.Tasks;
-using StardustCollection;
 using GARBEZO;
-using GARBEZO.Audio;
 using GARBEZO.Collections;
-using GARBEZO.Event;
 using GameCommon;
 using GameCommon.Cfg;
 
 namespace GameCommon.Cfg
 {
-    public sealed class CActvBuildup : ConfigBase<CActvBuildup, CActvBuildupCfg, int>, ICfgProtoBase
+    public sealed class CActvBuildup : ConfigBase<CActvBuildup, CActvBuildupCfg, int>, IConfig<CActvBuildupCfg, int>, ICfgProtoBase
     { 
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvBuildup.bytes";
 

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Cysharp.Threading.Tasks;
-using StardustCollection;
 using GARBEZO;
-using GARBEZO.Audio;
 using GARBEZO.Collections;
-using GARBEZO.Event;
 using GameCommon;
 using GameCommon.Cfg;
 
@@ -14,7 +11,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Table of community rows keyed by id, read from a packed binary asset.
     /// </summary>
-    public sealed class CActvCommunity : ConfigBase<CActvCommunity, CActvCommunityCfg, int>, ICfgProtoBase
+    public sealed class CActvCommunity : ConfigBase<CActvCommunity, CActvCommunityCfg, int>, IConfig<CActvCommunityCfg, int>, ICfgProtoBase
     { 
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvCommunity.bytes";
 

@@ -1,17 +1,14 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Cysharp.Threading.Tasks;
-using StardustCollection;
 using GARBEZO;
-using GARBEZO.Audio;
 using GARBEZO.Collections;
-using GARBEZO.Event;
 using GameCommon;
 using GameCommon.Cfg;
 
 namespace GameCommon.Cfg
 {
-    public sealed class CActvCrafting : ConfigBase<CActvCrafting, CActvCraftingCfg, int>, ICfgProtoBase
+    public sealed class CActvCrafting : ConfigBase<CActvCrafting, CActvCraftingCfg, int>, IConfig<CActvCraftingCfg, int>, ICfgProtoBase
     { 
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvCrafting.bytes";
 

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Cysharp.Threading.Tasks;
-using StardustCollection;
 using GARBEZO;
-using GARBEZO.Audio;
 using GARBEZO.Collections;
-using GARBEZO.Event;
 using GameCommon;
 using GameCommon.Cfg;
 
@@ -14,7 +11,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Timed reward table with per-content id lists and a per-content maximum.
     /// </summary>
-    public sealed class CActvCraftingOtherReward : ConfigBase<CActvCraftingOtherReward, CActvCraftingOtherRewardCfg, int>, ICfgProtoBase
+    public sealed class CActvCraftingOtherReward : ConfigBase<CActvCraftingOtherReward, CActvCraftingOtherRewardCfg, int>, IConfig<CActvCraftingOtherRewardCfg, int>, ICfgProtoBase
     { 
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvCraftingOtherReward.bytes";
 

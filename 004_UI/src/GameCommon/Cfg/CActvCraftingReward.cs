@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Cysharp.Threading.Tasks;
-using StardustCollection;
 using GARBEZO;
-using GARBEZO.Audio;
 using GARBEZO.Collections;
-using GARBEZO.Event;
 using GameCommon;
 using GameCommon.Cfg;
 
@@ -15,7 +12,7 @@ namespace GameCommon.Cfg
     /// Weighted reward table. ContentIndexIds and ContentIndexWeighs are separate maps filled from
     /// fields 3 and 4.
     /// </summary>
-    public sealed class CActvCraftingReward : ConfigBase<CActvCraftingReward, CActvCraftingRewardCfg, int>, ICfgProtoBase
+    public sealed class CActvCraftingReward : ConfigBase<CActvCraftingReward, CActvCraftingRewardCfg, int>, IConfig<CActvCraftingRewardCfg, int>, ICfgProtoBase
     { 
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvCraftingReward.bytes";
 

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Cysharp.Threading.Tasks;
-using StardustCollection;
 using GARBEZO;
-using GARBEZO.Audio;
 using GARBEZO.Collections;
-using GARBEZO.Event;
 using GameCommon;
 using GameCommon.Cfg;
 
@@ -14,7 +11,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Daily ranking rows keyed by id, plus ContentId2IDs mapping each content id to its row ids.
     /// </summary>
-    public sealed class CActvDailyRank : ConfigBase<CActvDailyRank, CActvDailyRankCfg, int>, ICfgProtoBase
+    public sealed class CActvDailyRank : ConfigBase<CActvDailyRank, CActvDailyRankCfg, int>, IConfig<CActvDailyRankCfg, int>, ICfgProtoBase
     { 
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvDailyRank.bytes";
 

@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 成长之路解锁
     /// </summary>
-    public sealed class CActvGrowth : ConfigBase<CActvGrowth, CActvGrowthCfg, int>
+    public sealed class CActvGrowth : ConfigBase<CActvGrowth, CActvGrowthCfg, int>, IConfig<CActvGrowthCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvGrowth.bytes";
         public const string FileName = "ActvGrowth.bytes";

@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 公会合并
     /// </summary>
-    public sealed class CActvGuildMerge : ConfigBase<CActvGuildMerge, CActvGuildMergeCfg, int>
+    public sealed class CActvGuildMerge : ConfigBase<CActvGuildMerge, CActvGuildMergeCfg, int>, IConfig<CActvGuildMergeCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvGuildMerge.bytes";
         public const string FileName = "ActvGuildMerge.bytes";

@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 封王之路-英雄详细配置
     /// </summary>
-    public sealed class CActvHeroChampionRoad : ConfigBase<CActvHeroChampionRoad, CActvHeroChampionRoadCfg, int>
+    public sealed class CActvHeroChampionRoad : ConfigBase<CActvHeroChampionRoad, CActvHeroChampionRoadCfg, int>, IConfig<CActvHeroChampionRoadCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvHeroChampionRoad.bytes";
         public const string FileName = "ActvHeroChampionRoad.bytes";

@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 环装抢购
     /// </summary>
-    public sealed class CActvHeroSkillSell : ConfigBase<CActvHeroSkillSell, CActvHeroSkillSellCfg, int>
+    public sealed class CActvHeroSkillSell : ConfigBase<CActvHeroSkillSell, CActvHeroSkillSellCfg, int>, IConfig<CActvHeroSkillSellCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvHeroSkillSell.bytes";
         public const string FileName = "ActvHeroSkillSell.bytes";

@@ -7,7 +7,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 英雄试用任务
     /// </summary>
-    public sealed class CActvHeroSkillTryTask : ConfigBase<CActvHeroSkillTryTask, CActvHeroSkillTryTaskCfg, int>
+    public sealed class CActvHeroSkillTryTask : ConfigBase<CActvHeroSkillTryTask, CActvHeroSkillTryTaskCfg, int>, IConfig<CActvHeroSkillTryTaskCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvHeroSkillTryTask.bytes";
         public const string FileName = "ActvHeroSkillTryTask.bytes";

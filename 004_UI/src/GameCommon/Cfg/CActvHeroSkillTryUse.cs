@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 英雄技能试用解锁
     /// </summary>
-    public sealed class CActvHeroSkillTryUse : ConfigBase<CActvHeroSkillTryUse, CActvHeroSkillTryUseCfg, int>
+    public sealed class CActvHeroSkillTryUse : ConfigBase<CActvHeroSkillTryUse, CActvHeroSkillTryUseCfg, int>, IConfig<CActvHeroSkillTryUseCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvHeroSkillTryUse.bytes";
         public const string FileName = "ActvHeroSkillTryUse.bytes";

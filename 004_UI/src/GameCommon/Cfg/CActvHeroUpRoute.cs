@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 英雄提升路线
     /// </summary>
-    public sealed class CActvHeroUpRoute : ConfigBase<CActvHeroUpRoute, CActvHeroUpRouteCfg, int>
+    public sealed class CActvHeroUpRoute : ConfigBase<CActvHeroUpRoute, CActvHeroUpRouteCfg, int>, IConfig<CActvHeroUpRouteCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvHeroUpRoute.bytes";
         public const string FileName = "ActvHeroUpRoute.bytes";

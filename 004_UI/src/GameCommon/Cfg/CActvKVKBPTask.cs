@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// KVK赛季BP任务信息表
     /// </summary>
-    public sealed class CActvKVKBPTask : ConfigBase<CActvKVKBPTask, CActvKVKBPTaskCfg, System.Int32>
+    public sealed class CActvKVKBPTask : ConfigBase<CActvKVKBPTask, CActvKVKBPTaskCfg, System.Int32>, IConfig<CActvKVKBPTaskCfg, System.Int32>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvKVKBPTask.bytes";
         public const string FileName = "ActvKVKBPTask.bytes";

@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// KVK赛季奖励
     /// </summary>
-    public sealed class CActvKvKWonder : ConfigBase<CActvKvKWonder, CActvKvKWonderCfg, System.Int32>
+    public sealed class CActvKvKWonder : ConfigBase<CActvKvKWonder, CActvKvKWonderCfg, System.Int32>, IConfig<CActvKvKWonderCfg, System.Int32>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvKvKWonder.bytes";
         public const string FileName = "ActvKvKWonder.bytes";

@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// KVK赛季奖励
     /// </summary>
-    public sealed class CActvKvKWonderSeasonAward : ConfigBase<CActvKvKWonderSeasonAward, CActvKvKWonderSeasonAwardCfg, System.Int32>
+    public sealed class CActvKvKWonderSeasonAward : ConfigBase<CActvKvKWonderSeasonAward, CActvKvKWonderSeasonAwardCfg, System.Int32>, IConfig<CActvKvKWonderSeasonAwardCfg, System.Int32>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvKvKWonderSeasonAward.bytes";
         public const string FileName = "ActvKvKWonderSeasonAward.bytes";

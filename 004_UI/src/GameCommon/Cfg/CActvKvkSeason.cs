@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// KVK赛季活动全局配置
     /// </summary>
-    public sealed class CActvKvkSeason : ConfigBase<CActvKvkSeason, CActvKvkSeasonCfg, System.Int32>
+    public sealed class CActvKvkSeason : ConfigBase<CActvKvkSeason, CActvKvkSeasonCfg, System.Int32>, IConfig<CActvKvkSeasonCfg, System.Int32>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvKvkSeason.bytes";
         public const string FileName = "ActvKvkSeason.bytes";

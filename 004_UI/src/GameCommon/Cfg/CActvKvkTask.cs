@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// KVK日常任务
     /// </summary>
-    public sealed class CActvKvkTask : ConfigBase<CActvKvkTask, CActvKvkTaskCfg, System.Int32>
+    public sealed class CActvKvkTask : ConfigBase<CActvKvkTask, CActvKvkTaskCfg, System.Int32>, IConfig<CActvKvkTaskCfg, System.Int32>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvKvkTask.bytes";
         public const string FileName = "ActvKvkTask.bytes";

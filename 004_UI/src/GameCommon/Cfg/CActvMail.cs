@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GARBEZO.Collections;
-using GARBEZO.Loader;
 using GARBEZO.Google.Protobuf;
 using GameCommon.Cfg;
 

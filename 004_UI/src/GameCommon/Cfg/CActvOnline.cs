@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Pool;
-using GARBEZO.Common;
 using GARBEZO.Google.Protobuf;
 using UnityEngine;
 using Object = System.Object;

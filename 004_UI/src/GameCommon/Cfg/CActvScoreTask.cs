@@ -24,7 +24,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 积分任务
     /// </summary>
-    public sealed class CActvScoreTask : ConfigBase<CActvScoreTask, CActvScoreTaskCfg, int>, GARBEZO.IConfig<CActvScoreTaskCfg, int>
+    public sealed class CActvScoreTask : ConfigBase<CActvScoreTask, CActvScoreTaskCfg, int>, IConfig<CActvScoreTaskCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvScoreTask.bytes";
         public const string FileName = "ActvScoreTask.bytes";

@@ -5,7 +5,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Voyage table keyed by column id, plus a flat list of all voyage item ids.
     /// </summary>
-    public sealed class CActvVoyage : ConfigBase<CActvVoyage, CActvVoyageCfg, int>
+    public sealed class CActvVoyage : ConfigBase<CActvVoyage, CActvVoyageCfg, int>, IConfig<CActvVoyageCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvVoyage.bytes";
         public const string FileName = "ActvVoyage.bytes";

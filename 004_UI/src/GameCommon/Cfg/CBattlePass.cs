@@ -5,7 +5,7 @@ using scg = System.Collections.Generic;
 namespace GameCommon.Cfg {
 
   #region Messages
-  public sealed partial class CBattlePass : ConfigBase<CBattlePass, CBattlePassCfg, int> {
+  public sealed partial class CBattlePass : ConfigBase<CBattlePass, CBattlePassCfg, int>, IConfig<CBattlePassCfg, int> {
     public const string AssetPath="Assets/Res/Config/ProtoGen/BattlePass.bytes";
     public const string FileName="BattlePass.bytes";
     private static CBattlePass sInstance;
@@ -159,7 +159,7 @@ namespace GameCommon.Cfg {
       get => mDesc ?? (mDesc = CfgHelper.CheckAndConvertCfgTxtToEmpty(string.Intern($"TXT_BattlePass_Desc_{ID}")));
     }
   }
-  public sealed partial class CBattlePassReward : ConfigBase<CBattlePassReward, CBattlePassRewardCfg, int> {
+  public sealed partial class CBattlePassReward : ConfigBase<CBattlePassReward, CBattlePassRewardCfg, int>, IConfig<CBattlePassRewardCfg, int> {
     public const string AssetPath="Assets/Res/Config/ProtoGen/BattlePassReward.bytes";
     public const string FileName="BattlePassReward.bytes";
     private static CBattlePassReward sInstance;
@@ -294,7 +294,7 @@ namespace GameCommon.Cfg {
       }
     }
   }
-  public sealed partial class CBattlePassScore : ConfigBase<CBattlePassScore, CBattlePassScoreCfg, int> {
+  public sealed partial class CBattlePassScore : ConfigBase<CBattlePassScore, CBattlePassScoreCfg, int>, IConfig<CBattlePassScoreCfg, int> {
     public const string AssetPath="Assets/Res/Config/ProtoGen/BattlePassScore.bytes";
     public const string FileName="BattlePassScore.bytes";
     private static CBattlePassScore sInstance;
@@ -442,7 +442,7 @@ namespace GameCommon.Cfg {
       }
     }
   }
-  public sealed partial class CBattlePassScoreReward : ConfigBase<CBattlePassScoreReward, CBattlePassScoreRewardCfg, int> {
+  public sealed partial class CBattlePassScoreReward : ConfigBase<CBattlePassScoreReward, CBattlePassScoreRewardCfg, int>, IConfig<CBattlePassScoreRewardCfg, int> {
     public const string AssetPath="Assets/Res/Config/ProtoGen/BattlePassScoreReward.bytes";
     public const string FileName="BattlePassScoreReward.bytes";
     private static CBattlePassScoreReward sInstance;

@@ -5,7 +5,7 @@ using scg = System.Collections.Generic;
 namespace GameCommon.Cfg {
 
   #region Messages
-  public sealed partial class CBattleTag : ConfigBase<CBattleTag, CBattleTagCfg, int> {
+  public sealed partial class CBattleTag : ConfigBase<CBattleTag, CBattleTagCfg, int>, IConfig<CBattleTagCfg, int> {
     public const string AssetPath="Assets/Res/Config/ProtoGen/BattleTag.bytes";
     public const string FileName="BattleTag.bytes";
     private static CBattleTag sInstance;

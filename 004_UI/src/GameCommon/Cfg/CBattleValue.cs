@@ -5,7 +5,7 @@ using scg = System.Collections.Generic;
 namespace GameCommon.Cfg {
 
   #region Messages
-  public sealed partial class CBattleValue : ConfigBase<CBattleValue, CBattleValueCfg, int> {
+  public sealed partial class CBattleValue : ConfigBase<CBattleValue, CBattleValueCfg, int>, IConfig<CBattleValueCfg, int> {
     public const string AssetPath="Assets/Res/Config/ProtoGen/BattleValue.bytes";
     public const string FileName="BattleValue.bytes";
     private static CBattleValue sInstance;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using GameCommon.Pool;
-using GameHotfix.Object;
 using GameCommon;
-using GameCommon.Quest;
 using GameCommon.Task;
-using GameHotfix;
 using GARBEZO.Google.Protobuf;
 
 namespace GameCommon.Cfg

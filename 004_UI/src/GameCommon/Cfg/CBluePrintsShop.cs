@@ -4,7 +4,7 @@ namespace GameCommon.Cfg
     /// Blueprint shop table keyed by offer ID, loaded once from the packed asset and shared through
     /// Instance.
     /// </summary>
-    public sealed class CBluePrintsShop : ConfigBase<CBluePrintsShop, CBluePrintsShopCfg, int>
+    public sealed class CBluePrintsShop : ConfigBase<CBluePrintsShop, CBluePrintsShopCfg, int>, IConfig<CBluePrintsShopCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/BluePrintsShop.bytes";
         public const string FileName = "BluePrintsShop.bytes";

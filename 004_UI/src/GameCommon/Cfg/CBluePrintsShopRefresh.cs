@@ -4,7 +4,7 @@ namespace GameCommon.Cfg
     /// Shop refresh cost table keyed by ID, loaded from the packed asset and shared through
     /// Instance.
     /// </summary>
-    public sealed class CBluePrintsShopRefresh : ConfigBase<CBluePrintsShopRefresh, CBluePrintsShopRefreshCfg, int>
+    public sealed class CBluePrintsShopRefresh : ConfigBase<CBluePrintsShopRefresh, CBluePrintsShopRefreshCfg, int>, IConfig<CBluePrintsShopRefreshCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/BluePrintsShopRefresh.bytes";
         public const string FileName = "BluePrintsShopRefresh.bytes";

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameCommon.Pool;
-using GameHotfix.Object;
 using GameCommon;
-using GameHotfix;
 using GARBEZO.Google.Protobuf;
 
 namespace GameCommon.Cfg

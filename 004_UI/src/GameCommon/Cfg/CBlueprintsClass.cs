@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameCommon.Pool;
-using GameHotfix.Object;
 using GameCommon;
 using GARBEZO.Google.Protobuf;
 

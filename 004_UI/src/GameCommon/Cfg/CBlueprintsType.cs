@@ -4,7 +4,7 @@ namespace GameCommon.Cfg
     /// Blueprint type table: rows by type ID plus a second map of class info entries, both read
     /// from one asset.
     /// </summary>
-    public sealed class CBlueprintsType : ConfigBase<CBlueprintsType, CBlueprintsTypeCfg, int>
+    public sealed class CBlueprintsType : ConfigBase<CBlueprintsType, CBlueprintsTypeCfg, int>, IConfig<CBlueprintsTypeCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/BlueprintsType.bytes";
         public const string FileName = "BlueprintsType.bytes";

@@ -4,7 +4,7 @@ namespace GameCommon.Cfg
     /// Buff template table: rows by ID, a sub-to-parent numeric map, a parent-to-sub list map, and
     /// a list of season numerics, all read from one asset.
     /// </summary>
-    public sealed class CBuffTemplate : ConfigBase<CBuffTemplate, CBuffTemplateCfg, int>
+    public sealed class CBuffTemplate : ConfigBase<CBuffTemplate, CBuffTemplateCfg, int>, IConfig<CBuffTemplateCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/BuffTemplate.bytes";
         public const string FileName = "BuffTemplate.bytes";

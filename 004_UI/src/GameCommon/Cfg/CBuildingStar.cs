@@ -11,7 +11,7 @@ using GameCommon.Pool;
 /// </summary>
 namespace GameCommon.Cfg
 {
-    public sealed partial class CBuildingStar : ConfigBase<CBuildingStar, CBuildingStarCfg, int>
+    public sealed partial class CBuildingStar : ConfigBase<CBuildingStar, CBuildingStarCfg, int>, IConfig<CBuildingStarCfg, int>
     {
         /// <summary>
         /// Path used by Instance and Reload; FileName is the bare file name for callers that need

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using GameCommon.Cfg;
 using Framework;
 using GARBEZO.Google.Protobuf;
-using Framework.Misc;
 using GameCommon;
 
 namespace GameCommon.Cfg

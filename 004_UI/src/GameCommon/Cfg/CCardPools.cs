@@ -12,7 +12,7 @@ using GameCommon.Pool;
 /// </summary>
 namespace GameCommon.Cfg
 {
-    public sealed partial class CCardPools : ConfigBase<CCardPools, CCardPoolsCfg, int>
+    public sealed partial class CCardPools : ConfigBase<CCardPools, CCardPoolsCfg, int>, IConfig<CCardPoolsCfg, int>
     {
         /// <summary>
         /// Path used by Instance and Reload.

@@ -72,7 +72,7 @@ namespace GameCommon.Cfg
     /// The whole login table: rows keyed by ID plus the index maps carried in the same asset.
     /// </summary>
     public sealed class CActvLogin :
-        ConfigBase<CActvLogin, CActvLoginCfg, int>
+        ConfigBase<CActvLogin, CActvLoginCfg, int>, IConfig<CActvLoginCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvLogin.bytes";
         public const string FileName = "ActvLogin.bytes";

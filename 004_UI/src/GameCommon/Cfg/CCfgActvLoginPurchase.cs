@@ -38,7 +38,7 @@ namespace GameCommon.Cfg
     /// The purchase pack table keyed by ID, decoded from its bundled asset.
     /// </summary>
     public sealed class CActvLoginPurchase :
-        ConfigBase<CActvLoginPurchase, CActvLoginPurchaseCfg, int>
+        ConfigBase<CActvLoginPurchase, CActvLoginPurchaseCfg, int>, IConfig<CActvLoginPurchaseCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvLoginPurchase.bytes";
         public const string FileName = "ActvLoginPurchase.bytes";

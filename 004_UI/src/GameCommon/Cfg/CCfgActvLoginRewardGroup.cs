@@ -41,7 +41,7 @@ namespace GameCommon.Cfg
     /// The daily reward group table, holding rows by ID and a map from int keys to ID lists.
     /// </summary>
     public sealed class CActvLoginRewardGroup :
-        ConfigBase<CActvLoginRewardGroup, CActvLoginRewardGroupCfg, int>
+        ConfigBase<CActvLoginRewardGroup, CActvLoginRewardGroupCfg, int>, IConfig<CActvLoginRewardGroupCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvLoginRewardGroup.bytes";
         public const string FileName = "ActvLoginRewardGroup.bytes";

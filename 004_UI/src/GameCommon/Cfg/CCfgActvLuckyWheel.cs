@@ -88,7 +88,7 @@ namespace GameCommon.Cfg
     /// The lucky wheel table keyed by ID.
     /// </summary>
     public sealed class CActvLuckyWheel :
-        ConfigBase<CActvLuckyWheel, CActvLuckyWheelCfg, int>
+        ConfigBase<CActvLuckyWheel, CActvLuckyWheelCfg, int>, IConfig<CActvLuckyWheelCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvLuckyWheel.bytes";
         public const string FileName = "ActvLuckyWheel.bytes";

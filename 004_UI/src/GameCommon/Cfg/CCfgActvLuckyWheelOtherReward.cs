@@ -45,7 +45,7 @@ namespace GameCommon.Cfg
     /// The extra reward table: rows by ID, lists of IDs keyed by int, and an int-to-int map.
     /// </summary>
     public sealed class CActvLuckyWheelOtherReward :
-        ConfigBase<CActvLuckyWheelOtherReward, CActvLuckyWheelOtherRewardCfg, int>
+        ConfigBase<CActvLuckyWheelOtherReward, CActvLuckyWheelOtherRewardCfg, int>, IConfig<CActvLuckyWheelOtherRewardCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvLuckyWheelOtherReward.bytes";
         public const string FileName = "ActvLuckyWheelOtherReward.bytes";

@@ -11,7 +11,7 @@ using GameCommon.Pool;
 /// </summary>
 namespace GameCommon.Cfg
 {
-    public sealed partial class CChainPack : ConfigBase<CChainPack, CChainPackCfg, int>
+    public sealed partial class CChainPack : ConfigBase<CChainPack, CChainPackCfg, int>, IConfig<CChainPackCfg, int>
     {
         /// <summary>
         /// Path used by Instance and Reload.

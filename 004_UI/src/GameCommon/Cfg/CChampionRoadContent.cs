@@ -11,7 +11,7 @@ using GameCommon.Pool;
 /// </summary>
 namespace GameCommon.Cfg
 {
-    public sealed partial class CChampionRoadContent : ConfigBase<CChampionRoadContent, CChampionRoadContentCfg, int>
+    public sealed partial class CChampionRoadContent : ConfigBase<CChampionRoadContent, CChampionRoadContentCfg, int>, IConfig<CChampionRoadContentCfg, int>
     {
         /// <summary>
         /// Path used by Instance and Reload.

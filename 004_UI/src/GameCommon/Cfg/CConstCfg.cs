@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using GARBEZO.Database;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Network;
 using Google.Protobuf.Collections;
 using pbc = global::Google.Protobuf.Collections;
 using scg = global::System.Collections.Generic;

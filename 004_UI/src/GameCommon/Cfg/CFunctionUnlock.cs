@@ -7,7 +7,7 @@ namespace GameCommon.Cfg
     /// Root table for feature unlocks, parsed from one protobuf message whose top-level fields are
     /// the row count, the ID-keyed rows and several ID lists.
     /// </summary>
-    public sealed class CFunctionUnlock : ConfigBase<CFunctionUnlock, CFunctionUnlockCfg, int>
+    public sealed class CFunctionUnlock : ConfigBase<CFunctionUnlock, CFunctionUnlockCfg, int>, IConfig<CFunctionUnlockCfg, int>
     {
         public int CfgCount { get; }
         public const string AssetPath = "Assets/Res/Config/ProtoGen/FunctionUnlock.bytes";

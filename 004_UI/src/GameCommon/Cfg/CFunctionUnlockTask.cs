@@ -7,7 +7,7 @@ namespace GameCommon.Cfg
     /// Table of tasks that gate feature unlocks, keyed by task ID; same layout and rules as the
     /// feature-unlock table.
     /// </summary>
-    public sealed class CFunctionUnlockTask : ConfigBase<CFunctionUnlockTask, CFunctionUnlockTaskCfg, int>
+    public sealed class CFunctionUnlockTask : ConfigBase<CFunctionUnlockTask, CFunctionUnlockTaskCfg, int>, IConfig<CFunctionUnlockTaskCfg, int>
     {
         public int CfgCount { get; }
         public const string AssetPath = "Assets/Res/Config/ProtoGen/FunctionUnlockTask.bytes";

@@ -7,7 +7,7 @@ namespace GameCommon.Cfg
     /// Furniture table: rows keyed by furniture ID plus several int-to-int lookup maps parsed
     /// alongside.
     /// </summary>
-    public sealed class CFurnitureDecorate : ConfigBase<CFurnitureDecorate, CFurnitureDecorateCfg, int>
+    public sealed class CFurnitureDecorate : ConfigBase<CFurnitureDecorate, CFurnitureDecorateCfg, int>, IConfig<CFurnitureDecorateCfg, int>
     {
         public int CfgCount { get; }
         public const string AssetPath = "Assets/Res/Config/ProtoGen/FurnitureDecorate.bytes";

@@ -13,7 +13,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 装修 - 皮肤
     /// </summary>
-    public sealed class CFurnitureDecorateSkin : ConfigBase<CFurnitureDecorateSkin, CFurnitureDecorateSkinCfg, int>
+    public sealed class CFurnitureDecorateSkin : ConfigBase<CFurnitureDecorateSkin, CFurnitureDecorateSkinCfg, int>, IConfig<CFurnitureDecorateSkinCfg, int>
     {
         /// <summary>
         /// Asset path the table is loaded from by Instance and Reload; FileName below is the bare

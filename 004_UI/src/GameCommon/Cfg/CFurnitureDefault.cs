@@ -13,7 +13,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 装修 - 家具默认位置
     /// </summary>
-    public sealed class CFurnitureDefault : ConfigBase<CFurnitureDefault, CFurnitureDefaultCfg, int>
+    public sealed class CFurnitureDefault : ConfigBase<CFurnitureDefault, CFurnitureDefaultCfg, int>, IConfig<CFurnitureDefaultCfg, int>
     {
         /// <summary>
         /// Asset path used by Instance and Reload.

@@ -11,7 +11,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 装修 - 家具等级分组
     /// </summary>
-    public sealed class CFurnitureLv : ConfigBase<CFurnitureLv, CFurnitureLvCfg, int>
+    public sealed class CFurnitureLv : ConfigBase<CFurnitureLv, CFurnitureLvCfg, int>, IConfig<CFurnitureLvCfg, int>
     {
         /// <summary>
         /// Asset path used by Instance and Reload.

@@ -14,7 +14,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 装修 - 皮肤
     /// </summary>
-    public sealed class CFurnitureSkin : ConfigBase<CFurnitureSkin, CFurnitureSkinCfg, int>
+    public sealed class CFurnitureSkin : ConfigBase<CFurnitureSkin, CFurnitureSkinCfg, int>, IConfig<CFurnitureSkinCfg, int>
     {
         /// <summary>
         /// Asset path used by Instance and Reload.

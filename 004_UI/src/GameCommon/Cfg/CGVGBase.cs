@@ -7,7 +7,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// Base data for guild battles keyed by ID, in the same layout as the guide tables.
 	/// </summary>
-	public sealed class CGVGBase : ConfigBase<CGVGBase, CGVGBaseCfg, int>
+	public sealed class CGVGBase : ConfigBase<CGVGBase, CGVGBaseCfg, int>, IConfig<CGVGBaseCfg, int>
 	{
 		public const string AssetPath = @"Assets/Res/Config/ProtoGen/GVGBase.bytes";
 

@@ -11,7 +11,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 战斗模式表
     /// </summary>
-    public sealed class CGameScenes : ConfigBase<CGameScenes, CGameScenesCfg, int>
+    public sealed class CGameScenes : ConfigBase<CGameScenes, CGameScenesCfg, int>, IConfig<CGameScenesCfg, int>
     {
         /// <summary>
         /// Asset path used by Instance and Reload.

@@ -11,7 +11,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 游戏随机tips
     /// </summary>
-    public sealed class CGameTips : ConfigBase<CGameTips, CGameTipsCfg, int>
+    public sealed class CGameTips : ConfigBase<CGameTips, CGameTipsCfg, int>, IConfig<CGameTipsCfg, int>
     {
         /// <summary>
         /// Asset path used by Instance and Reload.

@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
 	/// Holds the chapter table keyed by ID, plus the first and last chapter IDs read from the same
 	/// file.
 	/// </summary>
-	public sealed class CGuideChapter : ConfigBase<CGuideChapter, CGuideChapterCfg, int>
+	public sealed class CGuideChapter : ConfigBase<CGuideChapter, CGuideChapterCfg, int>, IConfig<CGuideChapterCfg, int>
 	{
 		public const string AssetPath = @"Assets/Res/Config/ProtoGen/GuideChapter.bytes";
 

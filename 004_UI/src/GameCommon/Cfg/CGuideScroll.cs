@@ -7,7 +7,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// Scroll tips keyed by ID, with two per-group indexes read alongside them.
 	/// </summary>
-	public sealed class CGuideScroll : ConfigBase<CGuideScroll, CGuideScrollCfg, int>
+	public sealed class CGuideScroll : ConfigBase<CGuideScroll, CGuideScrollCfg, int>, IConfig<CGuideScrollCfg, int>
 	{
 		public const string AssetPath = @"Assets/Res/Config/ProtoGen/GuideScroll.bytes";
 

@@ -7,7 +7,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// On-screen target table keyed by ID, with no secondary index.
 	/// </summary>
-	public sealed class CGuideTarget : ConfigBase<CGuideTarget, CGuideTargetCfg, int>
+	public sealed class CGuideTarget : ConfigBase<CGuideTarget, CGuideTargetCfg, int>, IConfig<CGuideTargetCfg, int>
 	{
 		public const string AssetPath = @"Assets/Res/Config/ProtoGen/GuideTarget.bytes";
 

@@ -7,7 +7,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// Guide tasks keyed by ID, plus a lookup from a task group to its task IDs.
 	/// </summary>
-	public sealed class CGuideTask : ConfigBase<CGuideTask, CGuideTaskCfg, int>
+	public sealed class CGuideTask : ConfigBase<CGuideTask, CGuideTaskCfg, int>, IConfig<CGuideTaskCfg, int>
 	{
 		public const string AssetPath = @"Assets/Res/Config/ProtoGen/GuideTask.bytes";
 

@@ -7,7 +7,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// Guide triggers keyed by ID, with TriggerIDs grouping trigger IDs under an int key.
 	/// </summary>
-	public sealed class CGuideTrigger : ConfigBase<CGuideTrigger, CGuideTriggerCfg, int>
+	public sealed class CGuideTrigger : ConfigBase<CGuideTrigger, CGuideTriggerCfg, int>, IConfig<CGuideTriggerCfg, int>
 	{
 		public const string AssetPath = @"Assets/Res/Config/ProtoGen/GuideTrigger.bytes";
 

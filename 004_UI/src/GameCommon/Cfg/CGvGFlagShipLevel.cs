@@ -7,7 +7,7 @@ namespace GameCommon.Cfg {
     /// The flagship level table, keyed by level ID, built lazily from the bytes asset on first
     /// access.
     /// </summary>
-    public sealed class CGvGFlagShipLevel : ConfigBase<CGvGFlagShipLevel, CGvGFlagShipLevelCfg, int>
+    public sealed class CGvGFlagShipLevel : ConfigBase<CGvGFlagShipLevel, CGvGFlagShipLevelCfg, int>, IConfig<CGvGFlagShipLevelCfg, int>
     {
         /// <summary>
         /// Assets/Res/Config/ProtoGen/GvGFlagShipLevel.bytes

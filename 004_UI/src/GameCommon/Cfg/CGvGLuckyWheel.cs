@@ -6,7 +6,7 @@ namespace GameCommon.Cfg {
     /// <summary>
     /// The lucky wheel table, keyed by wheel ID, with a flat list of every ticket item ID.
     /// </summary>
-    public sealed class CGvGLuckyWheel : ConfigBase<CGvGLuckyWheel, CGvGLuckyWheelCfg, int>
+    public sealed class CGvGLuckyWheel : ConfigBase<CGvGLuckyWheel, CGvGLuckyWheelCfg, int>, IConfig<CGvGLuckyWheelCfg, int>
     {
         /// <summary>
         /// Assets/Res/Config/ProtoGen/GvGLuckyWheel.bytes

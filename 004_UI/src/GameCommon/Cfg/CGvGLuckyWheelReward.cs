@@ -7,7 +7,7 @@ namespace GameCommon.Cfg {
     /// The lucky wheel reward table, plus index maps from ID to int lists that are stored in the
     /// asset rather than built here.
     /// </summary>
-    public sealed class CGvGLuckyWheelReward : ConfigBase<CGvGLuckyWheelReward, CGvGLuckyWheelRewardCfg, int>
+    public sealed class CGvGLuckyWheelReward : ConfigBase<CGvGLuckyWheelReward, CGvGLuckyWheelRewardCfg, int>, IConfig<CGvGLuckyWheelRewardCfg, int>
     {
         /// <summary>
         /// Assets/Res/Config/ProtoGen/GvGLuckyWheelReward.bytes

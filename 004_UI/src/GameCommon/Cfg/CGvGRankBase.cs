@@ -6,7 +6,7 @@ namespace GameCommon.Cfg {
     /// <summary>
     /// The rank stage table, keyed by stage ID, plus an ID list stored in the asset.
     /// </summary>
-    public sealed class CGvGRankBase : ConfigBase<CGvGRankBase, CGvGRankBaseCfg, int>
+    public sealed class CGvGRankBase : ConfigBase<CGvGRankBase, CGvGRankBaseCfg, int>, IConfig<CGvGRankBaseCfg, int>
     {
         /// <summary>
         /// Assets/Res/Config/ProtoGen/GvGRankBase.bytes

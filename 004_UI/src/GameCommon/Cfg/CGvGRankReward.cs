@@ -6,7 +6,7 @@ namespace GameCommon.Cfg {
     /// <summary>
     /// The rank reward table keyed by reward ID, plus group ID to list maps stored in the asset.
     /// </summary>
-    public sealed class CGvGRankReward : ConfigBase<CGvGRankReward, CGvGRankRewardCfg, int>
+    public sealed class CGvGRankReward : ConfigBase<CGvGRankReward, CGvGRankRewardCfg, int>, IConfig<CGvGRankRewardCfg, int>
     {
         /// <summary>
         /// Assets/Res/Config/ProtoGen/GvGRankReward.bytes

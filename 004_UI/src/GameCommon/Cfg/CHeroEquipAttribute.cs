@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GARBEZO;
-using GARBEZO.CPlayer;
 using Owner = GameCommon.Cfg.CHeroEquipAttribute;
 
 
@@ -12,7 +11,7 @@ namespace GameCommon.Cfg
     /// 武将装备附魔
     /// </summary>
     public sealed class CHeroEquipAttribute :
-        ConfigBase<CHeroEquipAttribute, CHeroEquipAttributeCfg, int>
+        ConfigBase<CHeroEquipAttribute, CHeroEquipAttributeCfg, int>, IConfig<CHeroEquipAttributeCfg, int>
     {
         /// <summary>
         /// AssetPath is the one used for loading; FileName is not read in this class.

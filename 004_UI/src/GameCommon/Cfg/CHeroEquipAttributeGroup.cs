@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GARBEZO;
-using GARBEZO.CPlayer;
 using Owner = GameCommon.Cfg.CHeroEquipAttributeGroup;
 
 
@@ -14,7 +13,7 @@ namespace GameCommon.Cfg
     /// 武将装备附魔属性组
     /// </summary>
     public sealed class CHeroEquipAttributeGroup :
-        ConfigBase<CHeroEquipAttributeGroup, CHeroEquipAttributeGroupCfg, int>
+        ConfigBase<CHeroEquipAttributeGroup, CHeroEquipAttributeGroupCfg, int>, IConfig<CHeroEquipAttributeGroupCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/HeroEquipAttributeGroup.bytes";
         public const string FileName = "HeroEquipAttributeGroup.bytes";

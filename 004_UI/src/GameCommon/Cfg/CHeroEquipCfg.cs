@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GARBEZO;
 using GameCommon.Pool;
-using GARBEZO.CPlayer;
 using Owner = GameCommon.Cfg.CHeroEquipCfg;
 
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GARBEZO;
-using GARBEZO.CPlayer;
 using Owner = GameCommon.Cfg.CHeroEquipEnchantmentUpgrade;
 
 
@@ -12,7 +11,7 @@ namespace GameCommon.Cfg
     /// 武将装备附魔强化表
     /// </summary>
     public sealed class CHeroEquipEnchantmentUpgrade :
-        ConfigBase<CHeroEquipEnchantmentUpgrade, CHeroEquipEnchantmentUpgradeCfg, int>
+        ConfigBase<CHeroEquipEnchantmentUpgrade, CHeroEquipEnchantmentUpgradeCfg, int>, IConfig<CHeroEquipEnchantmentUpgradeCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/HeroEquipEnchantmentUpgrade.bytes";
         public const string FileName = "HeroEquipEnchantmentUpgrade.bytes";

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GARBEZO;
 using GameCommon.Pool;
-using GARBEZO.CPlayer;
 using Owner = GameCommon.Cfg.CHeroEquipLevel;
 
 
@@ -13,7 +12,7 @@ namespace GameCommon.Cfg
     /// 武将装备升级表
     /// </summary>
     public sealed class CHeroEquipLevel :
-        ConfigBase<CHeroEquipLevel, CHeroEquipLevelCfg, int>
+        ConfigBase<CHeroEquipLevel, CHeroEquipLevelCfg, int>, IConfig<CHeroEquipLevelCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/HeroEquipLevel.bytes";
         public const string FileName = "HeroEquipLevel.bytes";

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GARBEZO;
 using GameCommon.Pool;
-using GARBEZO.CPlayer;
 using Owner = GameCommon.Cfg.CHeroEquipSlot;
 
 
@@ -15,7 +14,7 @@ namespace GameCommon.Cfg
     /// 武将装备槽位经验表
     /// </summary>
     public sealed class CHeroEquipSlot :
-        ConfigBase<CHeroEquipSlot, CHeroEquipSlotCfg, int>
+        ConfigBase<CHeroEquipSlot, CHeroEquipSlotCfg, int>, IConfig<CHeroEquipSlotCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/HeroEquipSlot.bytes";
         public const string FileName = "HeroEquipSlot.bytes";

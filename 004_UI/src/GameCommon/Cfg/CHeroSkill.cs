@@ -14,7 +14,7 @@ namespace GameCommon.Cfg
     /// Skill table, loaded once from HeroSkill.bytes and built into read-only maps keyed by skill
     /// id.
     /// </summary>
-    public sealed class CHeroSkill : ConfigBase<CHeroSkill, CHeroSkillCfg, int>
+    public sealed class CHeroSkill : ConfigBase<CHeroSkill, CHeroSkillCfg, int>, IConfig<CHeroSkillCfg, int>
     {
         #region FIELDS
         /// <summary>

@@ -13,7 +13,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Skill info table from HeroSkillInfo.bytes: rows keyed by id plus several id lists.
     /// </summary>
-    public sealed class CHeroSkillInfo : ConfigBase<CHeroSkillInfo, CHeroSkillInfoCfg, int>
+    public sealed class CHeroSkillInfo : ConfigBase<CHeroSkillInfo, CHeroSkillInfoCfg, int>, IConfig<CHeroSkillInfoCfg, int>
     {
         #region FIELDS
         /// <summary>

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using GameCommon;
 using GARBEZO;
-using GARBEZO.Threading.Tasks;
 using Cysharp.Text;
 using GameCommon.Cfg;
 using GameCommon.Pool;

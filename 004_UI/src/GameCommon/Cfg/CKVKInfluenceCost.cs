@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
 using GameCommon.Pool;
 using GameCommon.Cfg;
-using GameCommon.Cfg.Datas;
-using GameCommon.Cfg.Wrapper;
 
 namespace GameCommon.Cfg
 {
@@ -11,7 +9,7 @@ namespace GameCommon.Cfg
     /// Table of influence costs keyed by ID, read once from packed protobuf data and cached in a
     /// static instance.
     /// </summary>
-    public sealed class CKVKInfluenceCost : ConfigBase<CKVKInfluenceCost, CKVKInfluenceCostCfg, int>
+    public sealed class CKVKInfluenceCost : ConfigBase<CKVKInfluenceCost, CKVKInfluenceCostCfg, int>, IConfig<CKVKInfluenceCostCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/KVKInfluenceCost.bytes";
         public const string FileName = "KVKInfluenceCost.bytes";

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
 using GameCommon.Pool;
 using GameCommon.Cfg;
-using GameCommon.Cfg.Datas;
-using GameCommon.Cfg.Wrapper;
 
 namespace GameCommon.Cfg
 {
@@ -11,7 +9,7 @@ namespace GameCommon.Cfg
     /// Detail-level table with two extra indexes, ID2LODs and LOD2IDs, both stored in the data
     /// rather than built at load time.
     /// </summary>
-    public sealed class CKVKLODShow : ConfigBase<CKVKLODShow, CKVKLODShowCfg, int>
+    public sealed class CKVKLODShow : ConfigBase<CKVKLODShow, CKVKLODShowCfg, int>, IConfig<CKVKLODShowCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/KVKLODShow.bytes";
         public const string FileName = "KVKLODShow.bytes";

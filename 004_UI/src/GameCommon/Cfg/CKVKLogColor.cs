@@ -2,15 +2,13 @@ using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
 using GameCommon.Pool;
 using GameCommon.Cfg;
-using GameCommon.Cfg.Datas;
-using GameCommon.Cfg.Wrapper;
 
 namespace GameCommon.Cfg
 {
     /// <summary>
     /// Log colour table keyed by ID, with a single row map and no extra indexes.
     /// </summary>
-    public sealed class CKVKLogColor : ConfigBase<CKVKLogColor, CKVKLogColorCfg, int>
+    public sealed class CKVKLogColor : ConfigBase<CKVKLogColor, CKVKLogColorCfg, int>, IConfig<CKVKLogColorCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/KVKLogColor.bytes";
         public const string FileName = "KVKLogColor.bytes";

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
 using GameCommon.Pool;
 using GameCommon.Cfg;
-using GameCommon.Cfg.Datas;
-using GameCommon.Cfg.Wrapper;
 
 namespace GameCommon.Cfg
 {
@@ -11,7 +9,7 @@ namespace GameCommon.Cfg
     /// Map log table. Row text is not stored in the data and is looked up through a key built from
     /// the row ID.
     /// </summary>
-    public sealed class CKVKMapLog : ConfigBase<CKVKMapLog, CKVKMapLogCfg, int>
+    public sealed class CKVKMapLog : ConfigBase<CKVKMapLog, CKVKMapLogCfg, int>, IConfig<CKVKMapLogCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/KVKMapLog.bytes";
         public const string FileName = "KVKMapLog.bytes";

@@ -2,15 +2,13 @@ using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
 using GameCommon.Pool;
 using GameCommon.Cfg;
-using GameCommon.Cfg.Datas;
-using GameCommon.Cfg.Wrapper;
 
 namespace GameCommon.Cfg
 {
     /// <summary>
     /// Monster group table keyed by ID. Each row holds a level list and two int-to-int maps.
     /// </summary>
-    public sealed class CKVKMonsterGroup : ConfigBase<CKVKMonsterGroup, CKVKMonsterGroupCfg, int>
+    public sealed class CKVKMonsterGroup : ConfigBase<CKVKMonsterGroup, CKVKMonsterGroupCfg, int>, IConfig<CKVKMonsterGroupCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/KVKMonsterGroup.bytes";
         public const string FileName = "KVKMonsterGroup.bytes";

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
 using GameCommon.Pool;
 using GameCommon.Cfg;
-using GameCommon.Cfg.Datas;
-using GameCommon.Cfg.Wrapper;
 
 namespace GameCommon.Cfg
 {
@@ -11,7 +9,7 @@ namespace GameCommon.Cfg
     /// Monster group refresh table with two indexes: ContentIndexIds maps to id lists and
     /// ContentMinVal maps to ints.
     /// </summary>
-    public sealed class CKVKMonsterGroupRefresh : ConfigBase<CKVKMonsterGroupRefresh, CKVKMonsterGroupRefreshCfg, int>
+    public sealed class CKVKMonsterGroupRefresh : ConfigBase<CKVKMonsterGroupRefresh, CKVKMonsterGroupRefreshCfg, int>, IConfig<CKVKMonsterGroupRefreshCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/KVKMonsterGroupRefresh.bytes";
         public const string FileName = "KVKMonsterGroupRefresh.bytes";

@@ -6,7 +6,7 @@ namespace GameCommon.Cfg {
     /// <summary>
     /// Table of territory colours keyed by ID. It loads lazily from KVKTerritoryColor.bytes.
     /// </summary>
-    public sealed class CKVKTerritoryColor : ConfigBase<CKVKTerritoryColor, CKVKTerritoryColorCfg, int>{
+    public sealed class CKVKTerritoryColor : ConfigBase<CKVKTerritoryColor, CKVKTerritoryColorCfg, int>, IConfig<CKVKTerritoryColorCfg, int>{
         public const string AssetPath = "Assets/Res/Config/ProtoGen/KVKTerritoryColor.bytes";
         public const string FileName = "KVKTerritoryColor.bytes";
         private static CKVKTerritoryColor sInstance = null;

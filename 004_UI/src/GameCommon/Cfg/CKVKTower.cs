@@ -7,7 +7,7 @@ namespace GameCommon.Cfg {
     /// Table of towers keyed by ID. It also carries MaxLevel, which is 0 if the data has no field
     /// 3.
     /// </summary>
-    public sealed class CKVKTower : ConfigBase<CKVKTower, CKVKTowerCfg, int>{
+    public sealed class CKVKTower : ConfigBase<CKVKTower, CKVKTowerCfg, int>, IConfig<CKVKTowerCfg, int>{
         public const string AssetPath = "Assets/Res/Config/ProtoGen/KVKTower.bytes";
         public const string FileName = "KVKTower.bytes";
         private static CKVKTower sInstance = null;

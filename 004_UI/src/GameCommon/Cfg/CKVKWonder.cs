@@ -6,7 +6,7 @@ namespace GameCommon.Cfg {
     /// <summary>
     /// Table of wonders keyed by ID. It loads lazily from KVKWonder.bytes.
     /// </summary>
-    public sealed class CKVKWonder : ConfigBase<CKVKWonder, CKVKWonderCfg, int>{
+    public sealed class CKVKWonder : ConfigBase<CKVKWonder, CKVKWonderCfg, int>, IConfig<CKVKWonderCfg, int>{
         public const string AssetPath = "Assets/Res/Config/ProtoGen/KVKWonder.bytes";
         public const string FileName = "KVKWonder.bytes";
         private static CKVKWonder sInstance = null;

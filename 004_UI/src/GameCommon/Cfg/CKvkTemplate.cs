@@ -7,7 +7,7 @@ namespace GameCommon.Cfg {
     /// Table of season templates keyed by ID. It is built once from KvkTemplate.bytes and then
     /// shared.
     /// </summary>
-    public sealed class CKvkTemplate : ConfigBase<CKvkTemplate, CKvkTemplateCfg, int>{
+    public sealed class CKvkTemplate : ConfigBase<CKvkTemplate, CKvkTemplateCfg, int>, IConfig<CKvkTemplateCfg, int>{
         public const string AssetPath = "Assets/Res/Config/ProtoGen/KvkTemplate.bytes";
         public const string FileName = "KvkTemplate.bytes";
         private static CKvkTemplate sInstance = null;

@@ -7,7 +7,7 @@ namespace GameCommon.Cfg {
     /// Condition table keyed by ID. It also holds Group2ItemIds, a second map parsed from field 3
     /// of the same data.
     /// </summary>
-    public sealed class CLightConditionGroup : ConfigBase<CLightConditionGroup, CLightConditionGroupCfg, int>{
+    public sealed class CLightConditionGroup : ConfigBase<CLightConditionGroup, CLightConditionGroupCfg, int>, IConfig<CLightConditionGroupCfg, int>{
         public const string AssetPath = "Assets/Res/Config/ProtoGen/LightConditionGroup.bytes";
         public const string FileName = "LightConditionGroup.bytes";
         private static CLightConditionGroup sInstance = null;

@@ -6,7 +6,7 @@ namespace GameCommon.Cfg {
     /// <summary>
     /// Level table keyed by ID. It also holds SortIdList in the order it is stored in the data.
     /// </summary>
-    public sealed class CLightPointsLevel : ConfigBase<CLightPointsLevel, CLightPointsLevelCfg, int>{
+    public sealed class CLightPointsLevel : ConfigBase<CLightPointsLevel, CLightPointsLevelCfg, int>, IConfig<CLightPointsLevelCfg, int>{
         public const string AssetPath = "Assets/Res/Config/ProtoGen/LightPointsLevel.bytes";
         public const string FileName = "LightPointsLevel.bytes";
         private static CLightPointsLevel sInstance = null;

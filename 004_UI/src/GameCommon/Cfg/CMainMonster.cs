@@ -13,7 +13,7 @@ namespace GameCommon.Cfg
     ///主线交互
     /// </summary>
     [GeneratedCode("MainMonster.Config", null)]
-    public sealed class CMainMonster : ConfigBase<CMainMonster, CMainMonsterCfg, int>
+    public sealed class CMainMonster : ConfigBase<CMainMonster, CMainMonsterCfg, int>, IConfig<CMainMonsterCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/MainMonster.bytes";
         public const string FileName = "MainMonster.bytes";

@@ -14,7 +14,7 @@ namespace GameCommon.Cfg
     ///地图区域自己的配置表
     /// </summary>
     [GeneratedCode("Map.Config", null)]
-    public sealed class CMap : ConfigBase<CMap, CMapCfg, int>
+    public sealed class CMap : ConfigBase<CMap, CMapCfg, int>, IConfig<CMapCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/Map.bytes";
         public const string FileName = "Map.bytes";

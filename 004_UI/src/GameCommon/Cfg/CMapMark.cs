@@ -13,7 +13,7 @@ namespace GameCommon.Cfg
     ///地图标记
     /// </summary>
     [GeneratedCode("MapMark.Config", null)]
-    public sealed class CMapMark : ConfigBase<CMapMark, CMapMarkCfg, int>
+    public sealed class CMapMark : ConfigBase<CMapMark, CMapMarkCfg, int>, IConfig<CMapMarkCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/MapMark.bytes";
         public const string FileName = "MapMark.bytes";

@@ -14,7 +14,7 @@ namespace GameCommon.Cfg
     ///pb和enum一定是int
     /// </summary>
     [GeneratedCode("MapMerge.Config", null)]
-    public sealed class CMapMerge : ConfigBase<CMapMerge, CMapMergeCfg, int>
+    public sealed class CMapMerge : ConfigBase<CMapMerge, CMapMergeCfg, int>, IConfig<CMapMergeCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/MapMerge.bytes";
         public const string FileName = "MapMerge.bytes";

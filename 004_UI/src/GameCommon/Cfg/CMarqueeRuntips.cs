@@ -13,7 +13,7 @@ namespace GameCommon.Cfg
     ///表现类型表
     /// </summary>
     [GeneratedCode("MarqueeRuntips.Config", null)]
-    public sealed class CMarqueeRuntips : ConfigBase<CMarqueeRuntips, CMarqueeRuntipsCfg, int>
+    public sealed class CMarqueeRuntips : ConfigBase<CMarqueeRuntips, CMarqueeRuntipsCfg, int>, IConfig<CMarqueeRuntipsCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/MarqueeRuntips.bytes";
         public const string FileName = "MarqueeRuntips.bytes";

@@ -2,7 +2,6 @@
 using GARBEZO;
 using System.Collections.Generic;
 using GameCommon.Pool;
-using GARBEZO.Pool;
 using IEnumerable = System.Collections.IEnumerable;
 using IEnumerator = System.Collections.IEnumerator;
 using GARBEZO.Google.Protobuf;
@@ -12,7 +11,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 个性化头像框
     /// </summary>
-    public sealed class CPersonalizeAvatarFrameCfg : ConfigBase<CPersonalizeAvatarFrameCfg, CPersonalizeAvatarFrameCfgCfg, int>
+    public sealed class CPersonalizeAvatarFrameCfg : ConfigBase<CPersonalizeAvatarFrameCfg, CPersonalizeAvatarFrameCfgCfg, int>, IConfig<CPersonalizeAvatarFrameCfgCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/PersonalizeAvatarFrameCfg.bytes";
         public const string FileName = "PersonalizeAvatarFrameCfg.bytes";

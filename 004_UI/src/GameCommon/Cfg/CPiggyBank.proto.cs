@@ -2,7 +2,6 @@
 using GARBEZO;
 using System.Collections.Generic;
 using GameCommon.Pool;
-using GARBEZO.Pool;
 using IEnumerable = System.Collections.IEnumerable;
 using IEnumerator = System.Collections.IEnumerator;
 using GARBEZO.Google.Protobuf;
@@ -12,7 +11,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 折扣礼包
     /// </summary>
-    public sealed class CPiggyBank : ConfigBase<CPiggyBank, CPiggyBankCfg, int>
+    public sealed class CPiggyBank : ConfigBase<CPiggyBank, CPiggyBankCfg, int>, IConfig<CPiggyBankCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/PiggyBank.bytes";
         public const string FileName = "PiggyBank.bytes";

@@ -2,7 +2,6 @@
 using GARBEZO;
 using System.Collections.Generic;
 using GameCommon.Pool;
-using GARBEZO.Pool;
 using IEnumerable = System.Collections.IEnumerable;
 using IEnumerator = System.Collections.IEnumerator;
 using GARBEZO.Google.Protobuf;
@@ -12,7 +11,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 海盗劫持配置表
     /// </summary>
-    public sealed class CPirateInvasion : ConfigBase<CPirateInvasion, CPirateInvasionCfg, int>
+    public sealed class CPirateInvasion : ConfigBase<CPirateInvasion, CPirateInvasionCfg, int>, IConfig<CPirateInvasionCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/PirateInvasion.bytes";
         public const string FileName = "PirateInvasion.bytes";

@@ -2,7 +2,6 @@
 using GARBEZO;
 using System.Collections.Generic;
 using GameCommon.Pool;
-using GARBEZO.Pool;
 using IEnumerable = System.Collections.IEnumerable;
 using IEnumerator = System.Collections.IEnumerator;
 using GARBEZO.Google.Protobuf;
@@ -12,7 +11,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 海盗语音库配置
     /// </summary>
-    public sealed class CPlayerDialogue : ConfigBase<CPlayerDialogue, CPlayerDialogueCfg, int>
+    public sealed class CPlayerDialogue : ConfigBase<CPlayerDialogue, CPlayerDialogueCfg, int>, IConfig<CPlayerDialogueCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/PlayerDialogue.bytes";
         public const string FileName = "PlayerDialogue.bytes";

@@ -2,7 +2,6 @@
 using GARBEZO;
 using System.Collections.Generic;
 using GameCommon.Pool;
-using GARBEZO.Pool;
 using IEnumerable = System.Collections.IEnumerable;
 using IEnumerator = System.Collections.IEnumerator;
 using GARBEZO.Google.Protobuf;
@@ -12,7 +11,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 海盗头衔配置表
     /// </summary>
-    public sealed class CPlayerTitle : ConfigBase<CPlayerTitle, CPlayerTitleCfg, int>
+    public sealed class CPlayerTitle : ConfigBase<CPlayerTitle, CPlayerTitleCfg, int>, IConfig<CPlayerTitleCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/PlayerTitle.bytes";
         public const string FileName = "PlayerTitle.bytes";

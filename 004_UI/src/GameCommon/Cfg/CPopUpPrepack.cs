@@ -9,7 +9,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Table of pop-up pack lists keyed by int, loaded lazily from AssetPath on first access.
     /// </summary>
-    public sealed class CPopUpPrepack : ConfigBase<CPopUpPrepack, CPopUpPrepackCfg, int>
+    public sealed class CPopUpPrepack : ConfigBase<CPopUpPrepack, CPopUpPrepackCfg, int>, IConfig<CPopUpPrepackCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/PopUpPrepack.bytes";
         public const string FileName = "PopUpPrepack.bytes";

@@ -4,7 +4,6 @@ using System;
 using GameCommon.Pool;
 using GARBEZO;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Assets;
 using DynamicObject = System.Object;
 // ReSharper disable All
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using GameCommon.Pool;
 using GARBEZO;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Assets;
 using DynamicObject = System.Object;
 // ReSharper disable All
 

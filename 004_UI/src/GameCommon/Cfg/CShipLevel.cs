@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
 	/// Table of ship level rows keyed by id, plus per-key hero unlock rows and level and hero-count
 	/// caps, parsed from one protobuf message.
 	/// </summary>
-	public sealed class CShipLevel : ConfigBase<CShipLevel, CShipLevelCfg, int>
+	public sealed class CShipLevel : ConfigBase<CShipLevel, CShipLevelCfg, int>, IConfig<CShipLevelCfg, int>
 	{
 		private static CShipLevel sInstance;
 

@@ -7,7 +7,7 @@ namespace GameCommon.Cfg
 	/// Ship part table: rows by id, a part count, the ordered list of all ids and an unlock task
 	/// level.
 	/// </summary>
-	public sealed class CShipPart : ConfigBase<CShipPart, CShipPartCfg, int>
+	public sealed class CShipPart : ConfigBase<CShipPart, CShipPartCfg, int>, IConfig<CShipPartCfg, int>
 	{
 		private static CShipPart sInstance;
 

@@ -6,7 +6,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// Part detail table: rows by id, a part count and the ids in file order.
 	/// </summary>
-	public sealed class CShipPartsInfo : ConfigBase<CShipPartsInfo, CShipPartsInfoCfg, int>
+	public sealed class CShipPartsInfo : ConfigBase<CShipPartsInfo, CShipPartsInfoCfg, int>, IConfig<CShipPartsInfoCfg, int>
 	{
 		private static CShipPartsInfo sInstance;
 

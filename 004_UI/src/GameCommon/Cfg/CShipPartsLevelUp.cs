@@ -5,7 +5,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// Part level-up table: rows by id plus the highest level for each level-up group.
 	/// </summary>
-	public sealed class CShipPartsLevelUp : ConfigBase<CShipPartsLevelUp, CShipPartsLevelUpCfg, int>
+	public sealed class CShipPartsLevelUp : ConfigBase<CShipPartsLevelUp, CShipPartsLevelUpCfg, int>, IConfig<CShipPartsLevelUpCfg, int>
 	{
 		private static CShipPartsLevelUp sInstance;
 

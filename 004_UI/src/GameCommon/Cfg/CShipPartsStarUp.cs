@@ -5,7 +5,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// Part star-up table: rows keyed by id only.
 	/// </summary>
-	public sealed class CShipPartsStarUp : ConfigBase<CShipPartsStarUp, CShipPartsStarUpCfg, int>
+	public sealed class CShipPartsStarUp : ConfigBase<CShipPartsStarUp, CShipPartsStarUpCfg, int>, IConfig<CShipPartsStarUpCfg, int>
 	{
 		private static CShipPartsStarUp sInstance;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-using GARBEZO.Configuration.ProtoGen;
-using GARBEZO.Configuration;
 using GARBEZO.Google.Protobuf;
 
 using GameCommon.Pool;

@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 商店物品
     /// </summary>
-    public sealed class CShopItemCfg : ConfigBase<CShopItemCfg, CShopItemCfgCfg, int>
+    public sealed class CShopItemCfg : ConfigBase<CShopItemCfg, CShopItemCfgCfg, int>, IConfig<CShopItemCfgCfg, int>
     {
         /// <summary>
         /// ab包内的资源路径K

@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 展示条件组
     /// </summary>
-    public sealed class CShowConditionGroup : ConfigBase<CShowConditionGroup, CShowConditionGroupCfg, int>
+    public sealed class CShowConditionGroup : ConfigBase<CShowConditionGroup, CShowConditionGroupCfg, int>, IConfig<CShowConditionGroupCfg, int>
     {
         /// <summary>
         /// ab包内的资源路径K

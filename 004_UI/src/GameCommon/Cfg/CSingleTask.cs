@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 单项任务
     /// </summary>
-    public sealed class CSingleTask : ConfigBase<CSingleTask, CSingleTaskCfg, int>
+    public sealed class CSingleTask : ConfigBase<CSingleTask, CSingleTaskCfg, int>, IConfig<CSingleTaskCfg, int>
     {
         /// <summary>
         /// ab包内的资源路径K

@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 皮肤
     /// </summary>
-    public sealed class CSkin : ConfigBase<CSkin, CSkinCfg, int>
+    public sealed class CSkin : ConfigBase<CSkin, CSkinCfg, int>, IConfig<CSkinCfg, int>
     {
         /// <summary>
         /// ab包内的资源路径K

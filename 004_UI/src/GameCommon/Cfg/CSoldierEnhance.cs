@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using GARBEZO.Google.Protobuf;
-using GameCommon.Res;
 using GameCommon.Pool;
 
 namespace GameCommon.Cfg
@@ -9,7 +8,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 强化神器表
 	/// </summary>
-	public sealed class CSoldierEnhance : ConfigBase<CSoldierEnhance, CSoldierEnhanceCfg, int>
+	public sealed class CSoldierEnhance : ConfigBase<CSoldierEnhance, CSoldierEnhanceCfg, int>, IConfig<CSoldierEnhanceCfg, int>
 	{
 		/// <summary>
 		/// The table file is loaded from this path by CreateInstance on first use and again on

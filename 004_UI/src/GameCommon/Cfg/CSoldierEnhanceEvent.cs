@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using GARBEZO.Google.Protobuf;
-using GameCommon.Res;
 
 namespace GameCommon.Cfg
 {
 	/// <summary>
 	/// 研究可用事件表
 	/// </summary>
-	public sealed class CSoldierEnhanceEvent : ConfigBase<CSoldierEnhanceEvent, CSoldierEnhanceEventCfg, int>
+	public sealed class CSoldierEnhanceEvent : ConfigBase<CSoldierEnhanceEvent, CSoldierEnhanceEventCfg, int>, IConfig<CSoldierEnhanceEventCfg, int>
 	{
 		public const string AssetPath = "Assets/Res/Config/ProtoGen/SoldierEnhanceEvent.bytes";
 		public const string FileName = "SoldierEnhanceEvent.bytes";

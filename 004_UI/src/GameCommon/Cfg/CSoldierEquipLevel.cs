@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using GARBEZO.Google.Protobuf;
-using GameCommon.Res;
 using GameCommon.Pool;
 
 namespace GameCommon.Cfg
@@ -10,7 +9,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 神器装备表
 	/// </summary>
-	public sealed class CSoldierEquipLevel : ConfigBase<CSoldierEquipLevel, CSoldierEquipLevelCfg, int>
+	public sealed class CSoldierEquipLevel : ConfigBase<CSoldierEquipLevel, CSoldierEquipLevelCfg, int>, IConfig<CSoldierEquipLevelCfg, int>
 	{
 		public const string AssetPath = "Assets/Res/Config/ProtoGen/SoldierEquipLevel.bytes";
 		public const string FileName = "SoldierEquipLevel.bytes";

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using GARBEZO.Google.Protobuf;
-using GameCommon.Res;
 using GameCommon.Pool;
 
 namespace GameCommon.Cfg
@@ -9,7 +8,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 资源包表
 	/// </summary>
-	public sealed class CSoldierPack : ConfigBase<CSoldierPack, CSoldierPackCfg, int>
+	public sealed class CSoldierPack : ConfigBase<CSoldierPack, CSoldierPackCfg, int>, IConfig<CSoldierPackCfg, int>
 	{
 		/// <summary>
 		/// The table file is loaded from this path by CreateInstance on first use and again on

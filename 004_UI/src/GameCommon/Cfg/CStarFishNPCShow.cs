@@ -10,7 +10,7 @@ namespace GameCommon.Cfg
     /// Singleton table of trader display settings keyed by entry ID, plus per-group ID lists read
     /// from the same packed file.
     /// </summary>
-    public sealed class CStarFishNPCShow : ConfigBase<CStarFishNPCShow, CStarFishNPCShowCfg, int>
+    public sealed class CStarFishNPCShow : ConfigBase<CStarFishNPCShow, CStarFishNPCShowCfg, int>, IConfig<CStarFishNPCShowCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/StarFishNPCShow.bytes";
         public const string FileName = "StarFishNPCShow.bytes";
@@ -246,7 +246,7 @@ namespace GameCommon.Cfg
     /// Singleton table of price multiplier entries, plus parallel ID and weight lists read from the
     /// same file.
     /// </summary>
-    public sealed class CStarFishPriceMultiple : ConfigBase<CStarFishPriceMultiple, CStarFishPriceMultipleCfg, int>
+    public sealed class CStarFishPriceMultiple : ConfigBase<CStarFishPriceMultiple, CStarFishPriceMultipleCfg, int>, IConfig<CStarFishPriceMultipleCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/StarFishPriceMultiple.bytes";
         public const string FileName = "StarFishPriceMultiple.bytes";
@@ -426,7 +426,7 @@ using (ListPool<int>.Get(out var WeightsTmp_))
     /// Singleton table of dialogue line entries keyed by ID; the text itself is resolved by key,
     /// not stored in the file.
     /// </summary>
-    public sealed class CStarFishSpeech : ConfigBase<CStarFishSpeech, CStarFishSpeechCfg, int>
+    public sealed class CStarFishSpeech : ConfigBase<CStarFishSpeech, CStarFishSpeechCfg, int>, IConfig<CStarFishSpeechCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/StarFishSpeech.bytes";
         public const string FileName = "StarFishSpeech.bytes";

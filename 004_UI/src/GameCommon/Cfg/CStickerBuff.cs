@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Singleton table of sticker bonus entries keyed by ID.
     /// </summary>
-    public sealed class CStickerBuff : ConfigBase<CStickerBuff, CStickerBuffCfg, int>
+    public sealed class CStickerBuff : ConfigBase<CStickerBuff, CStickerBuffCfg, int>, IConfig<CStickerBuffCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/StickerBuff.bytes";
         public const string FileName = "StickerBuff.bytes";

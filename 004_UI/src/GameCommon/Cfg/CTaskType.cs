@@ -9,7 +9,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Singleton table of task type rules, plus four ID lists read from the same file.
     /// </summary>
-    public sealed class CTaskType : ConfigBase<CTaskType, CTaskTypeCfg, int>
+    public sealed class CTaskType : ConfigBase<CTaskType, CTaskTypeCfg, int>, IConfig<CTaskTypeCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/TaskType.bytes";
         public const string FileName = "TaskType.bytes";

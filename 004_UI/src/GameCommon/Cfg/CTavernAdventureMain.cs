@@ -8,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Singleton table of tavern adventure reward entries keyed by ID.
     /// </summary>
-    public sealed class CTavernAdventureMain : ConfigBase<CTavernAdventureMain, CTavernAdventureMainCfg, int>
+    public sealed class CTavernAdventureMain : ConfigBase<CTavernAdventureMain, CTavernAdventureMainCfg, int>, IConfig<CTavernAdventureMainCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/TavernAdventureMain.bytes";
         public const string FileName = "TavernAdventureMain.bytes";

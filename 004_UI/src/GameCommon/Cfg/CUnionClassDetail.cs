@@ -3,7 +3,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 公会班级职务权限表
     /// </summary>
-    public sealed class CUnionClassDetailCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
+    public sealed class CUnionClassDetailCfg : ICfgProtoBase
     {
         /// <summary>
         /// 常规构造函数（流式读取）
@@ -106,7 +106,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 公会职位表
     /// </summary>
-    public sealed class CUnionClassDetail : GARBEZO.ConfigBase<CUnionClassDetail, CUnionClassDetailCfg, int>
+    public sealed class CUnionClassDetail : ConfigBase<CUnionClassDetail, CUnionClassDetailCfg, int>, IConfig<CUnionClassDetailCfg, int>
     {
         /// <summary>
         /// 常规构造函数（流式读取）

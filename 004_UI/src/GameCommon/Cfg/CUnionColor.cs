@@ -3,7 +3,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 公会成员颜色表
     /// </summary>
-    public sealed class CUnionColorCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
+    public sealed class CUnionColorCfg : ICfgProtoBase
     {
         /// <summary>
         /// 常规构造函数（流式读取）
@@ -51,7 +51,7 @@ namespace GameCommon.Cfg
         public string Color { get; } = "";
         }
 
-    public sealed class CUnionColor : GARBEZO.ConfigBase<CUnionColor, CUnionColorCfg, int>
+    public sealed class CUnionColor : ConfigBase<CUnionColor, CUnionColorCfg, int>, IConfig<CUnionColorCfg, int>
     {
         /// <summary>
         /// 常规构造函数（流式读取）

@@ -3,7 +3,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 捐献配置表
     /// </summary>
-    public sealed class CUnionDonateCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
+    public sealed class CUnionDonateCfg : ICfgProtoBase
     {
         /// <summary>
         /// 常规构造函数（流式读取）
@@ -83,7 +83,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 捐献配置表
     /// </summary>
-    public sealed class CUnionDonate : GARBEZO.ConfigBase<CUnionDonate, CUnionDonateCfg, int>
+    public sealed class CUnionDonate : ConfigBase<CUnionDonate, CUnionDonateCfg, int>, IConfig<CUnionDonateCfg, int>
     {
         /// <summary>
         /// 常规构造函数（流式读取）

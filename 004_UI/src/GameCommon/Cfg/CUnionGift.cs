@@ -3,7 +3,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 公会赠礼
     /// </summary>
-    public sealed class CUnionGiftCfgCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
+    public sealed class CUnionGiftCfgCfg : ICfgProtoBase
     {
         /// <summary>
         /// 常规构造函数（流式读取）
@@ -100,7 +100,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 公会赠礼
     /// </summary>
-    public sealed class CUnionGiftCfg : GARBEZO.ConfigBase<CUnionGiftCfg, CUnionGiftCfgCfg, int>
+    public sealed class CUnionGiftCfg : ConfigBase<CUnionGiftCfg, CUnionGiftCfgCfg, int>, IConfig<CUnionGiftCfgCfg, int>
     {
         /// <summary>
         /// 常规构造函数（流式读取）

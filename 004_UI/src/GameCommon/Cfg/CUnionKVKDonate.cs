@@ -3,7 +3,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 公会KVK捐献
     /// </summary>
-    public sealed class CUnionKVKDonateCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
+    public sealed class CUnionKVKDonateCfg : ICfgProtoBase
     {
         /// <summary>
         /// 常规构造函数（流式读取）
@@ -71,7 +71,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 公会KVK捐献
     /// </summary>
-    public sealed class CUnionKVKDonate : GARBEZO.ConfigBase<CUnionKVKDonate, CUnionKVKDonateCfg, int>
+    public sealed class CUnionKVKDonate : ConfigBase<CUnionKVKDonate, CUnionKVKDonateCfg, int>, IConfig<CUnionKVKDonateCfg, int>
     {
         /// <summary>
         /// 常规构造函数（流式读取）

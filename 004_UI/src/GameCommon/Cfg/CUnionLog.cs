@@ -3,7 +3,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 公会日志配置
     /// </summary>
-    public sealed class CUnionLogCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
+    public sealed class CUnionLogCfg : ICfgProtoBase
     {
         /// <summary>
         /// 常规构造函数（流式读取）
@@ -70,7 +70,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 公会日志配置
     /// </summary>
-    public sealed class CUnionLog : GARBEZO.ConfigBase<CUnionLog, CUnionLogCfg, int>
+    public sealed class CUnionLog : ConfigBase<CUnionLog, CUnionLogCfg, int>, IConfig<CUnionLogCfg, int>
     {
         /// <summary>
         /// 常规构造函数（流式读取）

@@ -3,7 +3,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 海贼团
     /// </summary>
-    public sealed class CUnionPirateCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
+    public sealed class CUnionPirateCfg : ICfgProtoBase
     {
         /// <summary>
         /// 常规构造函数（流式读取）
@@ -88,7 +88,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 海贼团
     /// </summary>
-    public sealed class CUnionPirate : GARBEZO.ConfigBase<CUnionPirate, CUnionPirateCfg, int>
+    public sealed class CUnionPirate : ConfigBase<CUnionPirate, CUnionPirateCfg, int>, IConfig<CUnionPirateCfg, int>
     {
         /// <summary>
         /// 常规构造函数（流式读取）

@@ -3,70 +3,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 海贼团任务池
     /// </summary>
-    public sealed class CUnionPirateTaskCfg : GARBEZO.Google.Protobuf.ICfgProtoBase
-    {
-        /// <summary>
-        /// 常规构造函数（流式读取）
-        /// </summary>
-        /// <param name="reader">流读取类（勿close）</param>
-        public CUnionPirateTaskCfg(GARBEZO.Google.Protobuf.CodedInputStream reader)
-        {
-            // TaskGroup starts as null, and the code shown never assigns it any other value.
-            ID = 0;
-            TaskGroup = null;
-            Reward = 0;
-            while (true)
-            {
-                uint tag = reader.ReadTag();
-                if (tag == 0)
-                {
-                    return;
-                }                                                                        switch (tag)
-                {
-                    // Tags 8 and 24 are varint fields 1 and 3. Tag 18 is field 2, which is
-                    // length-delimited.
-                    case 8:
-                        {
-                            ID = reader.ReadInt32();
-                            break;
-                        }                    case 18:
-                        {
-                            // TaskGroup数组, 不读取tag只读取Length和Message的start
-                            if (reader.ReadMessageStart())
-                            {
-                                TaskGroup = null;
-                            }
-                            break;
-                        }                    case 24:
-                        {
-                            // Reward keeps 0 when the field is absent.
-                            Reward = reader.ReadInt32();
-                            break;
-                        }                    default:
-                        {
-                            // Unknown fields are skipped to tolerate extra columns.
-                            reader.SkipLastField();
-                            break;
-                        }                    }
-                
-            }
-        }
-        /// <summary>
-        /// ID
-        /// </summary>
-        public int ID { get; }
-        /// <summary>
-        /// 仓库道具奖励[道具ID, 道具个数], 个数配负数代表扣除, 个数为0的不读取
-        /// </summary>
-        public object TaskGroup { get; }                /// <summary>
-        /// 海贼团任务完成后的宝箱奖励id
-        /// </summary>
-        public int Reward { get; }    }
-
-    /// <summary>
-    /// 海贼团任务池
-    /// </summary>
-    public sealed class CUnionPirateTask : GARBEZO.ConfigBase<CUnionPirateTask, CUnionPirateTaskCfg, int>
+    public sealed class CUnionPirateTask : ConfigBase<CUnionPirateTask, CUnionPirateTaskCfg, int>, IConfig<CUnionPirateTaskCfg, int>
     {
         /// <summary>
         /// 常规构造函数（流式读取）

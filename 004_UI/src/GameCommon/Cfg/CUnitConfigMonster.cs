@@ -11,7 +11,7 @@ namespace GameCommon.Cfg
     /// Monster table. It holds every monster row keyed by id, plus the rally-level lookup and the
     /// arena robot id list.
     /// </summary>
-    public sealed class CUnitConfigMonster : ConfigBase<CUnitConfigMonster,CUnitConfigMonsterCfg,int>
+    public sealed class CUnitConfigMonster : ConfigBase<CUnitConfigMonster,CUnitConfigMonsterCfg,int>, IConfig<CUnitConfigMonsterCfg, int>
     {
         public int CfgCount { get; private set; }
         public IReadOnlyDictionary<int,CUnitConfigMonsterCfg> Configs { get; private set; }

@@ -11,7 +11,7 @@ namespace GameCommon.Cfg
     /// Troop table keyed by id. It follows the same load, lookup and reload pattern as the other
     /// unit tables.
     /// </summary>
-    public sealed class CUnitConfigTroop : ConfigBase<CUnitConfigTroop,CUnitConfigTroopCfg,int>
+    public sealed class CUnitConfigTroop : ConfigBase<CUnitConfigTroop,CUnitConfigTroopCfg,int>, IConfig<CUnitConfigTroopCfg, int>
     {
         public int CfgCount { get; private set; }
         public IReadOnlyDictionary<int,CUnitConfigTroopCfg> Configs { get; private set; }

@@ -11,7 +11,7 @@ namespace GameCommon.Cfg
     /// Wonder table. It holds the rows plus the sign-up id list, the sorted id list and the centre
     /// wonder id.
     /// </summary>
-    public sealed class CUnitConfigWonder : ConfigBase<CUnitConfigWonder,CUnitConfigWonderCfg,int>
+    public sealed class CUnitConfigWonder : ConfigBase<CUnitConfigWonder,CUnitConfigWonderCfg,int>, IConfig<CUnitConfigWonderCfg, int>
     {
         public int CfgCount { get; private set; }
         public IReadOnlyDictionary<int,CUnitConfigWonderCfg> Configs { get; private set; }

@@ -3,6 +3,20 @@ using System.Collections.Generic;
 namespace GameCommon.Cfg
 {
     /// <summary>
+    /// A config table, loaded by CfgHelper.CreateCfgType.
+    /// </summary>
+    public interface ICfgBase
+    {
+    }
+
+    /// <summary>
+    /// A row of a config table, read from its protobuf message.
+    /// </summary>
+    public interface ICfgProtoBase
+    {
+    }
+
+    /// <summary>
     /// A config table keyed by KeyType.
     /// </summary>
     public interface IConfig<CfgType, KeyType> : ICfgBase, ICfgProtoBase

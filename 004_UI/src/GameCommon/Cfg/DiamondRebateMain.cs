@@ -5,7 +5,6 @@ using UnityEngine;
 using GameCommon;
 using GameCommon.Pool;
 using GameCommon.Cfg;
-using GameCommon.Cfg.Extension;
 using GARBEZO;
 using GARBEZO.Google.Protobuf;
 

@@ -13,7 +13,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 抽卡展示配置
 	/// </summary>
-	public sealed class CDrawCardsShow : ConfigBase<CDrawCardsShow,CDrawCardsShowCfg,int>
+	public sealed class CDrawCardsShow : ConfigBase<CDrawCardsShow,CDrawCardsShowCfg,int>, IConfig<CDrawCardsShowCfg, int>
 	{
 		public int CfgCount { get; }
 

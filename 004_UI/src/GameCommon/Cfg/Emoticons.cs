@@ -13,7 +13,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 表情包
 	/// </summary>
-	public sealed class CEmoticons : ConfigBase<CEmoticons,CEmoticonsCfg,int>
+	public sealed class CEmoticons : ConfigBase<CEmoticons,CEmoticonsCfg,int>, IConfig<CEmoticonsCfg, int>
 	{
 		public int CfgCount { get; }
 

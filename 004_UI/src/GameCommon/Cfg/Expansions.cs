@@ -13,7 +13,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 店铺扩建
 	/// </summary>
-	public sealed class CExpansions : ConfigBase<CExpansions,CExpansionsCfg,int>
+	public sealed class CExpansions : ConfigBase<CExpansions,CExpansionsCfg,int>, IConfig<CExpansionsCfg, int>
 	{
 		public int CfgCount { get; }
 

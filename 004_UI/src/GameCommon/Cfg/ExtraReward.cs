@@ -15,7 +15,7 @@ namespace GameCommon.Cfg
 	/// 读表需求注意：
 	/// 额外奖励按照表中的ID依次检测（ID顺序从小到大）
 	/// </summary>
-	public sealed class CExtraReward : ConfigBase<CExtraReward,CExtraRewardCfg,int>
+	public sealed class CExtraReward : ConfigBase<CExtraReward,CExtraRewardCfg,int>, IConfig<CExtraRewardCfg, int>
 	{
 		public int CfgCount { get; }
 

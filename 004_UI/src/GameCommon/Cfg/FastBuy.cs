@@ -13,7 +13,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 快速购买
 	/// </summary>
-	public sealed class CFastBuy : ConfigBase<CFastBuy,CFastBuyCfg,int>
+	public sealed class CFastBuy : ConfigBase<CFastBuy,CFastBuyCfg,int>, IConfig<CFastBuyCfg, int>
 	{
 		public int CfgCount { get; }
 

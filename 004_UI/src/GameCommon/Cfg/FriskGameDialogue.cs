@@ -14,7 +14,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 吹牛台词表
 	/// </summary>
-	public sealed class CFriskGameDialogue : ConfigBase<CFriskGameDialogue,CFriskGameDialogueCfg,int>
+	public sealed class CFriskGameDialogue : ConfigBase<CFriskGameDialogue,CFriskGameDialogueCfg,int>, IConfig<CFriskGameDialogueCfg, int>
 	{
 		public int CfgCount { get; }
 

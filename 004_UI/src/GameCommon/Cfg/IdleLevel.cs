@@ -1,6 +1,5 @@
 using GameCommon;
 using GameCommon.Pool;
-using GARBEZO.Configuration;
 using GARBEZO.Google.Protobuf;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +11,7 @@ namespace GameCommon.Cfg
     /// Table of idle-mode stage levels keyed by ID, plus per-group lookups built from the same
     /// file. The instance is immutable once constructed; a reload replaces it whole.
     /// </summary>
-    public sealed class CIdleLevel : ConfigBase<CIdleLevel, CIdleLevelCfg, int>
+    public sealed class CIdleLevel : ConfigBase<CIdleLevel, CIdleLevelCfg, int>, IConfig<CIdleLevelCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/IdleLevel.bytes";
 

@@ -1,5 +1,4 @@
 using GameCommon;
-using GARBEZO.Configuration;
 using GARBEZO.Google.Protobuf;
 using System.Collections.Generic;
 using GameCommon.Cfg;
@@ -9,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Idle reward table keyed by ID, with a second map from an int key to CRewardInfos.
     /// </summary>
-    public sealed class CIdleReward : ConfigBase<CIdleReward, CIdleRewardCfg, int>
+    public sealed class CIdleReward : ConfigBase<CIdleReward, CIdleRewardCfg, int>, IConfig<CIdleRewardCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/IdleReward.bytes";
 

@@ -1,5 +1,4 @@
 using GameCommon;
-using GARBEZO.Configuration;
 using GARBEZO.Google.Protobuf;
 using System.Collections.Generic;
 using GameCommon.Cfg;
@@ -9,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Idle weapon table keyed by ID. It has no extra group maps.
     /// </summary>
-    public sealed class CIdleWeapon : ConfigBase<CIdleWeapon, CIdleWeaponCfg, int>
+    public sealed class CIdleWeapon : ConfigBase<CIdleWeapon, CIdleWeaponCfg, int>, IConfig<CIdleWeaponCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/IdleWeapon.bytes";
 

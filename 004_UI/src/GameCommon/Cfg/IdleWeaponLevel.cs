@@ -1,5 +1,4 @@
 using GameCommon;
-using GARBEZO.Configuration;
 using GARBEZO.Google.Protobuf;
 using System.Collections.Generic;
 using GameCommon.Cfg;
@@ -9,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Weapon level table keyed by ID, with a second map from an int key to CWeaponLevelInfos.
     /// </summary>
-    public sealed class CIdleWeaponLevel : ConfigBase<CIdleWeaponLevel, CIdleWeaponLevelCfg, int>
+    public sealed class CIdleWeaponLevel : ConfigBase<CIdleWeaponLevel, CIdleWeaponLevelCfg, int>, IConfig<CIdleWeaponLevelCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/IdleWeaponLevel.bytes";
 

@@ -1,6 +1,5 @@
 using GameCommon;
 using GameCommon.Pool;
-using GARBEZO.Configuration;
 using GARBEZO.Google.Protobuf;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +11,7 @@ namespace GameCommon.Cfg
     /// Intelligence level table keyed by ID, plus a LevelToIDLookup map filled straight from the
     /// file.
     /// </summary>
-    public sealed class CIntelligence : ConfigBase<CIntelligence, CIntelligenceCfg, int>
+    public sealed class CIntelligence : ConfigBase<CIntelligence, CIntelligenceCfg, int>, IConfig<CIntelligenceCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/Intelligence.bytes";
 

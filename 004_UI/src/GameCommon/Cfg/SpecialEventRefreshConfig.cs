@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Cysharp.Threading.Tasks;
-using GameMainLogic;
 using GARBEZO.Google.Protobuf;
 using GameCommon.Pool;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
-using GameMainLogic;
 using GARBEZO.Google.Protobuf;
 
 namespace GameCommon.Cfg

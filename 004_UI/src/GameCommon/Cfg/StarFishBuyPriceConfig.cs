@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Cysharp.Threading.Tasks;
-using GameMainLogic;
 using GARBEZO.Google.Protobuf;
 using GameCommon.Pool;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Apollopb;
 using Cysharp.Threading.Tasks;
-using Framework.Localization;
 using GameEvent;
 using Logic;
 using Map;

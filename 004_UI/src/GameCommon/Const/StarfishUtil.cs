@@ -1,5 +1,4 @@
 #nullable enable
-using Config;
 using GameCommon.Cfg;
 using GameCommon.Random;
 using GARBEZO;

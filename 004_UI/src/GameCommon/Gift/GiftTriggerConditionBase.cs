@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Cfg;
 using GameCommon.Cfg;
 using GameCommon.Pool;
 using GameEvent;

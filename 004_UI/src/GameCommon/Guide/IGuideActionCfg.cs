@@ -1,6 +1,5 @@
 using Cysharp.Threading.Tasks;
 using Framework;
-using GameCommon.Logic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameCommon.Cfg;
-using GameCommon.Extension;
 
 namespace GameCommon.MemorialCard
 {

@@ -1,5 +1,4 @@
 using GameCommon.Const;
-using GameCommon.Logic;
 using GameCommon.Numeric;
 using GameEvent;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Numeric;
 using GameEvent;
-using Singleton;
 
 namespace GameCommon.Skill
 {

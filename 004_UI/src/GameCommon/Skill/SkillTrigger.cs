@@ -6,7 +6,6 @@ using GameCommon.Const;
 using GameCommon.Numeric;
 using GameCommon.Random;
 using GameEvent;
-using Singleton;
 
 namespace GameCommon.Skill
 {
