@@ -4,8 +4,6 @@ using System.Linq;
 using Cysharp.Threading.Tasks;
 using alteria;
 using GameCommon.Cfg;
-using Google.Protobuf;
-using Google.Protobuf.Collections;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using Map;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using alteria;
 using GameCommon.Cfg;
-using Google.Protobuf;
 using GARBEZO;
 
 namespace GameCommon

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Google.Protobuf;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 using pb = GARBEZO.Google.Protobuf;
 
 namespace GameCommon.Cfg {

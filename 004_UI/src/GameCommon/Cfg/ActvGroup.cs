@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Google.Protobuf;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 using pb = GARBEZO.Google.Protobuf;
 
 namespace GameCommon.Cfg {

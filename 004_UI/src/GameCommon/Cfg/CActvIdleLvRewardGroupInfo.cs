@@ -1,6 +1,5 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using Framework;
 using GameCommon;
 using GameCommon.Pool;
 using MongoDB.Bson;

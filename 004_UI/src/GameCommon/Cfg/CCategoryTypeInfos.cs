@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Framework;
 using GameCommon;
 using GameCommon.Pool;
 using MongoDB.Bson;

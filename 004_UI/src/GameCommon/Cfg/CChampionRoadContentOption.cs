@@ -1,4 +1,3 @@
-using Framework;
 using GameCommon;
 using GameCommon.Pool;
 using MongoDB.Bson;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
-using Google.Protobuf.Collections;
-using pbc = global::Google.Protobuf.Collections;
 using scg = global::System.Collections.Generic;
 namespace GameCommon.Cfg {
   /// <summary>

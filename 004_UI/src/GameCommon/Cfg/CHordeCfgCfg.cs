@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GameCommon.Pool;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 
 namespace GameCommon.Cfg
 {

@@ -3,7 +3,6 @@
 
 using System.Collections.Generic;
 using GameCommon.Cfg;
-using Framework;
 using GARBEZO.Google.Protobuf;
 using GameCommon;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using GARBEZO.Google.Protobuf;
-using Google.Protobuf.Reflection;
 using IConfig = GameCommon.Cfg.ICfgProtoBase;
 
 namespace GameCommon.Cfg

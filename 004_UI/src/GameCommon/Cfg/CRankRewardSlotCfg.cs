@@ -3,7 +3,6 @@
 #region Designer generated code
 
 using pb = GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 using System.Collections.Generic;
 namespace GameCommon.Cfg {
 	/// <summary>

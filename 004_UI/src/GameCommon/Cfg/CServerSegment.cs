@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 
 using GARBEZO.Google.Protobuf;
-using ClientOnly = GARBEZO.Google.Protobuf.ClientOnlyAttribute;
 
 
 using GameCommon.Pool;

@@ -3,8 +3,6 @@
 #region Designer generated code
 
 using pb = GARBEZO.Google.Protobuf;
-using pbc = GARBEZO.Google.Protobuf.Collections;
-using pbr = GARBEZO.Google.Protobuf.Reflection;
 using scg = System.Collections.Generic;
 using GameCommon.Cfg;
 

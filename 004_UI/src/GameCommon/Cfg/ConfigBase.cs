@@ -68,7 +68,7 @@ namespace GameCommon.Cfg
                 // The config type must have a public constructor taking a CodedInputStream; it
                 // decodes all rows before the stream is returned to the pool.
                 T t = (T)System.Activator.CreateInstance(type, codedInputStream);
-                memoryStream.Release();
+                MemoryStreamPool.Release(memoryStream);
 
                 sStopwatch.Stop();
                 long time = sStopwatch.ElapsedMilliseconds;
@@ -84,6 +84,15 @@ namespace GameCommon.Cfg
                 return t;
             }
            
+        }
+
+        public static string CheckAndConvertCfgTxt(string key)
+        {
+            // The editor keeps the key even without a localized text, so the missing text shows
+            // as its key and is reported.
+            if (string.IsNullOrEmpty(GARBEZO.Localization.LocalizationMgr.Get(key)))
+                Debug.I?.WarnFormat($"Cfg text {key} has no localized text");
+            return key;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

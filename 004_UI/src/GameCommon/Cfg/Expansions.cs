@@ -5,7 +5,6 @@
 
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 
 
 namespace GameCommon.Cfg

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Framework;
 using GameCommon.Pool;
 using GARBEZO;
 using GARBEZO.Google.Protobuf;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using alteria;
-using Framework;
 using MapCommon;
 using Render.LOD;
 using Render.Scene;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameCommon.Cfg;
-using GameCommon.Cronos;
+using Cronos;
 using GameCommon.Timer;
 
 namespace GameCommon.Clock

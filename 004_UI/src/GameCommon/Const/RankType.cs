@@ -4,7 +4,6 @@ using System.Linq;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using alteria;
-using Google.Protobuf.Collections;
 
 namespace GameCommon.Const
 {

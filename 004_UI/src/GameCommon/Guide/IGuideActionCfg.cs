@@ -1,5 +1,4 @@
 using Cysharp.Threading.Tasks;
-using Framework;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using alteria;
 using DataModel;
-using Framework;
 using Game;
 using Game.Extensions;
 using GameCommon.Cfg;
