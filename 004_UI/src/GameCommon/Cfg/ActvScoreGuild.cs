@@ -2,19 +2,7 @@ using System;
 using System.Collections.Generic;
 using GARBEZO;
 using GameCommon;
-using TTitan = GameMain.Entity.TitanEntity;
-using THeroData = GameMain.HeroLineupTempData;
-using THero = GameCommon.PlayerHero;
-using TEquip = GameCommon.Equipment;
-using TTalent = GameCommon.TalentData;
-using TError = GameCommon.RuleStatusType;
-using TItem = GameCommon.Item;
-using TMonster = GameMain.Monster;
-using TTask = GameCommon.TaskData;
-using TAttr = System.Collections.Generic.KeyValuePair<GameCommon.FightAttrType, long>;
 using TAttrStar = System.ValueTuple<bool, System.Collections.Generic.IReadOnlyList<int>>;
-using THeroInfo = GameCommon.PlayerHeroPropEx;
-using TFightingUnit = System.ValueTuple<long, long, GameCommon.BattlePower.SignData>;
 using TInt32 = System.Int32;
 using GameCommon.Cfg;
 
@@ -24,7 +12,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 联盟积分
     /// </summary>
-    public sealed class CActvScoreGuild : ConfigBase<CActvScoreGuild, CActvScoreGuildCfg, int>, GARBEZO.IConfig<CActvScoreGuildCfg, int>
+    public sealed class CActvScoreGuild : ConfigBase<CActvScoreGuild, CActvScoreGuildCfg, int>, IConfig<CActvScoreGuildCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvScoreGuild.bytes";
         public const string FileName = "ActvScoreGuild.bytes";
@@ -109,7 +97,7 @@ namespace GameCommon.Cfg
             sInstance = CreateInstance(AssetPath);
         }
     }
-    public sealed class CActvScoreGuildCfg : GARBEZO.ICfgProtoBase
+    public sealed class CActvScoreGuildCfg : ICfgProtoBase
     {
         /// <summary> ID </summary>
         public int ID { get; }
