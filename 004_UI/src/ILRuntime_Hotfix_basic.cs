@@ -1,4 +1,3 @@
-using ProtoBuf.Meta;
 
 /// <summary>
 /// Registers the basic player message types with ProtoBuf.PType so each can be looked up by its

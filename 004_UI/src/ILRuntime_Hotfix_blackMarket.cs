@@ -1,4 +1,3 @@
-using ProtoBuf.Meta;
 
 /// <summary>
 /// Registers the black market message types, including identify, sell and weekly task messages.

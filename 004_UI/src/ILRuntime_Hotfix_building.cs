@@ -1,4 +1,3 @@
-using ProtoBuf.Meta;
 
 /// <summary>
 /// Registers the building unlock, upgrade and gift message types.

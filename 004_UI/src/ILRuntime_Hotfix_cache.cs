@@ -1,4 +1,3 @@
-using ProtoBuf.Meta;
 
 /// <summary>
 /// Registers the cache lookup messages for players, unions and server records.

@@ -1,4 +1,3 @@
-using ProtoBuf.Meta;
 
 /// <summary>
 /// Registers the chest open request and reply.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AnimatorRoot;
 
 /// <summary>
 /// Registers the resource batch update notification type.

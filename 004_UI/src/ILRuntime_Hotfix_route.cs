@@ -1,5 +1,4 @@
 using UnityEngine;
-using AnimatorRoot;
 
 /// <summary>
 /// Registers the route message types: troop setup, challenges, raid rewards, battle results and

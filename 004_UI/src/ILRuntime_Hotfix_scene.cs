@@ -1,5 +1,4 @@
 using UnityEngine;
-using AnimatorRoot;
 
 /// <summary>
 /// Registers the world map scene message types: entering and leaving maps, teleports, city position

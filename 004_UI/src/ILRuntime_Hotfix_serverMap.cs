@@ -1,5 +1,4 @@
 using UnityEngine;
-using AnimatorRoot;
 
 /// <summary>
 /// Registers the server map data types and the server bubble notification.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AnimatorRoot;
 
 /// <summary>
 /// Registers the ship message types: renaming, upgrading, skins, move skins, part speed-ups, detail

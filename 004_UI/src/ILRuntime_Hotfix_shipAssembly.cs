@@ -1,5 +1,4 @@
 using UnityEngine;
-using AnimatorRoot;
 
 /// <summary>
 /// Registers the ship assembly message types: level and star upgrades, star rewards, and skill

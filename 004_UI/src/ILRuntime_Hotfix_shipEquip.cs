@@ -1,5 +1,4 @@
 using UnityEngine;
-using AnimatorRoot;
 
 /// <summary>
 /// Registers the ship equipment message types: unlocking, the new flag, repair, durability updates,

@@ -24,5 +24,25 @@ namespace alteria
         /// ws服务器给客户端的消息
         /// </summary>
         ServerMsg = 3,
+
+        /// <summary>
+        /// A client entity's message to the game server, wrapped in EntityMessageNtf.
+        /// </summary>
+        Game = 4,
+
+        /// <summary>
+        /// A server message dispatched to a client entity.
+        /// </summary>
+        Entity = 5,
+
+        /// <summary>
+        /// A scene or unit request, wrapped in SceneMessageNtf.
+        /// </summary>
+        Request = 6,
+
+        /// <summary>
+        /// A scene or unit notification, wrapped in SceneMessageNtf.
+        /// </summary>
+        Notification = 7,
     }
 }

@@ -1,4 +1,3 @@
-using GARBEZO.Google.Protobuf.Collections;
 using MongoDB.Bson.Serialization.Attributes;
 using GARBEZO.Google.Protobuf;
 

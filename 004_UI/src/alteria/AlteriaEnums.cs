@@ -219,11 +219,12 @@ namespace alteria
     }
 
     /// <summary>
-    /// There is no zero member, so an empty set of flags has no name.
+    /// SystemOpen is the empty set of flags.
     /// </summary>
     [Flags]
     public enum DailyTaskUpdateDataFlag
     {
+        SystemOpen = 0,
         TaskData = 1,
         Score = 2,
         BoxRewardClaimState = 4,

@@ -5,7 +5,7 @@
 #pragma warning disable 0169
 
 using System.Collections.Concurrent;
-using GARBEZO.Common;
+using static GARBEZO.Common;
 using GARBEZO.Google.Protobuf;
 
 namespace alteria

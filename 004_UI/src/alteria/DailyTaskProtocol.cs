@@ -4,32 +4,6 @@ using GARBEZO.Google.Protobuf;
 namespace alteria
 {
     /// <summary>
-    /// 通知flag
-    /// </summary>
-    public enum DailyTaskUpdateDataFlag
-    {
-        /// <summary>
-        /// 日常系统开启
-        /// </summary>
-        SystemOpen = 0,
-        /// <summary>
-        /// 积分变更
-        /// </summary>
-        ScoreChange = 1,
-        /// <summary>
-        /// 任务进度更新
-        /// </summary>
-        TaskProgress = 2,
-        /// <summary>
-        /// 积分领取状态变化
-        /// </summary>
-        ClaimScoreState = 3,
-        /// <summary>
-        /// 宝箱领取状态变化
-        /// </summary>
-        ClaimBoxRewardState = 4
-    }
-    /// <summary>
     /// 请求领取积分
     /// </summary>
     [ResponseType("DailyTaskClaimScoreAck")]

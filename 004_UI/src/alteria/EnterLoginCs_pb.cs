@@ -7,7 +7,6 @@ using GARBEZO.Google.Protobuf;
 using MongoDB;
 using MongoDB.Bson;
 using alteria;
-using GameServerService;
 namespace alteria
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using alteria.Extend;
 using MongoDB.Bson.Serialization.Attributes;
 using Newtonsoft.Json;
 using System;

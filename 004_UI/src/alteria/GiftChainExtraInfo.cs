@@ -6,7 +6,7 @@
 
 using System.Collections.Generic;
 using System.Collections.Concurrent;
-using GARBEZO.Common;
+using static GARBEZO.Common;
 using GARBEZO.Google.Protobuf;
 
 namespace alteria

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
-using ProtoCommon;
-using GARBEZO.Utility;
 
 namespace alteria
 {

@@ -6,7 +6,6 @@
 #region Designer generated code
 
 using pb = GARBEZO.Google.Protobuf;
-using pbc = GARBEZO.Google.Protobuf.Collections;
 namespace alteria {
   /// <summary>地图标记消息(C->S)</summary>
   [global::GARBEZO.Google.Protobuf.ResponseTypeAttribute("CreateMapMarkAck")]

@@ -6,7 +6,6 @@
 #region Designer generated code
 
 using pb = GARBEZO.Google.Protobuf;
-using pbc = GARBEZO.Google.Protobuf.Collections;
 namespace alteria {
   /// <summary>发送邮件通知（c2s）</summary>
   public sealed class MapSendMailNtf : global::GARBEZO.Google.Protobuf.IMessage

@@ -1,6 +1,4 @@
 using GARBEZO.Google.Protobuf;
-using ProtoCommon;
-using GARBEZO.Utility;
 
 namespace alteria
 {

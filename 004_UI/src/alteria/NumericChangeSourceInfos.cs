@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
-using ProtoCommon;
-using GARBEZO.Utility;
 
 namespace alteria
 {

@@ -6,7 +6,6 @@
 #region Designer generated code
 
 using pb = GARBEZO.Google.Protobuf;
-using pbc = GARBEZO.Google.Protobuf.Collections;
 namespace alteria {
   /// <summary>订单队列（勾选双倍）</summary>
   [global::GARBEZO.Google.Protobuf.ResponseTypeAttribute("SelectDoubleItemAck")]

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Framework;
-using GARBEZO.Common;
+using static GARBEZO.Common;
 using GARBEZO.Google.Protobuf;
 
 

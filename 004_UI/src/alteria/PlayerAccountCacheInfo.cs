@@ -1,6 +1,5 @@
 namespace alteria
 {
-  using GARBEZO.ProtoBuff;
 
   /// <summary>
   /// Account cache record. Field numbers start at 3, so fields 1 and 2 are not read here and would

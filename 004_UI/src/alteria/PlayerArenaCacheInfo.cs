@@ -1,6 +1,5 @@
 namespace alteria
 {
-  using GARBEZO.ProtoBuff;
 
   /// <summary>
   /// Arena cache record. arenaFightInfo is nested and stays null unless it is present on the wire.

@@ -1,8 +1,6 @@
 namespace alteria
 {
   using System.Collections.Generic;
-  using GARBEZO.Google.Protobuf.Collections;
-  using GARBEZO.ProtoBuff;
 
   /// <summary>
   /// 玩家基础数据缓存

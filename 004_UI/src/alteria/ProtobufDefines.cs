@@ -1,38 +1,19 @@
 using System;
 using System.Collections.Generic;
 using TGS;
-using GARBEZO.Common;
+using static GARBEZO.Common;
 using GARBEZO.Google.Protobuf;
 using Framework;
 using GameCommon;
-using GameCommon.LocalData.Bginfo;
-using Framework.GameData;
-using GameCommon.LocalData;
 using GameCommon.Cfg;
 using MongoDB.Bson;
 using GameMainLogic;
 using UI;
-using Framework.Utils;
 using GARBEZO.Localization;
-using GameCommon.LocalData.Hero;
-using GameCommon.LocalData.Map;
-using GameCommon.LocalData.Entity;
-using GameCommon.LocalData.HeroEquip;
-using GameCommon.LocalData.Player;
-using GameCommon.LocalData.Ship;
 using System.IO;
 
 namespace alteria
 {
-    public enum ChatUserDefineType
-    {
-        None = 0,
-        Marquee = 1,
-        Share = 2,
-        Npc = 3,
-        File = 4,
-    }
-
     public sealed class ChatShareInfo : IMessage
     {
         [MongoDB.Bson.Serialization.Attributes.BsonIgnore]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization;
 using MongoDB.Bson.Serialization.Attributes;
-using AlraTor.EntityRef;
 using GARBEZO.Google.Protobuf;
 using Bson = MongoDB.Bson.BsonDocument;
 

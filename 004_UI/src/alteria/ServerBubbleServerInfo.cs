@@ -1,7 +1,6 @@
 using GameCommon;
 using alteria;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 namespace alteria
 {
     public sealed class ServerBubbleServerInfo : IMessage

@@ -5,7 +5,6 @@
 #region Designer generated code
 
 using pb = global::GARBEZO.Google.Protobuf;
-using pbc = global::GARBEZO.Google.Protobuf.Collections;
 
 namespace alteria
 {

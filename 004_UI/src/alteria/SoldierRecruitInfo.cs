@@ -2,7 +2,6 @@ using System;
 using MongoDB.Bson;
 using MongoDB.Bson.Serialization;
 using MongoDB.Bson.Serialization.Attributes;
-using AlraTor.EntityRef;
 using GARBEZO.Google.Protobuf;
 using Bson = MongoDB.Bson.BsonDocument;
 

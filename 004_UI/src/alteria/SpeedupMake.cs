@@ -6,7 +6,6 @@
 #region Designer generated code
 
 using pb = GARBEZO.Google.Protobuf;
-using pbc = GARBEZO.Google.Protobuf.Collections;
 namespace alteria {
   /// <summary>加速完成制造</summary>
   [global::GARBEZO.Google.Protobuf.ResponseTypeAttribute("SpeedupFinishMakeItemAck")]

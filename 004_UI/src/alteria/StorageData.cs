@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using alteria;
 using GameCommon;
 using MongoDB.Bson.Serialization.Attributes;
-using GARBEZO.Base;
 using GARBEZO.Google.Protobuf;
 using GameCommon.Const;
 

@@ -1,5 +1,4 @@
 using System;
-using GARBEZO.Google.Protobuf.Collections;
 using MongoDB.Bson.Serialization.Attributes;
 using GARBEZO.Google.Protobuf;
 

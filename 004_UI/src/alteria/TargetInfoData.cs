@@ -1,5 +1,4 @@
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 
 namespace alteria
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 
 namespace alteria
 {

@@ -1,6 +1,5 @@
 using System;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 
 namespace alteria
 {

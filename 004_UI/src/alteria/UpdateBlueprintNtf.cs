@@ -6,7 +6,6 @@
 #region Designer generated code
 
 using pb = GARBEZO.Google.Protobuf;
-using pbc = GARBEZO.Google.Protobuf.Collections;
 namespace alteria {
   public sealed class UpdateBlueprintNtf : global::GARBEZO.Google.Protobuf.IMessage
   {

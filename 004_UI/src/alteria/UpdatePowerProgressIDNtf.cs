@@ -1,6 +1,5 @@
 using System;
 using GARBEZO.Google.Protobuf;
-using PType = GARBEZO.Google.Protobuf.ProtoAttribute.Type;
 
 namespace alteria
 {

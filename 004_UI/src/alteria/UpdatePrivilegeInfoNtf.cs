@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using GARBEZO.Google.Protobuf;
-using PType = GARBEZO.Google.Protobuf.ProtoAttribute.Type;
 
 namespace alteria
 {

@@ -1,4 +1,3 @@
-using Pb;
 
 namespace alteria
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Common;
-using GARBEZO.EventCore;
+using static GARBEZO.Common;
 using alteria;
-using ccmsg;
 namespace alteria
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GARBEZO.Google.Protobuf.Collections;
 using GARBEZO.Google.Protobuf;
 using MongoDB.Bson.Serialization.Attributes;
 using alteria;

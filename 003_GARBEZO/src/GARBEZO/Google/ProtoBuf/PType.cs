@@ -29,7 +29,7 @@ namespace ProtoBuf
         /// <summary>
         /// Registering a name again replaces the earlier entry.
         /// </summary>
-        public static void RegisterType(string name, Type type, Func<IMessage> factory)
+        public static void RegisterType(string name, Type type, Func<IMessage> factory = null)
         {
             uint id = BKDRHash(name);
             sEntriesByID[id] = new Entry { Name = name, Type = type, Factory = factory };
