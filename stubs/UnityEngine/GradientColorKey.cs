@@ -1,0 +1,13 @@
+// Stand-in for Unity's UnityEngine.GradientColorKey (the engine is the host and is not rebuilt here).
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct GradientColorKey
+    {
+        public Color color;
+        public float time;
+        public GradientColorKey(Color col, float time) { color = col; this.time = time; }
+    }
+}

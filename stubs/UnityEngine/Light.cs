@@ -1,0 +1,17 @@
+// Stand-in for Unity's UnityEngine.Light (the engine is the host and is not rebuilt here; lights nothing; keeps its settings).
+using System;
+
+namespace UnityEngine
+{
+    public sealed class Light : Behaviour
+    {
+        public LightType type { get; set; } = LightType.Point;
+        public Color color { get; set; } = Color.white;
+        public float intensity { get; set; } = 1f;
+        public float range { get; set; } = 10f;
+        public float spotAngle { get; set; } = 30f;
+        public LightShadows shadows { get; set; }
+        public float shadowStrength { get; set; } = 1f;
+        public int cullingMask { get; set; } = -1;
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for Unity's UnityEngine.Ray (the engine is the host and is not rebuilt here).
+using System;
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        private Vector3 m_Origin, m_Direction;
+        public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
+        public Vector3 origin { get => m_Origin; set => m_Origin = value; }
+        public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
+        public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
+        public override string ToString() => $"Origin: {m_Origin}, Dir: {m_Direction}";
+    }
+}

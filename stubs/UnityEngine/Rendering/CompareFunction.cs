@@ -1,0 +1,7 @@
+// Stand-in for Unity's UnityEngine.Rendering.CompareFunction (the engine is the host and is not rebuilt here).
+using System;
+
+namespace UnityEngine.Rendering
+{
+    public enum CompareFunction { Disabled = 0, Never = 1, Less = 2, Equal = 3, LessEqual = 4, Greater = 5, NotEqual = 6, GreaterEqual = 7, Always = 8 }
+}

@@ -1,0 +1,12 @@
+// Stand-in for Unity's UnityEngine.Rendering.SortingGroup (the engine is the host and is not rebuilt here; draws nothing; keeps its sorting).
+using System;
+
+namespace UnityEngine.Rendering
+{
+    public sealed class SortingGroup : Behaviour
+    {
+        public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
+        public int sortingOrder { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for Unity's UnityEngine.Rigidbody (the engine is the host and is not rebuilt here; no physics runs here; keeps its settings).
+using System;
+
+namespace UnityEngine
+{
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public float mass { get; set; } = 1f;
+        public RigidbodyConstraints constraints { get; set; }
+        public void MovePosition(Vector3 position) => transform.position = position;
+        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
+    }
+}

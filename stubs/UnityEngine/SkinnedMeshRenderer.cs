@@ -1,0 +1,13 @@
+// Stand-in for Unity's UnityEngine.SkinnedMeshRenderer (the engine is the host and is not rebuilt here; draws nothing).
+using System;
+
+namespace UnityEngine
+{
+    public class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh { get; set; }
+        public Transform[] bones { get; set; } = new Transform[0];
+        public Transform rootBone { get; set; }
+        public bool updateWhenOffscreen { get; set; }
+    }
+}
