@@ -1,0 +1,60 @@
+// Stand-in for Unity's uGUI UnityEngine.EventSystems.PointerEventData (the engine is the host and is not rebuilt here).
+namespace UnityEngine.EventSystems
+{
+    /// <summary>A touch or mouse event: where it is, where it was pressed, and what it hit.</summary>
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton
+        {
+            Left = 0,
+            Right = 1,
+            Middle = 2
+        }
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        {
+            eligibleForClick = false;
+            pointerId = -1;
+            position = Vector2.zero;
+            delta = Vector2.zero;
+            pressPosition = Vector2.zero;
+            clickTime = 0.0f;
+            clickCount = 0;
+            button = InputButton.Left;
+        }
+
+        public GameObject pointerEnter { get; set; }
+        public GameObject pointerPress { get; set; }
+        public GameObject pointerDrag { get; set; }
+        public RaycastResult pointerCurrentRaycast { get; set; }
+        public RaycastResult pointerPressRaycast { get; set; }
+        public bool eligibleForClick { get; set; }
+        public int pointerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public float clickTime { get; set; }
+        public int clickCount { get; set; }
+        public bool dragging { get; set; }
+        public InputButton button { get; set; }
+
+        /// <summary>The camera of the canvas that was pressed (null for a screen-space overlay canvas).</summary>
+        public Camera pressEventCamera
+        {
+            get
+            {
+                var module = pointerPressRaycast.module;
+                return module != null ? module.eventCamera : null;
+            }
+        }
+
+        public Camera enterEventCamera
+        {
+            get
+            {
+                var module = pointerCurrentRaycast.module;
+                return module != null ? module.eventCamera : null;
+            }
+        }
+    }
+}
