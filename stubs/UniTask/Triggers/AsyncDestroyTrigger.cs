@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace Cysharp.Threading.Tasks.Triggers
 {
-    [DisallowMultipleComponent]
     public sealed class AsyncDestroyTrigger : MonoBehaviour
     {
         CancellationTokenSource mCancellationTokenSource;
