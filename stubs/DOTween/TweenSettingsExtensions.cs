@@ -1,0 +1,159 @@
+// Stand-in for the DOTween plug-in's DG.Tweening.TweenSettingsExtensions: a tween's settings and callbacks, and building sequences.
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public static class TweenSettingsExtensions
+    {
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        {
+            if (t == null) return t;
+            t.EaseType = ease == Ease.Unset ? Ease.OutQuad : ease;
+            return t;
+        }
+
+        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween
+        {
+            if (t == null) return t;
+            t.SetEase(ease);
+            t.EaseOvershootOrAmplitude = overshoot;
+            return t;
+        }
+
+        public static T SetLoops<T>(this T t, int loops) where T : Tween
+        {
+            if (t == null) return t;
+            t.Loops = loops < -1 ? -1 : loops == 0 ? 1 : loops;
+            return t;
+        }
+
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+        {
+            if (t == null) return t;
+            t.SetLoops(loops);
+            t.LoopType = loopType;
+            return t;
+        }
+
+        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        {
+            if (t == null) return t;
+            t.Delay = delay;
+            return t;
+        }
+
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
+        {
+            if (t == null) return t;
+            t.IsIndependentUpdate = isIndependentUpdate;
+            return t;
+        }
+
+        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
+        {
+            if (t == null) return t;
+            t.AutoKill = autoKillOnCompletion;
+            return t;
+        }
+
+        public static T SetId<T>(this T t, object id) where T : Tween
+        {
+            if (t == null) return t;
+            t.id = id;
+            return t;
+        }
+
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            if (t == null) return t;
+            t.target = target;
+            return t;
+        }
+
+        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween
+        {
+            if (t == null || t.StartupDone) return t;
+            t.IsRelative = isRelative;
+            return t;
+        }
+
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            if (t == null) return t;
+            t.onComplete = action;
+            return t;
+        }
+
+        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
+        {
+            if (t == null) return t;
+            t.onUpdate = action;
+            return t;
+        }
+
+        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
+        {
+            if (t == null) return t;
+            t.onKill = action;
+            return t;
+        }
+
+        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            if (t == null) return t;
+            t.onStepComplete = action;
+            return t;
+        }
+
+        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween
+        {
+            if (t == null) return t;
+            t.onPlay = action;
+            return t;
+        }
+
+        // Adds the tween at the end of the sequence.
+        public static Sequence Append(this Sequence s, Tween t)
+        {
+            if (s == null || t == null || !t.Active) return s;
+            s.AddTween(s.Duration, t);
+            return s;
+        }
+
+        // Adds the tween at the start of the last appended one.
+        public static Sequence Join(this Sequence s, Tween t)
+        {
+            if (s == null || t == null || !t.Active) return s;
+            s.AddTween(s.LastStart, t);
+            return s;
+        }
+
+        public static Sequence Insert(this Sequence s, float atPosition, Tween t)
+        {
+            if (s == null || t == null || !t.Active) return s;
+            s.AddTween(atPosition, t);
+            return s;
+        }
+
+        public static Sequence AppendInterval(this Sequence s, float interval)
+        {
+            if (s == null) return s;
+            s.AddInterval(interval);
+            return s;
+        }
+
+        public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
+        {
+            if (s == null || callback == null) return s;
+            s.AddCallback(s.Duration, callback);
+            return s;
+        }
+
+        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback)
+        {
+            if (s == null || callback == null) return s;
+            s.AddCallback(atPosition, callback);
+            return s;
+        }
+    }
+}
