@@ -7,9 +7,6 @@ namespace DG.Tweening
 {
     public static class DOTween
     {
-        // Scales the time of every tween.
-        public static float timeScale = 1f;
-
         public static Sequence Sequence()
         {
             var sequence = new Sequence();
@@ -19,42 +16,26 @@ namespace DG.Tweening
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            float start = 0, end = endValue;
-            return Add(new Tweener(duration, relative =>
-            {
-                start = getter();
-                if (relative) end += start;
-            }, f => setter(start + (end - start) * f)));
+            float start = 0;
+            return Add(new Tweener(duration, () => start = getter(), f => setter(start + (endValue - start) * f)));
         }
 
         public static Tweener To(DOGetter<double> getter, DOSetter<double> setter, double endValue, float duration)
         {
-            double start = 0, end = endValue;
-            return Add(new Tweener(duration, relative =>
-            {
-                start = getter();
-                if (relative) end += start;
-            }, f => setter(start + (end - start) * f)));
+            double start = 0;
+            return Add(new Tweener(duration, () => start = getter(), f => setter(start + (endValue - start) * f)));
         }
 
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
         {
-            int start = 0, end = endValue;
-            return Add(new Tweener(duration, relative =>
-            {
-                start = getter();
-                if (relative) end += start;
-            }, f => setter((int)Math.Round(start + (end - start) * (double)f))));
+            int start = 0;
+            return Add(new Tweener(duration, () => start = getter(), f => setter((int)Math.Round(start + (endValue - start) * (double)f))));
         }
 
         public static Tweener To(DOGetter<long> getter, DOSetter<long> setter, long endValue, float duration)
         {
-            long start = 0, end = endValue;
-            return Add(new Tweener(duration, relative =>
-            {
-                start = getter();
-                if (relative) end += start;
-            }, f => setter((long)Math.Round(start + (end - start) * (double)f))));
+            long start = 0;
+            return Add(new Tweener(duration, () => start = getter(), f => setter((long)Math.Round(start + (endValue - start) * (double)f))));
         }
 
         internal static T Add<T>(T tween) where T : Tween
@@ -71,13 +52,12 @@ namespace DG.Tweening
             {
                 if (tween.Complete && !tween.isBackwards) continue;
                 tween.Playing = true;
-                tween.onPlay?.Invoke();
                 count++;
             }
             return count;
         }
 
-        public static int Kill(object targetOrId, bool complete = false)
+        internal static int Kill(object targetOrId, bool complete = false)
         {
             var tweens = Find(targetOrId);
             foreach (var tween in tweens)

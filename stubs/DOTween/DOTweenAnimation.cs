@@ -37,8 +37,10 @@ namespace DG.Tweening
                 tween.Kill();
             }
             var created = new Tweener(duration, null, f => { });
-            created.SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType).SetAutoKill(autoKill)
-                .SetId(id).SetTarget(gameObject);
+            created.SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType);
+            created.AutoKill = autoKill;
+            created.id = id;
+            created.target = gameObject;
             created.Playing = andPlay;
             tween = DOTween.Add(created);
         }

@@ -12,14 +12,10 @@ namespace DG.Tweening
         static Tweener To(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration,
             bool snapping = false)
         {
-            Vector3 start = default, end = endValue;
-            var tweener = new Tweener(duration, relative =>
+            Vector3 start = default;
+            var tweener = new Tweener(duration, () => start = getter(), f =>
             {
-                start = getter();
-                if (relative) end += start;
-            }, f =>
-            {
-                var value = start + (end - start) * f;
+                var value = start + (endValue - start) * f;
                 setter(snapping ? new Vector3((float)Math.Round(value.x), (float)Math.Round(value.y), (float)Math.Round(value.z)) : value);
             });
             tweener.target = target;
@@ -33,15 +29,11 @@ namespace DG.Tweening
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float start = 0, end = endValue;
-            var tweener = new Tweener(duration, relative =>
-            {
-                start = target.position.y;
-                if (relative) end += start;
-            }, f =>
+            float start = 0;
+            var tweener = new Tweener(duration, () => start = target.position.y, f =>
             {
                 var position = target.position;
-                float y = start + (end - start) * f;
+                float y = start + (endValue - start) * f;
                 position.y = snapping ? (float)Math.Round(y) : y;
                 target.position = position;
             });
@@ -56,15 +48,11 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float start = 0, end = endValue;
-            var tweener = new Tweener(duration, relative =>
-            {
-                start = target.localPosition.x;
-                if (relative) end += start;
-            }, f =>
+            float start = 0;
+            var tweener = new Tweener(duration, () => start = target.localPosition.x, f =>
             {
                 var position = target.localPosition;
-                float x = start + (end - start) * f;
+                float x = start + (endValue - start) * f;
                 position.x = snapping ? (float)Math.Round(x) : x;
                 target.localPosition = position;
             });
@@ -86,10 +74,10 @@ namespace DG.Tweening
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = default, end = endValue;
-            var tweener = new Tweener(duration, relative =>
+            var tweener = new Tweener(duration, () =>
             {
                 start = target.eulerAngles;
-                end = relative ? start + endValue : start + new Vector3(
+                end = start + new Vector3(
                     ShortestAngle(start.x, endValue.x), ShortestAngle(start.y, endValue.y), ShortestAngle(start.z, endValue.z));
             }, f => target.rotation = Quaternion.Euler(start + (end - start) * f));
             tweener.target = target;
@@ -109,12 +97,12 @@ namespace DG.Tweening
         {
             var points = new Vector3[path.Length + 1];
             var lengths = new float[path.Length + 1];
-            var tweener = new Tweener(duration, relative =>
+            var tweener = new Tweener(duration, () =>
             {
                 points[0] = target.position;
                 for (int i = 0; i < path.Length; i++)
                 {
-                    points[i + 1] = relative ? points[0] + path[i] : path[i];
+                    points[i + 1] = path[i];
                     lengths[i + 1] = lengths[i] + (points[i + 1] - points[i]).magnitude;
                 }
             }, f =>
@@ -172,7 +160,7 @@ namespace DG.Tweening
         static Tweener Offsets(Transform target, Vector3[] offsets, float duration, bool snapping)
         {
             Vector3 origin = default;
-            var tweener = new Tweener(duration, relative => origin = target.localPosition, f =>
+            var tweener = new Tweener(duration, () => origin = target.localPosition, f =>
             {
                 float scaled = Math.Max(0, Math.Min(1, f)) * (offsets.Length - 1);
                 int i = Math.Min((int)scaled, offsets.Length - 2);

@@ -8,15 +8,13 @@ namespace DG.Tweening
 {
     public abstract class Tween
     {
-        public float timeScale = 1f;
-        public bool isBackwards;
-        public object id;
-        public object target;
-        public TweenCallback onPlay;
-        public TweenCallback onUpdate;
-        public TweenCallback onStepComplete;
         public TweenCallback onComplete;
-        public TweenCallback onKill;
+
+        internal bool isBackwards;
+        internal object id;
+        internal object target;
+        internal TweenCallback onUpdate;
+        internal TweenCallback onStepComplete;
 
         internal float Delay;
         internal float Duration;
@@ -28,7 +26,6 @@ namespace DG.Tweening
         internal float EasePeriod;
         internal bool AutoKill = true;
         internal bool IsIndependentUpdate;
-        internal bool IsRelative;
 
         internal bool Active = true;
         internal bool Playing = true;
@@ -63,7 +60,6 @@ namespace DG.Tweening
         internal void Advance(float deltaTime)
         {
             if (!Active || !Playing) return;
-            deltaTime *= timeScale;
             if (!isBackwards)
             {
                 if (ElapsedDelay < Delay)
@@ -163,7 +159,6 @@ namespace DG.Tweening
             Active = false;
             Playing = false;
             (this as Sequence)?.KillChildren();
-            onKill?.Invoke();
             TweenManager.Remove(this);
         }
     }

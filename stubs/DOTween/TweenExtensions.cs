@@ -13,7 +13,6 @@ namespace DG.Tweening
         public static T Play<T>(this T t) where T : Tween
         {
             if (t == null || !t.Active || t.Parent != null) return t;
-            if (!t.Playing) t.onPlay?.Invoke();
             t.Playing = true;
             return t;
         }
@@ -54,12 +53,6 @@ namespace DG.Tweening
             t.DoRewind(includeDelay);
         }
 
-        public static void Complete(this Tween t)
-        {
-            if (t == null || !t.Active || t.Parent != null) return;
-            t.DoComplete();
-        }
-
         // Sends the tween to a time after its delay; it plays from there when asked.
         public static void Goto(this Tween t, float to, bool andPlay = false)
         {
@@ -77,23 +70,6 @@ namespace DG.Tweening
         public static bool IsPlaying(this Tween t)
         {
             return t != null && t.Active && t.Playing;
-        }
-
-        public static bool IsComplete(this Tween t)
-        {
-            return t != null && t.Active && t.Complete;
-        }
-
-        public static float Elapsed(this Tween t, bool includeLoops = true)
-        {
-            if (t == null || !t.Active) return 0;
-            return includeLoops ? t.FullPosition : t.FullPosition - t.CompletedLoops * t.Duration;
-        }
-
-        public static float Duration(this Tween t, bool includeLoops = true)
-        {
-            if (t == null || !t.Active) return 0;
-            return includeLoops ? t.FullDuration : t.Duration;
         }
     }
 }

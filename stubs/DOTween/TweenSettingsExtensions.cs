@@ -12,14 +12,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween
-        {
-            if (t == null) return t;
-            t.SetEase(ease);
-            t.EaseOvershootOrAmplitude = overshoot;
-            return t;
-        }
-
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
             if (t == null) return t;
@@ -42,41 +34,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            if (t == null) return t;
-            t.IsIndependentUpdate = isIndependentUpdate;
-            return t;
-        }
-
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
-        {
-            if (t == null) return t;
-            t.AutoKill = autoKillOnCompletion;
-            return t;
-        }
-
-        public static T SetId<T>(this T t, object id) where T : Tween
-        {
-            if (t == null) return t;
-            t.id = id;
-            return t;
-        }
-
-        public static T SetTarget<T>(this T t, object target) where T : Tween
-        {
-            if (t == null) return t;
-            t.target = target;
-            return t;
-        }
-
-        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween
-        {
-            if (t == null || t.StartupDone) return t;
-            t.IsRelative = isRelative;
-            return t;
-        }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             if (t == null) return t;
@@ -88,27 +45,6 @@ namespace DG.Tweening
         {
             if (t == null) return t;
             t.onUpdate = action;
-            return t;
-        }
-
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t == null) return t;
-            t.onKill = action;
-            return t;
-        }
-
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t == null) return t;
-            t.onStepComplete = action;
-            return t;
-        }
-
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t == null) return t;
-            t.onPlay = action;
             return t;
         }
 
@@ -146,13 +82,6 @@ namespace DG.Tweening
         {
             if (s == null || callback == null) return s;
             s.AddCallback(s.Duration, callback);
-            return s;
-        }
-
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback)
-        {
-            if (s == null || callback == null) return s;
-            s.AddCallback(atPosition, callback);
             return s;
         }
     }

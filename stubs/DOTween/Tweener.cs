@@ -5,12 +5,12 @@ namespace DG.Tweening
 {
     public class Tweener : Tween
     {
-        // Reads the start value (and makes the end value relative to it when asked).
-        readonly Action<bool> mStartup;
+        // Reads the start value.
+        readonly Action mStartup;
         // Sets the value at an eased fraction of the change.
         readonly Action<float> mApply;
 
-        internal Tweener(float duration, Action<bool> startup, Action<float> apply)
+        internal Tweener(float duration, Action startup, Action<float> apply)
         {
             Duration = duration;
             mStartup = startup;
@@ -19,7 +19,7 @@ namespace DG.Tweening
 
         internal override void Startup()
         {
-            mStartup?.Invoke(IsRelative);
+            mStartup?.Invoke();
         }
 
         internal override void ApplyTime(float time, int loop)

@@ -29,8 +29,8 @@ namespace DG.Tweening.Core
 
         static void Update()
         {
-            float deltaTime = Time.deltaTime * DOTween.timeScale;
-            float unscaledDeltaTime = Time.unscaledDeltaTime * DOTween.timeScale;
+            float deltaTime = Time.deltaTime;
+            float unscaledDeltaTime = Time.unscaledDeltaTime;
             foreach (var tween in sTweens.ToArray())
             {
                 if (!tween.Active || tween.Parent != null) continue;
