@@ -1,5 +1,4 @@
 using Cysharp.Threading.Tasks;
-using GameBoot;
 using Newtonsoft.Json;
 using UnityEngine;
 

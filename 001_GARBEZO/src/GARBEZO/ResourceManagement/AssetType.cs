@@ -1,0 +1,13 @@
+namespace GARBEZO.ResourceManagement
+{
+    /// <summary>
+    /// Where assets are loaded from: the project's files, asset bundles shipped in the package, or
+    /// bundles fetched from the CDN.
+    /// </summary>
+    public enum AssetType
+    {
+        Asset,
+        Assetbundle,
+        WebAsset,
+    }
+}

@@ -1,0 +1,13 @@
+namespace GARBEZO.ResourceManagement
+{
+    /// <summary>
+    /// Why retrieving a bundle failed.
+    /// </summary>
+    public enum ErrorCode
+    {
+        None,
+        DownloadError,
+        LoadFromDiskError,
+        CreateDirectoryError,
+    }
+}

@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Cysharp.Threading.Tasks;
+using GARBEZO.ResourceManagement;
+using Newtonsoft.Json;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace GARBEZO
+{
+    /// <summary>
+    /// Loads the game's assets by their project path ("Assets/Res/..."). With LoadType Asset they
+    /// are read from the project's data folder (the parent of Application.dataPath); loaded
+    /// objects are kept until Unload.
+    /// </summary>
+    public static class ResourceMgr
+    {
+        static readonly Dictionary<string, Object> sLoaded = new();
+
+        public static AssetType LoadType { get; set; } = AssetType.Asset;
+
+        /// <summary>
+        /// The CDN root that remote bundles are fetched from.
+        /// </summary>
+        public static string RootPath { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Seconds of failed patch pulls after which the boot treats the CDN as offline.
+        /// </summary>
+        public static float PullPatchOverSpendTimeInS { get; set; } = 480f;
+
+        /// <summary>
+        /// The file of an asset path on this machine.
+        /// </summary>
+        public static string GetFullPath(string assetPath)
+        {
+            var root = Path.GetDirectoryName(Application.dataPath.TrimEnd('/', '\\'));
+            return Path.Combine(root ?? string.Empty, assetPath);
+        }
+
+        /// <summary>
+        /// Whether the asset can be loaded; with localOnly, whether it is on this machine without
+        /// a download.
+        /// </summary>
+        public static bool Exists(string assetPath, bool localOnly = false)
+        {
+            return !string.IsNullOrEmpty(assetPath) && File.Exists(GetFullPath(assetPath));
+        }
+
+        /// <summary>
+        /// A read stream over a text asset's bytes, or null when the asset does not exist.
+        /// </summary>
+        public static Stream LoadTextUnmanagedStream(string assetPath)
+        {
+            if (!Exists(assetPath))
+            {
+                D.I?.ErrorFormat("ResourceMgr: asset not found: {0}", assetPath);
+                return null;
+            }
+            return new FileStream(GetFullPath(assetPath), FileMode.Open, FileAccess.Read, FileShare.Read);
+        }
+
+        public static async UniTask<Stream> LoadTextUnmanagedStreamAsync(string assetPath)
+        {
+            await UniTask.Yield();
+            return LoadTextUnmanagedStream(assetPath);
+        }
+
+        public static byte[] LoadTextBytes(string assetPath)
+        {
+            if (!Exists(assetPath))
+            {
+                D.I?.ErrorFormat("ResourceMgr: asset not found: {0}", assetPath);
+                return null;
+            }
+            return File.ReadAllBytes(GetFullPath(assetPath));
+        }
+
+        public static async UniTask<byte[]> LoadTextBytesAsync(string assetPath)
+        {
+            await UniTask.Yield();
+            return LoadTextBytes(assetPath);
+        }
+
+        /// <summary>
+        /// A settings asset; its file holds the asset's fields as JSON. Null when it is missing.
+        /// </summary>
+        public static T LoadScriptableObject<T>(string assetPath) where T : ScriptableObject
+        {
+            return LoadScriptableObject(assetPath, typeof(T)) as T;
+        }
+
+        static ScriptableObject LoadScriptableObject(string assetPath, Type type)
+        {
+            if (sLoaded.TryGetValue(assetPath ?? string.Empty, out var loaded) && type.IsInstanceOfType(loaded))
+            {
+                return (ScriptableObject)loaded;
+            }
+            if (!Exists(assetPath))
+            {
+                return null;
+            }
+            var asset = ScriptableObject.CreateInstance(type);
+            try
+            {
+                JsonConvert.PopulateObject(File.ReadAllText(GetFullPath(assetPath)), asset);
+            }
+            catch (Exception e)
+            {
+                D.I?.ErrorFormat("ResourceMgr: cannot read {0}: {1}", assetPath, e.Message);
+                return null;
+            }
+            sLoaded[assetPath] = asset;
+            return asset;
+        }
+
+        /// <summary>
+        /// A text or settings asset; keepLoaded holds it until Unload even when owner goes away.
+        /// </summary>
+        public static T LoadAsset<T>(string assetPath, Object owner = null, bool keepLoaded = false) where T : Object
+        {
+            if (sLoaded.TryGetValue(assetPath ?? string.Empty, out var loaded) && loaded is T cached)
+            {
+                return cached;
+            }
+            Object asset = null;
+            if (typeof(ScriptableObject).IsAssignableFrom(typeof(T)))
+            {
+                asset = LoadScriptableObject(assetPath, typeof(T));
+            }
+            else if (typeof(T) == typeof(TextAsset) && Exists(assetPath))
+            {
+                asset = new TextAsset(File.ReadAllText(GetFullPath(assetPath)));
+            }
+            if (asset == null)
+            {
+                D.I?.ErrorFormat("ResourceMgr: cannot load {0} as {1}", assetPath, typeof(T).Name);
+                return null;
+            }
+            sLoaded[assetPath] = asset;
+            return (T)asset;
+        }
+
+        public static async UniTask<T> LoadResourceAsync<T>(string assetPath, Action<T> onLoaded = null,
+            bool keepLoaded = false) where T : Object
+        {
+            await UniTask.Yield();
+            var asset = LoadAsset<T>(assetPath, null, keepLoaded);
+            onLoaded?.Invoke(asset);
+            return asset;
+        }
+
+        public static void Unload(string assetPath)
+        {
+            if (!string.IsNullOrEmpty(assetPath))
+            {
+                sLoaded.Remove(assetPath);
+            }
+        }
+    }
+}
