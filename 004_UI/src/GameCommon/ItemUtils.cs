@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using alteria;
-using Game.Utility;
 using GameCommon.Cfg;
-using Google.Protobuf;
 using GARBEZO;
 
 namespace GameCommon

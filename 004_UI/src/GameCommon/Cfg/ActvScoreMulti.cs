@@ -2,19 +2,7 @@ using System;
 using System.Collections.Generic;
 using GARBEZO;
 using GameCommon;
-using TTitan = GameMain.Entity.TitanEntity;
-using THeroData = GameMain.HeroLineupTempData;
-using THero = GameCommon.PlayerHero;
-using TEquip = GameCommon.Equipment;
-using TTalent = GameCommon.TalentData;
-using TError = GameCommon.RuleStatusType;
-using TItem = GameCommon.Item;
-using TMonster = GameMain.Monster;
-using TTask = GameCommon.TaskData;
-using TAttr = System.Collections.Generic.KeyValuePair<GameCommon.FightAttrType, long>;
 using TAttrStar = System.ValueTuple<bool, System.Collections.Generic.IReadOnlyList<int>>;
-using THeroInfo = GameCommon.PlayerHeroPropEx;
-using TFightingUnit = System.ValueTuple<long, long, GameCommon.BattlePower.SignData>;
 using TInt32 = System.Int32;
 using GameCommon.Cfg;
 
@@ -24,7 +12,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 多人积分
     /// </summary>
-    public sealed class CActvScoreMulti : ConfigBase<CActvScoreMulti, CActvScoreMultiCfg, int>, GARBEZO.IConfig<CActvScoreMultiCfg, int>
+    public sealed class CActvScoreMulti : ConfigBase<CActvScoreMulti, CActvScoreMultiCfg, int>, IConfig<CActvScoreMultiCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvScoreMulti.bytes";
         public const string FileName = "ActvScoreMulti.bytes";
@@ -174,7 +162,7 @@ namespace GameCommon.Cfg
             sInstance = CreateInstance(AssetPath);
         }
     }
-    public sealed class CActvScoreMultiCfg : GARBEZO.ICfgProtoBase
+    public sealed class CActvScoreMultiCfg : ICfgProtoBase
     {
         /// <summary> ID </summary>
         public int ID { get; }
@@ -296,7 +284,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 多人积分--服务器
     /// </summary>
-    public sealed class CActvScoreMultiServer : ConfigBase<CActvScoreMultiServer, CActvScoreMultiServerCfg, int>, GARBEZO.IConfig<CActvScoreMultiServerCfg, int>
+    public sealed class CActvScoreMultiServer : ConfigBase<CActvScoreMultiServer, CActvScoreMultiServerCfg, int>, IConfig<CActvScoreMultiServerCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvScoreMultiServer.bytes";
         public const string FileName = "ActvScoreMultiServer.bytes";
@@ -381,7 +369,7 @@ namespace GameCommon.Cfg
             sInstance = CreateInstance(AssetPath);
         }
     }
-    public sealed class CActvScoreMultiServerCfg : GARBEZO.ICfgProtoBase
+    public sealed class CActvScoreMultiServerCfg : ICfgProtoBase
     {
         /// <summary> ID </summary>
         public int ID { get; }

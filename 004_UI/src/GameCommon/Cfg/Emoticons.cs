@@ -5,7 +5,6 @@
 
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 
 
 namespace GameCommon.Cfg
@@ -13,7 +12,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 表情包
 	/// </summary>
-	public sealed class CEmoticons : ConfigBase<CEmoticons,CEmoticonsCfg,int>
+	public sealed class CEmoticons : ConfigBase<CEmoticons,CEmoticonsCfg,int>, IConfig<CEmoticonsCfg, int>
 	{
 		public int CfgCount { get; }
 

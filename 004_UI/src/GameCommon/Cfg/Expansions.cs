@@ -5,7 +5,6 @@
 
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 
 
 namespace GameCommon.Cfg
@@ -13,7 +12,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 店铺扩建
 	/// </summary>
-	public sealed class CExpansions : ConfigBase<CExpansions,CExpansionsCfg,int>
+	public sealed class CExpansions : ConfigBase<CExpansions,CExpansionsCfg,int>, IConfig<CExpansionsCfg, int>
 	{
 		public int CfgCount { get; }
 
