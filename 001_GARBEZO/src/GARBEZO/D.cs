@@ -42,10 +42,11 @@ namespace GARBEZO
             public void Info(object message, Exception exception = null) => Write(LEVEL_INFO, message, exception, false);
             public void InfoFormat(string format, params object[] args) => WriteFormat(LEVEL_INFO, format, args, false);
             public void Warn(object message, bool withStackTrace = false) => Write(LEVEL_WARN, message, null, withStackTrace);
+            public void Warn(object message, Exception exception, bool withStackTrace = false) => Write(LEVEL_WARN, message, exception, withStackTrace);
             public void WarnFormat(string format, params object[] args) => WriteFormat(LEVEL_WARN, format, args, false);
             public void WarnFormatWithoutStackTrace(string format, params object[] args) => WriteFormat(LEVEL_WARN, format, args, false);
             public void Error(object message, bool withStackTrace = false) => Write(LEVEL_ERROR, message, null, withStackTrace);
-            public void Error(object message, Exception exception) => Write(LEVEL_ERROR, message, exception, false);
+            public void Error(object message, Exception exception, bool withStackTrace = false) => Write(LEVEL_ERROR, message, exception, withStackTrace);
             public void ErrorFormat(string format, params object[] args) => WriteFormat(LEVEL_ERROR, format, args, true);
             public void ErrorFormatWithoutStackTrace(string format, params object[] args) => WriteFormat(LEVEL_ERROR, format, args, false);
             public void Fatal(object message, Exception exception = null) => Write(LEVEL_FATAL, message, exception, true);
@@ -54,11 +55,11 @@ namespace GARBEZO
             /// <summary>
             /// Logs an error when the condition does not hold.
             /// </summary>
-            public void Assert(bool condition, string message)
+            public void Assert(bool condition, string message = null)
             {
                 if (!condition)
                 {
-                    Write(LEVEL_ERROR, "Assert failed: " + message, null, true);
+                    Write(LEVEL_ERROR, "Assert failed: " + (message ?? string.Empty), null, true);
                 }
             }
 

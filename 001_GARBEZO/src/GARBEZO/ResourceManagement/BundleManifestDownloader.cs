@@ -31,16 +31,13 @@ namespace GARBEZO.ResourceManagement
             www.timeout = 10;
             try
             {
-                await www.SendWebRequest().WithCancellation(cancellationToken);
-            }
-            catch (OperationCanceledException)
-            {
-                throw;
+                await www.SendWebRequest();
             }
             catch (Exception)
             {
                 // A failed request is reported below from its result.
             }
+            cancellationToken.ThrowIfCancellationRequested();
             if (www.result != UnityWebRequest.Result.Success)
             {
                 OnDownloadFailure?.Invoke(url, www.result, www.error);

@@ -1,6 +1,6 @@
 using System;
-using System.Collections;
 using System.Threading;
+using System.Threading.Tasks;
 using Cysharp.Threading.Tasks;
 
 namespace GARBEZO.ResourceManagement
@@ -18,7 +18,7 @@ namespace GARBEZO.ResourceManagement
         /// <summary>
         /// Reads the cached bundle sources, once.
         /// </summary>
-        public IEnumerator Initialize()
+        public Task Initialize()
         {
             if (!mInitialized)
             {
@@ -26,7 +26,7 @@ namespace GARBEZO.ResourceManagement
                 var cached = BundleSourceMgr.Cached;
                 D.I?.DebugFormat("WebAssetManager: {0} cached bundle sources", cached.sources.Count);
             }
-            yield break;
+            return Task.CompletedTask;
         }
 
         public async UniTask<UpdateResult> PullPatch(CancellationToken cancellationToken)

@@ -23,7 +23,7 @@ namespace GARBEZO.Settings
         public static T Reload()
         {
             var asset = ResourceMgr.LoadScriptableObject<T>(AssetPath);
-            sInstance = asset != null ? asset : CreateInstance<T>();
+            sInstance = asset != null ? asset : (T)CreateInstance(typeof(T));
             return sInstance;
         }
     }
