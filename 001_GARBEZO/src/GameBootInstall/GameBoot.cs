@@ -116,7 +116,7 @@ namespace GameBootInstall
                 switch (result)
                 {
                     case GameBootExecuteResult.Success:
-                        D.I?.Info("GameBoot: done, the game logic has taken over");
+                        D.I?.Info("GameBoot: done, the boot has handed over to the game logic");
                         return;
                     case GameBootExecuteResult.CancelReBoot:
                         D.I?.Info("GameBoot: boot given up, not retried");

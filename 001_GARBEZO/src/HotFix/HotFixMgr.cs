@@ -57,7 +57,7 @@ namespace HotFix
             var type = assemblies.Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
             if (type == null)
             {
-                D.I?.ErrorFormat("HotFixMgr: {0} is not in the build yet (looked in {1}); {0}.{2} is not called",
+                D.I?.ErrorFormatWithoutStackTrace("HotFixMgr: {0} is not in the build yet (looked in {1}); {0}.{2} is not called",
                     typeName, string.Join(", ", assemblies.Select(a => a.GetName().Name).Prepend(assemblyName).Distinct()), methodName);
                 return null;
             }
