@@ -2,19 +2,7 @@ using System;
 using System.Collections.Generic;
 using GARBEZO;
 using GameCommon;
-using TTitan = GameMain.Entity.TitanEntity;
-using THeroData = GameMain.HeroLineupTempData;
-using THero = GameCommon.PlayerHero;
-using TEquip = GameCommon.Equipment;
-using TTalent = GameCommon.TalentData;
-using TError = GameCommon.RuleStatusType;
-using TItem = GameCommon.Item;
-using TMonster = GameMain.Monster;
-using TTask = GameCommon.TaskData;
-using TAttr = System.Collections.Generic.KeyValuePair<GameCommon.FightAttrType, long>;
 using TAttrStar = System.ValueTuple<bool, System.Collections.Generic.IReadOnlyList<int>>;
-using THeroInfo = GameCommon.PlayerHeroPropEx;
-using TFightingUnit = System.ValueTuple<long, long, GameCommon.BattlePower.SignData>;
 using TInt32 = System.Int32;
 using GameCommon.Cfg;
 
@@ -24,7 +12,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 积分任务
     /// </summary>
-    public sealed class CActvScoreTask : ConfigBase<CActvScoreTask, CActvScoreTaskCfg, int>, GARBEZO.IConfig<CActvScoreTaskCfg, int>
+    public sealed class CActvScoreTask : ConfigBase<CActvScoreTask, CActvScoreTaskCfg, int>, IConfig<CActvScoreTaskCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvScoreTask.bytes";
         public const string FileName = "ActvScoreTask.bytes";

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using GARBEZO.Google.Protobuf;
-using Google.Protobuf.Reflection;
 using IConfig = GameCommon.Cfg.ICfgProtoBase;
 
 namespace GameCommon.Cfg
@@ -9,7 +8,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// Table of pop-up pack lists keyed by int, loaded lazily from AssetPath on first access.
     /// </summary>
-    public sealed class CPopUpPrepack : ConfigBase<CPopUpPrepack, CPopUpPrepackCfg, int>
+    public sealed class CPopUpPrepack : ConfigBase<CPopUpPrepack, CPopUpPrepackCfg, int>, IConfig<CPopUpPrepackCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/PopUpPrepack.bytes";
         public const string FileName = "PopUpPrepack.bytes";

@@ -5,7 +5,6 @@
 
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 
 
 namespace GameCommon.Cfg
@@ -13,7 +12,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 抽卡展示配置
 	/// </summary>
-	public sealed class CDrawCardsShow : ConfigBase<CDrawCardsShow,CDrawCardsShowCfg,int>
+	public sealed class CDrawCardsShow : ConfigBase<CDrawCardsShow,CDrawCardsShowCfg,int>, IConfig<CDrawCardsShowCfg, int>
 	{
 		public int CfgCount { get; }
 

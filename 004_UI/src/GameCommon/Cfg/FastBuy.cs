@@ -5,7 +5,6 @@
 
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 
 
 namespace GameCommon.Cfg
@@ -13,7 +12,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 快速购买
 	/// </summary>
-	public sealed class CFastBuy : ConfigBase<CFastBuy,CFastBuyCfg,int>
+	public sealed class CFastBuy : ConfigBase<CFastBuy,CFastBuyCfg,int>, IConfig<CFastBuyCfg, int>
 	{
 		public int CfgCount { get; }
 
