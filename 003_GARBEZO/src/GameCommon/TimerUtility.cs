@@ -132,7 +132,7 @@ namespace GameCommon
         public static class TimeRecorderPool
         {
             private static readonly ObjectPool<TimeRecorder> Pool = 
-                Singleton<ObjectPoolStats>.Instance.Acquire<TimeRecorder>(resetAction: timeRecorder => {
+                Singleton<ObjectPoolStats>.Instance.Acquire<TimeRecorder>(null, timeRecorder => {
                 timeRecorder.Reset();
                 return true;
             });
