@@ -37,6 +37,7 @@ namespace GameCommon.Const
             BattleWin = 12, // 战斗胜利
             GatherStart = 13, // 开局触发
             PowerBiggerWin = 14, // 开局战力胜利
+            StackAndModulo = 15, // 连续攻击，按叠加层数生效
         }
         
         /// <summary>
