@@ -257,6 +257,6 @@ namespace GameCommon.Cfg {
         /// Text key built from the ID, e.g. ID 5 gives "TXT_ActvExchange_Label_5"; the result is
         /// cached after the first read.
         /// </summary>
-        public string Label => mLabel ??= CfgHelper.CheckAndConvertCfgTxtToEmpty(($"TXT_ActvExchange_Label_{ID}").Intern());
+        public string Label => mLabel ??= CfgHelper.CheckAndConvertCfgTxtToEmpty(string.Intern($"TXT_ActvExchange_Label_{ID}"));
     }
 }

@@ -201,6 +201,6 @@ namespace GameCommon.Cfg {
         /// <summary>
         /// Tip text key is built from the ID and cached after the first lookup.
         /// </summary>
-        public string ObtainTips => mObtainTips ??= CfgHelper.CheckAndConvertCfgTxtToEmpty(($"TXT_ActvExercise_ObtainTips_{ID}").Intern());
+        public string ObtainTips => mObtainTips ??= CfgHelper.CheckAndConvertCfgTxtToEmpty(string.Intern($"TXT_ActvExercise_ObtainTips_{ID}"));
     }
 }

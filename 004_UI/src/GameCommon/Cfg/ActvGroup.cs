@@ -179,6 +179,6 @@ namespace GameCommon.Cfg {
         /// <summary>
         /// Entrance name key built from the ID and cached after the first read.
         /// </summary>
-        public string MainEntranceName => mMainEntranceName ??= CfgHelper.CheckAndConvertCfgTxtToEmpty(($"TXT_ActvGroup_MainEntranceName_{ID}").Intern());
+        public string MainEntranceName => mMainEntranceName ??= CfgHelper.CheckAndConvertCfgTxtToEmpty(string.Intern($"TXT_ActvGroup_MainEntranceName_{ID}"));
     }
 }

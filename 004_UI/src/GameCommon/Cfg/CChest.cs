@@ -106,7 +106,7 @@ namespace GameCommon.Cfg
       }
       finally
       {
-        _AllChestIDs_.Dispose();
+        ((System.IDisposable)_AllChestIDs_).Dispose();
       }
     }
     public static CChest Instance => sInstance ?? (sInstance = CreateInstance(AssetPath));

@@ -100,17 +100,17 @@ namespace GameCommon.Cfg
           }
           finally
           {
-            _ShowNums_.Dispose();
+            ((System.IDisposable)_ShowNums_).Dispose();
           }
         }
         finally
         {
-          _ShowNames_.Dispose();
+          ((System.IDisposable)_ShowNames_).Dispose();
         }
       }
       finally
       {
-        _RewardShow_.Dispose();
+        ((System.IDisposable)_RewardShow_).Dispose();
       }
     }
   }

@@ -293,7 +293,7 @@ namespace GameCommon.Cfg
             }
             finally
             {
-                ___RefreshMonsterLevel.Dispose();
+                ((System.IDisposable)___RefreshMonsterLevel).Dispose();
             }
         }
     }

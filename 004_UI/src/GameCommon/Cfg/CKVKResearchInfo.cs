@@ -296,17 +296,17 @@ namespace GameCommon.Cfg
                     }
                     finally
                     {
-                        ___NextIDs.Dispose();
+                        ((System.IDisposable)___NextIDs).Dispose();
                     }
                 }
                 finally
                 {
-                    ___RequireResearchID.Dispose();
+                    ((System.IDisposable)___RequireResearchID).Dispose();
                 }
             }
             finally
             {
-                ___LineID.Dispose();
+                ((System.IDisposable)___LineID).Dispose();
             }
         }
     }

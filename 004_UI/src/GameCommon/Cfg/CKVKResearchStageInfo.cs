@@ -187,7 +187,7 @@ namespace GameCommon.Cfg
             }
             finally
             {
-                ___TopResource.Dispose();
+                ((System.IDisposable)___TopResource).Dispose();
             }
         }
     }
