@@ -1,3 +1,4 @@
+using Extend;
 using MongoDB.Bson.Serialization.Attributes;
 using Newtonsoft.Json;
 using System;
