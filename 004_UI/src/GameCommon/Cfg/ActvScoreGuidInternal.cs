@@ -2,19 +2,7 @@ using System;
 using System.Collections.Generic;
 using GARBEZO;
 using GameCommon;
-using TTitan = GameMain.Entity.TitanEntity;
-using THeroData = GameMain.HeroLineupTempData;
-using THero = GameCommon.PlayerHero;
-using TEquip = GameCommon.Equipment;
-using TTalent = GameCommon.TalentData;
-using TError = GameCommon.RuleStatusType;
-using TItem = GameCommon.Item;
-using TMonster = GameMain.Monster;
-using TTask = GameCommon.TaskData;
-using TAttr = System.Collections.Generic.KeyValuePair<GameCommon.FightAttrType, long>;
 using TAttrStar = System.ValueTuple<bool, System.Collections.Generic.IReadOnlyList<int>>;
-using THeroInfo = GameCommon.PlayerHeroPropEx;
-using TFightingUnit = System.ValueTuple<long, long, GameCommon.BattlePower.SignData>;
 using TInt32 = System.Int32;
 using GameCommon.Cfg;
 
@@ -24,7 +12,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 联盟积分内部
     /// </summary>
-    public sealed class CActvScoreGuidInternal : ConfigBase<CActvScoreGuidInternal, CActvScoreGuidInternalCfg, int>, GARBEZO.IConfig<CActvScoreGuidInternalCfg, int>
+    public sealed class CActvScoreGuidInternal : ConfigBase<CActvScoreGuidInternal, CActvScoreGuidInternalCfg, int>, IConfig<CActvScoreGuidInternalCfg, int>
     {
         /// <summary>
         /// Asset path the shared Instance and Reload load from; FileName is the bare file name of
@@ -135,7 +123,7 @@ namespace GameCommon.Cfg
             sInstance = CreateInstance(AssetPath);
         }
     }
-    public sealed class CActvScoreGuidInternalCfg : GARBEZO.ICfgProtoBase
+    public sealed class CActvScoreGuidInternalCfg : ICfgProtoBase
     {
         /// <summary> ID </summary>
         public int ID { get; }
@@ -196,7 +184,7 @@ namespace GameCommon.Cfg
     /// <summary>
     /// 积分奖励(公会)
     /// </summary>
-    public sealed class CActvScoreGuidInternalReward : ConfigBase<CActvScoreGuidInternalReward, CActvScoreGuidInternalRewardCfg, int>, GARBEZO.IConfig<CActvScoreGuidInternalRewardCfg, int>
+    public sealed class CActvScoreGuidInternalReward : ConfigBase<CActvScoreGuidInternalReward, CActvScoreGuidInternalRewardCfg, int>, IConfig<CActvScoreGuidInternalRewardCfg, int>
     {
         public const string AssetPath = "Assets/Res/Config/ProtoGen/ActvScoreGuidInternalReward.bytes";
         public const string FileName = "ActvScoreGuidInternalReward.bytes";
@@ -312,7 +300,7 @@ namespace GameCommon.Cfg
             sInstance = CreateInstance(AssetPath);
         }
     }
-    public sealed class CActvScoreGuidInternalRewardCfg : GARBEZO.ICfgProtoBase
+    public sealed class CActvScoreGuidInternalRewardCfg : ICfgProtoBase
     {
         /// <summary> ID </summary>
         public int ID { get; }

@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.Google.Protobuf.Collections;
 
 
 namespace GameCommon.Cfg
@@ -14,7 +13,7 @@ namespace GameCommon.Cfg
 	/// <summary>
 	/// 吹牛台词表
 	/// </summary>
-	public sealed class CFriskGameDialogue : ConfigBase<CFriskGameDialogue,CFriskGameDialogueCfg,int>
+	public sealed class CFriskGameDialogue : ConfigBase<CFriskGameDialogue,CFriskGameDialogueCfg,int>, IConfig<CFriskGameDialogueCfg, int>
 	{
 		public int CfgCount { get; }
 
