@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Newtonsoft.Json;
-using Random = UnityEngine.Random;
 
 namespace alteria
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Newtonsoft.Json;
 using MongoDB.Bson.Serialization.Attributes;
-using Random = UnityEngine.Random;
 using MongoDB.Bson;
 namespace alteria
 {

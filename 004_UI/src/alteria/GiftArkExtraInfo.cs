@@ -6,7 +6,6 @@
 
 using System.Collections.Generic;
 using System.Collections.Concurrent;
-using static GARBEZO.Common;
 using GARBEZO.Google.Protobuf;
 
 namespace alteria

@@ -5,7 +5,6 @@
 #pragma warning disable 0169
 
 using System.Collections.Concurrent;
-using static GARBEZO.Common;
 using GARBEZO.Google.Protobuf;
 
 namespace alteria

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Framework;
-using static GARBEZO.Common;
 using GARBEZO.Google.Protobuf;
 
 

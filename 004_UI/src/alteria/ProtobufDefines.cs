@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using TGS;
-using static GARBEZO.Common;
 using GARBEZO.Google.Protobuf;
 using Framework;
 using GameCommon;
 using GameCommon.Cfg;
 using MongoDB.Bson;
-using GameMainLogic;
 using UI;
 using GARBEZO.Localization;
 using System.IO;

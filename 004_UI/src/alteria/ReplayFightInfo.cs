@@ -4,7 +4,6 @@ using MongoDB.Bson;
 using MongoDB.Bson.Serialization;
 using MongoDB.Bson.Serialization.Attributes;
 using GARBEZO.Google.Protobuf;
-using Bson = MongoDB.Bson.BsonDocument;
 
 namespace alteria
 {

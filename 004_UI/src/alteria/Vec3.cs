@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using UnityEngine;
 using MongoDB.Bson.Serialization.Attributes;
-using Random = UnityEngine.Random;
 namespace alteria
 {
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
-using static GARBEZO.Common;
 using alteria;
 namespace alteria
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
 using alteria;
-using Bson = MongoDB.Bson.Serialization.Attributes;
 
 //消息内容定义
 namespace alteria
@@ -491,7 +490,7 @@ namespace alteria
 		/*(field_serialization_v2) 公告string格式body*/
 		public string bodyStr { get; set; } = "";
 		/*(field_serialization_v2) mongoDBID*/
-		[Bson.BsonId]
+		[MongoDB.Bson.Serialization.Attributes.BsonId]
 		public long uniqueId { get; set; }
 
 		/// <summary>
