@@ -9,5 +9,7 @@ namespace UnityEngine
         public int samples { get; set; }
         public int channels { get; set; } = 1;
         public int frequency { get; set; } = 44100;
+    // The clip holds no samples here: the buffer is left silent.
+    public bool GetData(float[] data, int offsetSamples) { Array.Clear(data, 0, data.Length); return samples > 0; }
     }
 }

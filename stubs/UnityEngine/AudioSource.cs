@@ -12,6 +12,9 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public float spatialBlend { get; set; }
+    public float minDistance { get; set; } = 1f;
+    public float maxDistance { get; set; } = 500f;
+    public AudioRolloffMode rolloffMode { get; set; }
         public bool playOnAwake { get; set; } = true;
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         public float time { get => isPlaying ? Time.time - m_StartedAt : 0f; set => m_StartedAt = Time.time - value; }

@@ -17,6 +17,7 @@ namespace UnityEngine
         public float scaleFactor { get; set; } = 1f;
         public float referencePixelsPerUnit { get; set; } = 100f;
         public bool pixelPerfect { get; set; }
+    public Vector2 renderingDisplaySize => new Vector2(Screen.width, Screen.height);
         public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
         public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>(true) == null;
         public Canvas rootCanvas

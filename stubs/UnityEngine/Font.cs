@@ -8,10 +8,13 @@ namespace UnityEngine
         public Font() { }
         public Font(string name) { this.name = name; }
         public int fontSize { get; set; } = 14;
+    public Material material { get; set; }
         public bool dynamic => true;
         public int lineHeight => fontSize;
         public static event Action<Font> textureRebuilt;
-        public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
+        // No glyphs are rasterised here, so none is found.
+    public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { info = default; return false; }
+    public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
         public void RequestCharactersInTexture(string characters, int size) { }
         public void RequestCharactersInTexture(string characters) { }
     }

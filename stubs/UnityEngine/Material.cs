@@ -26,7 +26,9 @@ namespace UnityEngine
         public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
 
         private T Get<T>(int id, T fallback) => m_Properties.TryGetValue(id, out var v) && v is T t ? t : fallback;
-        public bool HasProperty(string name) => true;
+        // Nothing is drawn: binding a pass always works.
+    public bool SetPass(int pass) => true;
+    public bool HasProperty(string name) => true;
         public bool HasProperty(int nameID) => true;
         public void SetFloat(string name, float value) => m_Properties[Shader.PropertyToID(name)] = value;
         public void SetFloat(int nameID, float value) => m_Properties[nameID] = value;

@@ -17,6 +17,7 @@ namespace UnityEngine
         public Bounds bounds { get; set; }
         public int vertexCount => vertices.Length;
         public int subMeshCount { get; set; } = 1;
+    public Rendering.IndexFormat indexFormat { get; set; }
         public bool isReadable => true;
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; }
         public void SetVertices(List<Vector3> inVertices) => vertices = inVertices.ToArray();

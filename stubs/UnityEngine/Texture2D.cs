@@ -25,7 +25,17 @@ namespace UnityEngine
             for (int i = 0; i < t.m_Pixels.Length; i++) t.m_Pixels[i] = c;
             return t;
         }
-        public Color GetPixel(int x, int y) => m_Pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
+        public Color GetPixelBilinear(float u, float v)
+    {
+        if (width == 0 || height == 0) return Color.clear;
+        float x = u * width - 0.5f, y = v * height - 0.5f;
+        int x0 = (int)Math.Floor(x), y0 = (int)Math.Floor(y);
+        float fx = x - x0, fy = y - y0;
+        var top = Color.LerpUnclamped(GetPixel(x0, y0), GetPixel(x0 + 1, y0), fx);
+        var bottom = Color.LerpUnclamped(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx);
+        return Color.LerpUnclamped(top, bottom, fy);
+    }
+    public Color GetPixel(int x, int y) => m_Pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
         public Color[] GetPixels() => Array.ConvertAll(m_Pixels, p => (Color)p);
         public void SetPixels(Color[] colors) { for (int i = 0; i < m_Pixels.Length && i < colors.Length; i++) m_Pixels[i] = colors[i]; }

@@ -30,6 +30,8 @@ namespace UnityEngine.AI
         public bool isOnNavMesh => isActiveAndEnabled;
         public bool pathPending => false;
         public bool hasPath => m_HasPath;
+    public NavMeshPath path { get { var p = new NavMeshPath(); if (m_HasPath) NavMesh.CalculatePath(transform.position, m_Destination, areaMask, p); return p; } }
+    public NavMeshPathStatus pathStatus => m_HasPath ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid;
         public Vector3 velocity { get; set; }
         public Vector3 nextPosition { get => transform.position; set => transform.position = value; }
         public Vector3 destination { get => m_HasPath ? m_Destination : transform.position; set => SetDestination(value); }

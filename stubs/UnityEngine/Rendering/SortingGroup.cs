@@ -8,5 +8,6 @@ namespace UnityEngine.Rendering
         public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
         public int sortingOrder { get; set; }
+    public static void UpdateAllSortingGroups() { }
     }
 }

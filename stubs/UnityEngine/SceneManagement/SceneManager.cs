@@ -6,5 +6,13 @@ namespace UnityEngine.SceneManagement
         private static Scene s_Active = new Scene("Boot");
 
         public static Scene GetActiveScene() => s_Active;
+        // Only the boot scene is loaded here (engine scenes are not written): another name gives an invalid scene.
+        public static Scene GetSceneByName(string name) => name == s_Active.name ? s_Active : default;
+        public static bool SetActiveScene(Scene scene)
+        {
+            if (!scene.IsValid()) return false;
+            s_Active = scene;
+            return true;
+        }
     }
 }
