@@ -13,9 +13,7 @@ namespace UnityEngine
             worldPoint = Vector3.zero;
             var ray = ScreenRay(cam, screenPoint);
             var plane = new Plane(rect.rotation * Vector3.back, rect.position);
-            float dist = Vector3.Dot(Vector3.Normalize(rect.position - ray.origin), plane.normal);
-            if (dist != 0f && !plane.Raycast(ray, out dist)) return false;
-            if (dist == 0f) plane.Raycast(ray, out dist);
+            if (!plane.Raycast(ray, out float dist)) return false;
             worldPoint = ray.GetPoint(dist);
             return true;
         }
