@@ -28,6 +28,7 @@ namespace UnityEngine
         private T Get<T>(int id, T fallback) => m_Properties.TryGetValue(id, out var v) && v is T t ? t : fallback;
         // Nothing is drawn: binding a pass always works.
     public bool SetPass(int pass) => true;
+    public bool GetShaderPassEnabled(string passName) => true;
     public bool HasProperty(string name) => true;
         public bool HasProperty(int nameID) => true;
         public void SetFloat(string name, float value) => m_Properties[Shader.PropertyToID(name)] = value;

@@ -29,6 +29,10 @@ namespace UnityEngine
         public static int globalMaximumLOD { get; set; } = int.MaxValue;
         public int maximumLOD { get; set; } = int.MaxValue;
         public bool isSupported => true;
+    // A stand-in shader declares no properties.
+    public int GetPropertyCount() => 0;
+    public string GetPropertyName(int propertyIndex) => throw new ArgumentOutOfRangeException(nameof(propertyIndex));
+    public Rendering.ShaderPropertyType GetPropertyType(int propertyIndex) => throw new ArgumentOutOfRangeException(nameof(propertyIndex));
         public static void EnableKeyword(string keyword) => s_Keywords.Add(keyword);
         public static void DisableKeyword(string keyword) => s_Keywords.Remove(keyword);
         public static bool IsKeywordEnabled(string keyword) => s_Keywords.Contains(keyword);

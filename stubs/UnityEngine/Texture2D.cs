@@ -39,7 +39,12 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) m_Pixels[y * width + x] = color; }
         public Color[] GetPixels() => Array.ConvertAll(m_Pixels, p => (Color)p);
         public void SetPixels(Color[] colors) { for (int i = 0; i < m_Pixels.Length && i < colors.Length; i++) m_Pixels[i] = colors[i]; }
-        public Color32[] GetPixels32() => (Color32[])m_Pixels.Clone();
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+    {
+        for (int j = 0; j < blockHeight; j++)
+            for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+    }
+    public Color32[] GetPixels32() => (Color32[])m_Pixels.Clone();
         public void SetPixels32(Color32[] colors) { for (int i = 0; i < m_Pixels.Length && i < colors.Length; i++) m_Pixels[i] = colors[i]; }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }

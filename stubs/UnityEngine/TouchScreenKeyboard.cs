@@ -12,5 +12,6 @@ namespace UnityEngine
         public string text { get; set; }
         public Status status { get; set; } = Status.LostFocus;
         public bool active { get; set; }
+    public RangeInt selection { get; set; }
     }
 }
