@@ -39,10 +39,38 @@ namespace UnityEngine
             get { var a = anchoredPosition; return new Vector3(a.x, a.y, m_LocalPosition.z); }
             set { anchoredPosition = new Vector2(value.x, value.y); m_LocalPosition.z = value.z; }
         }
-        public Vector2 anchorMin { get => m_AnchorMin; set { var a = anchoredPosition; m_AnchorMin = value; anchoredPosition = a; } }
-        public Vector2 anchorMax { get => m_AnchorMax; set { var a = anchoredPosition; m_AnchorMax = value; anchoredPosition = a; } }
+        public Vector2 anchorMin { get => m_AnchorMin; set => SetAnchors(value, m_AnchorMax); }
+        public Vector2 anchorMax { get => m_AnchorMax; set => SetAnchors(m_AnchorMin, value); }
+
+        private void SetAnchors(Vector2 min, Vector2 max)
+        {
+            if (min == m_AnchorMin && max == m_AnchorMax) return;
+            var a = anchoredPosition;
+            m_AnchorMin = min;
+            m_AnchorMax = max;
+            anchoredPosition = a;
+            DimensionsChanged();
+        }
         public Vector2 pivot { get => m_Pivot; set { var a = anchoredPosition; m_Pivot = value; anchoredPosition = a; } }
-        public Vector2 sizeDelta { get => m_SizeDelta; set { m_SizeDelta = value; hasChanged = true; } }
+        public Vector2 sizeDelta
+        {
+            get => m_SizeDelta;
+            set
+            {
+                if (m_SizeDelta == value) return;
+                m_SizeDelta = value;
+                hasChanged = true;
+                DimensionsChanged();
+            }
+        }
+
+        // OnRectTransformDimensionsChange for this rectangle and the stretched children whose size follows it.
+        private void DimensionsChanged()
+        {
+            MonoBehaviour.Send(gameObject, MonoBehaviour.Message.OnRectTransformDimensionsChange);
+            foreach (var child in m_Children.ToArray())
+                if (child is RectTransform rt && (rt.m_AnchorMin.x != rt.m_AnchorMax.x || rt.m_AnchorMin.y != rt.m_AnchorMax.y)) rt.DimensionsChanged();
+        }
 
         public Rect rect
         {

@@ -27,6 +27,7 @@ namespace UnityEngine
                 if (ReferenceEquals(t, this)) { Debug.LogError("A transform cannot be its own parent"); return; }
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
+            var old = m_Parent;
             DetachFromParent();
             m_Parent = p;
             p?.m_Children.Add(this);
@@ -40,10 +41,11 @@ namespace UnityEngine
             hasChanged = true;
             if (gameObject != null && !gameObject.m_Destroyed)
                 gameObject.UpdateActive(p == null || p.gameObject.activeInHierarchy);
-            OnParentChanged();
+            if (gameObject == null || gameObject.m_Destroyed) return;
+            foreach (var t in GetComponentsInChildren<Transform>()) MonoBehaviour.Send(t.gameObject, MonoBehaviour.Message.OnTransformParentChanged);
+            if (old != null) MonoBehaviour.Send(old.gameObject, MonoBehaviour.Message.OnTransformChildrenChanged);
+            if (p != null) MonoBehaviour.Send(p.gameObject, MonoBehaviour.Message.OnTransformChildrenChanged);
         }
-
-        internal virtual void OnParentChanged() { }
 
         private static float Div(float a, float b) => b == 0f ? a : a / b;
 
