@@ -12,7 +12,6 @@ namespace UnityEngine
         private AnimationState m_Playing;
         private float m_Started;
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public AnimationState this[string name] => State(name);
         private AnimationState State(string name)
@@ -21,8 +20,6 @@ namespace UnityEngine
             if (s == null && clip != null && clip.name == name) m_States.Add(s = new AnimationState(clip, name));
             return s;
         }
-        public void AddClip(AnimationClip clip, string newName) => m_States.Add(new AnimationState(clip, newName));
-        public int GetClipCount() => m_States.Count;
         public bool Play() => clip != null && Play(clip.name);
         public bool Play(string animation)
         {

@@ -8,8 +8,6 @@ namespace UnityEngine
         private readonly int m_Hash;
         private readonly float m_NormalizedTime;
         internal AnimatorStateInfo(int hash, float normalizedTime) { m_Hash = hash; m_NormalizedTime = normalizedTime; }
-        public bool IsName(string name) => Animator.StringToHash(name) == m_Hash;
-        public int shortNameHash => m_Hash;
         public int fullPathHash => m_Hash;
         public float normalizedTime => m_NormalizedTime;
         public float length => 0f;

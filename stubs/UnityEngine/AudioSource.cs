@@ -12,18 +12,15 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public float spatialBlend { get; set; }
-    public float minDistance { get; set; } = 1f;
-    public float maxDistance { get; set; } = 500f;
-    public AudioRolloffMode rolloffMode { get; set; }
+        public float minDistance { get; set; } = 1f;
+        public float maxDistance { get; set; } = 500f;
+        public AudioRolloffMode rolloffMode { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         public float time { get => isPlaying ? Time.time - m_StartedAt : 0f; set => m_StartedAt = Time.time - value; }
         public bool isPlaying => m_StartedAt >= 0f && clip != null && (loop || Time.time - m_StartedAt < clip.length / System.Math.Max(0.01f, System.Math.Abs(pitch)));
         public void Play() => m_StartedAt = Time.time;
         public void Stop() => m_StartedAt = -1f;
         public void Pause() => m_StartedAt = -1f;
         public void UnPause() { }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

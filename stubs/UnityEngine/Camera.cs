@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public static Camera main => s_Cameras.FirstOrDefault(c => c != null && c.isActiveAndEnabled && c.CompareTag("MainCamera"));
         public static Camera[] allCameras => s_Cameras.Where(c => c != null && c.isActiveAndEnabled).ToArray();
-        public static int allCamerasCount => allCameras.Length;
 
         public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
@@ -25,23 +24,16 @@ namespace UnityEngine
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-        public bool allowHDR { get; set; }
-        public bool allowMSAA { get; set; }
-        public bool useOcclusionCulling { get; set; } = true;
-        public DepthTextureMode depthTextureMode { get; set; }
-    public bool forceIntoRenderTexture { get; set; }
+        public bool forceIntoRenderTexture { get; set; }
         public int pixelWidth => Mathf.RoundToInt((targetTexture != null ? targetTexture.width : Screen.width) * rect.width);
         public int pixelHeight => Mathf.RoundToInt((targetTexture != null ? targetTexture.height : Screen.height) * rect.height);
         public Rect pixelRect => new Rect(rect.x * (targetTexture != null ? targetTexture.width : Screen.width), rect.y * (targetTexture != null ? targetTexture.height : Screen.height), pixelWidth, pixelHeight);
         private float m_Aspect = -1f;
         public float aspect { get => m_Aspect > 0f ? m_Aspect : pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; set => m_Aspect = value; }
-        public void ResetAspect() => m_Aspect = -1f;
         public void Render() { }
 
         public static float HorizontalToVerticalFieldOfView(float horizontalFieldOfView, float aspectRatio)
             => 2f * Mathf.Atan(Mathf.Tan(horizontalFieldOfView * Mathf.Deg2Rad / 2f) / aspectRatio) * Mathf.Rad2Deg;
-        public static float VerticalToHorizontalFieldOfView(float verticalFieldOfView, float aspectRatio)
-            => 2f * Mathf.Atan(Mathf.Tan(verticalFieldOfView * Mathf.Deg2Rad / 2f) * aspectRatio) * Mathf.Rad2Deg;
 
         // Half the height of the view at distance d in front of the camera.
         private float HalfHeight(float d) => orthographic ? orthographicSize : d * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f);

@@ -12,13 +12,10 @@ namespace UnityEngine
         public float planeDistance { get; set; } = 100f;
         public bool overrideSorting { get; set; }
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
         public float scaleFactor { get; set; } = 1f;
         public float referencePixelsPerUnit { get; set; } = 100f;
-        public bool pixelPerfect { get; set; }
-    public Vector2 renderingDisplaySize => new Vector2(Screen.width, Screen.height);
-        public AdditionalCanvasShaderChannels additionalShaderChannels { get; set; }
+        public Vector2 renderingDisplaySize => new Vector2(Screen.width, Screen.height);
         public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>(true) == null;
         public Canvas rootCanvas
         {
@@ -30,6 +27,5 @@ namespace UnityEngine
                 return root;
             }
         }
-        public static void ForceUpdateCanvases() => willRenderCanvases?.Invoke();
     }
 }

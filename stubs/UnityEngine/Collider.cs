@@ -9,6 +9,5 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
-        public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
     }
 }

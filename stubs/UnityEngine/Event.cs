@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public static Event current => null;
         public EventType type { get; set; }
-        public KeyCode keyCode { get; set; }
         public Vector2 mousePosition { get; set; }
         public void Use() { }
     }

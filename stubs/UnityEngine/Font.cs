@@ -8,13 +8,12 @@ namespace UnityEngine
         public Font() { }
         public Font(string name) { this.name = name; }
         public int fontSize { get; set; } = 14;
-    public Material material { get; set; }
+        public Material material { get; set; }
         public bool dynamic => true;
         public int lineHeight => fontSize;
-        public static event Action<Font> textureRebuilt;
         // No glyphs are rasterised here, so none is found.
-    public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { info = default; return false; }
-    public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
+        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { info = default; return false; }
+        public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
         public void RequestCharactersInTexture(string characters, int size) { }
         public void RequestCharactersInTexture(string characters) { }
     }

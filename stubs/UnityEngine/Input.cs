@@ -10,7 +10,6 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static bool GetKeyDown(KeyCode key) => false;
         public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyUp(KeyCode key) => false;
         public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;

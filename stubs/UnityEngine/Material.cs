@@ -19,7 +19,6 @@ namespace UnityEngine
         }
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
-        public string[] shaderKeywords { get => new List<string>(m_Keywords).ToArray(); set { m_Keywords.Clear(); m_Keywords.UnionWith(value); } }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
@@ -27,10 +26,8 @@ namespace UnityEngine
 
         private T Get<T>(int id, T fallback) => m_Properties.TryGetValue(id, out var v) && v is T t ? t : fallback;
         // Nothing is drawn: binding a pass always works.
-    public bool SetPass(int pass) => true;
-    public bool GetShaderPassEnabled(string passName) => true;
-    public bool HasProperty(string name) => true;
-        public bool HasProperty(int nameID) => true;
+        public bool SetPass(int pass) => true;
+        public bool GetShaderPassEnabled(string passName) => true;
         public void SetFloat(string name, float value) => m_Properties[Shader.PropertyToID(name)] = value;
         public void SetFloat(int nameID, float value) => m_Properties[nameID] = value;
         public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
@@ -57,11 +54,5 @@ namespace UnityEngine
         public Vector2 GetTextureScale(string name) => Get(Shader.PropertyToID(name + "_ST_Scale"), Vector2.one);
         public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
         public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => m_Keywords.Contains(keyword);
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            foreach (var p in mat.m_Properties) m_Properties[p.Key] = p.Value;
-            m_Keywords.UnionWith(mat.m_Keywords);
-        }
     }
 }

@@ -29,6 +29,5 @@ namespace UnityEngine
         public Vector4 GetVector(int nameID) => Get(nameID, Vector4.zero);
         public void SetTexture(string name, Texture value) => m_Values[Shader.PropertyToID(name)] = value;
         public void SetTexture(int nameID, Texture value) => m_Values[nameID] = value;
-        public void SetMatrix(int nameID, Matrix4x4 value) => m_Values[nameID] = value;
     }
 }

@@ -49,7 +49,6 @@ namespace UnityEngine
             };
         }
         public static Matrix4x4 Rotate(Quaternion q) => TRS(Vector3.zero, q, Vector3.one);
-        public static Matrix4x4 Translate(Vector3 v) => TRS(v, Quaternion.identity, Vector3.one);
         public static Matrix4x4 Scale(Vector3 v) => TRS(Vector3.zero, Quaternion.identity, v);
 
         public Vector3 MultiplyPoint(Vector3 p)

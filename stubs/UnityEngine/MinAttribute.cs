@@ -7,6 +7,5 @@ namespace UnityEngine
     public sealed class MinAttribute : PropertyAttribute
     {
         public readonly float min;
-        public MinAttribute(float min) { this.min = min; }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         public bool isPlaying => m_Playing && !m_Paused;
         public bool isPaused => m_Paused;
         public bool isStopped => !m_Playing;
-        public bool isEmitting => isPlaying;
         public int particleCount => 0;
         public float time { get; set; }
         public MainModule main => new MainModule(m_Main);
@@ -25,9 +24,7 @@ namespace UnityEngine
         public void Pause(bool withChildren) { m_Paused = true; if (withChildren) ForChildren(p => p.Pause(false)); }
         public void Clear() => Clear(true);
         public void Clear(bool withChildren) { time = 0f; if (withChildren) ForChildren(p => p.Clear(false)); }
-        public void Simulate(float t) => Simulate(t, true, true);
         public void Simulate(float t, bool withChildren, bool restart) { time = restart ? t : time + t; }
-        public bool IsAlive() => m_Playing;
         private void ForChildren(Action<ParticleSystem> action)
         {
             foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) action(p);
@@ -55,17 +52,10 @@ namespace UnityEngine
             public float duration { get => m_Data.duration; set => m_Data.duration = value; }
             public bool loop { get => m_Data.loop; set => m_Data.loop = value; }
             public bool playOnAwake { get => m_Data.playOnAwake; set => m_Data.playOnAwake = value; }
-            public float simulationSpeed { get => m_Data.simulationSpeed; set => m_Data.simulationSpeed = value; }
             public MinMaxCurve startLifetime { get => m_Data.startLifetime; set => m_Data.startLifetime = value; }
-            public float startLifetimeMultiplier { get => m_Data.startLifetime.constant; set => m_Data.startLifetime = value; }
             public MinMaxCurve startSpeed { get => m_Data.startSpeed; set => m_Data.startSpeed = value; }
-            public MinMaxCurve startSize { get => m_Data.startSize; set => m_Data.startSize = value; }
-            public MinMaxCurve startRotation { get => m_Data.startRotation; set => m_Data.startRotation = value; }
             public MinMaxCurve startDelay { get => m_Data.startDelay; set => m_Data.startDelay = value; }
-            public MinMaxGradient startColor { get => m_Data.startColor; set => m_Data.startColor = value; }
             public int maxParticles { get => m_Data.maxParticles; set => m_Data.maxParticles = value; }
-            public ParticleSystemScalingMode scalingMode { get => m_Data.scalingMode; set => m_Data.scalingMode = value; }
-            public ParticleSystemSimulationSpace simulationSpace { get => m_Data.simulationSpace; set => m_Data.simulationSpace = value; }
         }
         public struct EmissionModule
         {
@@ -100,7 +90,6 @@ namespace UnityEngine
         public struct MinMaxGradient
         {
             public MinMaxGradient(Color color) { mode = ParticleSystemGradientMode.Color; this.color = color; colorMin = colorMax = color; gradient = null; }
-            public MinMaxGradient(Color min, Color max) { mode = ParticleSystemGradientMode.TwoColors; color = max; colorMin = min; colorMax = max; gradient = null; }
             public MinMaxGradient(Gradient gradient) { mode = ParticleSystemGradientMode.Gradient; color = colorMin = colorMax = Color.white; this.gradient = gradient; }
             public ParticleSystemGradientMode mode { get; set; }
             public Color color { get; set; }

@@ -56,13 +56,6 @@ namespace UnityEngine
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
         }
 
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            var q = Normalize(this);
-            angle = 2f * (float)Math.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-            float s = (float)Math.Sqrt(Math.Max(0f, 1f - q.w * q.w));
-            axis = s < 1e-5f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
-        }
 
         public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
@@ -146,8 +139,6 @@ namespace UnityEngine
             return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
         }
 
-        public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) => this = FromToRotation(fromDirection, toDirection);
-        public void SetLookRotation(Vector3 view) => this = LookRotation(view);
 
         public static float Angle(Quaternion a, Quaternion b)
         {

@@ -14,7 +14,6 @@ namespace UnityEngine
 
         internal RectTransform() { }
 
-        public static event Action<RectTransform> reapplyDrivenProperties;
 
         private Rect ParentRect => m_Parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);
 
@@ -103,26 +102,7 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            var s = m_SizeDelta;
-            s[i] = size - ParentRect.size[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            sizeDelta = s;
-        }
 
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            var min = m_AnchorMin; var max = m_AnchorMax;
-            min[axis] = max[axis] = end ? 1f : 0f;
-            anchorMin = min; anchorMax = max;
-            var s = m_SizeDelta; s[axis] = size; sizeDelta = s;
-            var a = anchoredPosition;
-            a[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            anchoredPosition = a;
-        }
 
         public void GetLocalCorners(Vector3[] fourCornersArray)
         {
@@ -139,7 +119,6 @@ namespace UnityEngine
             for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
 
-        public void ForceUpdateRectTransforms() { }
 
         internal override void CopyFrom(Transform other)
         {

@@ -10,7 +10,6 @@ namespace UnityEngine
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public bool useMipMap { get; set; }
-        public int antiAliasing { get; set; } = 1;
         public static RenderTexture active { get; set; }
         public bool Create() => true;
         public void Release() { }

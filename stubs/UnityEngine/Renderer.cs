@@ -10,15 +10,10 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isVisible => false;
         public Bounds bounds { get; set; }
-        public Bounds localBounds { get; set; }
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
-        public int rendererPriority { get; set; }
-        public uint renderingLayerMask { get; set; } = 1;
         public bool receiveShadows { get; set; } = true;
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-        public bool forceRenderingOff { get; set; }
         public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => m_Materials = new[] { value }; }
         public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])(value ?? new Material[0]).Clone(); }
         // The first use of material(s) gives this renderer its own copies, as in the engine.
@@ -39,6 +34,5 @@ namespace UnityEngine
         private MaterialPropertyBlock m_Block;
         public void SetPropertyBlock(MaterialPropertyBlock properties) => m_Block = properties;
         public void GetPropertyBlock(MaterialPropertyBlock dest) => dest.CopyFrom(m_Block);
-        public bool HasPropertyBlock() => m_Block != null;
     }
 }

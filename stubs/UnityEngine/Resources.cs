@@ -18,7 +18,6 @@ namespace UnityEngine
             var file = Directory.GetFiles(dir, Path.GetFileName(full) + ".*").Where(f => !f.EndsWith(".meta")).OrderBy(f => f).FirstOrDefault();
             return file == null ? null : new TextAsset(File.ReadAllBytes(file), Path.GetFileName(path));
         }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             var request = new ResourceRequest(Load(path, type));
@@ -31,6 +30,5 @@ namespace UnityEngine
             StandIn.Engine.PostToMainThread(op.Complete);
             return op;
         }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

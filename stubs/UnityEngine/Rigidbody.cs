@@ -6,13 +6,9 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
-    public float maxDepenetrationVelocity { get; set; } = float.PositiveInfinity;
-        public RigidbodyConstraints constraints { get; set; }
-        public void MovePosition(Vector3 position) => transform.position = position;
-        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
+        public float maxDepenetrationVelocity { get; set; } = float.PositiveInfinity;
     }
 }

@@ -9,10 +9,8 @@ namespace UnityEngine
         private static int Env(string name, int fallback) => int.TryParse(Environment.GetEnvironmentVariable(name), out var v) && v > 0 ? v : fallback;
         public static int width => s_Width;
         public static int height => s_Height;
-        public static float dpi => 96f;
         public static bool fullScreen { get; set; } = true;
         public static Rect safeArea => new Rect(0f, 0f, s_Width, s_Height);
-        public static int sleepTimeout { get; set; }
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             s_Width = width;

@@ -27,29 +27,21 @@ namespace UnityEngine
             }
         }
         public static int globalMaximumLOD { get; set; } = int.MaxValue;
-        public int maximumLOD { get; set; } = int.MaxValue;
-        public bool isSupported => true;
-    // A stand-in shader declares no properties.
-    public int GetPropertyCount() => 0;
-    public string GetPropertyName(int propertyIndex) => throw new ArgumentOutOfRangeException(nameof(propertyIndex));
-    public Rendering.ShaderPropertyType GetPropertyType(int propertyIndex) => throw new ArgumentOutOfRangeException(nameof(propertyIndex));
+        // A stand-in shader declares no properties.
+        public int GetPropertyCount() => 0;
+        public string GetPropertyName(int propertyIndex) => throw new ArgumentOutOfRangeException(nameof(propertyIndex));
+        public Rendering.ShaderPropertyType GetPropertyType(int propertyIndex) => throw new ArgumentOutOfRangeException(nameof(propertyIndex));
         public static void EnableKeyword(string keyword) => s_Keywords.Add(keyword);
         public static void DisableKeyword(string keyword) => s_Keywords.Remove(keyword);
-        public static bool IsKeywordEnabled(string keyword) => s_Keywords.Contains(keyword);
         public static void SetGlobalFloat(string name, float value) => s_Globals[PropertyToID(name)] = value;
         public static void SetGlobalFloat(int nameID, float value) => s_Globals[nameID] = value;
         public static float GetGlobalFloat(string name) => GetGlobalFloat(PropertyToID(name));
         public static float GetGlobalFloat(int nameID) => s_Globals.TryGetValue(nameID, out var v) && v is float f ? f : 0f;
-        public static void SetGlobalInt(string name, int value) => SetGlobalFloat(name, value);
-        public static void SetGlobalInt(int nameID, int value) => SetGlobalFloat(nameID, value);
         public static void SetGlobalColor(string name, Color value) => s_Globals[PropertyToID(name)] = value;
         public static void SetGlobalColor(int nameID, Color value) => s_Globals[nameID] = value;
-        public static Color GetGlobalColor(int nameID) => s_Globals.TryGetValue(nameID, out var v) && v is Color c ? c : Color.clear;
         public static void SetGlobalVector(string name, Vector4 value) => s_Globals[PropertyToID(name)] = value;
         public static void SetGlobalVector(int nameID, Vector4 value) => s_Globals[nameID] = value;
-        public static Vector4 GetGlobalVector(int nameID) => s_Globals.TryGetValue(nameID, out var v) && v is Vector4 c ? c : Vector4.zero;
         public static void SetGlobalTexture(string name, Texture value) => s_Globals[PropertyToID(name)] = value;
         public static void SetGlobalTexture(int nameID, Texture value) => s_Globals[nameID] = value;
-        public static void SetGlobalMatrix(int nameID, Matrix4x4 value) => s_Globals[nameID] = value;
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         internal TextAsset(byte[] bytes, string name) { m_Bytes = bytes; this.name = name; }
         public string text => Encoding.UTF8.GetString(m_Bytes);
         public byte[] bytes => m_Bytes;
-        public long dataSize => m_Bytes.LongLength;
         public override string ToString() => text;
     }
 }

@@ -23,8 +23,6 @@ namespace UnityEngine
         public Rect rectExtents { get; private set; }
 
         public void GetCharacters(List<UICharInfo> characters) { characters.Clear(); characters.AddRange(m_Chars); }
-        public void GetLines(List<UILineInfo> lines) { lines.Clear(); lines.AddRange(m_Lines); }
-        public void GetVertices(List<UIVertex> vertices) { vertices.Clear(); vertices.AddRange(m_Verts); }
         public void Invalidate() { m_Verts.Clear(); m_Chars.Clear(); m_Lines.Clear(); }
 
         public bool PopulateWithErrors(string str, TextGenerationSettings settings, GameObject context) => Populate(str, settings);

@@ -39,9 +39,8 @@ namespace UnityEngine
                 m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
             hasChanged = true;
-            if (gameObject != null && !gameObject.m_Destroyed)
-                gameObject.UpdateActive(p == null || p.gameObject.activeInHierarchy);
             if (gameObject == null || gameObject.m_Destroyed) return;
+            gameObject.UpdateActive(p == null || p.gameObject.activeInHierarchy);
             foreach (var t in GetComponentsInChildren<Transform>()) MonoBehaviour.Send(t.gameObject, MonoBehaviour.Message.OnTransformParentChanged);
             if (old != null) MonoBehaviour.Send(old.gameObject, MonoBehaviour.Message.OnTransformChildrenChanged);
             if (p != null) MonoBehaviour.Send(p.gameObject, MonoBehaviour.Message.OnTransformChildrenChanged);

@@ -16,7 +16,6 @@ namespace UnityEngine.AI
             if (!s_Hooked) { s_Hooked = true; Engine.AddPhaseCallback(FramePhase.PreLateUpdate, MoveAll); }
         }
         public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
         public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
         public bool isStopped { get; set; }
@@ -25,19 +24,13 @@ namespace UnityEngine.AI
         public int areaMask { get; set; } = NavMesh.AllAreas;
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public int avoidancePriority { get; set; } = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
-        public bool isOnNavMesh => isActiveAndEnabled;
         public bool pathPending => false;
-        public bool hasPath => m_HasPath;
-    public NavMeshPath path { get { var p = new NavMeshPath(); if (m_HasPath) NavMesh.CalculatePath(transform.position, m_Destination, areaMask, p); return p; } }
-    public NavMeshPathStatus pathStatus => m_HasPath ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid;
+        public NavMeshPath path { get { var p = new NavMeshPath(); if (m_HasPath) NavMesh.CalculatePath(transform.position, m_Destination, areaMask, p); return p; } }
+        public NavMeshPathStatus pathStatus => m_HasPath ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid;
         public Vector3 velocity { get; set; }
-        public Vector3 nextPosition { get => transform.position; set => transform.position = value; }
         public Vector3 destination { get => m_HasPath ? m_Destination : transform.position; set => SetDestination(value); }
         public float remainingDistance => m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f;
         public bool SetDestination(Vector3 target) { m_Destination = target; m_HasPath = true; return true; }
-        public void ResetPath() { m_HasPath = false; velocity = Vector3.zero; }
         public bool Warp(Vector3 newPosition) { transform.position = newPosition; m_HasPath = false; return true; }
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) => NavMesh.CalculatePath(transform.position, targetPosition, areaMask, path);
 

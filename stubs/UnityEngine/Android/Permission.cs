@@ -7,8 +7,6 @@ namespace UnityEngine.Android
     {
         public const string Camera = "android.permission.CAMERA";
         public const string Microphone = "android.permission.RECORD_AUDIO";
-        public const string ExternalStorageRead = "android.permission.READ_EXTERNAL_STORAGE";
-        public const string ExternalStorageWrite = "android.permission.WRITE_EXTERNAL_STORAGE";
         public static bool HasUserAuthorizedPermission(string permission) => throw new Exception("Permission is only supported on Android devices.");
         public static void RequestUserPermission(string permission, PermissionCallbacks callbacks) => throw new Exception("Permission is only supported on Android devices.");
     }

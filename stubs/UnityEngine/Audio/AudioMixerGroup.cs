@@ -5,6 +5,5 @@ namespace UnityEngine.Audio
 {
     public class AudioMixerGroup : Object
     {
-        public AudioMixer audioMixer { get; set; }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine.Events
         internal void Remove(Delegate call) => Calls.Remove(call);
         private List<Delegate> Calls => m_Calls ??= new List<Delegate>();
         public void RemoveAllListeners() => Calls.Clear();
-        public int GetPersistentEventCount() => 0;
         // A copy, so listeners may be added or removed while the event runs.
         internal Delegate[] Snapshot() => Calls.ToArray();
     }

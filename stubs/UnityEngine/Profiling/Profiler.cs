@@ -7,7 +7,5 @@ namespace UnityEngine.Profiling
     {
         public static long GetMonoHeapSizeLong() => GC.GetGCMemoryInfo().HeapSizeBytes;
         public static long GetMonoUsedSizeLong() => GC.GetTotalMemory(false);
-        public static void BeginSample(string name) { }
-        public static void EndSample() { }
     }
 }

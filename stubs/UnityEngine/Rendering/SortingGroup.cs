@@ -5,9 +5,8 @@ namespace UnityEngine.Rendering
 {
     public sealed class SortingGroup : Behaviour
     {
-        public string sortingLayerName { get; set; } = "Default";
         public int sortingLayerID { get; set; }
         public int sortingOrder { get; set; }
-    public static void UpdateAllSortingGroups() { }
+        public static void UpdateAllSortingGroups() { }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine.SceneManagement
 
         public string name => m_Name;
         public bool IsValid() => m_Name != null;
-        public bool isLoaded => m_Name != null;
 
         public void GetRootGameObjects(System.Collections.Generic.List<GameObject> rootGameObjects)
         {

@@ -9,9 +9,7 @@ namespace UnityEngine.Video
         public delegate void EventHandler(VideoPlayer source);
         public delegate void ErrorEventHandler(VideoPlayer source, string message);
         public event EventHandler prepareCompleted;
-        public event EventHandler loopPointReached;
         public event EventHandler started;
-        public event ErrorEventHandler errorReceived;
         private bool m_Playing, m_Paused;
         public VideoSource source { get; set; }
         public string url { get; set; }
@@ -32,7 +30,6 @@ namespace UnityEngine.Video
         public VideoAudioOutputMode audioOutputMode { get; set; }
         private AudioSource m_AudioSource;
         public void SetTargetAudioSource(ushort trackIndex, AudioSource source) => m_AudioSource = source;
-        public AudioSource GetTargetAudioSource(ushort trackIndex) => m_AudioSource;
         public void Prepare() => Engine.PostToMainThread(() => { if (this == null) return; isPrepared = true; prepareCompleted?.Invoke(this); });
         public void Play() { m_Playing = true; m_Paused = false; if (!isPrepared) Prepare(); started?.Invoke(this); }
         public void Pause() => m_Paused = true;

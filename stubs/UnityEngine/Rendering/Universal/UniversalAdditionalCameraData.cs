@@ -9,12 +9,10 @@ namespace UnityEngine.Rendering.Universal
         public CameraRenderType renderType { get; set; }
         public List<Camera> cameraStack { get; } = new List<Camera>();
         public ScriptableRenderer scriptableRenderer => null;
-        public bool renderShadows { get; set; } = true;
-        public bool renderPostProcessing { get; set; }
-    public CameraOverrideOption requiresColorOption { get; set; } = CameraOverrideOption.UsePipelineSettings;
-    public CameraOverrideOption requiresDepthOption { get; set; } = CameraOverrideOption.UsePipelineSettings;
-    private int m_RendererIndex = -1;
-    // The index of the pipeline's renderer that draws this camera (-1: the default one).
-    public void SetRenderer(int index) => m_RendererIndex = index;
+        public CameraOverrideOption requiresColorOption { get; set; } = CameraOverrideOption.UsePipelineSettings;
+        public CameraOverrideOption requiresDepthOption { get; set; } = CameraOverrideOption.UsePipelineSettings;
+        private int m_RendererIndex = -1;
+        // The index of the pipeline's renderer that draws this camera (-1: the default one).
+        public void SetRenderer(int index) => m_RendererIndex = index;
     }
 }

@@ -6,7 +6,5 @@ namespace UnityEngine.Rendering.Universal
     public class UniversalRenderPipelineAsset : RenderPipelineAsset
     {
         public float shadowDistance { get; set; } = 50f;
-        public float renderScale { get; set; } = 1f;
-        public int msaaSampleCount { get; set; } = 1;
     }
 }

@@ -8,7 +8,6 @@ namespace Unity.Profiling
         public static ProfilerRecorder StartNew(ProfilerCategory category, string statName, int capacity = 1, ProfilerRecorderOptions options = ProfilerRecorderOptions.Default) => default;
         public bool Valid => false;
         public long LastValue => 0;
-        public long CurrentValue => 0;
         public void Dispose() { }
     }
 }

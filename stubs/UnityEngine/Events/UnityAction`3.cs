@@ -1,7 +1,0 @@
-// Stand-in for Unity's UnityEngine.Events.UnityAction<T0,T1,T2> (the engine is the host and is not rebuilt here).
-using System;
-
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-}
