@@ -21,16 +21,11 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static bool isEditor => false;
         public static bool isMobilePlatform => false;
-        public static bool isFocused => true;
-        public static bool runInBackground { get; set; }
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
         public static string identifier => Environment.GetEnvironmentVariable("UNITY_APP_IDENTIFIER") ?? "com.standin.player";
         public static string version => Environment.GetEnvironmentVariable("UNITY_APP_VERSION") ?? "1.0.0";
-        public static string productName => "Player";
-        public static string unityVersion => "2021.3.0f1";
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
 
         // The folder that holds Game.csproj, found by walking up from the program's folder (or UNITY_PROJECT_ROOT).
         internal static string ProjectRoot
@@ -49,7 +44,6 @@ namespace UnityEngine
         }
 
         public static string dataPath => Path.Combine(ProjectRoot, "Assets");
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string persistentDataPath
         {
             get
@@ -59,10 +53,6 @@ namespace UnityEngine
                 Directory.CreateDirectory(path);
                 return path;
             }
-        }
-        public static string temporaryCachePath
-        {
-            get { var path = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(path); return path; }
         }
 
         public static void Quit() => Quit(0);

@@ -11,14 +11,7 @@ namespace UnityEngine
 
         public bool isDone => m_IsDone;
         public virtual float progress => m_IsDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
-        public event Action<AsyncOperation> completed
-        {
-            add { if (m_IsDone) value(this); else m_Completed += value; }
-            remove => m_Completed -= value;
-        }
 
         // Marks the operation done and fires completed (on the main thread).
         internal void Complete()

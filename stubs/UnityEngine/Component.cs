@@ -11,17 +11,12 @@ namespace UnityEngine
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.transform;
         public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
         public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public Component GetComponent(string type) => m_GameObject.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
-        public bool TryGetComponent(Type type, out Component component) => m_GameObject.TryGetComponent(type, out component);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive)
         {
@@ -83,11 +78,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-            => m_GameObject.BroadcastMessage(methodName, parameter, options);
 
         internal virtual void DestroyComponent()
         {

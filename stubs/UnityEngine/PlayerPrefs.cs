@@ -33,10 +33,8 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, new JValue(value));
         public static void SetFloat(string key, float value) => Set(key, new JValue(value));
         public static void SetString(string key, string value) => Set(key, new JValue(value));
-        public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue)
             => Values.TryGetValue(key, out var v) && v.Type == JTokenType.Integer ? v.Value<int>() : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float defaultValue)
             => Values.TryGetValue(key, out var v) && (v.Type == JTokenType.Float || v.Type == JTokenType.Integer) ? v.Value<float>() : defaultValue;
         public static string GetString(string key) => GetString(key, "");

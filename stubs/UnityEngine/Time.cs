@@ -10,20 +10,14 @@ namespace UnityEngine
         private static bool s_InFixedUpdate;
 
         public static float time => s_InFixedUpdate ? s_FixedTime : s_Time;
-        public static double timeAsDouble => time;
         public static float deltaTime => s_InFixedUpdate ? fixedDeltaTime : s_DeltaTime;
         public static float unscaledTime => s_UnscaledTime;
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
-        public static float fixedTime => s_FixedTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale { get; set; } = 1f;
-        public static float timeSinceLevelLoad => s_Time;
         public static float realtimeSinceStartup => (float)Engine.RealTime;
-        public static double realtimeSinceStartupAsDouble => Engine.RealTime;
         public static int frameCount { get; private set; }
-        public static bool inFixedTimeStep => s_InFixedUpdate;
 
         internal static void BeginFrame(float realDelta)
         {

@@ -7,7 +7,6 @@ namespace UnityEngine.Networking
     public sealed class DownloadHandlerFile : DownloadHandler
     {
         private readonly string m_Path;
-        public bool removeFileOnAbort { get; set; }
 
         public DownloadHandlerFile(string path) { m_Path = path; }
 

@@ -15,7 +15,6 @@ namespace UnityEngine.Networking
         public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbPOST = "POST";
 
         private static readonly HttpClient s_Client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
         private readonly Dictionary<string, string> m_RequestHeaders = new Dictionary<string, string>();
@@ -24,7 +23,6 @@ namespace UnityEngine.Networking
         private UnityWebRequestAsyncOperation m_Operation;
 
         public UnityWebRequest() : this(null, kHttpVerbGET) { }
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET) { }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) : this(url, method)
         {
@@ -46,14 +44,8 @@ namespace UnityEngine.Networking
         public long responseCode { get; private set; }
         public bool isDone { get; private set; }
         public ulong downloadedBytes { get; private set; }
-        public float downloadProgress => isDone ? 1f : 0f;
-        public float uploadProgress => isDone ? 1f : 0f;
 
         public void SetRequestHeader(string name, string value) => m_RequestHeaders[name] = value;
-        public string GetRequestHeader(string name) => m_RequestHeaders.TryGetValue(name, out var v) ? v : null;
-        public string GetResponseHeader(string name)
-            => m_ResponseHeaders != null && m_ResponseHeaders.TryGetValue(name, out var v) ? v : null;
-        public Dictionary<string, string> GetResponseHeaders() => m_ResponseHeaders;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

@@ -1,8 +1,0 @@
-// Stand-in for Unity's UnityEngine.RigidbodyConstraints (the engine is the host and is not rebuilt here).
-using System;
-
-namespace UnityEngine
-{
-    [Flags]
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-}

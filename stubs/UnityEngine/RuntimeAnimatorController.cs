@@ -1,9 +1,0 @@
-// Stand-in for Unity's UnityEngine.RuntimeAnimatorController (the engine is the host and is not rebuilt here).
-using System;
-
-namespace UnityEngine
-{
-    public class RuntimeAnimatorController : Object
-    {
-    }
-}
