@@ -11,6 +11,8 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
+        [SerializeField] protected LayerMask m_BlockingMask = -1;
+
         private Canvas m_Canvas;
 
         protected GraphicRaycaster()
@@ -25,6 +27,13 @@ namespace UnityEngine.UI
                     m_Canvas = GetComponent<Canvas>();
                 return m_Canvas;
             }
+        }
+
+        /// <summary>The layers whose 3D and 2D objects block the UI behind them (no physics here, so the value is kept).</summary>
+        public LayerMask blockingMask
+        {
+            get => m_BlockingMask;
+            set => m_BlockingMask = value;
         }
 
         public override int sortOrderPriority => canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay ? canvas.sortingOrder : base.sortOrderPriority;

@@ -35,8 +35,6 @@ namespace UnityEngine.UI
 
         public TextGenerator cachedTextGeneratorForLayout => m_TextCacheForLayout ??= new TextGenerator();
 
-        public override Texture mainTexture => font != null && font.material != null ? font.material.mainTexture : null;
-
         public Font font
         {
             get => m_Font;
