@@ -22,6 +22,7 @@ namespace DG.Tweening
         internal int Loops = 1;
         internal LoopType LoopType = LoopType.Restart;
         internal Ease EaseType = Ease.OutQuad;
+        internal AnimationCurve CustomEase;
         internal float EaseOvershootOrAmplitude = 1.70158f;
         internal float EasePeriod;
         internal bool AutoKill = true;
@@ -53,6 +54,7 @@ namespace DG.Tweening
         internal float EasedFraction(float time)
         {
             if (Duration <= 0) return 1;
+            if (CustomEase != null) return CustomEase.Evaluate(time / Duration);
             return EaseManager.Evaluate(EaseType, time, Duration, EaseOvershootOrAmplitude, EasePeriod);
         }
 

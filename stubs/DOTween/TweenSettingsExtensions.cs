@@ -9,6 +9,14 @@ namespace DG.Tweening
         {
             if (t == null) return t;
             t.EaseType = ease == Ease.Unset ? Ease.OutQuad : ease;
+            t.CustomEase = null;
+            return t;
+        }
+
+        public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
+        {
+            if (t == null) return t;
+            t.CustomEase = animCurve;
             return t;
         }
 

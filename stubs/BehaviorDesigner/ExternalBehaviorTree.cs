@@ -1,0 +1,7 @@
+// Stand-in for the Behavior Designer plug-in's BehaviorDesigner.Runtime.ExternalBehaviorTree.
+namespace BehaviorDesigner.Runtime
+{
+    public class ExternalBehaviorTree : ExternalBehavior
+    {
+    }
+}
