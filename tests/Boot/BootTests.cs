@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using GameBootInstall;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Tests.Boot
+{
+    /// <summary>
+    /// The boot from the boot scene's GameBoot against the stand-in name/entrance server, started
+    /// as a process on a free 127.0.0.1 port.
+    /// </summary>
+    public sealed class BootTests : IDisposable
+    {
+        readonly List<string> mLog = new();
+        Process mServer;
+
+        public BootTests()
+        {
+            // PlayerPrefs are kept under a temporary folder, not the start's run/persistent.
+            if (Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") == null)
+            {
+                Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH",
+                    Path.Combine(Path.GetTempPath(), "boot-tests-" + Environment.ProcessId));
+            }
+            Engine.Reset();
+            PlayerPrefs.DeleteAll();
+            Application.logMessageReceived += OnLog;
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= OnLog;
+            Engine.Reset();
+            if (mServer != null && !mServer.HasExited)
+            {
+                mServer.Kill();
+            }
+            mServer?.Dispose();
+        }
+
+        void OnLog(string condition, string stackTrace, LogType type)
+        {
+            lock (mLog)
+            {
+                mLog.Add(condition);
+            }
+        }
+
+        bool Logged(string text)
+        {
+            lock (mLog)
+            {
+                return mLog.Any(l => l.Contains(text));
+            }
+        }
+
+        /// <summary>
+        /// Runs frames, about one a millisecond, until the condition holds or the seconds pass.
+        /// </summary>
+        static bool StepUntil(Func<bool> condition, double seconds)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.UtcNow > deadline || !Engine.Step())
+                {
+                    return condition();
+                }
+                System.Threading.Thread.Sleep(1);
+            }
+            return true;
+        }
+
+        string Dump()
+        {
+            lock (mLog)
+            {
+                return string.Join("\n", mLog);
+            }
+        }
+
+        static string FindRoot()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
+            {
+                dir = dir.Parent;
+            }
+            return dir?.FullName ?? throw new InvalidOperationException("project root not found");
+        }
+
+        /// <summary>
+        /// Starts the stand-in server and points the boot's name service pref at it.
+        /// </summary>
+        void StartServer(params string[] settings)
+        {
+            var project = Path.Combine(FindRoot(), "stubs", "Servers", "Servers.csproj");
+            var info = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            foreach (var arg in new[] { "run", "--project", project, "--", "--port", "0" }.Concat(settings))
+            {
+                info.ArgumentList.Add(arg);
+            }
+            mServer = Process.Start(info);
+            string line;
+            while ((line = mServer.StandardOutput.ReadLine()) != null && !line.StartsWith("listening on "))
+            {
+            }
+            Assert.NotNull(line);
+            PlayerPrefs.SetString("NAME_URL_DEV", line.Substring("listening on ".Length).Trim());
+        }
+
+        [Fact]
+        public void BootReachesTheHandOffToHotFixMain()
+        {
+            StartServer();
+            new GameObject("GameBoot").AddComponent<GameBoot>();
+
+            Assert.True(StepUntil(() => Logged("GameBoot: boot ended:"), 60), Dump());
+
+            Assert.True(Logged("request entrance info success"), Dump());
+            Assert.True(Logged("V3SDKManager Init success"), Dump());
+            Assert.True(Logged("GameBoot: boot ended: Success"), Dump());
+            // Until HotFix.Main is in the build the hand-off says so; once it is, it is called.
+            Assert.True(Logged("HotFix.Main is not in the build yet") || Logged("calling HotFix.Main.Startup"), Dump());
+        }
+
+        [Fact]
+        public void EntranceAboveTheAppVersionShowsTheUpdateTipWhoseButtonCancelsTheBoot()
+        {
+            StartServer("--min-version", "99.0");
+            new GameObject("GameBoot").AddComponent<GameBoot>();
+
+            Assert.True(StepUntil(() => GameBoot.UILogo != null && GameBoot.UILogo.TipButtons.Count > 0, 60), Dump());
+            Assert.Contains("new version", GameBoot.UILogo.TipText);
+            Assert.False(Logged("V3SDKManager Init success"), Dump());
+
+            GameBoot.UILogo.ClickTipButton(0);
+
+            Assert.True(Logged("GameBoot: boot ended: CancelReBoot"), Dump());
+            Assert.True(Logged("Application.OpenURL: "), Dump());
+            Assert.False(Engine.Step(), Dump());
+        }
+    }
+}
