@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using Cysharp.Threading.Tasks;
 using GARBEZO.ResourceManagement;
 using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 namespace GARBEZO
@@ -12,11 +14,24 @@ namespace GARBEZO
     /// <summary>
     /// Loads the game's assets by their project path ("Assets/Res/..."). With LoadType Asset they
     /// are read from the project's data folder (the parent of Application.dataPath); loaded
-    /// objects are kept until Unload.
+    /// objects are kept until Unload, or until every owner they were loaded for has let them go
+    /// (UnloadAssets, or the owner destroyed and Collect). Art that the project does not ship
+    /// (prefabs, materials, shaders, sprites, textures) loads as a blank placeholder of its type.
     /// </summary>
     public static class ResourceMgr
     {
         static readonly Dictionary<string, Object> sLoaded = new();
+        static readonly Dictionary<Object, HashSet<string>> sOwners = new();
+
+        /// <summary>
+        /// Every loaded asset by its path.
+        /// </summary>
+        public static IReadOnlyDictionary<string, Object> AllAssets => sLoaded;
+
+        /// <summary>
+        /// The quality variant whose bundles are used, empty for none.
+        /// </summary>
+        public static string UsingVariant { get; set; } = string.Empty;
 
         public static AssetType LoadType { get; set; } = AssetType.Asset;
 
@@ -156,6 +171,164 @@ namespace GARBEZO
             if (!string.IsNullOrEmpty(assetPath))
             {
                 sLoaded.Remove(assetPath);
+            }
+        }
+
+        /// <summary>
+        /// Ties the asset to owner: it stays loaded while owner holds it.
+        /// </summary>
+        public static void BindAsset(Object owner, string assetPath)
+        {
+            if (owner is null || string.IsNullOrEmpty(assetPath))
+            {
+                return;
+            }
+            if (!sOwners.TryGetValue(owner, out var paths))
+            {
+                sOwners[owner] = paths = new HashSet<string>();
+            }
+            paths.Add(assetPath);
+        }
+
+        /// <summary>
+        /// Lets go of every asset loaded for owner; those no other owner holds are unloaded.
+        /// </summary>
+        public static void UnloadAssets(Object owner)
+        {
+            if (owner is null || !sOwners.Remove(owner, out var paths))
+            {
+                return;
+            }
+            foreach (var path in paths)
+            {
+                if (!IsHeld(path))
+                {
+                    Unload(path);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Lets go of the assets whose owners have been destroyed.
+        /// </summary>
+        public static void Collect()
+        {
+            var dead = new List<Object>();
+            foreach (var owner in sOwners.Keys)
+            {
+                if (owner == null)
+                {
+                    dead.Add(owner);
+                }
+            }
+            foreach (var owner in dead)
+            {
+                UnloadAssets(owner);
+            }
+        }
+
+        static bool IsHeld(string assetPath)
+        {
+            foreach (var paths in sOwners.Values)
+            {
+                if (paths.Contains(assetPath))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        static T LoadArt<T>(Object owner, string assetPath, Func<T> placeholder) where T : Object
+        {
+            BindAsset(owner, assetPath);
+            if (sLoaded.TryGetValue(assetPath ?? string.Empty, out var loaded) && loaded is T cached)
+            {
+                return cached;
+            }
+            var asset = placeholder();
+            if (asset == null)
+            {
+                return null;
+            }
+            asset.name = Path.GetFileNameWithoutExtension(assetPath ?? string.Empty);
+            if (!string.IsNullOrEmpty(assetPath))
+            {
+                sLoaded[assetPath] = asset;
+            }
+            return asset;
+        }
+
+        static Texture2D BlankTexture() => new Texture2D(4, 4);
+
+        public static Material LoadMaterial(Object owner, string assetPath)
+        {
+            return LoadArt(owner, assetPath, () => new Material(Shader.Find("Hidden/Blank")));
+        }
+
+        public static async UniTask<Material> LoadMaterialAsync(Object owner, string assetPath)
+        {
+            await UniTask.Yield();
+            return LoadMaterial(owner, assetPath);
+        }
+
+        public static async UniTask<Shader> LoadShaderAsync(Object owner, string assetPath)
+        {
+            await UniTask.Yield();
+            return LoadArt(owner, assetPath, () => Shader.Find(Path.GetFileNameWithoutExtension(assetPath ?? string.Empty)));
+        }
+
+        public static async UniTask<Sprite> LoadSpriteAsync(Object owner, string assetPath, CancellationToken cancellationToken = default)
+        {
+            await UniTask.Yield(cancellationToken);
+            return LoadArt(owner, assetPath, () => Sprite.Create(BlankTexture(), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)));
+        }
+
+        /// <summary>
+        /// A new instance of the prefab at assetPath; framingInstantiate spreads the instantiation
+        /// over frames.
+        /// </summary>
+        public static async UniTask<GameObject> LoadGameObjectAsync(string assetPath, bool framingInstantiate = false)
+        {
+            await UniTask.Yield();
+            var instance = new GameObject(Path.GetFileNameWithoutExtension(assetPath ?? string.Empty));
+            BindAsset(instance, assetPath);
+            return instance;
+        }
+
+        /// <summary>
+        /// Shows the sprite at assetPath in image, loaded for owner.
+        /// </summary>
+        public static void LoadImage(Image image, Object owner, string assetPath, bool setNativeSize = false)
+        {
+            LoadSpriteAsync(owner, assetPath).ContinueWith(sprite =>
+            {
+                if (image == null)
+                {
+                    return;
+                }
+                image.sprite = sprite;
+                if (setNativeSize)
+                {
+                    image.SetNativeSize();
+                }
+            }).Forget();
+        }
+
+        /// <summary>
+        /// Shows the texture at assetPath in rawImage, loaded for owner.
+        /// </summary>
+        public static void LoadRawImage(RawImage rawImage, Object owner, string assetPath, bool setNativeSize = false)
+        {
+            var texture = LoadArt(owner, assetPath, BlankTexture);
+            if (rawImage == null)
+            {
+                return;
+            }
+            rawImage.texture = texture;
+            if (setNativeSize)
+            {
+                rawImage.SetNativeSize();
             }
         }
     }

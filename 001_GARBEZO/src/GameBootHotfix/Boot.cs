@@ -673,6 +673,13 @@ namespace GameBootHotfix
                         GameBoot.UILogo.CheckNetworkStatus();
                     }
 
+                    //初始化多语言
+                    if (!CompletedBootTasks.Contains(nameof(InitLocalizationAsync)))
+                    {
+                        await InitLocalizationAsync();
+                        CompletedBootTasks.Add(nameof(InitLocalizationAsync));
+                    }
+
                     // If this task fails it throws LoginFailedMessage, which is caught below and
                     // leads to another attempt that starts the task again because it was never
                     // marked complete.

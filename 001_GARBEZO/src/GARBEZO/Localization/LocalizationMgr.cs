@@ -32,12 +32,12 @@ namespace GARBEZO.Localization
         public static IReadOnlyList<string> Languages => sLanguages;
 
         /// <summary>
-        /// The player's language; setting it saves the choice, loads its texts and raises
-        /// OnLanguageChanged.
+        /// The player's language (before Init, the saved choice, else English); setting it saves the
+        /// choice, loads its texts and raises OnLanguageChanged.
         /// </summary>
         public static string CurrentLanguage
         {
-            get => sCurrentLanguage;
+            get => sCurrentLanguage ?? PlayerPrefs.GetString(LANGUAGE_PREF_KEY, DEFAULT_LANGUAGE);
             set
             {
                 if (string.IsNullOrEmpty(value) || value == sCurrentLanguage)
