@@ -24,7 +24,7 @@ namespace GARBEZO
             if (sHost == null)
             {
                 var go = new GameObject(nameof(CoroutineMgr));
-                Object.DontDestroyOnLoad(go);
+                UnityEngine.Object.DontDestroyOnLoad(go);
                 sHost = go.AddComponent<Host>();
                 sKeyed.Clear();
             }
