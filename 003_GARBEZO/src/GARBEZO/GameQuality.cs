@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GARBEZO.SDK;
 using GARBEZO.Settings;
 using GARBEZO.Utility;
 using UnityEngine;
