@@ -11,6 +11,7 @@ namespace UnityEngine
 
         public bool isDone => m_IsDone;
         public virtual float progress => m_IsDone ? 1f : 0f;
+        public bool allowSceneActivation { get; set; } = true;
 
 
         // Marks the operation done and fires completed (on the main thread).
