@@ -40,7 +40,7 @@ namespace UnityEngine
         public bool isStatic { get; set; }
         public int layer { get; set; }
         public string tag { get => m_Tag; set => m_Tag = value; }
-        public Scene scene => m_DontDestroyOnLoad ? new Scene("DontDestroyOnLoad") : SceneManager.GetActiveScene();
+        public Scene scene => transform.root.gameObject.m_DontDestroyOnLoad ? new Scene("DontDestroyOnLoad") : SceneManager.GetActiveScene();
         public bool CompareTag(string tag) => m_Tag == tag;
 
         public void SetActive(bool value)
@@ -63,12 +63,10 @@ namespace UnityEngine
                 child.gameObject.UpdateActive(now);
         }
 
-        // After a clone is made inactive-in-hierarchy, wakes it as Unity does when it enters the scene.
+        // A new clone (built inactive in the hierarchy) wakes as Unity's objects do when they enter the scene.
         internal void ActivateTree()
         {
             var parent = transform.parent;
-            m_ActiveInHierarchy = false;
-            foreach (var t in transform.GetComponentsInChildren<Transform>(true)) if (t != transform) t.gameObject.m_ActiveInHierarchy = false;
             UpdateActive(parent == null || parent.gameObject.m_ActiveInHierarchy);
         }
 

@@ -66,7 +66,7 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             var clone = ObjectCloner.CloneGameObject(sourceGo, map);
             clone.name = sourceGo.name + "(Clone)";
-            if (parent != null) clone.transform.SetParent(parent, worldStays);
+            if (parent != null) clone.transform.SetParent(parent, worldStays, false);
             clone.ActivateTree();
             return original is GameObject ? clone : map[original];
         }

@@ -20,7 +20,10 @@ namespace UnityEngine
         // Hierarchy
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public void SetParent(Transform p) => SetParent(p, true);
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform p, bool worldPositionStays) => SetParent(p, worldPositionStays, true);
+
+        // notify: false when a new clone is put in place before it wakes (no activation or messages yet).
+        internal void SetParent(Transform p, bool worldPositionStays, bool notify)
         {
             if (ReferenceEquals(p, m_Parent)) return;
             for (var t = p; t != null; t = t.m_Parent)
@@ -39,7 +42,7 @@ namespace UnityEngine
                 m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
             hasChanged = true;
-            if (gameObject == null || gameObject.m_Destroyed) return;
+            if (!notify || gameObject == null || gameObject.m_Destroyed) return;
             gameObject.UpdateActive(p == null || p.gameObject.activeInHierarchy);
             foreach (var t in GetComponentsInChildren<Transform>()) MonoBehaviour.Send(t.gameObject, MonoBehaviour.Message.OnTransformParentChanged);
             if (old != null) MonoBehaviour.Send(old.gameObject, MonoBehaviour.Message.OnTransformChildrenChanged);
