@@ -29,10 +29,11 @@ namespace UnityEngine.StandIn
 
         internal static double RealTime => s_Clock.Elapsed.TotalSeconds;
 
-        // The main thread is the thread that calls Step/Run; it gets the engine's SynchronizationContext.
-        internal static void EnsureMainThread()
+        // The main thread is the thread that calls Step/Run (claim); it gets the engine's SynchronizationContext.
+        internal static void EnsureMainThread(bool claim = false)
         {
             if (s_Context == null) s_Context = new EngineSynchronizationContext();
+            if (claim) s_Context.MainThreadId = Thread.CurrentThread.ManagedThreadId;
             if (Thread.CurrentThread.ManagedThreadId == s_Context.MainThreadId && SynchronizationContext.Current != s_Context)
                 SynchronizationContext.SetSynchronizationContext(s_Context);
         }
@@ -45,7 +46,7 @@ namespace UnityEngine.StandIn
         // Runs every static [RuntimeInitializeOnLoadMethod] method of the assembly, in Unity's order of RuntimeInitializeLoadType.
         public static void RunRuntimeInitializeMethods(Assembly assembly)
         {
-            EnsureMainThread();
+            EnsureMainThread(true);
             var methods = new List<(RuntimeInitializeLoadType, MethodInfo)>();
             Type[] types;
             try { types = assembly.GetTypes(); }
@@ -99,7 +100,7 @@ namespace UnityEngine.StandIn
         // One frame. Returns false once Application.Quit has been called.
         public static bool Step()
         {
-            EnsureMainThread();
+            EnsureMainThread(true);
             if (s_QuitRequested) return false;
             s_InFrame = true;
             try
@@ -168,7 +169,7 @@ namespace UnityEngine.StandIn
         // For tests: destroys every object, clears the quit flag, the phase-callback queues stay.
         public static void Reset()
         {
-            EnsureMainThread();
+            EnsureMainThread(true);
             foreach (var go in s_GameObjects.ToArray())
                 if (go.transform.parent == null) Object.DestroyImmediate(go);
             s_GameObjects.Clear();

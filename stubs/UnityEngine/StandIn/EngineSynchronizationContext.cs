@@ -8,7 +8,7 @@ namespace UnityEngine.StandIn
     internal sealed class EngineSynchronizationContext : SynchronizationContext
     {
         private readonly ConcurrentQueue<(SendOrPostCallback, object)> m_Queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
-        internal readonly int MainThreadId = Thread.CurrentThread.ManagedThreadId;
+        internal int MainThreadId = Thread.CurrentThread.ManagedThreadId;
 
         public override void Post(SendOrPostCallback d, object state) => m_Queue.Enqueue((d, state));
 
