@@ -1,9 +1,9 @@
-// Stand-in for Unity UI Extensions' UnityEngine.UI.Extensions.ExtensionsToggle, a Unity UI plug-in (the engine is the host and is not rebuilt here).
+// Stand-in for Unity UI Extensions' UnityEngine.UI.ExtensionsToggle, a Unity UI plug-in (the engine is the host and is not rebuilt here).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
-namespace UnityEngine.UI.Extensions
+namespace UnityEngine.UI
 {
     /// <summary>
     /// A toggle that reports itself: a click flips IsOn, raises onValueChanged with the state and

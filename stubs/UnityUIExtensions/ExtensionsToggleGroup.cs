@@ -1,10 +1,10 @@
-// Stand-in for Unity UI Extensions' UnityEngine.UI.Extensions.ExtensionsToggleGroup, a Unity UI plug-in (the engine is the host and is not rebuilt here).
+// Stand-in for Unity UI Extensions' UnityEngine.UI.ExtensionsToggleGroup, a Unity UI plug-in (the engine is the host and is not rebuilt here).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
-namespace UnityEngine.UI.Extensions
+namespace UnityEngine.UI
 {
     /// <summary>
     /// Keeps at most one of its ExtensionsToggles on, and raises onToggleGroupChanged with whether
