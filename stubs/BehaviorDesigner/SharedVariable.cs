@@ -5,6 +5,12 @@ namespace BehaviorDesigner.Runtime
     {
         public string Name { get; set; }
 
+        // Whether the variable refers to a shared variable of the tree rather than holding its own value.
+        public bool IsShared { get; set; }
+
+        // A shared variable that names none of the tree's variables.
+        public bool IsNone => IsShared && string.IsNullOrEmpty(Name);
+
         public abstract object GetValue();
 
         public abstract void SetValue(object value);

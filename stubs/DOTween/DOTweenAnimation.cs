@@ -1,6 +1,7 @@
 // Stand-in for the DOTween plug-in's DG.Tweening.DOTweenAnimation: the inspector-made tween of a GameObject. No inspector data reaches
 // the stand-in, so the tween it makes keeps the animation's timing (delay, duration, loops, ease) and moves nothing.
 using UnityEngine;
+using UnityEngine.Events;
 
 namespace DG.Tweening
 {
@@ -17,6 +18,9 @@ namespace DG.Tweening
         public bool autoKill = true;
         public Vector3 endValueV3;
         public Tween tween;
+        // Called when the tween completes, if hasOnComplete is set.
+        public bool hasOnComplete;
+        public UnityEvent onComplete;
 
         void Awake()
         {
@@ -42,6 +46,10 @@ namespace DG.Tweening
             created.id = id;
             created.target = gameObject;
             created.Playing = andPlay;
+            created.onComplete = () =>
+            {
+                if (hasOnComplete) onComplete?.Invoke();
+            };
             tween = DOTween.Add(created);
         }
 

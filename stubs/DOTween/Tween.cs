@@ -10,6 +10,9 @@ namespace DG.Tweening
     {
         public TweenCallback onComplete;
 
+        // Whether the tween is alive (not killed).
+        public bool active => Active;
+
         internal bool isBackwards;
         internal object id;
         internal object target;
