@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using Cysharp.Threading.Tasks;
-using GARBEZO.ResourceManagement;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-namespace GARBEZO.ResourceManagement
+namespace GARBEZO
 {
     /// <summary>
     /// Where assets are loaded from: the project's files, asset bundles shipped in the package, or
