@@ -134,6 +134,26 @@ namespace Tests.Boot
         }
 
         [Fact]
+        public void UnreachableNameServiceFailsTheBootAndItsRetryBootsAgain()
+        {
+            var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            closed.Start();
+            var port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            PlayerPrefs.SetString("NAME_URL_DEV", $"http://127.0.0.1:{port}");
+            new GameObject("GameBoot").AddComponent<GameBoot>();
+
+            Assert.True(StepUntil(() => Logged("GameBoot: boot ended:"), 60), Dump());
+            Assert.True(Logged("GameBoot: boot ended: Failure"), Dump());
+            Assert.Equal(1, GameBoot.UILogo.TipButtons.Count);
+
+            StartServer();
+            GameBoot.UILogo.ClickTipButton(0);
+
+            Assert.True(StepUntil(() => Logged("GameBoot: boot ended: Success"), 60), Dump());
+        }
+
+        [Fact]
         public void EntranceAboveTheAppVersionShowsTheUpdateTipWhoseButtonCancelsTheBoot()
         {
             StartServer("--min-version", "99.0");
