@@ -117,7 +117,7 @@ namespace Network
 
                 _port = endPoint.Port;
 
-                _gateClient = new GateClient(endPoint, PUB_KEY);
+                _gateClient = new GateClient(endPoint, PUB_KEY, false, false);
                 _gateClient.OnErrorEvent += OnError;
                 _gateClient.OnReadEvent += OnRead;
                 _gateClient.OnConnectedEvent += OnConnected;
