@@ -63,7 +63,7 @@ namespace alteria
 						break;
 					}
 					replayInfos.Decode(reader);
-					reader.ReadMessageEnd(isEmbedded: false);
+					reader.ReadMessageEnd(false);
 					break;
 				default:
 					// errCode's tag is handled in the default branch, which behaves the same as a

@@ -96,7 +96,7 @@ namespace alteria
 							long item = reader.ReadInt64();
 							heroIDs.Add(item);
 						}
-						reader.ReadMessageEnd(isEmbedded: false);
+						reader.ReadMessageEnd(false);
 					}
 					break;
 				case 26u:
@@ -122,7 +122,7 @@ namespace alteria
 						}
 						// A repeated soldier key throws ArgumentException through Dictionary.Add.
 						soldiers.Add(key, value);
-						reader.ReadMessageEnd(isEmbedded: false);
+						reader.ReadMessageEnd(false);
 					}
 					break;
 				case 32u:

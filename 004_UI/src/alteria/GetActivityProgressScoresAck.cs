@@ -78,7 +78,7 @@ namespace alteria
 						// Dictionary.Add throws on a repeated key, so a payload that sends the
 						// same key twice fails the whole decode.
 						scores.Add(result, result2);
-						reader.ReadMessageEnd(isEmbedded: false);
+						reader.ReadMessageEnd(false);
 					}
 					break;
 				case 8032u:

@@ -85,7 +85,7 @@ namespace alteria
 					if (reader.ReadMessageStart())
 					{
 						activityWonderInfo.Decode(reader);
-						reader.ReadMessageEnd(isEmbedded: false);
+						reader.ReadMessageEnd(false);
 					}
 					infos.Add(activityWonderInfo);
 					break;
@@ -114,7 +114,7 @@ namespace alteria
 						// Add throws on a duplicate key, unlike protobuf map semantics, where the
 						// last value wins.
 						occupyWonderAffixInfo.Add(key, value);
-						reader.ReadMessageEnd(isEmbedded: false);
+						reader.ReadMessageEnd(false);
 					}
 					break;
 				default:

@@ -64,7 +64,7 @@ namespace alteria
 					if (reader.ReadMessageStart())
 					{
 						replayInfos.Decode(reader);
-						reader.ReadMessageEnd(isEmbedded: false);
+						reader.ReadMessageEnd(false);
 					}
 					break;
 				case 24u:

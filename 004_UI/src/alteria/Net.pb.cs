@@ -1004,6 +1004,7 @@ namespace alteria {
 		public long unionID { get; set; }
 		public long playerID { get; set; }
 		public int serverID { get; set; }
+		public SeaAreaFlag seaArea { get; set; }
 		public void Encode(global::GARBEZO.Google.Protobuf.CodedOutputStream writer)
 		{
 			// 字段 1: unionID

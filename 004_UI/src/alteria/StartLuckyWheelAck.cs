@@ -77,7 +77,7 @@ namespace alteria
 							int item = reader.ReadInt32();
 							cardIds.Add(item);
 						}
-						reader.ReadMessageEnd(isEmbedded: false);
+						reader.ReadMessageEnd(false);
 					}
 					break;
 				case 26u:
@@ -87,7 +87,7 @@ namespace alteria
 					if (reader.ReadMessageStart())
 					{
 						luckyWheelData.Decode(reader);
-						reader.ReadMessageEnd(isEmbedded: false);
+						reader.ReadMessageEnd(false);
 					}
 					break;
 				default:
