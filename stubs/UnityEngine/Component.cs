@@ -79,6 +79,9 @@ namespace UnityEngine
         }
 
 
+        // Called once the component is on its GameObject.
+        internal virtual void OnAttached() { }
+
         internal virtual void DestroyComponent()
         {
             if (m_Destroyed) return;

@@ -92,6 +92,7 @@ namespace UnityEngine
         {
             c.m_GameObject = this;
             m_Components.Add(c);
+            c.OnAttached();
         }
 
         private RectTransform ReplaceTransformWithRect()
