@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Resources (the engine is the host and is not rebuilt here; reads <project>/Assets/Resources/<path>.<ext>: text and bytes files as TextAsset; other assets (art) are not shipped, so they load as null).
+// Stand-in for Unity's UnityEngine.Resources (the engine is the host and is not rebuilt here; reads <project>/Assets/Resources/<path>.<ext>: text and bytes files as TextAsset; art is not shipped, so a texture or sprite loads as a blank placeholder, and other assets (prefabs, sounds...) as null).
 using System;
 using System.IO;
 using System.Linq;
@@ -11,6 +11,14 @@ namespace UnityEngine
         public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type systemTypeInstance)
         {
+            if (systemTypeInstance == typeof(Texture) || systemTypeInstance == typeof(Texture2D))
+                return new Texture2D(4, 4) { name = Path.GetFileName(path) };
+            if (systemTypeInstance == typeof(Sprite))
+            {
+                var sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
+                sprite.name = Path.GetFileName(path);
+                return sprite;
+            }
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
             var full = Path.Combine(Application.dataPath, "Resources", path);
             var dir = Path.GetDirectoryName(full);
