@@ -28,11 +28,7 @@ namespace UnityEngine.UI
         {
         }
 
-        public bool allowSwitchOff
-        {
-            get => m_AllowSwitchOff;
-            set => m_AllowSwitchOff = value;
-        }
+        public bool allowSwitchOff => m_AllowSwitchOff;
 
         /// <summary>Turns the group's other toggles off; they raise their own events as they change.</summary>
         public void NotifyToggleOn(ExtensionsToggle toggle)

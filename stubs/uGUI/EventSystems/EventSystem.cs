@@ -31,8 +31,6 @@ namespace UnityEngine.EventSystems
 
         public GameObject currentSelectedGameObject => m_CurrentSelected;
 
-        public bool alreadySelecting => m_SelectionGuard;
-
         /// <summary>Moves the selection: the old object gets OnDeselect and the new one OnSelect.</summary>
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
         {

@@ -13,28 +13,17 @@ namespace UnityEngine.EventSystems
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
-            eligibleForClick = false;
-            pointerId = -1;
             position = Vector2.zero;
             delta = Vector2.zero;
             pressPosition = Vector2.zero;
-            clickTime = 0.0f;
-            clickCount = 0;
             button = InputButton.Left;
         }
 
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
-        public bool eligibleForClick { get; set; }
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public float clickTime { get; set; }
-        public int clickCount { get; set; }
         public bool dragging { get; set; }
         public InputButton button { get; set; }
 
@@ -44,15 +33,6 @@ namespace UnityEngine.EventSystems
             get
             {
                 var module = pointerPressRaycast.module;
-                return module != null ? module.eventCamera : null;
-            }
-        }
-
-        public Camera enterEventCamera
-        {
-            get
-            {
-                var module = pointerCurrentRaycast.module;
                 return module != null ? module.eventCamera : null;
             }
         }

@@ -64,11 +64,6 @@ namespace UnityEngine.UI
                         Run(() => graphic.Rebuild(update));
                 }
             }
-            foreach (var graphic in graphics)
-            {
-                if (graphic != null)
-                    graphic.GraphicUpdateComplete();
-            }
             s_Updating = false;
         }
 

@@ -56,7 +56,7 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(m_Value);
         }
 
-        public void RefreshShownValue()
+        private void RefreshShownValue()
         {
             if (m_CaptionText != null)
                 m_CaptionText.text = m_Options.Count > 0 && m_Value < m_Options.Count ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)] : "";

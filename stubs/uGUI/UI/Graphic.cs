@@ -25,7 +25,6 @@ namespace UnityEngine.UI
         [System.NonSerialized] private CanvasRenderer m_CanvasRenderer;
         [System.NonSerialized] private bool m_VertsDirty;
         [System.NonSerialized] private bool m_MaterialDirty;
-        [System.NonSerialized] protected UnityAction m_OnDirtyLayoutCallback;
         [System.NonSerialized] protected UnityAction m_OnDirtyVertsCallback;
         [System.NonSerialized] protected UnityAction m_OnDirtyMaterialCallback;
 
@@ -110,7 +109,6 @@ namespace UnityEngine.UI
             if (!IsActive())
                 return;
             LayoutRebuilder.MarkLayoutForRebuild(rectTransform);
-            m_OnDirtyLayoutCallback?.Invoke();
         }
 
         public virtual void SetVerticesDirty()
@@ -173,10 +171,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void GraphicUpdateComplete()
-        {
-        }
-
         protected virtual void UpdateMaterial()
         {
         }
@@ -230,16 +224,6 @@ namespace UnityEngine.UI
 
         public virtual void SetNativeSize()
         {
-        }
-
-        public void RegisterDirtyLayoutCallback(UnityAction action)
-        {
-            m_OnDirtyLayoutCallback += action;
-        }
-
-        public void UnregisterDirtyLayoutCallback(UnityAction action)
-        {
-            m_OnDirtyLayoutCallback -= action;
         }
 
         public void RegisterDirtyVerticesCallback(UnityAction action)

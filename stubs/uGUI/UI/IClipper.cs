@@ -4,6 +4,5 @@ namespace UnityEngine.UI
     /// <summary>A component that clips the graphics below it (RectMask2D).</summary>
     public interface IClipper
     {
-        void PerformClipping();
     }
 }

@@ -11,9 +11,5 @@ namespace UnityEngine.UI
         protected RectMask2D()
         {
         }
-
-        public virtual void PerformClipping()
-        {
-        }
     }
 }
