@@ -14,7 +14,6 @@ namespace UnityEngine
 
         internal RectTransform() { }
 
-        public static event Action<RectTransform> reapplyDrivenProperties;
 
         private Rect ParentRect => m_Parent is RectTransform p ? p.rect : new Rect(0, 0, 0, 0);
 
@@ -39,10 +38,38 @@ namespace UnityEngine
             get { var a = anchoredPosition; return new Vector3(a.x, a.y, m_LocalPosition.z); }
             set { anchoredPosition = new Vector2(value.x, value.y); m_LocalPosition.z = value.z; }
         }
-        public Vector2 anchorMin { get => m_AnchorMin; set { var a = anchoredPosition; m_AnchorMin = value; anchoredPosition = a; } }
-        public Vector2 anchorMax { get => m_AnchorMax; set { var a = anchoredPosition; m_AnchorMax = value; anchoredPosition = a; } }
+        public Vector2 anchorMin { get => m_AnchorMin; set => SetAnchors(value, m_AnchorMax); }
+        public Vector2 anchorMax { get => m_AnchorMax; set => SetAnchors(m_AnchorMin, value); }
+
+        private void SetAnchors(Vector2 min, Vector2 max)
+        {
+            if (min == m_AnchorMin && max == m_AnchorMax) return;
+            var a = anchoredPosition;
+            m_AnchorMin = min;
+            m_AnchorMax = max;
+            anchoredPosition = a;
+            DimensionsChanged();
+        }
         public Vector2 pivot { get => m_Pivot; set { var a = anchoredPosition; m_Pivot = value; anchoredPosition = a; } }
-        public Vector2 sizeDelta { get => m_SizeDelta; set { m_SizeDelta = value; hasChanged = true; } }
+        public Vector2 sizeDelta
+        {
+            get => m_SizeDelta;
+            set
+            {
+                if (m_SizeDelta == value) return;
+                m_SizeDelta = value;
+                hasChanged = true;
+                DimensionsChanged();
+            }
+        }
+
+        // OnRectTransformDimensionsChange for this rectangle and the stretched children whose size follows it.
+        private void DimensionsChanged()
+        {
+            MonoBehaviour.Send(gameObject, MonoBehaviour.Message.OnRectTransformDimensionsChange);
+            foreach (var child in m_Children.ToArray())
+                if (child is RectTransform rt && (rt.m_AnchorMin.x != rt.m_AnchorMax.x || rt.m_AnchorMin.y != rt.m_AnchorMax.y)) rt.DimensionsChanged();
+        }
 
         public Rect rect
         {
@@ -75,26 +102,7 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            var s = m_SizeDelta;
-            s[i] = size - ParentRect.size[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            sizeDelta = s;
-        }
 
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            var min = m_AnchorMin; var max = m_AnchorMax;
-            min[axis] = max[axis] = end ? 1f : 0f;
-            anchorMin = min; anchorMax = max;
-            var s = m_SizeDelta; s[axis] = size; sizeDelta = s;
-            var a = anchoredPosition;
-            a[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            anchoredPosition = a;
-        }
 
         public void GetLocalCorners(Vector3[] fourCornersArray)
         {
@@ -111,7 +119,6 @@ namespace UnityEngine
             for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
 
-        public void ForceUpdateRectTransforms() { }
 
         internal override void CopyFrom(Transform other)
         {
