@@ -73,6 +73,12 @@ namespace UnityEngine.UI
             SetDirty();
         }
 
+        /// <summary>A child was added, removed or reordered: the children are placed again.</summary>
+        protected virtual void OnTransformChildrenChanged()
+        {
+            SetDirty();
+        }
+
         protected void SetDirty()
         {
             if (rectTransform != null)
