@@ -40,7 +40,9 @@ namespace DG.Tweening.Core
                 }
                 catch (System.Exception ex)
                 {
-                    Debug.LogException(ex);
+                    // As DOTween's safe mode does: a tween whose target fails (e.g. was destroyed) is killed, with a warning.
+                    Debug.LogWarning("DOTween: a tween failed and was killed: " + ex.Message);
+                    tween.Kill();
                 }
             }
         }
