@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using RenderSystem;
+using GARBEZO;
 
 public class OutlineInput : MonoBehaviour
 {

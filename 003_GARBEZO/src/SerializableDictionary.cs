@@ -19,6 +19,14 @@ public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IS
     [SerializeField]
     private List<TValue> values;
 
+    public SerializableDictionary()
+    {
+    }
+
+    public SerializableDictionary(IEqualityComparer<TKey> comparer) : base(comparer)
+    {
+    }
+
     public void OnBeforeSerialize()
     {
         keys = new List<TKey>(Count);

@@ -55,12 +55,12 @@ namespace GARBEZO
             // or Right.
             if (Mathf.Abs(offset.x) >= m_Rect.rect.width * slideRatioThreshold)
             {
-                var dir = offset.x > 0 ? SlideDirection.Right : SlideDirection.Left;
+                var dir = offset.x > 0 ? SlideDirection.LeftToRight : SlideDirection.RightToLeft;
                 OnSlide?.Invoke(dir);
             }
             else if (Mathf.Abs(offset.y) >= m_Rect.rect.height * slideRatioThreshold)
             {
-                var dir = offset.y > 0 ? SlideDirection.Up : SlideDirection.Down;
+                var dir = offset.y > 0 ? SlideDirection.BottomToTop : SlideDirection.TopToBottom;
                 OnSlide?.Invoke(dir);
             }
         }

@@ -247,7 +247,7 @@ namespace UI
             if (State == UIState.Shown_LostFocus)
             {
                 State = UIState.Shown_HasFocus;
-                mActiveHandler.SetVisibility(visible: true, updateCanvasHitTest: false);
+                mActiveHandler.SetVisibility(visible: true, ensureActiveIfVisible: false);
                 OnGetFocus();
             }
         }
@@ -257,7 +257,7 @@ namespace UI
             if (State == UIState.Shown_HasFocus)
             {
                 State = UIState.Shown_LostFocus;
-                mActiveHandler.SetVisibility(visible: false, updateCanvasHitTest: false);
+                mActiveHandler.SetVisibility(visible: false, ensureActiveIfVisible: false);
                 OnLostFocus();
             }
         }

@@ -67,7 +67,7 @@ namespace UI
             }
             catch (Exception e) when (e is not OperationCanceledException)
             {
-                D.I?.Error("Error in AddForAsync", e, exclusive: true);
+                D.I?.Error("Error in AddForAsync", e, true);
             }
         }
 
@@ -88,7 +88,7 @@ namespace UI
             }
             catch (Exception e) when (e is not OperationCanceledException)
             {
-                D.I?.Error("Error in AddForAsync", e, exclusive: true);
+                D.I?.Error("Error in AddForAsync", e, true);
             }
         }
 
@@ -201,7 +201,7 @@ namespace UI
             }
             catch (Exception e) when (e is not OperationCanceledException)
             {
-                D.I?.Error("Error in ForAsync", e, exclusive: true);
+                D.I?.Error("Error in ForAsync", e, true);
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using GARBEZO;
 using UnityEngine;
 
 namespace UI
@@ -80,7 +81,7 @@ namespace UI
             {
                 // Reached only when neither template nor factory was given; returns null after the
                 // error is logged.
-                D.I?.Error("Template and Func are null", fatal: true);
+                D.I?.Error("Template and Func are null", true);
                 return null;
             }
 

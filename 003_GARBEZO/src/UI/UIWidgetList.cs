@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using GARBEZO;
 using UnityEngine;
 
 namespace UI
@@ -63,7 +64,7 @@ namespace UI
             else
             {
                 // Only reached when neither template nor factory was given; returns null.
-                D.I?.Error("UIWidgetList: No template or function provided for widget creation.", fatal: true);
+                D.I?.Error("UIWidgetList: No template or function provided for widget creation.", true);
                 return null;
             }
             

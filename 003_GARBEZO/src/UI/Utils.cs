@@ -167,7 +167,7 @@ namespace UI
         /// A null parent means WndMgr.UIRoot. Under the root the layout is kept; under any other
         /// parent the panel is stretched to fill it with zero offsets and unit scale.
         /// </summary>
-        public static void SetPanelParent(RectTransform rt, Transform parent)
+        public static void SetPanelParent(this RectTransform rt, Transform parent)
         {
             if (rt == null)
             {

@@ -1,0 +1,57 @@
+using UnityEngine;
+
+namespace GARBEZO
+{
+    /// <summary>
+    /// Sizes and bounds of a RectTransform, in its own units or in world space (from its world
+    /// corners, so rotation and scale are included).
+    /// </summary>
+    public static class RectTransformHelper
+    {
+        private static readonly Vector3[] sCorners = new Vector3[4];
+
+        public static float GetWidth(this RectTransform rectTransform)
+        {
+            return rectTransform.rect.width;
+        }
+
+        public static float GetHeight(this RectTransform rectTransform)
+        {
+            return rectTransform.rect.height;
+        }
+
+        /// <summary>
+        /// The world-space box around the rect's corners.
+        /// </summary>
+        public static Rect GetWorldRect(this RectTransform rectTransform)
+        {
+            rectTransform.GetWorldCorners(sCorners);
+            float minX = sCorners[0].x, maxX = sCorners[0].x, minY = sCorners[0].y, maxY = sCorners[0].y;
+            for (int i = 1; i < 4; i++)
+            {
+                minX = Mathf.Min(minX, sCorners[i].x);
+                maxX = Mathf.Max(maxX, sCorners[i].x);
+                minY = Mathf.Min(minY, sCorners[i].y);
+                maxY = Mathf.Max(maxY, sCorners[i].y);
+            }
+            return new Rect(minX, minY, maxX - minX, maxY - minY);
+        }
+
+        public static float GetWidthInWorldSpace(RectTransform rectTransform)
+        {
+            return GetWorldRect(rectTransform).width;
+        }
+
+        public static float GetHeightInWorldSpace(RectTransform rectTransform)
+        {
+            return GetWorldRect(rectTransform).height;
+        }
+
+        public static void GetXBounds(RectTransform rectTransform, out float minX, out float maxX)
+        {
+            var rect = GetWorldRect(rectTransform);
+            minX = rect.xMin;
+            maxX = rect.xMax;
+        }
+    }
+}
