@@ -10,6 +10,9 @@ namespace DG.Tweening
     {
         public TweenCallback onComplete;
 
+        // Whether the tween is alive (not killed).
+        public bool active => Active;
+
         internal bool isBackwards;
         internal object id;
         internal object target;
@@ -22,6 +25,7 @@ namespace DG.Tweening
         internal int Loops = 1;
         internal LoopType LoopType = LoopType.Restart;
         internal Ease EaseType = Ease.OutQuad;
+        internal AnimationCurve CustomEase;
         internal float EaseOvershootOrAmplitude = 1.70158f;
         internal float EasePeriod;
         internal bool AutoKill = true;
@@ -53,6 +57,7 @@ namespace DG.Tweening
         internal float EasedFraction(float time)
         {
             if (Duration <= 0) return 1;
+            if (CustomEase != null) return CustomEase.Evaluate(time / Duration);
             return EaseManager.Evaluate(EaseType, time, Duration, EaseOvershootOrAmplitude, EasePeriod);
         }
 

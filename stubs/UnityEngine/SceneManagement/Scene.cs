@@ -15,6 +15,12 @@ namespace UnityEngine.SceneManagement
         public string name => m_Name;
         public bool IsValid() => m_Name != null;
 
+        public void GetRootGameObjects(System.Collections.Generic.List<GameObject> rootGameObjects)
+        {
+            rootGameObjects.Clear();
+            rootGameObjects.AddRange(GetRootGameObjects());
+        }
+
         public GameObject[] GetRootGameObjects()
         {
             var self = this;
