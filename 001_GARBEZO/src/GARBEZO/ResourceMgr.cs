@@ -165,24 +165,6 @@ namespace GARBEZO
             return asset;
         }
 
-        /// <summary>
-        /// A new instance of the prefab at the path (null when it cannot be loaded); with
-        /// framingInstantiate the instance is made in the next frame, to spread the cost.
-        /// </summary>
-        public static async UniTask<GameObject> LoadGameObjectAsync(string assetPath, bool framingInstantiate = false)
-        {
-            var prefab = await LoadResourceAsync<GameObject>(assetPath);
-            if (prefab == null)
-            {
-                return null;
-            }
-            if (framingInstantiate)
-            {
-                await UniTask.Yield();
-            }
-            return Object.Instantiate(prefab);
-        }
-
         public static void Unload(string assetPath)
         {
             if (!string.IsNullOrEmpty(assetPath))
