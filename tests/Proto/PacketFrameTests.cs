@@ -4,7 +4,6 @@ using alteria;
 using Crypto;
 using GARBEZO.Google.Protobuf;
 using Network;
-using ProtoBuf;
 using Xunit;
 
 namespace Tests.Proto
@@ -20,22 +19,12 @@ namespace Tests.Proto
             ILRuntime_Framework_gate.Initialize();
         }
 
+        // The client's own packing: [uint32 msgID][body], as GateClient.Send builds it.
         private static byte[] MessageBytes(IMessage msg)
         {
             var ms = new MemoryStream();
-            uint id = PType.Msg2ID(msg);
-            ms.Write(BitConverter.GetBytes(id), 0, 4);
-            var writer = new CodedOutputStream(ms, true);
-            msg.Encode(writer);
-            writer.Flush();
+            GameCommon.ProtoUtility.MsgToStream(msg, ms);
             return ms.ToArray();
-        }
-
-        private static IMessage ReadMessage(byte[] data, int length)
-        {
-            IMessage msg = PType.InstantiateMsg(BitConverter.ToUInt32(data, 0));
-            msg.Decode(new CodedInputStream(new MemoryStream(data, 4, length - 4), true));
-            return msg;
         }
 
         [Fact]
@@ -67,7 +56,7 @@ namespace Tests.Proto
                 {
                     var frame = new MemoryStream();
                     PacketParser.Decode(parser.MemoryStream.GetBuffer(), frame, 0, (int)parser.MemoryStream.Length, decryptor, 0);
-                    received.Add(ReadMessage(frame.GetBuffer(), (int)frame.Length));
+                    received.Add(GameCommon.ProtoUtility.StreamToMsg(frame));
                 }
             }
 
