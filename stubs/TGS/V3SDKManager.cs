@@ -15,6 +15,11 @@ namespace TGS
 
         public static V3SDKManager Instance { get; } = new V3SDKManager();
 
+        /// <summary>The signed-in account and character (set by SDKAuth's sign-in; empty before it).</summary>
+        public string AccountId { get; internal set; } = string.Empty;
+        public string AccountToken { get; internal set; } = string.Empty;
+        public string CharacterIdToken { get; internal set; } = string.Empty;
+
         SDKAppInfo mInfo;
         string mEntranceUrl;
         int mTimeoutSeconds = 15;
