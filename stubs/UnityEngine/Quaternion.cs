@@ -64,21 +64,20 @@ namespace UnityEngine
         {
             get
             {
-                float r12 = 2f * (y * z - w * x);
-                float ex, ey, ez;
-                if (Math.Abs(r12) > 0.99999f)
+                double qx = x, qy = y, qz = z, qw = w, r12 = 2.0 * (qy * qz - qw * qx), ex, ey, ez;
+                if (Math.Abs(r12) > 0.999999)
                 {
-                    ex = r12 < 0 ? 90f : -90f;
-                    ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z)) * Mathf.Rad2Deg;
-                    ez = 0f;
+                    ex = r12 < 0 ? 90.0 : -90.0;
+                    ey = Math.Atan2(-2.0 * (qx * qz - qw * qy), 1.0 - 2.0 * (qy * qy + qz * qz)) * Mathf.Rad2Deg;
+                    ez = 0.0;
                 }
                 else
                 {
-                    ex = (float)Math.Asin(-r12) * Mathf.Rad2Deg;
-                    ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y)) * Mathf.Rad2Deg;
-                    ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z)) * Mathf.Rad2Deg;
+                    ex = Math.Asin(-r12) * Mathf.Rad2Deg;
+                    ey = Math.Atan2(2.0 * (qx * qz + qw * qy), 1.0 - 2.0 * (qx * qx + qy * qy)) * Mathf.Rad2Deg;
+                    ez = Math.Atan2(2.0 * (qx * qy + qw * qz), 1.0 - 2.0 * (qx * qx + qz * qz)) * Mathf.Rad2Deg;
                 }
-                return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
+                return new Vector3(Wrap((float)ex), Wrap((float)ey), Wrap((float)ez));
             }
             set => this = Euler(value);
         }
