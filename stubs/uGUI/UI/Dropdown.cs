@@ -9,7 +9,7 @@ namespace UnityEngine.UI
     /// <summary>
     /// A list of text options and the index chosen: setting the value clamps it to the options and
     /// raises onValueChanged, and the caption text shows the chosen option. The list itself is not
-    /// built here; Show and Hide keep whether it is open.
+    /// built here.
     /// </summary>
     public class Dropdown : Selectable, IPointerClickHandler
     {
@@ -22,8 +22,6 @@ namespace UnityEngine.UI
         [SerializeField] private int m_Value;
         [SerializeField] private List<string> m_Options = new List<string>();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
-
-        private bool m_Shown;
 
         protected Dropdown()
         {
@@ -75,17 +73,9 @@ namespace UnityEngine.UI
             RefreshShownValue();
         }
 
-        /// <summary>Opens the option list.</summary>
+        /// <summary>Opens the option list; the list is not built in the stand-in, so nothing is shown.</summary>
         public void Show()
         {
-            if (!IsActive() || !IsInteractable() || m_Shown)
-                return;
-            m_Shown = true;
-        }
-
-        public void Hide()
-        {
-            m_Shown = false;
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
