@@ -136,10 +136,10 @@ namespace UnityEngine.UI
             FillToEnd();
         }
 
-        /// <summary>Refills from the given item, or refreshes in place when no index is given.</summary>
+        /// <summary>Refills from the given item, or refreshes in place when the index is null or negative.</summary>
         public void RefreshCells(int? startItem)
         {
-            if (startItem.HasValue)
+            if (startItem.HasValue && startItem.Value >= 0)
                 RefillCells(startItem.Value);
             else
                 RefreshCells(false);
