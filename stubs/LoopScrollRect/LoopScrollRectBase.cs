@@ -1,7 +1,6 @@
 // Stand-in for the LoopScrollRect plug-in's UnityEngine.UI.LoopScrollRectBase, a Unity UI plug-in (the engine is the host and is not rebuilt here).
 using System;
 using System.Collections.Generic;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -13,27 +12,13 @@ namespace UnityEngine.UI
     /// </summary>
     [DisallowMultipleComponent]
     [RequireComponent(typeof(RectTransform))]
-    public abstract class LoopScrollRectBase : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public abstract class LoopScrollRectBase : ScrollRectExtend
     {
         /// <summary>The number of items; a cell is made for each item shown.</summary>
-        [Tooltip("Total count, negative means INFINITE mode")]
         public int totalCount;
 
         /// <summary>Set by the caller when cells of several kinds share the list.</summary>
         [NonSerialized] public bool bMultiData;
-
-        [SerializeField] private RectTransform m_Content;
-        [SerializeField] private RectTransform m_Viewport;
-        [SerializeField] private bool m_Horizontal;
-        [SerializeField] private bool m_Vertical = true;
-        [SerializeField] private ScrollRect.ScrollRectEvent m_OnValueChanged = new ScrollRect.ScrollRectEvent();
-
-        /// <summary>Raised with each drag event the list receives.</summary>
-        public Action<PointerEventData> onDrag;
-
-        private Vector2 m_PointerStartPosition;
-        private Vector2 m_ContentStartPosition;
-        private bool m_Dragging;
 
         /// <summary>The cells shown, in item order; a cell handed back may stay under the content, inactive.</summary>
         private readonly List<Transform> m_Cells = new List<Transform>();
@@ -46,36 +31,6 @@ namespace UnityEngine.UI
 
         /// <summary>One past the index of the last item shown.</summary>
         public int ItemTypeEnd => itemTypeEnd;
-
-        public RectTransform content
-        {
-            get => m_Content;
-            set => m_Content = value;
-        }
-
-        public RectTransform viewport
-        {
-            get => m_Viewport;
-            set => m_Viewport = value;
-        }
-
-        public bool horizontal
-        {
-            get => m_Horizontal;
-            set => m_Horizontal = value;
-        }
-
-        public bool vertical
-        {
-            get => m_Vertical;
-            set => m_Vertical = value;
-        }
-
-        public ScrollRect.ScrollRectEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
 
         protected abstract GameObject GetFromTempPool(int itemIdx);
 
@@ -110,7 +65,7 @@ namespace UnityEngine.UI
                 RefillCells(0);
                 return;
             }
-            if (!isActiveAndEnabled || m_Content == null)
+            if (!isActiveAndEnabled || content == null)
                 return;
             if (itemTypeStart > Math.Max(0, totalCount))
                 itemTypeStart = Math.Max(0, totalCount);
@@ -148,7 +103,7 @@ namespace UnityEngine.UI
         /// <summary>Takes every cell back and makes new ones from the given item to the last.</summary>
         private void RefillCells(int startItem)
         {
-            if (m_Content == null)
+            if (content == null)
                 return;
             ReturnAllCells();
             itemTypeStart = Mathf.Clamp(startItem, 0, Math.Max(0, totalCount));
@@ -184,7 +139,7 @@ namespace UnityEngine.UI
                 if (go == null)
                     break;
                 var trans = go.transform;
-                trans.SetParent(m_Content, false);
+                trans.SetParent(content, false);
                 trans.SetAsLastSibling();
                 go.SetActive(true);
                 m_Cells.Add(trans);
@@ -202,47 +157,6 @@ namespace UnityEngine.UI
                 if (cells[i] != null)
                     ReturnToTempPool(cells[i]);
             }
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null)
-                return;
-            m_PointerStartPosition = eventData.position;
-            m_ContentStartPosition = m_Content.anchoredPosition;
-            m_Dragging = true;
-        }
-
-        /// <summary>Moves the content with the pointer along the enabled axes and raises onDrag.</summary>
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive())
-                return;
-            var position = m_ContentStartPosition + (eventData.position - m_PointerStartPosition);
-            var anchored = m_Content.anchoredPosition;
-            if (m_Horizontal)
-                anchored.x = position.x;
-            if (m_Vertical)
-                anchored.y = position.y;
-            if (anchored != m_Content.anchoredPosition)
-            {
-                m_Content.anchoredPosition = anchored;
-                m_OnValueChanged.Invoke(anchored);
-            }
-            onDrag?.Invoke(eventData);
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
-            if (eventData.button != PointerEventData.InputButton.Left)
-                return;
-            m_Dragging = false;
-        }
-
-        protected override void OnDisable()
-        {
-            m_Dragging = false;
-            base.OnDisable();
         }
     }
 }
