@@ -73,6 +73,36 @@ namespace GARBEZO
             }
         }
 
+        /// <summary>
+        /// Puts go (and, when recursive, everything below it) on the layer.
+        /// </summary>
+        public static void SetLayer(this GameObject go, int layer, bool recursive = false)
+        {
+            go.layer = layer;
+            if (!recursive)
+            {
+                return;
+            }
+
+            var transform = go.transform;
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                transform.GetChild(i).gameObject.SetLayer(layer, true);
+            }
+        }
+
+        /// <summary>
+        /// Destroys every child of go (at the end of the frame, as Object.Destroy does).
+        /// </summary>
+        public static void DestroyChildren(this GameObject go)
+        {
+            var transform = go.transform;
+            for (int i = transform.childCount - 1; i >= 0; i--)
+            {
+                Object.Destroy(transform.GetChild(i).gameObject);
+            }
+        }
+
         public static T GetOrAddComponent<T>(this GameObject go) where T : Component
         {
             return go.TryGetComponent<T>(out var component) ? component : go.AddComponent<T>();

@@ -18,5 +18,18 @@ namespace GARBEZO
         {
             global::UI.UIHelper.SetGray(image, gray);
         }
+
+        /// <summary>
+        /// Plays go's DOTween animations from their start (with its children's when asked).
+        /// </summary>
+        public static void RestartAllTweenAnims(this GameObject go, bool containsChildren = false)
+        {
+            global::UI.UIHelper.RestartAllTweenAnims(go, containsChildren);
+        }
+
+        public static void RewindAllTweenAnims(this GameObject go)
+        {
+            global::UI.UIHelper.RewindAllTweenAnims(go);
+        }
     }
 }
