@@ -25,7 +25,7 @@ public class UIDescriptors
 [AttributeUsage(AttributeTargets.Class, Inherited = false)]
 public class UIDescribeAttribute : Attribute
 {
-    public UIDescribeAttribute(string assetPath, string layer = null, UILabel label = UILabel.None)
+    public UIDescribeAttribute(string assetPath, string layer = nameof(UILayer.Window), UILabel label = UILabel.None)
     {
         AssetPath = assetPath;
         Layer = layer;
