@@ -117,7 +117,8 @@ namespace Network
 
                 _port = endPoint.Port;
 
-                _gateClient = new GateClient(endPoint, PUB_KEY, false, false);
+                // The GATE_PUB_KEY setting, where given, names the gate's key (the stand-in server's).
+                _gateClient = new GateClient(endPoint, UnityEngine.PlayerPrefs.GetString("GATE_PUB_KEY", PUB_KEY), false, false);
                 _gateClient.OnErrorEvent += OnError;
                 _gateClient.OnReadEvent += OnRead;
                 _gateClient.OnConnectedEvent += OnConnected;
