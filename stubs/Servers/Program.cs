@@ -5,8 +5,9 @@
 //       version and bundle id, the gate address, CDN and download URL of the settings, the caller's IP, the times.
 // Settings (command line, else environment): --port/STANDIN_PORT (0: a free port), --min-version/STANDIN_MIN_VERSION
 // (minimum compatible app version; default: the client's own), --gate/STANDIN_GATE_ADDR (gate addresses for the
-// game server, ';'-separated), --cdn/STANDIN_CDN_URL (default: <this server>/cdn), --download-url/STANDIN_DOWNLOAD_URL.
-// Prints "listening on <url>" once it serves.
+// game server, ';'-separated; the first one, on 127.0.0.1, is served by the gate stand-in in Gate.cs), --login-errcode/
+// STANDIN_LOGIN_ERRCODE (the gate's LoginAck errCode, default 0), --cdn/STANDIN_CDN_URL (default: <this server>/cdn), --download-url/STANDIN_DOWNLOAD_URL.
+// Prints "listening on <url>" once it serves (after the gate's "gate listening on" and "gate public key" lines).
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -33,6 +34,11 @@ static class Program
         var port = int.Parse(Setting("port", "STANDIN_PORT", "0"));
         var listener = Listen(ref port);
         var baseUrl = $"http://127.0.0.1:{port}";
+        var gateAddr = Setting("gate", "STANDIN_GATE_ADDR", string.Empty).Split(';')[0];
+        if (IPEndPoint.TryParse(gateAddr, out var gateEndPoint) && IPAddress.IsLoopback(gateEndPoint.Address))
+        {
+            new Gate(int.Parse(Setting("login-errcode", "STANDIN_LOGIN_ERRCODE", "0"))).Start(gateEndPoint);
+        }
         Console.WriteLine($"listening on {baseUrl}");
         Console.Out.Flush();
         while (true)
