@@ -31,7 +31,7 @@ namespace GameCommon
                 D.I?.Error("Not on main thread");
         }
 
-        public static Task Monitor(Task task, string desc, bool reloadCheck, bool errorOnFailed)
+        public static System.Threading.Tasks.Task Monitor(System.Threading.Tasks.Task task, string desc, bool reloadCheck, bool errorOnFailed)
         {
             return task;
         }
@@ -90,7 +90,7 @@ namespace GameCommon
         /// </summary>
         /// <param name="task"></param>
         /// <returns></returns>
-        public static bool? ExceptionHandled(this Task task)
+        public static bool? ExceptionHandled(this System.Threading.Tasks.Task task)
         {
             if (!task.IsFaulted) return null;
 
