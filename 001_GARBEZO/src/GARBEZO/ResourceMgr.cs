@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using Cysharp.Threading.Tasks;
+using GARBEZO.ResourceManagement;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,13 +20,13 @@ namespace GARBEZO
     /// </summary>
     public static class ResourceMgr
     {
-        static readonly Dictionary<string, Object> sLoaded = new();
+        static readonly Dictionary<string, Asset> sLoaded = new();
         static readonly Dictionary<Object, HashSet<string>> sOwners = new();
 
         /// <summary>
         /// Every loaded asset by its path.
         /// </summary>
-        public static IReadOnlyDictionary<string, Object> AllAssets => sLoaded;
+        public static IReadOnlyDictionary<string, Asset> AllAssets => sLoaded;
 
         /// <summary>
         /// The quality variant whose bundles are used, empty for none.
@@ -107,9 +108,9 @@ namespace GARBEZO
 
         static ScriptableObject LoadScriptableObject(string assetPath, Type type)
         {
-            if (sLoaded.TryGetValue(assetPath ?? string.Empty, out var loaded) && type.IsInstanceOfType(loaded))
+            if (sLoaded.TryGetValue(assetPath ?? string.Empty, out var loaded) && type.IsInstanceOfType(loaded.asset))
             {
-                return (ScriptableObject)loaded;
+                return (ScriptableObject)loaded.asset;
             }
             if (!Exists(assetPath))
             {
@@ -125,7 +126,7 @@ namespace GARBEZO
                 D.I?.ErrorFormat("ResourceMgr: cannot read {0}: {1}", assetPath, e.Message);
                 return null;
             }
-            sLoaded[assetPath] = asset;
+            sLoaded[assetPath] = new Asset(assetPath, asset);
             return asset;
         }
 
@@ -134,7 +135,7 @@ namespace GARBEZO
         /// </summary>
         public static T LoadAsset<T>(string assetPath, Object owner = null, bool keepLoaded = false) where T : Object
         {
-            if (sLoaded.TryGetValue(assetPath ?? string.Empty, out var loaded) && loaded is T cached)
+            if (sLoaded.TryGetValue(assetPath ?? string.Empty, out var loaded) && loaded.asset is T cached)
             {
                 return cached;
             }
@@ -152,7 +153,7 @@ namespace GARBEZO
                 D.I?.ErrorFormat("ResourceMgr: cannot load {0} as {1}", assetPath, typeof(T).Name);
                 return null;
             }
-            sLoaded[assetPath] = asset;
+            sLoaded[assetPath] = new Asset(assetPath, asset);
             return (T)asset;
         }
 
@@ -241,7 +242,7 @@ namespace GARBEZO
         static T LoadArt<T>(Object owner, string assetPath, Func<T> placeholder) where T : Object
         {
             BindAsset(owner, assetPath);
-            if (sLoaded.TryGetValue(assetPath ?? string.Empty, out var loaded) && loaded is T cached)
+            if (sLoaded.TryGetValue(assetPath ?? string.Empty, out var loaded) && loaded.asset is T cached)
             {
                 return cached;
             }
@@ -253,7 +254,7 @@ namespace GARBEZO
             asset.name = Path.GetFileNameWithoutExtension(assetPath ?? string.Empty);
             if (!string.IsNullOrEmpty(assetPath))
             {
-                sLoaded[assetPath] = asset;
+                sLoaded[assetPath] = new Asset(assetPath, asset);
             }
             return asset;
         }

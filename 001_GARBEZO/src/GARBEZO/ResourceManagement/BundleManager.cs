@@ -9,6 +9,7 @@ namespace GARBEZO.ResourceManagement
     {
         public static readonly Dictionary<string, BundleData> Datas = new();
         static readonly Dictionary<string, string> sAssetToBundle = new();
+        static readonly Dictionary<string, Bundle> m_Bundles = new();
 
         internal static void Add(BundleData data, IEnumerable<string> assetPaths)
         {
@@ -27,6 +28,22 @@ namespace GARBEZO.ResourceManagement
             return sAssetToBundle.TryGetValue(assetPath, out var bundle) && Datas.TryGetValue(bundle, out var data)
                 ? data
                 : null;
+        }
+
+        /// <summary>
+        /// Whether the bundle ships inside the app: no pulled manifest lists it.
+        /// </summary>
+        public static bool IsInternalBundle(string bundleName)
+        {
+            return !Datas.ContainsKey(bundleName);
+        }
+
+        /// <summary>
+        /// The content hash of a downloaded bundle, empty for one that ships inside the app.
+        /// </summary>
+        public static string GetHash128(string bundleName)
+        {
+            return Datas.TryGetValue(bundleName, out var data) ? data.bundleHash : string.Empty;
         }
     }
 }
