@@ -70,7 +70,7 @@ namespace GARBEZO {
                         AppendBundleCacheInfo(bundle.name, sb);
                         // If the bundle is loaded, the asset inside it is missing. If the bundle
                         // is not loaded, the bundle load itself failed.
-                        errorCode = bundle.assetBundle ? ResourceLoadErrorCode.ASSET_NULL : ResourceLoadErrorCode.ASSET_LOAD_FAILED;
+                        errorCode = bundle.assetBundle ? ResourceLoadErrorCode.ASSET_OBJECT_NULL : ResourceLoadErrorCode.ASSET_BUNDLE_NULL;
                     }
                     else
                     {
