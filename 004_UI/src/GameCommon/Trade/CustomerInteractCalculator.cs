@@ -26,7 +26,7 @@ namespace GameCommon.Trade
             }
 
             // 客人买
-            if (customerData.type == CustomerType.Buy)
+            if (customerData.type == CustomerType.Buyer)
             {
                 // Only buying customers produce gold; any other type returns false.
                 var customerBuyData = customerData.buyData;

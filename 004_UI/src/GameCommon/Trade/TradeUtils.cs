@@ -20,7 +20,7 @@ namespace GameCommon.Trade
                 return false;
             }
             
-            if (customerData.type == CustomerType.Buy)
+            if (customerData.type == CustomerType.Buyer)
             {
                 var buyData = customerData.buyData;
                 if (buyData == null)
