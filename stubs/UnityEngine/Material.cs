@@ -50,6 +50,7 @@ namespace UnityEngine
         public Texture GetTexture(int nameID) => Get<Texture>(nameID, null);
         public void SetTextureOffset(string name, Vector2 value) => m_Properties[Shader.PropertyToID(name + "_ST_Offset")] = value;
         public Vector2 GetTextureOffset(string name) => Get(Shader.PropertyToID(name + "_ST_Offset"), Vector2.zero);
+        public void SetTextureScale(int nameID, Vector2 value) => SetTextureScale(Shader.NameOfID(nameID), value);
         public void SetTextureScale(string name, Vector2 value) => m_Properties[Shader.PropertyToID(name + "_ST_Scale")] = value;
         public Vector2 GetTextureScale(string name) => Get(Shader.PropertyToID(name + "_ST_Scale"), Vector2.one);
         public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);

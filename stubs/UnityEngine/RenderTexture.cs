@@ -17,6 +17,8 @@ namespace UnityEngine
         public static RenderTexture GetTemporary(int width, int height) => new RenderTexture(width, height, 0);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => new RenderTexture(width, height, depthBuffer);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) => new RenderTexture(width, height, depthBuffer, format);
+        public static RenderTexture GetTemporary(RenderTextureDescriptor desc)
+            => new RenderTexture(desc.width, desc.height, desc.depthBufferBits) { useMipMap = desc.useMipMap };
         public static void ReleaseTemporary(RenderTexture temp) { }
     }
 }

@@ -7,6 +7,7 @@ namespace UnityEngine
     public sealed class Shader : Object
     {
         private static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
+        private static readonly List<string> s_Names = new List<string> { "" };
         private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
         private static readonly Dictionary<int, object> s_Globals = new Dictionary<int, object>();
         private static readonly HashSet<string> s_Keywords = new HashSet<string>();
@@ -22,9 +23,14 @@ namespace UnityEngine
         {
             lock (s_Ids)
             {
-                if (!s_Ids.TryGetValue(name, out var id)) s_Ids[name] = id = s_Ids.Count + 1;
+                if (!s_Ids.TryGetValue(name, out var id)) { s_Ids[name] = id = s_Names.Count; s_Names.Add(name); }
                 return id;
             }
+        }
+
+        internal static string NameOfID(int nameID)
+        {
+            lock (s_Ids) return nameID > 0 && nameID < s_Names.Count ? s_Names[nameID] : "";
         }
         public static int globalMaximumLOD { get; set; } = int.MaxValue;
         // A stand-in shader declares no properties.
