@@ -51,4 +51,8 @@ public class UINodeDescribeAttribute : Attribute
         ExportSourceType = exportSourceType;
         Path = path;
     }
+
+    public UINodeDescribeAttribute(string path) : this(null, path)
+    {
+    }
 }
