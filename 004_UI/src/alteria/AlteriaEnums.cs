@@ -362,6 +362,8 @@ namespace alteria
         Blue = 2,
         Purple = 3,
         Orange = 4,
+        HighestOneRLevel = Orange,
+        ItemQualityTypeGreen = Green,
     }
 
     public enum KvkBattleState
