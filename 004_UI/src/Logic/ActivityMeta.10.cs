@@ -10,7 +10,6 @@ using UnityEngine;
 using alteria;
 using GameCommon.Activity;
 using Cysharp.Threading.Tasks;
-using Logic.Instance;
 
 namespace Logic
 {

@@ -4,7 +4,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using alteria;
 using GameEvent;
-using Google.Protobuf.Collections;
 using Red;
 using UI;
 

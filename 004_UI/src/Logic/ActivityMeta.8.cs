@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using alteria;
-using Logic.Activity.BattlePass;
-using Google.Protobuf.Collections;
-using Logic.Activity.Hero;
 using GameCommon;
 using GameCommon.Activity;
 using GameCommon.Cfg;

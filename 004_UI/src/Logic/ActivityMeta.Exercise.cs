@@ -1,6 +1,5 @@
 using GameCommon;
 using DataModel;
-using ME;
 using UnityEngine;
 using UI;
 using GameEvent;

@@ -4,7 +4,6 @@ using DataModel;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
-using Logic.Guide.Step;
 using UI;
 
 namespace Logic

@@ -3,7 +3,6 @@ using DataModel;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
-using Logic.Guide.Step;
 using UI;
 
 namespace Logic

@@ -5,7 +5,6 @@ using DataModel;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
-using Logic.Guide.Step;
 using UI;
 
 namespace Logic

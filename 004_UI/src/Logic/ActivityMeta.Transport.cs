@@ -1,9 +1,7 @@
-using Common;
 using System.Collections.Generic;
 using System.Linq;
 using GameCommon;
 using Map;
-using Util;
 using GameCommon.Cfg;
 using alteria;
 using UI;

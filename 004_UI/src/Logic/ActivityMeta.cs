@@ -4,12 +4,9 @@ using GameCommon;
 using GameCommon.Cfg;
 using alteria;
 using GameCommon.Activity;
-using ProtoCore;
-using App;
 using DataModel;
 using GameEvent;
 using Red;
-using GARBEZO.Common;
 using UI;
 using UnityEngine;
 

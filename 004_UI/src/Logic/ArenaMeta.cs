@@ -5,10 +5,8 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
 using Network;
-using Serialization.ProtoBuf;
 using UI;
 using UnityEngine;
-using WCF;
 
 namespace Logic
 {

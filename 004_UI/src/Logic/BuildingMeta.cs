@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Blueprint;
 using alteria;
 using DataModel;
 using GameCommon;
@@ -9,8 +8,6 @@ using GARBEZO;
 using UI;
 using GameCommon.Const;
 using GameEvent;
-using Logic.Entity;
-using Logic.Entity.Player;
 using TGS;
 using UnityEngine.Pool;
 using static LogicSDKTool.LogHub;

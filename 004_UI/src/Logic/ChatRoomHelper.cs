@@ -1,6 +1,5 @@
 using alteria;
 using GameCommon;
-using GameData;
 using Cysharp.Threading.Tasks;
 using GARBEZO;
 using TGS;

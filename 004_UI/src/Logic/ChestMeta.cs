@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Common;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.CfgPlugin;
 using GameEvent;
 using alteria;
 using GARBEZO;

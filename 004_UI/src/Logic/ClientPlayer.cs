@@ -16,7 +16,7 @@ namespace Logic
         /// <summary>
         /// Ordered so metas init in discovery order and are destroyed in reverse.
         /// </summary>
-        OrderedDictionary<string, IPlayerMeta> mMetas = new OrderedDictionary<string, IPlayerMeta>();
+        GARBEZO.Collections.OrderedDictionary<string, IPlayerMeta> mMetas = new GARBEZO.Collections.OrderedDictionary<string, IPlayerMeta>();
         Dictionary<Type, IPlayerMeta> mMetasByType = new Dictionary<Type, IPlayerMeta>();
 
         public ClientPlayer()

@@ -1,5 +1,4 @@
 using alteria;
-using GameCommon.Logic;
 
 namespace Logic
 {

@@ -5,7 +5,6 @@ using UI;
 using GARBEZO;
 using DataModel;
 using GameCommon.Cfg;
-using GameCommon.CfgPlugin;
 using Logic;
 
 namespace Logic

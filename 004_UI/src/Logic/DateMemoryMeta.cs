@@ -7,13 +7,11 @@ using GameCommon;
 using GameCommon.Cfg;
 using DataModel;
 using GameCommon.DateMemory;
-using TFrame;
 using UI;
 using Cysharp.Threading.Tasks;
 using GameEvent;
 using Logic;
 using Red;
-using Game.Scene;
 
 namespace Logic
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
-using GameBoot;
 using GameCommon;
-using GameMainLogic;
-using Google.Protobuf;
 using Network;
 using ProtoBuf;
 using GARBEZO;

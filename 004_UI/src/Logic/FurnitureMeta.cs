@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using alteria;
-using GameBoot;
 using GameCommon;
 using GameCommon.Const;
 using GameCommon.Numeric;

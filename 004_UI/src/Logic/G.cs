@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
-using Ralrilia.Logic;
 using GameCommon;
 using Map;
-using Services.Resource;
 
 namespace Logic
 {

@@ -48,7 +48,7 @@ namespace Logic
         /// Insertion order is the start order; teardown walks it in reverse so later modules stop
         /// before the ones they may depend on.
         /// </summary>
-        private readonly OrderedDictionary<Type, Module> Modules = new();
+        private readonly GARBEZO.Collections.OrderedDictionary<Type, Module> Modules = new();
         /// <summary>
         /// Cached per flow method name, so the sort runs once per name; modules added after the
         /// first lookup are not picked up.

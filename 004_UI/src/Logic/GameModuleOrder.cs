@@ -1,7 +1,5 @@
 using alteria;
-using GameCommon.Logic;
 using GameEvent;
-using Protocol;
 namespace Logic
 {
     /// <summary>

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Common;
-using Config;
 using Cysharp.Threading.Tasks;
-using Feval;
 using GameBootInstall;
 using GameCommon;
 using GameCommon.Pool;
@@ -12,7 +9,6 @@ using GameEvent;
 using GameState;
 using MongoDB.Bson;
 using Newtonsoft.Json.Linq;
-using SDK;
 using GARBEZO;
 using UI;
 using UnityEngine;

@@ -7,7 +7,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Endow;
-using alteria.Config;
 using DataModel;
 using GameEvent;
 using Red;

@@ -2,7 +2,6 @@ using GameCommon;
 using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
-using manager;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.Events;

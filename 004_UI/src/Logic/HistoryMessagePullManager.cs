@@ -1,4 +1,3 @@
-using Common;
 using GameCommon;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using System.Collections.Generic;
-using GameCommon.Logic;
 
 namespace Logic
 {

@@ -1,6 +1,5 @@
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.Logic;
 
 namespace Logic
 {

@@ -8,8 +8,6 @@ using GameCommon.Const;
 using GameCommon.Cfg;
 using GameCommon.Msg;
 using alteria;
-using Google.Protobuf.Collections;
-using Logic.Play;
 using GameCommon.Mail;
 using System;
 using GameCommon.Numeric;

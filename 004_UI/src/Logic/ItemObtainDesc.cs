@@ -1,7 +1,6 @@
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GARBEZO;
-using GARBEZO.BsonUtil;
 
 namespace Logic
 {

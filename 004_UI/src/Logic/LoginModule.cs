@@ -6,7 +6,6 @@ using GameBootInstall;
 using UI;
 using GARBEZO;
 using Framework;
-using Framework.Settings;
 using GameCommon;
 using GameEvent;
 using Network;

@@ -1,7 +1,5 @@
 using alteria;
-using GameBasic;
 using GameCommon;
-using Net;
 using GARBEZO;
 
 namespace Logic

@@ -7,7 +7,6 @@ using GameCommon;
 using GameCommon.Const;
 using alteria;
 using GameEvent;
-using UI.ItemGain;
 
 namespace Logic
 {

@@ -10,7 +10,6 @@ using UnityEngine;
 using GameEvent;
 using GARBEZO;
 using UI;
-using Logic.Core;
 using G = Logic.Core.G;
 
 namespace Logic

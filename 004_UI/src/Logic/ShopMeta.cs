@@ -8,7 +8,6 @@ using GameCommon.Const;
 using GameEvent;
 using Red;
 using UI;
-using UI.Guild.UnionBattleHouse.Shop;
 using Utils;
 
 namespace Logic

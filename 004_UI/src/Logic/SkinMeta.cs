@@ -7,7 +7,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Pool;
 using GameEvent;
-using Google.Protobuf.Collections;
 using Red;
 using UI;
 

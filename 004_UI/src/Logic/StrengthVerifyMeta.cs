@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using GameCommon;
 using GameEvent;
 using alteria;
-using Google.Protobuf;
-using Google.Protobuf.Collections;
 using UI;
 using DataModel;
 

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Cfg;
 using alteria;
 using DataModel;
-using Dream;
 using Extend;
-using Feval;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;

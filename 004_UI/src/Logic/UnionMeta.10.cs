@@ -1,23 +1,18 @@
 using System;
 using Cysharp.Threading.Tasks;
 using UI;
-using GameMain;
 using System.Collections.Generic;
 using System.Linq;
 using GameCommon;
 using GameCommon.Numeric;
-using GameCommon.SoldierNumeric;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameEvent;
 using Newtonsoft.Json;
-using UI.Extensions;
 using Utils;
 using Alteria = alteria;
 using DataModel;
-using Logic.Union;
 using Red;
-using Triggers.Action;
 using GARBEZO.Localization;
 
 namespace Logic

@@ -10,7 +10,6 @@ using GameEvent;
 using System.Linq;
 using alteria;
 using Red;
-using SongTexasKing;
 using GARBEZO;
 using UI;
 using Utils;

@@ -3,15 +3,12 @@ using System.Linq;
 using GARBEZO;
 using GARBEZO.Localization;
 using Cysharp.Threading.Tasks;
-using GameBoot;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
-using Logic.Red;
 using Newtonsoft.Json;
 using UI;
 using UnityEngine;
-using UI.FirstPurchase;
 
 namespace Logic
 {

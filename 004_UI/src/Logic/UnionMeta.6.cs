@@ -6,12 +6,10 @@ using GameCommon;
 using GameCommon.Cfg;
 using System;
 using DataModel;
-using TT_WorldLocalization;
 using alteria;
 using Red;
 using UI;
 using Utils;
-using VS;
 using static Utils.M;
 
 namespace Logic

@@ -3,14 +3,11 @@ using System.CodeDom;
 using System.Collections.Generic;
 using System.Linq;
 using alteria;
-using Feval;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Numeric;
 using GameEvent;
-using Logic.Utils;
-using NCommon;
 using Red;
 using UnityEngine;
 

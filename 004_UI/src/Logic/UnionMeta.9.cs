@@ -6,18 +6,14 @@ using alteria;
 using DataModel;
 using GameEvent;
 using Red;
-using GameClientLog;
-using Google.Protobuf;
 using UI;
 using GameCommon.Cfg;
-using Obj;
 using Object = UnityEngine.Object;
 using GARBEZO;
 using GARBEZO.Localization;
 using UnityEngine;
 using Utils;
 using GameCommon.Random;
-using ExcelConfig;
 using System.Linq;
 
 namespace Logic

@@ -8,7 +8,6 @@ using GameCommon.Cfg;
 using GameCommon.Pool;
 using GameCommon.Random;
 using GameEvent;
-using Logic.Business;
 using Render.AI;
 using GARBEZO;
 using UnityEngine;

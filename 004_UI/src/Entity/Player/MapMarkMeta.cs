@@ -6,7 +6,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using GameCommon.Mail;
 using GameCommon.Cfg;
-using Order;
 
 namespace Entity.Player
 {

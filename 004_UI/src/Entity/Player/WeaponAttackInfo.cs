@@ -1,6 +1,5 @@
 using Framework;
 using GARBEZO;
-using GARBEZO.Tables;
 using GARBEZO.Utils;
 using UnityEngine;
 
