@@ -21,6 +21,8 @@ namespace TGS
         public string CharacterIdToken { get; internal set; } = string.Empty;
 
         SDKAppInfo mInfo;
+
+        internal SDKAppInfo Info => mInfo;
         string mEntranceUrl;
         int mTimeoutSeconds = 15;
 
@@ -82,14 +84,15 @@ namespace TGS
         }
 
         /// <summary>
-        /// callback(success, message, data) with the entrance's answer as data.
+        /// callback(success, message, data) with the entrance's answer as data; extraQuery, where given, is added to
+        /// the entrance request's query.
         /// </summary>
-        public void GetEntrance(Action<bool, string, string> callback)
+        public void GetEntrance(Action<bool, string, string> callback, string extraQuery = null)
         {
-            GetEntranceAsync(callback).Forget();
+            GetEntranceAsync(callback, extraQuery).Forget();
         }
 
-        async UniTaskVoid GetEntranceAsync(Action<bool, string, string> callback)
+        async UniTaskVoid GetEntranceAsync(Action<bool, string, string> callback, string extraQuery)
         {
             if (mInfo == null || mEntranceUrl == null)
             {
@@ -98,7 +101,8 @@ namespace TGS
                 return;
             }
             var url = mEntranceUrl + "?client_id=" + Uri.EscapeDataString(mInfo.GameId + ":" + mInfo.GameVersion) +
-                      "&bundle_id=" + Uri.EscapeDataString(mInfo.WindowsBundleId ?? string.Empty);
+                      "&bundle_id=" + Uri.EscapeDataString(mInfo.WindowsBundleId ?? string.Empty) +
+                      (string.IsNullOrEmpty(extraQuery) ? string.Empty : "&" + extraQuery);
             var (ok, text, err) = await GetAsync(url, mTimeoutSeconds);
             callback?.Invoke(ok, ok ? "ok" : err, ok ? text : string.Empty);
         }

@@ -19,9 +19,67 @@ namespace TGS.SDK.AICS
             return true;
         }
 
-        public void ShowAllFaqSections(string username)
+        public void ShowAllFaqSections(string username = null)
         {
-            UnityEngine.Debug.Log($"[TGS] AICS: help pages requested (user {username ?? "-"}, udid {AicsParamConfig.Current().Udid})");
+            Show($"help pages requested (user {username ?? "-"})");
+        }
+
+        public void ShowFaqDetail(string detailId)
+        {
+            Show("help page " + detailId);
+        }
+
+        public void ShowFormPage(string formId)
+        {
+            Show("form " + formId);
+        }
+
+        public void OpenAICSWithIssue(string title, string errType, string errCode, string errMsg, string extraDataJson)
+        {
+            Show($"issue {errType} {errCode}: {title} {errMsg} {extraDataJson}");
+        }
+
+        public void OpenQuestionnairePage(string questionnaireId, string distributeId, string serverId)
+        {
+            Show($"questionnaire {questionnaireId}/{distributeId} (server {serverId})");
+        }
+
+        /// <summary>The pages are only logged here, so none is ever on screen.</summary>
+        public bool IsAicsShowing()
+        {
+            return false;
+        }
+
+        /// <summary>listener(count) when the count of unread service messages changes; there are none here.</summary>
+        public void SetUnreadMessageListener(System.Action<int> listener)
+        {
+            mUnreadMessageListener = listener;
+        }
+
+        /// <summary>callback(success, message): the network check reaches nothing but this machine.</summary>
+        public void SilentNetDiagnose(System.Action<bool, string> callback)
+        {
+            var up = System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable();
+            callback?.Invoke(up, up ? "network available" : "no network");
+        }
+
+        public void ScreenProtectionSetUp(System.Action onSetUp)
+        {
+            mScreenProtected = true;
+            onSetUp?.Invoke();
+        }
+
+        public void ScreenProtectionClear()
+        {
+            mScreenProtected = false;
+        }
+
+        System.Action<int> mUnreadMessageListener;
+        bool mScreenProtected;
+
+        static void Show(string what)
+        {
+            UnityEngine.Debug.Log($"[TGS] AICS: {what} (udid {AicsParamConfig.Current().Udid})");
         }
     }
 }
