@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Serialization;
-using Framework.Resource.Asset;
 using Utils;
 using Logic;
 using GARBEZO;

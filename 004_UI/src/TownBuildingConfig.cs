@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Scene;
 using UnityEngine;
 using UnityEngine.Scripting;
 using UnityEngine.Serialization;

@@ -4,13 +4,12 @@ using System.Threading.Tasks;
 using GameCommon;
 using GameCommon.Const;
 using MapCommon.AOI;
-using GARBEZO.Messenger;
 using UnityEngine;
 
 namespace Map
 {
     [Name("AOISystem")]
-    [Order((int)Order.AOISystem)]
+    [Order((int)SystemOrder.AOISystem)]
     public sealed class AOISystem : SceneSystem, IAOISystem
     {
         private AOIManager mAoiManager;

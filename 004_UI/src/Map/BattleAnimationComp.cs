@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Playables;
 using Render.Anim;
 
 namespace Map

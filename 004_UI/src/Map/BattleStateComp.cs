@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using Cinemachine;
 using GameCommon;
-using GameCommon.Collections;
 using GameCommon.Pool;
 using Logic;
-using Services.Anim;
 using GARBEZO;
 using UI;
-using UI.HUD;
 using UnityEngine;
 
 namespace Map

@@ -1,10 +1,8 @@
 using alteria;
-using GameBoot;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Numeric;
-using GameCommon.Proto;
 using static GameCommon.Const.CUnitType;
 using GameEvent;
 using System.Collections.Generic;

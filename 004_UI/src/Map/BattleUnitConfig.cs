@@ -4,9 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Tween;
-using UnityEngine.Playables;
 using Render.Anim;
-using GameCommon.Battle;
 using GARBEZO;
 
 namespace Map

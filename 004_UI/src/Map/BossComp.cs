@@ -1,12 +1,7 @@
 using alteria;
-using EntitySystem;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Numeric;
-using GameCommon.Time;
-using ServerCommon.Common;
-using GameCommon.Utils;
-using ServerCommon.Redis;
 
 namespace Map
 {

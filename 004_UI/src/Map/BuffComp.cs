@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using alteria;
-using GameBoot;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Numeric;
-using GameConfig.Const;
 using GameEvent;
 using UI;
 

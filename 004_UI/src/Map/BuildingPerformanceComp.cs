@@ -3,7 +3,6 @@ using GameCommon;
 using Logic;
 using GARBEZO;
 using UI;
-using UI.HUD;
 using UnityEngine;
 using GARBEZO.Localization;
 

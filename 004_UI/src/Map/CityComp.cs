@@ -6,7 +6,6 @@ using GameEvent;
 using Services.Effect;
 using UI;
 using UnityEngine;
-using Google.Protobuf;
 
 namespace Map
 {

@@ -1,7 +1,6 @@
 using alteria;
 using GameCommon;
 using GameEvent;
-using Google.Protobuf.Collections;
 using UI;
 using UnityEngine;
 

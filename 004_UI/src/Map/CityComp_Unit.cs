@@ -5,8 +5,6 @@ using GameCommon;
 using GameEvent;
 using UI;
 using UnityEngine;
-using Google.Protobuf;
-using GameTable;
 using GARBEZO;
 
 namespace Map

@@ -1,15 +1,15 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using alteria;
+using GameCommon;
 using GameCommon.Const;
 using Network;
 using GARBEZO;
-using GARBEZO.Messenger;
 
 namespace Map
 {
     [Name("CitySystem")]
-    [Order((int)Order.CitySystem)]
+    [Order((int)SystemOrder.CitySystem)]
     public sealed class CitySystem : SceneSystem, ICitySystem
     {
         /// <summary>

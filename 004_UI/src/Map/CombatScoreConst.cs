@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using alteria;
 using GameCommon.Const;
-using Google.Protobuf.Collections;
 
 namespace Map
 {

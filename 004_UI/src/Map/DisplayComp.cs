@@ -8,7 +8,6 @@ using Services.Effect;
 using UnityEngine;
 using UI;
 using Utils;
-using WeakReferencer;
 
 namespace Map
 {

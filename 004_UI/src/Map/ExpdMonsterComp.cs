@@ -1,7 +1,3 @@
-using Common;
-using csro.Scene.Unit;
-using csmsg;
-using csproto;
 using GameCommon;
 using GameEvent;
 using UI;

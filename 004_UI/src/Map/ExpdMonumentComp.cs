@@ -1,6 +1,3 @@
-using csro.Scene.Unit;
-using csmsg;
-using csproto;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;

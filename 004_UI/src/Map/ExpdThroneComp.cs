@@ -1,7 +1,4 @@
 using System.Linq;
-using csro.Scene.Unit;
-using csmsg;
-using csproto;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;

@@ -1,8 +1,4 @@
 using System.Linq;
-using Common;
-using csro.Scene.Unit;
-using csmsg;
-using csproto;
 using GameCommon;
 using GameCommon.Const;
 using GameEvent;

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using Extend;
 using GameCommon;
 using GameEvent;
-using GameMainLogic;
-using GameRpc.Utils;
 using UnityEngine;
 
 namespace Map

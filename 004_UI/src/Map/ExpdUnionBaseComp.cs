@@ -1,10 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Common;
-using CommonBinaryData;
-using csro.Scene.Unit;
-using csmsg;
-using csproto;
 using GameCommon;
 using GameEvent;
 using Logic;

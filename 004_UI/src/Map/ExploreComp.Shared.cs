@@ -1,6 +1,5 @@
 using System;
 using Extend;
-using FrameworkConfig;
 using GameCommon;
 using GameCommon.Pool;
 using GameEvent;

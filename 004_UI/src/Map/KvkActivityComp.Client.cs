@@ -1,6 +1,5 @@
 using GameCommon;
 using GameEvent;
-using Map.HUD;
 using GARBEZO;
 using Services.Effect;
 using UnityEngine;

@@ -2,7 +2,6 @@ using Extend;
 using GameCommon;
 using GameCommon.Pool;
 using GameEvent;
-using Map.HUD;
 using MapCommon;
 using GARBEZO;
 using UI;

@@ -1,13 +1,11 @@
 using GameCommon;
 using GameEvent;
-using Map.HUD;
 using GARBEZO;
 using UI;
 using UnityEngine;
 using alteria;
 using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
-using TM = GameEvent.TimeManager;
 
 namespace Map
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Cysharp.Threading.Tasks;
-using DesignEvent;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;

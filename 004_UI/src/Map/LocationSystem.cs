@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Extend;
 using GameCommon;
 using GameCommon.Const;
-using GameMainLogic;
-using GameRpc.Utils;
 using UnityEngine;
 using Log = GameCommon.Logger;
 

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using alteria;
 using GameCommon;
-using GameCommon.Config.Table;
 using GameCommon.Msg;
-using ServerCommon.Common.Attribute;
-using GARBEZO.Extension;
 using GARBEZO.Google.Protobuf;
 
 namespace Map

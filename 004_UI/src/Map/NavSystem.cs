@@ -1,7 +1,5 @@
 using System;
 using GameCommon;
-using GameMainLogic;
-using GameRpc.Utils;
 using UnityEngine;
 using UnityEngine.AI;
 using Vector3 = UnityEngine.Vector3;

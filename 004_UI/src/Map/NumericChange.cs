@@ -1,8 +1,6 @@
 using alteria;
 using GameCommon;
 using MongoDB.Bson;
-using GARBEZO.BsonUtil;
-using GARBEZO.CSV;
 
 namespace Map
 {

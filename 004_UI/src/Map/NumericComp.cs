@@ -9,9 +9,7 @@ using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Numeric;
 using GameCommon.Pool;
-using GameCommon.Route.Target;
 using GameEvent;
-using Scene;
 
 namespace Map
 {

@@ -5,7 +5,6 @@ using GARBEZO;
 using GARBEZO.Collections;
 using GameCommon;
 using GameCommon.Const;
-using GameCommon.Map;
 using GameCommon.Pool;
 using Logic;
 using Services.Effect;
@@ -21,7 +20,7 @@ namespace Map
     {
         private PlaceUnit mPlaceUnit;
         
-        private OrderedDictionary<int, Occupant> mSurroundingOccupants = new OrderedDictionary<int, Occupant>();
+        private GARBEZO.Collections.OrderedDictionary<int, Occupant> mSurroundingOccupants = new GARBEZO.Collections.OrderedDictionary<int, Occupant>();
         private Dictionary<int, EffectManager.EffectHandler> mOtherOccupantHoleEffects = new Dictionary<int, EffectManager.EffectHandler>();
 
         public void Start(PlaceUnit placeUnit)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameCommon;
-using GameCommon.Map;
 using Logic;
 using UnityEngine;
 

@@ -5,9 +5,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Numeric;
 using GameEvent;
-using GameMainLogic.GUI;
-using Resource;
-using Services.Scheduler;
 using UnityEngine;
 
 namespace Map

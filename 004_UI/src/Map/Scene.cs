@@ -6,12 +6,9 @@ using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Msg;
-using Google.Protobuf;
 using Network;
 using GARBEZO;
 using UnityEngine.Profiling;
-using ServerCommon.Common.DB;
-using ServerCommon.Common.Attribute;
 using Game.Extensions;
 
 namespace Map

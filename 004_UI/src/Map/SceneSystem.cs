@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using alteria;
 using GameCommon;
 using GameCommon.Pool;
-using ServerCommon.Common.Attribute;
 using System;
 using System.Linq;
 using System.Reflection;

@@ -1,7 +1,6 @@
 using GameCommon.Const;
 using HedgehogTeam.EasyTouch;
 using GARBEZO;
-using Unity.Mathematics;
 using UnityEngine;
 using Utils;
 

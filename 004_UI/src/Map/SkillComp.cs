@@ -1,24 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ClientCommon.UI;
 using alteria;
-using ServerCommon.Common.Attribute;
-using ClientCommon.Scene;
-using Framework.ArtRes;
 using GameCommon;
 using GameCommon.Const;
 using GameCommon.Cfg;
-using GameCommon.Combat;
 using GameCommon.Hero;
-using GameCommon.Log;
 using GameCommon.Numeric;
 using GameCommon.Pool;
 using GameCommon.Random;
-using GameCommon.Record;
 using GameCommon.Skill;
 using GameEvent;
-using Scene3D;
 
 namespace Map
 {

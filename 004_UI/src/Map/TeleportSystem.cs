@@ -7,16 +7,11 @@ using Extend;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Hero;
-using GameCommon.Map;
 using GameCommon.Pool;
 using GameEvent;
 using Logic;
-using MapSceneOP;
-using Proto;
 using Services.Effect;
 using GARBEZO;
-using GARBEZO.DataManagement;
-using GARBEZO.UIModule;
 using UI;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using Apollopb;
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Const;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GameCommon;
 using GameCommon.Timer;
-using GameCommon.TimeManager;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using GameCommon;
-using GameMainLogic;
 using Log = GameCommon.Logger;
 
 namespace Map

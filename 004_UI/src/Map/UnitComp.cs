@@ -1,6 +1,4 @@
 using GameCommon;
-using ServerCommon.Common.Business;
-using ServerCommon.Common.Attribute;
 using System.Runtime.CompilerServices;
 using alteria;
 using GameCommon.Pool;

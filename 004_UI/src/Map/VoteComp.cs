@@ -4,7 +4,6 @@ using System.Linq;
 using alteria;
 using GameCommon;
 using GameCommon.Pool;
-using LuaInterface;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 using Object = System.Object;

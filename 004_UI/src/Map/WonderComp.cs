@@ -5,10 +5,8 @@ using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
-using LuaInterface;
 using Services.Effect;
 using UI;
-using UniDispose;
 using Utils;
 
 namespace Map

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using EasyBuildSystem.Features.Datas;
 using EasyBuildSystem.Features.Scripts.Extensions;
 using Global;
 using Logic;

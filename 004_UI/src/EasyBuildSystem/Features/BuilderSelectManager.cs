@@ -1,4 +1,3 @@
-using EasyBuildSystem.Features.Scripts.Data;
 using GameCommon;
 using HedgehogTeam.EasyTouch;
 using UI;

@@ -3,12 +3,6 @@ using UnityEngine;
 namespace EasyBuildSystem.Features
 {
     /// <summary>
-    /// ContainsCenter tests only the transform position; IntersectsOrContainsRect tests the
-    /// collider footprint.
-    /// </summary>
-    public enum CheckRoomType { ContainsCenter,IntersectsOrContainsRect }
-
-    /// <summary>
     /// 这等同于是区域块，允许和已存在的墙壁范围进行检测，这样可以满足只能在对应区域摆放道具。
     /// 墙壁范围=房间范围
     /// 

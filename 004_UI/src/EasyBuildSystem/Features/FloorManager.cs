@@ -11,7 +11,6 @@ using Logic;
 
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.SocialPlatforms;
 
 using GameCommon.Cfg;
 

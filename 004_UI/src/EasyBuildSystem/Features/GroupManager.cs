@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using EasyBuildSystem.Features.Datas.Managers;
 using UnityEngine;
 
 namespace EasyBuildSystem.Features

@@ -1,18 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EasyBuildSystem.Features.Scripts.Core.Base.Builder.IComponent;
-using EasyBuildSystem.Features.Scripts.Core.Base.Piece;
-using EasyBuildSystem.Features.Scripts.Core.Module.Perspective;
-using EasyBuildSystem.Features.Scripts.Core.Module.Perspective.Outline;
-using EasyBuildSystem.Features.Scripts.Core.Module.World;
-using EasyBuildSystem.Features.Scripts.Core.Module.WorldSurface;
 using EasyBuildSystem.Features.Scripts.Extensions;
-using Feval.Runtime.CollisionSystem.Core.Runtime;
-using Hds.FourFire;
 using Logic;
 using RenderSystem;
-using RenderSystem.RenderPlugins.PathDither.Scripts;
 using TriangleNet.Geometry;
 using UnityEngine;
 

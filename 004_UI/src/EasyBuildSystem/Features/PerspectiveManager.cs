@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using EasyBuildSystem.Features.Datas;
 using Global;
 using Logic;
 using TriangleNet;

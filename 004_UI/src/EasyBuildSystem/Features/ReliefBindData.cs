@@ -1,6 +1,3 @@
-using EasyBuildSystem.Features.Scripts.Core.Base.Builder.IComponent;
-using EasyBuildSystem.Features.Scripts.Core.Base.Piece;
-using EasyBuildSystem.Features.Scripts.Core.Module.Pillar;
 using EasyBuildSystem.Features.Scripts.Extensions;
 using UnityEngine;
 

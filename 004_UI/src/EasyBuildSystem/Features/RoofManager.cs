@@ -1,6 +1,4 @@
 using System;
-using EasyBuildSystem.Features.Scripts.Core.Base.BuildingEditor;
-using EasyBuildSystem.Features.Scripts.Core.Base.BuildManager;
 using Render.LOD;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System;
-using TriangleDungeon;
 using UnityEngine;
 
 namespace EasyBuildSystem.Features

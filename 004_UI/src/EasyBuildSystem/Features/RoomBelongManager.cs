@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using EasyBuildSystem.Features.Scripts.Core.Base.Interface;
 using Logic;
 
 namespace EasyBuildSystem.Features

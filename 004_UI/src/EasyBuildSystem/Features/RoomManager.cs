@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Built;
 using GameCommon;
 using Logic;
 using UnityEngine;

@@ -6,7 +6,6 @@ using GameCommon.Const;
 using GameCommon.Random;
 using GameEvent;
 using Render.Scene;
-using Render.Scene.Nav;
 using GARBEZO;
 using UI;
 using UnityEngine;

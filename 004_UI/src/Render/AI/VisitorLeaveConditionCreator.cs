@@ -1,4 +1,3 @@
-using Framework.Timer;
 using Render.FSM;
 using Render.Scene;
 using GARBEZO;

@@ -1,4 +1,3 @@
-using Framework.Timer;
 using System;
 using Render.FSM;
 using Render.Scene;

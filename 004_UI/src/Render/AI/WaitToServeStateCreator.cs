@@ -1,4 +1,3 @@
-using Framework.Timer;
 using System;
 using System.Collections.Generic;
 using System.Linq;

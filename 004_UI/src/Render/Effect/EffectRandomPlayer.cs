@@ -5,7 +5,6 @@ using Logic;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Services.Reference;
 
 namespace Render.Effect
 {

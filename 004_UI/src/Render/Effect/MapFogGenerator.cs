@@ -10,7 +10,6 @@ using Services.Effect;
 using GARBEZO;
 using TriangleNet.Geometry;
 using TriangleNet.Meshing;
-using Sirenix.OdinInspector;
 using Utils;
 using TriangleNet.Topology;
 using UnityEngine;

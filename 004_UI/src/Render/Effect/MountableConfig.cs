@@ -1,5 +1,4 @@
 using System;
-using Sirenix.OdinInspector;
 using GARBEZO;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using Map;
 using Render.Expedition.Helper;
 using Render.LOD;
-using Render.Manager;
 using GARBEZO;
 using UnityEngine;
 

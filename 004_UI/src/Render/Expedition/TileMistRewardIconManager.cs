@@ -11,6 +11,7 @@ using Render.LOD;
 using Render.Scene;
 using UI;
 using UnityEngine;
+using Unit = Map.Unit;
 
 namespace Render.Expedition
 {

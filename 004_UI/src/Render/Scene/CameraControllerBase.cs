@@ -1,6 +1,5 @@
 using System;
 using Cinemachine;
-using Config;
 using GameEvent;
 using UnityEngine;
 using Utils.Camera;

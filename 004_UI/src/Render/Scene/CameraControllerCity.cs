@@ -1,4 +1,3 @@
-using Config;
 
 namespace Render.Scene
 {

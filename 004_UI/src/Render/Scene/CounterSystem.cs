@@ -7,7 +7,6 @@ using GameCommon.Pool;
 using Logic;
 using GARBEZO;
 using UI;
-using UI.Info;
 using UnityEngine;
 
 namespace Render.Scene;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Cysharp.Threading.Tasks;
-using EasyBuildSystem.Features.Runtime.Buildings.Part.Container;
-using EasyBuildSystem.Features.Runtime.Buildings.Part.Model;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Hero;
@@ -11,12 +9,9 @@ using GameCommon.Pool;
 using GameEvent;
 using GARBEZO;
 using UI;
-using UI.HudInfo;
-using UI.Wnd;
 using UnityEngine;
 using Logic;
 using EasyBuildSystem.Features;
-using EasyBuildSystem.Features.Runtime.Buildings;
 
 
 namespace Render.Scene

@@ -7,7 +7,7 @@ using Logic;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using static GameCommon.Const;
+using GameCommon.Const;
 using UnityEngine.Pool;
 
 namespace Render.Scene

@@ -4,7 +4,6 @@ using UI;
 using UI.Guide;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.TextCore;
 
 namespace Render.Scene
 {

@@ -5,7 +5,6 @@ using GameCommon.Pool;
 using GameCommon.Random;
 using Render.Anim;
 using Render.AI;
-using Render.HouseBuild;
 using UnityEngine;
 
 namespace Render.Scene

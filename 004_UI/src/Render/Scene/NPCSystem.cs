@@ -3,8 +3,6 @@ using alteria;
 using GameCommon;
 using GameCommon.Pool;
 using GARBEZO;
-using GARBEZO.Game.Events;
-using GARBEZO.Game.Scene;
 using UI.Guide;
 
 namespace Render.Scene

@@ -1,11 +1,8 @@
 using Animancer;
 using Cysharp.Threading.Tasks;
-using Framework.Utils;
 using GameBootInstall;
 using GameEvent;
-using GameGUI.System;
 using Logic;
-using Render.Game;
 using Render.Scene;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -25,7 +22,7 @@ namespace Render.Scene
 
             public SceneData SceneData { get; }
 
-            void ISceneBuilder.Build(Framework.Scene scene)
+            void ISceneBuilder.Build(Scene scene)
             {
                 scene.AddSystem<LocalUnitySceneSystem>();
                 scene.AddSystem<CameraSystem>();

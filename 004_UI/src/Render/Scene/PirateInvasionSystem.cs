@@ -4,8 +4,6 @@ using GameCommon.Pool;
 using alteria;
 using Logic;
 using GARBEZO;
-using GARBEZO.Game.Events;
-using GARBEZO.Game.Scene;
 using UnityEngine;
 
 namespace Render.Scene

@@ -9,8 +9,6 @@ using Logic;
 using Services.Effect;
 using Services;
 using GARBEZO;
-using GARBEZO.Game.Events;
-using GARBEZO.Game.Scene;
 using GARBEZO.Localization;
 using TMPro;
 using UI;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UI;
 using System;
 using System.Collections.Generic;
-using ET;
 using Services.Pool.UObjectPool;
 using GameCommon.Pool;
 using GameEvent;

@@ -7,7 +7,7 @@ namespace Render.Scene
 {
     public class SceneManager
     {
-        private readonly OrderedDictionary<long, Scene> Scenes = new();
+        private readonly GARBEZO.Collections.OrderedDictionary<long, Scene> Scenes = new();
         private readonly GameCommon.Updater Updater = new();
 
         /// <summary>

@@ -2,7 +2,6 @@ using Cysharp.Threading.Tasks;
 using System.Threading;
 using GameCommon;
 using GameEvent;
-using Render.UI;
 using Services.Effect;
 using GARBEZO;
 using UI;

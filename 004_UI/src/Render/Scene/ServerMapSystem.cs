@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using CCTV.Logic;
 using alteria;
 using GameCommon.Cfg;
 using GameCommon.Pool;
 using Logic;
-using Render.Scene.ServerMap;
 using GARBEZO;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Pool;
 using Logic;
-using Render.Scene.ShopTrade;
 using GARBEZO;
 
 namespace Render.Scene

@@ -1,5 +1,4 @@
 using Render.Anim;
-using Services.Link;
 using UI;
 
 namespace Render.Scene

@@ -3,7 +3,6 @@ using GameCommon;
 using GameCommon.Const;
 using GameCommon.Pool;
 using Logic;
-using Render.Scene.Stall;
 using UI;
 using UnityEngine;
 

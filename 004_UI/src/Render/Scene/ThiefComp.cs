@@ -5,7 +5,6 @@ using GameCommon.Random;
 using GameEvent;
 using Logic;
 using Render.Anim;
-using Render.UI;
 using GARBEZO;
 using UI;
 using UnityEngine;

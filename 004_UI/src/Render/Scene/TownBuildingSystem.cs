@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameCommon.Pool;
-using Render.Scene.TownBuilding;
 using UnityEngine;
 
 namespace Render.Scene

@@ -1,11 +1,9 @@
 using System.Threading;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
-using Common;
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Const;
-using Guide;
 using Logic;
 using UI;
 using UnityEngine;

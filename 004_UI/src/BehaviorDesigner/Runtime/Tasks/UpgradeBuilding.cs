@@ -2,7 +2,6 @@ using System.Threading;
 using UI;
 using BehaviorDesigner.Runtime.Tasks;
 using Cysharp.Threading.Tasks;
-using Guide;
 using Logic;
 using UnityEngine;
 

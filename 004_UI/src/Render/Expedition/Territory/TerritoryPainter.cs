@@ -13,7 +13,6 @@ using UnityEngine.Profiling;
 using Render.LOD;
 using Global;
 using Services.Pool.UObjectPool;
-using Services.Pool.VisualEffectPool;
 using Cysharp.Threading.Tasks;
 using Extend;
 using GARBEZO;
