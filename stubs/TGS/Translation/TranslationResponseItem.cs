@@ -5,6 +5,7 @@ namespace TGS
     {
         public bool suceeded;
         public string sourceLanguage;
+        public string soureceText;
         public string destinationLanguage;
         public string destinationText;
     }
