@@ -116,7 +116,6 @@ sealed partial class Gate
                 break;
             case EntityMessageNtf wrapper:
                 var inner = ProtoUtility.BytesToMsg(wrapper.msgData);
-                Console.WriteLine($"gate <- {ProtoUtility.GetMsgName(inner)} for entity {wrapper.ID}");
                 HandleEntityMsg(session, wrapper.ID, inner, nowMs);
                 break;
         }
@@ -135,7 +134,7 @@ sealed partial class Gate
         }
     }
 
-    /// <summary>The login (Gate.Login.cs), built once the game's LoginReq/LoginAck are.</summary>
+    /// <summary>The login, in Gate.Login.cs.</summary>
     partial void HandleLogin(Session session, long entityID, IMessage msg, long nowMs);
 
     void SendToEntity(Session session, long entityID, IMessage msg)
