@@ -10,7 +10,7 @@ using UnityEngine;
 using GameEvent;
 using GARBEZO;
 using UI;
-using G = Logic.Core.G;
+using G = Logic.G;
 
 namespace Logic
 {
