@@ -12,7 +12,6 @@ using Map;
 using Map.UnitBuilder;
 using Map.SceneBuilder;
 using Play;
-using Dorlatix;
 
 namespace AutoScan
 {

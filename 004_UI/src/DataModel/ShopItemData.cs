@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using alteria;
 using MongoDB.Bson.Serialization.Attributes;
+using Bson;
 
 namespace DataModel
 {

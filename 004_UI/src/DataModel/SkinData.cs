@@ -3,6 +3,7 @@ using System.Linq;
 using alteria;
 using GameCommon;
 using MongoDB.Bson.Serialization.Attributes;
+using Bson;
 
 namespace DataModel
 {

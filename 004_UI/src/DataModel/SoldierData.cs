@@ -4,6 +4,7 @@ using alteria;
 using GameCommon;
 using GameCommon.Const;
 using MongoDB.Bson.Serialization.Attributes;
+using Bson;
 
 namespace DataModel
 {

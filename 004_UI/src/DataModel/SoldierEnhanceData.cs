@@ -1,4 +1,5 @@
 using MongoDB.Bson.Serialization.Attributes;
+using Bson;
 
 namespace DataModel
 {

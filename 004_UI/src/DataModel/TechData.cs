@@ -5,6 +5,7 @@ using GameCommon;
 using GameCommon.Const;
 using alteria;
 using Utils;
+using Bson;
 
 namespace DataModel
 {

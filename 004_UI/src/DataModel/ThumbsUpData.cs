@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using alteria;
 using MongoDB.Bson.Serialization.Attributes;
+using Bson;
 
 namespace DataModel
 {

@@ -50,7 +50,6 @@ using GameCommon.Troop;
 using GARBEZO.Optimization;
 using GameLoader;
 using UnityEngine.Rendering;
-using GameBoot.Install;
 using Utils;
 
 namespace GMDebug {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Announce;
-using GameBoot.Cos.Meta;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
-using GARBEZO.Collections;
 
 namespace Services.DataNode
 {
+    using GARBEZO.Collections;
+
     /// <summary>
     /// 数据结点类。
     /// </summary>
