@@ -1,4 +1,3 @@
-using cfg;
 using GameCommon.Cfg;
 using Network;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using alteria;
 using Framework;
-using Framework.Logic;
-using Logic.AssetRequirement.Requirement;
 
 namespace DataModel
 {

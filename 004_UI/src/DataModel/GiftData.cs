@@ -3,14 +3,12 @@ using alteria;
 using GameCommon;
 using GameCommon.Const;
 using GameCommon.Cfg;
-using Framework.Protocol;
 
 using MongoDB.Bson.Serialization.Attributes;
 using System.Collections.Generic;
 using System;
 using System.Linq;
 using GARBEZO;
-using GameCommon.Message;
 
 namespace DataModel
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using GameCommon;
 using alteria;
-using DebugTool.Log;
 using MongoDB.Bson.Serialization.Attributes;
 
 namespace DataModel

@@ -1,6 +1,5 @@
 using MongoDB.Bson.Serialization.Attributes;
 using System.Collections.Generic;
-using UnityEngine.Device;
 
 namespace DataModel
 {

@@ -6,8 +6,6 @@ using GameCommon;
 using GameCommon.MultiPolygonEdit;
 using GameCommon.Pool;
 using GameCommon.Random;
-using GameCommon.Unit.Def;
-using GameCommon.Unit.Utils;
 using UnityEngine;
 using UnityEngine.AI;
 

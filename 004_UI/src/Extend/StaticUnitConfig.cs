@@ -4,8 +4,6 @@ using System.IO;
 using Game.Extensions;
 using GameCommon;
 using GameCommon.Unit;
-using GameCommon.Unit.Def;
-using GameCommon.Unit.Utils;
 
 namespace Extend
 {

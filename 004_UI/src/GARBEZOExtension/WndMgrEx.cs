@@ -6,21 +6,17 @@ using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
-using GameInput;
 using HotFix;
 using Logic;
 using Network;
-using Render.Rp.Urp;
 using Render.Scene;
 using Services.Pool.UObjectPool;
 using GARBEZO;
 using GARBEZO.Settings;
 using GARBEZO.UI;
 using UI;
-using UI.Camera;
 using UnityEngine;
 using Utils.Camera;
-using Utils.Misc;
 
 namespace GARBEZOExtension
 {

@@ -2,11 +2,9 @@ using GameCommon.GM;
 using GARBEZO;
 using GameCommon;
 using UI;
-using UI.Map;
 using GameCommon.Cfg;
 using TMPro;
 using GameCommon.Numeric;
-using GameCommon.DegreeAppointment;
 using Logic;
 using GameCommon.Troop;
 using Extend;
@@ -16,13 +14,8 @@ using Map;
 using Cinemachine;
 using alteria;
 using UnityEngine.UI;
-using EasyBuildSystem.Runtimes.Internal.Storages;
-using EasyBuildSystem.Runtimes.Internal.Scene;
-using EasyBuildSystem.Features.Scripts.Core.Base.Builder;
-using EasyBuildSystem.Runtimes.Internal.Data.Persistent;
 using EasyBuildSystem.Features;
 using UnityEngine.EventSystems;
-using GameCommon.Map;
 using Renderer = UnityEngine.Renderer;
 
 namespace GMDebug

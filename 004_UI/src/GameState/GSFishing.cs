@@ -8,7 +8,6 @@ using UI;
 using UnityEngine;
 using Utils;
 using Utils.Camera;
-using Utils.Misc;
 
 namespace GameState
 {

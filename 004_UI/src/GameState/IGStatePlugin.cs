@@ -1,5 +1,4 @@
 using GameCommon.Gift;
-using GameCommon.Logic;
 using Framework;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using Cysharp.Threading.Tasks;
-using GameClient;
 using GameCommon.Pool;
 using GARBEZO;
 using GARBEZO.ResourceManagement;

@@ -1,18 +1,13 @@
 #nullable enable
 using System.Collections.Generic;
 using System.Linq;
-using Config;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.Extention.String;
 using GameCommon.Random;
-using GameCommon.Utils;
-using Google.Protobuf;
 using Newtonsoft.Json;
 using GARBEZO;
 using GARBEZO.Google.Protobuf;
-using GARBEZO.GS;
 using UnityEngine;
 
 namespace Play

@@ -2,14 +2,12 @@ using System;
 using GARBEZO.Localization;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.Exception;
 using Newtonsoft.Json;
 using alteria;
 using UnityEngine;
 using GameCommon.Mail;
 using System.Collections.Generic;
 using GARBEZO;
-using DebugInfo = GameCommon.Pool.DebugInfo;
 using UI;
 
 namespace TGS

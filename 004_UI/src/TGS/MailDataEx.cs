@@ -1,5 +1,4 @@
 using GameCommon;
-using GameCommon.Exception;
 using GameCommon.Pool;
 using System;
 using System.Collections.Generic;
@@ -8,12 +7,10 @@ using GARBEZO;
 using GARBEZO.Localization;
 using UI;
 using UnityEngine;
-using DebugInfo = GameCommon.Pool.DebugInfo;
 using GameCommon.Cfg;
 using alteria;
 using Newtonsoft.Json;
 using GameCommon.Mail;
-using Replay;
 
 namespace TGS
 {

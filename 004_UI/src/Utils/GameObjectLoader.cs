@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using Cfg;
 using Cysharp.Threading.Tasks;
 using Services.Pool;
 using GARBEZO;

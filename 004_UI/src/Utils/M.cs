@@ -7,7 +7,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using Map;
-using Map.Logic;
 using GARBEZO;
 using GARBEZO.Localization;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Utils.UI;
 
 namespace Utils.Camera
 {

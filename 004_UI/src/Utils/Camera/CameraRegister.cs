@@ -1,7 +1,6 @@
 using Cinemachine;
 using System.Collections.Generic;
 using GARBEZO;
-using GARBEZO.Event;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.Rendering;
