@@ -21,7 +21,16 @@ namespace DebugUtility
 
         public abstract void DrawLine(Vector3 start, Vector3 end);
 
-        protected abstract void FillPolygon(Vector3[] vertices);
+        /// <summary>
+        /// Drawers that cannot fill draw the outline.
+        /// </summary>
+        protected virtual void FillPolygon(Vector3[] vertices)
+        {
+            for (int i = 0; i < vertices.Length; i++)
+            {
+                DrawLine(vertices[i], vertices[(i + 1) % vertices.Length]);
+            }
+        }
 
         public void PushColor(Color color)
         {

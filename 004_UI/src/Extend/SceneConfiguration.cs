@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Cysharp.Text;
 using Game.Extensions;
 using GameCommon;
-using GameCommon.MultiPolygonEdit;
+using static GameCommon.MultiPolygonEdit;
 using GameCommon.Pool;
 using GameCommon.Random;
 using UnityEngine;
