@@ -9,6 +9,7 @@ using UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
+using Transform = UnityEngine.Transform;
 
 namespace Map
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using Cysharp.Threading.Tasks;
 using GameCommon;
+using alteria;
 using GameCommon.Cfg;
 using GameEvent;
 using Services.Effect;

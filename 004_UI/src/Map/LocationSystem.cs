@@ -4,7 +4,7 @@ using Extend;
 using GameCommon;
 using GameCommon.Const;
 using UnityEngine;
-using Log = GameCommon.Logger;
+using Log = GARBEZO.D;
 
 namespace Map
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
+using GameCommon.Const;
 using GameCommon.Numeric;
 using GameEvent;
 using UnityEngine;

@@ -4,7 +4,6 @@ using MapCommon;
 using Services.Pool.UObjectPool;
 using UI;
 using UnityEngine;
-using static Global.PropDef;
 
 namespace Map
 {

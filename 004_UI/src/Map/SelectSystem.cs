@@ -11,7 +11,6 @@ using Render.Scene;
 using Services.Pool.UObjectPool;
 using UI;
 using UnityEngine;
-using static Global.PropDef;
 
 namespace Map
 {

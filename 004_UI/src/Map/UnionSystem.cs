@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GameCommon;
-using Log = GameCommon.Logger;
+using Log = GARBEZO.D;
 
 namespace Map
 {

@@ -467,7 +467,7 @@ namespace Map
         List<long> mCreateFromDBNonTroopUnitIDs = new List<long>();
         List<long> mCreateFromDBTroopUnitIDs = new List<long>();
 
-        public Unit CreateStaticUnit(StaticUnitConfig staticUnitConfig)
+        public Unit CreateStaticUnit(Extend.StaticUnitConfig staticUnitConfig)
         {
             var id = staticUnitConfig.ID;
             // Cross-alliance servers give each static unit its own generated id instead of the

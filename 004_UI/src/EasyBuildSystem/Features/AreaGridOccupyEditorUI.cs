@@ -1,4 +1,5 @@
 using EasyBuildSystem.Features;
+using EasyBuildSystem.Features.Areas;
 using EasyBuildSystem.Features.Scripts.Extensions;
 using GameCommon.Pool;
 using GARBEZO;

@@ -20,6 +20,7 @@ using Random = GameCommon.Random.RandomUtils;
 using Vertex = TriangleNet.Geometry.Vertex;
 using Vector3 = UnityEngine.Vector3;
 using System;
+using Transform = UnityEngine.Transform;
 
 /// <summary>
 /// 迷雾生成器

@@ -1,6 +1,7 @@
 using System;
 using Cinemachine;
 using EasyBuildSystem.Features;
+using GameCommon;
 using Render;
 
 namespace Render.Scene

@@ -1,5 +1,6 @@
 using System.Threading;
 using Cysharp.Threading.Tasks;
+using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;

@@ -17,6 +17,7 @@ using Cysharp.Threading.Tasks;
 using Extend;
 using GARBEZO;
 using TriangleNet.Geometry;
+using Transform = UnityEngine.Transform;
 namespace Render.Expedition.Territory
 {
     /// <summary>

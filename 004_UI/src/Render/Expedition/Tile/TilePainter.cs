@@ -10,6 +10,7 @@ using Render.Expedition.Helper;
 using UnityEngine;
 using Extend;
 using Debug = UnityEngine.Debug;
+using Transform = UnityEngine.Transform;
 
 namespace Render.Expedition.Tile
 {
