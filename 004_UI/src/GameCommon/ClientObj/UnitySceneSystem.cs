@@ -46,7 +46,7 @@ namespace GameCommon.ClientObj
             mInitFinished = true;
         }
 
-        public override Task Destroy(bool removeFromDB)
+        public override System.Threading.Tasks.Task Destroy(bool removeFromDB)
         {
             UnloadScene();
             return base.Destroy(removeFromDB);

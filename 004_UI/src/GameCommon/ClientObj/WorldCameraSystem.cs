@@ -163,7 +163,7 @@ namespace GameCommon.ClientObj
             UpdateViewReq();
         }
 
-        public override Task Destroy(bool removeFromDB)
+        public override System.Threading.Tasks.Task Destroy(bool removeFromDB)
         {
             mLookTargetPos = null;
             mSmooth = false;
