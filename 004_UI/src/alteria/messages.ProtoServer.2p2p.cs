@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GARBEZO.Google.Protobuf;
 using alteria;
+using MongoDB.Bson.Serialization.Attributes;
 
 //消息内容定义
 namespace alteria
@@ -160,7 +161,7 @@ namespace alteria
 		/*(field_serialization_v2) 玩家排行奖励刷新时间*/
 		public long playerRewardRefreshTime { get; set; }
 		/*(field_serialization_v2) 基础数据*/
-		[Bson.BsonSerializationTargets(Bson.SerializationTargets.Redis)]
+		[BsonSerializationTargets(SerializationTargets.Redis)]
 		public ServerActivityWonderScoreData basicData { get; set; }
 		/*(field_serialization_v2) 分数倍数系数，100代表1，10000*/
 		public int scoreMulti { get; set; }
@@ -490,7 +491,7 @@ namespace alteria
 		/*(field_serialization_v2) 公告string格式body*/
 		public string bodyStr { get; set; } = "";
 		/*(field_serialization_v2) mongoDBID*/
-		[MongoDB.Bson.Serialization.Attributes.BsonId]
+		[BsonId]
 		public long uniqueId { get; set; }
 
 		/// <summary>
