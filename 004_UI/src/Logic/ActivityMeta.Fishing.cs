@@ -7,6 +7,7 @@ using GameCommon.Hero;
 using Entity.Player;
 using System.Collections.Generic;
 using System.Linq;
+using Const = GameCommon.Const;
 
 namespace Logic { 
 

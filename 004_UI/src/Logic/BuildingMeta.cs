@@ -13,6 +13,7 @@ using UnityEngine.Pool;
 using static LogicSDKTool.LogHub;
 using static Utils.FlagUtils;
 using Red;
+using Const = GameCommon.Const;
 
 
 namespace Logic

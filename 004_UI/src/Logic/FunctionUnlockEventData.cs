@@ -7,6 +7,7 @@ using GameCommon.Cfg;
 using GameEvent;
 using GARBEZO.Localization;
 using UI;
+using Const = GameCommon.Const;
 
 namespace Logic
 {

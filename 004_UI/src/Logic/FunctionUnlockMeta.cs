@@ -3,6 +3,7 @@ using DataModel;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
+using Const = GameCommon.Const;
 
 namespace Logic
 {

@@ -8,6 +8,7 @@ using DataModel;
 using GARBEZO;
 using UI;
 using System.Collections.Generic;
+using Const = GameCommon.Const;
 
 namespace Logic
 {

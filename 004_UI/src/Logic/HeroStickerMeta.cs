@@ -9,6 +9,7 @@ using GameEvent;
 using Red;
 using UI;
 using Utils;
+using Const = GameCommon.Const;
 
 namespace Logic
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using GARBEZO;
 using UI;
+using Const = GameCommon.Const;
 
 namespace Logic
 {

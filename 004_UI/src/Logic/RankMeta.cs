@@ -5,6 +5,7 @@ using GameCommon.Cfg;
 using GameEvent;
 using Red;
 using GARBEZO;
+using Const = GameCommon.Const;
 
 namespace Logic
 {

@@ -9,6 +9,7 @@ using Red;
 using GARBEZO.Localization;
 using UI;
 using UnityEngine;
+using Const = GameCommon.Const;
 
 namespace Logic
 {

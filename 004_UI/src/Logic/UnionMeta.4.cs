@@ -9,6 +9,7 @@ using GameEvent;
 using Newtonsoft.Json;
 using UI;
 using UnityEngine;
+using Const = GameCommon.Const;
 
 namespace Logic
 {

@@ -11,6 +11,7 @@ using Red;
 using UI;
 using Utils;
 using static Utils.M;
+using Const = GameCommon.Const;
 
 namespace Logic
 {

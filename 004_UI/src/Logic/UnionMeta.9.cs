@@ -15,6 +15,7 @@ using UnityEngine;
 using Utils;
 using GameCommon.Random;
 using System.Linq;
+using Const = GameCommon.Const;
 
 namespace Logic
 {

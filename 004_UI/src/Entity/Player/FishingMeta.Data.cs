@@ -10,6 +10,7 @@ using GameCommon.Pool;
 using Logic;
 using GARBEZO;
 using UnityEngine;
+using Const = GameCommon.Const;
 
 namespace Entity.Player
 {
