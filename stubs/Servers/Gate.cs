@@ -92,7 +92,6 @@ sealed partial class Gate
         public NetworkStream Stream;
         public AesEncryptor Encryptor;
         public AesDecryptor Decryptor;
-        public long BootID;
     }
 
     void Handle(Session session, IMessage msg)
@@ -108,8 +107,7 @@ sealed partial class Gate
                 break;
             case ConnectServerReq req:
                 Send(session, new ConnectServerAck { serverTS = nowMs });
-                session.BootID = Interlocked.Increment(ref mNextEntityID);
-                Send(session, new CreateEntityNtf { ID = session.BootID, entityType = "ClientBoot", serviceID = req.serverID });
+                Send(session, new CreateEntityNtf { ID = Interlocked.Increment(ref mNextEntityID), entityType = "ClientBoot", serviceID = req.serverID });
                 break;
             case C2GateHeartBeatReq req:
                 Send(session, new C2GateHeartBeatAck { clientTS = req.clientTS, serverTS = nowMs });
