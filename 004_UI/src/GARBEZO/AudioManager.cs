@@ -21,7 +21,7 @@ namespace GARBEZO
         private static AudioListener sAudioListener;
 
         private AudioChannel[] mAudioArr;
-        private static Utils.AssetsExpireCleaner sAudioExpireCleaner;
+        private static global::Utils.AssetsExpireCleaner sAudioExpireCleaner;
 
         #region Init
         
@@ -37,7 +37,7 @@ namespace GARBEZO
             sAudioListener = go.AddComponent<AudioListener>();
             // AcquireAudioClip returns default until this cleaner exists, so clips can only be
             // loaded after this static Init.
-            sAudioExpireCleaner = new Utils.AssetsExpireCleaner(15*1000, Logic.G.Timer, 32);
+            sAudioExpireCleaner = new global::Utils.AssetsExpireCleaner(15*1000, Logic.G.Timer, 32);
             StartPreLoad();
         }
 
@@ -64,7 +64,7 @@ namespace GARBEZO
             }
         }
         
-        public static Utils.AssetPoolItem AcquireAudioClip(string assetPath)
+        public static global::Utils.AssetPoolItem AcquireAudioClip(string assetPath)
         {
             return sAudioExpireCleaner?.Acquire<AudioClip>(assetPath) ?? default;
         }

@@ -145,7 +145,7 @@ namespace GARBEZO
             UnityEngine.Object.Destroy(gameObject);
         }
         
-        private Utils.AssetPoolItem mAssetPoolItem;
+        private global::Utils.AssetPoolItem mAssetPoolItem;
 
         private async UniTaskVoid PlayAsync(string assetPath, float time)
         {
