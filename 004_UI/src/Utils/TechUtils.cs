@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GARBEZO.Localization;
