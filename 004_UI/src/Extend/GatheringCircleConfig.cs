@@ -6,6 +6,7 @@ using Cysharp.Text;
 using Game.Extensions;
 using GameCommon.Cfg;
 using GameCommon.Pool;
+using GameCommon.Unit.Def;
 using MapCommon;
 using GARBEZO;
 using UnityEngine;

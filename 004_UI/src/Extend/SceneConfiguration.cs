@@ -6,6 +6,7 @@ using GameCommon;
 using static GameCommon.MultiPolygonEdit;
 using GameCommon.Pool;
 using GameCommon.Random;
+using GameCommon.Unit.Utils;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -4,6 +4,7 @@ using System.IO;
 using Game.Extensions;
 using GameCommon;
 using GameCommon.Unit;
+using GameCommon.Unit.Def;
 
 namespace Extend
 {
