@@ -33,7 +33,7 @@ public class DoubleConfirm : MonoBehaviour
         {
             // The click listener is added on Awake and removed in OnDestroy, so the handler exists
             // only while this object lives.
-            mListener.AddListener(GARBEZO.EventTriggerType.PointerClick, OnClickEvent);
+            mListener.AddListener(GARBEZO.EventTriggerType.Click, OnClickEvent);
         }
     }
 
@@ -57,7 +57,7 @@ public class DoubleConfirm : MonoBehaviour
     {
         if (mListener != null)
         {
-            mListener.RemoveListener(GARBEZO.EventTriggerType.PointerClick);
+            mListener.RemoveListener(GARBEZO.EventTriggerType.Click);
         }
     }
 

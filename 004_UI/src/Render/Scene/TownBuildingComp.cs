@@ -16,7 +16,7 @@ namespace Render.Scene
         {
             // The tap listener is on the config object, not on the unit display, and is removed in
             // OnExitScene.
-            UIHelper.AddListener(EventTriggerType.PointerDown, BuildingConfig.gameObject, OnBuildingTapped, false);
+            UIHelper.AddListener(EventTriggerType.Down, BuildingConfig.gameObject, OnBuildingTapped, false);
             UIHUDMapWidgets.ShowUnit<LocalUnitHandle>(Master.ID, HudTypes.BuildingInfo, Master as LocalUnitHandle);
             
             var isUnlocked = G.Player.GetMeta<BuildingMeta>().IsBuildingUnlocked(BuildingConfig.buildingID);
@@ -31,7 +31,7 @@ namespace Render.Scene
 
         public override void OnExitScene()
         {
-            UIHelper.RemoveListener(EventTriggerType.PointerDown, BuildingConfig.gameObject);
+            UIHelper.RemoveListener(EventTriggerType.Down, BuildingConfig.gameObject);
             UIHUDMapWidgets.HideUnit(Master.ID);
             GetSystem<EventSystem>().UnregisterEvent(this);
         }

@@ -233,6 +233,24 @@ namespace Render.Scene
             return comp as T;
         }
 
+        /// <summary>
+        /// Finds the first component, in the order added, that is a T; T may be an interface.
+        /// </summary>
+        public bool TryGetComponent<T>(out T comp)
+        {
+            foreach (var (_, unitComp) in UnitComps)
+            {
+                if (unitComp is T found)
+                {
+                    comp = found;
+                    return true;
+                }
+            }
+
+            comp = default;
+            return false;
+        }
+
         public T GetSystem<T>() where T : SceneSystem
         {
             return BelongScene.GetSystem<T>();

@@ -225,7 +225,7 @@ namespace EasyBuildSystem.Features.Scripts.Extensions
         /// direction so each one starts where the previous one ended, and the lines along z are
         /// drawn before the lines along x.
         /// </summary>
-        public static void DrawLineRenderer(LineRenderer lineRenderer, Vector2Int size, Vector2 perSize)
+        public static void DrawLineRenderer(this LineRenderer lineRenderer, Vector2Int size, Vector2 perSize)
         {
             float x = perSize.x;
             float y = perSize.y;
