@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using Cysharp.Text;
 using Game.Extensions;
 using GameCommon;
-using GameCommon.MultiPolygonEdit;
+using static GameCommon.MultiPolygonEdit;
 using GameCommon.Pool;
 using GameCommon.Random;
-using GameCommon.Unit.Def;
-using GameCommon.Unit.Utils;
 using UnityEngine;
 using UnityEngine.AI;
 
