@@ -153,7 +153,7 @@ public class TimeUpdateText : MonoBehaviour, IChangeVisibilityListener
 
                 mText.text = string.IsNullOrEmpty(mFormat)
                     ? result
-                    : Localization.LocalizationMgr.Format(mFormat, result);
+                    : GARBEZO.Localization.LocalizationMgr.Format(mFormat, result);
             }
         }
         else

@@ -1,5 +1,6 @@
 using alteria;
 using GameCommon.Cfg;
+using System.Collections.Generic;
 using System.Linq;
 using UI;
 using Logic;

@@ -153,7 +153,7 @@ namespace Render.Scene
 
             mUnitHandle = unitHandle;
             var scene = new LocalSceneHandle(mUnitHandle.SceneID);
-            scene.GetSystem<CollisionSystem>().AddCollider(CollisionLayer.Movable, this);
+            scene.GetSystem<CollisionSystem>().AddCollider(ColliderTypes.UNIT_MOVE, this);
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace Render.Scene
             FinishMove(false);
             FinishRotate(false);
             var scene = new LocalSceneHandle(mUnitHandle.SceneID);
-            scene.GetSystem<CollisionSystem>()?.RemoveCollider(CollisionLayer.Movable, this);
+            scene.GetSystem<CollisionSystem>()?.RemoveCollider(ColliderTypes.UNIT_MOVE, this);
             scene.GetSystem<HomeMapSystem>()?.RemoveNavMeshModifier(GetInstanceID());
             mCanRemoveNavMeshModifier = false;
             mCanResumeMove = false;
