@@ -1,4 +1,3 @@
-using Foundation;
 using GameCommon;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,7 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using alteria;
 using GARBEZO;
-using GARBEZO.DataModel;
 using Utils;
 
 namespace UI

@@ -1,6 +1,3 @@
-using Framework.Timer;
-using Foundation;
-using UI.Biz;
 using UnityEngine;
 namespace UI{
     /**

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GameCommon.Pool;
-using GameLogic;
 using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;

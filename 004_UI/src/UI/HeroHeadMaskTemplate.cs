@@ -6,7 +6,6 @@ namespace UI
     using UnityEngine;
     using UnityEngine.UI;
     using UnityEngine.EventSystems;
-    using _ser;
     using alteria;
     using GARBEZO.UI;
     using GARBEZO;

@@ -1,4 +1,3 @@
-using _ser;
 using alteria;
 using GameCommon;
 using GameEvent;

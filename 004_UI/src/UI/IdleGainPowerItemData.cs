@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
-using Kit;
 using Logic;
 using GARBEZO;
-using SentryObjectPoolTools;
 
 
 namespace UI

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using GARBEZO;
-using GARBEZO.DataModel;
 using GameCommon;
-using Foundation;
 
 namespace UI
 {

@@ -4,7 +4,6 @@ using GameCommon;
 using GameEvent;
 using Logic;
 using System;
-using Triangle;
 using GARBEZO;
 using GARBEZO.UI;
 using UI;

@@ -1,5 +1,4 @@
 using Cysharp.Threading.Tasks;
-using cspd;
 using alteria;
 using GameCommon;
 using GameEvent;

@@ -1,4 +1,3 @@
-using PlayerDefine;
 
 namespace UI
 {

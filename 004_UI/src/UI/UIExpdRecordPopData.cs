@@ -1,6 +1,5 @@
 using alteria;
 using GameCommon.Const;
-using LoopScrollRect;
 using UnityEngine;
 using UnityEngine.UI;
 using GameCommon;

@@ -1,11 +1,7 @@
-using Bian;
-using BianYue;
 using Cysharp.Threading.Tasks;
 using Framework;
 using GameCommon;
 using GameCommon.Cfg;
-using Proto;
-using Services.Asset;
 using UnityEngine;
 
 namespace UI

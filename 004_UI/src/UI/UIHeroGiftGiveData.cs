@@ -1,8 +1,5 @@
 using Framework;
-using Proto;
-using TableConfig;
 using UnityEngine.UI;
-using LoopScrollRect.Runtime;
 using TMPro;
 using DG.Tweening;
 

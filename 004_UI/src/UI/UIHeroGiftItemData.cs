@@ -1,11 +1,8 @@
 using Framework;
-using Proto;
 using UnityEngine;
-using TableConfig;
 using GameCommon;
 using DG.Tweening;
 using Cysharp.Threading.Tasks;
-using LoopScrollRect.Runtime;
 
 namespace UI
 {

@@ -1,5 +1,4 @@
 using Framework;
-using Proto;
 using UnityEngine;
 using GameCommon;
 

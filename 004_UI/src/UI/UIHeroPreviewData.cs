@@ -1,13 +1,9 @@
 using Cysharp.Threading.Tasks;
 using alteria;
-using BianYue;
 using DG.Tweening;
 using Framework;
 using GameCommon.Cfg;
-using GameMainLogic;
 using Map;
-using Zalvolor.Map.CameraSystem;
-using Proto;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,12 +2,8 @@ using Cysharp.Threading.Tasks;
 using Framework;
 using GameCommon;
 using GameCommon.Cfg;
-using Proto;
-using TableConfig;
-using GARBEZO.UGUI;
 using UnityEngine;
 using UnityEngine.UI;
-using Table;
 using UI;
 
 namespace UI
