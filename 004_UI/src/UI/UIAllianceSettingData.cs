@@ -7,7 +7,6 @@ namespace UI
     using GameEvent;
     using GARBEZO;
     using GARBEZO.UI;
-    using ClientText;
     using Logic;
     using GARBEZO.Localization;
     

@@ -1,6 +1,4 @@
 using System;
-using Com.Proto;
-using DarkTonic.MasterAudio;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
@@ -11,7 +9,6 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using SimpleJSON;
 using GARBEZO.Localization;
 
 namespace UI
