@@ -1,13 +1,10 @@
 using alteria;
 using DG.Tweening;
-using Foundation;
 using GameCommon;
 using UnityEngine;
 using UnityEngine.UI;
 using GARBEZO;
-using GARBEZO.DataModel;
 using Utils;
-using Utils.MapWord;
 using Object = UnityEngine.Object;
 
 namespace UI

@@ -1,4 +1,3 @@
-using Common;
 using Global;
 using Logic;
 using TGS;

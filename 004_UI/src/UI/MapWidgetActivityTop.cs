@@ -2,7 +2,6 @@ using GameCommon.Const;
 using GameEvent;
 using Map;
 using GARBEZO;
-using UI.Hero;
 
 namespace UI
 {

@@ -1,8 +1,5 @@
-using CrossBridge;
-using CrossCommon;
 using Framework;
 using GameCommon;
-using GameMainLogic;
 using Logic;
 using Render.Scene;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GameCommon.Const;
 using GARBEZO;
-using UI.Common;
 using UnityEngine;
 using Logic;
 

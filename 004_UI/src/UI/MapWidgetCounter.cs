@@ -2,7 +2,6 @@ using Framework;
 using GameCommon;
 using System;
 using System.Collections.Generic;
-using UI.HUD.HUDMap.DataList;
 using UnityEngine;
 using static Render.Scene.CounterSystem;
 

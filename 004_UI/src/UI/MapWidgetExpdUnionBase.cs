@@ -1,5 +1,3 @@
-using CrossBridge;
-using CrossCommon;
 using Framework;
 using GameCommon;
 using Logic;

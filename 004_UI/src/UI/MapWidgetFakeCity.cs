@@ -1,13 +1,8 @@
-using Camera;
-using CrossBridge;
-using CrossCommon;
 using Framework;
 using GameCommon;
-using GameMainLogic;
 using Logic;
 using Map;
 using Object = UnityEngine.Object;
-using Res;
 using UnityEngine;
 
 namespace UI

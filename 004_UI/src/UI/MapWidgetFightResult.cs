@@ -1,5 +1,4 @@
 using Framework;
-using UI.DateHelper;
 using UnityEngine;
 
 namespace UI

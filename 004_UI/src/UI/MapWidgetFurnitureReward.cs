@@ -1,7 +1,5 @@
-using CrossCommon;
 using Framework;
 using GameCommon;
-using GameMainLogic;
 using Logic;
 using Render.Scene;
 using System;

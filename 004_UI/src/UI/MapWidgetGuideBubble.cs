@@ -1,5 +1,3 @@
-using CrossBridge;
-using CrossCommon;
 using EasyBuildSystem.Features.Scripts.Extensions;
 using Framework;
 using GameCommon;

@@ -4,7 +4,6 @@ using GameCommon;
 using Logic;
 using Map;
 using Object = UnityEngine.Object;
-using UI.DateHelper;
 using UnityEngine;
 
 namespace UI

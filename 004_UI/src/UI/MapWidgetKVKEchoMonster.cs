@@ -1,5 +1,3 @@
-using CrossBridge;
-using CrossCommon;
 using Framework;
 using UnityEngine;
 using Unit = Map.Unit;

@@ -1,11 +1,8 @@
-using CrossBridge;
-using CrossCommon;
 using Framework;
 using GameCommon;
 using Logic;
 using Map;
 using Object = System.Object;
-using UI.KVK;
 
 namespace UI
 {

@@ -1,23 +1,16 @@
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.Ecs;
 using Map;
-using Script;
 using Spine.Unity;
 using GARBEZO;
 using UnityEngine;
 using UnityEngine.UI;
 using Logic;
-using GameCommon.Scene;
 using alteria;
 using Google.Protobuf.Collections;
 using GameEvent;
-using NewResourceSolution;
-using FrameworkConfig;
-using GameCommon.SubSystem;
 using TGS;
 using Region = global::Map.Region;
-using DK.Network;
 
 namespace UI
 {

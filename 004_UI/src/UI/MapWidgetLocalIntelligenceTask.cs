@@ -4,7 +4,6 @@ using Map;
 using UnityEngine;
 using alteria;
 using GameCommon.Cfg;
-using GameCommon.Scene;
 using GARBEZO;
 
 namespace UI

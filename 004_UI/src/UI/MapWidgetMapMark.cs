@@ -2,8 +2,6 @@ using GameCommon.Cfg;
 using GameEvent;
 using Logic;
 using Newtonsoft.Json;
-using ScriptConfig;
-using Tool;
 using GARBEZO;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using alteria;
 using GameCommon;
-using Ntreev.Library.Linq;
 using GARBEZO;
 
 namespace UI

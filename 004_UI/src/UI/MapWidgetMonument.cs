@@ -9,13 +9,8 @@ using GARBEZO.Localization;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.Ecs;
-using GameCommon.Scene;
-using Script;
-using FrameworkConfig;
 using Render.Scene;
 using System.Threading;
-using Ntreev.Library.Linq;
 
 namespace UI
 {

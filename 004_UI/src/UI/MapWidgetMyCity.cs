@@ -9,7 +9,6 @@ using Logic;
 using Map;
 using GARBEZO;
 using GARBEZO.UI;
-using Tool;
 using UnityEngine;
 
 namespace UI

@@ -1,13 +1,11 @@
 using GameCommon.Cfg;
 using GameCommon.Const;
-using GameCommon.Scene;
 using GameEvent;
 using Logic;
 using Render.Scene;
 using alteria;
 using EasyBuildSystem.Features;
 using Red;
-using Script;
 using GARBEZO;
 
 namespace UI

@@ -1,6 +1,5 @@
 using alteria;
 using GameCommon.Cfg;
-using GameCommon.Scene;
 using Render.Scene;
 using UnityEngine;
 

@@ -5,10 +5,6 @@ using UnityEngine;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.Ecs;
-using GameCommon.Scene;
-using Ntreev.Library.Linq;
-using Script.DanKe;
 using GARBEZO;
 
 namespace UI

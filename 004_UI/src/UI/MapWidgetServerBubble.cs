@@ -6,7 +6,6 @@ using Map;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.Scene;
 using Render.Scene;
 
 namespace UI

@@ -1,10 +1,8 @@
 using System;
 using Framework;
 using GameEvent;
-using Game.Fsm;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.Ecs;
 using Logic;
 using Map;
 using GARBEZO;
@@ -12,7 +10,6 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
-using FrameworkConfig;
 using Render.Scene;
 using Random = UnityEngine.Random;
 

@@ -1,5 +1,4 @@
 using Logic;
-using Logic.MapHUD;
 using Render;
 using Render.Scene;
 using UnityEngine;

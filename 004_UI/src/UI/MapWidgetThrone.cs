@@ -1,10 +1,7 @@
 using GameCommon;
-using GameCommon.Map;
 using GameEvent;
 using Logic;
 using GARBEZO;
-using GARBEZO.Components;
-using GARBEZO.PoolComponent;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Map;

@@ -1,13 +1,10 @@
 using System.Linq;
 using alteria;
 using GameCommon;
-using GameCommon.Map;
 using GameCommon.Troop;
 using GameEvent;
 using Logic;
 using Map;
-using Map.View.Feature;
-using UI.HUD;
 using UnityEngine;
 
 using GARBEZO;

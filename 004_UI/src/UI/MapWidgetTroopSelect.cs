@@ -5,9 +5,7 @@ using GameCommon.Troop;
 using GameEvent;
 using Logic;
 using Map;
-using Map.View.Feature;
 using GARBEZO;
-using UI.HUD;
 using UnityEngine;
 
 namespace UI

@@ -1,4 +1,3 @@
-using Coffee.UIEffects;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;

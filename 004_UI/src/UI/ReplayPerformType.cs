@@ -1,11 +1,7 @@
 using Cinemachine;
 using Google.Protobuf.Collections;
 using GameCommon;
-using GameCommon.Cmmd;
-using GameCommon.Event;
 using GameCommon.Hero;
-using GameCommon.Map;
-using GARBEZO.Config;
 using UnityEngine;
 
 namespace UI

@@ -5,7 +5,6 @@ using GameEvent;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;
-using UI.Alliance;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,10 +3,7 @@ using Cysharp.Threading.Tasks;
 using Framework;
 using Google.Protobuf.Collections;
 using Logic;
-using Proto;
-using TableConfig;
 using alteria;
-using DG.Tweening.Plugins;
 using UnityEngine;
 using GameCommon;
 

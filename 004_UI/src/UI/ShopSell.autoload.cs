@@ -8,7 +8,6 @@ using DG.Tweening;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UIExtends;
 using Utils;
 using Logic;
 using GameCommon;

@@ -11,12 +11,9 @@ using GameCommon.Cfg;
 using GameCommon.Const;
 using GameEvent;
 using Logic;
-using Net;
-using MelveRo;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UIExtends;
 using Utils;
 
 using alteria;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using GARBEZO;
 using UnityEngine;
 using GameCommon;
-using Game.GameData;
 using Game.Extensions;
 
 namespace UI

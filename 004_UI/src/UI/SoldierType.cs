@@ -1,6 +1,5 @@
 namespace UI{using System;
 using DG.Tweening;
-using Framework.UI;
 using TMPro;
 using UI;
 using UnityEngine;

@@ -1,13 +1,10 @@
 using GameCommon;
 using GameCommon.Activity;
 using Logic;
-using Logic.Data;
 using Red;
 using GARBEZO;
-using GARBEZO.Engine;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 

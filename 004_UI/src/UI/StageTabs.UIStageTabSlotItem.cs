@@ -2,7 +2,6 @@ using GameCommon;
 using Red;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 

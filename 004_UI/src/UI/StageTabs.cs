@@ -1,16 +1,13 @@
 using GameCommon;
 using GameCommon.Activity;
 using Logic;
-using Logic.Data;
 using Red;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using GARBEZO;
-using GARBEZO.Engine;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,7 +7,6 @@ using GameCommon.Cfg;
 using GameEvent;
 using Logic;
 using GARBEZO;
-using GARBEZO.CodeSecurity;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using alteria;
 using TMPro;
-using Protocol;
 using GameCommon;
 using Logic;
 using Google.Protobuf.Collections;

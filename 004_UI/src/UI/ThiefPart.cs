@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameCommon;
-using GameLogic;
 using Utils;
 using GARBEZO;
 

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GARBEZO;
-using GARBEZO.EventTrigger;
 using GARBEZO.UI;
-using GARBEZO.UITemplate;
 using UnityEngine;
 
 //--------------------------------------

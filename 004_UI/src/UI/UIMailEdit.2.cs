@@ -1,7 +1,5 @@
-using Common;
 using Global;
 using Logic;
-using Logic.Core;
 using TGS;
 using GARBEZO.UI;
 

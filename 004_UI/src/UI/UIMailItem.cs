@@ -1,7 +1,6 @@
 namespace UI
 {
     using System.Collections.Generic;
-    using ClientData;
     using GameCommon;
     using GameCommon.Cfg;
     using GameCommon.Mail;

@@ -1,7 +1,5 @@
 using Framework;
-using GameMainLogic;
 using Logic;
-using Logic.Core;
 using GARBEZO;
 using UnityEngine;
 

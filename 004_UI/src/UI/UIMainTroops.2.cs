@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using alteria;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
-using Framework.Log;
 using GameCommon;
 using GameCommon.Const;
 using GameCommon.Unit;

@@ -1,5 +1,4 @@
 using alteria;
-using Framework.Plugin.AT.Runtime;
 using UnityEngine;
 using UnityEngine.UI;
 

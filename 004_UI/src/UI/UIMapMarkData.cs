@@ -1,7 +1,5 @@
 using alteria;
-using GameBoot;
 using GameCommon;
-using GameCommon.Const.UIPath;
 using UnityEngine;
 using MapMark = GameCommon.Cfg.MapMark;
 

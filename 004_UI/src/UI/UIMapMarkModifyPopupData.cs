@@ -1,5 +1,4 @@
 using alteria;
-using GameCommon.Const.UIPath;
 
 namespace UI
 {

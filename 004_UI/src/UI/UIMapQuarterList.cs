@@ -4,7 +4,6 @@ namespace UI
 	using GameCommon.Cfg;
 	using GameEvent;
 	using Logic;
-	using Logic.MapCommon;
 	using GARBEZO;
 	using GARBEZO.UI;
 	using UnityEngine;

@@ -2,11 +2,9 @@ namespace UI
 {
 	using Cysharp.Threading.Tasks;
 	using DG.Tweening;
-	using GameBoot;
 	using GameCommon;
 	using GameCommon.Cfg;
 	using GameEvent;
-	using GUI;
 	using Logic;
 	using GARBEZO;
 	using GARBEZO.UI;

@@ -1,5 +1,4 @@
 using GARBEZO.UI;
-using UI.Extend;
 using Logic;
 using Map;
 using GameCommon;

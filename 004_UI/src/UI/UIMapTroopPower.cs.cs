@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
-using EasyUI.UniversalUI.Runtime;
 using UnityEngine.UI;
 using GameEvent;
 using Logic;

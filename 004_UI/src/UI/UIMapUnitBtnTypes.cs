@@ -1,11 +1,7 @@
-using Foundation;
-using Framework.FPS;
 using UnityEngine;
 using UnityEngine.UI;
 using GARBEZO;
-using GARBEZO.DataModel;
 using Utils;
-using Utils.CustomComponent;
 
 namespace UI{
     /// <summary>

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using alteria;
 using Cysharp.Threading.Tasks;
-using Feval.Runtime;
-using GameBoot.Hotfix.Utils;
 using GameCommon;
 using GameCommon.Activity;
 using GameCommon.Cfg;
@@ -22,7 +20,6 @@ using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;
-using WndMgrRuntime;
 using PointerEventData = UnityEngine.EventSystems.PointerEventData;
 
 namespace UI

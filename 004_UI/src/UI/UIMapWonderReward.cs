@@ -1,7 +1,5 @@
 using GameCommon;
-using Map.DataModel;
 using GARBEZO;
-using GARBEZO.GameEventKit;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;

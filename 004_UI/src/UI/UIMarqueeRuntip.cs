@@ -4,7 +4,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using Logic;
 using GARBEZO;
-using GARBEZO.Extension;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -3,7 +3,6 @@ using UnityEngine.Events;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
 using DG.Tweening;
-using UnityEngine.TextCore.Text;
 using Spine.Unity;
 using System;
 using System.Collections.Generic;
@@ -18,7 +17,6 @@ using UnityEngine.SceneManagement;
 using GARBEZO;
 using GARBEZO.UI;
 using Cfg = GameCommon.Cfg;
-using GameModel;
 using static GameCommon.GameLog;
 
 namespace UI

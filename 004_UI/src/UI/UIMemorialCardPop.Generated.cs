@@ -1,12 +1,8 @@
-using LoopScrollRect;
 using GARBEZO.UI;
 using GARBEZO;
-using UI.UIEventHanders;
 using UnityEngine.UI;
 using System;
-using FT.Bson;
 using GameCommon;
-using UI.Widget;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
@@ -16,10 +12,7 @@ using Spine.Unity;
 using DG.Tweening;
 using GameCommon.Cfg;
 using Logic;
-using LocalUnityEngine.Internal;
-using DataModel.Internal;
 using GARBEZO.Localization;
-using UI.Watch_UI;
 using UnityEngine.EventSystems;
 
 namespace UI {

@@ -1,14 +1,8 @@
 using DataModel;
-using DataModel.CacheModel;
-using DataModel.Internal;
 using GameCommon;
 using GameCommon.Cfg;
-using LoopScrollRect;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UI.Internal;
-using UI.Internal.MiniLoopScroll;
-using UI.Watch_UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

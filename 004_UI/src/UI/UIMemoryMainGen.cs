@@ -3,7 +3,6 @@ using DG.Tweening;
 using GameCommon;
 using UnityEngine;
 using UnityEngine.UI;
-using Framework.UI;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Framework.UI;
 using GameCommon;
 using UnityEngine.EventSystems;
 using GameCommon.Cfg;

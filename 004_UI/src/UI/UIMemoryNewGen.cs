@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using GameCommon;
 using UnityEngine;
-using Framework.UI;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;

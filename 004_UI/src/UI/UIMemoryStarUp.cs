@@ -1,4 +1,3 @@
-using cfg.Memory_Break;
 using DataModel;
 using GameCommon;
 using GameCommon.Cfg;

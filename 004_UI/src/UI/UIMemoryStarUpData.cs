@@ -1,7 +1,6 @@
 using GameCommon;
 using UnityEngine;
 using Logic;
-using Framework.UI;
 using GARBEZO.UI;
 
 namespace UI

@@ -1,11 +1,9 @@
-using cfg.Memory_Break;
 using alteria;
 using DataModel;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.DateMemory;
 using GameEvent;
-using GameMain.Battle.Global;
 using Logic;
 using GARBEZO;
 using GARBEZO.Localization;

@@ -12,7 +12,6 @@ using Map;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UI.UIWindow.UITroops;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

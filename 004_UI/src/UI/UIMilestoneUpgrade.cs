@@ -1,6 +1,5 @@
 using Framework;
 using GameCommon.Const;
-using GameCommon.Manage;
 using System;
 using System.Linq;
 using GameCommon.Cfg;

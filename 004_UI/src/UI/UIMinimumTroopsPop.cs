@@ -1,6 +1,5 @@
 using Framework;
 using GameCommon.Const;
-using GameCommon.Manage;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +9,6 @@ using Logic;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UI.UIWindow.UITroops;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using Cysharp.Threading.Tasks;
-using EasyBuildSystem.Features.MountPoint;
 using Logic;
 using Map;
 using System;

@@ -1,8 +1,6 @@
 using Cysharp.Threading.Tasks;
 using GARBEZO;
 using GARBEZO.UI;
-using UI.G;
-using UI.Node;
 using UnityEngine;
 using GARBEZO.Localization;
 using UnityEngine.UI;

@@ -1,7 +1,5 @@
 using GARBEZO;
 using GARBEZO.UI;
-using UI.G;
-using UI.Node;
 using UnityEngine;
 using GARBEZO.Localization;
 using UnityEngine.UI;

@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Cysharp.Threading.Tasks;
-using GameCommon.Resources.UINode;
 using Logic;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using Util;
 
 namespace UI
 {

@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using GameCommon;
-using GameCommon.Resources.UINode;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using Util;
 
 namespace UI
 {

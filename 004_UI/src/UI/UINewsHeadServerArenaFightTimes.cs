@@ -1,4 +1,3 @@
-using City.Data;
 using GARBEZO.Localization;
 using UnityEngine;
 using GameCommon;

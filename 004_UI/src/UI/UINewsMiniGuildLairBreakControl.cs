@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using alteria;
 using GameCommon.Cfg;
-using GameMainLogic.UIHelper;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;

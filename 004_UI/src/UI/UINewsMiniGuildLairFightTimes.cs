@@ -1,9 +1,7 @@
 using alteria;
 using GameCommon.Cfg;
-using GameMainLogic.UIHelper;
 using System.Collections.Generic;
 using GARBEZO.Localization;
-using GARBEZO.Net;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;

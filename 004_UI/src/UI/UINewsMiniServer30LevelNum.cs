@@ -1,12 +1,10 @@
 namespace UI
 {
-    using LocalizationData;
     using System;
     using System.Collections.Generic;
     using GARBEZO;
     using GARBEZO.Localization;
     using GARBEZO.UI;
-    using GARBEZO.UIWidget;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -1,10 +1,8 @@
 namespace UI
 {
-    using LocalizationData;
     using System.Collections.Generic;
     using GARBEZO;
     using GARBEZO.UI;
-    using GARBEZO.UIWidget;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -1,13 +1,11 @@
 namespace UI
 {
     using GameCommon;
-    using LocalizationData;
     using System;
     using System.Collections.Generic;
     using GARBEZO;
     using GARBEZO.Localization;
     using GARBEZO.UI;
-    using GARBEZO.UIWidget;
     using UnityEngine;
     using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GARBEZO;
-using GARBEZO.Configure;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -9,7 +9,6 @@ using UnityEngine.UI;
 using GARBEZO;
 using GARBEZO.UI;
 using GameCommon;
-using Feval;
 using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI

@@ -6,7 +6,6 @@ using UnityEngine;
 using GARBEZO;
 using GARBEZO.UI;
 using GameCommon.Cfg;
-using Feval;
 
 namespace UI
 {

@@ -5,7 +5,6 @@ using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using alteria;
-using GameBoot;
 using GameCommon.Cfg;
 using Logic;
 using UE = UnityEngine;

@@ -4,10 +4,6 @@ using DG.Tweening;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using UIHotfix;
-using GameBoot;
-using UIFrame;
-using Base;
 using Logic;
 
 /// <summary>

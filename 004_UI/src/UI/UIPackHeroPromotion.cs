@@ -6,9 +6,6 @@ using GameCommon;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using UIHotfix;
-using GameBoot;
-using UIFrame;
 
 /// <summary>
 /// 这是一个自动化生成的文件

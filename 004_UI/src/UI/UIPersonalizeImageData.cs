@@ -1,5 +1,4 @@
 using GameCommon;
-using GameCommon.Const.UIPath;
 
 namespace UI
 {

@@ -3,16 +3,9 @@ using UnityEngine.UI;
 using GARBEZO;
 using GARBEZO.UI;
 using alteria;
-using Framework.MultiResolution;
 using GameCommon;
-using Framework.CryptoHelper;
-using Framework.Localization;
-using Framework.VisualEffect;
 using GameEvent;
-using GodLikeNumerics;
-using Kingdom;
 using Logic;
-using LocalResources;
 
 namespace UI
 {

@@ -5,17 +5,11 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using alteria;
-using DisplayKey;
-using GameConfig;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GARBEZO.Localization;
-using GameData;
-using GodLikeNumerics;
-using Kingdom;
 using Logic;
-using LocalResources;
 using Services;
 
 namespace UI

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Framework.MultiResolution;
 using GARBEZO.UI;
 using GARBEZO;
 using alteria;

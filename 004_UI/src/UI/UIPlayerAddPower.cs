@@ -5,8 +5,6 @@ using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using Logic;
-using FrameworkConfig;
-using Kingdom;
 
 namespace UI
 {

@@ -5,7 +5,6 @@ using GARBEZO;
 using GARBEZO.UI;
 using GameCommon;
 using GameCommon.Cfg;
-using Localization;
 using Services;
 using Logic;
 

@@ -1,18 +1,14 @@
 using System;
-using Framework.ResComponent;
 using UnityEngine;
 using UnityEngine.UI;
 using GARBEZO;
 using Cysharp.Threading.Tasks;
 using alteria;
-using FrameworkConfig;
 using GameCommon;
 using GameCommon.Cfg;
-using Localization;
 using Logic;
 using Services;
 using Services.Effect;
-using DisplayKey;
 
 namespace UI
 {

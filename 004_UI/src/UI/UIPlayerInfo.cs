@@ -1,6 +1,5 @@
 using System;
 using Cysharp.Threading.Tasks;
-using GameBase;
 using GameEvent;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GameEvent;
 using GameState;
-using UI.Web;
 using alteria;
 using System;
 using GARBEZO;

@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GameEvent;
 using GameState;
-using UI.Web;
 using alteria;
 
 namespace UI

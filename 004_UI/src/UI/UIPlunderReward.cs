@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine;
 using Framework;
-using Framework.Unit;
 using GameCommon;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;

@@ -1,7 +1,6 @@
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.GameFrame;
 using GameEvent;
 using GameState;
 using System;

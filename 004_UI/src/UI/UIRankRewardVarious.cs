@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GARBEZO;
-using GARBEZO.Common;
 using GARBEZO.UI;
 using GameCommon;
 using GameCommon.Cfg;
@@ -13,7 +12,6 @@ using GameEvent;
 using Framework;
 using Google.Protobuf.Collections;
 using Logic;
-using UIDefine;
 using alteria;
 
 namespace UI;

@@ -10,7 +10,6 @@ namespace UI
     using System.Collections.Generic;
     using System.Linq;
     using GARBEZO;
-    using GARBEZO.Timeline;
     using GARBEZO.UI;
     using UnityEngine;
     using UnityEngine.EventSystems;

@@ -3,7 +3,6 @@ using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
-using GameUtils;
 using Logic;
 using GARBEZO;
 using GARBEZO.Localization;

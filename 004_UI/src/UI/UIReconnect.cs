@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GameCommon;
 using GameEvent;
-using GameUtils;
 
 namespace UI
 {

@@ -9,7 +9,6 @@ using GameCommon.Cfg;
 using GameEvent;
 using GameCommon;
 using Logic;
-using GameUtils;
 
 namespace UI
 {

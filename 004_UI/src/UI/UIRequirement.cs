@@ -1,19 +1,14 @@
 using System;
 using System.Collections.Generic;
 using alteria;
-using alteria.Rpc;
 using Entity.Player;
-using Framework.Plugin.AT;
 using GameCommon.Const;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UI.Component;
-using UI.Model;
 using UnityEngine.UI;
-using VT.Feature;
 using Random = UnityEngine.Random;
 
 namespace UI

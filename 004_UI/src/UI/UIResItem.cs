@@ -1,12 +1,9 @@
 using Framework;
 using System;
 using alteria;
-using alteria.UI;
-using Framework.Plugin.AT;
 using GameCommon.Const;
 using Logic;
 using GARBEZO;
-using UI.Model;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

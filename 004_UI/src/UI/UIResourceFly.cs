@@ -8,9 +8,6 @@ using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Pool;
 using GameCommon.Cfg;
-using GameCommon.AssetTool;
-using LocalizationModule;
-using Framework.Settings;
 using GameEvent;
 
 namespace UI

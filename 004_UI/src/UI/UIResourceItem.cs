@@ -10,9 +10,7 @@ using UnityEngine.Events;
 using alteria;
 using Spine.Unity;
 using Spine;
-using EventDefine;
 using Animancer;
-using alteria.AssetLinkConfig;
 using TMPro;
 
 namespace UI

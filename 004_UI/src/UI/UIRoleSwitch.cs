@@ -8,7 +8,6 @@ using GameCommon.Cfg;
 using GameEvent;
 using GARBEZO;
 using static GARBEZO.Localization.LocalizationMgr;
-using GARBEZO.UIExtension;
 using UnityEngine.Events;
 using System;
 

@@ -1,9 +1,7 @@
-using Common;
 using alteria;
 using Global;
 using Google.Protobuf.Collections;
 using Logic;
-using Logic.Core;
 using GARBEZO;
 using GARBEZO.UI;
 using TGS;

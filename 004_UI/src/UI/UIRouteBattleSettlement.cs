@@ -1,8 +1,6 @@
 namespace UI
 {
-	using ConfigData;
 	using Cysharp.Threading.Tasks;
-	using Framework.Logic.UI;
 	using GameCommon;
 	using GameCommon.Activity;
 	using GameCommon.Cfg;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Framework.Logic.UI;
 using Logic;
 using GARBEZO;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Framework.Logic.UI;
 using GameCommon.Cfg;
 using Logic;
 using GARBEZO;

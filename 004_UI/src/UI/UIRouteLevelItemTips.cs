@@ -3,7 +3,6 @@ using alteria;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using Framework;
-using GameBoot;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Endow;

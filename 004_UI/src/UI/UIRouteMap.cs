@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using alteria;
 using Cysharp.Threading.Tasks;
 using Framework;
-using GameBoot;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Endow;

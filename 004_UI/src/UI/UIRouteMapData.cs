@@ -1,12 +1,9 @@
 using GameCommon.Cfg;
 using Framework;
-using Proto;
 using alteria;
 using UnityEngine;
-using TableConfig;
 using Cysharp.Threading.Tasks;
 using GameCommon;
-using Table;
 
 namespace UI
 {

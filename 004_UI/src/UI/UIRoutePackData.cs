@@ -1,6 +1,4 @@
 using GameCommon.Cfg;
-using GameMainLogic;
-using Proto;
 using Cysharp.Threading.Tasks;
 using Framework;
 

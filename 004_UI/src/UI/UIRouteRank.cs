@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Config;
 using DG.Tweening;
 using GameCommon;
 using GameCommon.Cfg;
@@ -10,7 +9,6 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Utility;
 using AssetType = GARBEZO.AssetType;
 using EventTriggerType = GARBEZO.EventTriggerType;
 using Text = UnityEngine.UI.Text;

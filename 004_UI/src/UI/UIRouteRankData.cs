@@ -1,13 +1,8 @@
 using GameCommon.Cfg;
-using Proto;
 using UnityEngine;
 using Framework;
 using Cysharp.Threading.Tasks;
 using GameCommon;
-using TableConfig;
-using Table;
-using GARBEZO.UGUI;
-using LoopScrollRect.Runtime;
 
 
 /// <summary>

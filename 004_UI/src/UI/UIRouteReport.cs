@@ -13,7 +13,6 @@ using TGS;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Utility;
 using AssetType = GARBEZO.AssetType;
 using EventTriggerType = GARBEZO.EventTriggerType;
 using Text = UnityEngine.UI.Text;

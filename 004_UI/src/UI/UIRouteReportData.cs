@@ -1,7 +1,6 @@
 using GameCommon.Cfg;
 
 using Framework;
-using Proto;
 using GameCommon;
 
 namespace UI

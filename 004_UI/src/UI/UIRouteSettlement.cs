@@ -9,7 +9,6 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Utility;
 using AssetType = GARBEZO.AssetType;
 using EventTriggerType = GARBEZO.EventTriggerType;
 using Text = UnityEngine.UI.Text;

@@ -1,10 +1,7 @@
 using Framework;
 using GameCommon;
-using Table;
-using UI.Route;
 using Cysharp.Threading.Tasks;
 using Google.Protobuf.Collections;
-using LoopScrollRect.Runtime;
 
 namespace UI
 {

@@ -9,7 +9,6 @@ using GameCommon.Pool;
 using GameEvent;
 using Logic;
 using GARBEZO;
-using GARBEZO.Audio;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;

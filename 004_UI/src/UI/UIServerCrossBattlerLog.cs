@@ -2,7 +2,6 @@ using System.Threading;
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.Meta;
 using GameCommon.Pool;
 using Logic;
 using GARBEZO;

@@ -1,15 +1,11 @@
 using Cysharp.Threading.Tasks;
 using Framework;
-using GameMainLogic;
 using Map;
-using Proto;
-using Table;
 using UnityEngine;
 using UnityEngine.UI;
 using GameCommon;
 using Logic;
 using Render.Scene;
-using TableConfig;
 
 namespace UI
 {

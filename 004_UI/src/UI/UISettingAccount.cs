@@ -7,8 +7,6 @@ namespace UI
     using GameEvent;
     using Red;
     using GARBEZO;
-    using TGS.Login;
-    using TGS.SDKAuth;
     using GameCommon;
     using Logic;
     

@@ -1,4 +1,3 @@
-using Framework.Logic;
 using Logic;
 using GARBEZO;
 using UI;

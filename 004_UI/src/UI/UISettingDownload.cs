@@ -4,7 +4,6 @@ using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UI;
-using UI.Logic;
 using UnityEngine;
 using UnityEngine.UI;
 

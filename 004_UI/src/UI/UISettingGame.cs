@@ -1,13 +1,9 @@
 using System.Linq;
-using Framework.Message;
 using GameCommon;
 using GameEvent;
 using Google.Protobuf;
-using Message;
-using Message.Client;
 using GARBEZO;
 using GARBEZO.Localization;
-using UI.Logic;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using GameCommon;
 using GameEvent;
-using GameFramework;
 using Red;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -10,7 +9,6 @@ using GARBEZO;
 using Global;
 using GARBEZO.Localization;
 using GameCommon.Cfg;
-using FrameworkWrapper.Log;
 using Logic;
 using EventTriggerType = GARBEZO.EventTriggerType;
 

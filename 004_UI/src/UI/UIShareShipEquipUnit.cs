@@ -6,8 +6,6 @@ using GameCommon;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;
-using U3D.Threading.Tasks;
-using UIWidgets;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

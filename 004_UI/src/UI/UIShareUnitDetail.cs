@@ -3,7 +3,6 @@ using DG.Tweening;
 using GameCommon;
 using Logic;
 using UI;
-using UIWidgets;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

@@ -4,7 +4,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using GARBEZO;
 using GARBEZO.Localization;
-using GARBEZO.UI.ValueView;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

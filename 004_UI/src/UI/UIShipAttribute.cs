@@ -7,7 +7,6 @@ using GameCommon.Cfg;
 using GameCommon.Endow;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UI.ValueView;
 using Utils;
 
 namespace UI

@@ -2,7 +2,6 @@ using Cysharp.Threading.Tasks;
 using GameCommon;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UI.ValueView;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

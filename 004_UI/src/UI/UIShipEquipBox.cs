@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
 using GameCommon;
-using GameCommon.CommonUtility;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UI.ValueView;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Utils;

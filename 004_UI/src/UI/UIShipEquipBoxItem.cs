@@ -2,7 +2,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UI.ValueView;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

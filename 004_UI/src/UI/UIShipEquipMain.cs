@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Coffee.UIExtensions;
 using alteria;
-using Framework.Logic;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;

@@ -4,11 +4,8 @@ using GameCommon.Pool;
 using GameCommon.Cfg;
 using GameCommon;
 
-using GARBEZO.Timer;
 using GARBEZO.Localization;
-using GARBEZO.GameObjectExtensions;
 using GARBEZO.UI;
-using GARBEZO.MathExtensions;
 using GARBEZO;
 
 using UnityEngine.UI;
@@ -16,12 +13,9 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
-using Miscellaneous;
 using alteria;
 using GameEvent;
-using LoopScrollRect;
 
-using Velnoria.GlobalBridge;
 
 namespace UI 
 {

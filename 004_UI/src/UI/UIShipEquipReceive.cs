@@ -3,11 +3,8 @@ using alteria;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.MathExtensions;
 
 using UnityEngine.UI;
-using Miscellaneous;
-using GARBEZO.GameObjectExtensions;
 using GameCommon.Cfg;
 using GameCommon;
 using GameEvent;

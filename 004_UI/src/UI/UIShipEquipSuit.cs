@@ -1,13 +1,9 @@
 using Logic;
 using GARBEZO;
 using GARBEZO.Localization;
-using GARBEZO.Spine.Unity;
 using GARBEZO.UI;
-using GARBEZO.MathExtensions;
 
 using UnityEngine.UI;
-using Miscellaneous;
-using GARBEZO.GameObjectExtensions;
 using GameCommon.Cfg;
 using GameCommon;
 using GameEvent;
@@ -19,8 +15,6 @@ using System;
 using Spine;
 using System.Collections.Generic;
 
-using Coffee.UIParticle;
-using LoopScrollRect;
 using System.Linq;
 
 namespace UI

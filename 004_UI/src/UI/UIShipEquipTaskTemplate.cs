@@ -3,7 +3,6 @@ using GameCommon.Pool;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;
-using UI.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

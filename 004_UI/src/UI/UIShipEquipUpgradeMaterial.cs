@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ConfigTable;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;

@@ -1,5 +1,4 @@
 using alteria;
-using Data;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;

@@ -5,7 +5,6 @@ using GameCommon.Cfg;
 using GameEvent;
 using Logic;
 using GARBEZO;
-using UI.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using UnityEngine;
 using GARBEZO;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Framework.Localization;
 using GameCommon;
 using GameCommon.Cfg;
 using alteria;

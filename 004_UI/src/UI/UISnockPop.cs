@@ -1,10 +1,8 @@
 using Framework;
-using GameLogic;
 using UnityEngine;
 using GARBEZO;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Framework.Localization;
 using GARBEZO.Localization;
 using alteria;
 using GameCommon;

@@ -7,7 +7,6 @@ using GameCommon.Const;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;
-using UI.Radar;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using GameEvent;

@@ -9,11 +9,8 @@ using Entity.Player;
 using Logic;
 using UnityEngine.Events;
 using System.Linq;
-using Sirenix.OdinInspector;
 using Sirenix.Utilities;
 using GARBEZO;
-using GARBEZO.Extensions;
-using GARBEZO.EntityComponent;
 using GameCommon;
 
 namespace UI

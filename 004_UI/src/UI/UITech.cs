@@ -8,20 +8,13 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameEvent;
-using ClientNet.Packet;
 using ClientText;
 using JetBrains.Annotations;
 using Logic;
-using NodeDescribe;
 using System.IO;
-using ClientNet;
-using I2.Loc;
 using GARBEZO;
 using GARBEZO.UI;
 using Sirenix.Utilities;
-using UI.Player;
-using Assets.Script.AGame.Utilities;
-using Logic.Speedup;
 
 namespace UI
 {

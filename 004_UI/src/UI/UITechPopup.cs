@@ -10,8 +10,6 @@ using Logic;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.UI.Binding;
-using UIExpedition;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

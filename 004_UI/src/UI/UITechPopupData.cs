@@ -2,8 +2,6 @@ using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using Framework;
 using GameCommon.Cfg;
-using Proto;
-using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GARBEZO;
-using LifeBase;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;

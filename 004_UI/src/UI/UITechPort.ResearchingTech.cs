@@ -1,5 +1,4 @@
 using GARBEZO;
-using LifeBase;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;

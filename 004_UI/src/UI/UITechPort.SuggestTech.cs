@@ -2,7 +2,6 @@ using DG.Tweening;
 using GameCommon;
 using GameCommon.Const;
 using Logic;
-using LifeBase;
 using GameEvent;
 using GARBEZO;
 using GARBEZO.Localization;

@@ -4,8 +4,6 @@ using GARBEZO.UI;
 using GARBEZO;
 using GameCommon;
 using Framework;
-using Network.Account;
-using GARBEZO.Resource;
 
 namespace UI
 {

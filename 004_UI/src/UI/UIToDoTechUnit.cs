@@ -10,8 +10,6 @@ using GameCommon;
 using GameCommon.Const;
 using Google.Protobuf.Collections;
 using Google.Protobuf.Table;
-using GARBEZO.UI.Extension;
-using Logic.TableGen;
 using System;
 using Utils;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using alteria;
 using DG.Tweening;
-using Framework.UI;
 using GameCommon.Cfg;
 using GameEvent;
 using Logic;

@@ -13,8 +13,6 @@ using GameEvent;
 using GARBEZO;
 using GARBEZO.UI;
 using UI;
-using UI.Utils;
-using UI.Widget;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using EasyBuildSystem.Features;

@@ -3,7 +3,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using Logic;
-using Rank;
 
 namespace UI
 {

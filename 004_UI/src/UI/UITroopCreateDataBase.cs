@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TMPro;
-using UIUtils;
 using UnityEngine;
 using UnityEngine.UI;
 using GARBEZO;
@@ -9,7 +8,6 @@ using GARBEZO.Localization;
 using alteria;
 using GameCommon;
 using System.Linq;
-using Logic.Core;
 using Logic;
 
 namespace UI

@@ -8,10 +8,8 @@ using GameCommon.Const;
 using alteria;
 using GameCommon.Troop;
 using GameCommon.Numeric;
-using GameCommon.NumericCfgExtend.AttrSourceDescribe;
 using Extend;
 using Map;
-using Numeric;
 
 namespace UI
 {

@@ -9,7 +9,6 @@ using UnityEngine.UI;
 
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UI.Extensions;
 using GARBEZO.Localization;
 using EventTriggerType = GARBEZO.EventTriggerType;
 
@@ -17,10 +16,7 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 
-using UnityUIExtensions;
 
-using CSProto;
-using ConfigData;
 using static CSProto.CSHeader.Types;
 using static ConfigData.Unit.Types;
 

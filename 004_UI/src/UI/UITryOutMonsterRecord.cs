@@ -7,7 +7,6 @@ using UnityEngine.UI;
 
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UI.Extensions;
 using GARBEZO.Localization;
 using EventTriggerType = GARBEZO.EventTriggerType;
 
@@ -15,10 +14,7 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 
-using UnityUIExtensions;
 
-using CSProto;
-using ConfigData;
 using alteria;
 using static CSProto.CSHeader.Types;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Cfg;
 using alteria;
 using DG.Tweening;
 using GameCommon;
@@ -8,9 +7,7 @@ using GameCommon.Const;
 using GameEvent;
 using Logic;
 using GARBEZO;
-using GARBEZO.Common;
 using GARBEZO.UI;
-using UI.UIWidgets;
 using UnityEngine;
 
 

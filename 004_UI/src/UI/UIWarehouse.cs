@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using alteria;
 using DG.Tweening;
-using Framework.BaseCsToLuaBridge;
 using GameCommon;
 using GameEvent;
 using Logic;

@@ -11,7 +11,6 @@ namespace UI
     using GameCommon.Cfg;
     using Logic;
     using Utils;
-    using UIWidgets;
     using GameEvent;
 
     #region Code-behind

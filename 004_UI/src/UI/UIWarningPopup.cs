@@ -8,7 +8,6 @@ namespace UI
     using GameCommon;
     using alteria;
     using Logic;
-    using UIWidgets;
     using GameEvent;
 
     #region Code-behind

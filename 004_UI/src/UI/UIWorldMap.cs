@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using Cinemachine;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
-using GameBoot.Install;
-using Framework.UI;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
-using GameCommon.EntityCoordinator;
 using GameCommon.Pool;
 using Extend;
 using GameEvent;
@@ -16,15 +13,9 @@ using GameState;
 using Logic;
 using Map;
 using Network;
-using MoreMountains.NiceVibrations;
-using Services.Audio;
 using Services.Effect;
-using Services.GuideSystem;
 using GARBEZO;
-using GARBEZO.GameSetting;
 using GARBEZO.UI;
-using UI.DataEyeStatistics;
-using UI.DataEyeStatistics.Constant;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -34,8 +25,6 @@ using Debug = UnityEngine.Debug;
 using Ease = DG.Tweening.Ease;
 using Object = UnityEngine.Object;
 using Random = System.Random;
-using UI.EntitySettlement;
-using UI.Scroll;
 
 namespace UI
 {

@@ -9,9 +9,7 @@ using GARBEZO.Localization;
 using Logic;
 using static GameCommon.Cfg.CDailyTask;
 using System.Security.Cryptography;
-using GARBEZO.PrefabInstantiate;
 using UnityEngine.EventSystems;
-using LoopScroll;
 using Cinemachine;
 using DG.Tweening;
 using GameCommon.Cfg;
@@ -24,7 +22,6 @@ using static ST.ST;
 using TGS;
 using GameCommon.Endow;
 using static APIGateway.APIGatewayMgr;
-using Framework.Resource;
 using static BehaviorDesigner.Runtime.BehaviorTree;
 using static BehaviorDesigner.Runtime.Tasks.WaitUntil;
 

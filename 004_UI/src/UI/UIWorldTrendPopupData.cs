@@ -1,8 +1,5 @@
-using LoopScroll;
 using Newtonsoft.Json.Linq;
-using Proto.Common;
 using GARBEZO;
-using UI.UILeagueTaskPopup;
 using UnityEngine;
 using UnityEngine.UI;
 

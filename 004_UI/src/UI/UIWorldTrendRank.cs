@@ -1,12 +1,9 @@
 using System.Collections.Generic;
-using Cfg;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.I18n;
 using GameEvent;
 using Logic;
-using PlayerDefine;
 using GARBEZO;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

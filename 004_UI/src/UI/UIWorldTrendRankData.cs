@@ -1,14 +1,11 @@
 using Cysharp.Threading.Tasks;
 using Google.Protobuf;
 
-using LoopScroll;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using Proto.Common;
 
-using UI.UILeagueTaskPopup;
 
 using UnityEngine;
 using UnityEngine.UI;
