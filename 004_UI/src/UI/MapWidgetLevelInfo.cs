@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Logic;
 using alteria;
-using Google.Protobuf.Collections;
 using GameEvent;
 using TGS;
 using Region = global::Map.Region;

@@ -8,6 +8,7 @@ using Logic;
 using Map;
 using Render;
 using GARBEZO;
+using alteria;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.Rendering;

@@ -1,5 +1,4 @@
 using Cinemachine;
-using Google.Protobuf.Collections;
 using GameCommon;
 using GameCommon.Hero;
 using UnityEngine;

@@ -29,7 +29,7 @@ namespace UI
     public class RichTextLinkRegister : Singleton<RichTextLinkRegister>
     {
         // 处理器字典
-        private readonly OrderedDictionary<string, IRichTextLinkHandler> Handlers = new();
+        private readonly GARBEZO.Collections.OrderedDictionary<string, IRichTextLinkHandler> Handlers = new();
 
         // tag: <a category=param></a>
         // tag start: <a, tag end: </a

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
 using Framework;
-using Google.Protobuf.Collections;
 using Logic;
 using alteria;
 using UnityEngine;

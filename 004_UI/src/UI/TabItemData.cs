@@ -4,7 +4,6 @@ using alteria;
 using TMPro;
 using GameCommon;
 using Logic;
-using Google.Protobuf.Collections;
 
 namespace UI
 {

@@ -11,7 +11,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using alteria;
 using Cysharp.Threading.Tasks;
-using Google.Protobuf.WellKnownTypes;
 using GameCommon.Hero;
 using GameCommon.Pool;
 using GameCommon.Troop;

@@ -1,5 +1,4 @@
 using alteria;
-using Google.Protobuf.Collections;
 using UnityEngine;
 using GameCommon.Cfg;
 using GameCommon;

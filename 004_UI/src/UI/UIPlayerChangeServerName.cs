@@ -3,7 +3,6 @@ using GameCommon.Cfg;
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameEvent;
-using Google.Protobuf.Collections;
 using Logic;
 using GARBEZO;
 using GARBEZO.Localization;

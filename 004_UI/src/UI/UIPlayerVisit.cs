@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using GARBEZO;
+using GameCommon;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;

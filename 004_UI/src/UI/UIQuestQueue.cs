@@ -2,7 +2,6 @@ using Framework;
 using Logic;
 using Red;
 using GameCommon;
-using Google.Protobuf.Collections;
 using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;

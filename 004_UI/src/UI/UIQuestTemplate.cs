@@ -3,7 +3,6 @@ using GameCommon.Cfg;
 using alteria;
 using GameCommon;
 using GameCommon.Endow;
-using Google.Protobuf.Collections;
 using Logic;
 using GARBEZO;
 using GARBEZO.Localization;

@@ -1,7 +1,6 @@
 using alteria;
 using Framework;
 using GameCommon;
-using Google.Protobuf;
 using Logic;
 using Red;
 using GARBEZO;

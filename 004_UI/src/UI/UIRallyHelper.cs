@@ -6,7 +6,6 @@ using alteria;
 using UnityEngine;
 using Logic;
 using Map;
-using Google.Protobuf.Collections;
 
 namespace UI
 {

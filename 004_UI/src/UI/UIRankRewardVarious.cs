@@ -10,7 +10,6 @@ using GameCommon.Cfg;
 using GameCommon.Const;
 using GameEvent;
 using Framework;
-using Google.Protobuf.Collections;
 using Logic;
 using alteria;
 

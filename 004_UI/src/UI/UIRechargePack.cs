@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using alteria;
-using Google.Protobuf.Collections;
 using GameCommon.Cfg;
 using GameEvent;
 using Logic;

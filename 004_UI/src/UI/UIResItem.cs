@@ -4,6 +4,7 @@ using alteria;
 using GameCommon.Const;
 using Logic;
 using GARBEZO;
+using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

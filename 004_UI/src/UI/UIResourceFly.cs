@@ -419,7 +419,7 @@ namespace UI
 		/// </summary>
 		private class InstancePool
 		{
-			readonly OrderedDictionary<int, Container> Containers = new();
+			readonly GARBEZO.Collections.OrderedDictionary<int, Container> Containers = new();
 			readonly HashSet<int> UpdateCategories = new();
 
 			public void Register(int category, GameObject root)

@@ -62,7 +62,7 @@ namespace UI
         protected GameObject mBtnCommonLevel;
         protected GameObject mBtnBtnSticker;
         private readonly List<int> HeroIDs;
-        private readonly OrderedDictionary<int, List<int>> AllHeroIDs;
+        private readonly GARBEZO.Collections.OrderedDictionary<int, List<int>> AllHeroIDs;
         private LoopScrollTitleContentHelper mHelper;
 
         private void OnAutoLoad()

@@ -1,6 +1,5 @@
 using alteria;
 using Global;
-using Google.Protobuf.Collections;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;

@@ -1,7 +1,6 @@
 using Framework;
 using GameCommon;
 using Cysharp.Threading.Tasks;
-using Google.Protobuf.Collections;
 
 namespace UI
 {

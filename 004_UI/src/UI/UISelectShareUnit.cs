@@ -1,5 +1,4 @@
 using Logic;
-using Google.Protobuf.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -1,5 +1,6 @@
 using Render.Scene;
 using GARBEZO;
+using GameCommon;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;

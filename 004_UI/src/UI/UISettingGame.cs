@@ -1,7 +1,6 @@
 using System.Linq;
 using GameCommon;
 using GameEvent;
-using Google.Protobuf;
 using GARBEZO;
 using GARBEZO.Localization;
 using UnityEngine;

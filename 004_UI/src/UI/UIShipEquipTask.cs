@@ -7,6 +7,7 @@ using Logic;
 using GameEvent;
 using Red;
 using GARBEZO;
+using GameCommon;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;

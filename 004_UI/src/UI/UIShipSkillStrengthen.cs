@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GARBEZO;
+using GameCommon;
 using GARBEZO.Localization;
 
 namespace UI

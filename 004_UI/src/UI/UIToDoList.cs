@@ -8,7 +8,6 @@ using DG.Tweening;
 using GameCommon.Pool;
 using UnityEngine.EventSystems;
 using Cysharp.Threading.Tasks;
-using Google.Protobuf;
 using GameEvent;
 using Logic;
 using GARBEZO;

@@ -8,8 +8,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using GameCommon;
 using GameCommon.Const;
-using Google.Protobuf.Collections;
-using Google.Protobuf.Table;
 using System;
 using Utils;
 

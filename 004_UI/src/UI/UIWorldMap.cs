@@ -279,7 +279,7 @@ namespace UI
                 base.GameObject.SetActive(active);
             }
 
-            public void Refresh(Transform parent, ActivityWonderInfo wonderInfo)
+            public void Refresh(UnityEngine.Transform parent, ActivityWonderInfo wonderInfo)
             {
                 Transform tr = mGo.transform;
                 tr.SetParent(parent, false);

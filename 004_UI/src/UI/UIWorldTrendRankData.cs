@@ -1,5 +1,4 @@
 using Cysharp.Threading.Tasks;
-using Google.Protobuf;
 
 
 using Newtonsoft.Json;
