@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
 using Framework;
-using Google.Protobuf.Collections;
 using Logic;
-using Proto;
-using TableConfig;
 using alteria;
-using DG.Tweening.Plugins;
 using UnityEngine;
 using GameCommon;
 
