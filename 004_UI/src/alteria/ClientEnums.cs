@@ -255,4 +255,13 @@ namespace alteria
         EchoMonster = 82,
         General = 83,
     }
+
+    /// <summary>
+    /// The kind of an IIDVal entry (its Typ). An item is 1, the itemType that the code gives
+    /// EndowItemData for items.
+    /// </summary>
+    public enum DropType
+    {
+        ITEM = 1,
+    }
 }
