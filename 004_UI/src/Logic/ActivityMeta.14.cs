@@ -9,7 +9,6 @@ using Spine;
 using Spine.Unity;
 using GARBEZO;
 using UI;
-using Coffee.UIParticleExtensions;
 using JetBrains.Annotations;
 using UnityEngine;
 using AnimationState = Spine.AnimationState;

@@ -7,7 +7,6 @@ using alteria;
 using UI;
 using GameEvent;
 using Red;
-using UnityEngine.Playables;
 using GameCommon.Activity;
 
 namespace Logic

@@ -4,7 +4,6 @@ using DataModel;
 using GameCommon;
 using GameCommon.Const;
 using GameEvent;
-using Unity.Jobs;
 using UnityEngine;
 using Utils;
 
