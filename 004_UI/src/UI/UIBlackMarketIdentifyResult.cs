@@ -260,7 +260,7 @@ namespace UI
         }
 
 
-        private Tween mTween;
+        private DG.Tweening.Tween mTween;
 
         /// <summary>
         /// Starts a 0.75 second timer, replacing any earlier one, only while CheckAutoIdentify

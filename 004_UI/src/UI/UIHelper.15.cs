@@ -13,7 +13,7 @@ using Cysharp.Threading.Tasks;
 using GARBEZO;
 namespace UI
 {
-    public static class UIHelper
+    public static partial class UIHelper
     {
         #region 子活动排序
 

@@ -25,12 +25,6 @@ namespace UI
     /// </summary>
     public static partial class UIHelper
     {
-        public enum TipsItemType
-        {
-            HighQuality = 0,
-            Locked = 1,
-        }
-
         /// <summary>
         /// Fire-and-forget: the caller cannot await this, so a text may be refilled while an
         /// earlier call is still waiting on a name lookup. Nothing is written to the label until

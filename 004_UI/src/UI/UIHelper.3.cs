@@ -52,9 +52,6 @@ namespace UI
     {
         #region 界面功能
 
-        private static PointerEventData sPointerEventData = null;
-        private static Dictionary<int, string> sHeroSkillDesc = new Dictionary<int, string>();
-        private static Dictionary<int, string> sHeroSkillUpDesc = new Dictionary<int, string>();
         public static void ClearCache()
         {
             sHeroSkillDesc.Clear();

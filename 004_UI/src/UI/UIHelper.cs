@@ -30,7 +30,6 @@ using Tmonster.Item;
 using TMPro;
 using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
-using UnityEngine.U2D;
 using Waterfall.PostEffects;
 using MoreMountains.Feedbacks;
 using GARBEZO.UI.Screens;
