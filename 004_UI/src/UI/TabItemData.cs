@@ -2,10 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using alteria;
 using TMPro;
-using Protocol;
 using GameCommon;
 using Logic;
-using Google.Protobuf.Collections;
 
 namespace UI
 {

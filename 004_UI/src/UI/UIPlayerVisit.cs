@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using GARBEZO;
+using GameCommon;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GameEvent;
 using GameState;
-using UI.Web;
 using alteria;
 
 namespace UI

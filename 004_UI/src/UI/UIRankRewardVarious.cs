@@ -4,16 +4,13 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GARBEZO;
-using GARBEZO.Common;
 using GARBEZO.UI;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameEvent;
 using Framework;
-using Google.Protobuf.Collections;
 using Logic;
-using UIDefine;
 using alteria;
 
 namespace UI;

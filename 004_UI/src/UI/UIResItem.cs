@@ -1,12 +1,10 @@
 using Framework;
 using System;
 using alteria;
-using alteria.UI;
-using Framework.Plugin.AT;
 using GameCommon.Const;
 using Logic;
 using GARBEZO;
-using UI.Model;
+using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

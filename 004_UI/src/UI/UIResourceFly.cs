@@ -8,9 +8,6 @@ using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Pool;
 using GameCommon.Cfg;
-using GameCommon.AssetTool;
-using LocalizationModule;
-using Framework.Settings;
 using GameEvent;
 
 namespace UI
@@ -422,7 +419,7 @@ namespace UI
 		/// </summary>
 		private class InstancePool
 		{
-			readonly OrderedDictionary<int, Container> Containers = new();
+			readonly GARBEZO.Collections.OrderedDictionary<int, Container> Containers = new();
 			readonly HashSet<int> UpdateCategories = new();
 
 			public void Register(int category, GameObject root)

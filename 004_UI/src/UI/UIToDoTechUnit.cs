@@ -8,10 +8,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using GameCommon;
 using GameCommon.Const;
-using Google.Protobuf.Collections;
-using Google.Protobuf.Table;
-using GARBEZO.UI.Extension;
-using Logic.TableGen;
 using System;
 using Utils;
 
