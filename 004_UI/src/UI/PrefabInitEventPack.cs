@@ -51,6 +51,11 @@ namespace UI
             }
         }
         
+        public T1 GetBindObject<T1>(GameObject go)
+        {
+            return Temp.TryGetValue(go.GetInstanceID(), out var e) && e is T1 bound ? bound : default;
+        }
+
         public void AddEvent(Action<T, int> onRefreshEvent)
         {
             // Handlers accumulate; adding twice runs both.

@@ -46,6 +46,11 @@ namespace UI
             }
         }
 
+        public T1 GetBindObject<T1>(UnityEngine.GameObject go)
+        {
+            return mTemp.TryGetValue(go.GetInstanceID(), out T outer) && outer is T1 bound ? bound : default;
+        }
+
         public void AddEvent(System.Action<int, T> onRefreshEvent)
         {
             // Handlers accumulate; adding the same delegate twice makes it run twice per refresh.

@@ -13,11 +13,6 @@ namespace UI
 	using UnityEngine;
 	using GameCommon;
 
-	public class UISuggestCommodityData : UIData
-	{
-		public int customerID; //客户的cfgID
-	}
-
 	#region template data
 
 

@@ -5,6 +5,6 @@ namespace UI
     /// </summary>
     public class UISuggestCommodityData : UIData
     {
-        public long customerID;
+        public long customerID; //客户的cfgID
     }
 }
