@@ -1,5 +1,4 @@
 using alteria;
-using GameBoot;
 using GameEvent;
 using System.Collections.Generic;
 using System.Linq;
