@@ -24,8 +24,8 @@ namespace UI
 	/// <summary>
 	/// 点亮成功
 	/// </summary>
-	[Identifier((int)-2105280996)]
-	[UIDescribe("Assets/Res/UI/Prefab/Role/UISuccessLight.prefab", "Window", UILabel.Text_Succeed)]
+	[GameCommon.IdentifierAttribute((int)-2105280996)]
+	[UIDescribeAttribute("Assets/Res/UI/Prefab/Role/UISuccessLight.prefab", "Window", UILabel.Text_Succeed)]
 	public class UISuccessLight : UIBase<UISuccessLightData>
 	{
 		#region members

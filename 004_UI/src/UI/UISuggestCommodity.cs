@@ -25,8 +25,8 @@ namespace UI
 	/// <summary>
 	/// UIOtherCommodity
 	/// </summary>
-	[Identifier((int) 1328501334)]
-	[UIDescribe("Assets/Res/UI/Prefab/Sell/UIOtherCommodity.prefab", "Window", UILabel.TableVending)]
+	[GameCommon.IdentifierAttribute((int) 1328501334)]
+	[UIDescribeAttribute("Assets/Res/UI/Prefab/Sell/UIOtherCommodity.prefab", "Window", UILabel.TableVending)]
 	public class UISuggestCommodity : UIBase<UISuggestCommodityData>
 	{
 		#region members

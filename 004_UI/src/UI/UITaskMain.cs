@@ -19,7 +19,7 @@ namespace UI
 	/// 任务挑战Main
 	/// </summary>
 	[Identifier((int) 309075516)]
-	[UIDescribe("Assets/Res/UI/Prefab/Task/UITaskMain.prefab", "Window", UILabel.MiddleSceneTab)]
+	[UIDescribeAttribute("Assets/Res/UI/Prefab/Task/UITaskMain.prefab", "Window", UILabel.MiddleSceneTab)]
 	public class UITaskMain : UIBase
 	{
 		#region members
