@@ -10,7 +10,7 @@ namespace UI
     /// Daily-news card for the most-kills record; the text template comes from the CNewsText group
     /// chosen by the news entry's cfgId.
     /// </summary>
-    [UINodeDescribe(typeof(NewsController), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerKillMost.prefab")]
+    [UINodeDescribe(typeof(UINewsMiniPlayerKillMost), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerKillMost.prefab")]
     public class UINewsMiniPlayerKillMost : INewsMiniPrefab
     {
         private UnityEngine.GameObject mGoUIPlayerAvatar;

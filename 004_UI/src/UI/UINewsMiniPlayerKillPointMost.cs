@@ -10,7 +10,7 @@ namespace UI
     /// Daily-news card for the top kill score, filled from the "user_id" and "kill_score" content
     /// keys.
     /// </summary>
-    [UINodeDescribe(typeof(NewsController), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerKillPointMost.prefab")]
+    [UINodeDescribe(typeof(UINewsMiniPlayerKillPointMost), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerKillPointMost.prefab")]
     public class UINewsMiniPlayerKillPointMost : INewsMiniPrefab
     {
         private UnityEngine.GameObject mGoUIPlayerAvatar;

@@ -10,7 +10,7 @@ namespace UI
     /// Daily-news card for the highest building level. The level goes into the template as the raw
     /// string, with no parsing or digit grouping.
     /// </summary>
-    [UINodeDescribe(typeof(NewsController), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerLevelMax.prefab")]
+    [UINodeDescribe(typeof(UINewsMiniPlayerLevelMax), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerLevelMax.prefab")]
     public class UINewsMiniPlayerLevelMax : INewsMiniPrefab
     {
         private UnityEngine.GameObject mGoUIPlayerAvatar;

@@ -12,7 +12,7 @@ namespace UI
     /// Daily-news card for a change of leader: the new leader, the player who lost the lead, and
     /// that player's streak in days.
     /// </summary>
-    [UINodeDescribe(typeof(NewsController), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerMoneyLeaderChange.prefab")]
+    [UINodeDescribe(typeof(UINewsMiniPlayerMoneyLeaderChange), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerMoneyLeaderChange.prefab")]
     public class UINewsMiniPlayerMoneyLeaderChange : INewsMiniPrefab
     {
         private UnityEngine.GameObject mGoUIPlayerAvatar;

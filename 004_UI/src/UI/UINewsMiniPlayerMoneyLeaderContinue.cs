@@ -10,7 +10,7 @@ namespace UI
     /// Daily-news card for a leader who has held the spot for a run of days. The day count is
     /// passed through as a string.
     /// </summary>
-    [UINodeDescribe(typeof(NewsController), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerMoneyLeaderContinue.prefab")]
+    [UINodeDescribe(typeof(UINewsMiniPlayerMoneyLeaderContinue), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerMoneyLeaderContinue.prefab")]
     public class UINewsMiniPlayerMoneyLeaderContinue : INewsMiniPrefab
     {
         private UnityEngine.GameObject mGoUIPlayerAvatar;

@@ -12,7 +12,7 @@ namespace UI
     /// Daily-news card for boss-monster kills. Besides the player, it shows a monster name taken
     /// from unit config.
     /// </summary>
-    [UINodeDescribe(typeof(NewsController), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerMonsterKill.prefab")]
+    [UINodeDescribe(typeof(UINewsMiniPlayerMonsterKill), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerMonsterKill.prefab")]
     public class UINewsMiniPlayerMonsterKill : INewsMiniPrefab
     {
         private UnityEngine.GameObject mGoUIPlayerAvatar;

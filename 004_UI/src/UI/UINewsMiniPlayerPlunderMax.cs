@@ -9,7 +9,7 @@ namespace UI
     /// <summary>
     /// Daily-news card for the most plunder, filled from the "coins" key.
     /// </summary>
-    [UINodeDescribe(typeof(NewsController), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerPlunderMax.prefab")]
+    [UINodeDescribe(typeof(UINewsMiniPlayerPlunderMax), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerPlunderMax.prefab")]
     public class UINewsMiniPlayerPlunderMax : INewsMiniPrefab
     {
         private UnityEngine.GameObject mGoUIPlayerAvatar;

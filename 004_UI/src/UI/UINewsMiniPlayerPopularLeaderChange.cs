@@ -12,7 +12,7 @@ namespace UI
     /// Daily-news card for a change in the popularity lead, showing the new leader, the previous
     /// leader, and the previous leader's streak.
     /// </summary>
-    [UINodeDescribe(typeof(NewsController), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerPopularLeaderChange.prefab")]
+    [UINodeDescribe(typeof(UINewsMiniPlayerPopularLeaderChange), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerPopularLeaderChange.prefab")]
     public class UINewsMiniPlayerPopularLeaderChange : INewsMiniPrefab
     {
         private UnityEngine.GameObject mGoUIPlayerAvatar;

@@ -10,7 +10,7 @@ namespace UI
     /// Daily-news card for a popularity leader's streak. The day count is passed to the template
     /// unchanged.
     /// </summary>
-    [UINodeDescribe(typeof(NewsController), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerPopularLeaderContinue.prefab")]
+    [UINodeDescribe(typeof(UINewsMiniPlayerPopularLeaderContinue), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerPopularLeaderContinue.prefab")]
     public class UINewsMiniPlayerPopularLeaderContinue : INewsMiniPrefab
     {
         private UnityEngine.GameObject mGoUIPlayerAvatar;

@@ -9,7 +9,7 @@ namespace UI
     /// <summary>
     /// Daily-news card for the highest popularity, filled from the "popularity_limit" key.
     /// </summary>
-    [UINodeDescribe(typeof(NewsController), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerPopularMost.prefab")]
+    [UINodeDescribe(typeof(UINewsMiniPlayerPopularMost), "Assets/Res/UI/Prefab/News/UINewsMiniPlayerPopularMost.prefab")]
     public class UINewsMiniPlayerPopularMost : INewsMiniPrefab
     {
         private UnityEngine.GameObject mGoUIPlayerAvatar;
