@@ -75,6 +75,12 @@ namespace UI {
             }
         }
 
+        public T1 GetBindObject<T1>(GameObject go)
+        {
+            // Cells are keyed by their transform's instance id, as ProvideData binds them.
+            return mUse.TryGetValue(go.transform.GetInstanceID(), out T e) && e is T1 bound ? bound : default;
+        }
+
         public Type GetPrefabType()
         {
             return typeof(T);

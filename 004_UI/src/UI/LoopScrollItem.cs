@@ -1,4 +1,5 @@
 using System;
+using GARBEZO;
 using UI;
 using UnityEngine;
 using UnityEngine.UI;
