@@ -1,4 +1,3 @@
-using Coffee.UIEffects;
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Cfg;

@@ -8,7 +8,6 @@ using Animancer;
 using Logic;
 using Network;
 using GameCommon;
-using UnityEngine.Playables;
 using GameCommon.Cfg;
 using alteria;
 using GameEvent;

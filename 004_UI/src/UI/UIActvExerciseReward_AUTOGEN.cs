@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.Playables;
 using GARBEZO;
 using GARBEZO.UI;
 using Network;

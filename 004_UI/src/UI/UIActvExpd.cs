@@ -17,7 +17,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
-using LoopScrollRect.Runtime;
 using GARBEZO.Extentions;
 using GameCommon.Cfg;
 using Red;

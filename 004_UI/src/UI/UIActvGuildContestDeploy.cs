@@ -11,7 +11,6 @@ namespace UI
 	using UnityEngine;
 	using UnityEngine.EventSystems;
 	using UnityEngine.UI;
-	using UnityEngine.PostProcessing;
 	using UnityEngine.Rendering;
 	using Type1;
 	using TMPro;

@@ -13,7 +13,6 @@ using GameMaker;
 using Logic.GvGBattle;
 using UnityEngine.Rendering;
 using System.Collections.Generic;
-using LoopScroll;
 using UnityEngine.EventSystems;
 using Game.UI.Module.Common;
 using UnityEngine.Events;

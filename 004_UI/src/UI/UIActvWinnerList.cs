@@ -19,7 +19,6 @@ using GARBEZO.UI;
 using Color = UnityEngine.Color;
 using Random = UnityEngine.Random;
 using EventTriggerType = GARBEZO.EventTriggerType;
-using UnityEngine.Playables;
 
 
 namespace UI

@@ -4,7 +4,6 @@ using Logic;
 using GARBEZO;
 using GARBEZO.UI;
 using GARBEZO.UI.TableView;
-using Sirenix.OdinInspector;
 using GameCommon.Cfg;
 using ClientText;
 using Sirenix.Utilities;

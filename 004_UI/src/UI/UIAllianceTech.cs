@@ -10,7 +10,6 @@ using GARBEZO;
 using alteria;
 using GameEvent;
 using GameCommon;
-using Sirenix.OdinInspector;
 using MoreMountains.Feedbacks;
 using TGS;
 using UnityEngine.Events;

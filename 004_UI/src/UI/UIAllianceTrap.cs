@@ -27,7 +27,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GARBEZO.Table;
 using Facebook.Unity;
-using GARBEZO.UI.LoopScroll;
 using GameBoot;
 using GameCommon.Endow;
 using TGS;

@@ -6,7 +6,6 @@ using alteria;
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Cfg;
-using LoopScroll;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;

@@ -11,7 +11,6 @@ using GameCommon.Cfg;
 using HedgehogTeam.EasyTouch;
 using GARBEZO.UI;
 using UnityEngine.EventSystems;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using Logic;
 

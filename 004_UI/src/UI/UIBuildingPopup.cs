@@ -7,7 +7,6 @@ using BehaviorDesigner.Runtime.Tasks.Guide;
 using alteria;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using EventID;
 using Cysharp.Threading.Tasks;
 using Entity.Player;

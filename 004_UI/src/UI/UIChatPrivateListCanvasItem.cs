@@ -5,7 +5,6 @@ using Logic;
 using GARBEZO.UI;
 using TXLib;
 using UnityEngine;
-using UnityEngine.PlayerLoop;
 using Object = System.Object;
 
 namespace UI

@@ -3,7 +3,6 @@ using UnityEngine.Events;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
 using DG.Tweening;
-using UnityEngine.TextCore.Text;
 using Spine.Unity;
 using System;
 using UnityEngine.EventSystems;

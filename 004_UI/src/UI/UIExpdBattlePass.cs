@@ -15,7 +15,6 @@ using GARBEZO.UI;
 using Triangle;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.TextCore;
 using UnityEngine.UI;
 using DG.Tweening;
 using Random = UnityEngine.Random;

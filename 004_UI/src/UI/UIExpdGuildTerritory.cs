@@ -18,13 +18,11 @@ using GARBEZO;
 using GARBEZO.Exceptions;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UIElements;
 using UnityEngine.EventSystems;
 using alteria;
 using GameCommon;
 using GameCommon.Const;
 using GameCommon.Pool;
-using LoopScrollRect;
 using UnityEngine;
 using UnityEngine.UI;
 

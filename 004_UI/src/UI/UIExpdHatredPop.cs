@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using alteria;
 using GameCommon.Const;
-using LoopScrollRect;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;

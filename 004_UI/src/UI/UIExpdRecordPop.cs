@@ -15,7 +15,6 @@ using GameCommon.Activity;
 using Logic;
 using GameEvent;
 using TGS;
-using LoopScrollRect;
 
 namespace UI
 {

@@ -16,7 +16,6 @@ using GameEvent;
 using TGS;
 using GARBEZO.UI;
 using Map;
-using LoopScrollRect;
 
 namespace UI
 {

@@ -8,7 +8,6 @@ using GameCommon.Cfg;
 using System.Collections.Generic;
 using Game.Extensions;
 using Logic;
-using Sirenix.OdinInspector;
 using Red;
 
 namespace UI

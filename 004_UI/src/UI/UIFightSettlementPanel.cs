@@ -8,7 +8,6 @@ using GameCommon.Hero;
 using GameCommon.HeroZoo.Hub;
 using GameEvent;
 using Logic;
-using LoopScrollRect;
 using GARBEZO;
 //UI代码自动生成工具导出，请勿轻易直接修改
 namespace UI

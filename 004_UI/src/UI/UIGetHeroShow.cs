@@ -21,8 +21,6 @@ using UnityEngine.UI;
 using LT.Framework;
 using LT.Framework.Tools;
 using OurTeaGames;
-using UnityEngine.UIElements;
-using static EasyTouch;
 using GameEvent;
 using GameCommon.Mafia;
 using GameCommon.Endow;

@@ -2,7 +2,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using Logic;
 using UI.LoopParam;
-using UI.LoopScrollRect;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using static LogicProto;

@@ -15,7 +15,6 @@ using GameCommon.Trade;
 using GameVoice;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using DG.Tweening;
 using UnityEngine.UI;
 

@@ -18,7 +18,6 @@ using Google.Android.PerformanceTuner;
 using HedgehogTeam.EasyTouch;
 using MoreMountains.Feedbacks;
 using Newtonsoft.Json.Utilities;
-using Sirenix.OdinInspector;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.PluginEx;

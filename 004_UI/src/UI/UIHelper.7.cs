@@ -9,7 +9,6 @@ using GARBEZO.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
-using UnityEngine.Playables;
 using Protobuf;
 using UI.Skill;
 using GameCommon.Cfg;

@@ -1,5 +1,4 @@
 using Framework.Cache;
-using LoopScrollRect;
 using System;
 using System.Collections.Generic;
 using GameCommon.Cfg;

@@ -17,7 +17,6 @@ using UnityEngine.Pool;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 using SceneLoader;
-using UnityEngine.Playables;
 using GARBEZO.UI.Screens;
 using AudioManager = AudioManager;
 using UI;

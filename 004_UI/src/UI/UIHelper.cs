@@ -18,7 +18,6 @@ using DG.Tweening;
 using Drawing;
 using GameCommon.Cfg;
 using GameCommon.Palace;
-using LoopScroll;
 using Logic;
 using qoraFrame;
 using Spine.Unity;

@@ -12,7 +12,6 @@ namespace UI
     using GameCommon;
     using GARBEZO.UI;
     using GARBEZO.Localization;
-    using UnityEngine.UIElements;
     using Button = UnityEngine.UI.Button;
     using Canvas = UnityEngine.Canvas;
     using Image = UnityEngine.UI.Image;
@@ -22,7 +21,6 @@ namespace UI
     using Window = GARBEZO.UI.Window;
     using Animancer;
     using alteria.AutoBattle;
-    using DOTweenPro_DOTweenPro;
     using GameCommon.Cfg;
     using GameCommon.Data;
     using GameCommon.Formation;

@@ -11,7 +11,6 @@ using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UI.LoopParam;
-using UI.LoopScrollRect;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -16,7 +16,6 @@ using GameEvent;
 using GARBEZO.Localization;
 using GameLog;
 using GameMainLogic;
-using LoopScrollRect;
 using TMPro;
 using UnityEngine.Events;
 using Application = UnityEngine.Application;

@@ -15,7 +15,6 @@ using GameCommon;
 using GARBEZO.Localization;
 using GameLog;
 using GameMainLogic;
-using LoopScrollRect;
 using ThreeTierData;
 using TMPro;
 using UnityEngine.Events;

@@ -1,5 +1,4 @@
 using Cinemachine;
-using Coffee.UIParticle;
 using alteria;
 using DarkTonic.MasterAudio;
 using DG.Tweening;
@@ -7,7 +6,6 @@ using Framework;
 using Framework.SDK;
 using GameBoot.Gen;
 using Google.Protobuf.Collections;
-using LoopScrollRect;
 using Sirenix.Utilities;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using alteria;
 using GameCommon;
 using GameEvent;
-using LoopScrollRectExtension;
 using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;

@@ -5,7 +5,6 @@ using GARBEZO.UI;
 using System;
 using System.IO;
 using UnityEngine;
-using LoopScrollRectExtension;
 using UnityEngine.UI;
 using GameCommon.Cfg;
 using alteria;

@@ -23,7 +23,6 @@ using TGS;
 using GameCommon.Endow;
 using static APIGateway.APIGatewayMgr;
 using static BehaviorDesigner.Runtime.BehaviorTree;
-using static BehaviorDesigner.Runtime.Tasks.WaitUntil;
 
 namespace UI
 {
