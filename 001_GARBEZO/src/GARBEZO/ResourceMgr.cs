@@ -266,6 +266,11 @@ namespace GARBEZO
             return LoadArt(owner, assetPath, () => new Material(Shader.Find("Hidden/Blank")));
         }
 
+        public static ShaderVariantCollection LoadShaderVariantCollection(string assetPath)
+        {
+            return LoadArt(null, assetPath, () => new ShaderVariantCollection());
+        }
+
         public static async UniTask<Material> LoadMaterialAsync(Object owner, string assetPath)
         {
             await UniTask.Yield();
