@@ -9,7 +9,7 @@ using GameEvent;
 using Logic;
 using Red;
 using GARBEZO;
-using GARBEZO.Common;
+using static GARBEZO.Common;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;

@@ -16,7 +16,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.Common;
+using static GARBEZO.Common;
 using GARBEZO.Localization;
 using GameCommon.Tools;
 using UnityEngine.SceneManagement;

@@ -14,7 +14,7 @@ using System.Collections.Generic;
 using System.Web;
 using TGS;
 using GARBEZO;
-using GARBEZO.Common;
+using static GARBEZO.Common;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UI.Union;

@@ -11,7 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GARBEZO;
-using GARBEZO.Common;
+using static GARBEZO.Common;
 using GARBEZO.DataStruct;
 using GARBEZO.Editor;
 using GARBEZO.Framework.Common;
