@@ -257,7 +257,7 @@ namespace GameCommon.Numeric
     /// useSeasonNumeric is set.
     /// </summary>
     public static NumericValueDictionary ConvertAffixToNumericValueDictionary(
-      Dictionary<int, long> affixInfo, Dictionary<long, long> attrInfo, bool useSeasonNumeric)
+      this Dictionary<int, long> affixInfo, Dictionary<long, long> attrInfo = null, bool useSeasonNumeric = true)
     {
       HashSet<long> containAttr = new HashSet<long>();
       var allAttrInfo = new Dictionary<long, long>();
