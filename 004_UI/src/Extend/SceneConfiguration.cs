@@ -6,7 +6,6 @@ using GameCommon;
 using static GameCommon.MultiPolygonEdit;
 using GameCommon.Pool;
 using GameCommon.Random;
-using GameCommon.Unit.Utils;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -59,7 +59,7 @@ namespace GameCommon.Numeric
       return NumericRelation.DefendCityAffixIds.Contains(affixId);
     }
 
-    public static bool IsHeroTroopNumericType(long numericType)
+    public static bool IsHeroTroopNumericType(this long numericType)
     {
       numericType = GetParentNumericType(numericType);
       return NumericRelation.HeroTroopAttrs.Contains(numericType);
