@@ -59,7 +59,7 @@ namespace GameCommon.Numeric
       return NumericRelation.DefendCityAffixIds.Contains(affixId);
     }
 
-    public static bool IsHeroTroopNumericType(long numericType)
+    public static bool IsHeroTroopNumericType(this long numericType)
     {
       numericType = GetParentNumericType(numericType);
       return NumericRelation.HeroTroopAttrs.Contains(numericType);
@@ -257,7 +257,7 @@ namespace GameCommon.Numeric
     /// useSeasonNumeric is set.
     /// </summary>
     public static NumericValueDictionary ConvertAffixToNumericValueDictionary(
-      Dictionary<int, long> affixInfo, Dictionary<long, long> attrInfo, bool useSeasonNumeric)
+      this Dictionary<int, long> affixInfo, Dictionary<long, long> attrInfo = null, bool useSeasonNumeric = true)
     {
       HashSet<long> containAttr = new HashSet<long>();
       var allAttrInfo = new Dictionary<long, long>();
