@@ -4,7 +4,6 @@ using GameCommon;
 using GameEvent;
 using Logic;
 using System.Collections.Generic;
-using Triangle;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;

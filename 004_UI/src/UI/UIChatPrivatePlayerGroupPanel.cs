@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using GameCommon;
 using Logic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GARBEZO;
 using GameEvent;

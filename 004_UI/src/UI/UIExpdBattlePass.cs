@@ -12,7 +12,6 @@ using Red;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using Triangle;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

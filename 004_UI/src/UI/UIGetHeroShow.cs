@@ -13,7 +13,6 @@ using Sirenix.Utilities;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using Triangle;
 using Logic;
 using UnityEngine;
 using UnityEngine.EventSystems;
