@@ -84,22 +84,12 @@ namespace Tests.Boot
             }
         }
 
-        static string FindRoot()
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (dir != null && !File.Exists(Path.Combine(dir.FullName, "Game.csproj")))
-            {
-                dir = dir.Parent;
-            }
-            return dir?.FullName ?? throw new InvalidOperationException("project root not found");
-        }
-
         /// <summary>
         /// Starts the stand-in server and points the boot's name service pref at it.
         /// </summary>
         void StartServer(params string[] settings)
         {
-            var project = Path.Combine(FindRoot(), "stubs", "Servers", "Servers.csproj");
+            var project = Path.Combine(Path.GetDirectoryName(Application.dataPath), "stubs", "Servers", "Servers.csproj");
             var info = new ProcessStartInfo("dotnet")
             {
                 RedirectStandardOutput = true,
