@@ -6,7 +6,6 @@ using Cysharp.Text;
 using Game.Extensions;
 using GameCommon.Cfg;
 using GameCommon.Pool;
-using GameCommon.Unit.Def;
 using MapCommon;
 using GARBEZO;
 using UnityEngine;

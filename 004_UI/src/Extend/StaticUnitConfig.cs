@@ -4,7 +4,6 @@ using System.IO;
 using Game.Extensions;
 using GameCommon;
 using GameCommon.Unit;
-using GameCommon.Unit.Def;
 
 namespace Extend
 {

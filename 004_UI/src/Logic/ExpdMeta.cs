@@ -3,13 +3,11 @@ namespace Logic {
     using System.Collections.Generic;
     using System.Linq;
     using GameCommon.Cfg;
-    using Common;
     using alteria;
     using DataModel;
     using GameCommon;
     using GameCommon.Const;
     using GameEvent;
-    using Google.Protobuf;
     using Map;
     using GARBEZO;
     using GARBEZO.Localization;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Animancer;
 using Cysharp.Threading.Tasks;
 using GARBEZO;
-using UI.HeadViewNode;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

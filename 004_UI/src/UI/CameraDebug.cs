@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GameCommon;
 using GameEvent;
-using GameMain;
 using HedgehogTeam.EasyTouch;
 using Render.Scene;
 using GARBEZO;

@@ -1,4 +1,3 @@
-using _ser;
 using alteria;
 using System;
 using System.Collections.Generic;

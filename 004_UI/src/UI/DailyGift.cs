@@ -1,6 +1,5 @@
 using System.Numerics;
 using Logic;
-using Plugin.ScrollList;
 using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;

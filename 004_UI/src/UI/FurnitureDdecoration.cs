@@ -1,11 +1,9 @@
 using Framework;
-using Framework.Unit;
 using GameCommon;
 using System;
 using System.Collections.Generic;
 using GameCommon.Cfg;
 using Logic;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using EasyBuildSystem.Features;
-using GameData;
 using Logic;
 using UnityEngine;
 using UnityEngine.Events;

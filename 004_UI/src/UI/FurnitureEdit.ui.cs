@@ -3,9 +3,7 @@ using UnityEngine.UI;
 using GARBEZO.UI;
 using GARBEZO;
 using alteria;
-using Framework.UI;
 using Logic;
-using GameData;
 using UnityEngine.Events;
 
 namespace UI

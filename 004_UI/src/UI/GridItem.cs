@@ -5,12 +5,9 @@ using Logic;
 using GameCommon;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UIEvent;
 using GameEvent;
-using Misc;
 using System;
 using System.Collections.Generic;
-using GameCommon.Animation;
 
 namespace UI
 {

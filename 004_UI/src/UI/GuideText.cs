@@ -8,7 +8,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 using alteria;
-using _ser;
 
 namespace UI
 {

@@ -1,4 +1,3 @@
-using Config;
 using alteria;
 using DG.Tweening;
 using Framework;

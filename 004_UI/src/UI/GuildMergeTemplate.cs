@@ -4,10 +4,8 @@ using GARBEZO.UI;
 using UnityEngine.UI;
 using GameEvent;
 using Logic;
-using Misc;
 using System.Collections.Generic;
 using GameCommon;
-using GameCommon.Proto.Common;
 
 namespace UI
 {

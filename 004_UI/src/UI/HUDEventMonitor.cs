@@ -4,7 +4,6 @@ using GameEvent;
 using GARBEZO;
 using GARBEZO.Localization;
 using UI;
-using UI.Map;
 using UnityEngine;
 
 namespace UI

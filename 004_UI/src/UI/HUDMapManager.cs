@@ -4,7 +4,6 @@ using GameCommon.Const;
 using GameCommon.Pool;
 using GameEvent;
 using Map;
-using Map.IntelligenceSystem;
 using Render.Scene;
 using GARBEZO;
 

@@ -1,7 +1,6 @@
 using System;
 using GameCommon.Pool;
 using Map;
-using Map.IntelligenceSystem;
 using Render.Scene;
 using GARBEZO;
 

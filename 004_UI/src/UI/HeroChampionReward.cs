@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using GameCommon;
 using GameEvent;
 using Logic;
-using Misc;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

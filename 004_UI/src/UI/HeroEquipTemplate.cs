@@ -1,5 +1,4 @@
 using System;
-using _ser;
 using GameCommon;
 using GameCommon.Hero;
 using Logic;
@@ -7,10 +6,8 @@ using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;
 using alteria;
-using GLib.Models;
 using GameCommon.Cfg;
 using GameEvent;
-using Logic.Activity;
 using GARBEZO.Localization;
 
 namespace UI

@@ -4,7 +4,6 @@ namespace UI
     using UnityEngine;
     using UnityEngine.UI;
     using UnityEngine.EventSystems;
-    using _ser;
     using alteria;
     using GARBEZO.UI;
 

@@ -6,7 +6,6 @@ using Logic;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UI.Bag;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using Logic;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UI.Bag;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

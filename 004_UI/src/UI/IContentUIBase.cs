@@ -2,7 +2,6 @@ namespace UI{
     using alteria;
     using TGS.Chat;
     using TMPro;
-    using UIExpression;
     using UnityEngine;
     using UnityEngine.EventSystems;
     using UnityEngine.UI;

@@ -2,14 +2,11 @@ using UnityEngine;
 
 namespace UI{
     using Framework;
-    using Framework.Sound;
     using GameCommon;
-    using GARBEZO.DataModel;
     using alteria;
     using MongoDB.Bson;
     using UnityEngine;
     using UnityEngine.UI;
-    using Utils;
     
     internal interface IUserDefineContentUIBase
     {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UIUtils;
 using Logic;
 using GameCommon;
 using GameCommon.Cfg;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameLogic.GamePlayer.Army;
 using GARBEZO;
 using UnityEngine;
 using UnityEngine.Rendering.Universal;

@@ -8,7 +8,6 @@ using Logic;
 using System.Collections.Generic;
 using GARBEZO;
 using GARBEZO.UI;
-using UI.Comm;
 using UnityEngine;
 using UnityEngine.UI;
 

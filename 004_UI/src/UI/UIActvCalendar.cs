@@ -1,4 +1,3 @@
-using Analyzer;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;

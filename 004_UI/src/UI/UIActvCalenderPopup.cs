@@ -3,12 +3,10 @@ using GameCommon.Cfg;
 using GameCommon.Activity;
 using GameEvent;
 using Logic;
-using GameApp;
 using UnityEngine;
 using GARBEZO;
 using GameCommon;
 using GARBEZO.UI;
-using GARBEZO.UI.Loop;
 using UnityEngine.UI;
 
 namespace UI

@@ -1,5 +1,4 @@
 using Logic;
-using GameApp;
 using UnityEngine;
 using GARBEZO;
 using GARBEZO.Localization;

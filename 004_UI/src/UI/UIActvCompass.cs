@@ -3,11 +3,9 @@ using alteria;
 using GameCommon;
 using Logic;
 using UnityEngine;
-using GameApp;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.UI.Loop;
 
 namespace UI
 {

@@ -1,14 +1,11 @@
-using Config;
 using alteria;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using Framework;
 using GameCommon;
 using Logic;
-using Protocol;
 using System.Collections.Generic;
 using GARBEZO;
-using UI.SceneLogic;
 using UnityEngine;
 
 namespace UI

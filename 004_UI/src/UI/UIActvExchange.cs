@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Carrot;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;

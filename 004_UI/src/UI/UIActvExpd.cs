@@ -4,10 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Cysharp.Threading.Tasks;
 using GameCommon;
-using GameConfig;
 using GameEvent;
-using Google.Protobuf;
-using Google.Protobuf.Collections;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;
@@ -17,11 +14,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
-using GARBEZO.Extentions;
 using GameCommon.Cfg;
 using Red;
 using alteria;
-using GameCommon.SysPrompt;
 namespace UI
 {
     [Identifier(610705802)]

@@ -1,17 +1,12 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine.Events;
-using GameBoot;
-using GameCommon.Fsm;
 using GameEvent;
-using GameCommon.Fsm.Param;
 using GameCommon.Hero;
 using UnityEngine;
 using UnityEngine.UI;
-using UI.Map;
 using FC = FixTable.FixTableMgr;
 using TIE = EnumMapping.IntEnum.T;
-using FixTable;
 using UnityEngine.EventSystems;
 using GARBEZO;
 using GARBEZO.UI;

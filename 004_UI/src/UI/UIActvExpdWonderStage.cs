@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using GameCfg;
 using GameCommon;
 using GameCommon.Cfg;
 using Logic;

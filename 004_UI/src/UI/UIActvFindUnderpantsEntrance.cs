@@ -7,7 +7,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using Logic;
 using GARBEZO.UI;
-using UI.Common;
 
 namespace UI
 {

@@ -6,13 +6,11 @@ namespace UI
 	using GARBEZO;
 	using GARBEZO.Localization;
 	using GARBEZO.UI;
-	using UIComponents.ChatForFrameWork;
 	using Logic;
 	using UnityEngine;
 	using UnityEngine.EventSystems;
 	using UnityEngine.UI;
 	using UnityEngine.Rendering;
-	using Type1;
 	using TMPro;
 	using alteria;
 	public partial class UIActvGuildContestDeploy

@@ -6,23 +6,17 @@ namespace UI
 	using GARBEZO;
 	using GARBEZO.Localization;
 	using GARBEZO.UI;
-	using UIComponents.ChatForFrameWork;
 	using Logic;
 	using UnityEngine;
 	using UnityEngine.EventSystems;
 	using UnityEngine.UI;
 	using UnityEngine.Rendering;
-	using Type1;
 	using TMPro;
 	using alteria;
 	using System;
 	using System.Linq;
-	using ezudp;
-	using excel2bin;
-	using excelstruct;
 	using MongoDB.Bson;
 	using Network;
-	using UI.Common;
 	
 	[Identifier(1356639146)]
 	[UIDescribeAttribute("Assets/Res/UI/Prefab/ActvGuildContest/UIActvGuildContestDeploy.prefab", "Window", UILabel.None)]

@@ -9,12 +9,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using UI;
 using UnityEngine.EventSystems;
-using GameResource;
 using GameCommon.Cfg;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;
-using Framework.Resource;
 
 namespace UI
 {

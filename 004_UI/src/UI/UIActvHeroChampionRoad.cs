@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Google.Protobuf.Collections;
 using GameCommon;
 using GARBEZO;
 using GameCommon.Cfg;

@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
-using DelegateUtility;
 using GameCommon;
 using GameCommon.Cfg;
 using System.Linq;
 using GameCommon.Hero;
 using GameEvent;
-using GameLogic;
 using Logic;
 using Red;
 using GARBEZO;
 using GARBEZO.UI;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -10,7 +10,6 @@ using System.Threading;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UI.Endow;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,22 +1,18 @@
 using System.Collections.Generic;
 using alteria;
-using Framework.Resource;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
-using GameCommon.EditorGenerate.Localization;
 using GameCommon.Endow;
 using GameEvent;
 using Logic;
 using Red;
-using Service;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;
-using TGS.Network;
 
 namespace UI
 {

@@ -1,7 +1,5 @@
-using CSProto;
 using alteria;
 using DG.Tweening;
-using Framework.FixedPoint;
 using GameCommon;
 using GameCommon.Activity;
 using GameCommon.Cfg;
@@ -13,7 +11,6 @@ using System.Linq;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UICommon;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

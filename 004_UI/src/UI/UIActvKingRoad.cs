@@ -1,11 +1,9 @@
-using Activity;
 using alteria;
 using GameCommon;
 using GameCommon.Activity;
 using GameCommon.Cfg;
 using GameCommon.Pool;
 using GameEvent;
-using GameResource;
 using Logic;
 using Services.Effect;
 using System;

@@ -1,11 +1,9 @@
-using Carrot;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using Logic;
 using Tools;
 using GARBEZO;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using GameCommon;
 using GameCommon.Activity;
 using GameCommon.Cfg;
 using GameEvent;
-using Hotfix.Manager.Window;
 using Logic;
 using Red;
 using GARBEZO;

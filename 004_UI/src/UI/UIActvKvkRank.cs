@@ -4,7 +4,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameEvent;
-using GameEvent.EventArg;
 using Logic;
 using GARBEZO;
 using GARBEZO.Localization;

@@ -15,8 +15,6 @@ namespace UI
     using GameCommon.Endow;
     using GARBEZO;
     using GARBEZO.Localization;
-    using GARBEZO.UGUI;
-    using Utils;
 
     [Identifier(1758198822)]
     [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvLogin.prefab", "Window", UILabel.None)]

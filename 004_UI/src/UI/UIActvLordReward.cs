@@ -11,7 +11,6 @@ namespace UI
     using alteria;
     using GARBEZO;
     using GARBEZO.Localization;
-    using GARBEZO.UGUI;
 
     /// <summary>
     /// Passes the competition config id that RefreshView looks up; an unknown id leaves the screen

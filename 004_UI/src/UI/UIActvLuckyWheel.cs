@@ -13,8 +13,6 @@ using Red;
 using GARBEZO;
 using GARBEZO.UI;
 using GARBEZO.Localization;
-using UI.FeatureConfig;
-using UI.UIItemTips;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using alteria;
 using GameCommon;
-using GameCommon.Actv;
 using GameCommon.Cfg;
 using GameEvent;
 using Logic;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using alteria;
 using GameCommon;
-using GameCommon.Actv;
 using GameCommon.Cfg;
-using GameCommon.Cfg.actv;
 using GameEvent;
 using GameCommon.Endow;
 using GARBEZO.UI;
@@ -12,7 +10,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Events;
 
-using GameCommon.Battle.SpecificMap;
 using Logic;
 using GARBEZO;
 using GARBEZO.Localization;

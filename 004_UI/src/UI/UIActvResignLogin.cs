@@ -7,8 +7,6 @@ using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Define;
-using GameMainLogic;
 using static Define.ConfigGate;
 
 //BEGIN MANUAL

@@ -13,7 +13,6 @@ using Red;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.UI.Widget;
 using UIWidgetContainer = UI.UIWidgetContainer;
 using Vector3 = UnityEngine.Vector3;
 using Utils;

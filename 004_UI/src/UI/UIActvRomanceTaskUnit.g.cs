@@ -4,17 +4,11 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.GameCore.Localization;
 using Cysharp.Threading.Tasks;
-using PathologicalGames;
 using Framework;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.TD;
-using GameCommon.Test;
 using Logic;
-using War;
-using WorldMap;
 
 namespace UI
 {

@@ -9,7 +9,6 @@ using GameCommon.Endow;
 using GameEvent;
 using Logic;
 using Red;
-using RedPuppet;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;

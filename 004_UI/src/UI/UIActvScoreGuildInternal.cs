@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameCore;
 using GameEvent;
 using GameCommon.Cfg;
 using alteria;

@@ -1,4 +1,3 @@
-using GameCore;
 using GameEvent;
 using GameCommon.Cfg;
 using Logic;

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameCore;
 using GameEvent;
 using GameCommon.Cfg;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UI.Binder;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

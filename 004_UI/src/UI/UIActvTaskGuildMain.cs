@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GARBEZO;
-using TTT;
 
 /************************************
  * 脚本由程序生成脚本自动生成，不要手动修改；

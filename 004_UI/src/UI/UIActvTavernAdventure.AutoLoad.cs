@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using GARBEZO;
-using GARBEZO.UGUI;
 using GARBEZO.UI;
 using UI;
 namespace UI

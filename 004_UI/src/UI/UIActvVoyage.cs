@@ -17,7 +17,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Red;
 using GARBEZO;
-using GARBEZO.Extensions;
 using Tween;
 using GARBEZO.UI;
 using UnityEngine;
@@ -25,7 +24,6 @@ using UnityEngine.EventSystems;
 using UIHelper = UI.UIHelper;
 using EventTriggerType = GARBEZO.EventTriggerType;
 using GARBEZO.Localization;
-using Cfg.EnumDefine;
 
 namespace UI
 {

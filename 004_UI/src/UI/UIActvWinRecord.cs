@@ -6,7 +6,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GARBEZO;
-using UnityUIExtensions;
 using DG.Tweening;
 using UI;
 using alteria;

@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GARBEZO;
 using GARBEZO.Localization;
-using UnityUIExtensions;
 using DG.Tweening;
 using UI;
 using alteria;

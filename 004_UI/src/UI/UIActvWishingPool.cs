@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using GameCommon;
 using GameEvent;
-using GameEvent.Helper;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
 using GameEvent;
-using Google.Protobuf.Collections;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;

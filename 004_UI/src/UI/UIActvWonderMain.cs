@@ -8,16 +8,13 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using GameCommon;
-using GameCommon.Common;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Endow;
 using GameEvent;
 using Logic;
-using Net;
 using Red;
 using alteria;
-using Google.Protobuf;
 using Facebook.Unity;
 using Firebase.Analytics;
 

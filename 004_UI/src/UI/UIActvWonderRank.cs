@@ -9,13 +9,10 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using GameCommon;
-using GameCommon.Common;
 using GameCommon.Cfg;
 using GameEvent;
 using Logic;
-using Net;
 using alteria;
-using Google.Protobuf;
 using Facebook.Unity;
 using Firebase.Analytics;
 

@@ -4,7 +4,6 @@ namespace UI
     using UnityEngine.UI;
     using GARBEZO;
     using GARBEZO.UI;
-    using GARBEZO.Res;
     using System;
     using System.Collections.Generic;
     using DG.Tweening;
@@ -14,7 +13,6 @@ namespace UI
     using System.Linq;
     using GameCommon;
     using GameCommon.Endow;
-    using GameCommon.Serialize;
     using GARBEZO.Localization;
     using alteria;
     

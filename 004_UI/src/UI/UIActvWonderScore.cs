@@ -3,7 +3,6 @@ namespace UI
     using GameEvent;
     using GARBEZO;
     using GARBEZO.UI;
-    using GARBEZO.Res;
     using UnityEngine;
     using UnityEngine.UI;
     using DG.Tweening;
@@ -16,8 +15,6 @@ namespace UI
     using GameCommon;
     using GameCommon.Cfg;
     using GameCommon.Activity;
-    using GameCommon.Serialize;
-    using Main;
     using GARBEZO.Localization;
     using alteria;
 

@@ -8,7 +8,6 @@ using Logic;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UI.Recharge;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.EventSystems;

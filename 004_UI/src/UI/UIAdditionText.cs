@@ -1,12 +1,10 @@
 using UnityEngine;
 using GARBEZO.UI;
 using GARBEZO;
-using GARBEZO.UI.Extensions;
 using GARBEZO.Localization;
 using GameCommon;
 using GameCommon.Const;
 using GameCommon.Cfg;
-using GARBEZO.Pool;
 
 namespace UI
 {

@@ -2,7 +2,6 @@ using System.Dynamic;
 using System.Threading;
 using Cysharp.Threading.Tasks;
 using Logic;
-using NewTgs.Core;
 using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;

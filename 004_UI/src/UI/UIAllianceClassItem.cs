@@ -4,7 +4,6 @@ using alteria;
 using DG.Tweening;
 using GameCommon;
 using GameEvent;
-using GameEvent.RedPoint;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;

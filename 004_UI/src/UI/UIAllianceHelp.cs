@@ -4,7 +4,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
 using Cysharp.Threading.Tasks;
-using cspd;
 using alteria;
 using Logic;
 using GARBEZO.Localization;
@@ -13,8 +12,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UI;
 using GARBEZO;
-using GARBEZO.EventTriggers;
-using GARBEZO.IO;
 using GARBEZO.UI;
 using EventTriggerType = GARBEZO.EventTriggerType;
 

@@ -2,7 +2,6 @@ using System;
 using GameCommon;
 using GameCommon.Cfg;
 using Cysharp.Threading.Tasks;
-using cspd;
 using alteria;
 using Logic;
 using GARBEZO.Localization;
@@ -11,8 +10,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UI;
 using GARBEZO;
-using GARBEZO.EventTriggers;
-using GARBEZO.IO;
 using GARBEZO.UI;
 using EventTriggerType = GARBEZO.EventTriggerType;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
-using cspd;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;

@@ -6,7 +6,6 @@
 
 using GameCommon.Cfg;
 using alteria;
-using Framework.Config;
 using GameCommon;
 using GARBEZO;
 using GARBEZO.UI;

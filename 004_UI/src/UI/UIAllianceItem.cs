@@ -1,6 +1,5 @@
 using GameCommon.Cfg;
 using alteria;
-using Framework.Config;
 using GameCommon;
 using Logic;
 using GARBEZO;

@@ -9,7 +9,6 @@ using alteria;
 using GameCommon;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UI.Component;
 using UnityEngine;
 
 namespace UI

@@ -11,7 +11,6 @@ namespace UI
     using GARBEZO.UI;
     using GameCommon;
     using GameCommon.Const;
-    using Common;
     using alteria;
     using GARBEZO.Localization;
     using GameEvent;

@@ -6,7 +6,6 @@ namespace UI
     using UnityEngine;
     using GARBEZO;
     using GARBEZO.UI;
-    using GARBEZO.Communication;
     using UnityEngine.EventSystems;
     using alteria;
     using Cysharp.Threading.Tasks;
@@ -15,7 +14,6 @@ namespace UI
     using GameCommon.Const;
     using Logic;
     using GameEvent;
-    using Utils;
 
     /// <summary>
     /// Inputs for the member pop-up: the member, where to anchor it and whether they belong to

@@ -2,7 +2,6 @@ namespace UI
 {
     using System.Collections.Generic;
     using System.Linq;
-    using Const;
     using Logic;
     using ClientText;
     using GameCommon.Cfg;

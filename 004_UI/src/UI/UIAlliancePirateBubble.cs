@@ -1,5 +1,4 @@
 using UnityEngine;
-using UIEx;
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
 using GameCommon;

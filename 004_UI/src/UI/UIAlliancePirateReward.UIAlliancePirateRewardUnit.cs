@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UIEx;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

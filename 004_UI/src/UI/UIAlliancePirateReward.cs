@@ -3,7 +3,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using Red;
 using System.Collections.Generic;
-using UIEx;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -12,7 +11,6 @@ using UnityEngine;
 using GARBEZO.UI;
 using GARBEZO;
 using GARBEZO.Localization;
-using Google.Protobuf.Collections;
 
 namespace UI
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
 using TMPro;
-using UIUtils;
 using GARBEZO;
 using GameCommon;
 using Logic;
@@ -13,8 +12,6 @@ using Timer = Logic.Timer;
 using Localization = GARBEZO.Localization;
 using GARBEZO.Localization;
 using System;
-using CSUtility.Support;
-using Google.Protobuf.Collections;
 
 namespace UI
 {

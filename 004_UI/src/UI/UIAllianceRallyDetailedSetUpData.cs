@@ -1,7 +1,6 @@
 using UnityEngine.UI;
 using UnityEngine;
 using TMPro;
-using UIUtils;
 using GARBEZO;
 using GameCommon;
 using Logic;

@@ -3,13 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameCommon;
-using GameCommon.Controls;
 using GameCommon.Cfg;
-using GameCommon.Data;
-using GameCommon.Scheme;
 using Logic;
-using UI.Control;
-using UI.Template.ModelShow;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -18,7 +13,6 @@ using GARBEZO;
 using GARBEZO.UI;
 using static GARBEZO.Common;
 using GARBEZO.Localization;
-using GameCommon.Tools;
 using UnityEngine.SceneManagement;
 
 namespace UI

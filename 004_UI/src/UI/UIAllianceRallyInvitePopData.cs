@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
 using TMPro;
-using UIUtils;
 using GARBEZO;
 using GameCommon;
 using Logic;
@@ -11,7 +10,6 @@ using alteria;
 using GARBEZO.Localization;
 using Localization=GARBEZO.Localization.LocalizationMgr;
 using GARBEZO.UI;
-using Logic.Core;
 
 namespace UI
 {

@@ -3,7 +3,6 @@ namespace UI
     using System.Collections.Generic;
     using GameCommon;
     using GameCommon.Const;
-    using GameMain;
     using GARBEZO.UI;
     using UnityEngine;
     using UnityEngine.EventSystems;

@@ -5,7 +5,6 @@ namespace UI
     using GameCommon;
     using GameCommon.Cfg;
     using System.Linq;
-    using Const;
     using GameEvent;
     using GARBEZO.UI;
     using UnityEngine;

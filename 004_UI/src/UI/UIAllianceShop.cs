@@ -12,7 +12,6 @@ namespace UI
   using GameCommon;
   using GameCommon.Cfg;
   using GameEvent;
-  using UI.Utils;
   using UnityEngine.Rendering;
   using Logic;
 

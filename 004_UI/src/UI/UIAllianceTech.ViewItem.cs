@@ -3,7 +3,6 @@ using UnityEngine;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UI.TableView;
 using GameCommon.Cfg;
 using ClientText;
 using Sirenix.Utilities;

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using GARBEZO.UI;
-using GARBEZO.UI.TableView;
 using Logic;
 using GARBEZO;
 using alteria;

@@ -1,5 +1,4 @@
 using System;
-using Cfg;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;

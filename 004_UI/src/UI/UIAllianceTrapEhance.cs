@@ -1,5 +1,3 @@
-using Cfg;
-using Common;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;

@@ -14,7 +14,6 @@ using GameCommon.Endow;
 using alteria;
 using Logic;
 using GameCommon;
-using GameCommon.Chat;
 
 namespace UI
 {

@@ -17,7 +17,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utils;
-using Utils.ObjectPool;
 using Utils.Spine;
 using EventTriggerType = GARBEZO.EventTriggerType;
 

@@ -6,7 +6,6 @@ using UnityEngine;
 using UI;
 using alteria;
 using GameEvent;
-using AssetCommon;
 using GameCommon;
 using GARBEZO.UI;
 using UnityEngine.EventSystems;

@@ -5,7 +5,6 @@ using UnityEngine;
 using UI;
 using alteria;
 using GameEvent;
-using AssetCommon;
 using GameCommon;
 using GameCommon.Cfg;
 using HedgehogTeam.EasyTouch;

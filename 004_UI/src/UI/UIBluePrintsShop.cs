@@ -8,7 +8,6 @@ using GameEvent;
 using Logic;
 using alteria;
 using GARBEZO;
-using GARBEZO.Extensions;
 using GARBEZO.Localization;
 using TGS;
 using GARBEZO.UI;

@@ -7,7 +7,6 @@ using UnityEngine;
 using UI;
 using alteria;
 using GameEvent;
-using AssetCommon;
 using GameCommon;
 using GameCommon.Cfg;
 using GARBEZO.UI;

@@ -2,7 +2,6 @@ using Animancer;
 using DG.Tweening;
 using GameCommon;
 using GameCommon.Cfg;
-using Google.Protobuf;
 using GameEvent;
 using Logic;
 using GARBEZO;
@@ -10,7 +9,6 @@ using GARBEZO.UI;
 using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using GARBEZO.Extensions;
 using JetBrains.Annotations;
 
 namespace UI

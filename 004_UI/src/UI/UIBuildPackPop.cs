@@ -7,7 +7,6 @@ using HotFix;
 using Logic;
 using System.Collections.Generic;
 using GARBEZO;
-using GARBEZO.DI;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UI;

@@ -5,7 +5,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameEvent;
-using GameFramework;
 using Logic;
 using Sirenix.Utilities;
 using Services.Effect;

@@ -5,7 +5,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using alteria;
 using GameCommon.Endow;
-using GameFramework;
 using Logic;
 using GARBEZO;
 using GARBEZO.Localization;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
-using UIDefine;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;

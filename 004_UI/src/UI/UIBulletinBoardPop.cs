@@ -7,7 +7,6 @@ using UnityEngine.Events;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
-using GameUtility.Lang;
 
 namespace UI
 {

@@ -6,17 +6,10 @@ using GARBEZO;
 using Framework;
 using GameEvent;
 using UnityEngine.UI;
-using GARBEZO.UIHelper;
-using Framework.Config;
-using Framework.Localization;
 using UnityEngine.EventSystems;
 using Red;
 using GameCommon.Const;
 using TMPro;
-using GARBEZO.Binding;
-using Config.Table.Sound;
-using ClientSystem;
-using GARBEZO.UIAnimation;
 using Logic;
 
 

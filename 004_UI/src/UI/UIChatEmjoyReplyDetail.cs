@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using GameCommon;
-using GameConst;
 using GameEvent;
-using GameMain;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using alteria;
-using GameBoot;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;

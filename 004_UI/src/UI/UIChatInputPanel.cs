@@ -1,7 +1,5 @@
 using alteria;
 using DG.Tweening;
-using Framework.Logic;
-using GameBoot;
 using GameCommon;
 using GameEvent;
 using Logic;

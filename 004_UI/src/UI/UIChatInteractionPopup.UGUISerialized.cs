@@ -1,5 +1,4 @@
 using Framework;
-using Framework.UI;
 using GARBEZO;
 
 namespace UI {

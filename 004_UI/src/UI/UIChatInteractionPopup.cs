@@ -1,7 +1,6 @@
 using Cysharp.Threading.Tasks;
 using UnityEngine;
 using Framework;
-using Framework.UI;
 using Const = GameCommon.Const;
 using GARBEZO;
 using Utils;

@@ -4,7 +4,6 @@ using Cysharp.Threading.Tasks;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
-using Google.Protobuf;
 using Logic;
 using Newtonsoft.Json;
 using GARBEZO;

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using GameEvent;
 using Cysharp.Threading.Tasks;
 using GameCommon;
-using Light.GuideSystem;
 using Logic;
 using TGS.Chat;
 using UnityEngine;

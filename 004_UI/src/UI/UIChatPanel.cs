@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
-using Framework.Logic;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;

@@ -4,7 +4,6 @@ using GameEvent;
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using Logic;
-using MessageID;
 using TGS.Chat;
 using UnityEngine;
 using UnityEngine.UI;

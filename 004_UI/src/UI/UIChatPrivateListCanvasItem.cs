@@ -3,7 +3,6 @@ using System.Runtime.InteropServices.ComTypes;
 using GameCommon;
 using Logic;
 using GARBEZO.UI;
-using TXLib;
 using UnityEngine;
 using Object = System.Object;
 

@@ -3,21 +3,12 @@ using GameEvent;
 using Logic;
 using System.Collections.Generic;
 using System;
-using ClientSystem;
-using Framework.Config;
-using Framework.Localization;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UIAnimation;
-using GARBEZO.UIHelper;
 using UnityEngine;
 using UnityEngine.UI;
-using GameModel.Configuration;
 using System.Threading;
 using UnityEngine.EventSystems;
-using Config.Table.Sound;
-using Config.Table.UI;
-using PartySystem;
 using TMPro;
 
 

@@ -4,7 +4,6 @@ using GARBEZO;
 using GARBEZO.UI;
 using TGS;
 using TMPro;
-using UI.Cfg;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Framework.Logic;
 using GameCommon;
 using GameCommon.Cfg;
 using Logic;

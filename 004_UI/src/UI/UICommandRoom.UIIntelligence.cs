@@ -14,13 +14,11 @@ using Cinemachine;
 using DG.Tweening;
 using GameCommon.Pool;
 using GameEvent;
-using Map.UIWidgets;
 using Red;
 using GARBEZO;
 using GARBEZO.Localization;
 using Cysharp.Threading.Tasks;
 using System.Linq;
-using Google.Protobuf.Collections;
 using Map;
 using Utils;
 

@@ -3,7 +3,6 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Feval;
 using Cysharp.Threading.Tasks;
 using alteria;
 using Logic;

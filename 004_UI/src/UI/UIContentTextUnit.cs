@@ -1,6 +1,5 @@
 using UI;
 using GARBEZO.UI;
-using UIWidgets;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

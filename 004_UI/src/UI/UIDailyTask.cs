@@ -13,10 +13,8 @@ using GameCommon.Cfg;
 using Logic;
 using UnityEngine.EventSystems;
 using Object = UnityEngine.Object;
-using GameModule.Utils;
 using GameCommon.Endow;
 using GameEvent;
-using UI.Helper;
 
 using Game.Extensions;
 

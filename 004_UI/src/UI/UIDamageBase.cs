@@ -1,6 +1,5 @@
 using Logic;
 using Map;
-using UI.Map;
 using UnityEngine;
 using Tween;
 

@@ -1,6 +1,5 @@
 using GameCommon;
 using Logic;
-using Logic.Item;
 using System;
 using GARBEZO;
 using GARBEZO.UI;

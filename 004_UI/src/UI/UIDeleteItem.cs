@@ -1,10 +1,7 @@
-using i18n;
 
 namespace UI
 {
-    using Common;
     using Framework;
-    using Cfg;
     using GARBEZO;
     using GARBEZO.UI;
     using GameCommon.Cfg;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using alteria;
 using GameCommon;
-using GameMain.Battle.Global;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;

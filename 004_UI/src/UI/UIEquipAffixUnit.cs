@@ -4,14 +4,12 @@ using Utils;
 namespace UI
 {
 	using Framework;
-	using Cfg;
 	using GARBEZO;
 	using GARBEZO.UI;
 	using UnityEngine;
     using UnityEngine.UI;
     using UnityEngine.EventSystems;
     using Logic;
-    using i18n;
 
     /* Auto Generate By Script
      * WindowType : 

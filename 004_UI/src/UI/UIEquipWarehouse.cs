@@ -5,8 +5,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using Logic;
-using GARBEZO.Audio;
-using UI.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;

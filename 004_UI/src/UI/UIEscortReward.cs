@@ -1,7 +1,6 @@
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
-using GameMain.Battle.Global;
 using Logic;
 using GARBEZO;
 using GARBEZO.Localization;

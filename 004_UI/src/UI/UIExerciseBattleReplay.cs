@@ -11,10 +11,8 @@ using UnityEngine.EventSystems;
 using Object = UnityEngine.Object;
 using System.Threading;
 using Red;
-using SkillPerform;
 using Newtonsoft.Json;
 using static Algorithm.Skill.SkillDesc;
-using Algorithm.Skill;
 
 namespace UI
 {

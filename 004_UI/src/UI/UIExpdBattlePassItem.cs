@@ -1,7 +1,6 @@
 using alteria;
 using System.Collections.Generic;
 using System.Linq;
-using Feature.ActivityKvkBattlePass;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Endow;
@@ -9,7 +8,6 @@ using GameEvent;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UIAutoLoad;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

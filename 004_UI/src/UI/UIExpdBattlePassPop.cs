@@ -1,16 +1,13 @@
 using System.Collections.Generic;
 using alteria;
-using Feature.ActivityKvkBattlePass;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Endow;
 using GameEvent;
-using GameMessageCommonInterface;
 using Logic;
 using Red;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UIAutoLoad;
 using TGS;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -13,7 +13,6 @@ using alteria;
 
 namespace UI
 {
-	using GameBoot;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;

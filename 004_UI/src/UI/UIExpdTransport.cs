@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Map;
 using GARBEZO;
-using GARBEZO.Extensions;
 using alteria;
 using GARBEZO.UI;
 using GARBEZO.Localization;
@@ -22,7 +21,6 @@ using Logic;
 using Red;
 using UI;
 using Utils;
-using BigWorld;
 
 namespace UI
 {

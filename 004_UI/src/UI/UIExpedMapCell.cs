@@ -11,15 +11,10 @@ using GameCommon.Endow;
 using Cysharp.Threading.Tasks;
 using Logic;
 using Map;
-using DisplayKey;
 using alteria;
 using Game.Extensions;
-using Config;
 using GameCommon.Cfg;
-using Stats;
 using GARBEZO;
-using JsonConfig;
-using UI.Expedition;
 
 namespace UI
 {

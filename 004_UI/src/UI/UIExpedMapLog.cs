@@ -13,7 +13,6 @@ namespace UI
 	using GameEvent;
 	using Logic;
 	using Map;
-	using Utils;
 	using alteria;
 	
 	[Identifier(2055612226)]

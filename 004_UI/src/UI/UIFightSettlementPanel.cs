@@ -5,7 +5,6 @@ using GARBEZO.UI;
 using GARBEZO.Localization;
 using GameCommon;
 using GameCommon.Hero;
-using GameCommon.HeroZoo.Hub;
 using GameEvent;
 using Logic;
 using GARBEZO;

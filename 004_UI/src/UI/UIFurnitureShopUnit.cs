@@ -15,7 +15,6 @@ using Cysharp.Threading.Tasks;
 using System;
 using System.Linq;
 using System.Threading;
-using SteamTG;
 using EasyBuildSystem.Features;
 
 namespace UI

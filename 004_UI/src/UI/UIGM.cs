@@ -7,14 +7,12 @@ namespace UI
 	using GARBEZO.UI;
 	using DG.Tweening;
 	using UnityEngine.UI;
-	using GARBEZO.Resource;
 	using BehaviorDesigner.Runtime;
 	using UnityEngine.Events;
 	using UnityEngine.EventSystems;
 	using System.Collections.Generic;
 	using GameCommon;
 	using GMDebug;
-	using GARBEZO.Coroutine;
 	using Cysharp.Threading.Tasks;
 
 	[Identifier(838706691)]

@@ -7,7 +7,6 @@ namespace UI
 	using GARBEZO.UI;
 	using DG.Tweening;
 	using UnityEngine.UI;
-	using GARBEZO.Resource;
 	using BehaviorDesigner.Runtime;
 	using UnityEngine.Events;
 	using UnityEngine.EventSystems;

@@ -1,13 +1,9 @@
 using alteria;
 using DG.Tweening;
-using Framework.Resource;
-using Framework.SDK;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
-using LuaInterface;
 using Red;
-using Services.Animation;
 using Services.Effect;
 using Sirenix.Utilities;
 using GARBEZO;
@@ -17,21 +13,9 @@ using Logic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using LT.Framework;
-using LT.Framework.Tools;
-using OurTeaGames;
 using GameEvent;
-using GameCommon.Mafia;
 using GameCommon.Endow;
 using GameCommon.Hero;
-using GameCommon.Item;
-using Actv;
-using GameCommon.City.MetaData;
-using GARBEZO.Debug;
-using GARBEZO.Log;
-using GameCommon.Cfg.Data;
-using GARBEZO.PD;
-using Timer;
 using System.Linq;
 
 namespace UI

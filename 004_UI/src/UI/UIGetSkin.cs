@@ -5,7 +5,6 @@ using alteria;
 using UnityEngine;
 using UnityEngine.UI;
 using Animancer;
-using Com.Proto;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;

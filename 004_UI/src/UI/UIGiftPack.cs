@@ -5,15 +5,10 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.UI.Extensions;
 using DG.Tweening;
-using LuaInterface;
 
 using GARBEZO;
 using GARBEZO.UI;
 using GameEvent;
-using GARBEZO.Timer;
-using GARBEZO.ObjectPool;
-using GARBEZO.PD;
-using DupTable;
 using GameCommon;
 using GameCommon.Cfg;
 using Logic;

@@ -7,7 +7,6 @@ using GameEvent;
 using Logic;
 using GARBEZO;
 using GARBEZO.UI;
-using GARBEZO.UI.GARBEZOFlowLayout;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -6,7 +6,6 @@ using GameCommon.Const;
 using GameEvent;
 using Logic;
 using GARBEZO;
-using GARBEZO.ActionSystem;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;

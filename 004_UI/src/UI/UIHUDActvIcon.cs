@@ -4,14 +4,11 @@ using GameCommon;
 using GameCommon.Cfg;
 using Logic;
 using System;
-using UI.Component;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Tween;
 using Render.Scene;
-using Render.Unit;
 using UnityEngine.UI;
-using UI.Bubble;
 
 namespace UI {
     [UINodeDescribeAttribute(null, "Assets/Res/UI/Prefab/HUD/UIMapActvIcon.prefab")]

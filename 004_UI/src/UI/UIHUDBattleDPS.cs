@@ -1,4 +1,3 @@
-using UI.Map;
 using UnityEngine;
 using GARBEZO.UI;
 using UnityEngine.UI;

@@ -3,14 +3,11 @@ using GARBEZO.UI;
 using GameCommon;
 using GameCommon.Cfg;
 using Logic;
-using UI.Component;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Tween;
 using Render.Scene;
-using Render.Unit;
 using UnityEngine.UI;
-using UI.Bubble;
 
 namespace UI {
     [UINodeDescribeAttribute(null, "Assets/Res/UI/Prefab/HUD/UIHUDBattleVictory.prefab")]

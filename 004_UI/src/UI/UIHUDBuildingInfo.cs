@@ -1,7 +1,6 @@
 using GameCommon;
 using GameCommon.Cfg;
 using Logic;
-using UI.LoopParam;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using static LogicProto;

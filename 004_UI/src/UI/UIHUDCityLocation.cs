@@ -9,7 +9,6 @@ using UnityEngine.EventSystems;
 using Logic;
 using Cysharp.Threading.Tasks;
 using GameCommon.Cfg;
-using Hotfix.SDK;
 using alteria;
 using Map;
 using System;

@@ -9,14 +9,12 @@ using Coffee.UIExtensions;
 using GARBEZO.Localization;
 using UnityEngine.UI.Extensions;
 using alteria;
-using Config.Game;
 using GameCommon.Cfg;
 using Logic;
 using UnityEngine.Events;
 using Tween;
 using Animancer;
 using DG.Tweening;
-using Hotfix.SDK;
 
 namespace UI
 {

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using alteria;
 using GameCommon;
 using GARBEZO.UI;
-using Config.Game;
 using GARBEZO.Localization;
 using UI.Guide;
 

@@ -11,7 +11,6 @@ using Logic;
 using GameEvent;
 using Object = UnityEngine.Object;
 using System.Linq;
-using GameData;
 using Services.Pool.UObjectPool;
 using Cysharp.Threading.Tasks;
 using GARBEZO.Localization;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI.Extensions;
 using GameCommon;
-using UI.Loading;
 using GARBEZO.UI;
 using GARBEZO;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using GARBEZO.UI;
 using GARBEZO;
-using GameData;
 using GameCommon;
 using alteria;
 using UnityEngine.UI.Extensions;

@@ -5,8 +5,6 @@ using Logic;
 using GARBEZO.UI;
 using Map = Render.Scene;
 using GameCommon.Cfg;
-using WPBSProto;
-using HUD;
 using alteria;
 
 namespace UI

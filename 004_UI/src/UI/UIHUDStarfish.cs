@@ -4,7 +4,6 @@ using GARBEZO;
 using Logic;
 using Map = Render.Scene;
 using Render.Scene;
-using NUMERIC;
 using DG.Tweening;
 using GARBEZO.UI;
 using EventType = GameEvent.EventType;

@@ -4,7 +4,6 @@ using GARBEZO;
 using Logic;
 using Map = Render.Scene;
 using Render.Scene;
-using NUMERIC;
 using GameCommon.Cfg;
 using GameCommon;
 using DG.Tweening;
@@ -12,7 +11,6 @@ using GARBEZO.UI;
 using EventType = GameEvent.EventType;
 using GameEvent;
 using alteria;
-using WPBSProto;
 
 
 namespace UI

@@ -6,14 +6,10 @@ using Logic;
 using Map = Render.Scene;
 using alteria;
 using GameCommon.Cfg;
-using SkillEditor;
 using UnityEngine.EventSystems;
-using Net;
 using Render.Scene;
 using UnityEngine.UI;
-using WPBSProto;
 using GameCommon;
-using GameCommon.Utils;
 using TMPro;
 
 namespace UI

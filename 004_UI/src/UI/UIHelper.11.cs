@@ -7,8 +7,6 @@ using alteria;
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Const;
-using GameCommon.Data;
-using GameCommon.WetsuitShowSkin;
 using Logic;
 using GARBEZO.Localization;
 using TGS;

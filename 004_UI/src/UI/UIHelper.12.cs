@@ -5,7 +5,6 @@ using GameCommon;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.UI.Composite;
 using UnityEngine;
 using UnityEngine.UI;
 

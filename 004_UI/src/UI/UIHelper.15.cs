@@ -1,14 +1,10 @@
 using DG.Tweening;
 using GameCommon.Cfg;
-using GameMsg;
 using System.Collections.Generic;
 using System.Linq;
 using GARBEZO.UI;
-using Tutorial;
 using alteria;
 using Logic;
-using Framework.Settings.Enum;
-using Framework.Settings;
 using Cysharp.Threading.Tasks;
 using GARBEZO;
 namespace UI

@@ -1,16 +1,12 @@
-using Framework.Resource;
 using GameCommon;
-using GameCommon.Control;
 using GameCommon.Cfg;
 using Logic;
-using NPBehave;
 using Sirenix.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using GARBEZO;
 using GARBEZO.Localization;
-using GARBEZO.Model;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;

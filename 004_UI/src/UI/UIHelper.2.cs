@@ -6,7 +6,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using Cysharp.Threading.Tasks;
 using Game.Extensions;
-using Google.Protobuf;
 using Logic;
 using Network;
 using Spine.Unity;
@@ -17,15 +16,12 @@ using GARBEZO;
 using static GARBEZO.Common;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UI.Union;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Framework;
-using Framework.Settings;
 using Object = UnityEngine.Object;
 using TMPro;
-using Framework.SDK;
 using SDKMgr = Framework.SDK.SDKMgr;
 
 namespace UI

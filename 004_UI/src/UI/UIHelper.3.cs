@@ -1,38 +1,24 @@
 using System;
 using System.Collections.Generic;
-using DragonU3DSDK.Audio;
 using DG.Tweening;
 using Global;
 using UnityEngine;
 using UnityEngine.UI;
 using Map;
-using Map.MapMark;
-using UIPath;
 using Resource = global::Resource;
 using GARBEZO;
-using Hotfix;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UI.Common;
-using DateMemory.Const;
-using UI.DateMemory;
 using UnityEngine.EventSystems;
 
 using Spine.Unity;
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Pool;
-using LoopList;
 using alteria;
-using SystemMsg;
-using ExcelProto;
 using Network;
-using Protoc;
 using TGS;
 using Cfg = GameCommon.Cfg;
-using GARBEZO.DataStructure;
-using Extensions;
-using Google.Protobuf.Collections;
 
 #if TGDS_ANDROID_1_0_0_AND_UP
 using Google.Android.PerformanceTuner;

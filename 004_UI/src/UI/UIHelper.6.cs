@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using GameCommon;
 using GameCommon.Const;
 using GameCommon.Hero;
-using Google.Protobuf.Collections;
 using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;

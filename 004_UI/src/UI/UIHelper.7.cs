@@ -9,8 +9,6 @@ using GARBEZO.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
-using Protobuf;
-using UI.Skill;
 using GameCommon.Cfg;
 using GameCommon.Hero;
 using Logic;

@@ -13,11 +13,8 @@ using UnityEngine;
 using GameCommon.Cfg;
 using GameCommon.Hero;
 using UnityEngine.Rendering.Universal;
-using UI.Manufacture;
 using GARBEZO.Localization;
-using Logic.Weather;
 using TMPro;
-using GameCommon.Fortress;
 using alteria;
 
 namespace UI

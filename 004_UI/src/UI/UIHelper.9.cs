@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CommonUtility;
 using alteria;
 using Cysharp.Threading.Tasks;
 using Game;

@@ -1,9 +1,7 @@
-using Framework.Cache;
 using System;
 using System.Collections.Generic;
 using GameCommon.Cfg;
 using Logic;
-using Protocols;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Cfg;
-using Common;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;

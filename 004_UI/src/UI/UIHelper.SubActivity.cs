@@ -8,7 +8,6 @@ using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using Red;
-using UI.Common;
 using Logic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -16,14 +15,11 @@ using UnityEngine.Events;
 using UnityEngine.Pool;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
-using SceneLoader;
-using GARBEZO.UI.Screens;
 using AudioManager = AudioManager;
 using UI;
 using TMPro;
 using GameCommon.Activity;
 using Transform = UnityEngine.Transform;
-using Triangle.Map;
 
 namespace UI
 {

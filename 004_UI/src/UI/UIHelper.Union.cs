@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GameCommon;
 using GameEvent;
-using Google.Protobuf;
 using Logic;
 using GARBEZO;
 using GARBEZO.Localization;

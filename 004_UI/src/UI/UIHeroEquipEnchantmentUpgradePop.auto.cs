@@ -20,10 +20,7 @@ namespace UI
     using Toggle = UnityEngine.UI.Toggle;
     using Window = GARBEZO.UI.Window;
     using Animancer;
-    using alteria.AutoBattle;
     using GameCommon.Cfg;
-    using GameCommon.Data;
-    using GameCommon.Formation;
     using GameCommon.Hero;
     using HedgehogTeam.EasyTouch;
     using Red;

@@ -1,12 +1,8 @@
-using Cfg;
 using alteria;
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Hero;
-using GameCommon.Item;
-using GameCommon.LevelMap;
-using GameCommon.Ship;
 using GameEvent;
 using Logic;
 using Red;

@@ -2,7 +2,6 @@ using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Hero;
-using GameCommon.Item;
 using GameEvent;
 using Logic;
 using Red;

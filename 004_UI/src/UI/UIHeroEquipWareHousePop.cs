@@ -1,17 +1,14 @@
 using System;
 using System.Collections.Generic;
-using Common.Sound;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.Gd;
 using GameCommon.Hero;
 using GameEvent;
 using Logic;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UIUtils;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

@@ -12,7 +12,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using Logic;
 using UnityEngine.EventSystems;
-using GameMainLogic.M3.UI;
 using GameCommon.Hero;
 using EventTriggerType = GARBEZO.EventTriggerType;
 

@@ -12,7 +12,6 @@ using GameCommon.Cfg;
 using GameCommon.Hero;
 using Logic;
 using alteria;
-using Google.Protobuf.Collections;
 using DG.Tweening;
 
 namespace UI

@@ -1,10 +1,8 @@
-using Google.Protobuf.Collections;
 using UnityEngine;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Hero;
-using GameCommon.UI;
 using UnityEngine.EventSystems;
 using Logic;
 using GARBEZO;

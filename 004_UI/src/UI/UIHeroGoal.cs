@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using alteria;
 using Entity.Player;
-using Feval;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameEvent;
 using Logic;
-using server;
 using GARBEZO;
 using UnityEngine;
 using UnityEngine.EventSystems;

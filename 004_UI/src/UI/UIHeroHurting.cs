@@ -1,4 +1,3 @@
-using Feval;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;

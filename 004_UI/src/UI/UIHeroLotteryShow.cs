@@ -10,32 +10,17 @@ using Animancer;
 using GARBEZO;
 using GARBEZO.UI;
 using GARBEZO.Localization;
-using GARBEZO.Audio;
 using Cysharp.Threading.Tasks;
 using Cinemachine;
 using MoreMountains.Feedbacks;
 
 using alteria;
-using Command;
 using GameEvent;
 using GameCommon.Cfg;
 using GameCommon.Const;
-using GameCommon.LevelRewardUtils;
 using GameCommon.Task;
-using GameCommon.FuncButton;
-using GameCommon.Files.Actors.Components;
-using GameCommon.Files.States;
-using GameCommon.Files.States.World;
-using GameCommon.NetComProcessor;
-using GameCommon.ItemTips;
-using GameCommon.Description;
 using GameCommon.Hero;
 
-using Services.World;
-using Services.World.Map;
-using Services.DynamicCamera;
-using Services.TaskSystem;
-using Services.UI;
 using Services.Effect;
 
 namespace UI

@@ -6,8 +6,6 @@ using Logic;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.UI.Extensions;
-using GARBEZO.UIDesign;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

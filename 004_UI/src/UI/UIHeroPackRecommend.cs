@@ -1,5 +1,3 @@
-using Framework.Core;
-using GameBoot;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
@@ -8,10 +6,8 @@ using Network;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.UIDesign;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using SDK;
 using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI

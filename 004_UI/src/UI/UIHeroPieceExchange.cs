@@ -10,7 +10,6 @@ using Network;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.UIDesign;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

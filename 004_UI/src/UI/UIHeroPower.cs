@@ -1,4 +1,3 @@
-using Battle;
 using alteria;
 using GameCommon;
 using GameCommon.Cfg;

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using GameEvent;
 using GameCommon;
 using GameCommon.Cfg;
-using Google.Protobuf.Collections;
 using GARBEZO;
 using GARBEZO.UI;
 using GARBEZO.Localization;

@@ -1,5 +1,4 @@
 using alteria;
-using Cfg;
 using GARBEZO;
 using GARBEZO.UI;
 using TMPro;

@@ -6,7 +6,6 @@ using GameEvent;
 using Network;
 using GARBEZO;
 using GARBEZO.UI;
-using UI.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

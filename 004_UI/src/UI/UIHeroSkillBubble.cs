@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Co;
 using alteria;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
@@ -11,7 +10,6 @@ using Logic;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.UI.Component;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Co;
 using alteria;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
@@ -12,7 +11,6 @@ using Logic;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using GARBEZO.UI.Component;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Random = System.Random;

@@ -1,7 +1,6 @@
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.Info;
 using GameCommon.Hero;
 using GameEvent;
 using Logic;
@@ -10,7 +9,6 @@ using System.Collections.Generic;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UI.LoopParam;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using GARBEZO;
 using GARBEZO.UI;
 using GARBEZO.Localization;
-using GARBEZO.Audio;
 using Cysharp.Threading.Tasks;
 using Cinemachine;
 
@@ -13,21 +12,9 @@ using alteria;
 using GameEvent;
 using GameCommon.Cfg;
 using GameCommon.Const;
-using GameCommon.LevelRewardUtils;
 using GameCommon.Task;
-using GameCommon.FuncButton;
-using GameCommon.Files.Actors.Components;
-using GameCommon.Files.States;
-using GameCommon.Files.States.World;
-using GameCommon.NetComProcessor;
 using GameCommon.Hero;
-using GameCommon.ItemTips;
 
-using Services.World;
-using Services.World.Map;
-using Services.DynamicCamera;
-using Services.TaskSystem;
-using Services.Unlock;
 using Utils;
 
 namespace UI

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Cfg;
 using alteria;
 using GameCommon;
-using GameCommon.ObjectMetas.GameData;
 using GameCommon.Pool;
 using Logic;
 using GARBEZO;

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using GameCommon;
 using alteria;
 using Logic;
-using Poweremon.Proto;
 using GARBEZO.Localization;
 using GARBEZO.Settings;
 using GARBEZO.UI;
 using UnityEngine.UI;
-using HUDRectSpace;
 
 // 本文件自动生成, 禁止手动修改
 using UnityEngine;

@@ -16,7 +16,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DG.Tweening;
 using Entity.Player;
-using GameCommon.Function;
 using static Logic.G;
 
 #pragma warning disable IDE0060

@@ -9,7 +9,6 @@ namespace UI
     using GARBEZO.Localization;
     using GameCommon;
     using GameCommon.Cfg;
-    using UI.Red;
     using UnityEngine.EventSystems;
     using alteria;
     using Logic;

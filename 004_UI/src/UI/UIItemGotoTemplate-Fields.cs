@@ -1,7 +1,4 @@
-using Cfg;
-using DataCenter;
 using GameCommon;
-using Scripts.Table;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Logic;

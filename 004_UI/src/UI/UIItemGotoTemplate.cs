@@ -1,9 +1,6 @@
 using System;
-using Cfg;
 using alteria;
-using DataCenter;
 using GameCommon;
-using Scripts.Table;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Logic;

@@ -8,7 +8,6 @@ using GameCommon.Pool;
 using GameEvent;
 using Logic;
 using GARBEZO;
-using GARBEZO.ConfigTable;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;

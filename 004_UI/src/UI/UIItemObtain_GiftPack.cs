@@ -7,7 +7,6 @@ using GameCommon.Cfg;
 using GameCommon.Pool;
 using Logic;
 using GARBEZO;
-using GARBEZO.ConfigTable;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;

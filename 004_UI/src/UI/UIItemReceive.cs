@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using GameCommon;
 using GameCommon.Cfg;
 using GARBEZO;
-using GameBoot;
 using GameEvent;
 using UI.Guide;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using Framework.UI;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;

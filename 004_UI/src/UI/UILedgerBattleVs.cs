@@ -2,7 +2,6 @@ using alteria;
 using DG.Tweening;
 using GameCommon;
 using GameCommon.Cfg;
-using Google.Protobuf.Collections;
 using TGS;
 using TMPro;
 using GARBEZO;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using alteria;
 using GameCommon.Cfg;
-using Google.Protobuf.Collections;
 using TGS;
 using TMPro;
 using GARBEZO;

@@ -7,7 +7,6 @@ namespace UI
     using UnityEngine.UI;
     using alteria;
     using static ColorExtension;
-    using AssetDefine;
     using GARBEZO;
     using GARBEZO.UI;
     using Firebase.Analytics;

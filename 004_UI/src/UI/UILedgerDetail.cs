@@ -9,13 +9,10 @@ namespace UI
     using alteria;
     using System;
     using static ColorExtension;
-    using AssetDefine;
     using System.Collections.Generic;
     using GARBEZO;
     using GARBEZO.UI;
     using Firebase.Analytics;
-    using Google.Protobuf.Collections;
-    using Google.Protobuf.WellKnownTypes;
     using UnityEngine.UI.Extensions;
     using TGS;
 

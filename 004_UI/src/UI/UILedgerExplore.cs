@@ -7,7 +7,6 @@ namespace UI
     using GARBEZO;
     using GARBEZO.UI;
     using TGS;
-    using AssetDefine;
 
     /// <summary>
     /// Exploration report section showing the target, its position, how long the exploration took,

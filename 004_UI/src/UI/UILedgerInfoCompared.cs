@@ -8,7 +8,6 @@ namespace UI
     using UnityEngine;
     using UnityEngine.UI;
     using System.Collections.Generic;
-    using GARBEZO.GameData;
     using alteria;
 
     /// <summary>

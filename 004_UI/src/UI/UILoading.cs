@@ -2,7 +2,6 @@ using System.Linq;
 using GARBEZO;
 using GARBEZO.Optimization;
 using GARBEZO.UI;
-using GARBEZO.UITemplate;
 using UnityEngine;
 using UnityEngine.UI;
 

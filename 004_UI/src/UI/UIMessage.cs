@@ -1,7 +1,6 @@
 using Cysharp.Threading.Tasks;
 using alteria;
 using Framework;
-using Google.Protobuf.Collections;
 using GameCommon;
 using System;
 using System.Collections.Generic;

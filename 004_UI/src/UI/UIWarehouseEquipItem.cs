@@ -10,7 +10,6 @@ namespace UI
     using GameCommon;
     using GameCommon.Cfg;
     using Logic;
-    using Utils;
     using GameEvent;
 
     #region Code-behind

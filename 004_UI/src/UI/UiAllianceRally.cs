@@ -5,7 +5,6 @@ using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
-using GameCommon.Tools;
 using GameEvent;
 using Logic;
 using GARBEZO;

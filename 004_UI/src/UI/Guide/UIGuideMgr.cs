@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using alteria;
-using Feval;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
