@@ -9,6 +9,11 @@ namespace GARBEZO
         /// <summary>
         /// Stays last: its value, 12, counts the triggers above it.
         /// </summary>
-        NumEventTrigger
+        NumEventTrigger,
+
+        // Unity's names for three of the triggers above, as the screens pass them.
+        PointerClick = Click,
+        PointerDown = Down,
+        PointerUp = Up,
     }
 }

@@ -6,7 +6,7 @@ namespace UI
 	[GameCommon.Identifier(1206505337)]
 	[UIDescribe(
 		"Assets/Res/UI/Prefab/Furniture/FurnitureExpandEdit.prefab", 
-		UIType.Window
+		nameof(UILayer.Window)
 	)]
 	public class FurnitureExpandEdit : UIBase
 	{

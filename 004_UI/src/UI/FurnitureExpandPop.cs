@@ -14,7 +14,7 @@ namespace UI
 	[GameCommon.Identifier(-238164222)]
 	[UIDescribe(
 		"Assets/Res/UI/Prefab/Furniture/FurnitureExpandPop.prefab", 
-		UIType.Window,
+		nameof(UILayer.Window),
 		UILabel.Popup
 	)]
 	public class FurnitureExpandPop: UIBase<UIFurnitureExpandPopData>

@@ -29,7 +29,7 @@ namespace UI
 	[GameCommon.Identifier(-350099700)]
 	[UIDescribe(
 		"Assets/Res/UI/Prefab/Furniture/FurnitureHeroShow.prefab", 
-		UIType.Window,
+		nameof(UILayer.Window),
 		UILabel.Popup
 	)]
 	public class FurnitureHeroShow : UIBase<FurnitureHeroShowData>

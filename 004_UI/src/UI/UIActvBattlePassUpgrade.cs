@@ -5,7 +5,7 @@ using UnityEngine;
 namespace UI
 {
     [GameCommon.Identifier((int)UIWindows.Id.UIActivityBattlePassEdit)]
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvBattlePassUpgrade.prefab", UILayer.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvBattlePassUpgrade.prefab", nameof(UILayer.Window))]
     public class UIActvBattlePassUpgrade: UIBase<UIActivityData>
     {
         private long mActivityId;

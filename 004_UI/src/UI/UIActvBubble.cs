@@ -17,7 +17,7 @@ namespace UI
     }
 
     [GameCommon.Identifier((int)UIWindows.Id.UIActvSmallTip)]
-    [UIDescribe("Assets/Res/UI/Prefab/Common/UIActvBubble.prefab", UILayer.Window, UILabel.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Common/UIActvBubble.prefab", nameof(UILayer.Window), UILabel.Window)]
     public class UIActvBubble: UIBase<UIActvBubbleData>
     {
         protected GameObject mGoRewardList;

@@ -14,7 +14,7 @@ namespace UI
     /// <summary>
     /// 活动日历
     /// </summary>
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvCalenderPopup.prefab", "Window", (UIBase.UILabel)0)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvCalenderPopup.prefab", "Window", (UILabel)0)]
     [Identifier(1344719055)]
     public class UIActvCalenderPopup : UIBase<UIActivityData>
     {

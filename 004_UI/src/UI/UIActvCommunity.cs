@@ -12,7 +12,7 @@ namespace UI
     /// <summary>
     /// 社区活动领取奖励界面
     /// </summary>
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvCommunity.prefab", "Window", (UIBase.UILabel)3)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvCommunity.prefab", "Window", (UILabel)3)]
     [Identifier(-85158362)]
     public class UIActvCommunity : UIBase<UIActivityData>
     {

@@ -12,7 +12,7 @@ namespace UI
     /// <summary>
     /// 转盘活动罗盘
     /// </summary>
-    [UIDescribe("Assets/Res/UI/Prefab/ActvVoyage/UIActvCompass.prefab", "Window", (UIBase.UILabel)0)]
+    [UIDescribe("Assets/Res/UI/Prefab/ActvVoyage/UIActvCompass.prefab", "Window", (UILabel)0)]
     [Identifier(-1979904369)]
     public class UIActvCompass : UIBase<UIActivityData>
     {

@@ -20,7 +20,7 @@ using alteria;
 namespace UI
 {
     [Identifier(610705802)]
-    [UIDescribe("Assets/Res/UI/Prefab/ActvExpd/UIActvExpd.prefab", UIType.Window, UILabel.CanvasHigh)]
+    [UIDescribe("Assets/Res/UI/Prefab/ActvExpd/UIActvExpd.prefab", nameof(UILayer.Window), UILabel.CanvasHigh)]
 
     public class UIActvExpd : UIBase<UIActivityData>
     {

@@ -16,7 +16,7 @@ namespace UI
     /// Main window of the alliance contest. It shows the rank tier with stars, and one page per
     /// phase chosen from the server state, alliance membership and match result.
     /// </summary>
-    [global::UIDescribe( "Assets/Res/UI/Prefab/ActvGuildContest/UIActvGuildContest.prefab","Window",  UILabel.GvGInfoRulesDesc)]
+    [UIDescribe( "Assets/Res/UI/Prefab/ActvGuildContest/UIActvGuildContest.prefab","Window",  UILabel.GvGInfoRulesDesc)]
     public class UIActvGuildContest : UIBase<UIActivityData>
     {
         //打开参数

@@ -19,7 +19,7 @@ using Utils;
 
 namespace UI;
 
-[UIDescribe("Assets/Res/UI/Prefab/ActvGuildContest/UIActvGuildLuckyWheel.prefab", "Window", uiLabel: UILabel.Activity), Identifier(-237901020)]
+[UIDescribe("Assets/Res/UI/Prefab/ActvGuildContest/UIActvGuildLuckyWheel.prefab", "Window", UILabel.Activity), Identifier(-237901020)]
 public class UIActvGuildLuckyWheel : UIBase<UIActivityData>
 {
     long mActivityId;

@@ -12,7 +12,7 @@ using UnityEngine.UI;
 namespace UI
 {
     [Identifier(-67432725)]
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvHeroSecretList.prefab", UILayer.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvHeroSecretList.prefab", nameof(UILayer.Window))]
     public partial class UIActvHeroSecretList : UIBase<UIActvHeroSecretListData>
     {
         #region Member

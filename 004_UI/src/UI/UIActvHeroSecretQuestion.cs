@@ -12,7 +12,7 @@ using GARBEZO.Localization;
 namespace UI
 {
     [Identifier(-1020744781)]
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvHeroSecretQuestion.prefab", UILayer.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvHeroSecretQuestion.prefab", nameof(UILayer.Window))]
     public partial class UIActvHeroSecretQuestion : UIBase<UIActvHeroSecretQuestionData>
     {
         #region member

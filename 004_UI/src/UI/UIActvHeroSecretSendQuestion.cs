@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 namespace UI
 {
     [Identifier(1087252699)]
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvHeroSecretSendQuestion.prefab", UILayer.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvHeroSecretSendQuestion.prefab", nameof(UILayer.Window))]
     public partial class UIActvHeroSecretSendQuestion : UIBase<UIActvHeroSecretSendQuestionData>
     {
         private int                     mHeroCfgId;

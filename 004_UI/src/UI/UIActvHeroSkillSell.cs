@@ -17,7 +17,7 @@ using UnityEngine.UI;
 
 namespace UI
 {
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvHeroSkillSell.prefab", "Window", UIDescribeAttribute.UILabel.Activity)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvHeroSkillSell.prefab", "Window", UILabel.Activity)]
     public class UIActvHeroSkillSell : UIBase<UIActivityData>
     {
         private long mActivityId;

@@ -21,7 +21,7 @@ namespace UI
         public long activityId;
     }
 
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvHeroSkillSellPop.prefab", "Window", UIDescribeAttribute.UILabel.Invalid)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvHeroSkillSellPop.prefab", "Window", UILabel.Invalid)]
     public class UIActvHeroSkillSellPop : UIBase<UIActvHeroSkillSellPopData>
     {
         private long mActivityId;

@@ -9,7 +9,7 @@ using Logic;
 
 namespace UI
 {
-    [UIDescribeAttribute("Assets/Res/UI/Prefab/Activity/UIActvIdleReward.prefab", EnumUILayer.Window, EnumUILabel.NONE)]
+    [UIDescribeAttribute("Assets/Res/UI/Prefab/Activity/UIActvIdleReward.prefab", nameof(UILayer.Window), UILabel.NONE)]
     [GameCommon.IdentifierAttribute(1915268486)]
     public class UIActvIdleReward : UIBase<UIActvIdleRewardData>
     {

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace UI
 {
     [GameCommon.Identifier(1633109151)]
-    [UIDescribe("Assets/Res/UI/Prefab/ActvKvk/UIActvKvkGuide.prefab", UIType.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/ActvKvk/UIActvKvkGuide.prefab", nameof(UILayer.Window))]
     public class UIActvKvkGuide : UIBase
     {
         private int mPageCount;

@@ -19,7 +19,7 @@ namespace UI
     /// UIActvScoreGuildInternal
     /// </summary>
     [GameCommon.Identifier(182436033)]
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvScoreGuildInternal.prefab", UILayer.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvScoreGuildInternal.prefab", nameof(UILayer.Window))]
     public partial class UIActvScoreGuildInternal : UIBase<UIActivityData>
     {
 

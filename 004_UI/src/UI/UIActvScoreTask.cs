@@ -25,7 +25,7 @@ namespace UI
     /// UIActvScoreTask
     /// </summary>
     [GameCommon.Identifier(-770919052)]
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvScoreTask.prefab", UILayer.Window, hideScenes: UILabel.None)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvScoreTask.prefab", nameof(UILayer.Window), UILabel.None)]
     public partial class UIActvScoreTask : UIBase<UIActvScoreTaskData>
     {
         #region member properties

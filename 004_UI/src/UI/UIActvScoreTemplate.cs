@@ -19,7 +19,7 @@ using GameCommon.Const;
 namespace UI
 {
     [GameCommon.Identifier(-1293828887)]
-    [UIDescribeAttribute("Assets/Res/UI/Prefab/Activity/UIActvScoreTemplate.prefab", UIType.Window, UILabel.None)]
+    [UIDescribeAttribute("Assets/Res/UI/Prefab/Activity/UIActvScoreTemplate.prefab", nameof(UILayer.Window), UILabel.None)]
     public class UIActvScoreTemplate : UIBase<UIActivityData>
     {
         private List<UISubActivityData> mSubActivityDatas = new List<UISubActivityData>();

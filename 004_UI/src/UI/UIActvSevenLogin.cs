@@ -18,7 +18,7 @@ using GARBEZO.Localization;
 namespace UI
 {    
     [GameCommon.Identifier(-830791489)]
-    [UIDescribeAttribute("Assets/Res/UI/Prefab/Activity/UIActvSevenLogin.prefab", UIType.Window, UILabel.Custom)]
+    [UIDescribeAttribute("Assets/Res/UI/Prefab/Activity/UIActvSevenLogin.prefab", nameof(UILayer.Window), UILabel.Custom)]
     public class UIActvSevenLogin : UIBase<UIActivityData>
     {
         long mActivityId;

@@ -1,7 +1,7 @@
 namespace UI
 {
     [GameCommon.Identifier(141961863)]
-    [UIDescribe("Assets/Res/UI/Prefab/Shop/UIActvShop.prefab", UIType.Window, UILabel.TURNING)]
+    [UIDescribe("Assets/Res/UI/Prefab/Shop/UIActvShop.prefab", nameof(UILayer.Window), UILabel.TURNING)]
     public class UIActvShop : UIBase<UIShopTabData>
     {
         #region  Auto-generated fields declaration

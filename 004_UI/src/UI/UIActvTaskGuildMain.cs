@@ -18,7 +18,7 @@ namespace UI
     /// task list once the server's reply arrives through OnRefreshSubActivityUI.
     /// </summary>
     [GameCommon.Identifier(358429775)]
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvTaskGuildMain.prefab", UIShowType.Window, UILabel.None)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvTaskGuildMain.prefab", nameof(UILayer.Window), UILabel.None)]
     public class UIActvTaskGuildMain : UIBase<UIActivityData>
     {
         #region  自动生成

@@ -19,7 +19,7 @@ namespace UI
     /// the privilege from the activity config.
     /// </summary>
     [GameCommon.Identifier(130459074)]
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvTaskTemplate.prefab", UIShowType.Window, UILabel.None)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvTaskTemplate.prefab", nameof(UILayer.Window), UILabel.None)]
     public class UIActvTaskTemplate : UIBase<UIActivityData>
     {
         #region  自动生成

@@ -23,7 +23,7 @@ namespace UI
     }
 
     [Identifier(2093536600)] // ctrl+c 自动生成
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvWonderScoreTaskPop.prefab", resMode: UIResMode.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvWonderScoreTaskPop.prefab", nameof(UILayer.Window))]
     public partial class UIActvWonderScoreTaskPop : UIBase<UIActvWonderScoreTaskPopData>
     {
         /// <summary>

@@ -21,7 +21,7 @@ namespace UI
     /// use button sends them.
     /// </summary>
     [GameCommon.Identifier(301211231)]
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvWoodpileExchange.prefab", UILayerEnum.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvWoodpileExchange.prefab", nameof(UILayer.Window))]
     public class UIActvWoodpileExchange : UIBase<UIActvWoodpileExchangeData>, GameCommon.IUpdate
     {
         

@@ -20,7 +20,7 @@ namespace UI
     /// replay on wins.
     /// </summary>
     [GameCommon.Identifier(2084559757)]
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvWoodpileRecord.prefab", UILayerEnum.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvWoodpileRecord.prefab", nameof(UILayer.Window))]
     public class UIActvWoodpileRecord : UIBase<UIActivityData>
     {
         

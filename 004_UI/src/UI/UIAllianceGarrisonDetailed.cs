@@ -3,7 +3,7 @@ using System.Linq;
 namespace UI
 {
     [GameCommon.Identifier(899014742)]
-    [UIDescribe("Assets/Res/UI/Prefab/Alliance/UIAllianceGarrisonDetailed.prefab", UIType.Window, UILabel.NONE)]
+    [UIDescribe("Assets/Res/UI/Prefab/Alliance/UIAllianceGarrisonDetailed.prefab", nameof(UILayer.Window), UILabel.NONE)]
     public class UIAllianceGarrisonDetailed : UIBase<UIAllianceGarrisonDetailedData>
     {
         #region  Auto-generated fields declaration

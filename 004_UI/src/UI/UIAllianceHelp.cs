@@ -17,7 +17,7 @@ using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 { 
-    [Identifier(1748268420), UIDescribe("Assets/Res/UI/Prefab/Alliance/UIAllianceHelp.prefab", UIWindowLayer.Window, UIWindowHideType.Normal)]
+    [Identifier(1748268420), UIDescribe("Assets/Res/UI/Prefab/Alliance/UIAllianceHelp.prefab", nameof(UILayer.Window), UILabel.Normal)]
     public class UIAllianceHelp : UIBase
     {
         protected GameObject mGoTemplate;

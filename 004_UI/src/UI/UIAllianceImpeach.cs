@@ -15,7 +15,7 @@ using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {
-    [Identifier(-1283898710), UIDescribe("Assets/Res/UI/Prefab/Alliance/UIAllianceImpeach.prefab", UIWindowLayer.Lowest, UIWindowHideType.Normal)]
+    [Identifier(-1283898710), UIDescribe("Assets/Res/UI/Prefab/Alliance/UIAllianceImpeach.prefab", "Lowest", UILabel.Normal)]
     public class UIAllianceImpeach : UIBase
     {
         private List<long> mPlayerIDs = new List<long>();

@@ -19,7 +19,7 @@ using UnityEngine.UI;
 
 namespace UI
 {
-    [UIDescribe("Assets/Res/UI/Prefab/Alliance/UIAllianceList.prefab", UILabel.Window, true)]
+    [UIDescribe("Assets/Res/UI/Prefab/Alliance/UIAllianceList.prefab", UILabel.Window)]
     [Identifier(1748391649)]
     public class UIAllianceList : UIBase
     {

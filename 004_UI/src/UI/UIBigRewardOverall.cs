@@ -28,7 +28,7 @@ namespace UI
     }
 
     [Identifier(839012701)] // ctrl+c 鑷姩鐢熸垚
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIBigRewardOverall.prefab", resMode: UIResMode.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIBigRewardOverall.prefab", nameof(UILayer.Window))]
     public partial class UIBigRewardOverall : UIBase<UIBigRewardOverallData>
     {
         #region private methods

@@ -23,7 +23,7 @@ namespace UI
     /// </summary>
     [Identifier(-1599659025)]
     [UIDescribe("Assets/Res/UI/Prefab/Building/UILevelUpFinish.prefab",
-        EUILayer.Window,
+        nameof(UILayer.Window),
         UILabel.Popup)]
     public class UIBuildingLevelUpFinish : UIBase<UIBuildingData>
     {

@@ -20,7 +20,7 @@ using EventTriggerType = GARBEZO.EventTriggerType;
 namespace UI
 {
     [Identifier(778605004)]
-    [UIDescribe("Assets/Res/UI/Prefab/Player/UIChangeHero.prefab", "Window", (int)UIBlur.GaussBlur)]
+    [UIDescribe("Assets/Res/UI/Prefab/Player/UIChangeHero.prefab", "Window", UILabel.BlurBackground)]
     public class UIChangeHero : UIBase
     {
         

@@ -12,7 +12,7 @@ namespace UI
     /// troop and scene carried in Data.
     /// </summary>
     [Identifier(690879952)]
-    [UIDescribe("Assets/Res/UI/Prefab/Chat/UIChatEmoticonsPop.prefab", UILayer.Window, UILabel.TAU_PopPanel_Chat)]
+    [UIDescribe("Assets/Res/UI/Prefab/Chat/UIChatEmoticonsPop.prefab", nameof(UILayer.Window), UILabel.TAU_PopPanel_Chat)]
     public class UIChatEmoticonsPop : UIBase<UIChatEmoticonsPopData>
     {
         #region AUTO_LOAD

@@ -18,7 +18,7 @@ using Object = UnityEngine.Object;
 
 namespace UI
 {
-    [UIDescribe("Assets/Res/UI/Prefab/Map/CityTeleport.prefab", UILayer.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Map/CityTeleport.prefab", nameof(UILayer.Window))]
     [Identifier(1863004061)]
     public class UICityTeleport : UIBase<UICityTeleportData>
     {

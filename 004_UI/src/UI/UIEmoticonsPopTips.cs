@@ -23,7 +23,7 @@ namespace UI
     /// backdrop closes it.
     /// </summary>
     [Identifier(-202289232)]
-    [UIDescribe("Assets/Res/UI/Prefab/Chat/UIEmoticonsPopTips.prefab", UILayer.Window, UILabel.TAU_PopPanel_None)]
+    [UIDescribe("Assets/Res/UI/Prefab/Chat/UIEmoticonsPopTips.prefab", nameof(UILayer.Window), UILabel.TAU_PopPanel_None)]
     public class UIEmoticonsPopTips : UIBase<UIEmoticonsPopTipsData>
     {
         #region AUTO_LOAD

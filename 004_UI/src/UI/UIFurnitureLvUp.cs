@@ -12,8 +12,7 @@ using UnityEngine.UI;
 namespace UI
 {
     [Identifier((int)UIIdentifier.EUIInteriorLevelUp)]
-    [UIDescribe(path: "Assets/Res/UI/Prefab/Furniture/UIFurnitureLvUp.prefab", type: UIType.Window,
-        layer: UILayer.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Furniture/UIFurnitureLvUp.prefab", nameof(UILayer.Window))]
     public class UIFurnitureLvUp : UIBase<UIFurnitureLvUpData>
     {
         UIShipAttribute mUIShipAttribute;

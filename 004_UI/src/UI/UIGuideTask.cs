@@ -16,7 +16,7 @@ namespace UI
     /// Guide task window for the current chapter: lists its tasks with progress and offers the
     /// chapter reward claim once every task is done.
     /// </summary>
-    [UIDescribeAttribute("Assets/Res/UI/Prefab/Task/UIGuideTask.prefab", UIType.Window, UILabel.AudioDuck), Identifier(131566559)]
+    [UIDescribeAttribute("Assets/Res/UI/Prefab/Task/UIGuideTask.prefab", nameof(UILayer.Window), UILabel.AudioDuck), Identifier(131566559)]
     public class UIGuideTask: UIBase
     {
         protected UnityEngine.GameObject mGoTaskTemplate;

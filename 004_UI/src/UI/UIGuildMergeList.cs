@@ -8,7 +8,7 @@ namespace UI
     /// 类型: full
     /// </summary>
     [GameCommon.Identifier(-890971550)]
-    [UIDescribeAttribute("Assets/Res/UI/Prefab/ActvGuildMerge/UIGuildMergeList.prefab", "Window", GARBEZO.UI.UILabel.UIGuildMergeList)]
+    [UIDescribeAttribute("Assets/Res/UI/Prefab/ActvGuildMerge/UIGuildMergeList.prefab", "Window", UILabel.UIGuildMergeList)]
     public class UIGuildMergeList : UIBase<UIActivityData>
     {
         //下面成员和接口自动生成，严禁修改

@@ -13,7 +13,7 @@ namespace UI
     /// Breakthrough result window: shows the hero's new level cap and every affix raised by the
     /// latest break level.
     /// </summary>
-    [UIDescribeAttribute("Assets/Res/UI/Prefab/Role/UIHeroBreak.prefab", UIType.Window, UILabel.AudioDuck), Identifier(1703316092)]
+    [UIDescribeAttribute("Assets/Res/UI/Prefab/Role/UIHeroBreak.prefab", nameof(UILayer.Window), UILabel.AudioDuck), Identifier(1703316092)]
     public class UIHeroBreak : UIBase<UIHeroBreakData>
     {
         protected UnityEngine.GameObject mGoUIHeroAttributeUpItem;

@@ -17,7 +17,7 @@ using Object = UnityEngine.Object;
 
 namespace UI
 {
-    [UIDescribe(GOPath = "Assets/Res/UI/Prefab/Role/UIHeroEquipWareHousePop.prefab", UILayer = UILayer.Window)]
+    [UIDescribe(GOPath = "Assets/Res/UI/Prefab/Role/UIHeroEquipWareHousePop.prefab", Layer = nameof(UILayer.Window))]
     [Identifier(nameof(UIHeroEquipWareHousePop))]
     public class UIHeroEquipWareHousePop : UIBase<UIHeroEquipWareHousePopData>
     {

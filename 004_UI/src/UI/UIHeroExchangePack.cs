@@ -12,7 +12,7 @@ namespace UI
     /// 活动-英雄召唤卷兑换礼包
     /// </summary>
     [GameCommon.Identifier(-1601481643)]
-    [UIDescribeAttribute("Assets/Res/UI/Prefab/Activity/UIHeroExchangePack.prefab", "Window", GARBEZO.UI.UILabel.UIHeroExchangePack)]
+    [UIDescribeAttribute("Assets/Res/UI/Prefab/Activity/UIHeroExchangePack.prefab", "Window", UILabel.UIHeroExchangePack)]
     public class UIHeroExchangePack : UIBase<UIHeroExchangePackData>
     {
         #region 成员变量&属性

@@ -16,7 +16,7 @@ namespace UI
     /// <summary>
     /// 战力排行榜
     /// </summary>
-    [UIDescribe(AssetPath = "Assets/Res/UI/Prefab/Role/UIHeroPowerRank.prefab", Layer = UILayer.Window, Music = UILabel.Empty)]
+    [UIDescribe(AssetPath = "Assets/Res/UI/Prefab/Role/UIHeroPowerRank.prefab", Layer = nameof(UILayer.Window), Music = UILabel.Empty)]
     [Identifier(1974233550)]
     public class UIHeroPowerRank : UIRankBase<UIHeroPowerRankData>
     {

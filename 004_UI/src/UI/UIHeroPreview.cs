@@ -20,7 +20,7 @@ namespace UI
 	/// <summary>
 	/// 武将预览界面UI
 	/// </summary>
-	[UIDescribe(AssetPath = "Assets/Res/UI/Prefab/Role/UIHeroPreview.prefab", Layer = UILayer.Window, Music = UILabel.Hero)]
+	[UIDescribe(AssetPath = "Assets/Res/UI/Prefab/Role/UIHeroPreview.prefab", Layer = nameof(UILayer.Window), Music = UILabel.Hero)]
 	[Identifier(184996225)]
 	public class UIHeroPreview : UIBase<UIHeroPreviewData>
 	{

@@ -22,7 +22,7 @@ namespace UI
     /// </summary>
     [Identifier((int)GameCfg.UIHeroSkinPreview)]
     [UIDescribe(FilePath = "Assets/Res/UI/Prefab/Role/UIHeroSkinPreview.prefab",
-    LayerDesc = "Window", LayerIndex = UILayer.Window, UIType = UIType.FullScreen)]
+    LayerDesc = "Window", Label = UILabel.FullScreen)]
     public class UIHeroSkinPreview : UIBase<UIHeroSkinPreviewData>
     {
         //Auto Generate Code Start

@@ -20,7 +20,7 @@ namespace UI
     /// </summary>
     [Identifier((int)GameCfg.UIHeroSpecialSkillRelease)]
     [UIDescribe(FilePath = "Assets/Res/UI/Prefab/Role/UIHeroSpecialSkillRelease.prefab",
-    LayerDesc = "Window", LayerIndex = UILayer.Window, UIType = UIType.FullScreen)]
+    LayerDesc = "Window", Label = UILabel.FullScreen)]
     public class UIHeroSpecialSkillRelease : UIBase<UIHeroSpecialSkillReleaseData>
     {
         //Auto Generate Code Start

@@ -17,7 +17,7 @@ namespace UI
     /// 类型: full
     /// </summary>
     [GameCommon.Identifier(-1160582908)]
-    [UIDescribeAttribute("Assets/Res/UI/Prefab/Activity/UIHeroUpRouteHurt.prefab", "Window", GARBEZO.UI.UILabel.UIHeroUpRouteHurt)]
+    [UIDescribeAttribute("Assets/Res/UI/Prefab/Activity/UIHeroUpRouteHurt.prefab", "Window", UILabel.UIHeroUpRouteHurt)]
     public class UIHeroUpRouteHurt : UIBase<UIHeroUpRouteHurtData>
     {
         #region BIND_MEMBER

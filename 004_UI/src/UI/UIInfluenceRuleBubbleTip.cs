@@ -21,7 +21,7 @@ namespace UI
     /// 势力规则提示
     /// </summary>
     [Identifier(-619294528)]
-    [UIDescribe("Assets/Res/UI/Prefab/MapExpedition/UIInfluenceRuleBubbleTip.prefab", UIDescribe.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/MapExpedition/UIInfluenceRuleBubbleTip.prefab", nameof(UILayer.Window))]
     public class UIInfluenceRuleBubbleTip : UIBase<UIInfluenceRuleBubbleTipData>
     {
         protected GameObject mGoRuleItem;

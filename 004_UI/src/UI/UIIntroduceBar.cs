@@ -12,7 +12,7 @@ namespace UI
     /// Guide panel with a single OK button; pressing it closes the window and nothing else happens.
     /// </summary>
     [Identifier(1146074811)]
-    [UIDescribe(UILabel.Window, "Assets/Res/UI/Prefab/Guide/UIIntroduceBar.prefab")]
+    [UIDescribe("Assets/Res/UI/Prefab/Guide/UIIntroduceBar.prefab", UILabel.Window)]
     public class UIIntroduceBar : UIBase
     {
         protected GameObject mBtnOK;

@@ -12,7 +12,7 @@ namespace UI
     /// Guide panel with a single OK button; pressing it closes the window and nothing else happens.
     /// </summary>
     [Identifier(2019794462)]
-    [UIDescribe(UILabel.Window, "Assets/Res/UI/Prefab/Guide/UIIntroduceBasket.prefab")]
+    [UIDescribe("Assets/Res/UI/Prefab/Guide/UIIntroduceBasket.prefab", UILabel.Window)]
     public class UIIntroduceBasket : UIBase
     {
         protected GameObject mBtnOK;

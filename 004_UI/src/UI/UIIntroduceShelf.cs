@@ -12,7 +12,7 @@ namespace UI
     /// Guide panel with a single OK button; pressing it closes the window and nothing else happens.
     /// </summary>
     [Identifier(1882164946)]
-    [UIDescribe(UILabel.Window, "Assets/Res/UI/Prefab/Guide/UIIntroduceShelf.prefab")]
+    [UIDescribe("Assets/Res/UI/Prefab/Guide/UIIntroduceShelf.prefab", UILabel.Window)]
     public class UIIntroduceShelf : UIBase
     {
         protected GameObject mBtnOK;

@@ -18,7 +18,7 @@ namespace UI
     ///寻找冥都回声（怪物）
     /// </summary>
     [Identifier(1436280031)]
-    [UIDescribe("Assets/Res/UI/Prefab/KVKMonster/UIKVKEchoMonsterSearch.prefab", UIDescribe.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/KVKMonster/UIKVKEchoMonsterSearch.prefab", nameof(UILayer.Window))]
     public class UIKVKEchoMonsterSearch : UIBase
     {
         UICommonUseCount mUICommonUseCount;

@@ -11,7 +11,7 @@ namespace UI
 
     /*AutoGen*/
     [IdentifierAttribute(582789116)]
-    [UIDescribe("Assets/Res/UI/Prefab/Alliance/UIMainAllianceInviteMsg.prefab", UILabel.Overlying, false)]
+    [UIDescribe("Assets/Res/UI/Prefab/Alliance/UIMainAllianceInviteMsg.prefab", UILabel.Overlying)]
     public class UIMainAllianceInviteMsg : UIBase
     {
         protected GameObject mGoUIPlayerAvatar;

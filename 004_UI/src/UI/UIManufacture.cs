@@ -22,8 +22,8 @@ namespace UI
 {
     [Identifier(-441294689)]
     [UIDescribe("Assets/Res/UI/Prefab/Manufacture/UIManufacture.prefab",
-        prefabType: "Window",
-        uiLabel: UILabel.Main)]
+        "Window",
+        UILabel.Main)]
     public class UIManufacture : UIBase<UIManufactureData>
     {
         public override bool IsInputDataRequired { get { return false; } }

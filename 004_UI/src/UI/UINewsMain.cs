@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace UI
 {
 	[GameCommon.IdentifierAttribute(-504493444)]
-	[UIDescribeAttribute("Assets/Res/UI/Prefab/News/UINewsMain.prefab","Window", Global.UILabel.ABandGUIL)]
+	[UIDescribeAttribute("Assets/Res/UI/Prefab/News/UINewsMain.prefab","Window", UILabel.ABandGUIL)]
 	public class UINewsMain: UIBase<UINewsMainData>
 	{
 		protected UnityEngine.GameObject mGoUINewsMiniFrame;

@@ -10,7 +10,7 @@ using UnityEngine;
 namespace UI
 {
     [Identifier(UIIdentifier.PlayerChangeName)]
-    [UIDescribe( "Assets/Res/UI/Prefab/Player/UIPlayerChangeName.prefab", UILayer.Window )]
+    [UIDescribe( "Assets/Res/UI/Prefab/Player/UIPlayerChangeName.prefab", nameof(UILayer.Window) )]
     public class UIPlayerChangeName : UIBase<UIPlayerChangeNameData>
     {
         private const int GemsResID = 1002;

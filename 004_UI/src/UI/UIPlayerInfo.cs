@@ -10,7 +10,7 @@ using Logic;
 namespace UI
 {
 	[GameCommon.Identifier(711437617)]	// 请勿修改，编辑器自动生成
-	[UIDescribe("Assets/Res/UI/Prefab/Player/UIPlayerInfo.prefab", "Window", UIDescribe.UILabel.Name)]
+	[UIDescribe("Assets/Res/UI/Prefab/Player/UIPlayerInfo.prefab", "Window", UILabel.Name)]
 	public class UIPlayerInfo : UIBase<UIPlayerInfoData>
 	{
 		#region AutoLoad

@@ -15,7 +15,7 @@ namespace UI
     /// 成长基金
     /// </summary>
     [GameCommon.Identifier(-1208289347)]
-    [UIDescribe("Assets/Res/UI/Prefab/Recharge/UIRechargeGrowthFundBP.prefab", UILayerName.Window, UILabel.None)]
+    [UIDescribe("Assets/Res/UI/Prefab/Recharge/UIRechargeGrowthFundBP.prefab", nameof(UILayer.Window), UILabel.None)]
     public class UIRechargeGrowthFundBP : UIBase
     {
         protected UnityEngine.GameObject mGoUIBtnPurchase;

@@ -10,7 +10,7 @@ namespace UI
     /// 成长基金
     /// </summary>
     [GameCommon.Identifier(1197750434)]
-    [UIDescribe("Assets/Res/UI/Prefab/Recharge/UIRechargeGrowthFundPop.prefab", UILayerName.Window, UILabel.None)]
+    [UIDescribe("Assets/Res/UI/Prefab/Recharge/UIRechargeGrowthFundPop.prefab", nameof(UILayer.Window), UILabel.None)]
     public class UIRechargeGrowthFundPop : UIBase
     {
         protected UnityEngine.GameObject mGoUIBtnPurchase;

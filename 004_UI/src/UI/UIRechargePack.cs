@@ -11,7 +11,7 @@ using Utils;
 namespace UI
 {
     [GameCommon.Identifier(-1008360868)]
-    [UIDescribe("Assets/Res/UI/Prefab/Recharge/UIRechargePack.prefab", UILayerName.Window, UILabel.Recharge)]
+    [UIDescribe("Assets/Res/UI/Prefab/Recharge/UIRechargePack.prefab", nameof(UILayer.Window), UILabel.Recharge)]
     public class UIRechargePack : UIBase<UIRechargeTabData>
     {
         protected UnityEngine.GameObject mGoUIItemTemplate;

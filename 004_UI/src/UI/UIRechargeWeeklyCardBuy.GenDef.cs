@@ -11,7 +11,7 @@ namespace UI
     /// card becomes active.
     /// </summary>
     [GameCommon.Identifier(684248089)]
-    [UIDescribe("Assets/Res/UI/Prefab/Arena/UIWeeklyCardBuy.prefab", UIBackType.Window, UILabel.None)]
+    [UIDescribe("Assets/Res/UI/Prefab/Arena/UIWeeklyCardBuy.prefab", nameof(UILayer.Window), UILabel.None)]
     public class UIWeeklyCardBuy : UIBase
     {
         protected UnityEngine.GameObject mGoUIWeeklyCardItem;

@@ -18,7 +18,7 @@ namespace UI
     /// the local player's row can collect.
     /// </summary>
     [Identifier(2057055571)]
-    [UIDescribe("Assets/Res/UI/Prefab/Public/UIReciprocalTreaty.prefab", "Window", UiType.UIBase)]
+    [UIDescribe("Assets/Res/UI/Prefab/Public/UIReciprocalTreaty.prefab", "Window")]
     public class UIReciprocalTreaty : UIBase
     {
         /// <summary>

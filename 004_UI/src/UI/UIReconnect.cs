@@ -14,7 +14,7 @@ namespace UI
     /// Overlay shown during reconnection. It binds no nodes and has no logic of its own.
     /// </summary>
     [Identifier(1026428253)]
-    [UIDescribe("Assets/Res/UI/Prefab/HUD/Reconnect.prefab","Floats", UiType.HUD)]
+    [UIDescribe("Assets/Res/UI/Prefab/HUD/Reconnect.prefab","Floats")]
     public class UIReconnect : UIBase
     {
         void OnAutoLoad()

@@ -15,7 +15,7 @@ using GARBEZO.Collections;
 
 namespace UI
 {
-    [UIDescribe("Assets/Res/UI/Prefab/Role/UIRolePanel.prefab", UICanvas.Window, UILabel.L3)]
+    [UIDescribe("Assets/Res/UI/Prefab/Role/UIRolePanel.prefab", nameof(UILayer.Window), UILabel.L3)]
     [Identifier(0x714B4CC3)]
     public class UIRole : UIBase
     {

@@ -13,7 +13,7 @@ using System;
 
 namespace UI
 {
-    [UIDescribe("Assets/Res/UI/Prefab/UILogin/UIRoleSwitch.prefab", UICanvas.Window, UILabel.L5)]
+    [UIDescribe("Assets/Res/UI/Prefab/UILogin/UIRoleSwitch.prefab", nameof(UILayer.Window), UILabel.L5)]
     [Identifier(-1684389372)]
     public class UIRoleSwitch : UIBase<UIRoleSwitchMainData>
     {

@@ -18,8 +18,8 @@ namespace UI
     /// full-screen "Touch" layer closes it.
     /// </summary>
     [Identifier(841561760)]
-    [UIDescribe("Assets/Res/UI/Prefab/Route/UIRouteLevelItemTips.prefab", UIDescribeAttribute.TUIType.Window,
-        Label = UIDescribeAttribute.TUILabel.ALabel)]
+    [UIDescribe("Assets/Res/UI/Prefab/Route/UIRouteLevelItemTips.prefab", nameof(UILayer.Window),
+        Label = UILabel.ALabel)]
     public class UIRouteLevelItemTips : UIBase<UIRouteLevelItemTipsData>
     {
         /// <summary>

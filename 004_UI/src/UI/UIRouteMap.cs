@@ -24,8 +24,8 @@ namespace UI
     /// challenge or a sweep action.
     /// </summary>
     [Identifier(1270763693)]
-    [UIDescribe("Assets/Res/UI/Prefab/Route/UIRouteMap.prefab", UIDescribeAttribute.TUIType.Window,
-        Label = UIDescribeAttribute.TUILabel.RouteMap)]
+    [UIDescribe("Assets/Res/UI/Prefab/Route/UIRouteMap.prefab", nameof(UILayer.Window),
+        Label = UILabel.RouteMap)]
     public class UIRouteMap : UIBase<UIRouteMapData>
     {
         private string mDisplayKey;

@@ -21,8 +21,8 @@ namespace UI
     /// Timed pack offer list for a route; it closes itself when the offer period ends.
     /// </summary>
     [Identifier(739057896)]
-    [UIDescribe("Assets/Res/UI/Prefab/Route/UIRoutePack.prefab", UIDescribeAttribute.TUIType.Window,
-        Label = UIDescribeAttribute.TUILabel.ALabel)]
+    [UIDescribe("Assets/Res/UI/Prefab/Route/UIRoutePack.prefab", nameof(UILayer.Window),
+        Label = UILabel.ALabel)]
     public class UIRoutePack : UIBase<UIRoutePackData>
     {
         private List<int> mPackIDs = new List<int>();

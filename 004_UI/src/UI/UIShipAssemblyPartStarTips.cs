@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 namespace UI
 {
     [Identifier((int) Guid.Id.UIShipAssemblyPartStarTips)]
-    [UIDescribe("Assets/Res/UI/Prefab/Ship/ShipModification/UIShipAssemblyPartStarTips.prefab", UIType.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Ship/ShipModification/UIShipAssemblyPartStarTips.prefab", nameof(UILayer.Window))]
     public partial class UIShipAssemblyPartStarTips : UIBase<UIShipAssemblyPartStarTipsData>
     {
         protected override void OnLoad()

@@ -9,7 +9,7 @@ using GARBEZO.Localization;
 
 namespace UI
 {
-    [Identifier((int)Identifiers.UI.ShipSkillStrengthen, typeof(UIShipSkillStrengthenData)), UIDescribe("Assets/Res/UI/Prefab/Ship/ShipSkill/UIShipSkillStrengthen.prefab", LayerType.Window)]
+    [Identifier((int)Identifiers.UI.ShipSkillStrengthen, typeof(UIShipSkillStrengthenData)), UIDescribe("Assets/Res/UI/Prefab/Ship/ShipSkill/UIShipSkillStrengthen.prefab", nameof(UILayer.Window))]
   public class UIShipSkillStrengthen : UIBase<UIShipSkillStrengthenData>
     {
         protected GameObject mGoUIShipSkillInfo;

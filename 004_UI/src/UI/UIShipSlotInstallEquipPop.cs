@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace UI
 {
-  [Identifier((int)Identifiers.UI.ShipSlotInstallEquipPop, typeof(UIShipSlotInstallEquipPopData)), UIDescribe("Assets/Res/UI/Prefab/Ship/ShipEquip/UIShipSlotInstallEquipPop.prefab", LayerType.Window)]
+  [Identifier((int)Identifiers.UI.ShipSlotInstallEquipPop, typeof(UIShipSlotInstallEquipPopData)), UIDescribe("Assets/Res/UI/Prefab/Ship/ShipEquip/UIShipSlotInstallEquipPop.prefab", nameof(UILayer.Window))]
   public class UIShipSlotInstallEquipPop : UIBase<UIShipSlotInstallEquipPopData>
     {
         protected GameObject mGoAttributeGroup;

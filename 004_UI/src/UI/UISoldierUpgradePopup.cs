@@ -18,7 +18,7 @@ namespace UI
     /// type, charging only the per-soldier difference in cost.
     /// </summary>
     [Identifier(1222782577)]
-    [UIDescribe(@"Assets/Res/UI/Prefab/Soldier/UISoldierUpgradePopup.prefab", WindowType.Window, UILabel.SoldierUI)]
+    [UIDescribe(@"Assets/Res/UI/Prefab/Soldier/UISoldierUpgradePopup.prefab", nameof(UILayer.Window), UILabel.SoldierUI)]
     public class UISoldierUpgradePopup : UIBase<UISoldierUpgradeData>
     {
         protected GameObject mGoSoldierHeadBefore;

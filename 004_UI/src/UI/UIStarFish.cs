@@ -19,7 +19,7 @@ namespace UI
     /// Data.PlayerCacheInfo.
     /// </summary>
     [Identifier(-2042979869)]
-    [UIDescribe("Assets/Res/UI/Prefab/StarFish/UIStarFish.prefab", UITreeMenu.Window, UILabel.Btn)]
+    [UIDescribe("Assets/Res/UI/Prefab/StarFish/UIStarFish.prefab", nameof(UILayer.Window), UILabel.Btn)]
     public class UIStarFish: UIBase<UIStarfishData>
     {
     	protected GameObject     mGoBuyBg;

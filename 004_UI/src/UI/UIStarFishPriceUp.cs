@@ -13,7 +13,7 @@ namespace UI
 	/// counting down to zero.
 	/// </summary>
 	[Identifier(-445434271)]
-	[UIDescribe("Assets/Res/UI/Prefab/StarFish/UIStarFishPriceUp.prefab", UITreeMenu.Window, UILabel.Btn)]
+	[UIDescribe("Assets/Res/UI/Prefab/StarFish/UIStarFishPriceUp.prefab", nameof(UILayer.Window), UILabel.Btn)]
 	public class UIStarFishPriceUp : UIBase<UIStarfishPriceUpData>
 	{
 		protected GARBEZOImage mImgItemIcon;

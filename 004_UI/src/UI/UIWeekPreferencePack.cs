@@ -18,7 +18,7 @@ namespace UI
     /// 周数据礼包
     /// </summary>
     [GameCommon.Identifier((int)EUI.UIWeekPreferencePack)]
-    [UIDescribe("Assets/Res/UI/Prefab/Package/UIWeekPreferencePack.prefab", UIType.Window, UILabel.REFRESH)]
+    [UIDescribe("Assets/Res/UI/Prefab/Package/UIWeekPreferencePack.prefab", nameof(UILayer.Window), UILabel.REFRESH)]
     public class UIWeekPreferencePack : UIBase<UIRechargeTabData>
     {
         /// <summary>

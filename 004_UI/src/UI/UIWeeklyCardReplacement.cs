@@ -9,7 +9,7 @@ using Logic;
 namespace UI
 {
     [GameCommon.Identifier(1143298213)]
-    [UIDescribe("Assets/Res/UI/Prefab/Recharge/UIWeeklyCardReplacement.prefab", UIBackType.Window, UILabel.Gray)]
+    [UIDescribe("Assets/Res/UI/Prefab/Recharge/UIWeeklyCardReplacement.prefab", nameof(UILayer.Window), UILabel.Gray)]
     public partial class UIWeeklyCardReplacement: UIBase<UIWeeklyCardReplacementData>
     {
         protected UnityEngine.GameObject mGoItem;
