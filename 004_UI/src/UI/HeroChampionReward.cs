@@ -8,7 +8,6 @@ using UnityEngine.UI;
 using GARBEZO;
 using GARBEZO.UI;
 using alteria;
-using UIEvent = GameEvent.UIEvent;
 
 namespace UI
 {

@@ -9,7 +9,6 @@ using Logic;
 using alteria;
 using GameEvent;
 using TGS;
-using Region = global::Map.Region;
 
 namespace UI
 {

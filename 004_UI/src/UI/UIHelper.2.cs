@@ -22,7 +22,6 @@ using UnityEngine.UI;
 using Framework;
 using Object = UnityEngine.Object;
 using TMPro;
-using SDKMgr = Framework.SDK.SDKMgr;
 
 namespace UI
 {

@@ -5,7 +5,6 @@ using Global;
 using UnityEngine;
 using UnityEngine.UI;
 using Map;
-using Resource = global::Resource;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;

@@ -16,10 +16,7 @@ using GARBEZO.UI;
 using TGS;
 using UnityEngine;
 using UnityEngine.UI;
-using GatherSlotData = GARBEZO.UI.GatherSlotData;
-using IIcon = GARBEZO.UI.IIcon;
 using ITFWText = GARBEZO.UI.ITFWText;
-using Region = Logic.Region;
 using GARBEZOText = GARBEZO.UI.GARBEZOText;
 
 namespace UI

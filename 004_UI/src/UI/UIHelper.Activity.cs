@@ -10,8 +10,6 @@ using GARBEZO.UI;
 using Red;
 using Transform = UnityEngine.Transform;
 using GameCommon.Endow;
-using ItemDisplayByID = UI.Common.ItemDisplayByID;
-using ItemDisplayByIDData = UI.Common.ItemDisplayByIDData;
 using UnityEngine.Pool;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

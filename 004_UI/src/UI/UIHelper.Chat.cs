@@ -20,8 +20,6 @@ using Global;
 using Network;
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering.Universal;
-using Resource = global::Resource;
-using Item = ExcelProto.Item;
 
 namespace UI
 {

@@ -15,7 +15,6 @@ using UnityEngine.Events;
 using UnityEngine.Pool;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
-using AudioManager = AudioManager;
 using UI;
 using TMPro;
 using GameCommon.Activity;
