@@ -9,8 +9,6 @@ using UI;
 
 namespace Logic
 {
-	[Order(-96)]
-	[Name("activity")]
 	public sealed partial class ActivityMeta : PlayerMetaBase<ActivityData>
 	{
 		/// <summary>

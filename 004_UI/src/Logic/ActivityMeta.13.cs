@@ -7,7 +7,7 @@ using GameEvent;
 using GARBEZO;
 namespace Logic
 {
-    public sealed partial class ActivityMeta : GameCommon.PlayerMetaBase<DataModel.ActivityData>
+    public sealed partial class ActivityMeta : PlayerMetaBase<DataModel.ActivityData>
     {
         /// <summary>
         /// Appends to the caller's list without clearing it, so the caller owns clearing it first.

@@ -12,10 +12,9 @@ using UI;
 using JetBrains.Annotations;
 using UnityEngine;
 using AnimationState = Spine.AnimationState;
-using Event = GameEvent.Event;
+using Scope = GameCommon.MsgScopeType;
 using Action = System.Action;
 using Network;
-using UnionMemberData = alteria.UnionMemberData;
 using Vector2 = UnityEngine.Vector2;
 #nullable enable
 

@@ -9,8 +9,6 @@ namespace Logic
     using GameCommon.Pool;
     using GameEvent;
     
-    [Name("activity")]
-    [Order(-96)]
     public sealed partial class ActivityMeta : PlayerMetaBase<DataModel.ActivityData>
     {
         public void HandleAllEndShowActivity()

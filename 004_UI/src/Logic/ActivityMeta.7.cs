@@ -10,7 +10,6 @@ using Red;
 using TGS;
 using UI;
 using UnityEngine;
-using LocalizationId = GARBEZO.Localization.LocalizationId;
 
 namespace Logic
 {

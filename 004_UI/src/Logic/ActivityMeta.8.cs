@@ -12,8 +12,6 @@ namespace Logic
     /// <summary>
     ///     3.活动Meta
     /// </summary>
-    [Order(-96)]
-    [Name("activity")]
     public sealed partial class ActivityMeta : PlayerMetaBase<ActivityData>
     {
         /// <summary>

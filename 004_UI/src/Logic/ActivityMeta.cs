@@ -17,7 +17,6 @@ namespace Logic
     public sealed partial class ActivityMeta : PlayerMetaBase<ActivityData>
     {
         private Dictionary<int, IActivityTriggerCondition> mTriggerConditions;
-        private ExpireQueue<long> mEndShowQueue;
         private bool mPullGvGRecords;
         private Vec3 mHeroChampionRoadUnitPos;
         private ExpireQueue<long> mPreviewExpireQueue;

@@ -7,6 +7,7 @@ using GameEvent;
 using Network;
 using UI;
 using UnityEngine;
+using Scope = GameCommon.MsgScopeType;
 
 namespace Logic
 {

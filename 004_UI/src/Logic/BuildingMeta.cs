@@ -10,7 +10,6 @@ using GameCommon.Const;
 using GameEvent;
 using TGS;
 using UnityEngine.Pool;
-using static LogicSDKTool.LogHub;
 using static Utils.FlagUtils;
 using Red;
 using Const = GameCommon.Const;

@@ -1,5 +1,6 @@
 namespace Logic
 {
+    using alteria;
     using GameCommon;
     using GameCommon.Cfg;
     using GameCommon.Hero;

@@ -1,5 +1,6 @@
 namespace Logic
 {
+    using alteria;
     using System.Collections.Generic;
     using System.Linq;
     using GameCommon;

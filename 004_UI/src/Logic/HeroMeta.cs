@@ -1,5 +1,7 @@
 namespace Logic
 {
+    using alteria;
+    using DataModel;
     using GameCommon;
     using GameCommon.Cfg;
     using GameCommon.Const;

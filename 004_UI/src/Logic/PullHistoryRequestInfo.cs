@@ -7,7 +7,6 @@ using UnityEngine;
 using GARBEZO;
 using GameCommon.Cfg;
 using GameCommon.Pool;
-using AssetKey = Global.AssetKey;
 
 
 namespace Logic

@@ -4,6 +4,7 @@ using Render.Effect;
 using Render.Scene;
 using GARBEZO;
 using UI;
+using GameCommon;
 using UnityEngine;
 
 namespace Logic

@@ -29,7 +29,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Utils;
-using Hero = Render.Hero;
 
 namespace Logic
 {
