@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace UI
 {
-    [GameCommon.Identifier((int)UIWindows.Id.UIActivityBattlePassEdit)]
+    [GameCommon.Identifier(-1746512336)]
     [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvBattlePassUpgrade.prefab", UILayer.Window)]
     public class UIActvBattlePassUpgrade: UIBase<UIActivityData>
     {

@@ -16,7 +16,7 @@ namespace UI
         public RectTransform rectTransform;
     }
 
-    [GameCommon.Identifier((int)UIWindows.Id.UIActvSmallTip)]
+    [GameCommon.Identifier(-1611317393)]
     [UIDescribe("Assets/Res/UI/Prefab/Common/UIActvBubble.prefab", UILayer.Window, UILabel.Window)]
     public class UIActvBubble: UIBase<UIActvBubbleData>
     {

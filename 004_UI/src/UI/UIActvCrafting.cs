@@ -12,7 +12,6 @@ using System.Threading;
 using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
-using UExtensions = Utils.UExtensions;
 using Utils;
 using DG.Tweening;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using EventTriggerType = GARBEZO.EventTriggerType;
-using UIElementData = GARBEZO.UGUI.UIElementData;
-using UGUIDynamicPage = GARBEZO.UGUI.UGUIDynamicPage;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

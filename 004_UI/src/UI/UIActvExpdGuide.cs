@@ -5,8 +5,6 @@ using GameEvent;
 using GameCommon.Hero;
 using UnityEngine;
 using UnityEngine.UI;
-using FC = FixTable.FixTableMgr;
-using TIE = EnumMapping.IntEnum.T;
 using UnityEngine.EventSystems;
 using GARBEZO;
 using GARBEZO.UI;

@@ -1,5 +1,6 @@
 using Cysharp.Threading.Tasks;
 using GameCommon;
+using Activity = GameCommon.Activity;
 using GARBEZO;
 using System;
 using System.Collections.Generic;

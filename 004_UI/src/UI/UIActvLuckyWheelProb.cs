@@ -18,7 +18,7 @@ namespace UI
     }
 
     [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvLuckyWheelProb.prefab", "Window")]
-    [Identifier(0x2315EF2B)]
+    [GameCommon.Identifier(0x2315EF2B)]
     public partial class UIActvLuckyWheelProb : UIBase<UIActvLuckyWheelProbData>
     {
         private IReadOnlyList<(int ID, int Num, string Prob)> mContentIds = null;

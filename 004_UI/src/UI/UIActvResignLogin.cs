@@ -7,7 +7,6 @@ using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static Define.ConfigGate;
 
 //BEGIN MANUAL
 using System.Collections.Generic;

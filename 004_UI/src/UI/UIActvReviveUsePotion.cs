@@ -1,5 +1,4 @@
 using System;
-using alteria.Server.API.Proto;
 using GameCommon;
 using GameCommon.Cfg;
 using Logic;

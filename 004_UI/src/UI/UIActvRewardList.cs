@@ -12,7 +12,7 @@ namespace UI
         public List<alteria.EndowItemData> EndowList;
     }
 
-    [Identifier(1989125584)]
+    [GameCommon.Identifier(1989125584)]
     [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvRewardList.prefab", "Window", UILabel.Window)]
     public class UIActvRewardList:UIBase<UIActvRewardListData>
     {

@@ -16,7 +16,6 @@ using GARBEZO.UI;
 using UIWidgetContainer = UI.UIWidgetContainer;
 using Vector3 = UnityEngine.Vector3;
 using Utils;
-using UIUtils = ScrollView.Tach.UIUtils;
 
 namespace UI
 {

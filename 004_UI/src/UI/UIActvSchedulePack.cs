@@ -15,7 +15,6 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;
-using Debug = GARBEZO.Debug;
 using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI

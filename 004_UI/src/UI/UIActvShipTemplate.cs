@@ -6,7 +6,6 @@ using ActivityType = alteria.ActivityType;
 using EventTriggerType = GARBEZO.EventTriggerType;
 using GARBEZOImage = GARBEZO.UI.GARBEZOImage;
 using GARBEZOText = GARBEZO.UI.GARBEZOText;
-using GARBEZOListView = GARBEZO.UI.GARBEZOListView;
 using G = Logic.G;
 
 namespace UI

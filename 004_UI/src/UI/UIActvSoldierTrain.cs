@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using EventTriggerType = GARBEZO.EventTriggerType;
 using GARBEZOImage = GARBEZO.UI.GARBEZOImage;
 using GARBEZOText = GARBEZO.UI.GARBEZOText;
-using UIBase = GARBEZO.UI.UIBase;
 using G = Logic.G;
 
 namespace UI

@@ -17,7 +17,7 @@ using UnityEngine.UI;
 namespace UI
 {
     [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvTavernAdventure.prefab", "Window")]
-    [Identifier((int) UIType.UIActvTavernAdventure)]
+    [Identifier(1237915989)]
     //酒馆探险
     public partial class UIActvTavernAdventure : UIBase<UIActivityData>
     {

@@ -451,7 +451,7 @@ namespace UI
             
             damageData.typ = DamageType.Normal;
             damageData.position = mGARBEZOTextSliderNum.transform.position;
-            damageData.randomType = BattleFloatRandomType.None;
+            damageData.randomType = BattleFloatRandomType.Tween;
             damageData.scaleFactor = 2f;
 
             HUDEventMonitor.Instance.PopDamage<UIActvWoodpileExchange>(damageData);

@@ -19,6 +19,7 @@ namespace UI
         Online,
         OutLine,
         NotCheckOnline,
+        GvG,
     }
 
     public enum AllianceMemberSelectType

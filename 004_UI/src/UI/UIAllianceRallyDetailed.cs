@@ -22,7 +22,7 @@ namespace UI
     /// offers join, invite, quit, kick, disband, early launch and scouting.
     /// </summary>
     [UIDescribe("Assets/Res/UI/Prefab/Alliance/UIAllianceRallyDetailed.prefab", "Window", UILabel.Map)]
-    [Identifier(378249655,nameof(UIAllianceRallyDetailed))]
+    [Identifier(378249655)]
     public class UIAllianceRallyDetailed : UIBase<UIAllianceRallyDetailedData>
     {
         protected GameObject mGoUIRallyTroopCommmonUnit;

@@ -8,7 +8,6 @@ using Logic;
 using alteria;
 using System.Collections;
 using GARBEZO.UI;
-using Timer = Logic.Timer;
 using Localization = GARBEZO.Localization;
 using GARBEZO.Localization;
 using System;

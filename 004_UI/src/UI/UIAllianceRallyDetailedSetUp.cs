@@ -12,7 +12,7 @@ namespace UI
     /// pressed.
     /// </summary>
     [UIDescribe("Assets/Res/UI/Prefab/Alliance/UIAllianceRallyDetailedSetUp.prefab")]
-    [Identifier(1100554022,nameof(UIAllianceRallyDetailedSetUp))]
+    [Identifier(1100554022)]
     public class UIAllianceRallyDetailedSetUp : UIBase<UIAllianceRallyDetailedSetUpData>
     {
         protected GameObject mGoChoose;

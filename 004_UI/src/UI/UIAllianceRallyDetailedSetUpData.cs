@@ -6,7 +6,6 @@ using GameCommon;
 using Logic;
 using alteria;
 using GARBEZO.UI;
-using Timer = Logic.Timer;
 using Localization = GARBEZO.Localization;
 using GARBEZO.Localization;
 

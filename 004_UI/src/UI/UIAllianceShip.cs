@@ -18,6 +18,11 @@ using UnityEngine.UI;
 
 namespace UI
 {
+    public class UIAllianceShipData : UIData
+    {
+        public int SelectIndex;
+    }
+
     [Identifier(1748598911)]
     [UIDescribe("Assets/Res/UI/Prefab/Alliance/UIAllianceShip.prefab", "Window", UILabel.Alliance)]
     public class UIAllianceShip: UIBase<UIAllianceShipData>

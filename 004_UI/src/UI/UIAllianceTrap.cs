@@ -22,7 +22,6 @@ using UnityEngine.UI;
 using Facebook.Unity;
 using GameCommon.Endow;
 using TGS;
-using Error = alteria.Error;
 using UnityEngine;
 
 namespace UI

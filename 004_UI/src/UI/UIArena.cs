@@ -13,7 +13,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utils;
-using EventType = Framework.EventType;
 
 namespace UI
 {

@@ -3,7 +3,6 @@ using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using EventType = GARBEZO.EventType;
 using GameEvent;
 using GameCommon;
 using Logic;

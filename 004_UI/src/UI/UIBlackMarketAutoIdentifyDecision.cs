@@ -3,9 +3,9 @@ using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using EventType = GARBEZO.EventType;
 using GameEvent;
 using GameCommon;
+using Const = GameCommon.Const;
 using Logic;
 using Play;
 

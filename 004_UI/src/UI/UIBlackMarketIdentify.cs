@@ -37,7 +37,7 @@ namespace UI
         UIAdditionText mAdditionText1;
         UIAdditionText mAdditionText2;
         UIBtnPurchase mUIBtnPurchase;
-        Tween mTween;
+        DG.Tweening.Tween mTween;
 
         private Dictionary<BmItemType, UIBlackMarketItem> mItemDict = new Dictionary<BmItemType, UIBlackMarketItem>();
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using GameCommon;
+using Const = GameCommon.Const;
 using GameEvent;
 using Logic;
 using Spine.Unity;

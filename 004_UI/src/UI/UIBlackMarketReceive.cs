@@ -33,7 +33,7 @@ namespace UI
         private Dictionary<GameCommon.Const.BmItemType, UIBlackMarketItem> mItemDict = new Dictionary<GameCommon.Const.BmItemType, UIBlackMarketItem>();
         private AdditionItem mAdditionItem1;
         private AdditionItem mAdditionItem2;
-        private Tween mTween;
+        private DG.Tweening.Tween mTween;
 
         protected GameObject mGoUIBlackMarketItem1;
         protected GameObject mGoUIBlackMarketItem3;

@@ -13,7 +13,6 @@ using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using BaseEvent = GARBEZO.UI.BaseEvent;
 using EventTriggerType = GARBEZO.EventTriggerType;
 using ScrollRect = UnityEngine.UI.ScrollRect;
 using Text = UnityEngine.UI.Text;

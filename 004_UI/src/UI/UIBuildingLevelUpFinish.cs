@@ -14,7 +14,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GameCommon.Endow;
-using UIAnimation = Framework.UIAnimation;
 
 namespace UI
 {

@@ -20,7 +20,7 @@ namespace UI
     /// Window listing muted players; unmuting one removes it from the list when the mute event
     /// arrives.
     /// </summary>
-    [Identifier(814117768), UIDescribe("Assets/Res/UI/Prefab/Chat/UIChatBlockList.prefab", "Window")]
+    [GameCommon.Identifier(814117768), UIDescribe("Assets/Res/UI/Prefab/Chat/UIChatBlockList.prefab", "Window")]
     public class UIChatBlockList : UIBase
     {
         protected override void OnLoad()

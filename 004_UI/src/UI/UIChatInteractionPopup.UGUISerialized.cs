@@ -2,7 +2,7 @@ using Framework;
 using GARBEZO;
 
 namespace UI {
-    [Identifier(0b1001001001100100011011001011101)]
+    [GameCommon.Identifier(0b1001001001100100011011001011101)]
     [UIDescribe(@"Assets/Res/UI/Prefab/Chat/UIChatInteractionPopup.prefab", "Window")]//prefab path and core ui widget type
     public partial class UIChatInteractionPopup : UIBase<UIChatInteractionPopupData> {
         protected UnityEngine.GameObject mGoSkillList;

@@ -7,9 +7,6 @@ using TGS.Chat;
 using UnityEngine;
 using UnityEngine.UI;
 using Convert = System.Convert;
-using EndLogicMainGuideParam = GameEvent.EndLogicMainGuideParam;
-using EnterLogicMainGuideParam = GameEvent.EnterLogicMainGuideParam;
-using GuideHelper = GameCommon.GuideHelper;
 using TType = GameEvent.TEventType;
 
 

@@ -1,7 +1,6 @@
 using UnityEngine.UI;
 using UnityEngine;
 using Logic;
-using Localization = global::Localization;
 using GARBEZO.Localization;
 
 namespace UI

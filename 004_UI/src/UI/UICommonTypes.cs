@@ -17,30 +17,6 @@ namespace UI
         Group = 1,
     }
 
-    public enum AllianceMemberSelectType
-    {
-        Multi = 0,
-        Single = 1,
-    }
-
-    public enum AllianceMemberShowType
-    {
-        Normal = 0,
-        GvG = 1,
-    }
-
-    /// <summary>
-    /// MaxMinY is the name as declared for the max-X, min-Y corner.
-    /// </summary>
-    public enum BattleFloatRandomType
-    {
-        None = 0,
-        MinXMaxY = 1,
-        MinXMinY = 2,
-        MaxXMaxY = 3,
-        MaxMinY = 4,
-    }
-
     public enum BattlePassRwdItemFromType
     {
         Normal = 0,

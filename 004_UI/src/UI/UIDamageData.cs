@@ -3,19 +3,6 @@ using UnityEngine;
 
 namespace UI
 {
-public enum DamageType
-{
-    Normal, // 普通
-    Skill, // 技能
-    Collider, // 碰撞
-    Recovery, //治疗
-    Attack, //攻击力
-    Defense, //防御力
-    TotalDamage,  // 总伤害
-    Fishing,
-}
-
-
 /// <summary>
 /// One popup's content; followUnit, when set, takes priority over position.
 /// </summary>

@@ -7,8 +7,6 @@ using UnityEngine;
 
 namespace UI
 {
-    using ECompareType = GameCommon.Cfg.CFixedMultListCfg.ECompareType;
-    using EResultCountType = GameCommon.Cfg.CForgeRuleCfg.EResultCountType;
 
     /// <summary>
     /// Sorted by priority in ascending order. A null other would throw in CompareTo.

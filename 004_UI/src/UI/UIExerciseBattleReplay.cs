@@ -12,7 +12,6 @@ using Object = UnityEngine.Object;
 using System.Threading;
 using Red;
 using Newtonsoft.Json;
-using static Algorithm.Skill.SkillDesc;
 
 namespace UI
 {

@@ -11,7 +11,6 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static GameCommon.UIHelper;
 using Slider = UnityEngine.UI.Slider;
 
 namespace UI

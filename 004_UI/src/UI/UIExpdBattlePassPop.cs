@@ -12,7 +12,6 @@ using TGS;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using EventType = GARBEZO.UI.EventType;
 
 namespace UI
 {

@@ -20,7 +20,7 @@ namespace UI
 	using Cfg = GameCommon.Cfg;
 	
 	[UIDescribe("Assets/Res/UI/Prefab/ActvExpdBounty/UIExpdBounty.prefab", "Window", UILabel.__ABOVE_GMLOAD)]
-	[GameCommon.Identifier(1119323409u)]
+	[GameCommon.Identifier(1119323409)]
 	public class UIExpdBounty : UIBase<UIActivityData>
 	{
 		private long mActivityId;

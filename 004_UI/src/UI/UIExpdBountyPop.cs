@@ -32,7 +32,7 @@ namespace UI
     /// Popup for one bounty task slot, either a personal task or a union task, picked out by
     /// activity and index.
     /// </summary>
-    [Identifier((int)UIType.UIExpdBountyPop)]
+    [Identifier(-362328192)]
     [UIDescribe("Assets/Res/UI/Prefab/ActvExpdBounty/UIExpdBountyPop.prefab", "Window",UILabel.DownLoad)]
     public class UIExpdBountyPop : UIBase<UIExpdBountyPopData>
     {

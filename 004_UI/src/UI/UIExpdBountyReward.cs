@@ -8,7 +8,7 @@ namespace UI
     /// <summary>
     /// Bounty reward list: shows the points, the reward refresh countdown and the reward rows.
     /// </summary>
-    [GameCommon.IdentifierAttribute((int)UIType.UIExpdBountyReward)]
+    [GameCommon.IdentifierAttribute(-1229006347)]
     [UIDescribeAttribute("Assets/Res/UI/Prefab/ActvExpdBounty/UIExpdBountyReward.prefab", "Window",UILabel.DownLoad)]
     public class UIExpdBountyReward : UIBase<UIActivityData>
     {

@@ -10,7 +10,7 @@ namespace UI
     /// Bounty task list window with gift, property and daily gift widgets, and a button that claims
     /// all finished rewards.
     /// </summary>
-    [GameCommon.IdentifierAttribute((int)UIType.UIExpdTask)]
+    [GameCommon.IdentifierAttribute(319005547)]
     [UIDescribeAttribute("Assets/Res/UI/Prefab/ActvExpdTask/UIExpdTask.prefab", "Window",UILabel.DownLoad)]
     public class UIExpdTask : UIBase<UIActivityData>
     {

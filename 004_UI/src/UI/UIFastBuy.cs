@@ -11,12 +11,10 @@ using Logic;
 using GameCommon.Hero;
 using GARBEZO;
 using GameEvent;
-using HeroInfoPB = alteria.ItemInfo;
-using GameStageHub = GameCommon.GameStageHub;
 //UI代码自动生成工具导出，请勿轻易直接修改
 namespace UI
 {
-    [GameCommon.Identifier(UIId.UIFastBuy)]
+    [GameCommon.Identifier(2083162984)]
     [UIDescribe("Assets/Res/UI/Prefab/Manufacture/UIFastBuy.prefab", "Window", UILabel.Window)]
     public class UIFastBuy : UIBase<UIFastBuyData>
     {

@@ -11,7 +11,7 @@ using GARBEZO;
 //UI代码自动生成工具导出，请勿轻易直接修改
 namespace UI
 {
-    [GameCommon.Identifier(UIId.UIFightSettlementPanel)]
+    [GameCommon.Identifier(-1833675801)]
     [UIDescribe("Assets/Res/UI/Prefab/BattleReplay/UIFightSettlementPanel.prefab", "Window", UILabel.Window)]
     public class UIFightSettlementPanel : UIBase<UIFightSettlementData>
     {

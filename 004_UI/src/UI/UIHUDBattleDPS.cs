@@ -3,8 +3,6 @@ using GARBEZO.UI;
 using UnityEngine.UI;
 using Render.Scene;
 using GameCommon;
-using static GameCommon.GameDefine;
-using static Logic.PackMeta;
 using Logic;
 using GARBEZO;
 

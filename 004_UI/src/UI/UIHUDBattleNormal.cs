@@ -3,8 +3,6 @@ using GARBEZO.UI;
 using GARBEZO;
 using UnityEngine.UI;
 using Logic;
-using static GameCommon.GameDefine;
-using static Logic.PackMeta;
 
 namespace UI
 {

@@ -3,7 +3,6 @@ using GameCommon.Cfg;
 using Logic;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using static LogicProto;
 
 #pragma warning disable CS0169
 namespace UI

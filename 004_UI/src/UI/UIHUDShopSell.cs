@@ -5,7 +5,7 @@ using Logic;
 using GARBEZO.UI;
 using GameEvent;
 using System;
-using Map = Render.Scene;
+using Render.Scene;
 using alteria;
 using TMPro;
 using GameCommon;
@@ -97,7 +97,7 @@ namespace UI
         {
             // Returns quietly when the scene or its counter system is gone, for example when
             // SceneID points at a scene that is not loaded.
-            Map.CounterSystem counterSystem = GetCounterSystem();
+            CounterSystem counterSystem = GetCounterSystem();
             if (counterSystem == null)
                 return;
 
@@ -162,7 +162,7 @@ namespace UI
         //刷新切换按钮
         public void RefreshSwitchButtons()
         {
-            Map.CounterSystem counterSystem = GetCounterSystem();
+            CounterSystem counterSystem = GetCounterSystem();
             if (counterSystem == null)
                 return;
 
@@ -172,10 +172,10 @@ namespace UI
             mBtnNext.SetActive(canSwitch);
         }
 
-        public Map.CounterSystem GetCounterSystem()
+        public CounterSystem GetCounterSystem()
         {
             // Returns null when no scene with SceneID exists, and callers must check for that.
-            return GameApp.I.GetModule<LocalSceneModule>().GetScene(SceneID)?.GetSystem<Map.CounterSystem>();
+            return GameApp.I.GetModule<LocalSceneModule>().GetScene(SceneID)?.GetSystem<CounterSystem>();
         }
 
         void OnBtnPrevTrigger(GameObject go, PointerEventData data)

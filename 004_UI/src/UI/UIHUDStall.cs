@@ -3,7 +3,6 @@ using UnityEngine.EventSystems;
 using GARBEZO;
 using Logic;
 using GARBEZO.UI;
-using Map = Render.Scene;
 using GameCommon.Cfg;
 using alteria;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using GARBEZO;
 using Logic;
-using Map = Render.Scene;
 using Render.Scene;
 using DG.Tweening;
 using GARBEZO.UI;

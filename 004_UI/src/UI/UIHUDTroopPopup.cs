@@ -3,7 +3,6 @@ using System;
 using GARBEZO.UI;
 using UnityEngine;
 using Logic;
-using Map = Render.Scene;
 using alteria;
 using GameCommon.Cfg;
 using UnityEngine.EventSystems;

@@ -18,7 +18,6 @@ namespace UI
     using Logic;
     using Slider = UnityEngine.UI.Slider;
     using Toggle = UnityEngine.UI.Toggle;
-    using Window = GARBEZO.UI.Window;
     using Animancer;
     using GameCommon.Cfg;
     using GameCommon.Hero;

@@ -18,7 +18,7 @@ using Object = UnityEngine.Object;
 namespace UI
 {
     [UIDescribe(GOPath = "Assets/Res/UI/Prefab/Role/UIHeroEquipWareHousePop.prefab", UILayer = UILayer.Window)]
-    [Identifier(nameof(UIHeroEquipWareHousePop))]
+    [Identifier(-1980241476)]
     public class UIHeroEquipWareHousePop : UIBase<UIHeroEquipWareHousePopData>
     {
         protected GameObject mGoEquip;

@@ -20,7 +20,7 @@ namespace UI
     /// Window that lists the gifts the player can give to one hero, previews the affinity a
     /// selected gift adds and animates the affinity bar across level-ups after a gift is given.
     /// </summary>
-    [Identifier((int)UIID.HeroGiftGive)]
+    [Identifier(-732300856)]
     [UIDescribe("Assets/Res/UI/Prefab/Role/UIHeroGiftGive.prefab", "Window", UILabel.Normal)]
     public class UIHeroGiftGive : UIBase<UIHeroGiftGiveData>
     {

@@ -6,7 +6,6 @@ using GARBEZO.UI;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
-using static UI.ShowItemDetailsUtils;
 using EventTriggerType = GARBEZO.EventTriggerType;
 using Localization = GARBEZO.Localization.LocalizationMgr;
 

@@ -10,7 +10,6 @@ using GameCommon.Hero;
 using GameEvent;
 using System.Collections.Generic;
 using System.Linq;
-using static UI.ShowItemDetailsUtils;
 using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI

@@ -9,7 +9,6 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static UI.ShowItemDetailsUtils;
 using EventTriggerType = GARBEZO.EventTriggerType;
 using Localization = GARBEZO.Localization.LocalizationMgr;
 

@@ -19,7 +19,7 @@ namespace UI
 {
 [GameCommon.Identifier(1447891830)]
 [UIDescribe("Assets/Res/UI/Prefab/Role/UIHeroSkillBubble.prefab", "Window")]
-public class UIHeroSkillBubble : UICommon.UIBase<UIHeroSkillBubbleData>
+public class UIHeroSkillBubble : UIBase<UIHeroSkillBubbleData>
 {
     #region auto code !please do not modify!
     protected GameObject mGoTips;

@@ -19,7 +19,7 @@ namespace UI
 {
 [GameCommon.Identifier(1396391360)]
 [UIDescribe("Assets/Res/UI/Prefab/Map/UIHeroSkillCapacity.prefab", "Window")]
-public class UIHeroSkillCapacity : UICommon.UIBase<UIMapCreateTroopCreateData>
+public class UIHeroSkillCapacity : UIBase<UIMapCreateTroopCreateData>
 {
     #region auto code !please do not modify!
     protected GameObject mGoUIHeroSkillCapacityUnit;

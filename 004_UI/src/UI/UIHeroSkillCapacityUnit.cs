@@ -6,7 +6,7 @@ using UnityEngine;
 namespace UI
 {
 [UINodeDescribe(typeof(UIHeroSkillCapacity), "Root/List/UIHeroSkillCapacityUnit")]
-public class UIHeroSkillCapacityUnit : GARBEZO.UI.UIWidget
+public class UIHeroSkillCapacityUnit : UIWidget
 {
     private GARBEZOImage mGARBEZOImageAffixIcon;
     private GARBEZOText mGARBEZOTextTitle;

@@ -20,7 +20,7 @@ namespace UI
     /// <summary>
     /// 需手动挂接脚本UIHeroSkinPreviewBehaviour
     /// </summary>
-    [Identifier((int)GameCfg.UIHeroSkinPreview)]
+    [Identifier(1697726280)]
     [UIDescribe(FilePath = "Assets/Res/UI/Prefab/Role/UIHeroSkinPreview.prefab",
     LayerDesc = "Window", LayerIndex = UILayer.Window, UIType = UIType.FullScreen)]
     public class UIHeroSkinPreview : UIBase<UIHeroSkinPreviewData>

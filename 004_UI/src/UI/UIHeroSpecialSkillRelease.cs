@@ -18,7 +18,7 @@ namespace UI
     /// <summary>
     /// 需手动挂接脚本UIHeroSpecialSkillReleaseBehaviour
     /// </summary>
-    [Identifier((int)GameCfg.UIHeroSpecialSkillRelease)]
+    [Identifier(1675920012)]
     [UIDescribe(FilePath = "Assets/Res/UI/Prefab/Role/UIHeroSpecialSkillRelease.prefab",
     LayerDesc = "Window", LayerIndex = UILayer.Window, UIType = UIType.FullScreen)]
     public class UIHeroSpecialSkillRelease : UIBase<UIHeroSpecialSkillReleaseData>

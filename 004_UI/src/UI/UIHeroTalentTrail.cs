@@ -13,8 +13,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utils;
-using static GameCommon.GameDefine;
-using static Logic.PackMeta;
 using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
