@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 namespace UI
 {
-    [Identifier(624797286)]
+    [Identifier((int)UIIdentifier.EUIInteriorLevelUp)]
     [UIDescribe(path: "Assets/Res/UI/Prefab/Furniture/UIFurnitureLvUp.prefab", type: UIType.Window,
         layer: UILayer.Window)]
     public class UIFurnitureLvUp : UIBase<UIFurnitureLvUpData>
