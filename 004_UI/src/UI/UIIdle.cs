@@ -1,7 +1,6 @@
 using GARBEZO.UI;
 using Logic;
 using Cysharp.Threading.Tasks;
-using BL = GameCommon.BattleLogic;
 
 namespace UI
 {

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using cmd = GameCommand.Cmd;
-using sptype = alteria.ShipPartType;
-using shtype = alteria.ShipType;
 using GARBEZO;
 using Logic;
 using GARBEZO.UI;
@@ -16,11 +13,9 @@ using GARBEZO.Localization;
 using TMPro;
 using UnityEngine.Events;
 using Application = UnityEngine.Application;
-using Avatar = Logic.Avatar;
 using Random = UnityEngine.Random;
 using Time = UnityEngine.Time;
 using GameCommon.Cfg;
-using static GARBEZO.UI.UIWidgetUtils;
 
 namespace UI
 {

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using GARBEZO.Localization;
 using Logic;
 using GameCommon.Cfg;
-using static GameCommon.Const;
+using GameCommon.Const;
 using GARBEZO;
 using GARBEZO.UI;
 

@@ -6,7 +6,6 @@ namespace UI
     using GameEvent;
     using UnityEngine.UI;
     using alteria;
-    using static ColorExtension;
     using GARBEZO;
     using GARBEZO.UI;
     using Firebase.Analytics;

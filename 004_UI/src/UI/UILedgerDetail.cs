@@ -8,7 +8,6 @@ namespace UI
     using UnityEngine.EventSystems;
     using alteria;
     using System;
-    using static ColorExtension;
     using System.Collections.Generic;
     using GARBEZO;
     using GARBEZO.UI;

@@ -15,7 +15,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Profiling;
 using UnityEngine.UI;
-using Extend = UI.Map.CampAttack.Extend;
 using EventTriggerType = GARBEZO.EventTriggerType;
 using SoldierType = GameCommon.Const.SoldierConst.SoldierType;
 using TroopTemplateData = alteria.TroopTemplateData;

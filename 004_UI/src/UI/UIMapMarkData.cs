@@ -1,7 +1,6 @@
 using alteria;
 using GameCommon;
 using UnityEngine;
-using MapMark = GameCommon.Cfg.MapMark;
 
 namespace UI
 {

@@ -9,8 +9,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using CSPList = alteria.PList;
-using CSPErrorCode = alteria.ErrorCode;
 namespace UI
 {
     /// <summary>

@@ -17,7 +17,6 @@ using UnityEngine.SceneManagement;
 using GARBEZO;
 using GARBEZO.UI;
 using Cfg = GameCommon.Cfg;
-using static GameCommon.GameLog;
 
 namespace UI
 {

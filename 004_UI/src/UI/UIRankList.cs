@@ -10,7 +10,6 @@ using alteria;
 using Logic;
 using GameEvent;
 using UI;
-using static GameCommon.Const.AllianceScienceConst;
 using System.Linq;
 using Game.Extensions;
 using UnityEngine.EventSystems;

@@ -16,7 +16,6 @@ using Color = UnityEngine.Color;
 using Debug = UnityEngine.Debug;
 using Image = UnityEngine.UI.Image;
 using Random = UnityEngine.Random;
-using Response = alteria.Response;
 using Text = UnityEngine.UI.Text;
 using UI;
 using Utils;

@@ -9,7 +9,6 @@ using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using Event = alteria.Event;
 using PointerEventData = UnityEngine.EventSystems.PointerEventData;
 using System.Linq;
 

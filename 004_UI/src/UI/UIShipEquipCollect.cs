@@ -9,13 +9,8 @@ using GameCommon;
 using GARBEZO;
 using GameEvent;
 using GARBEZO.UI;
-using static GARBEZO.UI.GARBEZOLongTextConvert;
 using alteria;
-using static GameCommon.Const.UIItemConst;
-using static GameCommon.Const.UIConst;
-using static Logic.Utility;
 using Game.Extensions;
-using static Utils.Cache;
 using Logic;
 using Cfg = GameCommon.Cfg;
 

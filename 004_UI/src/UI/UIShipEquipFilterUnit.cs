@@ -8,12 +8,8 @@ using GARBEZO;
 using GameEvent;
 using GARBEZO.UI;
 using Game.Extensions;
-using static GARBEZO.UI.GARBEZOLongTextConvert;
 using static Logic.G;
 using alteria;
-using static GameCommon.Const.UIItemConst;
-using static GameCommon.Const.UIConst;
-using static Utils.Cache;
 
 namespace UI
 {

@@ -8,14 +8,9 @@ using GameCommon;
 using GARBEZO;
 using GameEvent;
 using GARBEZO.UI;
-using static GARBEZO.UI.GARBEZOLongTextConvert;
-using static GameCommon.Const.UIItemConst;
-using static GameCommon.Const.UIConst;
-using static Logic.Utility;
 using Game.Extensions;
 using alteria;
 using Logic;
-using static Utils.Cache;
 
 namespace UI
 {

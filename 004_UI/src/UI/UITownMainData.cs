@@ -5,7 +5,6 @@ using Logic;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;
-using static GARBEZO.UI.WndQueue;
 using System;
 
 namespace UI

@@ -17,11 +17,8 @@ using GameCommon.Cfg;
 using GameCommon.Const;
 
 
-using static CSProto.CSHeader.Types;
-using static ConfigData.Unit.Types;
 
 using Logic;
-using static Logic.PlayerData;
 using static Logic.G;
 
 using GameEvent;

@@ -16,10 +16,8 @@ using GameCommon.Const;
 
 
 using alteria;
-using static CSProto.CSHeader.Types;
 
 using Logic;
-using static Logic.PlayerData;
 using static Logic.G;
 
 using GameEvent;

@@ -18,10 +18,8 @@ using System.Linq;
 using Red;
 using System;
 using Utils;
-using static ST.ST;
 using TGS;
 using GameCommon.Endow;
-using static APIGateway.APIGatewayMgr;
 using static BehaviorDesigner.Runtime.BehaviorTree;
 
 namespace UI
