@@ -11,6 +11,7 @@ using Logic;
 using Red;
 using GARBEZO;
 using GARBEZO.Localization;
+using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

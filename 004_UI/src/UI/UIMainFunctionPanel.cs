@@ -8,6 +8,7 @@ using GARBEZO.UI;
 using GameCommon;
 using Red;
 using GameCommon.Cfg;
+using Const = GameCommon.Const;
 
 namespace UI
 {

@@ -10,6 +10,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utils;
 using Button = UnityEngine.UI.Button;
+using Const = GameCommon.Const;
 
 namespace UI
 {
