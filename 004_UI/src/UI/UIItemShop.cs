@@ -26,7 +26,7 @@ namespace UI
         protected  GARBEZO.UI.GARBEZOText mTextTime;
         protected  GARBEZO.UI.GARBEZOText mTextTitle;
         protected  GARBEZO.UI.GARBEZOText mTextDesc;
-        protected  global::Utils.EffectDisplay mEffectDisplayRole;
+        protected  Utils.EffectDisplay mEffectDisplayRole;
         protected  GARBEZO.UI.GARBEZOImage mImageBg;
         
         // 内容缓存 - 解决滚动时重复计算排序的问题
@@ -44,7 +44,7 @@ namespace UI
             mTextTime= GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Time/Time") ;
             mTextTitle= GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/txt_title") ;
             mTextDesc= GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/txt_desc") ;
-            mEffectDisplayRole= GameObject.GetComponent<global::Utils.EffectDisplay>("Root/HeroMask/Role") ;
+            mEffectDisplayRole= GameObject.GetComponent<Utils.EffectDisplay>("Root/HeroMask/Role") ;
             mImageBg= GameObject.GetComponent<GARBEZO.UI.GARBEZOImage>("Root/bg") ;
 
         }

@@ -300,7 +300,7 @@ namespace UI
         protected GameObject mGoMiddle;
         protected GARBEZOText mTextContent;
         protected Image mImageUIMask;
-        protected global::Utils.EffectDisplay mEffectDisplayBGRoot;
+        protected Utils.EffectDisplay mEffectDisplayBGRoot;
         protected GameObject mBtnSkip;
 
         private CDialogueCfg mCurrentCfg;

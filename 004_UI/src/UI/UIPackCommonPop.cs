@@ -57,7 +57,7 @@ namespace UI
         #endregion
 
         private UIBtnPurchase mUIBtnPurchase;
-        private global::Utils.EffectDisplay mEffectDisplay;
+        private Utils.EffectDisplay mEffectDisplay;
         /// <summary>
         /// One year in milliseconds (31,536,000,000). End times farther away than this are treated
         /// as having no countdown.
@@ -107,7 +107,7 @@ namespace UI
 
             // Reuses an EffectDisplay already on the spine node and adds one only if none exists,
             // so the node never carries two.
-            mEffectDisplay = mGoHeroSpine.TryGetComponent(out global::Utils.EffectDisplay comp) ? comp : mGoHeroSpine.AddComponent<global::Utils.EffectDisplay>();
+            mEffectDisplay = mGoHeroSpine.TryGetComponent(out Utils.EffectDisplay comp) ? comp : mGoHeroSpine.AddComponent<Utils.EffectDisplay>();
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace UI
         protected GameObject mGoUIItemTemplate;   //UIItemTemplate
 
         protected GARBEZOText mGARBEZOTextLimitTxt;  //Root/Middle/Limit/Txt
-        protected global::Utils.EffectDisplay mEffectDisplayEffect;  //Root/Middle/Content/EmotionGif/Effect
+        protected Utils.EffectDisplay mEffectDisplayEffect;  //Root/Middle/Content/EmotionGif/Effect
         protected ImageBindGifTools mImageBindGifToolsImageEmotion;  //Root/Middle/Content/EmotionGif/image_Emotion
         protected GARBEZOText mGARBEZOTextTextTime;  //Root/Top/Time/text_time
         protected LoopHorizontalScrollRect mLoopHorizontalScrollRectRewardList;  //Root/Middle/Content/RewardList
@@ -53,7 +53,7 @@ namespace UI
             mGoUIItemTemplate = GARBEZO.GameObjectExtensions.FindByFullPath(this.GameObject, "Root/Middle/Content/RewardList/Viewport/UIItemTemplate");
 
             mGARBEZOTextLimitTxt = GARBEZO.GameObjectExtensions.GetComponent<GARBEZO.UI.GARBEZOText>(this.GameObject, "Root/Middle/Limit/Txt");
-            mEffectDisplayEffect = GARBEZO.GameObjectExtensions.GetComponent<global::Utils.EffectDisplay>(this.GameObject, "Root/Middle/Content/EmotionGif/Effect");
+            mEffectDisplayEffect = GARBEZO.GameObjectExtensions.GetComponent<Utils.EffectDisplay>(this.GameObject, "Root/Middle/Content/EmotionGif/Effect");
             mImageBindGifToolsImageEmotion = GARBEZO.GameObjectExtensions.GetComponent<ImageBindGifTools>(this.GameObject, "Root/Middle/Content/EmotionGif/image_Emotion");
             mGARBEZOTextTextTime = GARBEZO.GameObjectExtensions.GetComponent<GARBEZO.UI.GARBEZOText>(this.GameObject, "Root/Top/Time/text_time");
             mLoopHorizontalScrollRectRewardList = GARBEZO.GameObjectExtensions.GetComponent<LoopHorizontalScrollRect>(this.GameObject, "Root/Middle/Content/RewardList");

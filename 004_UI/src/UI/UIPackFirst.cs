@@ -22,7 +22,7 @@ namespace UI {
         protected GameObject mGoReceived;
         protected GameObject mGoBtn;
         protected GARBEZO.UI.GARBEZOImage mGARBEZOImageImg;
-        protected global::Utils.EffectDisplay mEffectDisplayHeroSpine;
+        protected Utils.EffectDisplay mEffectDisplayHeroSpine;
         protected GARBEZO.UI.GARBEZOText mGARBEZOTextTitle;
         protected GARBEZO.UI.GARBEZOText mGARBEZOTextDesc;
         protected GARBEZO.UI.GARBEZOText mGARBEZOTextDiscoutTxt;
@@ -78,7 +78,7 @@ namespace UI {
             mGoReceived = GameObject.FindByFullPath("Root/Btn/Txt");
             mGoBtn = GameObject.FindByFullPath("Root/Middle/TabCtr/LayoutTab/Btn");
             mGARBEZOImageImg = GameObject.GetComponent<GARBEZO.UI.GARBEZOImage>("Root/BG/Img");
-            mEffectDisplayHeroSpine = GameObject.GetComponent<global::Utils.EffectDisplay>("Root/BG/Mask/HeroSpine");
+            mEffectDisplayHeroSpine = GameObject.GetComponent<Utils.EffectDisplay>("Root/BG/Mask/HeroSpine");
             mGARBEZOTextTitle = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Top/Title");
             mGARBEZOTextDesc = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Top/Desc");
             mGARBEZOTextDiscoutTxt = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Middle/Discount/Txt");

@@ -17,8 +17,8 @@ namespace UI {
         protected GameObject mGoUIItemTemplate;
         protected GameObject mGoDiscount;
         protected GameObject mGoUIBtnPurchase;
-        protected global::Utils.EffectDisplay mEffectDisplayHeroFrom;
-        protected global::Utils.EffectDisplay mEffectDisplayHeroTo;
+        protected Utils.EffectDisplay mEffectDisplayHeroFrom;
+        protected Utils.EffectDisplay mEffectDisplayHeroTo;
         protected ItemUnitView mItemUnitViewMain;
         protected LoopHorizontalScrollRect mLoopScrollReward;
         protected GARBEZO.UI.GARBEZOText mTextTitle;
@@ -29,15 +29,15 @@ namespace UI {
         protected GARBEZO.UI.GARBEZOImage mImageContentBg;
         protected GARBEZO.UI.GARBEZOImage mGARBEZOImageBG2;
         protected GARBEZO.UI.GARBEZOImage mGARBEZOImageSpReward;
-        protected global::Utils.EffectDisplay mEffectDisplayEffect;
+        protected Utils.EffectDisplay mEffectDisplayEffect;
         protected GameObject mBtnReturn;
         private List<alteria.EndowItemData> mEndowItemDatas = new List<alteria.EndowItemData>();
         private void OnAutoLoad() {
             mGoUIItemTemplate = GameObject.FindByFullPath("Root/Animation/Middle/Content/RewardList/Viewport/UIItemTemplate");
             mGoDiscount = GameObject.FindByFullPath("Root/Animation/Middle/Discount");
             mGoUIBtnPurchase = GameObject.FindByFullPath("Root/Animation/UIBtnPurchase");
-            mEffectDisplayHeroFrom = GameObject.GetComponent<global::Utils.EffectDisplay>("Root/Animation/BG1/HeroMask/Mask/HeroSpine");
-            mEffectDisplayHeroTo = GameObject.GetComponent<global::Utils.EffectDisplay>("Root/Animation/BG2/HeroMask/HeroSpine");
+            mEffectDisplayHeroFrom = GameObject.GetComponent<Utils.EffectDisplay>("Root/Animation/BG1/HeroMask/Mask/HeroSpine");
+            mEffectDisplayHeroTo = GameObject.GetComponent<Utils.EffectDisplay>("Root/Animation/BG2/HeroMask/HeroSpine");
             mItemUnitViewMain = GameObject.GetComponent<ItemUnitView>("Root/Animation/Middle/Content/MainItem/UIItemTemplate");
             mLoopScrollReward = GameObject.GetComponent<LoopHorizontalScrollRect>("Root/Animation/Middle/Content/RewardList");
             mTextTitle = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Desc/Title");
@@ -48,7 +48,7 @@ namespace UI {
             mImageContentBg = GameObject.GetComponent<GARBEZO.UI.GARBEZOImage>("Root/Animation/BG1/sp_reward");
             mGARBEZOImageBG2 = GameObject.GetComponent<GARBEZO.UI.GARBEZOImage>("Root/Animation/BG2/BG");
             mGARBEZOImageSpReward = GameObject.GetComponent<GARBEZO.UI.GARBEZOImage>("Root/Animation/BG2/sp_reward");
-            mEffectDisplayEffect = GameObject.GetComponent<global::Utils.EffectDisplay>("Root/Animation/Middle/Content/MainItem/Effect");
+            mEffectDisplayEffect = GameObject.GetComponent<Utils.EffectDisplay>("Root/Animation/Middle/Content/MainItem/Effect");
             UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Animation/BtnReturn", OnBtnReturnTrigger, out mBtnReturn);
         }
         UIBtnPurchase mUIBtnPurchase;

@@ -29,7 +29,7 @@ protected GameObject mGoUIBtnUse;
 protected GameObject mGoUIHeroName;
 protected GameObject mGoSelected;
 protected FancySelectScrollView mSelectScrollView;
-protected global::Utils.EffectDisplay mEffectDisplayHeroSpine;
+protected Utils.EffectDisplay mEffectDisplayHeroSpine;
 protected GARBEZO.UI.GARBEZOImage mGARBEZOImageIcon;
 protected GARBEZO.UI.GARBEZOImage mGARBEZOImageHerorPortrait;
 protected GameObject mBtnLeft;
@@ -43,7 +43,7 @@ this.mGoUIBtnUse = GameObjectExtensions.FindByFullPath(base.GameObject, "Root/Bt
 this.mGoUIHeroName = GameObjectExtensions.FindByFullPath(base.GameObject, "Root/UIHeroName");
 this.mGoSelected = GameObjectExtensions.FindByFullPath(base.GameObject, "Root/Btn/Selected");
 this.mSelectScrollView = GameObjectExtensions.GetComponent<FancySelectScrollView>(base.GameObject, "Root/HeroList/SelectScrollView");
-this.mEffectDisplayHeroSpine = GameObjectExtensions.GetComponent<global::Utils.EffectDisplay>(base.GameObject, "Root/Hero/HeroSpine");
+this.mEffectDisplayHeroSpine = GameObjectExtensions.GetComponent<Utils.EffectDisplay>(base.GameObject, "Root/Hero/HeroSpine");
 this.mGARBEZOImageIcon = GameObjectExtensions.GetComponent<GARBEZO.UI.GARBEZOImage>(base.GameObject, "Root/HeroBtn/Icon");
 this.mGARBEZOImageHerorPortrait = GameObjectExtensions.GetComponent<GARBEZO.UI.GARBEZOImage>(base.GameObject, "Root/Hero/HerorPortrait");
 UIHelper.AddListener(GARBEZO.EventTriggerType.Click, base.GameObject, "Root/Arrow/Left", this.OnBtnLeftTrigger, out this.mBtnLeft);

@@ -24,7 +24,7 @@ namespace UI
         GameObject mBtnUIBtnCommon;
         public Action<UIRepairUnit> onClickBtn;
         public int mSlotId;
-        public global::Utils.ShipID mShipID;
+        public Utils.ShipID mShipID;
 
         public UIRepairUnit() { }
         public UIRepairUnit(GameObject go) { GameObject = go; }
@@ -52,7 +52,7 @@ namespace UI
         /// slotIndex indexes the ship's pay group list, so it must be below that group's entry
         /// count.
         /// </summary>
-        public void Refresh(global::Utils.ShipID shipID, int slotIndex)
+        public void Refresh(Utils.ShipID shipID, int slotIndex)
         {
             mShipID = shipID;
             int groupID = shipID.ShipPayGroupID;

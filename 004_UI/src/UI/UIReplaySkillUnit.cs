@@ -35,7 +35,7 @@ namespace UI
         private TweenPosition           mTweenPositionRoot;
         private GARBEZOImage                mGARBEZOImageSkillIcon;
         private GARBEZOText                 mGARBEZOTextName;
-        private global::Utils.EffectDisplay     mEffectDisplayImg;
+        private Utils.EffectDisplay     mEffectDisplayImg;
         private GARBEZOImage                mGARBEZOImageImg;
         private GARBEZOText                 mGARBEZOTextNameShip;
         private GARBEZOImage                mGARBEZOImageIconShip;
@@ -64,7 +64,7 @@ namespace UI
             mTweenPositionRoot =  mGo.GetComponent<TweenPosition>("Root");
             mGARBEZOImageSkillIcon      =  mGo.GetComponent<GARBEZOImage>("Root/Skill/Hero/Skill/Mask/Icon");
             mGARBEZOTextName       =  mGo.GetComponent<GARBEZOText>("Root/Skill/Hero/Name");
-            mEffectDisplayImg    =  mGo.GetComponent<global::Utils.EffectDisplay>("Root/Img/Hero/Mask/Img");
+            mEffectDisplayImg    =  mGo.GetComponent<Utils.EffectDisplay>("Root/Img/Hero/Mask/Img");
             mGARBEZOImageImg          =  mGo.GetComponent<GARBEZOImage>("Root/Img/Hero/Mask/Img");
             mGARBEZOTextNameShip   =  mGo.GetComponent<GARBEZOText>("Root/Skill/Ship/Name");
             mGARBEZOImageIconShip       =  mGo.GetComponent<GARBEZOImage>("Root/Skill/Ship/ShipSkill/Mask/Icon"); 

@@ -251,10 +251,10 @@ namespace UI
 				var (id, amount) = mItems[index];
 				model.Refresh(id, amount, 0);
 			}
-			global::Utils.Bezierd CreateBezier(Vector3 startPos, Vector3 endPos)
+			Utils.Bezierd CreateBezier(Vector3 startPos, Vector3 endPos)
 			{
 				var mid = (startPos + endPos) * 0.5f;
-				return new global::Utils.Bezierd(startPos, mid, Vector3.zero, endPos);
+				return new Utils.Bezierd(startPos, mid, Vector3.zero, endPos);
 			}
 			private class Cluster
 			{

@@ -28,7 +28,7 @@ namespace UI
 		protected GameObject mGoItemContent;
 		protected GameObject mGoTitle;
 		protected GARBEZOImage mImageBg;
-		protected global::Utils.EffectDisplay mEffectDisplayRole;
+		protected Utils.EffectDisplay mEffectDisplayRole;
 		protected GARBEZOText mTextTitle;
 		protected GARBEZOText mTextDesc;
 		protected LoopVerticalScrollRect mLoopScrollContent;
@@ -41,7 +41,7 @@ namespace UI
 			mGoItemContent = GameObject.FindByFullPath("Root/Content/Viewport/ItemContent");
 			mGoTitle = GameObject.FindByFullPath("Root/Content/Viewport/Title");
 			mImageBg = GameObject.GetComponent<GARBEZO.UI.GARBEZOImage>("Root/bg"); 
-			mEffectDisplayRole = GameObject.GetComponent<global::Utils.EffectDisplay>("Root/HeroMask/Role"); 
+			mEffectDisplayRole = GameObject.GetComponent<Utils.EffectDisplay>("Root/HeroMask/Role"); 
 			mTextTitle = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/txt_title"); 
 			mTextDesc = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/txtdesc"); 
 			mLoopScrollContent = GameObject.GetComponent<UnityEngine.UI.LoopVerticalScrollRect>("Root/Content"); 

@@ -29,7 +29,7 @@ namespace UI
 		protected GARBEZOImage mImageBg;
 		protected GARBEZOText mTextTitle;
 		protected GARBEZOText mTextDesc;
-		protected global::Utils.EffectDisplay mEffectDisplayRole;
+		protected Utils.EffectDisplay mEffectDisplayRole;
 
 
 		private void OnAutoLoad() 
@@ -41,7 +41,7 @@ namespace UI
 			mImageBg = GameObject.GetComponent<GARBEZO.UI.GARBEZOImage>("Root/bg"); 
 			mTextTitle = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/txt_title"); 
 			mTextDesc = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/txt_desc"); 
-			mEffectDisplayRole = GameObject.GetComponent<global::Utils.EffectDisplay>("Root/HeroMask/Role"); 
+			mEffectDisplayRole = GameObject.GetComponent<Utils.EffectDisplay>("Root/HeroMask/Role"); 
 		}
 
 		#region UIManager calling

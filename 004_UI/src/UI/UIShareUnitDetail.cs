@@ -14,6 +14,10 @@ namespace UI
 	[UINodeDescribe(null, "Assets/Res/UI/Prefab/Chat/UIShareUnitDetail.prefab")]
 	public class UIShareUnitDetail : UIWidget, IUserDefineContentUIBase
 	{
+		protected override void OnLoad()
+		{
+		}
+
 		public void Refresh(alteria.ChatUserDefineInfo info, bool bTranslate)
 		{
 		}

@@ -72,7 +72,7 @@ namespace UI
 
         private void RefreshSlots()
         {
-            var shipId = (global::Utils.ShipID)Data.shipId;
+            var shipId = (Utils.ShipID)Data.shipId;
             var payGroup = shipId.ShipPayGroupID;
             // One repair unit per entry in the ship's pay group. The child index passed to each
             // unit is its slot index within that group.
@@ -82,7 +82,7 @@ namespace UI
 
         private void RefreshRepairUnit(int index, UIRepairUnit unit)
         {
-            var shipId = (global::Utils.ShipID)Data.shipId;
+            var shipId = (Utils.ShipID)Data.shipId;
             unit.Refresh(shipId, index);
             unit.onClickBtn = OnClickRepairUnit;
         }

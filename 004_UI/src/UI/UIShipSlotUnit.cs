@@ -43,7 +43,7 @@ namespace UI
             OnAutoLoad();
         }
 
-        public void Refresh(global::Utils.ShipID shipID, Red.RedPointType redPointType=Red.RedPointType.None)
+        public void Refresh(Utils.ShipID shipID, Red.RedPointType redPointType=Red.RedPointType.None)
         {
             mGo.AddRedPoint(redPointType, shipID, Red.RedPointMode.Point);
             // LevelConfigType 2 marks a paid slot, so the number shown is ShipPayIndexId rather

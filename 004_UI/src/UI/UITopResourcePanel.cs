@@ -107,7 +107,7 @@ namespace UI
         /// <summary>
         /// This panel is skipped when the window manager decides which window is on top.
         /// </summary>
-        protected override bool IgnoreAsTop => true;
+        protected internal override bool IgnoreAsTop => true;
 
         protected override void OnLoad()
         {

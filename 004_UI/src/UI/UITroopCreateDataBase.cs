@@ -152,7 +152,7 @@ namespace UI
 
         public virtual int GetMaxHeroNum(int shipId)
         {
-            return ((global::Utils.ShipID)shipId).MaxHeroNum;
+            return ((Utils.ShipID)shipId).MaxHeroNum;
         }
 
         public virtual int GetUnlockHeroNum(int shipId)

@@ -15,7 +15,7 @@ namespace UI
         protected GARBEZOImage mImageBg;
         protected GARBEZOText mTextTitle;
         protected GARBEZOText mTextDesc;
-        protected global::Utils.EffectDisplay mEffectDisplayRole;  
+        protected Utils.EffectDisplay mEffectDisplayRole;  
         /// <summary>
         /// Node paths must match the prefab hierarchy; a renamed node leaves its field unset.
         /// </summary>
@@ -30,7 +30,7 @@ namespace UI
             mTextTitle = GameObject.GetComponent<GARBEZOText>("Root/txt_title");
             mTextDesc = GameObject.GetComponent<GARBEZOText>("Root/txt_desc");
             // The role effect sits under HeroMask, so it is clipped by that mask.
-            mEffectDisplayRole = GameObject.GetComponent<global::Utils.EffectDisplay>("Root/HeroMask/Role");
+            mEffectDisplayRole = GameObject.GetComponent<Utils.EffectDisplay>("Root/HeroMask/Role");
         }
     }
 }

@@ -32,7 +32,7 @@ namespace UI
         protected GameObject mGoPack4;
         protected GameObject mGoTopHalfTip;
         protected GARBEZOImage mImageRole;
-        protected global::Utils.EffectDisplay mEffectDisplayHeroSpine;
+        protected Utils.EffectDisplay mEffectDisplayHeroSpine;
         protected GARBEZOText mTextTime;
         protected GameObject mBtnReturn;
         protected GARBEZOText mTextDesc;
@@ -77,7 +77,7 @@ namespace UI
             mGoPack4 = GameObject.FindByFullPath("Root/Middle/Pack4");
             mGoTopHalfTip = GameObject.FindByFullPath("Root/AnimationComponent/Slogan1");
             mImageRole = GameObject.GetComponent<GARBEZOImage>("Root/Mask/RoleImg");
-            mEffectDisplayHeroSpine = GameObject.GetComponent<global::Utils.EffectDisplay>("Root/Mask/HeroSpine");
+            mEffectDisplayHeroSpine = GameObject.GetComponent<Utils.EffectDisplay>("Root/Mask/HeroSpine");
             mTextTime = GameObject.GetComponent<GARBEZOText>("Root/Top/Time/text_time");
             mTextDesc = GameObject.GetComponent<GARBEZOText>("Root/Top/Desc");
             mTextTitle = GameObject.GetComponent<GARBEZOText>("Root/Top/Title");
