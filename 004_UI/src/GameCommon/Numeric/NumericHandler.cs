@@ -195,7 +195,8 @@ namespace GameCommon.Numeric
             //重新计算
             ReCalcNumerics(changedNumericTypes, needCheckRelateAttr: false);
             //其他属性里面 移除没有改变的属性 重新设为初始值
-            using var ___ = HashSetPool<long>.Get(out var otherNumericTypes, mNumericDic.Keys);
+            using var ___ = HashSetPool<long>.Get(out var otherNumericTypes);
+            otherNumericTypes.UnionWith(mNumericDic.Keys);
             // Stats that no source touches and that are not directly changed are reset to their
             // initial value. Leftover persisted values therefore do not survive a reload.
             otherNumericTypes.ExceptWith(NumericRelation.DirectlyChangeAttrs);
