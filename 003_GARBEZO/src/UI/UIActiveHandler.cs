@@ -20,7 +20,7 @@ namespace UI
             GameObject = gameObject;
             // The requested mode is checked against the object, so the stored mode can differ from
             // the argument.
-            VisibilityMode = Utils.VerifyVisibleMode(GameObject, visibilityMode);
+            VisibilityMode = UIUtils.VerifyVisibleMode(GameObject, visibilityMode);
             InitComponents();
         }
 
@@ -63,7 +63,7 @@ namespace UI
 
         public void SetVisibility(bool visible, bool ensureActiveIfVisible)
         {
-            Utils.SetVisibility(GameObject, VisibilityMode, visible, ensureActiveIfVisible);
+            UIUtils.SetVisibility(GameObject, VisibilityMode, visible, ensureActiveIfVisible);
         }
 
         private void InitComponents()

@@ -140,7 +140,7 @@ public abstract class UIBase
 
     protected internal RectTransform RectTransform { get; private set; }
 
-    protected virtual UIVisibilityMode VisibilityMode => Utils.VisibilityMode;
+    protected virtual UIVisibilityMode VisibilityMode => UIUtils.VisibilityMode;
 
     protected internal int SortingOrder
     {
@@ -560,13 +560,13 @@ public abstract class UIBase
     private void OnGameObjectLoaded()
     {
         RectTransform = GameObject.GetComponent<RectTransform>();
-        Utils.SetPanelParent(RectTransform, WndMgr.UIRoot);
+        UIUtils.SetPanelParent(RectTransform, WndMgr.UIRoot);
         // Kept inactive until the active handler shows it; Show relies on this to run the first
         // show animation.
         GameObject.SetActive(false);
         mActiveHandler = new UIActiveHandler(GameObject, VisibilityMode);
         InitCanvas();
-        Utils.InitUIMask(GameObject, () =>
+        UIUtils.InitUIMask(GameObject, () =>
         {
             // A mask click closes the screen only when its canvas is a root canvas, and not when
             // it is mounted as a nested sub-screen.

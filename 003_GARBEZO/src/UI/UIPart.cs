@@ -66,7 +66,7 @@ namespace UI
 
         protected RectTransform RectTransform { get; private set; }
 
-        protected virtual UIVisibilityMode VisibilityMode => Utils.VisibilityMode;
+        protected virtual UIVisibilityMode VisibilityMode => UIUtils.VisibilityMode;
 
         internal UIState State { get; private set; }
 
@@ -358,7 +358,7 @@ namespace UI
             // 挂载到父节点
             if (mountTransform != null)
             {
-                Utils.SetPanelParent(RectTransform, mountTransform);
+                UIUtils.SetPanelParent(RectTransform, mountTransform);
             }
             
             // The object starts inactive, and mActiveHandler.Show is what makes it visible.

@@ -87,7 +87,7 @@ namespace UI
             var go = await WndMgr.GameObjectPool.GetWithAssetPathAsync(AssetPath, priority, cancellationToken);
             if (Parent != null)
             {
-                Utils.SetParent(go.transform, Parent);
+                UIUtils.SetParent(go.transform, Parent);
             }
             mWidget = new T { GameObject = go };
             mWidget.Hide();

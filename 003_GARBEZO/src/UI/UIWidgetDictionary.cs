@@ -62,7 +62,7 @@ namespace UI
                 if (Parent != null)
                 {
                     go = UnityEngine.Object.Instantiate(Template);
-                    Utils.SetParent(go.transform, Parent);
+                    UIUtils.SetParent(go.transform, Parent);
                 }
                 else
                 {
@@ -74,7 +74,7 @@ namespace UI
                 go = Func(key);
                 if (Parent != null)
                 {
-                    Utils.SetParent(go.transform, Parent);
+                    UIUtils.SetParent(go.transform, Parent);
                 }
             }
             else

@@ -46,7 +46,7 @@ namespace UI
                 if (Parent != null)
                 {
                     go = UnityEngine.Object.Instantiate(Template);
-                    Utils.SetParent(go.transform, Parent);
+                    UIUtils.SetParent(go.transform, Parent);
                 }
                 else
                 {
@@ -58,7 +58,7 @@ namespace UI
                 go = Func();
                 if (Parent != null)
                 {
-                    Utils.SetParent(go.transform, Parent);
+                    UIUtils.SetParent(go.transform, Parent);
                 }
             }
             else

@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 
 namespace UI
 {
-    static class Utils
+    static class UIUtils
     {
         /// <summary>
         /// Default mode; VerifyVisibleMode falls back to SET_ROOT_ACTIVE for objects with no

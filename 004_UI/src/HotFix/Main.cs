@@ -377,7 +377,7 @@ namespace HotFix
                 var tipsText = UIHelper.GetGameTipsAndChangeIndex();
                 GameBoot.UILogo.SetPromptText(tipsText);
                 var ctsProgress = new CancellationTokenSource();
-                UIHelper.DoTweenGameBootProgressSliderAsync(GameBootPhase.InstallProgress, ctsProgress.Token, maxPercent: 0.95f).Forget();
+                UIHelper.DoTweenGameBootProgressSliderAsync(GameBootPhase.InstallProgress, ctsProgress.Token, maxT: 0.95f).Forget();
                 RegisterCamera();
                 var attr = new Dictionary<string, string>();
                 // YieldInit runs as a coroutine alongside the rest of this method and fills attr

@@ -11,6 +11,9 @@ namespace GameCommon.GM
         ServerPlayer,
         Kvk,
         Expd,
-        GvG
+        GvG,
+        ClientSendOnly,
+        Admin,
+        Lobby
     }
 }
