@@ -283,7 +283,7 @@ namespace UI
         /// </summary>
         /// <param name="layer">UI层级</param>
         /// <returns>UI实例</returns>
-        public static UIBase GetLayerTop(UILayer layer, HashSet<Type> excepts)
+        public static UIBase GetLayerTop(UILayer layer, HashSet<Type> excepts = null)
         {
             return GetLayeredContainer(layer)?.GetTop(excepts);
         }

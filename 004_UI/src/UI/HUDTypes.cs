@@ -6,6 +6,8 @@ using GARBEZO;
 
 namespace UI
 {
+    using Unit = Map.Unit;
+
     /// <summary>
     /// Pairs a concrete widget class with its key; the manager builds instances of it with
     /// Activator, passing itself.
@@ -59,7 +61,7 @@ namespace UI
     public static class HudTypes
     {
         public static HudType<GatheringPointDisplay> LevelInfo { get; } = HudType<GatheringPointDisplay>.Create<MapWidgetLevelInfo>();
-        public static HudType<TaskView> LocalIntelligenceTask { get; } = HudType<TaskView>.Create<MapWidgetLocalIntelligenceTask>();
+        public static HudType<IntelligenceSystem.TaskView> LocalIntelligenceTask { get; } = HudType<IntelligenceSystem.TaskView>.Create<MapWidgetLocalIntelligenceTask>();
         public static HudType<Unit> ActivityTop { get; } = HudType<Unit>.Create<MapWidgetActivityTop>();
         public static HudType<Unit> ExpdUnionBase { get; } = HudType<Unit>.Create<MapWidgetExpdUnionBase>();
         public static HudType<Unit> HeroTalentTrail { get; } = HudType<Unit>.Create<MapWidgetHeroTalentTrail>();

@@ -233,7 +233,7 @@ namespace UI
         /// <param name="title"></param>
         /// <param name="content"></param>
         /// <param name="action"></param>
-        public static void ShowMsgBoxSingle(string title, string content, Action action, OpenSecondData? openSecondData = null, long endTime = 0)
+        public static void ShowMsgBoxSingle(string title, string content, Action action = null, OpenSecondData? openSecondData = null, long endTime = 0)
         {
             ShowMsgBoxSingle(title, content, MsgBoxColorBtnParam.CreateSure(action, ButtonColorEnum.Blue), openSecondData,endTime);
         }
