@@ -1302,7 +1302,7 @@ namespace Logic
             return false;
         }
 
-        [NumericWatcher((long)NumericTypeTmp.TavernSpace)]
+        [NumericWatcher(NumericType.TavernSpace)]
         void OnTavernSpaceChanged(long numericType, long oldValue, long newValue)
         {
             // Room capacity follows the tavern space value pushed by the numeric system.

@@ -56,7 +56,7 @@ namespace Logic
             Mgr.CreateRoom(serverRoom, new ChatRoom()
             {
                 RoomName = serverRoom,
-                GroupType = (int)ChatRoomType.ServerRoom,
+                GroupType = (string)ChatRoomType.ServerRoom,
                 OwnerID = serverID
             });
             
@@ -144,7 +144,7 @@ namespace Logic
                 Mgr.CreateRoom(unionRoom, new ChatRoom()
                 {
                     RoomName = unionRoom,
-                    GroupType = (int)ChatRoomType.UnionRoom,
+                    GroupType = (string)ChatRoomType.UnionRoom,
                     OwnerID = unionID
                 });
             }
@@ -189,7 +189,7 @@ namespace Logic
                         Mgr.CreateRoom(chatRoomName, new ChatRoom()
                         {
                             RoomName = chatRoomName,
-                            GroupType = (int)ChatRoomType.CrossServerRoom,
+                            GroupType = (string)ChatRoomType.CrossServerRoom,
                             OwnerID = crossforServerID,
                             RoomStartTicks = GameTime.ServerTimeToCSharpTick(openChatTime)
                         });
@@ -252,7 +252,7 @@ namespace Logic
             var data = new ChatRoom()
             {
                 RoomName = unionRoom,
-                GroupType = (int)ChatRoomType.UnionRoom
+                GroupType = (string)ChatRoomType.UnionRoom
                 , OwnerID = unionID
                 , CreateTime = GameTime.Time
             };
@@ -335,7 +335,7 @@ namespace Logic
             {
                 // Only private (custom) rooms are checked against the server session list; server,
                 // union and cross-server rooms are left alone.
-                if (data.ChatRoomData.GroupType == (int)ChatRoomType.CustomRoom && !roomNames.ContainsKey(roomName))
+                if (data.ChatRoomData.GroupType == (string)ChatRoomType.CustomRoom && !roomNames.ContainsKey(roomName))
                 {
                     removeKeys.Add(roomName);
                 }
@@ -402,7 +402,7 @@ namespace Logic
             var chatRoom = new ChatRoom()
             {
                 RoomName = roomName,
-                GroupType = (int)ChatRoomType.CustomRoom
+                GroupType = (string)ChatRoomType.CustomRoom
             };
 
 

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using GameCommon;
+using TGS.Chat;
+
+namespace Logic
+{
+    /// <summary>
+    /// One chat message as the client keeps it: the chat service's message and what is read from
+    /// it (its database id and its sender).
+    /// </summary>
+    public class ChatMessagePackage
+    {
+        public ChatMessage RawMessage { get; }
+
+        /// <summary>
+        /// The service's database id; an id that does not parse is 0.
+        /// </summary>
+        public long DBId { get; }
+
+        /// <summary>
+        /// Send time in DateTime ticks.
+        /// </summary>
+        public long TimeStamp => RawMessage.timeStamp;
+
+        /// <summary>
+        /// The sending player; 0 when the sender is not a player account (a system message).
+        /// </summary>
+        public long PlayerID { get; }
+
+        public bool IsSelfSend => PlayerID != 0 && PlayerID == G.PlayerID;
+
+        public ChatMessagePackage(ChatMessage message)
+        {
+            RawMessage = message;
+            long.TryParse(message.dbid, out var dbid);
+            DBId = dbid;
+            // A room message comes from room@host/account, a private one from the account itself.
+            var from = message.from ?? string.Empty;
+            var slash = from.IndexOf('/');
+            if (ChatUtils.AnalysisChatAccount(slash >= 0 ? from.Substring(slash + 1) : from, out var playerID))
+            {
+                PlayerID = playerID;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Orders messages by send time, then by database id.
+    /// </summary>
+    public sealed class ChatMessagePackageComparer : IComparer<ChatMessagePackage>
+    {
+        public static readonly ChatMessagePackageComparer Default = new ChatMessagePackageComparer();
+
+        public int Compare(ChatMessagePackage x, ChatMessagePackage y)
+        {
+            if (ReferenceEquals(x, y)) return 0;
+            if (x == null) return -1;
+            if (y == null) return 1;
+            int ret = x.TimeStamp.CompareTo(y.TimeStamp);
+            return ret != 0 ? ret : x.DBId.CompareTo(y.DBId);
+        }
+    }
+}
