@@ -4,8 +4,8 @@ using UnityEngine;
 
 namespace UI
 {
-    [GameCommon.Identifier((int)UIWindows.Id.UIActivityBattlePassEdit)]
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvBattlePassUpgrade.prefab", UILayer.Window)]
+    [GameCommon.Identifier(-1746512336)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvBattlePassUpgrade.prefab", nameof(UILayer.Window))]
     public class UIActvBattlePassUpgrade: UIBase<UIActivityData>
     {
         private long mActivityId;

@@ -21,7 +21,7 @@ namespace UI
     /// use button sends them.
     /// </summary>
     [GameCommon.Identifier(301211231)]
-    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvWoodpileExchange.prefab", UILayerEnum.Window)]
+    [UIDescribe("Assets/Res/UI/Prefab/Activity/UIActvWoodpileExchange.prefab", nameof(UILayer.Window))]
     public class UIActvWoodpileExchange : UIBase<UIActvWoodpileExchangeData>, GameCommon.IUpdate
     {
         
@@ -451,7 +451,7 @@ namespace UI
             
             damageData.typ = DamageType.Normal;
             damageData.position = mGARBEZOTextSliderNum.transform.position;
-            damageData.randomType = BattleFloatRandomType.None;
+            damageData.randomType = BattleFloatRandomType.Tween;
             damageData.scaleFactor = 2f;
 
             HUDEventMonitor.Instance.PopDamage<UIActvWoodpileExchange>(damageData);
