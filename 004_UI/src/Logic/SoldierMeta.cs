@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
 using alteria;
 using GameCommon;
+using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Numeric;
 using GameEvent;
@@ -458,7 +459,7 @@ namespace Logic
             return Data.hospitalInfo.curingSoldiers;
         }
 
-        public SoldierHospitalInfo GetHospitalInfo()
+        public DataModel.SoldierHospitalInfo GetHospitalInfo()
         {
             return Data.hospitalInfo;
         }

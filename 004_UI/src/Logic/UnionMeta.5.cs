@@ -6,8 +6,6 @@ using UI;
 
 namespace Logic
 {
-    [Name("union")]
-    [Order(100)]
     public sealed partial class UnionMeta : PlayerMetaBase<DataModel.UnionData>
     {
         /// <summary>
