@@ -2,7 +2,6 @@
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Hero;
-using GameCommon.Role;
 using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;
