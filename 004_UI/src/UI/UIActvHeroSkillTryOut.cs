@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.UI;
 using GARBEZO;
 using GARBEZO.UI;

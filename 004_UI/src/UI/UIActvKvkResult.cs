@@ -8,6 +8,7 @@ using DG.Tweening;
 using GARBEZO;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.UI;
 using alteria;
 using GameCommon.Endow;

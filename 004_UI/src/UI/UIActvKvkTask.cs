@@ -6,6 +6,7 @@ using GARBEZO.UI;
 using TGS;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.UI;
 using System.Collections.Generic;
 

@@ -4,6 +4,7 @@ using Logic;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.UI;
 using GARBEZO;
 

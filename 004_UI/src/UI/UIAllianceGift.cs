@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using GARBEZO.UI;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.UI;
 using DG.Tweening;
 

@@ -11,6 +11,7 @@ using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.UI;
 using ErrCode = GameCommon.ErrCode;
 using Object = UnityEngine.Object;

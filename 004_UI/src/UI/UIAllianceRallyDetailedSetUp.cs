@@ -3,6 +3,7 @@ using GameEvent;
 using GARBEZO;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using Logic;
 
 namespace UI

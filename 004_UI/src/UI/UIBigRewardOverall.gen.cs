@@ -4,6 +4,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.Events;
 using GARBEZO.UI;
 using GARBEZO;

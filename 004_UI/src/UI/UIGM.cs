@@ -10,6 +10,7 @@ namespace UI
 	using BehaviorDesigner.Runtime;
 	using UnityEngine.Events;
 	using UnityEngine.EventSystems;
+	using EventTriggerType = GARBEZO.EventTriggerType;
 	using System.Collections.Generic;
 	using GameCommon;
 	using GMDebug;

@@ -8,6 +8,7 @@ namespace UI
 	using BehaviorDesigner.Runtime;
 	using UnityEngine.Events;
 	using UnityEngine.EventSystems;
+	using EventTriggerType = GARBEZO.EventTriggerType;
 	using GameCommon;
     using GameEvent;
 

@@ -10,6 +10,7 @@ namespace UI
 	using BehaviorDesigner.Runtime;
 	using UnityEngine.Events;
 	using UnityEngine.EventSystems;
+	using EventTriggerType = GARBEZO.EventTriggerType;
 	using GameCommon;
 	using GMDebug;
     using System.Collections.Generic;

@@ -6,6 +6,7 @@ using Logic;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using Tween;
 using Render.Scene;
 using UnityEngine.UI;

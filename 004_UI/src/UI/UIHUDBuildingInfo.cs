@@ -3,6 +3,7 @@ using GameCommon.Cfg;
 using Logic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 #pragma warning disable CS0169
 namespace UI

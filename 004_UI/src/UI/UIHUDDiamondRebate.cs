@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using UnityEngine;
 using Cysharp.Threading.Tasks;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using Coffee.UIExtensions;
 using GARBEZO.Localization;
 using UnityEngine.UI.Extensions;

@@ -3,6 +3,7 @@ using GARBEZO.UI;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using Coffee.UIExtensions;
 using Cysharp.Threading.Tasks;
 using GameCommon.Cfg;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using GARBEZO;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.UI;
 using alteria;
 using GameCommon;

@@ -10,6 +10,7 @@ using Map;
 using Red;
 using GARBEZO.Localization;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 
 namespace UI

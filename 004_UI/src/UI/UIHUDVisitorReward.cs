@@ -3,6 +3,7 @@ using System;
 // 本文件自动生成, 禁止手动修改
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.Events;
 using GARBEZO.UI;
 using TMPro;

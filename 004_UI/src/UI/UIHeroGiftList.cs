@@ -10,6 +10,7 @@ using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.Events;
 using UnityEngine.UI;
 

@@ -9,6 +9,7 @@ using Logic;
 using GARBEZO;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.Events;
 
 namespace UI

@@ -13,6 +13,7 @@ using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 using Random = System.Random;
 
 namespace UI
