@@ -30,6 +30,19 @@ namespace UI
     [UIDescribe("Assets/Res/UI/Prefab/Role/UIHeroInfo.prefab", "Window", UILabel.Title_Role_hero)]
     public partial class UIHeroInfo : UIBase<UIHeroInfoData>
     {
+        /// <summary>
+        /// The views of the screen, as UIHeroInfoData.tabIndex names them; OnClickTab maps tab buttons
+        /// 0 to 3 to Level, Star, Skill and Equip.
+        /// </summary>
+        public enum TabIndex
+        {
+            Level,
+            Star,
+            Skill,
+            Equip,
+            Favor,
+        }
+
         protected GameObject mGoFXHeroaStarUpgrade;
         protected GameObject mGoHeroStar;
         protected GameObject mGoHeroLevel;
