@@ -253,9 +253,9 @@ namespace UI
             mTextOpenTime = mGameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Page/WonderList/txt_time");
             mTextNextOpenTime = mGameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Page/WonderList/txt_nexttime");
             mLoopScrollReward = mGameObject.GetComponent<LoopHorizontalScrollRect>("Root/Page/WonderList/Reward/RewardList");
-            UIHelper.AddListener(EventTriggerType.EventTriggerPointerClick, mGameObject, "Root/Top/BtnInfo", OnBtnInfoTrigger, out mBtnInfo);
-            UIHelper.AddListener(EventTriggerType.EventTriggerPointerClick, mGameObject, "Root/Page/GuildReward/BtnRank", OnBtnRankTrigger, out mBtnRank);
-            UIHelper.AddListener(EventTriggerType.EventTriggerPointerClick, mGameObject, "Root/Page/BtnTask", OnBtnTaskTrigger, out mBtnTask);
+            UIHelper.AddListener(EventTriggerType.PointerClick, mGameObject, "Root/Top/BtnInfo", OnBtnInfoTrigger, out mBtnInfo);
+            UIHelper.AddListener(EventTriggerType.PointerClick, mGameObject, "Root/Page/GuildReward/BtnRank", OnBtnRankTrigger, out mBtnRank);
+            UIHelper.AddListener(EventTriggerType.PointerClick, mGameObject, "Root/Page/BtnTask", OnBtnTaskTrigger, out mBtnTask);
         }
 
 
@@ -432,7 +432,7 @@ namespace UI
                 mImageWonderIcon = mGo.GetComponent<GARBEZO.UI.GARBEZOImage>("Mask/WonderIcon");
                 mTextWonderName = mGo.GetComponent<GARBEZO.UI.GARBEZOText>("TxtName");
                 mTextWonderPos = mGo.GetComponent<GARBEZO.UI.GARBEZOText>("TxtLocation");
-                UIHelper.AddListener(EventTriggerType.EventTriggerPointerClick, mGo, OnBtnTemplateTrigger);
+                UIHelper.AddListener(EventTriggerType.PointerClick, mGo, OnBtnTemplateTrigger);
             }
 
             ///<summary>
@@ -680,7 +680,7 @@ namespace UI
             mLoopScrollRank = mGameObject.GetComponent<LoopVerticalScrollRect>("Root/Animation/PageRank/ScrollList");
             mTextMyUnionScore = mGameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/PageReward/txt_desc");
             mTextTime = mGameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Time/Text");
-            UIHelper.AddListener(EventTriggerType.EventTriggerPointerClick, mGameObject, "Root/Animation/ReturnBtn", OnBtnReturnTrigger, out mBtnReturn);
+            UIHelper.AddListener(EventTriggerType.PointerClick, mGameObject, "Root/Animation/ReturnBtn", OnBtnReturnTrigger, out mBtnReturn);
         }
 
 

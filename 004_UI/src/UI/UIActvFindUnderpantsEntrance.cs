@@ -4,6 +4,7 @@ using GARBEZO;
 using UnityEngine.EventSystems;
 using GARBEZO.Localization;
 using GameCommon;
+using GameEvent;
 using GameCommon.Cfg;
 using Logic;
 using GARBEZO.UI;

@@ -2,6 +2,7 @@ namespace UI
 {
 	using System.Linq;
 	using GameCommon;
+	using Cfg = GameCommon.Cfg;
 	using GameEvent;
 	using GARBEZO;
 	using GARBEZO.Localization;

@@ -2,6 +2,7 @@ namespace UI
 {
 	using System.Collections.Generic;
 	using GameCommon;
+	using Cfg = GameCommon.Cfg;
 	using GameEvent;
 	using GARBEZO;
 	using GARBEZO.Localization;

@@ -5,6 +5,8 @@ namespace UI
     using System.Linq;
     using alteria;
     using GameCommon;
+    using GARBEZO.Localization;
+    using Cfg = GameCommon.Cfg;
     using GameEvent;
     using Logic;
     using GARBEZO;

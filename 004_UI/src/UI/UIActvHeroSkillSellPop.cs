@@ -1,6 +1,7 @@
 using Cysharp.Threading.Tasks;
 using alteria;
 using GameCommon;
+using GameEvent;
 using GameCommon.Cfg;
 using GameCommon.Endow;
 using Logic;

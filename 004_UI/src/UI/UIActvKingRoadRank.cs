@@ -1,5 +1,6 @@
 using alteria;
 using GameCommon;
+using GameEvent;
 using GameCommon.Cfg;
 using Logic;
 using Tools;

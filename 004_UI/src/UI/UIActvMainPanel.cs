@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using alteria;
 using GameCommon;
+using Const = GameCommon.Const;
 using GameCommon.Cfg;
 using GameEvent;
 using Logic;

@@ -4,6 +4,7 @@ using Logic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using GARBEZO.Localization;
 
 namespace UI
 {

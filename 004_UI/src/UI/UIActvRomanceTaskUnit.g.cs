@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using EventTriggerType = GARBEZO.EventTriggerType;
 using GARBEZO;
 using GARBEZO.UI;
 using Cysharp.Threading.Tasks;
@@ -42,8 +41,8 @@ namespace UI
 			mTextScoreCount = mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Score/txt_count");
 			mLoopScrollUnitReward = mGo.GetComponent<UnityEngine.UI.LoopHorizontalScrollRect>("RewardList");
 			mImageUnitScoreIcon = mGo.GetComponent<GARBEZO.UI.GARBEZOImage>("Score/Img_icon");
-			UIHelper.AddListener(UnityEngine.EventSystems.EventTriggerType.PointerClick, mGo, "btn_locked", OnBtnLockedTrigger, out mBtnLocked);
-			UIHelper.AddListener(UnityEngine.EventSystems.EventTriggerType.PointerClick, mGo, "btn_Claim", OnBtnClaimTrigger, out mBtnClaim);
+			UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mGo, "btn_locked", OnBtnLockedTrigger, out mBtnLocked);
+			UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mGo, "btn_Claim", OnBtnClaimTrigger, out mBtnClaim);
 		}
 	} // end UIActvRomanceTaskUnit
 } // end namespace UI

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using EventTriggerType = GARBEZO.EventTriggerType;
 using GARBEZO;
 using GARBEZO.UI;
 using Cysharp.Threading.Tasks;
@@ -36,8 +35,8 @@ namespace UI
 			mTextTime = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Time/txt");
 			mEffectDisplayRole = GameObject.GetComponent<Utils.EffectDisplay>("Root/Animation/Top/Role");
 			mImageHeroIcon = GameObject.GetComponent<GARBEZO.UI.GARBEZOImage>("Root/Animation/Top/HeroBtn/Icon");
-			UIHelper.AddListener(UnityEngine.EventSystems.EventTriggerType.PointerClick, GameObject, "Root/Animation/Top/btn_info", OnBtnInfoTrigger, out mBtnInfo);
-			UIHelper.AddListener(UnityEngine.EventSystems.EventTriggerType.PointerClick, GameObject, "Root/Animation/Top/HeroBtn", OnBtnHeroTrigger, out mBtnHero);
+			UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Animation/Top/btn_info", OnBtnInfoTrigger, out mBtnInfo);
+			UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Animation/Top/HeroBtn", OnBtnHeroTrigger, out mBtnHero);
 		}
 	} // end class UIActvSaveDwarves
 } // end namespace UI

@@ -89,7 +89,7 @@ namespace UI
             {
                 mItemUnitViewUIItemTemplate = mGo.GetComponent<ItemUnitView>("UIItemTemplate");
                 mBtnDelete = mGo.FindByFullPath("Delete");
-                UIHelper.AddListener(EventTriggerType.lclick,mBtnDelete, OnBtnDeleteTrigger, false);
+                UIHelper.AddListener(EventTriggerType.Click,mBtnDelete, OnBtnDeleteTrigger, false);
             }
             private ItemUnitView mItemUnitViewUIItemTemplate;
             private GameObject mBtnDelete;
@@ -465,9 +465,9 @@ namespace UI
             mGARBEZOTextSliderNum = GameObject.GetComponent<GARBEZOText>("Animation/Top/SliderNum");
             mTextQuickTitle = GameObject.GetComponent<GARBEZOText>("Animation/Btn/UIBtnCommon/title");
             mChildGroupControllerContent = GameObject.GetComponent<ChildGroupController>("Animation/Content/LoopScrollRect/Viewport/Content");
-            UIHelper.AddListener(EventTriggerType.lclick,GameObject, "Animation/btn_close", OnBtnBtnCloseTrigger, out  mBtnBtnClose);
-            UIHelper.AddListener(EventTriggerType.lclick,GameObject, "Animation/Btn/UIBtnCommon", OnBtnUIBtnCommonTrigger, out  mBtnUIBtnCommon);
-            UIHelper.AddListener(EventTriggerType.lclick,GameObject, "Animation/Btn/UIBtnUse", OnBtnUIBtnUseTrigger, out  mBtnUIBtnUse);
+            UIHelper.AddListener(EventTriggerType.Click,GameObject, "Animation/btn_close", OnBtnBtnCloseTrigger, out  mBtnBtnClose);
+            UIHelper.AddListener(EventTriggerType.Click,GameObject, "Animation/Btn/UIBtnCommon", OnBtnUIBtnCommonTrigger, out  mBtnUIBtnCommon);
+            UIHelper.AddListener(EventTriggerType.Click,GameObject, "Animation/Btn/UIBtnUse", OnBtnUIBtnUseTrigger, out  mBtnUIBtnUse);
         }
         protected GameObject mGoUIActvWoodpileExchangeUnit;
         protected Slider mSlider;

@@ -195,7 +195,7 @@ namespace UI
             mGoEmptyTips = GameObject.FindByFullPath("Animation/EmptyTips");
             mTabGroupController = GameObject.GetComponent<TabGroupController>("Animation/Content/TitleBtn");
             mLoopVerticalScrollRectScrollRect = GameObject.GetComponent<LoopVerticalScrollRect>("Animation/Content/ScrollRect");
-            UIHelper.AddListener(EventTriggerType.lclick,GameObject, "Animation/btn_close", OnBtnBtnCloseTrigger, out  mBtnBtnClose);
+            UIHelper.AddListener(EventTriggerType.Click,GameObject, "Animation/btn_close", OnBtnBtnCloseTrigger, out  mBtnBtnClose);
         }
         protected GameObject mGoUIActvWoodpileRecordBtn;
         protected GameObject mGoUIWoodpileRecordItem;

@@ -6,6 +6,7 @@ using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
+using GameEvent;
 
 namespace UI
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using alteria;
 using GameCommon;
+using Const = GameCommon.Const;
 using GameEvent;
 using Logic;
 using GARBEZO;

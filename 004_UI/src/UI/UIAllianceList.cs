@@ -232,7 +232,7 @@ namespace UI
 
         private void OnBtnCreatTrigger(GameObject go, UnityEngine.EventSystems.PointerEventData data)
         {
-            WndMgr.Show<UIAllianceSetting>(new UIAllianceSettingData() { UnionSettingType = UnionSettingType.EN_Union_Create });
+            WndMgr.Show<UIAllianceSetting>(new UIAllianceSettingData() { UnionSettingType = (int)UIAllianceSettingData.SettingTypeEnum.Create });
         }
 
         private void OnBtnCloseTrigger(GameObject go, UnityEngine.EventSystems.PointerEventData data)

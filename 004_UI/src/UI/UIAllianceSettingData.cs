@@ -15,6 +15,15 @@ namespace UI
     /// </summary>
     public class UIAllianceSettingData : UIData
     {
+        /// <summary>
+        /// The modes of the window; UnionSettingType holds one as an int.
+        /// </summary>
+        public enum SettingTypeEnum
+        {
+            Create = 1,
+            Modify = 2,
+        }
+
         public int UnionSettingType;
     }
 }

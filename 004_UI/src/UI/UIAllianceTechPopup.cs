@@ -5,6 +5,7 @@ using GARBEZO;
 using GARBEZO.UI;
 using GameEvent;
 using GameCommon;
+using Const = GameCommon.Const;
 using System.Collections.Generic;
 using Logic;
 using GARBEZO.Localization;

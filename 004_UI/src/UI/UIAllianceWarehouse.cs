@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GameCommon;
+using Const = GameCommon.Const;
 using GameCommon.Cfg;
 using Logic;
 using Utils;

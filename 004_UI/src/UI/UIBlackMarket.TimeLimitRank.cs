@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GameCommon;
+using GameEvent;
 using GameCommon.Cfg;
 using Logic;
 using GARBEZO;

@@ -1,5 +1,6 @@
 using System.Linq;
 using GameCommon;
+using GameEvent;
 using GameCommon.Cfg;
 using Logic;
 using GARBEZO;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using GameEvent;
 using GameCommon;
+using Const = GameCommon.Const;
 using Logic;
 using Play;
 

@@ -116,8 +116,8 @@ namespace UI
 			contentTriggerListener = UIHelper.GetComponent<EventTriggerListener>(this.mGoRoot);
 			if (contentTriggerListener != null)
 			{
-				contentTriggerListener.RemoveListener(EventTriggerType.LongPress);
-				contentTriggerListener.AddListener(EventTriggerType.LongPress, OnLongPressContent);
+				contentTriggerListener.RemoveListener(EventTriggerType.LongPressBegin);
+				contentTriggerListener.AddListener(EventTriggerType.LongPressBegin, OnLongPressContent);
 
 				contentTriggerListener.RemoveListener(EventTriggerType.PointerClick);
 				contentTriggerListener.AddListener(EventTriggerType.PointerClick, OnClickContent);

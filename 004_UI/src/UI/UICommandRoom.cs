@@ -1,4 +1,5 @@
 using GameCommon;
+using Const = GameCommon.Const;
 using Logic;
 using Play;
 

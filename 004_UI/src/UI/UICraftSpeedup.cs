@@ -5,6 +5,7 @@ using GARBEZO;
 using GARBEZO.UI;
 using DG.Tweening;
 using GameCommon;
+using Cfg = GameCommon.Cfg;
 using GameEvent;
 using Logic;
 using System;

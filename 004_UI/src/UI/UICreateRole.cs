@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using GameCommon;
+using Cfg = GameCommon.Cfg;
 using GameEvent;
 using Network;
 using alteria;

@@ -33,7 +33,7 @@ namespace UI
             OnAutoLoad();
             // Long press opens the preview without going through the tap path, so the preview
             // never changes the selection.
-            UIHelper.AddListener(GARBEZO.EventTriggerType.LongPress, mBtnRoot,OnLongPressBegin,false);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.LongPressBegin, mBtnRoot,OnLongPressBegin,false);
             UIHelper.AddListener(GARBEZO.EventTriggerType.LongPressEnd, mBtnRoot,OnLongPressEnd, false);
         }
 

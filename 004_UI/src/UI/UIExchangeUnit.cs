@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using alteria;
 using GameCommon;
+using GARBEZO.Localization;
 using GameCommon.Cfg;
 using GameEvent;
 using Logic;

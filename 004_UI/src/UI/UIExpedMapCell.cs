@@ -7,6 +7,7 @@ using UnityEngine.EventSystems;
 using GARBEZO.UI;
 using UnityEngine.UI;
 using GameCommon;
+using GARBEZO.Localization;
 using GameCommon.Endow;
 using Cysharp.Threading.Tasks;
 using Logic;

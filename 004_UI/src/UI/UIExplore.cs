@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using GameCommon;
+using Const = GameCommon.Const;
 using GameCommon.Cfg;
 using System.Collections.Generic;
 using Game.Extensions;

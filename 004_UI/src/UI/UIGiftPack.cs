@@ -10,6 +10,8 @@ using GARBEZO;
 using GARBEZO.UI;
 using GameEvent;
 using GameCommon;
+using Const = GameCommon.Const;
+using Cfg = GameCommon.Cfg;
 using GameCommon.Cfg;
 using Logic;
 using alteria;

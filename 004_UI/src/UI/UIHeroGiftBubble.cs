@@ -6,6 +6,7 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using EventTriggerType = GARBEZO.EventTriggerType;
+using GARBEZO.Localization;
 
 namespace UI
 {

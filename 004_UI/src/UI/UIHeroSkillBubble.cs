@@ -12,7 +12,6 @@ using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.UI;
 using Vector2 = UnityEngine.Vector2;
 
@@ -41,7 +40,7 @@ public class UIHeroSkillBubble : UIBase<UIHeroSkillBubbleData>
         mTextDesc = GameObject.GetComponent<GARBEZOText>($"Touch/Root/Content/txt_desc");
         mTextUpName = GameObject.GetComponent<GARBEZOText>($"Touch/Root/Content/txt_title");
         mTextUpDesc = GameObject.GetComponent<GARBEZOText>($"Touch/Root/Content/txt_Preview");
-        UIHelper.AddListener(UnityEngine.EventSystems.EventTriggerType.PointerClick, GameObject, $"Touch", OnBtnTouchTrigger, out mBtnTouch);
+        UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, $"Touch", OnBtnTouchTrigger, out mBtnTouch);
     }
     #endregion
 

@@ -13,7 +13,6 @@ using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using EventTriggerType = GARBEZO.EventTriggerType;
 using Random = System.Random;
 
 namespace UI
@@ -32,7 +31,7 @@ public class UIHeroSkillCapacity : UIBase<UIMapCreateTroopCreateData>
         mGoUIHeroSkillCapacityUnit = GameObject.FindByFullPath($"Root/List/UIHeroSkillCapacityUnit");
         mGoUIHeroAffixInfoUnit = GameObject.FindByFullPath($"Root/UIHeroAffixInfoUnit");
         mChildGroupControllerList = GameObject.GetComponent<ChildGroupController>($"Root/List");
-        UIHelper.AddListener(UnityEngine.EventSystems.EventTriggerType.PointerClick, GameObject, $"Root/CloseBtn", OnBtnCloseBtnTrigger, out mBtnCloseBtn);
+        UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, $"Root/CloseBtn", OnBtnCloseBtnTrigger, out mBtnCloseBtn);
     }
     #endregion
 
