@@ -40,7 +40,7 @@ public class UIHeroSkillBubble : UIBase<UIHeroSkillBubbleData>
         mTextDesc = GameObject.GetComponent<GARBEZOText>($"Touch/Root/Content/txt_desc");
         mTextUpName = GameObject.GetComponent<GARBEZOText>($"Touch/Root/Content/txt_title");
         mTextUpDesc = GameObject.GetComponent<GARBEZOText>($"Touch/Root/Content/txt_Preview");
-        UIHelper.AddListener(UnityEngine.EventSystems.EventTriggerType.PointerClick, GameObject, $"Touch", OnBtnTouchTrigger, out mBtnTouch);
+        UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, $"Touch", OnBtnTouchTrigger, out mBtnTouch);
     }
     #endregion
 
