@@ -37,6 +37,7 @@ namespace UI{
         Color = 1,
         ColorByBag = 2, // 仅背包持有的颜色
         ColorAndBag = 3, // 需求与背包都有颜色
+        Original = None,
     }
     
     /// <summary>

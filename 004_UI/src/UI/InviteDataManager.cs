@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Logic;
 using GameCommon;
+using Const = GameCommon.Const;
 using GameCommon.Cfg;
 using Cysharp.Threading.Tasks;
 using TMPro;

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using GameCommon;
+using Const = GameCommon.Const;
 using GameCommon.Cfg;
 using Logic;
 using System;

@@ -767,7 +767,7 @@ namespace UI
 			foreach (var materialId in tipsMaterials)
 			{
 				var qualityType = ItemUtils.GetItemQualityType(materialId);
-				costItemData.costItems[materialId] = qualityType == ItemQualityType.White ? UIHelper.TipsItemType.LockItem : UIHelper.TipsItemType.HighQuatity;
+				costItemData.costItems[materialId] = qualityType == ItemQualityType.White ? UIHelper.TipsItemType.Locked : UIHelper.TipsItemType.HighQuality;
 			}
 			if (costItemData.costItems.Count == 0)
 			{

@@ -1,6 +1,7 @@
 using System.Linq;
 using alteria;
 using GameCommon;
+using Const = GameCommon.Const;
 using GameCommon.Troop;
 using GameEvent;
 using Logic;

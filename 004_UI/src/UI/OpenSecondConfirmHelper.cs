@@ -14,6 +14,7 @@ namespace UI
         SpeedUp = 4,         // 一键加速二次确认
         AutoRallyInvite = 5,     // 自动邀请二次确认
         UnionInviteTransfer = 6, // 公会邀请二次转移
+        NULL = None,
     }
     /// <summary>
     /// Each checked mode decides from the checkbox state whether to run a click callback before
@@ -25,5 +26,6 @@ namespace UI
         CHECKED_RETURN = 1, // 存在勾选的二次确认, 点击确认按钮时 : 如果未勾选, return 不执行后续逻辑
         CHECKED_INVOKE_BTN1_RETURN = 2,   // 存在勾选的二次确认, 点击确认按钮时 : 如果勾选, 调用 clickEvent1 并且 return 不执行后续逻辑
         CHECKED_INVOKE_BTN2_RETURN = 3, // 存在勾选的二次确认, 点击确认按钮时 : 如果未勾选, 调用 clickEvent2 并且 return 不执行后续逻辑
+        NON = IGNORE,
     }
 }

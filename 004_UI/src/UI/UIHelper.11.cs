@@ -7,6 +7,7 @@ using alteria;
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Const;
+using GameCommon.Task;
 using Logic;
 using GARBEZO.Localization;
 using TGS;

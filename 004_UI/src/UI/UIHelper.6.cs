@@ -241,6 +241,14 @@ namespace UI
         }
 
         /// <summary>
+        /// Sets the graphic's colour to the palette's blue.
+        /// </summary>
+        public static void SetColorToBlue(this UnityEngine.UI.Graphic graphic)
+        {
+            graphic.color = GameColors.blue;
+        }
+
+        /// <summary>
         /// 设置Graphic颜色
         /// </summary>
         public static void SetColor(this UnityEngine.UI.Graphic graphic, string htmlColor)

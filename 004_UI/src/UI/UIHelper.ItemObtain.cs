@@ -5,6 +5,7 @@ using System.Threading;
 using alteria;
 using Cysharp.Threading.Tasks;
 using GameCommon;
+using Const = GameCommon.Const;
 using GameCommon.Cfg;
 using GameCommon.Endow;
 using GameCommon.Guide;

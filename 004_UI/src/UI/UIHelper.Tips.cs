@@ -268,7 +268,7 @@ namespace UI
                 // Green quality items are tagged as locked, and every other quality as high
                 // quality. Duplicate uids collapse into one entry.
                 tipsData.costItems[itemUid] = qualityType == alteria.ItemQualityType.ItemQualityTypeGreen 
-                    ? TipsItemType.Lock 
+                    ? TipsItemType.Locked 
                     : TipsItemType.HighQuality;
             }
 
