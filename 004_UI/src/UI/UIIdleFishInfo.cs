@@ -6,6 +6,7 @@ using GARBEZO.UI;
 using GARBEZO.Localization;
 using GameCommon;
 using GameCommon.Cfg;
+using Const = GameCommon.Const;
 
 namespace UI
 {

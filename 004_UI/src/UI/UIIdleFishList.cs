@@ -7,6 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GARBEZO;
 using GARBEZO.UI;
+using Const = GameCommon.Const;
 
 namespace UI
 {

@@ -17,6 +17,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using EventTriggerType = GARBEZO.EventTriggerType;
+using Const = GameCommon.Const;
 
 namespace UI
 {

@@ -9,6 +9,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DG.Tweening;
 using Logic;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using Sirenix.Utilities;
 using System.Linq;
 using alteria;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

@@ -9,6 +9,7 @@ using GameCommon.Cfg;
 using GameCommon.Const;
 using GARBEZO;
 using GARBEZO.UI;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

@@ -14,6 +14,7 @@ using alteria;
 using Logic;
 using Cysharp.Threading.Tasks;
 using System.Threading;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

@@ -7,6 +7,7 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

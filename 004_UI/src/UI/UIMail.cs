@@ -9,6 +9,7 @@ using GameCommon.Mail;
 using Logic;
 using GARBEZO;
 using Red;
+using Const = GameCommon.Const;
 
 //--------------------------------------
 // 此文件声明的内容以及脚本请勿删除或改名, 重新自动生成会被覆盖到默认状态

@@ -15,6 +15,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Logic;
 using Map;
+using Const = GameCommon.Const;
 
 namespace UI
 {

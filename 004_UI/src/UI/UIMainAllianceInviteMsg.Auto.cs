@@ -8,6 +8,7 @@ namespace UI
     using GARBEZO.UI;
     using GARBEZO.Localization;
     using Logic;
+    using Const = GameCommon.Const;
 
     /*AutoGen*/
     [IdentifierAttribute(582789116)]

@@ -7,6 +7,7 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using EventTriggerType = GARBEZO.EventTriggerType;
+using Const = GameCommon.Const;
 
 namespace UI
 {

@@ -17,6 +17,7 @@ using GameCommon.Troop;
 using GARBEZO;
 using GARBEZO.UI;
 using EventTriggerType = GARBEZO.EventTriggerType;
+using Const = GameCommon.Const;
 
 namespace UI
 {

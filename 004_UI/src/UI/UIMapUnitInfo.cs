@@ -21,6 +21,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Utils;
 using PointerEventData = UnityEngine.EventSystems.PointerEventData;
+using Const = GameCommon.Const;
 
 namespace UI
 {

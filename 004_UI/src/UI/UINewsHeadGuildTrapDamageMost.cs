@@ -3,6 +3,7 @@ using GARBEZO.UI;
 using UnityEngine;
 using GARBEZO.Localization;
 using UnityEngine.UI;
+using System.Collections.Generic;
 
 namespace UI
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using Cysharp.Threading.Tasks;
 using GARBEZO.Localization;
+using System.Collections.Generic;
 
 namespace UI
 {

@@ -1,6 +1,7 @@
 using GARBEZO.Localization;
 using UnityEngine;
 using GameCommon;
+using System.Collections.Generic;
 
 namespace UI
 {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace UI
 {
     [UINodeDescribe("Assets/Res/UI/Prefab/News/UINewsMiniBlackMarketRankMost.prefab")]

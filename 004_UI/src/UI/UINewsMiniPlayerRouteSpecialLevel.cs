@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace UI
 {
 	[UINodeDescribe(null, "Assets/Res/UI/Prefab/News/UINewsMiniPlayerRouteSpecialLevel.prefab")]

@@ -6,6 +6,7 @@ using alteria;
 using UnityEngine;
 using Logic;
 using Map;
+using Const = GameCommon.Const;
 
 namespace UI
 {

@@ -8,6 +8,7 @@ using Logic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Const = GameCommon.Const;
 
 namespace UI
 {

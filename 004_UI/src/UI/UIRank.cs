@@ -12,6 +12,7 @@ using UI;
 using Logic;
 using alteria;
 using GameEvent;
+using Const = GameCommon.Const;
 
 namespace UI
 {

@@ -13,6 +13,7 @@ using UI;
 using System.Linq;
 using Game.Extensions;
 using UnityEngine.EventSystems;
+using Const = GameCommon.Const;
 
 namespace UI
 {

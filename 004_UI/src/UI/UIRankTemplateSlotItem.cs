@@ -8,6 +8,7 @@ namespace UI
     using GARBEZO.UI;
     using UnityEngine;
     using UnityEngine.EventSystems;
+    using Const = GameCommon.Const;
 
     /// <summary>
     /// 通用排行榜格子

@@ -14,6 +14,7 @@ namespace UI
     using UnityEngine;
     using UnityEngine.EventSystems;
     using UnityEngine.UI;
+    using Const = GameCommon.Const;
 
     [Identifier(1903777187)]
     [UIDescribe("Assets/Res/UI/Prefab/Recharge/UIRecharge.prefab", "Window", UILabel.Window)]

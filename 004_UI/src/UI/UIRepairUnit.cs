@@ -9,6 +9,7 @@ using GameCommon.Cfg;
 using GameEvent;
 using GameCommon;
 using Logic;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

@@ -12,6 +12,7 @@ using TFWUI = GARBEZO.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using GARBEZO.Collections;
+using Const = GameCommon.Const;
 
 namespace UI
 {

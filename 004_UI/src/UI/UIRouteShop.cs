@@ -15,6 +15,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 
 namespace UI

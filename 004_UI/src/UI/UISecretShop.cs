@@ -14,6 +14,7 @@ using GameEvent;
 using GameCommon;
 using GameCommon.Cfg;
 using GARBEZO.UI;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

@@ -11,6 +11,7 @@ using GameCommon;
 using alteria;
 using GARBEZO.Localization;
 using UnityEngine.UI;
+using Const = GameCommon.Const;
 
 namespace UI
 {

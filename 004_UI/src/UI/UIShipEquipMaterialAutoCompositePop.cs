@@ -15,6 +15,7 @@ using UnityEngine.EventSystems;
 
 using alteria;
 using GameEvent;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 
 namespace UI 

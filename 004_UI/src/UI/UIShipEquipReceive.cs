@@ -17,6 +17,7 @@ using Spine;
 using DG.Tweening;
 using DG.Tweening.Core;
 using Spine.Unity;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

@@ -16,6 +16,7 @@ using Spine;
 using System.Collections.Generic;
 
 using System.Linq;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

@@ -16,6 +16,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 using UI;
+using EventTriggerType = GARBEZO.EventTriggerType;
+using Const = GameCommon.Const;
 
 
 namespace UI

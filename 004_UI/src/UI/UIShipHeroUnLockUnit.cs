@@ -5,6 +5,7 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Utils;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

@@ -19,6 +19,7 @@ using UnityEngine.Rendering;
 using UnityEngine.UI;
 using Utils;
 using Random = UnityEngine.Random;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

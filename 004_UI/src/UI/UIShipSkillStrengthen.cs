@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using GARBEZO;
 using GameCommon;
 using GARBEZO.Localization;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

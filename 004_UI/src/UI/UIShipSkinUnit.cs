@@ -4,6 +4,7 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

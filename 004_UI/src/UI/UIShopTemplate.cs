@@ -10,6 +10,7 @@ using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using GameEvent;
+using Const = GameCommon.Const;
 
 namespace UI
 {

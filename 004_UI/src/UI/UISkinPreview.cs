@@ -9,6 +9,7 @@ using GameCommon;
 using GameCommon.Cfg;
 using alteria;
 using Logic;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 
 namespace UI

@@ -7,6 +7,7 @@ using GARBEZO.Localization;
 using alteria;
 using GameCommon;
 using Logic;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

@@ -18,6 +18,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utils;
+using Const = GameCommon.Const;
 
 namespace UI
 {

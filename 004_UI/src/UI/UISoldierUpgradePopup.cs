@@ -10,6 +10,7 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using GameEvent;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

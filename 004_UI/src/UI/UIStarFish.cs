@@ -10,6 +10,8 @@ using GARBEZO.Localization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using EventTriggerType = GARBEZO.EventTriggerType;
+using Const = GameCommon.Const;
 
 namespace UI
 {

@@ -5,6 +5,7 @@ using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
+using Const = GameCommon.Const;
 
 namespace UI
 {

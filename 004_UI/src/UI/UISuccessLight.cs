@@ -11,6 +11,7 @@ namespace UI
 	using UnityEngine;
 	using GameCommon;
 	using GameCommon.Endow;
+	using EventTriggerType = GARBEZO.EventTriggerType;
 
 	#region template data
 

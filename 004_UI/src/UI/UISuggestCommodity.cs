@@ -12,6 +12,7 @@ namespace UI
 	using UnityEngine.UI;
 	using UnityEngine;
 	using GameCommon;
+	using EventTriggerType = GARBEZO.EventTriggerType;
 
 	#region template data
 

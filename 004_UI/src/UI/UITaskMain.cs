@@ -9,6 +9,7 @@ namespace UI
 	using UnityEngine.EventSystems;
 	using UnityEngine.UI;
 	using UnityEngine;
+	using EventTriggerType = GARBEZO.EventTriggerType;
 
 
 	#region define

@@ -10,6 +10,7 @@ using DG.Tweening;
 using GameCommon.Const;
 using Logic;
 using Utils;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

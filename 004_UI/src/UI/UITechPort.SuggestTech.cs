@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utils;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

@@ -13,6 +13,7 @@ using System.Linq;
 using System;
 using alteria;
 using GameEvent;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

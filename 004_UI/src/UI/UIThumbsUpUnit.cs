@@ -19,6 +19,7 @@ using GameEvent;
 using Network;
 using GARBEZO.ResourceManagement;
 using Tween;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

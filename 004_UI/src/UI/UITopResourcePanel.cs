@@ -18,6 +18,7 @@ using UnityEngine.UI;
 using EasyBuildSystem.Features;
 using GARBEZO.Localization;
 using Utils;
+using Const = GameCommon.Const;
 
 namespace UI
 {

@@ -9,6 +9,7 @@ using alteria;
 using GameCommon;
 using System.Linq;
 using Logic;
+using Const = GameCommon.Const;
 
 namespace UI
 {

@@ -13,6 +13,7 @@ using GameEvent;
 using Map;
 using Utils;
 using DG.Tweening;
+using Const = GameCommon.Const;
 
 namespace UI
 {

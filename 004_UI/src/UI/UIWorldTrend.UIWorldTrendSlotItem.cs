@@ -10,6 +10,7 @@ using GARBEZO;
 using GARBEZO.Localization;
 using GARBEZO.UI;
 using ButtonGridData = System.ValueTuple<string, string, string, int>;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {
