@@ -16,8 +16,8 @@ namespace UI
         public RectTransform rectTransform;
     }
 
-    [GameCommon.Identifier((int)UIWindows.Id.UIActvSmallTip)]
-    [UIDescribe("Assets/Res/UI/Prefab/Common/UIActvBubble.prefab", UILayer.Window, UILabel.Window)]
+    [GameCommon.Identifier(-1611317393)]
+    [UIDescribe("Assets/Res/UI/Prefab/Common/UIActvBubble.prefab", nameof(UILayer.Window), UILabel.Window)]
     public class UIActvBubble: UIBase<UIActvBubbleData>
     {
         protected GameObject mGoRewardList;
