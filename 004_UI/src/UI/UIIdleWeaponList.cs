@@ -601,11 +601,11 @@ namespace UI
                 // keyed by the activity ID as well.
                 if (mUIIdleWeaponList.Data.ActivityID <= 0)
                 {
-                    mBtnHeroGrid.gameObject.AddRedPoint(RedPointType.FishingWeapon, mWeaponID, RedPointMode.Point); // 注册紅點
+                    mBtnHeroGrid.gameObject.AddRedPoint(RedPointType.FishingWeapon, mWeaponID, redPointMode: RedPointMode.Point); // 注册紅點
                 }
                 else
                 {
-                    mBtnHeroGrid.gameObject.AddRedPoint(RedPointType.ActivityFishingWeapon, mUIIdleWeaponList.Data.ActivityID, mWeaponID, RedPointMode.Point); // 注册紅點
+                    mBtnHeroGrid.gameObject.AddRedPoint(RedPointType.ActivityFishingWeapon, mUIIdleWeaponList.Data.ActivityID, mWeaponID, redPointMode: RedPointMode.Point); // 注册紅點
                 }
                 
                 // 武器详细信息

@@ -284,7 +284,7 @@ namespace UI
             // checks. Player info may arrive later through the callback, which fills in the avatar
             // and city position.
             case 2:
-                UIHelper.ShowPlayerBasicCacheInfo(playerBattleInfo.playerID, mTextNameLeft, mPlayerAvatarLeft, onGetInfo: p =>
+                UIHelper.ShowPlayerBasicCacheInfo(playerBattleInfo.playerID, mTextNameLeft, mPlayerAvatarLeft, onGetCacheCallback: p =>
                 {
                     mPlayerAvatarLeft.Show(p.BasicInfo);
                     this.mTextCoordinateLeft.text = p.ShowCityPos;
@@ -328,7 +328,7 @@ namespace UI
                 var keyTowerCfg = UIHelper.GetUnitCfg(unitType, towerAttackInfo.typeID);
                 if (portData.playerBattleInfo != null)
                 {
-                    UIHelper.ShowPlayerBasicCacheInfo(playerBattleInfo.playerID, mTextNameLeft, mPlayerAvatarLeft, onGetInfo: p =>
+                    UIHelper.ShowPlayerBasicCacheInfo(playerBattleInfo.playerID, mTextNameLeft, mPlayerAvatarLeft, onGetCacheCallback: p =>
                     {
                         mPlayerAvatarLeft.Show(p.BasicInfo);
                         this.mTextCoordinateLeft.text = p.ShowCityPos;
@@ -352,7 +352,7 @@ namespace UI
                 }
                 else
                 {
-                    UIHelper.ShowPlayerBasicCacheInfo(enemyBattleInfo.playerID, mTextNameRight, mPlayerAvatarRight, onGetInfo: p =>
+                    UIHelper.ShowPlayerBasicCacheInfo(enemyBattleInfo.playerID, mTextNameRight, mPlayerAvatarRight, onGetCacheCallback: p =>
                     {
                         mPlayerAvatarRight.Show(p.BasicInfo);
                         this.mTextCoordinateRight.text = p.ShowCityPos;
@@ -391,7 +391,7 @@ namespace UI
                 }
                 else
                 {
-                    UIHelper.ShowPlayerBasicCacheInfo(playerBattleInfo.playerID, mTextNameLeft, mPlayerAvatarLeft, onGetInfo: p =>
+                    UIHelper.ShowPlayerBasicCacheInfo(playerBattleInfo.playerID, mTextNameLeft, mPlayerAvatarLeft, onGetCacheCallback: p =>
                     {
                         mPlayerAvatarLeft.Show(p.BasicInfo);
                         this.mTextCoordinateLeft.text = p.ShowCityPos;
@@ -445,7 +445,7 @@ namespace UI
                         rightSliderPer = (float)enemyBattleInfo.curPower / enemyBattleInfo.totalPower;
                         rightLossSliderPer = (float)enemyBattleInfo.startPower / enemyBattleInfo.totalPower;
                     }
-                    UIHelper.ShowPlayerBasicCacheInfo(portData.enemyBattleInfo.playerID, mTextNameRight, mPlayerAvatarRight, onGetInfo: p =>
+                    UIHelper.ShowPlayerBasicCacheInfo(portData.enemyBattleInfo.playerID, mTextNameRight, mPlayerAvatarRight, onGetCacheCallback: p =>
                     {
                         mPlayerAvatarRight.Show(p.BasicInfo);
                         this.mTextCoordinateRight.text = p.ShowCityPos;

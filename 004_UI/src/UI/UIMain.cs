@@ -116,8 +116,8 @@ namespace UI
                 {UIMainButtonType.Recharge, mBtnRechargeBtn},
                 {UIMainButtonType.ToDoList, mBtnToDoList}
             };
-            mBtnRechargeBtn.AddRedPoint(RedPointType.Recharge, RedPointMode.Point);
-            mBtnToDoList.AddRedPoint(RedPointType.ToDoList, RedPointMode.Point);
+            mBtnRechargeBtn.AddRedPoint(RedPointType.Recharge, redPointMode: RedPointMode.Point);
+            mBtnToDoList.AddRedPoint(RedPointType.ToDoList, redPointMode: RedPointMode.Point);
             // This window goes first in the provider list, so its recharge and to-do buttons take
             // priority in GetButtonPosition.
             mUIMainButtonList.Add(this);

@@ -43,7 +43,7 @@ namespace UI
         protected override void OnLoad()
         {
             OnAutoLoad();
-            mBtnRoot0.AddRedPoint(Red.RedPointType.Assistance, Red.RedPointMode.Count);
+            mBtnRoot0.AddRedPoint(Red.RedPointType.Assistance, redPointMode: Red.RedPointMode.Count);
         }
         protected override void OnShow()
         {

@@ -63,15 +63,15 @@ namespace UI
         protected override void OnLoad()
         {
             OnAutoLoad();
-            RedPointComponentHelper.AddRedPoint(mBtnInventory, RedPointType.Warehouse, RedPointMode.Count);
-            RedPointComponentHelper.AddRedPoint(mBtnWorld, RedPointType.WorldBtn, RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnInventory, RedPointType.Warehouse, redPointMode: RedPointMode.Count);
+            RedPointComponentHelper.AddRedPoint(mBtnWorld, RedPointType.WorldBtn, redPointMode: RedPointMode.Point);
             // The troop badge sits on its own child object and is added with an extra false flag,
             // unlike the other badges.
             RedPointComponentHelper.AddRedPoint(mGoTroopRed, RedPointType.Troop, RedPointMode.Count, false);
-            RedPointComponentHelper.AddRedPoint(mBtnRole, RedPointType.Character, RedPointMode.Point);
-            RedPointComponentHelper.AddRedPoint(mBtnAlliance, RedPointType.Union, RedPointMode.Point);
-            RedPointComponentHelper.AddRedPoint(mBtnShip, RedPointConfig.FunctionToRedType(FunctionType.Ship), RedPointMode.Point);
-            RedPointComponentHelper.AddRedPoint(mBtnMail,RedPointConfig.FunctionToRedType(FunctionType.Mail),RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnRole, RedPointType.Character, redPointMode: RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnAlliance, RedPointType.Union, redPointMode: RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnShip, RedPointConfig.FunctionToRedType(FunctionType.Ship), redPointMode: RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnMail,RedPointConfig.FunctionToRedType(FunctionType.Mail), redPointMode: RedPointMode.Point);
             // Exposes the buttons by type through IUIMainButton; built after OnAutoLoad so every
             // entry is already bound. Help has no entry.
             mButtons = new Dictionary<UIMainButtonType, GameObject>(UIMainButtonTypeEqualityComparer.Instance)

@@ -160,7 +160,7 @@ namespace UI
                        };
 
             mBtnDesign.AddRedPoint(Red.RedPointType.Design);
-            mGoWarning.AddRedPoint(Red.RedPointType.Warning, Red.RedPointMode.Count);
+            mGoWarning.AddRedPoint(Red.RedPointType.Warning, redPointMode: Red.RedPointMode.Count);
 
             // 提示泡泡
             mBtnTownHall.AddRedPoint(Red.RedPointType.Town);

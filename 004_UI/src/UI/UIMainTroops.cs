@@ -63,7 +63,7 @@ namespace UI
 		{
 			if (index == (int)MainRanksTab.Battle)
 			{
-				RedPointComponentHelper.AddRedPoint(obj, Red.RedPointType.MainBattleInfo, Red.RedPointMode.Point);
+				RedPointComponentHelper.AddRedPoint(obj, Red.RedPointType.MainBattleInfo, redPointMode: Red.RedPointMode.Point);
 			}
 		}
 

@@ -41,7 +41,7 @@ namespace UI
 		protected override void OnLoad()
 		{
 			OnAutoLoad();
-			mBtnOpen.AddRedPoint(Red.RedPointType.Blueprints, Red.RedPointMode.Point);
+			mBtnOpen.AddRedPoint(Red.RedPointType.Blueprints, redPointMode: Red.RedPointMode.Point);
 			mSlideStackComp.AddRefreshBarEvent<UIUnlockSlotItem>(BindQuestData);
 		}
 

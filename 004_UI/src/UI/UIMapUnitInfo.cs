@@ -669,7 +669,7 @@ namespace UI
                     break;
                 case (int)eUnitType.RallyTroop:
                     UIHelper.ShowPlayerBasicCacheInfoAsync(unit.GetComponent<TroopComp>().PlayerID,
-                        mTextName, playerNameKey: "Text_Rally_Troop_Name").Forget();
+                        mTextName, nameFormat: "Text_Rally_Troop_Name").Forget();
                     break;
                 default:
                     mTextName.text = unit.Name;

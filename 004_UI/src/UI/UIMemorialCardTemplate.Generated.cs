@@ -97,7 +97,7 @@ namespace UI {
       Refresh();
       if(isSmall) {
         // Red points are added only for small cards, such as the grid cells.
-        RedPointComponentHelper.AddRedPoint(mGo, RedPointType.MemorialCanUpgrade, mMemorialCardID, RedPointMode.GreenArrow);
+        RedPointComponentHelper.AddRedPoint(mGo, RedPointType.MemorialCanUpgrade, mMemorialCardID, redPointMode: RedPointMode.GreenArrow);
       }
     }
 

@@ -105,7 +105,7 @@ namespace UI {
             mCardType = cardType;
             // GroupCard gets red point type 0 in place of the upgrade red point.
             var redPointType = (RedPointType)(mCardType == NormalCard ? RedPointType.MemoryCardUpgrade : 0);
-            RedPointComponentHelper.AddRedPoint(mGo, redPointType, mMemoryID, RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mGo, redPointType, mMemoryID, redPointMode: RedPointMode.Point);
             RefreshView();
         }
 

@@ -59,7 +59,7 @@ namespace UI
             var netProfit = long.Parse(netProfitStr);
             // The text is set only in onSuccess, once the player cache is found. The profit fills
             // the second slot with thousands separators, e.g. 1234567 becomes "1,234,567".
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onSuccess: (cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback: (cache) =>
             {
                 SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId],
                     new() {cache.ShowRankName, UIHelper.ThreeDigitsCommaSeparated(netProfit)});

@@ -60,7 +60,7 @@ namespace UI
 
             // The text is set only after the player cache lookup succeeds. The sales figure fills
             // the second slot with separators, e.g. 50000 becomes "50,000".
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onSuccess: (cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback: (cache) =>
             {
                 var rankName = cache.ShowRankName;
                 SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId],

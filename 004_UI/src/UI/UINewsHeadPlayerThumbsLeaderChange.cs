@@ -77,7 +77,7 @@ namespace UI
             // the headline still renders.
             var lagPlayerName = lagUserInfo == null ? "" : lagUserInfo.ShowRankName;
 
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onSuccess: (cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback: (cache) =>
             {
                 var rankName = cache.ShowRankName;
                 // lag_continue_days goes in as the raw string, without separators.

@@ -57,7 +57,7 @@ namespace UI
 
             // Text is written only once the player cache lookup succeeds. continue_days goes into
             // the second slot as the raw string.
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onSuccess: (cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback: (cache) =>
             {
                 var rankName = cache.ShowRankName;
                 SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId],

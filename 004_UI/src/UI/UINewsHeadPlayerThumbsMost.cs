@@ -59,7 +59,7 @@ namespace UI
             
             // received_like_count is parsed inside the callback, twice. Non-numeric text therefore
             // throws there, after the lookup, not in BindData.
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onSuccess: (cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback: (cache) =>
             {
                 var rankName = cache.ShowRankName;
                 // The count is shown with separators, e.g. 1234 becomes "1,234".

@@ -59,7 +59,7 @@ namespace UI
             
             // The text is set only after the player cache lookup succeeds. likeCount fills the
             // second slot with separators, e.g. 9876 becomes "9,876".
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onSuccess: (cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback: (cache) =>
             {
                 var rankName = cache.ShowRankName;
                 SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId],

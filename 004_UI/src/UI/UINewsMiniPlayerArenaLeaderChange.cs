@@ -89,7 +89,7 @@ namespace UI
 
             // The overtaken player's name is fetched first, so the callback can put it in the
             // second placeholder. lag_continue_days goes in unformatted as the third.
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, parse:(cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback:(cache) =>
             {
                 var leaderName = cache.ShowRankName;
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>(){ leaderName, lagPlayerName, lagContinueDays});

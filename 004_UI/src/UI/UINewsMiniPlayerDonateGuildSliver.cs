@@ -62,7 +62,7 @@ namespace UI
             
             var userId = long.Parse(strUserId);
             var longGuildSilverCoins = long.Parse(strGuildSilverCoins);
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, parse:(cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback:(cache) =>
             {
                 var leaderName = cache.ShowRankName;
                 // The coin count is formatted with thousands separators, so 25000 is shown as

@@ -52,7 +52,7 @@ namespace UI
             
             // Both parses run inside the callback, so a bad fishing_level only throws once the
             // cache has answered.
-            UIHelper.ShowPlayerBasicCacheInfo(long.Parse(playerId), mGARBEZOTextTxt, mPlayerAvatar, parse:(cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(long.Parse(playerId), mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback:(cache) =>
             {
                 var leaderName = cache.ShowRankName;
                 // A level of 1500 is shown as "1,500", next to the player's rank name.

@@ -77,7 +77,7 @@ namespace UI
 
             // The avatar and name shown are the current leader's; the overtaken player only shows
             // up in the text.
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, parse:(cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback:(cache) =>
             {
                 var leaderName = cache.ShowRankName;
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>(){ leaderName, lagPlayerName, lagContinueDays});

@@ -63,7 +63,7 @@ namespace UI
             // here rather than in the callback.
             var totalFavorLevel = long.Parse(strTtotalFavorLevel);
             
-            UIHelper.ShowPlayerBasicCacheInfo(playerId, mGARBEZOTextTxt, mPlayerAvatar, parse:(cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(playerId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback:(cache) =>
             {
                 var leaderName = cache.ShowRankName;
                 // A favor total of 12345 is shown as "12,345" after the player's name.

@@ -56,7 +56,7 @@ namespace UI
             }
             
             // long.Parse runs inline before the cache call and throws if user_id is not numeric.
-            UIHelper.ShowPlayerBasicCacheInfo(long.Parse(strUserId), mGARBEZOTextTxt, mPlayerAvatar, parse:(cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(long.Parse(strUserId), mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback:(cache) =>
             {
                 var leaderName = cache.ShowRankName;
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>(){ leaderName, strContinueDays});

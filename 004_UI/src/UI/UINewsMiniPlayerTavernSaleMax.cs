@@ -51,7 +51,7 @@ namespace UI
 
 			// The headline is written inside the callback because the player name is known only
 			// once the cache entry arrives.
-			UIHelper.ShowPlayerBasicCacheInfo<GARBEZO.UI.GARBEZOText>(userId, mGARBEZOTextTxt, mPlayerAvatar, null, null, callback: (cache) =>
+			UIHelper.ShowPlayerBasicCacheInfo<GARBEZO.UI.GARBEZOText>(userId, mGARBEZOTextTxt, mPlayerAvatar, null, null, onGetCacheCallback: (cache) =>
 			{
 				string playerName = cache.ShowRankName;
 

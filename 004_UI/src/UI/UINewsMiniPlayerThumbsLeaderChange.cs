@@ -67,7 +67,7 @@ namespace UI
 			string lagPlayerName = lagPlayerCache == null ? "" : lagPlayerCache.ShowRankName;
 			
 			
-			UIHelper.ShowPlayerBasicCacheInfo<GARBEZO.UI.GARBEZOText>(userId, mGARBEZOTextTxt, mPlayerAvatar, null, null, callback: (cache) =>
+			UIHelper.ShowPlayerBasicCacheInfo<GARBEZO.UI.GARBEZOText>(userId, mGARBEZOTextTxt, mPlayerAvatar, null, null, onGetCacheCallback: (cache) =>
 			{
 				string playerName = cache.ShowRankName;
 

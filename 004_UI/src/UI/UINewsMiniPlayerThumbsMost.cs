@@ -51,7 +51,7 @@ namespace UI
 				mPlayerAvatar,
 				null,
 				null,
-				callback: (cache) =>
+				onGetCacheCallback: (cache) =>
 				{
 					string playerName = cache.ShowRankName;
 

@@ -55,7 +55,7 @@ namespace UI
 				mPlayerAvatar,
 				null,
 				null,
-				callback: (cache) =>
+				onGetCacheCallback: (cache) =>
 				{
 					string playerName = cache.ShowRankName;
 

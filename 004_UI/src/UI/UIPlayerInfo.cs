@@ -318,7 +318,7 @@ namespace UI
 			mBtnThumbsUp.SetActive(UIHelper.IsUnlock(GameCommon.Const.FunctionType.Like));
 			mBtnSkin.SetActive(true);
 			mBtnBtnGuildInvite.SetActive(false);
-			mBtnSkin.AddRedPoint(Red.RedPointType.PlayerSkin, Red.RedPointMode.Point);
+			mBtnSkin.AddRedPoint(Red.RedPointType.PlayerSkin, redPointMode: Red.RedPointMode.Point);
 
 			mAvatar.Show(G.PlayerID);
 			var basicMeta = G.Player.GetMeta<BasicMeta>();
@@ -327,7 +327,7 @@ namespace UI
 			mTextLevel.text = basicMeta.Level.ToString();
 			mTextName.text = basicMeta.Name;
 			mGARBEZOTextThumbsUpNum.text = UIHelper.ThreeDigitsCommaSeparated(G.Player.GetMeta<ThumbsUpMeta>().VisitorBeThumbUpCount);
-			mGoBtnRank.AddRedPoint(Red.RedPointType.GloryRankThumbsUp, Red.RedPointMode.Point);
+			mGoBtnRank.AddRedPoint(Red.RedPointType.GloryRankThumbsUp, redPointMode: Red.RedPointMode.Point);
 			// The bar is always full and the label always reads the max-level text; no experience
 			// value is read here.
 			mSliderExp.value = 1;

@@ -64,7 +64,7 @@ namespace UI {
             public void BindDataWithCitySkin(int cfgId) {
                 mCfgId = cfgId;
                 // City skins show a plain dot, while titles use New mode.
-                mGo.AddRedPoint(RedPointType.Skin, mCfgId, RedPointMode.Point);
+                mGo.AddRedPoint(RedPointType.Skin, mCfgId, redPointMode: RedPointMode.Point);
                 RefreshViewWithCitySkin();
             }
 
@@ -94,7 +94,7 @@ namespace UI {
 
             public void BindDataWithTitle(int cfgId) {
                 mCfgId = cfgId;
-                mGo.AddRedPoint(RedPointType.PlayerTitle, mCfgId, RedPointMode.New);
+                mGo.AddRedPoint(RedPointType.PlayerTitle, mCfgId, redPointMode: RedPointMode.New);
                 RefreshViewWithTitle();
             }
 

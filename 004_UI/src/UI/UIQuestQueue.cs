@@ -39,7 +39,7 @@ namespace UI
         protected override void OnLoad()
         {
             OnAutoLoad();
-            mBtnOpen.AddRedPoint(RedPointType.CommandRoom, RedPointMode.Point);
+            mBtnOpen.AddRedPoint(RedPointType.CommandRoom, redPointMode: RedPointMode.Point);
         }
 
         /// <summary>

@@ -105,7 +105,7 @@ namespace UI
                 var unionMeta = G.Player.GetMeta<UnionMeta>();
                 // Clear the tile's red point first; it is set again below only while a timer is
                 // running.
-                mGo.AddRedPoint(RedPointType.None, RedPointMode.Point);
+                mGo.AddRedPoint(RedPointType.None, redPointMode: RedPointMode.Point);
                 // With no union or no ship id, the tile has nothing to show.
                 if (unionMeta == null || unionMeta.UnionShipId == 0)
                 {
@@ -121,7 +121,7 @@ namespace UI
                 // upgrade is pending.
                 if (upgradeTime > current || repairTime > current)
                 {
-                    mGo.AddRedPoint(RedPointType.UnionFreeSpeedUp, RedPointMode.Point);
+                    mGo.AddRedPoint(RedPointType.UnionFreeSpeedUp, redPointMode: RedPointMode.Point);
                     mGo.SetActive(true);
                     mGoEffect.SetActive(true);
                     mGoTextReady.SetActive(false);

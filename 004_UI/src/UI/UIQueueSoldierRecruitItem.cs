@@ -152,7 +152,7 @@ namespace UI
             UIHelper.StopTiming(mText);
             // Reset the red point to none; only an active union recruit re-adds the speed-up hint
             // below.
-            mBtnRoot.AddRedPoint(RedPointType.None, RedPointMode.Point);
+            mBtnRoot.AddRedPoint(RedPointType.None, redPointMode: RedPointMode.Point);
             mSliderTime.value = 0;
             var showQueueSoldierItem = mDataProvider.CheckShowQueueSoldierItem(mSoldierType);
             mGo.SetActive(showQueueSoldierItem);
@@ -197,7 +197,7 @@ namespace UI
 
             if (QueueType == UIQueueSoldier.UIQueueType.Union)
             {
-                mBtnRoot.AddRedPoint(RedPointType.UnionFreeSpeedUp, RedPointMode.Point);
+                mBtnRoot.AddRedPoint(RedPointType.UnionFreeSpeedUp, redPointMode: RedPointMode.Point);
             }
 
             mGoEffect.SetActive(true);

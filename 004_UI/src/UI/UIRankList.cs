@@ -270,7 +270,7 @@ namespace UI
 					if (Const.RankType.PlayerRankTypes.Contains(rankType))
                     {
 						mGoUIPlayerAvatar.SetActive(true);
-						UIHelper.ShowPlayerBasicCacheInfo(id, mGARBEZOTextName, mAvatar,null, showServerNameByType: showServerName);
+						UIHelper.ShowPlayerBasicCacheInfo(id, mGARBEZOTextName, mAvatar,null, showServerName: showServerName);
 					}
                     else 
                     {

@@ -286,27 +286,27 @@ namespace UI
                 switch (packTypeID)
                 {
                     case 6:
-                        mGo.AddRedPoint(RedPointType.RechargeGrowthFund, RedPointMode.Point);
+                        mGo.AddRedPoint(RedPointType.RechargeGrowthFund, redPointMode: RedPointMode.Point);
                         break;
                     case 4:
-                        mGo.AddRedPoint(RedPointType.RechargeWeeklyCard, RedPointMode.Point);
+                        mGo.AddRedPoint(RedPointType.RechargeWeeklyCard, redPointMode: RedPointMode.Point);
                         break;
                     case 7:
-                        mGo.AddRedPoint(RedPointType.RechargeDaily, RedPointMode.Point);
+                        mGo.AddRedPoint(RedPointType.RechargeDaily, redPointMode: RedPointMode.Point);
                         break;
                 }
                 // Pack-specific dot keyed by the gift ID, added only for configs that require a
                 // purchase task.
                 if (CPack.Instance.NeedTriggerBuyTaskPackIds.Contains(packCfgID))
                 {
-                    mGo.AddRedPoint(RedPointType.Pack, packID, RedPointMode.Point);
+                    mGo.AddRedPoint(RedPointType.Pack, packID, redPointMode: RedPointMode.Point);
                 }
                 var giftMeta = G.Player.GetMeta<GiftMeta>();
                 // The weekly-offer entry stores its config ID as the tab type, so this compares a
                 // type against that ID.
                 if(packTypeID == giftMeta.WeekGiftCfgID)
                 {
-                    mGo.AddRedPoint(RedPointType.RechargeWeekPreference, RedPointMode.Point);
+                    mGo.AddRedPoint(RedPointType.RechargeWeekPreference, redPointMode: RedPointMode.Point);
                 }
             }
         }

@@ -50,7 +50,7 @@ namespace UI
             
             // Shows the bind-account red point on the Binding button. The point clears after the
             // first tap on that button.
-            RedPointComponentHelper.AddRedPoint(mBtnBinding, RedPointType.BindAccount, RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnBinding, RedPointType.BindAccount, redPointMode: RedPointMode.Point);
         }
 
 

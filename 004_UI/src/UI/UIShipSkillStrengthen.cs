@@ -129,8 +129,8 @@ namespace UI
         /// </summary>
         void RefreshView()
         {
-            mBtnSkillAtlas.AddRedPoint(Red.RedPointType.ShipSkillUpgrade, Red.RedPointMode.Point);
-            mBtnUpStar.AddRedPoint(Red.RedPointType.ShipSkillUpgrade, Data.skillCfgId, Red.RedPointMode.Point);
+            mBtnSkillAtlas.AddRedPoint(Red.RedPointType.ShipSkillUpgrade, redPointMode: Red.RedPointMode.Point);
+            mBtnUpStar.AddRedPoint(Red.RedPointType.ShipSkillUpgrade, Data.skillCfgId, redPointMode: Red.RedPointMode.Point);
             var shipMeta = Logic.G.Player.GetMeta<Logic.ShipMeta>();
             var skillShipLevel = shipMeta.GetShipAssemblySkillUpLevel(Data.skillCfgId);
             // At or above the configured MaxLevel there is no next level, so the upgrade button

@@ -60,7 +60,7 @@ namespace UI
         protected override void OnShown()
         {
             base.OnShown();
-            RedPointComponentHelper.AddRedPoint(mBtnEnhance, Red.RedPointType.SoldierEnhance, Red.RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnEnhance, Red.RedPointType.SoldierEnhance, redPointMode: Red.RedPointMode.Point);
             RefreshView();
         }
 

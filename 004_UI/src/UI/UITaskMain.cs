@@ -74,12 +74,12 @@ namespace UI
 			{
 				case GameCommon.Const.TaskConst.PageTypeDaily:
 				{
-					RedPointComponentHelper.AddRedPoint(go, Red.RedPointType.DailyTask, Red.RedPointMode.Point);
+					RedPointComponentHelper.AddRedPoint(go, Red.RedPointType.DailyTask, redPointMode: Red.RedPointMode.Point);
 					break;
 				}
 				case GameCommon.Const.TaskConst.PageTypeGuide:
 				{
-					RedPointComponentHelper.AddRedPoint(go, Red.RedPointType.NewbieTask, Red.RedPointMode.Point);
+					RedPointComponentHelper.AddRedPoint(go, Red.RedPointType.NewbieTask, redPointMode: Red.RedPointMode.Point);
 					break;
 				}
 			}

@@ -306,7 +306,7 @@ namespace UI
             mCurIndex = mStageIDs.IndexOf(Data.StageID);
             mStageID = Data.StageID;
             mBtnBtnNews.SetActive(G.Player.GetMeta<DailyNewsMeta>().CheckUnlockDailyNews());
-            RedPointComponentHelper.AddRedPoint(mBtnBtnNews, RedPointType.DailyNews, RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnBtnNews, RedPointType.DailyNews, redPointMode: RedPointMode.Point);
             ShowWorldTrendInfo();
         }
 
