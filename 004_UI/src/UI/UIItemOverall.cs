@@ -14,6 +14,7 @@ using UnityEngine.Events;
 using Application = UnityEngine.Application;
 using Random = UnityEngine.Random;
 using Time = UnityEngine.Time;
+using GameEvent;
 
 namespace UI
 {

@@ -17,7 +17,7 @@ namespace UI
 /// <summary>
 /// 生命礼包系列选择道具界面
 /// </summary>
-[GameCommon.Identifier("UILifeTimeItemSelect_prefab")]
+[GameCommon.Identifier(-940106299)]
 [UIDescribe("Assets/Res/UI/Prefab/Shop/UILifeTimeItemSelect.prefab", "Window")]
 public class UILifeTimeItemSelect : UIBase<UILifeTimeItemSelectData> {
 

@@ -13,13 +13,14 @@ using Red;
 using UnityEngine.EventSystems;
 using Utils;
 using Cfg = GameCommon.Cfg;
+using GameEvent;
 
 namespace UI
 {
 /// <summary>
 /// 英雄点亮奖励界面
 /// </summary>
-[GameCommon.Identifier("UILightHeroPopup_prefab")]
+[GameCommon.Identifier(990878053)]
 [UIDescribe("Assets/Res/UI/Prefab/Role/UILightHeroPopup.prefab", "Window")]
 public class UILightHeroPopup : UIBase<UILightHeroPopupData> {
 

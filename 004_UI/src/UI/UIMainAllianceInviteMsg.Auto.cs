@@ -9,6 +9,7 @@ namespace UI
     using GARBEZO.Localization;
     using Logic;
     using Const = GameCommon.Const;
+    using Cfg = GameCommon.Cfg;
 
     /*AutoGen*/
     [IdentifierAttribute(582789116)]

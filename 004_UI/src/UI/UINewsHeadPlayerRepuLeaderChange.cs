@@ -103,7 +103,7 @@ namespace UI
 			// A null cache result leaves the second name empty instead of failing the sentence.
 			string lagPlayerName = lagPlayerCache == null ? "" : lagPlayerCache.ShowRankName;
 
-			UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(longUserId, mGARBEZOTextTxt, avatarHead: mPlayerAvatar, onLoad: (cache) => {
+			UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(longUserId, mGARBEZOTextTxt, avatarHead: mPlayerAvatar, onGetCacheCallback: (cache) => {
 				var cur_player_name = cache.ShowRankName;
 				// The argument order of name, lagging name and days must match the placeholders in
 				// the news text; SetContent and the label get the same list.

@@ -79,7 +79,7 @@ namespace UI
 				
 			// The sentence is written when the player cache loads, so the text lags behind Show.
 			// long.Parse throws on a non-numeric id.
-			UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(long.Parse(playerId), mGARBEZOTextTxt, avatarHead: mPlayerAvatar, onLoad: (cache) => {
+			UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(long.Parse(playerId), mGARBEZOTextTxt, avatarHead: mPlayerAvatar, onGetCacheCallback: (cache) => {
 				var cur_player_name = cache.ShowRankName;
 				// The order of name and days must match the placeholders of the configured text.
 				SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new System.Collections.Generic.List<string>() { cur_player_name, continueDays });

@@ -82,7 +82,7 @@ namespace UI
 			long longUserId		 = long.Parse(playerId);
 			long longRepuValue 	 = long.Parse(prosperity);
 
-			UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(longUserId, mGARBEZOTextTxt, avatarHead: mPlayerAvatar, onLoad: (cache) => {
+			UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(longUserId, mGARBEZOTextTxt, avatarHead: mPlayerAvatar, onGetCacheCallback: (cache) => {
 				// Arguments are the name, then the formatted reputation, in the order the news
 				// text's placeholders expect.
 				SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new System.Collections.Generic.List<string>() { cache.ShowRankName, UIHelper.ThreeDigitsCommaSeparated(longRepuValue) });

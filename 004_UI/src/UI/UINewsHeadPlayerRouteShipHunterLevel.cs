@@ -84,7 +84,7 @@ namespace UI
 			long longUserId		 			= long.Parse(playerId);
 			long longExplorationChnlLevel 	= long.Parse(explorationLevel);
 
-			UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(longUserId, mGARBEZOTextTxt, avatarHead: mPlayerAvatar, onLoad: (cache) =>
+			UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(longUserId, mGARBEZOTextTxt, avatarHead: mPlayerAvatar, onGetCacheCallback: (cache) =>
 			{
 				var cur_player_name = cache.ShowRankName;
 				// The name and the formatted level must follow the placeholder order of the

@@ -81,7 +81,7 @@ namespace UI
 			long longUserId		 			= long.Parse(playerId);
 			long longTotalExplorationChnl 	= long.Parse(totalExplorationChnl);
 
-			UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(longUserId, mGARBEZOTextTxt, avatarHead: mPlayerAvatar, onLoad: (cache) => {
+			UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(longUserId, mGARBEZOTextTxt, avatarHead: mPlayerAvatar, onGetCacheCallback: (cache) => {
 				var cur_player_name = cache.ShowRankName;
 				// The name and the formatted total must follow the placeholder order of the
 				// configured text.

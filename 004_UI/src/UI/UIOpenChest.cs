@@ -16,8 +16,8 @@ namespace UI
     ///<summary>
     ///宝箱界面
     ///</summary>
-    [Identifier("Assets/Res/UI/Prefab/Chest/UIOpenChest.prefab",
-    Layer = (int)UILayer.Window,
+    [Identifier(-353506653), UIDescribe("Assets/Res/UI/Prefab/Chest/UIOpenChest.prefab",
+    Layer = nameof(UILayer.Window),
     Label = UILabel.Window)]
     public partial class UIOpenChest : UIBase<UIItemInfoData>
     {

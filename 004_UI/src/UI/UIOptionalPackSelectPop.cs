@@ -15,8 +15,8 @@ namespace UI
     ///<summary>
     ///可选礼包界面
     ///</summary>
-    [Identifier("Assets/Res/UI/Prefab/Package/UIOptionalPackSelectPop.prefab",
-    Layer = (int)UILayer.Window,
+    [Identifier(1390010528), UIDescribe("Assets/Res/UI/Prefab/Package/UIOptionalPackSelectPop.prefab",
+    Layer = nameof(UILayer.Window),
     Label = UILabel.None)]
     public partial class UIOptionalPackSelectPop : UIBase<UIOptionalPackSelectPopData>
     {

@@ -21,7 +21,7 @@ namespace UI
     /// when there is more than one pack. It closes itself once no pack remains, the current gift is
     /// gone, or its end time passes.
     /// </summary>
-    [Identifier(UIDefine.UI_PACK_COMMON_POP, IsInLobby = false)]
+    [Identifier(1325167825)]
     [UIDescribe(PrefabFullPath = "Assets/Res/UI/Prefab/Package/UIPackCommonPop.prefab", BundlePath = "UI", Label = UILabel.Window)]
     public class UIPackCommonPop : UIBase<UIPackCommonData>
     {

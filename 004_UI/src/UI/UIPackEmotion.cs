@@ -18,7 +18,7 @@ namespace UI
     /// the main item, the discount and a countdown. It closes on expiry or when this gift is
     /// bought.
     /// </summary>
-    [Identifier(UIDefine.UI_PACK_EMOTION, IsInLobby = false)]
+    [Identifier(-2108985466)]
     [UIDescribe(PrefabFullPath = "Assets/Res/UI/Prefab/Package/UIPackEmotion.prefab", BundlePath = "UI", Label = UILabel.Window)]
     public class UIPackEmotion : UIBase<UIPackCommonData>
     {

@@ -13,6 +13,7 @@ using Logic;
 using alteria;
 using GameEvent;
 using Const = GameCommon.Const;
+using Cfg = GameCommon.Cfg;
 
 namespace UI
 {

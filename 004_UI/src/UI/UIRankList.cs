@@ -14,6 +14,7 @@ using System.Linq;
 using Game.Extensions;
 using UnityEngine.EventSystems;
 using Const = GameCommon.Const;
+using Cfg = GameCommon.Cfg;
 
 namespace UI
 {

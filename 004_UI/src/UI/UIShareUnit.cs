@@ -12,6 +12,7 @@ using alteria;
 using GARBEZO.Localization;
 using UnityEngine.UI;
 using Const = GameCommon.Const;
+using Cfg = GameCommon.Cfg;
 
 namespace UI
 {

@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 
 namespace UI
 {
-    [Identifier((int) Guid.Id.UIShipAssemblyPartStarTips)]
+    [Identifier(-1626973850)]
     [UIDescribe("Assets/Res/UI/Prefab/Ship/ShipModification/UIShipAssemblyPartStarTips.prefab", nameof(UILayer.Window))]
     public partial class UIShipAssemblyPartStarTips : UIBase<UIShipAssemblyPartStarTipsData>
     {

@@ -10,7 +10,7 @@ namespace UI
     /// <summary>
     /// 船舰
     /// </summary>
-    [Identifier((int) Guid.Id.UIShipChangeName)]
+    [Identifier(1107689662)]
     [UIDescribe("Assets/Res/UI/Prefab/Ship/UIShipChangeName.prefab")]
     public partial class UIShipChangeName : UIBase<UIShipChangeNameData>
     {

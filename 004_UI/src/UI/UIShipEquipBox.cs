@@ -9,7 +9,7 @@ using Utils;
 
 namespace UI
 {
-    [Identifier((int) Guid.Id.UIShipEquipBox)]
+    [Identifier(46989982)]
     [UIDescribe("Assets/Res/UI/Prefab/Ship/ShipEquip/UIShipEquipBox.prefab")]
     public partial class UIShipEquipBox : UIBase
     {

@@ -10,7 +10,7 @@ using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {
-    [Identifier((int)Identifiers.UI.ShipSkillStrengthen, typeof(UIShipSkillStrengthenData)), UIDescribe("Assets/Res/UI/Prefab/Ship/ShipSkill/UIShipSkillStrengthen.prefab", nameof(UILayer.Window))]
+    [Identifier(258815320), UIDescribe("Assets/Res/UI/Prefab/Ship/ShipSkill/UIShipSkillStrengthen.prefab", nameof(UILayer.Window))]
   public class UIShipSkillStrengthen : UIBase<UIShipSkillStrengthenData>
     {
         protected GameObject mGoUIShipSkillInfo;

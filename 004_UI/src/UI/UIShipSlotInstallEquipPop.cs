@@ -11,7 +11,7 @@ using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {
-  [Identifier((int)Identifiers.UI.ShipSlotInstallEquipPop, typeof(UIShipSlotInstallEquipPopData)), UIDescribe("Assets/Res/UI/Prefab/Ship/ShipEquip/UIShipSlotInstallEquipPop.prefab", nameof(UILayer.Window))]
+  [Identifier(1848663515), UIDescribe("Assets/Res/UI/Prefab/Ship/ShipEquip/UIShipSlotInstallEquipPop.prefab", nameof(UILayer.Window))]
   public class UIShipSlotInstallEquipPop : UIBase<UIShipSlotInstallEquipPopData>
     {
         protected GameObject mGoAttributeGroup;

@@ -8,6 +8,7 @@ using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
+using GameEvent;
 namespace UI
 {
 	/// <summary>

@@ -690,7 +690,7 @@ namespace UI
             int maxTypeLevel = CSoldier.Instance.TypeMaxLevels.GetValueOrDefault(mSoldierType, 0);
             mGoBtnUpgrade.SetActive(
                 UIHelper.IsUnlock(FunctionType.SoldierUpgrade)
-                && SoldierConst.ParseSoldierID(mCurSoldierID).Level < maxTypeLevel);
+                && SoldierConst.ParseSoldierID(mCurSoldierID).level < maxTypeLevel);
             UIHelper.SetGray(mGoBtnUpgrade, !mDataProvider.HasRecruitPermission());
             mGoBtnAttribute.SetActive(!mShowAttr);
             mGoBtnAttributeReturn.SetActive(mShowAttr);
@@ -710,7 +710,7 @@ namespace UI
                 // and a Personal barracks.
                 mBtnBtnAttributeDetails.SetActive(
                     UIHelper.IsUnlock(FunctionType.SoldierUpgrade) 
-                 && SoldierConst.ParseSoldierID(mCurSoldierID).Level<=mDataProvider.GetSoldierProduceMaxLevel(mSoldierType)
+                 && SoldierConst.ParseSoldierID(mCurSoldierID).level<=mDataProvider.GetSoldierProduceMaxLevel(mSoldierType)
                  && mBarrackType == UISoldierBarrackType.Personal);
 
                 RefreshAttrUI();
@@ -750,7 +750,7 @@ namespace UI
                 }
                 else
                 {
-                    var techID = UnionUtils.GetSoldierLevel2ResearchID(SoldierConst.ParseSoldierID(mCurSoldierID).Level);
+                    var techID = UnionUtils.GetSoldierLevel2ResearchID(SoldierConst.ParseSoldierID(mCurSoldierID).level);
                     // This turns the research ID into the config key.
                     techID = UnionUtils.GenTechID(techID);  // ResID+TechLevel
                     var researchCfg = CUnionResearchCfg.I(techID);
@@ -897,7 +897,7 @@ namespace UI
                 mGoUpgradeLevel.SetActive(true);
                 mTextLevelBeforeUpgrade.text = LocalizationMgr.Format(
                     "Text_building_attribute_info_1",
-                    SoldierConst.ParseSoldierID(recruitInfo.lowLevelSoldierID).Level);
+                    SoldierConst.ParseSoldierID(recruitInfo.lowLevelSoldierID).level);
                 mTextRecruitLeftTimeDesc.text = "Text_Soldier_Upgrade_Time_Title";
                 mTextLevelAfterUpgrade.text = LocalizationMgr.Format("Text_building_attribute_info_1", cfg.Level);
                 mTextRecruitTips.text =
@@ -1164,7 +1164,7 @@ namespace UI
             else
             {
                 int techID = UnionUtils.GetSoldierLevel2ResearchID(
-                    SoldierConst.ParseSoldierID(mCurSoldierID).Level);
+                    SoldierConst.ParseSoldierID(mCurSoldierID).level);
                 WndMgr.Show<UIAllianceTech>(new UIAllianceTechData { openResearchID = techID });
             }
 
@@ -1307,7 +1307,7 @@ namespace UI
                 }
             }
 
-            int level = SoldierConst.ParseSoldierID(mCurSoldierID).Level + 1;
+            int level = SoldierConst.ParseSoldierID(mCurSoldierID).level + 1;
             int maxLevel = mDataProvider.GetSoldierProduceMaxLevel(mSoldierType);
             // The next tier is locked, so a tip explains how to unlock it instead of opening the
             // popup.
@@ -1416,7 +1416,7 @@ namespace UI
 
         private void OnBtnBtnAttributeDetailsTrigger(GameObject arg0, PointerEventData arg1)
         {
-            WndMgr.Show<UISoliderPropertyTotal>(new UISoliderPropertyTotalData { level = SoldierConst.ParseSoldierID(mCurSoldierID).Level, soldierId = mCurSoldierID });
+            WndMgr.Show<UISoliderPropertyTotal>(new UISoliderPropertyTotalData { level = SoldierConst.ParseSoldierID(mCurSoldierID).level, soldierId = mCurSoldierID });
         }
 
         private void OnBtnSoldierPackTrigger(GameObject arg0, PointerEventData arg1)
@@ -1701,7 +1701,7 @@ namespace UI
                     return cfg.ProduceItem;
                 }
 
-                int soldierType = SoldierConst.ParseSoldierID(soldierID).Type;
+                int soldierType = SoldierConst.ParseSoldierID(soldierID).soldierType;
                 var param = 
                     new Dictionary<string, string>()
                     {
@@ -1884,7 +1884,7 @@ namespace UI
                     return cfg.RecruitItem;
                 }
 
-                int soldierType = SoldierConst.ParseSoldierID(soldierID).Type;
+                int soldierType = SoldierConst.ParseSoldierID(soldierID).soldierType;
                 var param = 
                     new Dictionary<string, string>()
                     {

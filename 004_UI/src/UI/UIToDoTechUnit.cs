@@ -57,11 +57,11 @@ namespace UI
             mTextTechStateDesc = mGo.GetComponent<GARBEZOText>("TechStateDesc");
             mImageTechIcon = mGo.GetComponent<GARBEZOImage>("Img/Icon");
             mBtnFinish = mGo.FindByFullPath("Btn/BtnFinish");
-            UIHelper.AddListener(mBtnFinish, OnBtnFinishTrigger, GARBEZO.EventTriggerType.PointerClick);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mBtnFinish, OnBtnFinishTrigger);
             mBtnTechGo = mGo.FindByFullPath("Btn/UIBtnCommon");
-            UIHelper.AddListener(mBtnTechGo, OnBtnTechGoTrigger, GARBEZO.EventTriggerType.PointerClick);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mBtnTechGo, OnBtnTechGoTrigger);
             mBtnTechUse = mGo.FindByFullPath("Btn/UIBtnUse");
-            UIHelper.AddListener(mBtnTechUse, OnBtnTechUseTrigger, GARBEZO.EventTriggerType.PointerClick);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mBtnTechUse, OnBtnTechUseTrigger);
         }
 
         protected override void OnLoad()

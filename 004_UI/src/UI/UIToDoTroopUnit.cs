@@ -54,7 +54,7 @@ namespace UI
             mGARBEZOTextTime = mGo.GetComponent<GARBEZOText>("Slider/Time");
             mTextBtnCommonTitle = mGo.GetComponent<GARBEZOText>("Btn/UIBtnCommon/title");
             mBtnUIBtnCommon = mGo.FindByFullPath("Btn/UIBtnCommon");
-            UIHelper.AddListener(mBtnUIBtnCommon, OnBtnUIBtnCommonTrigger, EventTriggerType.PointerClick);
+            UIHelper.AddListener(EventTriggerType.PointerClick, mBtnUIBtnCommon, OnBtnUIBtnCommonTrigger);
         }
 
         protected override void OnLoad()

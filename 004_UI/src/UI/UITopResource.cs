@@ -202,7 +202,7 @@ namespace UI
                 mTextNum = mGo.GetComponent<GARBEZOText>("Num/Txt");
                 mImgIcon = mGo.GetComponent<GARBEZOImage>("Icon");
                 mBtnAdd = mGo.FindByFullPath("Num/BtnAdd");
-                UIHelper.AddListener(mBtnAdd, OnBtnAddTrigger, EventTriggerType.PointerClick);
+                UIHelper.AddListener(EventTriggerType.PointerClick, mBtnAdd, OnBtnAddTrigger);
             }
 
             protected override void OnLoad()

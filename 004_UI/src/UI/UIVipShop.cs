@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 namespace UI
 {
-    [Identifier(UIDef.UIVipShop)]
+    [Identifier(-864505914)]
     [UIDescribe("Assets/Res/UI/Prefab/Shop/UIVipShop.prefab", "Window", UILabel.Window)]
     public partial class UIVipShop : UIBase<UIShopTabData>
     {

@@ -18,7 +18,7 @@ using Random = GameCommon.Random.RandomUtils;
 
 namespace UI
 {
-	[Identifier(UIDef.UIVisitLike)]
+	[Identifier(-78636151)]
 	[UIDescribe("Assets/Res/UI/Prefab/VisitLike/UIVisitLike.prefab", "Window", UILabel.None)]
 	public partial class UIVisitLike : UIBase
 	{

@@ -14,7 +14,7 @@ using Random = GameCommon.Random.RandomUtils;
 
 namespace UI
 {
-	[Identifier(UIDef.UIVisitReceive)]
+	[Identifier(-984143439)]
 	[UIDescribe("Assets/Res/UI/Prefab/VisitLike/UIVisitReceive.prefab", "Window", UILabel.DialogueStatus)]
 	public partial class UIVisitReceive : UIBase<UIVisitReceiveData>
 	{

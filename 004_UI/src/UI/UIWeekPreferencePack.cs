@@ -17,7 +17,7 @@ namespace UI
     /// <summary>
     /// 周数据礼包
     /// </summary>
-    [GameCommon.Identifier((int)EUI.UIWeekPreferencePack)]
+    [GameCommon.Identifier(1701014180)]
     [UIDescribe("Assets/Res/UI/Prefab/Package/UIWeekPreferencePack.prefab", nameof(UILayer.Window), UILabel.REFRESH)]
     public class UIWeekPreferencePack : UIBase<UIRechargeTabData>
     {
