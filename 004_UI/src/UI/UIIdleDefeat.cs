@@ -12,6 +12,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using TMPro;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

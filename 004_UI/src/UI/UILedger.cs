@@ -422,7 +422,7 @@ namespace UI
             {
                 // CreateTime is formatted as UTC or local depending on the flag, using the game's
                 // long date and short time format.
-                mTextTime.text = UIHelper.GetFormatDateTime(mMailBrief.CreateTime, showUtc, "CustomFormatLongDateShortTime");
+                mTextTime.text = UIHelper.GetFormatDateTime((long)mMailBrief.CreateTime, showUtc, "CustomFormatLongDateShortTime");
             }
 
             private void OnBtnItemTrigger(UnityEngine.GameObject go, UnityEngine.EventSystems.PointerEventData data)

@@ -103,7 +103,7 @@ namespace UI
         private UIPlayerAvatar mPlayerAvatar;
         private void RefreshView()
         {
-            this.mTextTime.text = UIHelper.FormatDateTime(this.mMailBrief.CreateTime, "CustomFormatLongDateShortTime");
+            this.mTextTime.text = UIHelper.FormatDateTime((long)this.mMailBrief.CreateTime, "CustomFormatLongDateShortTime");
             // 显示附件
             bool isShowAward = MailConst.HasAttachment(this.mMailBrief.HasAttachment)
                 && !this.mMailBrief.IsGetAttachment();

@@ -72,7 +72,7 @@ namespace UI
             // previous leader.
             mCts = new();
             var lagUserInfo =
-                await Logic.G.Player.GetMeta<Logic.PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, cts: mCts.Token);
+                await Logic.G.Player.GetMeta<Logic.PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, cancellationToken: mCts.Token);
             // If the previous leader is not found, an empty name is used instead of stopping, so
             // the headline still renders.
             var lagPlayerName = lagUserInfo == null ? "" : lagUserInfo.ShowRankName;

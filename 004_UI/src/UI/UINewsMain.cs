@@ -266,8 +266,8 @@ namespace UI
 			// One timestamp feeds both labels, so the weekday and the date always describe the
 			// same moment.
 			long now = GameCommon.GameTime.Time;
-			mGARBEZOTextTxtWhatDay.text = global::UIHelper.GetWeekDay(now);
-			mGARBEZOTextTxtDate.text = global::UIHelper.GetDaysTime(now, true);
+			mGARBEZOTextTxtWhatDay.text = UIHelper.GetWeekDay(now);
+			mGARBEZOTextTxtDate.text = UIHelper.GetDaysTime(now, true);
 
 			// The list reference is replaced on every show before totalCount is set. The providers
 			// and FindChildType read this field, so it must be current before any cell refresh.

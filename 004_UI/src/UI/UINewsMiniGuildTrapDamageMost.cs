@@ -56,7 +56,7 @@ namespace UI
             
             // The leader name is only known once the alliance cache answers, so the headline is
             // written inside the callback. Clicks and long presses on the symbol are turned off.
-            UIHelper.ShowUnionBasicCacheInfo(long.Parse(guildId), mGARBEZOTextTxt, mSymbolUnit, null, parse:(cache) =>
+            UIHelper.ShowUnionBasicCacheInfo(long.Parse(guildId), mGARBEZOTextTxt, mSymbolUnit, null, onGetCacheCallback:(cache) =>
             {
                 var leaderName = cache.ShowName;
                 // A damage value of 1234567 is shown as "1,234,567". long.Parse throws on text

@@ -82,7 +82,7 @@ namespace UI
             // A new token source is created for each bind and stored in mCts, so code holding mCts
             // can cancel the pending lookup of the overtaken player.
             mCts = new CancellationTokenSource();
-            var lagPlayerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, ct: mCts.Token);
+            var lagPlayerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, cancellationToken: mCts.Token);
             // If the overtaken player is not in the cache, an empty name is used and the headline
             // is still shown.
             var lagPlayerName = lagPlayerCache == null ? "": lagPlayerCache.ShowRankName;

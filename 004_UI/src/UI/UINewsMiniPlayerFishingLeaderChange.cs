@@ -70,7 +70,7 @@ namespace UI
             // Each bind replaces mCts with a new source, which ties the awaited lookup to the
             // latest bind.
             mCts = new CancellationTokenSource();
-            var lagPlayerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, ct: mCts.Token);
+            var lagPlayerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, cancellationToken: mCts.Token);
             // If the cache misses for the overtaken player, the second placeholder is left empty
             // and the headline is still shown.
             var lagPlayerName = lagPlayerCache == null ? "": lagPlayerCache.ShowRankName;

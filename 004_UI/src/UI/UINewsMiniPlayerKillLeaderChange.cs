@@ -81,7 +81,7 @@ namespace UI
             // The token is renewed on every bind, and mCts cancels the pending lookup of the
             // killed player.
             mCts = new CancellationTokenSource();
-            var lagPlayerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, ct: mCts.Token);
+            var lagPlayerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, cancellationToken: mCts.Token);
             // If the killed player's cache entry is missing, the name is left empty and the
             // headline is still written.
             var lagPlayerName = lagPlayerCache == null ? "": lagPlayerCache.ShowRankName;

@@ -71,7 +71,7 @@ namespace UI
             // The token from this source is passed to the lookup of the second player so that the
             // await can be cancelled through mCts.
             mCts = new System.Threading.CancellationTokenSource();
-            var lagPlayerCacheInfo = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(longLagUserId, cancel: mCts.Token);
+            var lagPlayerCacheInfo = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(longLagUserId, cancellationToken: mCts.Token);
             // If the lookup returns no cache entry, the second name becomes an empty string
             // instead of the card being skipped.
             var lagPlayerName = lagPlayerCacheInfo == null ? "" : lagPlayerCacheInfo.ShowRankName;

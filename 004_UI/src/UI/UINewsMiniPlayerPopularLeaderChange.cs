@@ -69,7 +69,7 @@ namespace UI
             // The token from this source is passed to the lookup of the previous leader so that
             // the await can be cancelled through mCts.
             mCts = new System.Threading.CancellationTokenSource();
-            var lagPlayerCacheInfo = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(longLagUserId, cancel: mCts.Token);
+            var lagPlayerCacheInfo = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(longLagUserId, cancellationToken: mCts.Token);
             // A missing cache entry produces an empty previous-leader name instead of aborting.
             var lagPlayerName = lagPlayerCacheInfo == null ? "" : lagPlayerCacheInfo.ShowRankName;
             // Template arguments are the new leader's name, the previous leader's name, then the

@@ -62,7 +62,7 @@ namespace UI
             mGoFail.SetActive(!plunderInfo.isWin);
             //战报为成功时 才展示 征途贡品
             mGoReward.SetActive(plunderInfo.isWin);
-            mGARBEZOTextTime.text = UIHelper.FormatTimestamp(mailBriefEx.CreateTime);
+            mGARBEZOTextTime.text = UIHelper.FormatTimestamp((long)mailBriefEx.CreateTime);
 
             var cfg = CActvTransportShip.I(plunderInfo.shipCfgId);
             if (cfg == null)
@@ -91,7 +91,7 @@ namespace UI
             }
 
             UIHelper.SetImageWithDisplayKey(mGARBEZOImageIcon, cfg.Icon);
-            mGARBEZOTextTime.text = UIHelper.FormatTimestamp(mailBriefEx.CreateTime);
+            mGARBEZOTextTime.text = UIHelper.FormatTimestamp((long)mailBriefEx.CreateTime);
             //item
             ItemUnitHelper.RefreshLoopReward(mLoopHorizontalScrollRectLoopHorizontalScrollRect.gameObject, plunderInfo.endowItemDatas);
         }

@@ -89,7 +89,7 @@ namespace UI
                 plunderedNum > 10 ? LocalizationMgr.Format("Text_KVK_Transport_Grab_Rewards03", cache.ShowRankName, plunderedNum) : LocalizationMgr.Format("Text_KVK_Transport_Grab_Rewards04", cache.ShowRankName) :
                 plunderedNum > 10 ? LocalizationMgr.Format("Text_KVK_Transport_Grab_Rewards01", cache.ShowRankName, plunderedNum) : LocalizationMgr.Format("Text_KVK_Transport_Grab_Rewards02", cache.ShowRankName) ;
             });
-            mGARBEZOTextTime.text = UIHelper.FormatTimestamp(mailBriefEx.CreateTime);
+            mGARBEZOTextTime.text = UIHelper.FormatTimestamp((long)mailBriefEx.CreateTime);
             // Revenge plunders pay PlunderReward2, normal ones PlunderReward.
             var rewardId = plunderInfo.isRevenge ? transportShipCfg.PlunderReward2 : transportShipCfg.PlunderReward;
             ItemUnitHelper.RefreshLoopReward(mLoopHorizontalScrollRectLoopHorizontalScrollRect.gameObject, rewardId);

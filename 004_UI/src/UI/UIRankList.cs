@@ -276,7 +276,7 @@ namespace UI
                     else 
                     {
 						mGoIconAllianceSymbol.SetActive(true);
-						UIHelper.ShowUnionBasicCacheInfo(id, mGARBEZOTextName, mSymbolUnit, null, showServerNameByType: showServerName);
+						UIHelper.ShowUnionBasicCacheInfo(id, mGARBEZOTextName, mSymbolUnit, null, showServerName: showServerName);
 					}
                 }
 				else

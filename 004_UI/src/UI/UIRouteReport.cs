@@ -237,7 +237,7 @@ namespace UI
                 mMail = brief;
                 mReplayInfos = extraInfo.replayInfo;
                 
-                mGARBEZOTextTime.text = UIHelper.FormatTimestamp(brief.CreateTime);
+                mGARBEZOTextTime.text = UIHelper.FormatTimestamp((long)brief.CreateTime);
                 mGARBEZOTextTitle.text = UIHelper.GetRouteLevelStr(extraInfo.level, true, activityId);
 
                 mGoFail.SetActive(!extraInfo.isWin);
