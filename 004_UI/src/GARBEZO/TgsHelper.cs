@@ -314,7 +314,7 @@ namespace GARBEZO
                     // false.
                     Logout();
                     switchRoleResult.TrySetResult(code);
-                    UI.UIHelper.PopTips("Text_Player_Account_Ban");
+                    global::UI.UIHelper.PopTips("Text_Player_Account_Ban");
                 }
                 else
                 {
@@ -344,7 +344,7 @@ namespace GARBEZO
             }
             catch (Exception exception)
             {
-                UI.UIHelper.ShowMsgBoxSingle("", "Text_Net_Connection_Failed");
+                global::UI.UIHelper.ShowMsgBoxSingle("", "Text_Net_Connection_Failed");
                 D.I?.InfoFormat("LoginAsync Exception: {0}", exception);
             }
         }
@@ -586,7 +586,7 @@ namespace GARBEZO
                     {"message", message},
                 };
                 SdkManager.Instance.TraceApplicationLog("LoginFailedRegionLimit", trackerDict);
-                UI.UIHelper.ShowMsgBoxSingle("", "Text_ErrCodeIpNotInWhiteList");
+                global::UI.UIHelper.ShowMsgBoxSingle("", "Text_ErrCodeIpNotInWhiteList");
             }
             else if (code == TGS.SDKAuth.AuthV3CallbackCode.EXISTED_ACCOUNT)
             {
@@ -599,16 +599,16 @@ namespace GARBEZO
             else if (code == TGS.SDKAuth.AuthV3CallbackCode.ACCOUNT_BANNED || code == TGS.SDKAuth.AuthV3CallbackCode.AUTH_ACCOUNT_BANNED_DEVICE)
             {
                 var bannedTime = TGS.SDKAuth.GetForbiddenTime(code);
-                var splitTimeInfo = UI.UIHelper.GetBanNameInfo(bannedTime);
+                var splitTimeInfo = global::UI.UIHelper.GetBanNameInfo(bannedTime);
                 D.I?.Info($"OnFail bannedTime {code} {splitTimeInfo}");
-                var btnParam = UI.MsgBoxColorBtnParam.CreateRed("Text_Contact_Customer_Service", () =>
+                var btnParam = global::UI.MsgBoxColorBtnParam.CreateRed("Text_Contact_Customer_Service", () =>
                 {
                     ShowAllFaqSections();
                     // The support button on a ban only clears the flag; the pending auth result is
                     // not completed.
                     mLoginSuccess = false;
                 });
-                UI.UIHelper.ShowMsgBoxSingle("Text_Player_Account_Ban_Title", splitTimeInfo, btnParam);
+                global::UI.UIHelper.ShowMsgBoxSingle("Text_Player_Account_Ban_Title", splitTimeInfo, btnParam);
             }
             else
             {
@@ -643,8 +643,8 @@ namespace GARBEZO
                     };
                     SdkManager.Instance.TraceApplicationLog("LoginFailed", trackerDict);
 
-                    var btnParam = UI.MsgBoxColorBtnParam.CreateGreen("Text_Network_Connection_Failed_Btn", cb);
-                    UI.UIHelper.ShowMsgBoxEither("", "Text_Net_Connection_Failed", cb, btnParam);
+                    var btnParam = global::UI.MsgBoxColorBtnParam.CreateGreen("Text_Network_Connection_Failed_Btn", cb);
+                    global::UI.UIHelper.ShowMsgBoxEither("", "Text_Net_Connection_Failed", cb, btnParam);
                 }
             }
         }
@@ -670,31 +670,31 @@ namespace GARBEZO
             {
                 return;
             }
-            var btnParam = UI.MsgBoxColorBtnParam.CreateGreen("Text_Switch_Roles", () =>
+            var btnParam = global::UI.MsgBoxColorBtnParam.CreateGreen("Text_Switch_Roles", () =>
             {
-                UI.WndMgr.Show<UI.UIRoleSwitch>();
+                global::UI.WndMgr.Show<global::UI.UIRoleSwitch>();
             });
             var bannedTime = TGS.SDKAuth.GetForbiddenTime(code);
-            var splitTimeInfo = UI.UIHelper.GetBanNameInfo(bannedTime);
-            var btnParam1 = UI.MsgBoxColorBtnParam.CreateRed("Text_Contact_Customer_Service", () =>
+            var splitTimeInfo = global::UI.UIHelper.GetBanNameInfo(bannedTime);
+            var btnParam1 = global::UI.MsgBoxColorBtnParam.CreateRed("Text_Contact_Customer_Service", () =>
             {
                 ShowAllFaqSections();
                 mLoginSuccess = false;
             });
-            UI.UIHelper.ShowMsgBoxOptions("Text_Player_Account_Ban_Title", splitTimeInfo, btnParam, btnParam1);
+            global::UI.UIHelper.ShowMsgBoxOptions("Text_Player_Account_Ban_Title", splitTimeInfo, btnParam, btnParam1);
             return;
         }
 
         private void HandleAlreadyBindAccount()
         {
-            var btnParam = UI.MsgBoxColorBtnParam.CreateRed("Text_Contact_Customer_Service", () =>
+            var btnParam = global::UI.MsgBoxColorBtnParam.CreateRed("Text_Contact_Customer_Service", () =>
             {
                 ShowAllFaqSections();
                 mLoginSuccess = false;
                 OnSDKLoginEvent?.Invoke(false);
                 mAuthResult?.TrySetException(new LoginFailedMessage(GARBEZO.Localization.LocalizationMgr.Get("Text_SDK_Login_Failed")));
             });
-            var btnParam1 = UI.MsgBoxColorBtnParam.CreateGreen("Text_Bind_Account_Failed_Retry", () =>
+            var btnParam1 = global::UI.MsgBoxColorBtnParam.CreateGreen("Text_Bind_Account_Failed_Retry", () =>
             {
                 Logout();
                 mLoginSuccess = false;
@@ -703,7 +703,7 @@ namespace GARBEZO
             });
             var title = "Text_Bind_Account_Failed_Title";
             var msg = "Text_Bind_Account_Failed_Content";
-            UI.UIHelper.ShowMsgBoxOptions(title, msg, btnParam, btnParam1);
+            global::UI.UIHelper.ShowMsgBoxOptions(title, msg, btnParam, btnParam1);
         }
         #endregion
 
@@ -971,7 +971,7 @@ namespace GARBEZO
             // Event code 1 closes any confirm popup left over from an earlier login dialog.
             if (authEvent.EventCode == 1)
             {
-                UI.WndMgr.Hide<UI.UIConfirmPopup>();
+                global::UI.WndMgr.Hide<global::UI.UIConfirmPopup>();
             }
         }
         #endregion
@@ -1557,7 +1557,7 @@ namespace GARBEZO
                     D.I?.Info($"获取头像上传成功=>>>{data}, {link}");
                     // With the personalize window closed, the new avatar is applied directly
                     // instead of firing the completion event.
-                    if (UI.WndMgr.Get<UI.UIPersonalize>() == null)
+                    if (global::UI.WndMgr.Get<global::UI.UIPersonalize>() == null)
                     {
                         D.I?.Info("OnUserSelectProfile UIPersonalize is closed");
                         Logic.G.Player?.GetMeta<Logic.BasicMeta>()?.HandleCustomHeadImage();
@@ -1578,14 +1578,14 @@ namespace GARBEZO
                         break;
                     case TGS.SDKFileProfileStatus.RESULT_CHECK_NO_PASS_DEFAULT_SFP_POLITICAL:
                         GameEvent.EventMgr.I.FireEvent(GameEvent.TEventType.CustomHeadImageUserUploadComplete, false, "");
-                        UI.UIHelper.ShowMsgBoxSingle(null, "Text_Personalize_Pornographic");
+                        global::UI.UIHelper.ShowMsgBoxSingle(null, "Text_Personalize_Pornographic");
                         break;
                     case TGS.SDKFileProfileStatus.BAD_GET_PRFILE_BEDATA:
                     case TGS.SDKFileProfileStatus.FAIL_AUTH_PROFILE_GET_IMAGE:
                     case TGS.SDKFileProfileStatus.RESULT_CHECK_NO_PASS_DEFAULT_SFP_ILLEGAL_INFORMATION:
                     case TGS.SDKFileProfileStatus.RESULT_FILE_CHECKED_NOT_PASS:
                         GameEvent.EventMgr.I.FireEvent(GameEvent.TEventType.CustomHeadImageUserUploadComplete, false, "");
-                        UI.UIHelper.ShowMsgBoxSingle(null, "Text_failed_to_upload_avatar");
+                        global::UI.UIHelper.ShowMsgBoxSingle(null, "Text_failed_to_upload_avatar");
                         break;
                     default:
                         GameEvent.EventMgr.I.FireEvent(GameEvent.TEventType.CustomHeadImageUserUploadComplete, false, "");
@@ -2720,7 +2720,7 @@ namespace GARBEZO
             }
 
             // The reconnect window blocks input until the purchase callback hides it.
-            UI.WndMgr.Show<UI.UIReconnect>();
+            global::UI.WndMgr.Show<global::UI.UIReconnect>();
 
             TGS.SDKPayV3.BuyItemV2(new TGS.BuyItemInfo
             {
@@ -2749,7 +2749,7 @@ namespace GARBEZO
                     {"extensionInfo", strExtension},
                 };
                 SdkManager.Instance.TraceApplicationLog("order_buy", trackerDict);
-                UI.WndMgr.Hide<UI.UIReconnect>();
+                global::UI.WndMgr.Hide<global::UI.UIReconnect>();
                 D.I?.Info($"BuyProduct result: code: {code} msg: {msg} data: {data} extension: {strExtension} subCode: {subCode}  provider: {mPayProvider} group: {mPayProductGroup}");
                 var errorCode = ErrCode.ErrCodePayFailed;
                 string errorMsg = "";
@@ -2785,7 +2785,7 @@ namespace GARBEZO
                 tips = "Text_Pay_Failed_Apple_Tips";
             }
 
-            UI.WndMgr.Show<UI.UIPayFailed>(new UI.UIPayFailedData()
+            global::UI.WndMgr.Show<global::UI.UIPayFailed>(new global::UI.UIPayFailedData()
             {
                 tips = tips,
                 code = code.ToString(),
@@ -3092,7 +3092,7 @@ namespace GARBEZO
         {
             if (errorCode != ErrCodeCommon.ErrCodeSuccess)
             {
-                UI.UIHelper.PopTips(string.IsNullOrEmpty(errTips) ? GARBEZOExtension.MessageMgrEx.GetErrorCodeLocalization((int)errorCode) : errTips);
+                global::UI.UIHelper.PopTips(string.IsNullOrEmpty(errTips) ? GARBEZOExtension.MessageMgrEx.GetErrorCodeLocalization((int)errorCode) : errTips);
             }
             task.TrySetResult(errorCode);
         }
@@ -3161,7 +3161,7 @@ namespace GARBEZO
         {
             if (errorCode != ErrCodeCommon.ErrCodeSuccess)
             {
-                UI.UIHelper.PopTips(string.IsNullOrEmpty(errTips) ? GARBEZOExtension.MessageMgrEx.GetErrorCodeLocalization((int)errorCode) : errTips);
+                global::UI.UIHelper.PopTips(string.IsNullOrEmpty(errTips) ? GARBEZOExtension.MessageMgrEx.GetErrorCodeLocalization((int)errorCode) : errTips);
             }
             task.TrySetResult((errorCode, content));
         }

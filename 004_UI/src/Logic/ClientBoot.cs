@@ -210,7 +210,7 @@ namespace Logic
                 {
                     // The argument true is passed through to ClearFastLoginFlags when the server
                     // forbids this login.
-                    FastLoginUtil.ClearFastLoginFlags(true);
+                    M.ClearFastLoginFlags(true);
                 }
 
                 // JWT failure is the only error that logs out and restarts startup; other errors

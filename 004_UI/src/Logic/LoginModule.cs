@@ -53,9 +53,7 @@ namespace Logic
             UIHelper.DoTweenGameBootProgressSliderAsync(
                 GameBootPhase.Login,
                 mCtsProgress.Token,
-                GameBootProgress.GetDuration(GameBootPhase.ConnectionProgress),
-                maxProgressRate: 0.5f,
-                limitProgressInLastSeconds: 0.95f).Forget();
+                maxT: 0.5f).Forget();
 
             SdkManager.I.TraceApplicationLog("LoginModule_LoginSDKAsync");
             GameAudio.PlayBgm(100001);
@@ -212,7 +210,7 @@ namespace Logic
             if (UIHelper.CheckErrorCode((ErrorCode)ack.errCode, true))
             {
                 mRetryCount = 0;
-                GameTime.UpdateTime(ack.serverTS);
+                GameTime.UpdateTime(ack.serverTS, 0L);
                 WndMgr.Hide<UITimeOutPopup>();
                 WndMgr.Hide<UIReconnect>();
             }

@@ -20,7 +20,7 @@ namespace alteria {
                 string retStr = detailInfo?.title;
                 if (string.IsNullOrEmpty(retStr))
                 {
-                    retStr = Cfg.CMarqueeRuntips.I(cfgID)?.MarqueeTitle ?? string.Empty;
+                    retStr = GameCommon.Cfg.CMarqueeRuntips.I(cfgID)?.MarqueeTitle ?? string.Empty;
                 }
 
                 // The null-conditional makes this false when detailInfo is null, so the config
@@ -59,7 +59,7 @@ namespace alteria {
                 string retStr = detailInfo?.content;
                 if (string.IsNullOrEmpty(retStr))
                 {
-                    retStr = Cfg.CMarqueeRuntips.I(cfgID)?.MarqueeContent ?? string.Empty;
+                    retStr = GameCommon.Cfg.CMarqueeRuntips.I(cfgID)?.MarqueeContent ?? string.Empty;
                 }
 
                 if (detailInfo?.contentArgs.Count > 0)

@@ -196,7 +196,7 @@ namespace alteria
             // The pooled dictionary goes back to the pool when the method exits. Only the
             // converted copy in mHeroNumeric and the extracted powerCap outlive it.
             using var poolNumeric = GameCommon.Pool.DictionaryPool<int, long>.Get(out Dictionary<int, long> heroNumeric);
-            GameCommon.Hero.HeroUtils.GetHeroAffixInfos(seasonNum, seasonHeroVal, heroesData, this, ref heroNumeric, GameCommon.HeroNumericEffectType.All, 0, GameCommon.Const.HeroRecommendSceneType.None, true, extraData);
+            GameCommon.Hero.HeroUtils.GetHeroAffixInfos(seasonNum, seasonHeroVal, heroesData, this, ref heroNumeric, HeroNumericEffectType.All, 0, GameCommon.Const.HeroRecommendSceneType.None, true, extraData);
             this.mHeroNumeric = GameCommon.Numeric.NumericUtils.ConvertAffixToNumericValueDictionary(heroNumeric);
             // If the affix result has no PowerCap entry, powerCap becomes 0, and a zero powerCap
             // is then omitted from Encode.
@@ -245,7 +245,7 @@ namespace alteria
                     TroopCalcNumericExtraData extraData = otherHeroesData != null ? otherHeroExtraInfo?.extraData : Logic.G.Player.GetMeta<Logic.HeroMeta>().GetTroopCalcNumericExtraData(this.id);
 
                     using var poolNumeric = GameCommon.Pool.DictionaryPool<int, long>.Get(out Dictionary<int, long> heroNumeric);
-                    GameCommon.Hero.HeroUtils.GetHeroAffixInfos(seasonNum, seasonHeroVal, heroesData, this, ref heroNumeric, GameCommon.HeroNumericEffectType.All, 0, GameCommon.Const.HeroRecommendSceneType.None, true, extraData);
+                    GameCommon.Hero.HeroUtils.GetHeroAffixInfos(seasonNum, seasonHeroVal, heroesData, this, ref heroNumeric, HeroNumericEffectType.All, 0, GameCommon.Const.HeroRecommendSceneType.None, true, extraData);
                     // Unlike UpdateHeroNumeric, this lazy path does not update powerCap.
                     this.mHeroNumeric = GameCommon.Numeric.NumericUtils.ConvertAffixToNumericValueDictionary(heroNumeric);
                 }

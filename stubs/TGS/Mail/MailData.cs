@@ -31,6 +31,8 @@ namespace TGS
         /// <summary>The game's extra data, base64.</summary>
         public string Extdata { get; set; }
         public int HasAttachment { get; set; }
+        /// <summary>The mail's attachment as the game wrote it (JSON or base64 protobuf).</summary>
+        public string Attachment { get; set; }
 
         public static bool IsRead(int flags) => (flags & MailFlags.Read) != 0;
 
