@@ -14,7 +14,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GameCommon.Endow;
-using UIAnimation = Framework.UIAnimation;
 
 namespace UI
 {
@@ -23,7 +22,7 @@ namespace UI
     /// </summary>
     [Identifier(-1599659025)]
     [UIDescribe("Assets/Res/UI/Prefab/Building/UILevelUpFinish.prefab",
-        EUILayer.Window,
+        nameof(UILayer.Window),
         UILabel.Popup)]
     public class UIBuildingLevelUpFinish : UIBase<UIBuildingData>
     {
