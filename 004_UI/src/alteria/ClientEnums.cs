@@ -28,6 +28,46 @@ namespace alteria
         ActvDailyRank = 22,
         ActvDiamondRebate = 23,
         MultStActv = 24,
+        ActivityHeroSecrets = 25,
+        ActivityHeroUp = 26,
+        ActivityHeroUpRoute = 27,
+        ActvDonate = 28,
+        ActvDwarf = 29,
+        ActvExchange = 30,
+        ActvExchangeHeroPiece = 31,
+        ActvExercise = 32,
+        ActvExpdSeasonHero = 33,
+        ActvFinishing = 34,
+        ActvGvG = 35,
+        ActvHeroSecret = 36,
+        ActvHeroSecretSkillSell = 37,
+        BattlePass = 38,
+        BattlePassScore = 39,
+        BossBattle = 40,
+        CrossPrepare = 41,
+        Exercise = 42,
+        Fishing = 43,
+        GameMail = 44,
+        KvkActivity = 45,
+        KvkExpedWonderActivity = 46,
+        KvkSeasonActivity = 47,
+        KvkTask = 48,
+        LuckyWheel = 49,
+        PaySign = 50,
+        ProgressPack = 51,
+        Puzzle = 52,
+        Revive = 53,
+    }
+
+    public enum eActivityType
+    {
+        Diamond_Rebate = 1,
+        HeroBadgeAccess = 2,
+        HeroSkillTryOut = 3,
+        HeroUp = 4,
+        HeroUpRoute = 5,
+        Intelligence = 6,
+        Invade = 7,
     }
 
     public enum ActivityTypeEnum
@@ -116,6 +156,27 @@ namespace alteria
         MarqueePushTypeLocalPush = 1,
     }
 
+    /// <summary>
+    /// Numeric ids (NumericWatcher keys, NumericValueDictionary entries). Those that
+    /// GameCommon.Numeric.NumericType names too take its ids, as NumericValueDictionary reads HP,
+    /// MaxHP and RallyMaxHP under them; the others follow in order.
+    /// </summary>
+    public enum NumericType
+    {
+        kNumericHp = (int)GameCommon.Numeric.NumericType.HP,
+        kNumericMaxHp = (int)GameCommon.Numeric.NumericType.MaxHP,
+        kNumericRallyMaxHp = (int)GameCommon.Numeric.NumericType.RallyMaxHP,
+        kNumericAtk = (int)GameCommon.Numeric.NumericType.ATK,
+        kNumericDfd = (int)GameCommon.Numeric.NumericType.DEF,
+        kNumericSoldier = 13,
+        kNumericMyshicDamageTiltPct = 14,
+        kNumericRadarMapDebuffSpeed = 15,
+        kNumericRadarMapDebuffAccelerate = 16,
+        kNumericRebelCityExplorePct = 17,
+        kNumericRebelCityExploreNumUpCoefficient = 18,
+        kNumericRebelCityExploreLoadCapacity = 19,
+    }
+
     public enum PackType
     {
         DailyPack = 1,
@@ -132,6 +193,11 @@ namespace alteria
         ChainGift = 12,
     }
 
+    public enum RankType
+    {
+        RTUnionTechScore = 1,
+    }
+
     public enum SceneUnitType
     {
         KvkTower = 1,
@@ -140,6 +206,19 @@ namespace alteria
         ExpeditionMonument = 4,
         ExpeditionThrone = 5,
         Wonder = 6,
+    }
+
+    public enum SigleAllianceFunctionType
+    {
+        kSupportShip = 1,
+    }
+
+    /// <summary>
+    /// Skin kinds (CSkin's SkinType2SkinIds keys), as GameCommon.Const.SkinConst numbers them.
+    /// </summary>
+    public enum eSkinType
+    {
+        MoveTrail = GameCommon.Const.SkinConst.SHIP_MOVE_SKIN_TYPE,
     }
 
     public enum SpeedUpType
