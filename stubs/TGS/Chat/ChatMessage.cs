@@ -4,5 +4,12 @@ namespace TGS.Chat
 {
     public class ChatMessage
     {
+        public string from;
+        public string to;
+        /// <summary>The service's id of the record, a number in text.</summary>
+        public string dbid;
+        /// <summary>DateTime ticks.</summary>
+        public long timeStamp;
+        public Payload payload;
     }
 }

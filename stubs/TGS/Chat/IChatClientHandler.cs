@@ -6,5 +6,6 @@ namespace TGS.Chat
     {
         void OnLogin(bool success, string errorMsg = "");
         void OnDisconnect();
+        void OnSendMessageFailed(ChatMessage message, string errorMsg);
     }
 }

@@ -1,0 +1,9 @@
+// Stand-in for the TGS SDK (name service / sign-in SDK): TGS.Chat.TextPayloadVal, a text chat record's content.
+namespace TGS.Chat
+{
+    public class TextPayloadVal : PayloadValueBase
+    {
+        public string content;
+        public string contentTranslated;
+    }
+}
