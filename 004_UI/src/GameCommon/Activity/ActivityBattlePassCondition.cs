@@ -7,6 +7,7 @@ using GameCommon.Pool;
 using GameCommon.Task;
 using Logic;
 using GARBEZO;
+using alteria;
 
 namespace GameCommon.Activity
 {

@@ -5,6 +5,7 @@ using GameCommon.Cfg;
 using GameCommon.Pool;
 using GameCommon.Task;
 using Logic;
+using alteria;
 
 namespace GameCommon.Activity
 {

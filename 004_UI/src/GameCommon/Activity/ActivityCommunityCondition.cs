@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using GameCommon;
 using GameCommon.Cfg;
 using Logic;
+using alteria;
 
 namespace GameCommon.Activity
 {

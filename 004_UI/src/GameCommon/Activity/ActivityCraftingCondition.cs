@@ -3,6 +3,7 @@ using GameCommon;
 using GameCommon.Cfg;
 using Logic;
 using GARBEZO.Localization;
+using alteria;
 
 namespace GameCommon.Activity
 {

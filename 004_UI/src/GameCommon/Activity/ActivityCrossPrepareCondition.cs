@@ -7,6 +7,7 @@ using Logic;
 using GARBEZO;
 using GARBEZO.Localization;
 using UI;
+using alteria;
 
 namespace GameCommon.Activity
 {

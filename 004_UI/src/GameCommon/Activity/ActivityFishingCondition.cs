@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameCommon.Const;
+using alteria;
 
 namespace GameCommon.Activity
 {

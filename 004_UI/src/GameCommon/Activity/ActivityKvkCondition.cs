@@ -4,6 +4,7 @@ using GameCommon.Pool;
 using GameCommon.Task;
 using Logic;
 using UI;
+using alteria;
 
 namespace GameCommon.Activity
 {

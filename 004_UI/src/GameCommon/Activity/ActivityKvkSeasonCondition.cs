@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using GameCommon.Cfg;
 using Logic;
 using UI;
+using alteria;
 
 namespace GameCommon.Activity
 {

@@ -6,6 +6,7 @@ using GameCommon.Cfg;
 using GameEvent;
 using Logic;
 using UI;
+using alteria;
 
 namespace GameCommon.Activity
 {

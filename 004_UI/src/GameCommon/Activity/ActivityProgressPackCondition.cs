@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using GameCommon.Activity;
 using GameCommon.Cfg;
 using UI;
+using alteria;
 
 namespace GameCommon.Activity
 {

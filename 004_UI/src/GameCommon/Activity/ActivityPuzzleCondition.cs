@@ -8,6 +8,7 @@ using GameCommon.Task;
 using GameEvent;
 using Logic;
 using UI;
+using alteria;
 
 namespace GameCommon.Activity
 {

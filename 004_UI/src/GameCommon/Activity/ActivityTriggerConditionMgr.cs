@@ -21,6 +21,10 @@ namespace GameCommon.Activity
         {
             TriggerType = triggerType;
         }
+
+        public ActivityTriggerConditionAttribute(alteria.ActivityType triggerType) : this((int)triggerType)
+        {
+        }
     }
 
     public static class ActivityTriggerConditionMgr

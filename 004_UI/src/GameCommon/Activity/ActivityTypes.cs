@@ -17,6 +17,33 @@ namespace GameCommon.Activity
         End = 3,
     }
 
+    // Activity numbers that conditions register under by these names. Only the names are read, so
+    // they are numbered in order.
+    public enum EActivityTriggerType
+    {
+        AllFreeGift = 1,
+        FlyerCollect = 2,
+        GuildQuest = 3,
+        Odyssey = 4,
+        TransportAddition = 5,
+        UnionPurchaseMerge = 6,
+        VisitPackage = 7,
+        WishingPool = 8,
+        WonderScore = 9,
+    }
+
+    // Activity numbers that conditions give as plain ints, numbered in order.
+    public static class ActivityConditionType
+    {
+        public const int ACTIVITY_CONDITION_RESIGN_ACTIVITY = 1;
+        public const int ACTIVITY_CONDITION_SCORE_GUILD_INTERNAL = 2;
+        public const int ACTIVITY_CONDITION_SHIP_EQUIP_EXCHANGE = 3;
+        public const int ACTIVITY_CONDITION_SIGN = 4;
+        public const int ACTIVITY_CONDITION_SOLDIER_EQUIP_TASK = 5;
+        public const int ACTIVITY_CONDITION_TASK = 6;
+        public const int ACTIVITY_CONDITION_TAVERN_ADVENTURE = 7;
+    }
+
     /// <summary>
     /// Implemented by each activity type to drive its conditions, rewards, union changes and UI
     /// types. Times are passed in as now.
