@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using alteria;
+using GameCommon.Const;
 using Logic;
 using UI;
 
@@ -17,31 +18,31 @@ namespace GameCommon.Activity
         End = 3,
     }
 
-    // Activity numbers that conditions register under by these names. Only the names are read, so
-    // they are numbered in order.
+    // Activity trigger numbers that conditions register under by these names; the values are
+    // ActivityConst's, matched by the condition that gives each name.
     public enum EActivityTriggerType
     {
-        AllFreeGift = 1,
-        FlyerCollect = 2,
-        GuildQuest = 3,
-        Odyssey = 4,
-        TransportAddition = 5,
-        UnionPurchaseMerge = 6,
-        VisitPackage = 7,
-        WishingPool = 8,
-        WonderScore = 9,
+        AllFreeGift = ActivityConst.TRIGGER_TYPE_WISHING,
+        FlyerCollect = ActivityConst.TRIGGER_TYPE_ACTIVITY_UNDERPANTS,
+        GuildQuest = ActivityConst.TRIGGER_TYPE_UNION_TASK,
+        Odyssey = ActivityConst.TRIGGER_TYPE_VOYAGE,
+        TransportAddition = ActivityConst.TRIGGER_TYPE_TRANSPORT,
+        UnionPurchaseMerge = ActivityConst.TRIGGER_TYPE_UNION_MERGE,
+        VisitPackage = ActivityConst.TRIGGER_TYPE_VISIT_PACK,
+        WishingPool = ActivityConst.TRIGGER_TYPE_WISHING_POOL,
+        WonderScore = ActivityConst.TRIGGER_TYPE_WONDER_SCORE,
     }
 
-    // Activity numbers that conditions give as plain ints, numbered in order.
+    // Activity trigger numbers that conditions give as plain ints.
     public static class ActivityConditionType
     {
-        public const int ACTIVITY_CONDITION_RESIGN_ACTIVITY = 1;
-        public const int ACTIVITY_CONDITION_SCORE_GUILD_INTERNAL = 2;
-        public const int ACTIVITY_CONDITION_SHIP_EQUIP_EXCHANGE = 3;
-        public const int ACTIVITY_CONDITION_SIGN = 4;
-        public const int ACTIVITY_CONDITION_SOLDIER_EQUIP_TASK = 5;
-        public const int ACTIVITY_CONDITION_TASK = 6;
-        public const int ACTIVITY_CONDITION_TAVERN_ADVENTURE = 7;
+        public const int ACTIVITY_CONDITION_SIGN = ActivityConst.TRIGGER_TYPE_SIGN;
+        public const int ACTIVITY_CONDITION_TASK = ActivityConst.TRIGGER_TYPE_TASK;
+        public const int ACTIVITY_CONDITION_RESIGN_ACTIVITY = ActivityConst.TRIGGER_TYPE_RESIGN;
+        public const int ACTIVITY_CONDITION_SHIP_EQUIP_EXCHANGE = ActivityConst.TRIGGER_TYPE_SHIP_EQUIP_EXERCISE;
+        public const int ACTIVITY_CONDITION_TAVERN_ADVENTURE = ActivityConst.TRIGGER_TYPE_TAVERN_ADVENTURE;
+        public const int ACTIVITY_CONDITION_SCORE_GUILD_INTERNAL = ActivityConst.TRIGGER_TYPE_SCORE_GUILD_INTERNAL;
+        public const int ACTIVITY_CONDITION_SOLDIER_EQUIP_TASK = ActivityConst.TRIGGER_TYPE_SOLDIER_EQUIP_TASK;
     }
 
     /// <summary>

@@ -107,6 +107,10 @@ namespace GameCommon.Numeric
         /// </summary>
         public const long OrderSlot = 1034;
 
+        // The manufacture slots and the order slots under the names the manufacture code watches.
+        public const long PlayerCraftingSlot = ManufactureSlot;
+        public const long CraftingSlot = OrderSlot;
+
         /// 修理坞存储上限
         public const long ShipEquipStorageCap = 1035;
 
