@@ -459,7 +459,7 @@ namespace GameCommon
         /// <summary>
         /// 怪物是否属于玩家
         /// </summary>
-        public static bool IsIntelligenceMonsterOwnPlayer(Unit unit, long playerID)
+        public static bool IsIntelligenceMonsterOwnPlayer(Map.Unit unit, long playerID)
         {
             // Looks up the unit recorded as this unit's owner and compares its player; null at any
             // step gives false.
