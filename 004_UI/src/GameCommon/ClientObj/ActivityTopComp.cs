@@ -1,4 +1,5 @@
 using GameCommon.Cfg;
+using Map;
 using UI;
 namespace GameCommon.ClientObj
 {
