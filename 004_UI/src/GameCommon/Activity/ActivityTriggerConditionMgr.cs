@@ -25,6 +25,10 @@ namespace GameCommon.Activity
         public ActivityTriggerConditionAttribute(alteria.ActivityType triggerType) : this((int)triggerType)
         {
         }
+
+        public ActivityTriggerConditionAttribute(alteria.eActivityType triggerType) : this((int)triggerType)
+        {
+        }
     }
 
     public static class ActivityTriggerConditionMgr
