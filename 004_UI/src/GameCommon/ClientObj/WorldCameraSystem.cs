@@ -14,7 +14,7 @@ namespace GameCommon.ClientObj
     /// through the city unit.
     /// </summary>
     [Order(-940)]
-    public class WorldCameraSystem : SceneSystem, ILODGearProvider
+    public class WorldCameraSystem : Map.SceneSystem, ILODGearProvider
     {
         /// <summary>
         /// Above this speed, in world units per second, the camera counts as panning fast and no
