@@ -42,7 +42,7 @@ namespace GameCommon.Activity
         /// Returns (null, null) when the activity config is missing. Otherwise it opens the rank UI
         /// with the config's single rank type.
         /// </summary>
-        public override (Type uiType, UI.UIData data) GetActivityRank(long activityId, params object[] args)
+        public override (Type, UI.UIData) GetActivityRank(long activityId, params object[] args)
         {
             var activityCfg = Master.GetActivityCfg(activityId);
             if (activityCfg == null)

@@ -245,7 +245,7 @@ namespace GameCommon.Activity
             return string.Empty;
         }
 
-        public virtual (Type rankUIType, UIData arg) GetActivityRank(long activityId, params object[] args)
+        public virtual (Type, UIData) GetActivityRank(long activityId, params object[] args)
         {
             var activityCfg = Master.GetActivityCfg(activityId);
             if (activityCfg == null)
