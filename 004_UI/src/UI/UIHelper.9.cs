@@ -16,10 +16,7 @@ using GARBEZO.UI;
 using TGS;
 using UnityEngine;
 using UnityEngine.UI;
-using GatherSlotData = GARBEZO.UI.GatherSlotData;
-using IIcon = GARBEZO.UI.IIcon;
 using ITFWText = GARBEZO.UI.ITFWText;
-using Region = Logic.Region;
 using GARBEZOText = GARBEZO.UI.GARBEZOText;
 
 namespace UI
@@ -236,7 +233,7 @@ namespace UI
         /// <param name="title"></param>
         /// <param name="content"></param>
         /// <param name="action"></param>
-        public static void ShowMsgBoxSingle(string title, string content, Action action, OpenSecondData? openSecondData = null, long endTime = 0)
+        public static void ShowMsgBoxSingle(string title, string content, Action action = null, OpenSecondData? openSecondData = null, long endTime = 0)
         {
             ShowMsgBoxSingle(title, content, MsgBoxColorBtnParam.CreateSure(action, ButtonColorEnum.Blue), openSecondData,endTime);
         }
