@@ -9,10 +9,30 @@ namespace Tests.Config
 {
     /// <summary>
     /// The numeric attributes: a NumericHandler over a player's NumericData, its initial values,
-    /// bounds and valid types from the shipped Property table (1000: init 100; 1001: init 5, 1..10).
+    /// bounds and valid types from the shipped Property table (1000: init 100; 1001: init 5, 1..10),
+    /// and the numeric ids that NumericUtils packs.
     /// </summary>
-    public class NumericHandlerTests
+    public class NumericTests
     {
+        private static List<string> CollectErrors(System.Action action)
+        {
+            var errors = new List<string>();
+            Application.LogCallback onLog = (condition, stackTrace, type) =>
+            {
+                if (type == LogType.Error) errors.Add(condition);
+            };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
+            return errors;
+        }
+
         private static NumericHandler NewHandler()
         {
             CProperty.Reload();
@@ -70,22 +90,32 @@ namespace Tests.Config
             handler.RemoveSourceChange("1_7");
             Assert.Equal(100, handler.GetAsLong(1000));
 
-            var errors = new List<string>();
-            Application.LogCallback onLog = (condition, stackTrace, type) =>
-            {
-                if (type == LogType.Error) errors.Add(condition);
-            };
-            Application.logMessageReceived += onLog;
-            try
-            {
-                Assert.Equal(-1, handler.AddAbsSourceChange(NumericChangeSourceType.Building, 2, 1002, 5));
-            }
-            finally
-            {
-                Application.logMessageReceived -= onLog;
-            }
+            var errors = CollectErrors(() =>
+                Assert.Equal(-1, handler.AddAbsSourceChange(NumericChangeSourceType.Building, 2, 1002, 5)));
             Assert.Contains(errors, e => e.Contains("numericType: 1002 is not existed"));
             Assert.DoesNotContain("2_2", handler.GetSourceKeysBySourceType(NumericChangeSourceType.Building));
+        }
+
+        [Fact]
+        public void NumericIds_PackTheirFieldsPositiveForSmallSubTypes_NegativeForLarge_AndRefuseTooLarge()
+        {
+            long small = NumericUtils.NewNumericTypeID(1, 2, 3, 4);
+            Assert.Equal(100020000043, small);
+            long large = NumericUtils.NewNumericTypeID(1, 2, 12, 3);
+            Assert.Equal(-100020030012, large);
+            foreach (var (id, subType) in new[] { (small, 3L), (large, 12L) })
+            {
+                Assert.Equal(1, NumericUtils.EffectType(id));
+                Assert.Equal(2, NumericUtils.SpecialType(id));
+                Assert.Equal(subType, NumericUtils.SubType(id));
+            }
+            Assert.Equal(4, NumericUtils.SpecialID(small));
+            Assert.Equal(3, NumericUtils.SpecialID(large));
+
+            long refused = -1;
+            var errors = CollectErrors(() => refused = NumericUtils.NewNumericTypeID(1, 2, 9999, 3));
+            Assert.Equal(0, refused);
+            Assert.Contains(errors, e => e.Contains("subType: 9999 is out of range"));
         }
     }
 }
