@@ -33,9 +33,9 @@ namespace Map
         private static Dictionary<int, ulong> sAoiTags = new Dictionary<int, ulong>()
         {
             { 2, 4ul },
-            { UnitType.UNION_SHIP, 16ul },
+            { CUnitType.UNION_SHIP, 16ul },
             { 11, 8ul },
-            { UnitType.TROOP, 32ul },
+            { CUnitType.TROOP, 32ul },
             { 21, 64ul },
         };
 
@@ -133,7 +133,7 @@ namespace Map
 
         private void OnUnitsEnterAOI(HashSet<long> unitIDs)
         {
-            if (Master.UnitType == UnitType.UNION_SHIP)
+            if (Master.UnitType == CUnitType.UNION_SHIP)
             {
                 Master.GetComponent<UnionShipComp>()?.OnUnitsEnterAOI(unitIDs);
             }
@@ -141,7 +141,7 @@ namespace Map
 
         private void OnUnitsLeaveAOI(HashSet<long> unitIDs)
         {
-            if (Master.UnitType == UnitType.UNION_SHIP)
+            if (Master.UnitType == CUnitType.UNION_SHIP)
             {
                 Master.GetComponent<UnionShipComp>()?.OnUnitsLeaveAOI(unitIDs);
             }

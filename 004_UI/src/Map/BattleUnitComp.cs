@@ -108,13 +108,13 @@ namespace Map
         {
             switch (Master.UnitType)
             {
-                case UnitType.UNION_SHIP:
+                case CUnitType.UNION_SHIP:
                     GetComponent<UnionShipComp>().OnStartAttack();
                     break;
-                case UnitType.TROOP:
+                case CUnitType.TROOP:
                     GetComponent<TroopComp>().OnStartAttack();
                     break;
-                case UnitType.UNION_PIRATE:
+                case CUnitType.UNION_PIRATE:
                     GetComponent<UnionPirateComp>().OnStartAttack();
                     break;
             }
@@ -129,13 +129,13 @@ namespace Map
             mBattleUnitInfo.beAttackedFightInfo.Add(fightInfo);
             switch (Master.UnitType)
             {
-                case UnitType.UNION_SHIP:
+                case CUnitType.UNION_SHIP:
                     GetComponent<UnionShipComp>().OnUnitBeAttacked(fightInfo);
                     break;
-                case UnitType.TROOP:
+                case CUnitType.TROOP:
                     GetComponent<TroopComp>().OnUnitBeAttacked(fightInfo);
                     break;
-                case UnitType.UNION_PIRATE:
+                case CUnitType.UNION_PIRATE:
                     GetComponent<UnionPirateComp>().OnUnitBeAttacked(fightInfo);
                     break;
             }
@@ -167,7 +167,7 @@ namespace Map
             {
                 switch(Master.UnitType)
                 {
-                    case UnitType.TROOP:
+                    case CUnitType.TROOP:
                         return GetComponent<TroopComp>()?.RecommendSceneType ??
                                HeroRecommendSceneType.None;
                     default:
@@ -187,9 +187,9 @@ namespace Map
             
             switch (Master.UnitType)
             {
-                case UnitType.TROOP:
+                case CUnitType.TROOP:
                     return GetComponent<TroopComp>().GetSeasonBattleDamageFactor();
-                case UnitType.UNION_SHIP:
+                case CUnitType.UNION_SHIP:
                     return CKvkTemplate.I(unionSys.ExpdSeasonCfgID)?.BattleDamageFactor ?? 10000L;
                 default:
                     return 10000L;
@@ -216,7 +216,7 @@ namespace Map
         {
             switch (Master.UnitType)
             {
-                case UnitType.REPLAY:
+                case CUnitType.REPLAY:
                     return GetComponent<ReplayComp>()?.GetSkillEffectCount(skillCfgID) ?? 0;
                 default:
                     return 0;
@@ -228,9 +228,9 @@ namespace Map
         {
             switch (Master.UnitType)
             {
-                case UnitType.UNION_SHIP:
+                case CUnitType.UNION_SHIP:
                     return GetComponent<UnionShipComp>().GetHeroDatas();
-                case UnitType.TROOP:
+                case CUnitType.TROOP:
                     return GetComponent<TroopComp>().TroopInfo.troopInfo.heroDatas.Values;
                 default:
                     return new List<MapHeroData>();
@@ -241,9 +241,9 @@ namespace Map
         {
             switch (Master.UnitType)
             {
-                case UnitType.UNION_SHIP:
+                case CUnitType.UNION_SHIP:
                     return GetComponent<UnionShipComp>().GetShipData();
-                case UnitType.TROOP:
+                case CUnitType.TROOP:
                     return GetComponent<TroopComp>().TroopInfo.troopInfo.ship;
                 default:
                     return null;
@@ -269,9 +269,9 @@ namespace Map
         {
             switch (Master.UnitType)
             {
-                case UnitType.UNION_SHIP:
+                case CUnitType.UNION_SHIP:
                     return GetComponent<UnionShipComp>().ShipUnitInfo.soldiers;
-                case UnitType.TROOP:
+                case CUnitType.TROOP:
                     return GetComponent<TroopComp>().TroopInfo.troopInfo.soldiers;
                 default:
                     return new Dictionary<int, int>();

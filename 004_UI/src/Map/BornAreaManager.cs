@@ -173,7 +173,7 @@ namespace Map
             {
                 foreach (var bornArea in bornAreas)
                 {
-                    if (!bornArea.IsOuter && otherSeaAreaFlag.IsMatched(seaAreaFlag))
+                    if (!bornArea.IsOuter && SeaAreaConst.IsMatched(otherSeaAreaFlag, seaAreaFlag))
                     {
                         float sqrDist = (bornArea.Center - pos).sqrMagnitude;
                         if (sqrDist < nearestSqrDist)

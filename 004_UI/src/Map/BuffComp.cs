@@ -165,10 +165,10 @@ namespace Map
             // 纪念碑需要添加播放攻击动画
             switch (Master.UnitType)
             {
-                case UnitType.EXPD_MONUMENT:
+                case CUnitType.EXPD_MONUMENT:
                     GetComponent<ExpdMonumentComp>().PlayAttackEffect();
                     break;
-                case UnitType.EXPD_THRONE:
+                case CUnitType.EXPD_THRONE:
                     GetComponent<ExpdThroneComp>().PlayAttackEffect();
                     break;
             }

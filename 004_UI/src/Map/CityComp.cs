@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
 using alteria;
 using GameCommon;
+using Cfg = GameCommon.Cfg;
+using Const = GameCommon.Const;
 using GameEvent;
 using Services.Effect;
 using UI;

@@ -1,5 +1,7 @@
 using alteria;
 using GameCommon;
+using Cfg = GameCommon.Cfg;
+using Const = GameCommon.Const;
 using GameEvent;
 using UI;
 using UnityEngine;

@@ -1,6 +1,8 @@
 using Logic;
 using Cysharp.Threading.Tasks;
 using GameCommon;
+using GameCommon.Const;
+using Const = GameCommon.Const;
 using MapCommon;
 using System;
 using Services;

@@ -4,6 +4,7 @@ using System.Linq;
 using alteria;
 using Framework;
 using GameCommon;
+using Cfg = GameCommon.Cfg;
 using GameCommon.Cfg;
 using GameCommon.Pool;
 using GameEvent;

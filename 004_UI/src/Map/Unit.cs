@@ -93,7 +93,7 @@ namespace Map
                 {
                     return mUnitInfo.Scale;
                 }
-                else if (UnitType == (int)UnitCategortType.UnitCategortTypeUnionShip)
+                else if (UnitType == CUnitType.UNION_SHIP)
                 {
                     var scale = CUnionShipLevel.I(TypeID).ModelScale;
                     return new Vector3(scale, scale, scale);
@@ -102,7 +102,7 @@ namespace Map
             }
             set
             {
-                if (UnitType != (int)UnitCategortType.UnitCategortTypeUnionShip)
+                if (UnitType != CUnitType.UNION_SHIP)
                 {
                     // Union ship scale always comes from config, so it is not written back, but
                     // the display still refreshes.
@@ -123,7 +123,7 @@ namespace Map
 
         public Vector3 Right => Rotation * Vector3.right;
 
-        public bool IsCity => UnitType == (int)UnitCategortType.UnitCategortTypeCity;
+        public bool IsCity => UnitType == CUnitType.CITY;
 
         public bool CreateFromDB { get; init; }
 
@@ -140,7 +140,7 @@ namespace Map
         public void InitFromData(UnitInfo unitInfo)
         {
             // Data can only be set up once; later calls are logged and ignored.
-            if (mState != ObjectState.PreInit)
+            if (mState != ObjectState.NotInited)
             {
                 Logger.Error("unit can't be inited twice");
                 return;
@@ -158,7 +158,7 @@ namespace Map
             // A unit with no owner owns itself, using its own ID and type.
             OwnerID = unitInfo.ownerID == 0 ? ID : unitInfo.ownerID;
             OwnerUnitType = unitInfo.ownerID == 0 ? UnitType : unitInfo.ownerUnitType;
-            if(UnitType == (int)UnitCategortType.UnitCategortTypeCity && ID == Logic.G.CityID)
+            if(UnitType == CUnitType.CITY && ID == Logic.G.CityID)
             {
                 Logic.G.City = this;
             }
@@ -249,7 +249,7 @@ namespace Map
                 return;
             }
 
-            if(UnitType == (int)UnitCategortType.UnitCategortTypeCity && Logic.G.CityID == ID)
+            if(UnitType == CUnitType.CITY && Logic.G.CityID == ID)
             {
                 Logic.G.City = null;
             }
@@ -337,26 +337,26 @@ namespace Map
         public string PlayerSessionID => ViewComp?.PlayerSessionID ?? "";
         public long PlayerID => UnitType switch
         {
-            (int)UnitCategortType.UnitCategortTypeTrooper => TroopComp.PlayerID,
-            (int)UnitCategortType.UnitCategortTypeCity => CityComp.PlayerID,
-            (int)UnitCategortType.UnitCategortTypeReplayCity => GetComponent<ReplayComp>().PlayerID,
+            CUnitType.TROOP => TroopComp.PlayerID,
+            CUnitType.CITY => CityComp.PlayerID,
+            CUnitType.REPLAY => GetComponent<ReplayComp>().PlayerID,
             _ => 0
         };
 
         public int SkinID => UnitType switch
         {
-            (int)UnitCategortType.UnitCategortTypeCity => CityComp.SkinID,
+            CUnitType.CITY => CityComp.SkinID,
             _ => 0
         };
 
         public long UnionID => UnitType switch
         {
-            (int)UnitCategortType.UnitCategortTypeTrooper => TroopComp.UnionID,
-            (int)UnitCategortType.UnitCategortTypeCity => CityComp.UnionID,
-            (int)UnitCategortType.UnitCategortTypeUnionTrap => UnionTrapComp.UnionID,
-            (int)UnitCategortType.UnitCategortTypeUnionShip => UnionShipComp.UnionID,
-            (int)UnitCategortType.UnitCategortTypeExpDBase => ExpdUnionBaseComp.UnionID,
-            (int)UnitCategortType.UnitCategortTypeExpTp => ExpdTpComp.UnionID,
+            CUnitType.TROOP => TroopComp.UnionID,
+            CUnitType.CITY => CityComp.UnionID,
+            CUnitType.UNION_TRAP => UnionTrapComp.UnionID,
+            CUnitType.UNION_SHIP => UnionShipComp.UnionID,
+            CUnitType.EXPD_UNION_BASE => ExpdUnionBaseComp.UnionID,
+            CUnitType.EXPD_TP => ExpdTpComp.UnionID,
             _ => 0
         };
 

@@ -17,7 +17,7 @@ namespace Map
         /// <summary>
         /// Returns null for a null unit. Copies only identity, position and owner fields.
         /// </summary>
-        public static UnitSummary UnitToUnitSummary(Unit unit)
+        public static UnitSummary UnitToUnitSummary(this Unit unit)
         {
             if (unit == null) {
                 return null;

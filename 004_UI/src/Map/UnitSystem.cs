@@ -137,7 +137,7 @@ namespace Map
         public static void LoadUnitBuilders()
         {
             sUnitBuilders.Clear();
-            foreach (var holder in TypeManager.I.CollectSubtypes(typeof(IUnitBuilder)))
+            foreach (var holder in TypeManager.Instance.CollectSubtypes(typeof(IUnitBuilder)))
             {
                 var unitSpawnBuilder = (IUnitBuilder)Activator.CreateInstance(holder.type);
                 if (unitSpawnBuilder == null)
@@ -194,14 +194,14 @@ namespace Map
                 Logger.Error($"UnitSystem CreateUnit: {unitType}, {typeid} config not found");
                 return null;
             }
-            if (originSeaArea == SeaAreaFlag.Nil)
+            if (originSeaArea == SeaAreaFlag.None)
             {
                 Logger.Error($"UnitSystem CreateUnit: {unitType}, {typeid} originSeaArea is invalid");
                 return null;
             }
             // An id of 0 means "unassigned" and gets a fresh generated id, written back into
             // unitInfo.
-            if (unitInfo.id == 0) unitInfo.id = IdGenerater.I.GenerateId();
+            if (unitInfo.id == 0) unitInfo.id = IdGenerater.Instance.GenerateId();
             // A unit counts as cross-server only when it comes from another server and carries
             // cross info.
             var crossUnit = unitInfo.serverId != Scene.ServerID && unitInfo.crossInfo != null;
@@ -233,7 +233,7 @@ namespace Map
                 {
                     // A component that fails to set up aborts creation by rethrowing; the unit is
                     // not yet in mUnits.
-                    var comp = (UnitComp) RecyclableObjectPool.I.Get(compType);
+                    var comp = (UnitComp) RecyclableObjectPool.Instance.Get(compType);
                     comp.OnBindMaster(unit);
                     comp.Initialize();
                     unit.AddComponent(comp);
@@ -474,7 +474,7 @@ namespace Map
             // config id.
             if (Scene.IsKvkServer)
             { // 联盟对抗服每个城市生成一个独立的静态unitID
-                id = IdGenerater.I.GenerateId();
+                id = IdGenerater.Instance.GenerateId();
             }
             var unitInfo = new UnitInfo
             {

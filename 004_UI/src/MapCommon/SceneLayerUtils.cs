@@ -8,7 +8,7 @@ namespace MapCommon
     /// </summary>
     public static class SceneLayerUtils
     {
-        public static UnityEngine.LayerMask GetDefaultLayer(SceneMode sceneMode)
+        public static UnityEngine.LayerMask GetDefaultLayer(this SceneMode sceneMode)
         {
             switch (sceneMode)
             {
@@ -47,7 +47,7 @@ namespace MapCommon
             }
         }
 
-        public static UnityEngine.LayerMask GetEffectLayer(SceneMode sceneMode)
+        public static UnityEngine.LayerMask GetEffectLayer(this SceneMode sceneMode)
         {
             switch (sceneMode)
             {
@@ -63,7 +63,7 @@ namespace MapCommon
         /// <summary>
         /// HUD objects go on each scene's Reserve1 layer.
         /// </summary>
-        public static UnityEngine.LayerMask GetHudLayer(SceneMode sceneMode)
+        public static UnityEngine.LayerMask GetHudLayer(this SceneMode sceneMode)
         {
             switch (sceneMode)
             {

@@ -265,7 +265,7 @@ namespace Render.Effect
             float offset;
             
             // 获取海域点位并向内收缩一定距离
-            if (seaArea == SeaAreaFlag.All)
+            if (seaArea == SeaAreaConst.ALL)
             {
                 config.GetOpenAllPositions(positions);
                 offset = -contourOffset;
@@ -310,7 +310,7 @@ namespace Render.Effect
 
             var sign = Vector3.up;
             var np = new Vector3(direction.x, 0, direction.y);
-            var normal = seaArea == SeaAreaFlag.All ? Vector3.Cross(np.normalized, sign) : Vector3.Cross(sign, np.normalized);
+            var normal = seaArea == SeaAreaConst.ALL ? Vector3.Cross(np.normalized, sign) : Vector3.Cross(sign, np.normalized);
 
             var angle = Vector3.SignedAngle(Vector3.forward, normal, Vector3.up);
             
@@ -567,7 +567,7 @@ namespace Render.Effect
             {
                 var ev = this.edgeEffectVertices[vertexIndex];
                 
-                if (ev.seaArea != SeaAreaFlag.All && SeaAreaConst.IsMatched(openSeaArea, ev.seaArea))
+                if (ev.seaArea != SeaAreaConst.ALL && SeaAreaConst.IsMatched(openSeaArea, ev.seaArea))
                 {
                     continue;
                 }

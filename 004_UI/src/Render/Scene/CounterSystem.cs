@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using alteria;
 using Cysharp.Threading.Tasks;
 using GameCommon;
+using Cfg = GameCommon.Cfg;
 using GameCommon.Pool;
 using Logic;
 using GARBEZO;
