@@ -17,8 +17,8 @@ using Object = UnityEngine.Object;
 
 namespace UI
 {
-    [UIDescribe(GOPath = "Assets/Res/UI/Prefab/Role/UIHeroEquipWareHousePop.prefab", UILayer = UILayer.Window)]
-    [Identifier(nameof(UIHeroEquipWareHousePop))]
+    [UIDescribe(GOPath = "Assets/Res/UI/Prefab/Role/UIHeroEquipWareHousePop.prefab", Layer = nameof(UILayer.Window))]
+    [Identifier(-1980241476)]
     public class UIHeroEquipWareHousePop : UIBase<UIHeroEquipWareHousePopData>
     {
         protected GameObject mGoEquip;
