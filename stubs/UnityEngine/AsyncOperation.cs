@@ -10,8 +10,26 @@ namespace UnityEngine
         private bool m_IsDone;
 
         public bool isDone => m_IsDone;
-        public virtual float progress => m_IsDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
+        public virtual float progress => m_IsDone ? 1f : m_Progress;
+        internal float m_Progress;
+
+        // A scene load waits at 0.9 for activation; m_Activate finishes it once allowSceneActivation is set.
+        internal Action m_Activate;
+        private bool m_AllowSceneActivation = true;
+        public bool allowSceneActivation
+        {
+            get => m_AllowSceneActivation;
+            set
+            {
+                m_AllowSceneActivation = value;
+                if (value && m_Activate != null)
+                {
+                    var activate = m_Activate;
+                    m_Activate = null;
+                    StandIn.Engine.PostToMainThread(activate);
+                }
+            }
+        }
 
 
         // Marks the operation done and fires completed (on the main thread).

@@ -6,6 +6,7 @@ using Cysharp.Threading.Tasks;
 using GARBEZO.ResourceManagement;
 using Newtonsoft.Json;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -281,6 +282,32 @@ namespace GARBEZO
         {
             await UniTask.Yield();
             return LoadArt(owner, assetPath, () => Shader.Find(Path.GetFileNameWithoutExtension(assetPath ?? string.Empty)));
+        }
+
+        /// <summary>
+        /// The shader at assetPath, kept until Unload.
+        /// </summary>
+        public static Shader LoadShader(this string assetPath)
+        {
+            return LoadArt(null, assetPath, () => Shader.Find(Path.GetFileNameWithoutExtension(assetPath ?? string.Empty)));
+        }
+
+        /// <summary>
+        /// Starts loading the scene at assetPath and hands the engine's operation to wrapper; unless
+        /// wrapper allows activation, the scene waits at 0.9 until the caller allows it. Ends once
+        /// the load has started.
+        /// </summary>
+        public static async UniTask LoadSceneAsync(string assetPath, LoadSceneMode mode, LoadSceneWrapper wrapper)
+        {
+            await UniTask.Yield();
+            var op = SceneManager.LoadSceneAsync(assetPath, mode);
+            op.allowSceneActivation = wrapper.AllowSceneActivation;
+            wrapper.AsyncOperation = op;
+        }
+
+        public static async UniTask UnloadSceneAsync(string assetPath)
+        {
+            await SceneManager.UnloadSceneAsync(assetPath);
         }
 
         public static async UniTask<Sprite> LoadSpriteAsync(Object owner, string assetPath, CancellationToken cancellationToken = default)

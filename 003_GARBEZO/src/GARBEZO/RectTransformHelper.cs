@@ -21,6 +21,17 @@ namespace GARBEZO
         }
 
         /// <summary>
+        /// Gives the rect this size whatever its anchors, growing or shrinking around its pivot.
+        /// </summary>
+        public static void SetSize(this RectTransform rectTransform, Vector2 size)
+        {
+            var delta = size - rectTransform.rect.size;
+            var pivot = rectTransform.pivot;
+            rectTransform.offsetMin -= new Vector2(delta.x * pivot.x, delta.y * pivot.y);
+            rectTransform.offsetMax += new Vector2(delta.x * (1f - pivot.x), delta.y * (1f - pivot.y));
+        }
+
+        /// <summary>
         /// The world-space box around the rect's corners.
         /// </summary>
         public static Rect GetWorldRect(this RectTransform rectTransform)

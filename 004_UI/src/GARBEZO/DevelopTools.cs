@@ -421,9 +421,9 @@ namespace GARBEZO
             }
             if (m_SettingQuality)
             {
-                // The loop relies on RenderQuality values from low to ultra being contiguous,
+                // The loop relies on RenderQuality values from LowQuality to VeryHighQuality being contiguous,
                 // since every value in that range gets a button.
-                for (GameQuality.RenderQuality i = GameQuality.RenderQuality.low; i <= GameQuality.RenderQuality.ultra; i++)
+                for (GameQuality.RenderQuality i = GameQuality.RenderQuality.LowQuality; i <= GameQuality.RenderQuality.VeryHighQuality; i++)
                 {
                     // The loop variable is copied so each button passes its own quality value.
                     var index = i;

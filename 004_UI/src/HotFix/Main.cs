@@ -71,10 +71,10 @@ namespace HotFix
             GameQuality.QualityChanged += OnQualityChanged;
             GameQuality.Init(new Dictionary<GameQuality.RenderQuality, string>(GameQuality.RenderQualityComparer.Instance)
             {
-                { GameQuality.RenderQuality.Low, "DK_LowQualityUniversalRP_Asset".ToDisplayKeyAssetPath() },
-                { GameQuality.RenderQuality.Medium, "DK_MediumQualityUniversalRP_Asset".ToDisplayKeyAssetPath() },
-                { GameQuality.RenderQuality.High, "DK_HighQualityUniversalRP_Asset".ToDisplayKeyAssetPath() },
-                { GameQuality.RenderQuality.VeryHigh, "DK_VeryHighQualityUniversalRP_Asset".ToDisplayKeyAssetPath() }
+                { GameQuality.RenderQuality.LowQuality, "DK_LowQualityUniversalRP_Asset".ToDisplayKeyAssetPath() },
+                { GameQuality.RenderQuality.MediumQuality, "DK_MediumQualityUniversalRP_Asset".ToDisplayKeyAssetPath() },
+                { GameQuality.RenderQuality.HighQuality, "DK_HighQualityUniversalRP_Asset".ToDisplayKeyAssetPath() },
+                { GameQuality.RenderQuality.VeryHighQuality, "DK_VeryHighQualityUniversalRP_Asset".ToDisplayKeyAssetPath() }
             });
             sw.Stop();
             spendTimes["gameQuality_speedTime"] = sw.ElapsedMilliseconds.ToString();
@@ -102,7 +102,7 @@ namespace HotFix
             yield return null;
             
             //WarmUp Preload ShaderVariant
-            if (GameQuality.Quality > GameQuality.RenderQuality.Low)
+            if (GameQuality.Quality > GameQuality.RenderQuality.LowQuality)
             {
                 sw.Restart();
                 ShaderVariantMgr.WarmUp("Home");

@@ -20,7 +20,7 @@ namespace Red
         {
             if (paramBase is RedPointParam<List<long>>)
             {
-                var value1 = paramBase as RedPointParam<List<long>>;
+                var value1 = (RedPointParam<List<long>>)paramBase;
                 // A full list replaces the known IDs outright, so IDs that have disappeared stop
                 // counting; a single long only adds.
                 mDataIDs.Clear();
@@ -33,7 +33,7 @@ namespace Red
             }
             if (paramBase is RedPointParam<long>)
             {
-                var value1 = paramBase as RedPointParam<long>;
+                var value1 = (RedPointParam<long>)paramBase;
                 // Adding one ID does not prune read IDs, so mReadIDs may still hold IDs that are
                 // absent from mDataIDs.
                 mDataIDs.Add(value1.param1);
@@ -45,7 +45,7 @@ namespace Red
         {
             if (paramBase is RedPointParam<List<long>>)
             {
-                var value1 = paramBase as RedPointParam<List<long>>;
+                var value1 = (RedPointParam<List<long>>)paramBase;
                 // Read IDs are not checked against mDataIDs here, so reading an unknown ID can
                 // push the unread count below zero.
                 mReadIDs.UnionWith(value1.param1);
@@ -54,7 +54,7 @@ namespace Red
             }
             if (paramBase is RedPointParam<long>)
             {
-                var value1 = paramBase as RedPointParam<long>;
+                var value1 = (RedPointParam<long>)paramBase;
                 mReadIDs.Add(value1.param1);
                 BDirty = true;
             }

@@ -30,7 +30,7 @@ namespace Red
                 var attribute = methodInfo.GetCustomAttribute<RedPointCollectAttribute>();
                 // Only the return type is checked; a method with the wrong parameters makes
                 // CreateDelegate throw.
-                if (attribute != null && methodInfo.GetReturnType() ==  typeof(bool))
+                if (attribute != null && methodInfo.ReturnType ==  typeof(bool))
                 {
                     var @delegate = Delegate.CreateDelegate(typeof(Func<RedPointType, bool>), methodInfo);
                     // Assignment means a later method for the same type replaces an earlier one.

@@ -1,5 +1,6 @@
 using GameCommon;
 using Logic;
+using Const = GameCommon.Const;
 
 namespace Red
 {

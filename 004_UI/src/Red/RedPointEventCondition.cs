@@ -43,7 +43,7 @@ namespace Red
                 var redPointEventAttribute = methodInfo.GetCustomAttribute<RedPointEventAttribute>();
                 // Methods without the attribute or not returning int are skipped silently rather
                 // than reported.
-                if (redPointEventAttribute == null || methodInfo.GetReturnType() != typeof(int))
+                if (redPointEventAttribute == null || methodInfo.ReturnType != typeof(int))
                 {
                     continue;
                 }

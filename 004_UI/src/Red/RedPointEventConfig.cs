@@ -4,6 +4,7 @@ using System.Linq;
 using Logic;
 using GameCommon;
 using GameCommon.Const;
+using Const = GameCommon.Const;
 using alteria;
 using Entity.Player;
 using static GameCommon.ErrCodeCommon;

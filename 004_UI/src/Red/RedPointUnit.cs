@@ -95,7 +95,7 @@ namespace Red
 
             // Registers only when the type is set and a marker exists. While the marker is still
             // loading, AddRedPoint has already registered.
-            if ((redPointType != RedPointType.RedPointNull) && mGoRedPoint != null)
+            if ((redPointType != RedPointType.None) && mGoRedPoint != null)
             {
                 RedPointManager.Instance.RegisterRedPointScript(this);
             }
@@ -253,8 +253,8 @@ namespace Red
         /// </summary>
         private void AddRedPoint()
         {
-            // Types at or below RedPointNull skip finding, loading and registering entirely.
-            if (!(redPointType > RedPointType.RedPointNull)) return;
+            // Types at or below None skip finding, loading and registering entirely.
+            if (!(redPointType > RedPointType.None)) return;
 
             if (mGoRedPoint == null)
             {
@@ -298,7 +298,7 @@ namespace Red
             rectTransfrom.SetSize(new Vector2(rect.width, rect.height));
             InitGameObject(mGoRedPoint);
 
-            if(redPointType != RedPointType.RedPointNull)
+            if(redPointType != RedPointType.None)
             {
                 // Replays the last count, because ShowRedPoint may have run before the load
                 // finished, while every root was still null.

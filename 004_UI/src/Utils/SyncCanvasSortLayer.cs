@@ -1,3 +1,4 @@
+using GARBEZO;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Pool;
