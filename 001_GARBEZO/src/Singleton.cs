@@ -51,6 +51,8 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
 
     public static T Instance => sInstance != null ? sInstance : CreateInstance(0);
 
+    public static T I => Instance;
+
     internal static T CreateInstance(int label)
     {
         if (sInstance != null)
