@@ -8,6 +8,8 @@ namespace UI
     using GARBEZO.UI;
     using GARBEZO.Localization;
     using Logic;
+    using Const = GameCommon.Const;
+    using Cfg = GameCommon.Cfg;
 
     /*AutoGen*/
     [IdentifierAttribute(582789116)]

@@ -82,14 +82,14 @@ namespace UI
             // A new token source is created for each bind and stored in mCts, so code holding mCts
             // can cancel the pending lookup of the overtaken player.
             mCts = new CancellationTokenSource();
-            var lagPlayerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, ct: mCts.Token);
+            var lagPlayerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, cancellationToken: mCts.Token);
             // If the overtaken player is not in the cache, an empty name is used and the headline
             // is still shown.
             var lagPlayerName = lagPlayerCache == null ? "": lagPlayerCache.ShowRankName;
 
             // The overtaken player's name is fetched first, so the callback can put it in the
             // second placeholder. lag_continue_days goes in unformatted as the third.
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, parse:(cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback:(cache) =>
             {
                 var leaderName = cache.ShowRankName;
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>(){ leaderName, lagPlayerName, lagContinueDays});

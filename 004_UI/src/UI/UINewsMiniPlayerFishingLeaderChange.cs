@@ -70,14 +70,14 @@ namespace UI
             // Each bind replaces mCts with a new source, which ties the awaited lookup to the
             // latest bind.
             mCts = new CancellationTokenSource();
-            var lagPlayerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, ct: mCts.Token);
+            var lagPlayerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, cancellationToken: mCts.Token);
             // If the cache misses for the overtaken player, the second placeholder is left empty
             // and the headline is still shown.
             var lagPlayerName = lagPlayerCache == null ? "": lagPlayerCache.ShowRankName;
 
             // The avatar and name shown are the current leader's; the overtaken player only shows
             // up in the text.
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, parse:(cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback:(cache) =>
             {
                 var leaderName = cache.ShowRankName;
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>(){ leaderName, lagPlayerName, lagContinueDays});

@@ -12,6 +12,8 @@ using UI;
 using Logic;
 using alteria;
 using GameEvent;
+using Const = GameCommon.Const;
+using Cfg = GameCommon.Cfg;
 
 namespace UI
 {

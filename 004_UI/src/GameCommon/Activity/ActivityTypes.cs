@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using alteria;
+using GameCommon.Const;
 using Logic;
 using UI;
 
@@ -15,6 +16,33 @@ namespace GameCommon.Activity
         Opening = 1,
         Invading = 2,
         End = 3,
+    }
+
+    // Activity trigger numbers that conditions register under by these names; the values are
+    // ActivityConst's, matched by the condition that gives each name.
+    public enum EActivityTriggerType
+    {
+        AllFreeGift = ActivityConst.TRIGGER_TYPE_WISHING,
+        FlyerCollect = ActivityConst.TRIGGER_TYPE_ACTIVITY_UNDERPANTS,
+        GuildQuest = ActivityConst.TRIGGER_TYPE_UNION_TASK,
+        Odyssey = ActivityConst.TRIGGER_TYPE_VOYAGE,
+        TransportAddition = ActivityConst.TRIGGER_TYPE_TRANSPORT,
+        UnionPurchaseMerge = ActivityConst.TRIGGER_TYPE_UNION_MERGE,
+        VisitPackage = ActivityConst.TRIGGER_TYPE_VISIT_PACK,
+        WishingPool = ActivityConst.TRIGGER_TYPE_WISHING_POOL,
+        WonderScore = ActivityConst.TRIGGER_TYPE_WONDER_SCORE,
+    }
+
+    // Activity trigger numbers that conditions give as plain ints.
+    public static class ActivityConditionType
+    {
+        public const int ACTIVITY_CONDITION_SIGN = ActivityConst.TRIGGER_TYPE_SIGN;
+        public const int ACTIVITY_CONDITION_TASK = ActivityConst.TRIGGER_TYPE_TASK;
+        public const int ACTIVITY_CONDITION_RESIGN_ACTIVITY = ActivityConst.TRIGGER_TYPE_RESIGN;
+        public const int ACTIVITY_CONDITION_SHIP_EQUIP_EXCHANGE = ActivityConst.TRIGGER_TYPE_SHIP_EQUIP_EXERCISE;
+        public const int ACTIVITY_CONDITION_TAVERN_ADVENTURE = ActivityConst.TRIGGER_TYPE_TAVERN_ADVENTURE;
+        public const int ACTIVITY_CONDITION_SCORE_GUILD_INTERNAL = ActivityConst.TRIGGER_TYPE_SCORE_GUILD_INTERNAL;
+        public const int ACTIVITY_CONDITION_SOLDIER_EQUIP_TASK = ActivityConst.TRIGGER_TYPE_SOLDIER_EQUIP_TASK;
     }
 
     /// <summary>
