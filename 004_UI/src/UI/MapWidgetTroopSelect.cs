@@ -87,7 +87,7 @@ namespace UI
             if (Common.IsDestroyed(Data)) { return; }
             var unit = Data.BelongScene?.GetSystem<UnitSystem>()?.GetUnit(Data.BindUnitID);
             // Anything that is not a troop, or a unit that no longer exists, hides the menu.
-            if (unit == null || unit.UnitType != UnitTypeMap.TROOP)
+            if (unit == null || unit.UnitType != Const.CUnitType.TROOP)
             {
                 Active = false;
                 return;

@@ -28,7 +28,7 @@ namespace UI
         {
             mTextSuggest = this.mGo.GetComponent<GARBEZOText>("SuggestText");
             mBtnGo = this.mGo.FindByFullPath("BtnGo");
-            UIHelper.AddListener(UIEvtType.UI_Event_OnPointClick, mBtnGo, OnBtnGoTrigger);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mBtnGo, OnBtnGoTrigger);
         }
 
         protected override void OnLoad()

@@ -42,7 +42,7 @@ namespace UI
             mImgIcon = mGo.GetComponent<GARBEZOImage>("Icon");
             mTextTitle = mGo.GetComponent<GARBEZOText>("Text_title");
 
-            UIHelper.AddListener(UIEvtType.UI_Event_OnPointClick, mGo, OnBtnTaskTrigger);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mGo, OnBtnTaskTrigger);
         }
         
         protected override void OnLoad()

@@ -70,14 +70,14 @@ namespace UI
             mGARBEZOImageRoleImg = this.mGo.GetComponent<GARBEZOImage>("Root/mask/RoleImg");
             mBtnUpvote = this.mGo.FindByFullPath("Root/BtnUpvote");
 
-            UIHelper.AddListener(UIEvtType.UI_Event_OnPointClick, this.mBtnUpvote, this.OnBtnUpvoteTrigger);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, this.mBtnUpvote, this.OnBtnUpvoteTrigger);
         }
 
         protected override void OnLoad()
         {
             OnAutoLoad();
             mSymbolUnit = (UIAllianceSymbolUnit)this.WidgetContainer.AddSingle<UIAllianceSymbolUnit>(mGoIconAllianceSymbol);
-            UIHelper.AddListener(UIEvtType.UI_Event_OnPointClick, this.mGo, this.OnBtnRootTrigger);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, this.mGo, this.OnBtnRootTrigger);
         }
 
         protected override void RegisterEvent()
