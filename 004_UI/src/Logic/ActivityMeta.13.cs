@@ -21,12 +21,12 @@ namespace Logic
                 return;
             }
             var giftMeta = GetMeta<Logic.GiftMeta>();
-            var activityIds = base.GetActivityIdsByType(GameCommon.ActivityTypeLm.ActivityVisitDayPack);
+            var activityIds = this.GetActivityIdsByType(GameCommon.ActivityTypeLm.ActivityVisitDayPack);
             foreach (var activityId in activityIds)
             {
-                if (base.CheckIsActivityOpen(activityId))
+                if (this.CheckIsActivityOpen(activityId))
                 {
-                    var contentId = base.GetContentId(activityId);
+                    var contentId = this.GetContentId(activityId);
                     var packCfg = GameCommon.Cfg.CActvVisitPack.I(contentId);
                     if (packCfg == null)
                     {
@@ -44,7 +44,7 @@ namespace Logic
                     {
                         continue;
                     }
-                    var activityData = base.GetActivityData(activityId);
+                    var activityData = this.GetActivityData(activityId);
                     cfgIds.Add(activityData.cfgID);
                 }
             }
@@ -57,7 +57,7 @@ namespace Logic
             {
                 return;
             }
-            var activityData = base.GetActivityData(ack.activityId);
+            var activityData = this.GetActivityData(ack.activityId);
             if (activityData.visitPackData == null)
             {
                 activityData.visitPackData = new alteria.ActivityVisitPackData();
@@ -70,12 +70,12 @@ namespace Logic
         }
         GameCommon.ErrorCode CheckVisitPackReceiveDailyRewardReq(long activityId)
         {
-            var err = base.CheckActivityIsValid(activityId, GameCommon.ActivityTypeLm.ActivityVisitDayPack);
+            var err = this.CheckActivityIsValid(activityId, GameCommon.ActivityTypeLm.ActivityVisitDayPack);
             if (err != GameCommon.ErrCodeCommon.ErrCodeSuccess)
             {
                 return err;
             }
-            var activityData = base.GetActivityData(activityId);
+            var activityData = this.GetActivityData(activityId);
             var visitPackData = activityData.visitPackData;
             if (visitPackData != null && visitPackData.dailyReceived)
             {
@@ -86,7 +86,7 @@ namespace Logic
         [MsgHandler(GameCommon.MsgScopeType.SceneServer)]
         void OnActivityVisitPackReceiveDailyNtf(alteria.ActivityVisitPackReceiveDailyNtf ntf)
         {
-            var activityData = base.GetActivityData(ntf.activityId);
+            var activityData = this.GetActivityData(ntf.activityId);
             if (activityData.visitPackData == null)
             {
                 activityData.visitPackData = new alteria.ActivityVisitPackData();
@@ -103,7 +103,7 @@ namespace Logic
             {
                 return false;
             }
-            var actvCfgId = base.GetActivityCfg(activityId)?.ContentID ?? 0;
+            var actvCfgId = this.GetActivityCfg(activityId)?.ContentID ?? 0;
             var cfg = CActvVoyage.I(actvCfgId);
             if (cfg == null)
             {
@@ -325,7 +325,7 @@ namespace Logic
             {
                 return GameCommon.ErrCode.ErrCodeActivityIsNotOpened;
             }
-            var contentId = base.GetActivityCfg(activityId)?.ContentID ?? 0;
+            var contentId = this.GetActivityCfg(activityId)?.ContentID ?? 0;
             // The content id maps to an ordered list of wishing configs. The player's stage is an
             // index into that list.
             if (!CActvWishing.Instance.Content2Ids.TryGetValue(contentId, out var ids))
@@ -681,7 +681,7 @@ namespace Logic
         }
         public long GetSeaOfKingPlayerId()
         {
-            var activityWonderIds = base.GetActivityIdsByType(GameCommon.ActivityTypeLm.ActivityWonder);
+            var activityWonderIds = this.GetActivityIdsByType(GameCommon.ActivityTypeLm.ActivityWonder);
             foreach (var activityId in activityWonderIds)
             {
                 // Returns the king from the first wonder activity that has a live title, or 0 if
@@ -787,7 +787,7 @@ namespace Logic
             var endTime = ntf.endTime;            // 王者称号结束时间
             var winTitleTime = ntf.winTime;       // 获得称号时间
 
-            var activityWonderIds = base.GetActivityIdsByType(GameCommon.ActivityTypeLm.ActivityWonder);
+            var activityWonderIds = this.GetActivityIdsByType(GameCommon.ActivityTypeLm.ActivityWonder);
             foreach (var id in activityWonderIds)
             {
                 var activityData = GetActivityData(id);

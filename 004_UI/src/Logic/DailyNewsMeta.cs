@@ -6,6 +6,7 @@ using GARBEZO;
 using DataModel;
 using GameCommon.Cfg;
 using Logic;
+using GameEvent;
 
 namespace Logic
 {

@@ -6,6 +6,7 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using GARBEZO;
 
 namespace Logic
 {

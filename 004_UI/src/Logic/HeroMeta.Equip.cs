@@ -8,6 +8,9 @@ namespace Logic
     using GameCommon.Pool;
     using System.Collections.Generic;
     using System.Linq;
+    using GameEvent;
+    using Red;
+    using UI;
 
     public sealed partial class HeroMeta
     {

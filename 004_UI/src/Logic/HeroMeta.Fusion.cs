@@ -5,6 +5,8 @@ namespace Logic
     using GameCommon.Cfg;
     using GameCommon.Hero;
     using UI;
+    using GameEvent;
+    using Red;
 
     public sealed partial class HeroMeta
     {

@@ -7,6 +7,8 @@ namespace Logic
     using GameCommon.Cfg;
     using UI;
     using Game.Extensions;
+    using GameEvent;
+    using Red;
 
     public sealed partial class HeroMeta
     {

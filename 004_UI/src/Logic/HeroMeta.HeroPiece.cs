@@ -4,6 +4,7 @@ namespace Logic
     using GameCommon;
     using GameCommon.Cfg;
     using GameCommon.Const;
+    using GameEvent;
 
     public sealed partial class HeroMeta
     {

@@ -7,6 +7,7 @@ namespace Logic
     using UI;
     using GameCommon.Hero;
     using UnityEngine.Pool;
+    using GameEvent;
     /// <summary>
     /// 英雄的个性化将领可开启的试炼副本逻辑处理
     /// </summary>

@@ -9,6 +9,8 @@ namespace Logic
     using System.Collections.Generic;
     using System.Linq;
     using UI;
+    using GameEvent;
+    using Red;
 
     public sealed partial class HeroMeta
     {

@@ -8,6 +8,8 @@ namespace Logic
     using UI;
     using System.Linq;
     using GameCommon.Pool;
+    using GameEvent;
+    using Red;
 
     public sealed partial class HeroMeta
     {

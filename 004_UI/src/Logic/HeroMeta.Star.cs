@@ -8,6 +8,8 @@ namespace Logic
     using GameCommon.Hero;
     using GameCommon.Pool;
     using UI;
+    using GameEvent;
+    using Red;
 
     public sealed partial class HeroMeta
     {

@@ -12,6 +12,8 @@ namespace Logic
     using System.Collections.Generic;
     using System.Linq;
     using UI;
+    using GameEvent;
+    using Red;
 
     [Name("hero")]
     public sealed partial class HeroMeta : PlayerMetaBase<HeroesData>

@@ -5,6 +5,7 @@ using GameCommon.Const;
 using System.Collections.Generic;
 using GARBEZO.Localization;
 using UI;
+using GARBEZO;
 
 namespace Logic
 {

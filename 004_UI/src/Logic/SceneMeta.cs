@@ -11,6 +11,7 @@ using GameEvent;
 using GARBEZO;
 using UI;
 using G = Logic.G;
+using GameCommon.Cfg;
 
 namespace Logic
 {

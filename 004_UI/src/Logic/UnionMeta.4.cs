@@ -10,6 +10,7 @@ using Newtonsoft.Json;
 using UI;
 using UnityEngine;
 using Const = GameCommon.Const;
+using Red;
 
 namespace Logic
 {
