@@ -436,7 +436,7 @@ namespace Logic
             if (IsTimeCycleSeaAreaOpenActivity(cfgId))
                 seaIndex = SeaAreaConst.GetSeaAreaIndexFirstSeaArea((int)this.GetMeta<BasicMeta>().SeaArea);
             var timeCycleId = cfg.TimeController;
-            var nextStartTime = meta.GetNextFireStartTime(timeCycleId, seaIndex: seaIndex);
+            var nextStartTime = meta.GetNextFireStartTime(timeCycleId, seaArea: seaIndex);
             if (meta.IsTimeCycleOpen(timeCycleId, seaIndex))
                 ResetActivityRedPoint(activityID);
             // The preview window is [next start - PreviewTime, next start]. Example: next start
@@ -491,7 +491,7 @@ namespace Logic
                     seaIndex = firstSeaAreaIndex;
                 var timeCycleId = cfg.TimeController;
 
-                var nextStartTime = meta.GetNextFireStartTime(timeCycleId, seaIndex: seaIndex);
+                var nextStartTime = meta.GetNextFireStartTime(timeCycleId, seaArea: seaIndex);
                 // Once the time cycle is open, the preview badge state is reset to -1 for this
                 // activity.
                 if (meta.IsTimeCycleOpen(timeCycleId, seaIndex))

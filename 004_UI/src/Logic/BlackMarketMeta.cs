@@ -528,14 +528,14 @@ namespace Logic
             };
 
             // 检查鉴定票是否足够
-            ErrorCode errorCode = GetMeta<StorageMeta>().CheckItemEnough(1001, CConstCfg.Instance.BlackMarketIdentificationPrice, ignoreDataParam: ignoreData);
+            ErrorCode errorCode = GetMeta<StorageMeta>().CheckItemEnough(1001, CConstCfg.Instance.BlackMarketIdentificationPrice, itemObtainIgnoreData: ignoreData);
             if (!errorCode)
             {
                 return errorCode;
             }
             
             // 检查神秘符石数量是否足够
-            errorCode = GetMeta<StorageMeta>().CheckItemEnough(14000, 1, ignoreDataParam: ignoreData);
+            errorCode = GetMeta<StorageMeta>().CheckItemEnough(14000, 1, itemObtainIgnoreData: ignoreData);
             if (!errorCode)
             {
                 return errorCode;
@@ -600,7 +600,7 @@ namespace Logic
                 functionType = FunctionType.BlackMarket,
             };
             
-            var errCode = GetMeta<StorageMeta>().CheckItemEnough(1002, costCount, ignoreDataParam: ignoreData);
+            var errCode = GetMeta<StorageMeta>().CheckItemEnough(1002, costCount, itemObtainIgnoreData: ignoreData);
             if (!errCode)
             {
                 return errCode;

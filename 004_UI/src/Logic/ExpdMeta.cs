@@ -1030,12 +1030,12 @@ namespace Logic {
             if (this.mThroneVoteStartTime > now) {
                 // Re-arms itself after firing. The start timer fires ThroneVoteStart, then
                 // schedules the end timer. Once both times have passed, no timer is left running.
-                this.mThroneRefreshTimer = this.G.Timer.AddTimer((this.mThroneVoteStartTime - now), (dt) => {
+                this.mThroneRefreshTimer = G.Timer.AddTimer((this.mThroneVoteStartTime - now), (dt) => {
                     EventMgr.I.FireEvent(TEventType.ThroneVoteStart);
                     this.RefreshThroneTimer();
                 });
             } else if (this.mThroneVoteEndTime > now) {
-                this.mThroneRefreshTimer = this.G.Timer.AddTimer(this.mThroneVoteEndTime - now, (dt) => {
+                this.mThroneRefreshTimer = G.Timer.AddTimer(this.mThroneVoteEndTime - now, (dt) => {
                     EventMgr.I.FireEvent(TEventType.ThroneVoteEnd);
                     this.RefreshThroneTimer();
                 });
@@ -1073,7 +1073,7 @@ namespace Logic {
 
         private void CancelThroneTimer() {
             if (this.mThroneRefreshTimer != 0) {
-                this.G.Timer.DelTimer(this.mThroneRefreshTimer);
+                G.Timer.DelTimer(this.mThroneRefreshTimer);
                 this.mThroneRefreshTimer = 0;
             }
         }
@@ -1157,7 +1157,7 @@ namespace Logic {
                 return (0, 0);
             }
 
-            return this.G.GetScene(this.ExpdActivityID, false)?.GetSystem<ExpdMonsterSystem>()?.GetExpdMonsterPowerRange(level) ?? (0, 0);
+            return G.GetScene(this.ExpdActivityID, false)?.GetSystem<ExpdMonsterSystem>()?.GetExpdMonsterPowerRange(level) ?? (0, 0);
         }
 
         /// <summary>
@@ -1169,7 +1169,7 @@ namespace Logic {
             if (ack.units.Count > 0) {
                 // Only the first found unit is selected, and only when the scene exists. The event
                 // still fires either way.
-                if(this.G.GetScene(this.Data.expdActivityID, false)!= null)
+                if(G.GetScene(this.Data.expdActivityID, false)!= null)
                     UIHelper.GoToExpdMapByUnitIDAndSelectUnit(this.Data.expdActivityID, ack.units[0].unitID, 1);
             }
             else {
@@ -1204,7 +1204,7 @@ namespace Logic {
                 return ErrCode.ErrCodeExpdMonsterLeverCfgNotExisted;
             }
             //检查地图数据
-            if (this.G.GetScene(this.Data.expdActivityID, true) == null) {
+            if (G.GetScene(this.Data.expdActivityID, true) == null) {
                 return ErrCode.ErrCodeExpdNotEnterScene;
             }
             return ErrCodeCommon.ErrCodeSuccess;

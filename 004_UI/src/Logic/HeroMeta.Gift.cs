@@ -303,7 +303,7 @@ namespace Logic
             var storageMeta = this.GetMeta<StorageMeta>();
             foreach (var item in mHeroTempCalculate)
             {
-                if (storageMeta.CheckItemEnoughByID(item, 1, needTip: false))
+                if (storageMeta.CheckItemEnoughByID(item, 1, showObtain: false))
                 {
                     itemIDs.Add(item);
                 }
@@ -322,7 +322,7 @@ namespace Logic
             GetAllCanGiveGiftItemIDs(heroCfgID, mHeroTempCalculate);
             var storageMeta = this.GetMeta<StorageMeta>();
             // Counts giveable gifts with at least one in stock. No tips are shown.
-            return mHeroTempCalculate.Count(itemID => storageMeta.CheckItemEnoughByID(itemID, 1, needTip: false));
+            return mHeroTempCalculate.Count(itemID => storageMeta.CheckItemEnoughByID(itemID, 1, showObtain: false));
         }
         // 根据礼物获取能赠送的将领
         public List<int> GetAllCanGiveGiftHeroCfgIDs(long itemID)

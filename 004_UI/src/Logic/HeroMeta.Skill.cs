@@ -478,7 +478,7 @@ namespace Logic
             EventMgr.I.FireEvent(TEventType.HeroSkillLevelUp, heroData.cfgID, ack.skillID);
             EventMgr.I.FireEvent(TEventType.RefreshRedPoint, RedPointType.HeroSkill);
         }
-        public int GetSkillLevel(int skillID, bool ignoreExtra)
+        public int GetSkillLevel(int skillID, bool ignoreExtra = false)
         {
             int level = 0;
             // The group id from the skill is used as the lookup config id.

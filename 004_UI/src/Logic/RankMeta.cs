@@ -29,7 +29,7 @@ namespace Logic
             // unlocked before login.
             if (GetMeta<FunctionUnlockMeta>().IsUnlock(Const.FunctionType.GloryRank))
             {
-                OnFunctionStateChange(Const.FunctionType.GloryRank, true);
+                OnFunctionStateChange((int)Const.FunctionType.GloryRank, true);
             }
         }
 
@@ -74,7 +74,7 @@ namespace Logic
         
         private void OnFunctionStateChange(int type, bool state)
         {
-            if (type != Const.FunctionType.GloryRank)
+            if (type != (int)Const.FunctionType.GloryRank)
             {
                 return;
             }

@@ -1116,9 +1116,9 @@ namespace Logic
             // until an ack with its ID arrives.
             if (cancellationToken != default)
             {
-                return await task.Task.AttachExternalCancellation(cancellationToken);
+                return await task.task.Task.AttachExternalCancellation(cancellationToken);
             }
-            return await task.Task;
+            return await task.task.Task;
         }
         
         public async UniTask<ServerRecordBasicData> GetServerBasicRecordCacheAsync(int serverId, CancellationToken cancellationToken = default)
@@ -1258,7 +1258,7 @@ namespace Logic
             UpdateWonderBattleInfo();
         }
 
-        public void UpdateWonderBattleInfo(WonderBattleInfo wonderInfo, bool isRemove)
+        public void UpdateWonderBattleInfo(WonderBattleInfo wonderInfo, bool isRemove = false)
         {
             if (wonderInfo == null)
             {

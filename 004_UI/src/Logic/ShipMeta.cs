@@ -527,7 +527,7 @@ namespace Logic
                 return false;
             }
             var itemNum = lvCfg.ItemNum;
-            return GetMeta<StorageMeta>().CheckItemEnough(skillCfg.UpItem, itemNum, showTips: false);
+            return GetMeta<StorageMeta>().CheckItemEnough(skillCfg.UpItem, itemNum, showObtain: false);
         }
         
         public int GetShipAssemblySkillLevel(int shipId)
@@ -843,7 +843,7 @@ namespace Logic
             var metaStorage = GetMeta<StorageMeta>();
             // The upgrade cost is looked up for the target level (lv + 1).
             var levelCfg = shipData.ShipID.GetShipLevelCfg(shipData.lv + 1);
-            return metaStorage.CheckItemEnough(levelCfg.Item, levelCfg.Num, showTips: showTips);
+            return metaStorage.CheckItemEnough(levelCfg.Item, levelCfg.Num, showObtain: showTips);
         }
 
         [MsgHandler(MsgScopeType.GameServer)]
@@ -1699,7 +1699,7 @@ namespace Logic
 
             if (useGem)
             {
-                var ec = GetMeta<StorageMeta>().CheckItemEnough(1002, CConstCfg.Instance.ShipEquipDiamondFix, showTips: false);
+                var ec = GetMeta<StorageMeta>().CheckItemEnough(1002, CConstCfg.Instance.ShipEquipDiamondFix, showObtain: false);
                 if (ec != ErrCodeCommon.ErrCodeSuccess)
                 {
                     return ec;
@@ -1708,7 +1708,7 @@ namespace Logic
             else
             {
                 int needGold = equipData.GoldRepairCost;
-                var ec = GetMeta<StorageMeta>().CheckItemEnough(1001, needGold, showTips: false);
+                var ec = GetMeta<StorageMeta>().CheckItemEnough(1001, needGold, showObtain: false);
                 if (ec != ErrCodeCommon.ErrCodeSuccess)
                 {
                     return ec;

@@ -413,7 +413,7 @@ namespace Logic
         /// Runs the client side purchase checks in a fixed order and returns the first failing
         /// code. Cost, storage space and usability are optional so the UI can check a subset.
         /// </summary>
-        public ErrorCode CheckBuyItemLimit(int shopItemID, int buyNum, bool checkCost, bool checkStorageSpace,bool showObtain, bool checkCanUse = false, ShopItemUseInfo useInfo = null, long discountItemId = 0)
+        public ErrorCode CheckBuyItemLimit(int shopItemID, int buyNum, bool checkCost = false, bool checkStorageSpace = false,bool showObtain = false, bool checkCanUse = false, ShopItemUseInfo useInfo = null, long discountItemId = 0)
         {
             CShopItemCfgCfg cfgShopItem = CShopItemCfg.I(shopItemID);
             if (cfgShopItem == null)

@@ -702,7 +702,7 @@ namespace Logic
         private float GetBrowserProbability()
         {
             // 是否功能解锁
-            if (!GetMeta<FunctionUnlockMeta>().IsUnlock(GameCommon.Const.FunctionType.ShopCustomerNotShopping, isTipsMsg:false))
+            if (!GetMeta<FunctionUnlockMeta>().IsUnlock(GameCommon.Const.FunctionType.ShopCustomerNotShopping, tips:false))
                 return 0;
 
             int count = 0;

@@ -694,7 +694,7 @@ namespace Logic
             if (this.UnionID == msg.unionID)
             {
                 // isFirstClass is true when the lowest class config id in the reply is 1 or less.
-                UpdateUnionMembersInfo(msg.members, isFirstClass:msg.minClassCfgID<=1);
+                UpdateUnionMembersInfo(msg.members, containAll:msg.minClassCfgID<=1);
                 if (msg.memberSetting != null)
                 {
                     // A reply without a setting keeps the current member setting.
