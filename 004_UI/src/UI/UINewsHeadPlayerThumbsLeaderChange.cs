@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using Cysharp.Threading.Tasks;
 using GARBEZO.Localization;
+using System.Collections.Generic;
 
 namespace UI
 {
@@ -71,12 +72,12 @@ namespace UI
             // previous leader.
             mCts = new();
             var lagUserInfo =
-                await Logic.G.Player.GetMeta<Logic.PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, cts: mCts.Token);
+                await Logic.G.Player.GetMeta<Logic.PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, cancellationToken: mCts.Token);
             // If the previous leader is not found, an empty name is used instead of stopping, so
             // the headline still renders.
             var lagPlayerName = lagUserInfo == null ? "" : lagUserInfo.ShowRankName;
 
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onSuccess: (cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback: (cache) =>
             {
                 var rankName = cache.ShowRankName;
                 // lag_continue_days goes in as the raw string, without separators.

@@ -81,14 +81,14 @@ namespace UI
             // The token is renewed on every bind, and mCts cancels the pending lookup of the
             // killed player.
             mCts = new CancellationTokenSource();
-            var lagPlayerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, ct: mCts.Token);
+            var lagPlayerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(lagUserId, cancellationToken: mCts.Token);
             // If the killed player's cache entry is missing, the name is left empty and the
             // headline is still written.
             var lagPlayerName = lagPlayerCache == null ? "": lagPlayerCache.ShowRankName;
 
             // The avatar shows the killer. The killed player appears only as the second
             // placeholder, with the count unformatted as the third.
-            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, parse:(cache) =>
+            UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, onGetCacheCallback:(cache) =>
             {
                 var leaderName = cache.ShowRankName;
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>(){ leaderName, lagPlayerName, lagContinueDays});

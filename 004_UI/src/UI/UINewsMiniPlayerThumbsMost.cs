@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace UI
 {
 	[UINodeDescribe(null, "Assets/Res/UI/Prefab/News/UINewsMiniPlayerThumbsMost.prefab")]
@@ -50,7 +51,7 @@ namespace UI
 				mPlayerAvatar,
 				null,
 				null,
-				callback: (cache) =>
+				onGetCacheCallback: (cache) =>
 				{
 					string playerName = cache.ShowRankName;
 
