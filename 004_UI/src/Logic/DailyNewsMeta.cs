@@ -57,7 +57,7 @@ namespace Logic
             ShowUI(isAuto);
         }
 
-        public void ShowUI(bool isAuto, bool isShare = false,int selectIndex=0)
+        public void ShowUI(bool isAuto = false, bool isShare = false,int selectIndex=0)
         {
             // An empty digest does not use up the day's showing.
             if (DailyNewsInfoGroups.Count > 0)

@@ -105,7 +105,7 @@ namespace Logic
             }
         }
         
-        public ErrorCode ReqPullRankList(int rankType, long rankId, int begin, int end, int seasonNun, int reqServerID = 0)
+        public ErrorCode ReqPullRankList(int rankType, long rankId, int begin, int end, int seasonNun = 0, int reqServerID = 0)
         {
             if (!CRankCfg.ContainsKey(rankType))
             {
@@ -208,7 +208,7 @@ namespace Logic
             return ErrCodeCommon.ErrCodeSuccess;
         }
 
-        public ErrorCode ReqGetSelfRankSlot(int rankType, long rankId, int seasonNum, int reqServerID = 0)
+        public ErrorCode ReqGetSelfRankSlot(int rankType, long rankId, int seasonNum = 0, int reqServerID = 0)
         {
             if (!CRankCfg.ContainsKey(rankType))
             {

@@ -312,7 +312,7 @@ namespace Logic
         /// </summary>
         /// <param name="soldierType"></param>
         /// <param name="useGem"></param>
-        public ErrorCode TryFinishRecruitSoldier(int soldierType, bool useGem)
+        public ErrorCode TryFinishRecruitSoldier(int soldierType, bool useGem = false)
         {
             var recruitInfo = Data.recruitInfos.GetValueOrDefault(soldierType);
             if (recruitInfo == null)
