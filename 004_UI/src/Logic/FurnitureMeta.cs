@@ -4,6 +4,7 @@ using alteria;
 using GameCommon;
 using GameCommon.Const;
 using GameCommon.Numeric;
+using NumericType = GameCommon.Numeric.NumericType;
 using UnityEngine;
 using GameEvent;
 using UI;

@@ -7,6 +7,7 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Numeric;
+using NumericType = GameCommon.Numeric.NumericType;
 using GameEvent;
 using Red;
 using GARBEZO;

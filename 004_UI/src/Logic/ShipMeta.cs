@@ -8,6 +8,7 @@ using GameCommon.Cfg;
 using GameCommon.Const;
 using alteria;
 using GameCommon.Numeric;
+using NumericType = GameCommon.Numeric.NumericType;
 using GameCommon.Pool;
 using GameEvent;
 using Game.Extensions;

@@ -12,6 +12,7 @@ using Map;
 using UI;
 using System;
 using GameCommon.Numeric;
+using NumericType = GameCommon.Numeric.NumericType;
 using GameCommon.Pool;
 using static GameCommon.ErrCodeCommon;
 
