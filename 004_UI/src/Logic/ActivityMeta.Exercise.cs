@@ -6,6 +6,7 @@ using GameEvent;
 using GameCommon.Cfg;
 using GameCommon.Hero;
 using Red;
+using alteria;
 /*
  * 训练活动
  * Assets/Scripts/Entity/Player/Activity/ActivityMeta.Exercise.cs

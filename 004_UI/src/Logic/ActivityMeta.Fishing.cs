@@ -8,6 +8,7 @@ using Entity.Player;
 using System.Collections.Generic;
 using System.Linq;
 using Const = GameCommon.Const;
+using alteria;
 
 namespace Logic { 
 

@@ -6,6 +6,7 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
 using UI;
+using alteria;
 
 namespace Logic
 {

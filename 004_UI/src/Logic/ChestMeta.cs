@@ -104,7 +104,7 @@ namespace Logic
         private void OnOpenChestAck(OpenChestAck ack)
         {
             // The chest is marked opened and the event fired only after the server acknowledges.
-            Data.AddOpened(ack.chestID);
+            Data.AddOpened(ack.chestID, 1);
             EventMgr.I.FireEvent<int>(TEventType.OnOpenChest,ack.chestID);
         }
     }

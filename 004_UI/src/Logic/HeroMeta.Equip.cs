@@ -11,6 +11,7 @@ namespace Logic
     using GameEvent;
     using Red;
     using UI;
+    using GameCommon.Const;
 
     public sealed partial class HeroMeta
     {

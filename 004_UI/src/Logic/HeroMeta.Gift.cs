@@ -9,6 +9,7 @@ namespace Logic
     using Game.Extensions;
     using GameEvent;
     using Red;
+    using GameCommon.Const;
 
     public sealed partial class HeroMeta
     {

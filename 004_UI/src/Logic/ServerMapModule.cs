@@ -42,7 +42,7 @@ namespace Logic
             SetCameraEffectEnabled(false);
             WndMgr.Show<UIServerMapMain>(new UIServerMapMainData { scene = (LocalSceneHandle)ILocalSceneHolder.GetScene(this) })
                 .OnHiddenCallback += ExitServerMap;
-            EventMgr.I.RegisterEvent<long>(TEventType.OnSceneDestroyed, OnSceneDestroy, this);
+            EventMgr.I.RegisterEvent<long, alteria.SceneMode>(TEventType.OnSceneDestroyed, OnSceneDestroy, this);
         }
         
         public void ExitServerMap()
@@ -81,7 +81,7 @@ namespace Logic
             }
         }
 
-        private void OnSceneDestroy(long sceneID)
+        private void OnSceneDestroy(long sceneID, alteria.SceneMode sceneMode)
         {
             ExitServerMap();
         }

@@ -219,7 +219,7 @@ namespace Logic
         [MsgHandler(MsgScopeType.Player)]
         private void OnStartUnionPirateAck(alteria.StartUnionPirateAck ack)
         {
-            if ((ErrCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
+            if ((ErrorCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
             {
                 return;
             }
@@ -233,7 +233,7 @@ namespace Logic
         [MsgHandler(MsgScopeType.Player)]
         private void OnPullUnionPirateRewardsAck(alteria.PullUnionPirateRewardsAck ack)
         {
-            if ((ErrCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
+            if ((ErrorCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
             {
                 return;
             }
@@ -245,7 +245,7 @@ namespace Logic
         [MsgHandler(MsgScopeType.Player)]
         private void OnReceiveUnionPirateRewardAck(alteria.ReceiveUnionPirateRewardAck ack)
         {
-            if ((ErrCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
+            if ((ErrorCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
             {
                 return;
             }
@@ -262,7 +262,7 @@ namespace Logic
         [MsgHandler(MsgScopeType.Player)]
         private void OnReceiveUnionPirateAllRewardAck(alteria.ReceiveUnionPirateAllRewardAck ack)
         {
-            if ((ErrCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
+            if ((ErrorCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
             {
                 return;
             }
@@ -280,7 +280,7 @@ namespace Logic
         [MsgHandler(MsgScopeType.Player)]
         private void OnReceiveUnionPirateTaskRewardAck(alteria.ReceiveUnionPirateTaskRewardAck ack)
         {
-            if ((ErrCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
+            if ((ErrorCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
             {
                 return;
             }
@@ -297,7 +297,7 @@ namespace Logic
         [MsgHandler(MsgScopeType.Player)]
         private void OnReceiveUnionPirateTaskAllRewardAck(alteria.ReceiveUnionPirateTaskAllRewardAck ack)
         {
-            if ((ErrCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
+            if ((ErrorCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
             {
                 return;
             }
@@ -682,9 +682,9 @@ namespace Logic
         [MsgHandler(MsgScopeType.Player)]
         private void OnStartShipRecruitSoldierAck(alteria.StartShipRecruitSoldierAck ack)
         {
-            if ((ErrCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
+            if ((ErrorCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
             {
-                UIHelper.PopErrCodeTips((ErrCode)ack.errCode);
+                UIHelper.PopErrCodeTips((ErrorCode)ack.errCode);
                 return;
             }
         }
@@ -739,9 +739,9 @@ namespace Logic
         [MsgHandler(MsgScopeType.Player)]
         private void OnCancelShipRecruitSoldierAck(alteria.CancelShipRecruitSoldierAck ack)
         {
-            if ((ErrCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
+            if ((ErrorCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
             {
-                 UIHelper.PopErrCodeTips((ErrCode)ack.errCode);
+                 UIHelper.PopErrCodeTips((ErrorCode)ack.errCode);
                 return;
             }
         }
@@ -865,7 +865,7 @@ namespace Logic
         [MsgHandler(MsgScopeType.Player)]
         private void OnUseUnionSkillAck(alteria.UseUnionSkillAck ack)
         {
-            if ((ErrCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
+            if ((ErrorCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
             {
                 return;
             }
