@@ -98,7 +98,7 @@ namespace Logic
         {
             // Buying fewer than one task is never valid, so the lower bound is fixed at one.
             minNum = 1;
-            (int canFetchNum, _) = IntelligenceUtils.CalcStoreTaskInfo(Data.level, Data.storeTaskNum, Data.lastCalcStoreTaskNumTime, Data.remainingStoreTaskNumTime);
+            (int canFetchNum, _, _) = IntelligenceUtils.CalcStoreTaskInfo(Data.level, Data.storeTaskNum, Data.lastCalcStoreTaskNumTime, Data.remainingStoreTaskNumTime);
             // 情报任务数量每天固定，因此最大购买的数量需要保证购买数量后总数不超过上限
             maxNum = Math.Min(CConstCfg.Instance.IntelligenceTaskNumBuyMax, int.MaxValue - canFetchNum);
         }

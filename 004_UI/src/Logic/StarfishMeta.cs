@@ -14,7 +14,7 @@ namespace Logic
     [Name("starfish")]
     public class StarfishMeta : PlayerMetaBase<StarfishData>
     {
-        public StarfishMeta(ClientPlayer player) : base(player)
+        public StarfishMeta()
         {
         }
 
