@@ -8,6 +8,10 @@ namespace Logic
     using GameCommon.Pool;
     using System.Collections.Generic;
     using System.Linq;
+    using GameEvent;
+    using Red;
+    using UI;
+    using GameCommon.Const;
 
     public sealed partial class HeroMeta
     {
