@@ -202,7 +202,7 @@ namespace UI
 
             public void BindData(long activityID, int subActivityID)
             {
-                mGo.AddRedPoint(RedPointType.Activity, activityID, subActivityID, RedPointMode.Point);
+                mGo.AddRedPoint(RedPointType.Activity, activityID, subActivityID, redPointMode: RedPointMode.Point);
 
                 mActivityID = activityID;
                 mSubActivityID = subActivityID;
@@ -386,8 +386,8 @@ namespace UI
             RefreshView();
 
             //红点处理
-            mBtnBtnCraft.AddRedPoint(RedPointType.ActivityCrafting, mActivityId, RedPointMode.Point);
-            mBtnOpenAll.AddRedPoint(RedPointType.ActivityCrafting, mActivityId, RedPointMode.Point);
+            mBtnBtnCraft.AddRedPoint(RedPointType.ActivityCrafting, mActivityId, redPointMode: RedPointMode.Point);
+            mBtnOpenAll.AddRedPoint(RedPointType.ActivityCrafting, mActivityId, redPointMode: RedPointMode.Point);
 
         }
        

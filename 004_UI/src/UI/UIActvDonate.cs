@@ -203,8 +203,8 @@ namespace UI
             RefreshView();
             
             // 红点
-            RedPointComponentHelper.AddRedPoint(mBtnBtnTask, Red.RedPointType.ActivityProgress, mActivityId, Red.RedPointMode.Point);
-            RedPointComponentHelper.AddRedPoint(mBtnBtnRequest, Red.RedPointType.ActivityDonateRequest, mActivityId, Red.RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnBtnTask, Red.RedPointType.ActivityProgress, mActivityId, redPointMode: Red.RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnBtnRequest, Red.RedPointType.ActivityDonateRequest, mActivityId, redPointMode: Red.RedPointMode.Point);
         }
 
         protected override void OnHidden()
@@ -464,7 +464,7 @@ namespace UI
 		            G.Player.GetMeta<NumericMeta>().NumericData.ActvDonateScoreAdd, actvMeta.GetContentId(mActivityId));
 	            // The red point is keyed by both the activity and the donate item id, so each cell
 	            // tracks its own state.
-	            RedPointComponentHelper.AddRedPoint(mGo, Red.RedPointType.ActivityDonateNeedDay, mActivityId, mDonateItemCfgId, Red.RedPointMode.Point);
+	            RedPointComponentHelper.AddRedPoint(mGo, Red.RedPointType.ActivityDonateNeedDay, mActivityId, mDonateItemCfgId, redPointMode: Red.RedPointMode.Point);
 
 	            GARBEZOScoreTextTxt.text = LocalizationMgr.Format("Text_worker_attribute_info", UIHelper.ThreeDigitsCommaSeparated(scoreNum));
 	            GoTab.SetActive(needShowImg);

@@ -89,7 +89,7 @@ namespace UI
         {
             mUIBtnGift.ShowGift(mActivityId);
             mUIBtnProperty.ShowProperty(mActivityId, ArrowDir.Left);
-            mBtnTask.AddRedPoint(Red.RedPointType.ActivityKvkMonumentTask, mActivityId, Red.RedPointMode.Point);
+            mBtnTask.AddRedPoint(Red.RedPointType.ActivityKvkMonumentTask, mActivityId, redPointMode: Red.RedPointMode.Point);
             UIHelper.SetActivityBaseInfo(mActivityId, mTextTitle, mTextDesc, mTextTime, mImageBG, mBtnInfo, null, mGoTime, null, null, null, null, null);
             // 显示奖励
 

@@ -224,7 +224,7 @@ namespace UI
         private void RefreshView()
         {
             mUIBtnProperty.ShowProperty(mActivityId, ArrowDir.Auto);
-            mBtnWheel.AddRedPoint(Red.RedPointType.ActivityGvGLottery, mActivityId, Red.RedPointMode.Point);
+            mBtnWheel.AddRedPoint(Red.RedPointType.ActivityGvGLottery, mActivityId, redPointMode: Red.RedPointMode.Point);
             // Fills the shared header: title, description, activity time, background, rules button
             // and shop button.
             UIHelper.SetActivityBaseInfo(mActivityId, mTextTitle, mTextDesc, mTextTime, mImageBg, mBtnRuleInfo, null, mGoTime,null,null,null, mBtnShop);
@@ -438,7 +438,7 @@ namespace UI
                     mTextBtnSignTitle.text = gvgData.hasSign ? "Text_GvG_LookTroop" : "Text_GvG_BtnSign";
                     mTextTimeSignupTitle.text = gvgData.hasSign ? "Text_GvG_Signed" : "Text_GvG_SignTime";
                     // The sign-up button red point is keyed by this activity id.
-                    mBtnSignupSign.AddRedPoint(Red.RedPointType.ActivityGvGSign,mActivityId, Red.RedPointMode.Point);
+                    mBtnSignupSign.AddRedPoint(Red.RedPointType.ActivityGvGSign,mActivityId, redPointMode: Red.RedPointMode.Point);
                     break;
                 case alteria.GvGStates.Prepare:
                     mBtnSchedule.SetActive(true);

@@ -301,8 +301,8 @@ public class UIActvGuildLuckyWheel : UIBase<UIActivityData>
 
     void RefreshButtonRedPoint()
     {
-        RedPointComponentHelper.AddRedPoint(mBtnGem.GameObject, RedPointType.ActivityGvGLotteryTicket, mActivityId, RedPointMode.Point);
-        RedPointComponentHelper.AddRedPoint(mBtnTenGem.GameObject, RedPointType.ActivityGvGLotteryTicketMulti, mActivityId, RedPointMode.Point);
+        RedPointComponentHelper.AddRedPoint(mBtnGem.GameObject, RedPointType.ActivityGvGLotteryTicket, mActivityId, redPointMode: RedPointMode.Point);
+        RedPointComponentHelper.AddRedPoint(mBtnTenGem.GameObject, RedPointType.ActivityGvGLotteryTicketMulti, mActivityId, redPointMode: RedPointMode.Point);
     }
 
     void RefreshTurntableReward()

@@ -56,7 +56,7 @@ namespace UI
             var cfg = CActvOnline.I(mActivityCfgId);
             mRankType = cfg.RankID;
 
-            mGoBtnReward.AddRedPoint(RedPointType.ActivityProgress, mActivityId, RedPointMode.Point);
+            mGoBtnReward.AddRedPoint(RedPointType.ActivityProgress, mActivityId, redPointMode: RedPointMode.Point);
             ReqGetTop1Score();
             RefreshView();
         }

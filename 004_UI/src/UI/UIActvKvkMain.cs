@@ -122,8 +122,8 @@ namespace UI
 
             var serverList = G.Player.GetMeta<ActivityMeta>().GetKvkMatchServers(mActivityId);
 
-            RedPointComponentHelper.AddRedPoint(mBtnBtnTask, RedPointType.ActivitySubItem, mActivityId, RedPointMode.Point);
-            RedPointComponentHelper.AddRedPoint(mBtnGuide, RedPointType.ActivityGuideReward, mActivityId, RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnBtnTask, RedPointType.ActivitySubItem, mActivityId, redPointMode: RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnGuide, RedPointType.ActivityGuideReward, mActivityId, redPointMode: RedPointMode.Point);
             // 匹配的服务器
             if (serverList.Count>0)
             {

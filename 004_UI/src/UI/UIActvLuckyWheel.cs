@@ -331,7 +331,7 @@ namespace UI
             RefreshView();
             ShowNextRefreshTime();
             mGoRed.AddRedPoint(RedPointType.ActivityLuckyWheelFreeCount, mActivityId);
-            mBtnOtherReward.gameObject.AddRedPoint(RedPointType.ActivityLuckyWheel, mActivityId, RedPointMode.Count);
+            mBtnOtherReward.gameObject.AddRedPoint(RedPointType.ActivityLuckyWheel, mActivityId, redPointMode: RedPointMode.Count);
             mGoUIBtnGem100.AddRedPoint(RedPointType.ActivityLuckyWheelTurnCount, mActivityId, 100);
             RefreshTurntableReward();
             // The pointer starts at zero degrees with the buttons visible, whatever state the last

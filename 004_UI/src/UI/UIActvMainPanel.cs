@@ -492,7 +492,7 @@ namespace UI
             UIHelper.SetImageWithDisplayKey(mImageBgOn, forbidStrConfig);
             UIHelper.SetImageWithDisplayKey(mImageBgOff, selectStrConfig);
             // The red dot is keyed by activity ID, so the calendar tab uses -1.
-            mGo.AddRedPoint(RedPointType.Activity, activityId,RedPointMode.Point);
+            mGo.AddRedPoint(RedPointType.Activity, activityId, redPointMode: RedPointMode.Point);
         }
 
         //Node [Panel/TitleList/View/TabItem] Generating Code

@@ -552,7 +552,7 @@ namespace UI
             // Adds a red point on each bind; the tab follows red point state for this activity and
             // stage.
             RedPointComponentHelper.AddRedPoint(mGo, RedPointType.ActivityRomance,
-                activityId, stage, RedPointMode.Point);
+                activityId, stage, redPointMode: RedPointMode.Point);
         }
 
         #region 生成代码

@@ -56,7 +56,7 @@ namespace UI
                 ItemUnitViewUIItemTemplate.Refresh(subActivityData.Rewards.First());
                 // The red point is keyed by activity and sub-activity, so each milestone shows its
                 // own claim state.
-                mGoRed.AddRedPoint(Red.RedPointType.Activity, subActivityData.ActivityId, subActivityData.SubActivityId, Red.RedPointMode.Point);
+                mGoRed.AddRedPoint(Red.RedPointType.Activity, subActivityData.ActivityId, subActivityData.SubActivityId, redPointMode: Red.RedPointMode.Point);
             }
 
             /// <summary>

@@ -67,7 +67,7 @@ namespace UI
 
             // The red point must be added after OnAutoLoad has bound mBtnBtnTask, which OnLoad
             // guarantees.
-            RedPointComponentHelper.AddRedPoint(mBtnBtnTask, RedPointType.Activity, mActivityId, RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnBtnTask, RedPointType.Activity, mActivityId, redPointMode: RedPointMode.Point);
 
             mUIBtnGift.ShowGift(mActivityId);
             mUIBtnProperty.ShowProperty(mActivityId, ArrowDir.Left);

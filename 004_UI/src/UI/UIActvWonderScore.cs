@@ -170,7 +170,7 @@ namespace UI
                                         null, mGoTime, null, null, mGoDailyGift);
 
             mBtnBtnRank.SetActive(mRank > 0);
-            RedPointComponentHelper.AddRedPoint(mBtnReward, RedPointType.Activity, mActivityId, RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnReward, RedPointType.Activity, mActivityId, redPointMode: RedPointMode.Point);
 
 
             CheckUnionInfo();

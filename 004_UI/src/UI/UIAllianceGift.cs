@@ -245,7 +245,7 @@ namespace UI
             this.RefreshGiftUI(false);
             
             // 奖励宝箱红点
-            RedPointComponentHelper.AddRedPoint(this.mBtnBox, Red.RedPointType.UnionGiftChest, Red.RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(this.mBtnBox, Red.RedPointType.UnionGiftChest, redPointMode: Red.RedPointMode.Point);
         }
 
         void InitTagBarFunc(int index, GameObject obj)
@@ -254,13 +254,13 @@ namespace UI
             {
                 GameObject goRed = obj.FindByFullPath("Red");
                 if (goRed == null) return;
-                RedPointComponentHelper.AddRedPoint(goRed, Red.RedPointType.UnionGift,  alteria.UnionGiftType.Rally, Red.RedPointMode.Count);
+                RedPointComponentHelper.AddRedPoint(goRed, Red.RedPointType.UnionGift,  alteria.UnionGiftType.Rally, redPointMode: Red.RedPointMode.Count);
             }
             else if (index == 1)
             {
                 GameObject goRed = obj.FindByFullPath("Red");
                 if (goRed == null) return;
-                RedPointComponentHelper.AddRedPoint(goRed, Red.RedPointType.UnionGift,  alteria.UnionGiftType.Buy, Red.RedPointMode.Count);
+                RedPointComponentHelper.AddRedPoint(goRed, Red.RedPointType.UnionGift,  alteria.UnionGiftType.Buy, redPointMode: Red.RedPointMode.Count);
             }
         }
 

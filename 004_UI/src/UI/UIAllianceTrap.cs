@@ -106,7 +106,7 @@ namespace UI
 
         private void RefreshView()
         {
-            mGoTabReward.AddRedPoint(RedPointType.UnionTrapReward, RedPointMode.Point);
+            mGoTabReward.AddRedPoint(RedPointType.UnionTrapReward, redPointMode: RedPointMode.Point);
             // Switching the tab group raises OnTabClick, which shows the matching page and hides
             // the others.
             mTabGroup.SwitchTab((int)mCurTabType);

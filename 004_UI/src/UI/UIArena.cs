@@ -151,7 +151,7 @@ namespace UI
         protected override void OnShown()
         {
             base.OnShown();
-            RedPointComponentHelper.AddRedPoint(mGoUIBtnChallenge, Red.RedPointType.ArenaChallenge, Red.RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mGoUIBtnChallenge, Red.RedPointType.ArenaChallenge, redPointMode: Red.RedPointMode.Point);
             RefreshUI();
         }
 

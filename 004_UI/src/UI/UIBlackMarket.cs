@@ -92,7 +92,7 @@ namespace UI
         {
             base.OnShown();
 
-            RedPointComponentHelper.AddRedPoint(mBtnTask, Red.RedPointType.BlackMarketTaskReward, Red.RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mBtnTask, Red.RedPointType.BlackMarketTaskReward, redPointMode: Red.RedPointMode.Point);
 
             // Marks the weekly task red point as read before the view is built, so the task button
             // reflects the cleared state.

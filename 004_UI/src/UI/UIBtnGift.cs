@@ -65,7 +65,7 @@ namespace UI
             // Hidden first, so every early return leaves the button hidden.
             mGo.SetActive(false);
             // The red point is attached on every refresh.
-            RedPointComponentHelper.AddRedPoint(mGo, Red.RedPointType.ChainPack, mActivityID, Red.RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(mGo, Red.RedPointType.ChainPack, mActivityID, redPointMode: Red.RedPointMode.Point);
             var activityMeta = Logic.G.Player.GetMeta<Logic.ActivityMeta>();
             var cfg = GameCommon.Cfg.CActvOnline.I(activityMeta.GetActivityCfgID(mActivityID));
             if (cfg == null)

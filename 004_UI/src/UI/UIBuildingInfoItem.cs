@@ -170,11 +170,11 @@ namespace UI {
             // A finished upgrade that has not been collected (progress at 1 or more) takes the
             // plain dot ahead of every other red-dot mode.
             if (upgradingEC && upgradingProgress >= 1) {
-                RedPointComponentHelper.AddRedPoint(mGo, Red.RedPointType.Building, mBuildingID, Red.RedPointMode.Point);
+                RedPointComponentHelper.AddRedPoint(mGo, Red.RedPointType.Building, mBuildingID, redPointMode: Red.RedPointMode.Point);
             }
             // 1. 新解锁红点
             else if (mgr.IsBuildingUnlockable(mBuildingID)) {
-                RedPointComponentHelper.AddRedPoint(mGo, Red.RedPointType.Building, mBuildingID, Red.RedPointMode.Point);
+                RedPointComponentHelper.AddRedPoint(mGo, Red.RedPointType.Building, mBuildingID, redPointMode: Red.RedPointMode.Point);
             } else {
                 // 4. 金砖折扣升级
                 // 2. 资源不足升级

@@ -348,7 +348,7 @@ namespace UI
 			
 			RedPointComponentHelper.AddRedPoint(mBtnReward, RedPointType.ActivityProgress, mActivityId);
 			mBtnRank.SetActive(mRank>0);
-			RedPointComponentHelper.AddRedPoint(mGoBox, RedPointType.ActivityBountyUnionReward, mActivityId, RedPointMode.Count);
+			RedPointComponentHelper.AddRedPoint(mGoBox, RedPointType.ActivityBountyUnionReward, mActivityId, redPointMode: RedPointMode.Count);
 			
 			// Without an alliance the task list, score bar and current task stay hidden, and no
 			// union data is requested, so nothing else refreshes the view.

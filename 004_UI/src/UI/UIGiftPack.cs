@@ -106,7 +106,7 @@ namespace UI
             // event.
             if (mUIData.ActivityData?.CfgId == cfgID && mUIData.ItemType == LeftPartItemType.GroupActivityItem)
             {
-                mGo.AddRedPoint(RedPointType.GroupActivity, cfgID, RedPointMode.Point);
+                mGo.AddRedPoint(RedPointType.GroupActivity, cfgID, redPointMode: RedPointMode.Point);
             }
         }
 
@@ -163,7 +163,7 @@ namespace UI
                         }
                         if (giftInfo != null)
                         {
-                            mGo.AddRedPoint(RedPointType.Pack, giftInfo.ID, RedPointMode.Point);
+                            mGo.AddRedPoint(RedPointType.Pack, giftInfo.ID, redPointMode: RedPointMode.Point);
                         }
                     }
                     break;
@@ -183,7 +183,7 @@ namespace UI
                             UIHelper.StartTiming(mGARBEZOTextTime, mUIData.ActivityData.MainShowEndTime, onTimeEnd: OnTimeEnd);
                         }
 
-                        mGo.AddRedPoint(RedPointType.Activity, mUIData.ActivityData.ActivityId, RedPointMode.Point);
+                        mGo.AddRedPoint(RedPointType.Activity, mUIData.ActivityData.ActivityId, redPointMode: RedPointMode.Point);
                     }
                     break;
                 case LeftPartItemType.BlackMarketItem:
@@ -248,7 +248,7 @@ namespace UI
                             mTextName.text = configData.Name;
                         }
 
-                        mGo.AddRedPoint(RedPointType.ChainPack, activityID, RedPointMode.Point);
+                        mGo.AddRedPoint(RedPointType.ChainPack, activityID, redPointMode: RedPointMode.Point);
                     }
                     break;
                 case LeftPartItemType.GroupActivityItem:
@@ -269,7 +269,7 @@ namespace UI
                             UIHelper.StartTiming(mGARBEZOTextTime, groupActivityEndTime, onTimeEnd: OnTimeEnd);
                         }
 
-                        mGo.AddRedPoint(RedPointType.GroupActivity, mUIData.ActivityData.CfgId, RedPointMode.Point);
+                        mGo.AddRedPoint(RedPointType.GroupActivity, mUIData.ActivityData.CfgId, redPointMode: RedPointMode.Point);
                     }
                     break;
                 case LeftPartItemType.PageGiftItem:
@@ -305,7 +305,7 @@ namespace UI
                 default:
                     // An unknown type hides the entry and clears its red dot.
                     mGoRoot.SetActive(false);
-                    mGo.AddRedPoint(RedPointType.None, RedPointMode.Point);
+                    mGo.AddRedPoint(RedPointType.None, redPointMode: RedPointMode.Point);
                     break;
             }
         }

@@ -370,10 +370,10 @@ namespace UI
 
             if (showRed)
             {
-                mGoRedHeroUpgrade.AddRedPoint(RedPointType.HeroUpgrade, heroData?.cfgID ?? 0, RedPointMode.GreenArrow);
-                mGoRedFusion.AddRedPoint(RedPointType.HeroFusion, heroCfgID, RedPointMode.Point);
+                mGoRedHeroUpgrade.AddRedPoint(RedPointType.HeroUpgrade, heroData?.cfgID ?? 0, redPointMode: RedPointMode.GreenArrow);
+                mGoRedFusion.AddRedPoint(RedPointType.HeroFusion, heroCfgID, redPointMode: RedPointMode.Point);
                 mGoRedGift.AddRedPoint(RedPointType.HeroGift, heroCfgID, RedPointMode.Gift, true);
-                mGoRedEquipUpgrade.AddRedPoint(RedPointType.HeroEquip, heroCfgID, RedPointMode.Point);
+                mGoRedEquipUpgrade.AddRedPoint(RedPointType.HeroEquip, heroCfgID, redPointMode: RedPointMode.Point);
             }
         }
 

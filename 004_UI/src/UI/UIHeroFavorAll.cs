@@ -106,22 +106,22 @@ namespace UI
 			GameObject point = mRedPoints[0].FindByFullPath("Normal");
 			if (point != null)
 			{
-				RedPointComponentHelper.AddRedPoint(point, Red.RedPointType.HeroGiftTotalFavor, Red.RedPointMode.Point);
+				RedPointComponentHelper.AddRedPoint(point, Red.RedPointType.HeroGiftTotalFavor, redPointMode: Red.RedPointMode.Point);
 			}
 			GameObject pointSel = mRedPoints[0].FindByFullPath("Select");
 			if (pointSel != null)
 			{
-				RedPointComponentHelper.AddRedPoint(pointSel, Red.RedPointType.HeroGiftTotalFavor, Red.RedPointMode.Point);
+				RedPointComponentHelper.AddRedPoint(pointSel, Red.RedPointType.HeroGiftTotalFavor, redPointMode: Red.RedPointMode.Point);
 			}
 			GameObject point1 = mRedPoints[1].FindByFullPath("Normal");
 			if (point1 != null)
 			{
-				RedPointComponentHelper.AddRedPoint(point1, Red.RedPointType.HeroStory, Data.HeroCfgID, Red.RedPointMode.Point);
+				RedPointComponentHelper.AddRedPoint(point1, Red.RedPointType.HeroStory, Data.HeroCfgID, redPointMode: Red.RedPointMode.Point);
 			}
 			GameObject pointSel1 = mRedPoints[1].FindByFullPath("Select");
 			if (pointSel1 != null)
 			{
-				RedPointComponentHelper.AddRedPoint(pointSel1, Red.RedPointType.HeroStory, Data.HeroCfgID, Red.RedPointMode.Point);
+				RedPointComponentHelper.AddRedPoint(pointSel1, Red.RedPointType.HeroStory, Data.HeroCfgID, redPointMode: Red.RedPointMode.Point);
 			}
 			// The second argument forces the switch; ChangeView is then called with ignoreCheck so
 			// the view refreshes even though mView is already 0.

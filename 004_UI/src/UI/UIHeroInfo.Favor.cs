@@ -275,7 +275,7 @@ namespace UI
 
             if (!mIsShare)
             {
-                mBtnFavorAll.AddRedPoint(RedPointType.HeroGiftTotalFavorAndStory, mViewHeroCfgID, RedPointMode.Point);
+                mBtnFavorAll.AddRedPoint(RedPointType.HeroGiftTotalFavorAndStory, mViewHeroCfgID, redPointMode: RedPointMode.Point);
             }
 
             // At or above the highest favor level, the bar shows full with the Max text. Otherwise
@@ -352,7 +352,7 @@ namespace UI
 
             if (!mIsShare)
             {
-                mBtnGive.AddRedPoint(RedPointType.HeroGiftGive, mViewHeroCfgID, RedPointMode.Count);
+                mBtnGive.AddRedPoint(RedPointType.HeroGiftGive, mViewHeroCfgID, redPointMode: RedPointMode.Count);
             }
         }
 

@@ -234,7 +234,7 @@ namespace UI
 
                 // The skill red point is keyed by the hero instance ID cast to int. The other tabs
                 // key theirs by cfg ID.
-                mBtnSkillUpgrade.AddRedPoint(RedPointType.HeroSkill, (int)mViewHeroID, RedPointMode.Point);
+                mBtnSkillUpgrade.AddRedPoint(RedPointType.HeroSkill, (int)mViewHeroID, redPointMode: RedPointMode.Point);
             }
 
             if (cHeroSkillCfg == null)

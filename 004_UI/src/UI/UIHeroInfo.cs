@@ -745,26 +745,26 @@ namespace UI
             int cfgID = data?.cfgID ?? mViewHeroCfgID;
             if (!mIsShare)
             {
-                mGoTabLevel.AddRedPoint(RedPointType.HeroUpgrade, mViewHeroCfgID, RedPointMode.Point);
-                mGoTabStar.AddRedPoint(RedPointType.HeroStar, mViewHeroCfgID, RedPointMode.Point);
-                mGoTabSkill.AddRedPoint(RedPointType.HeroSkill, mViewHeroCfgID, RedPointMode.Point);
-                mGoTabFavor.AddRedPoint(RedPointType.HeroGift, mViewHeroCfgID, RedPointMode.Point);
-                mGoHeroEquipRed.AddRedPoint(RedPointType.HeroEquipPart, mViewHeroCfgID, RedPointMode.Point);
-                mBtnHeroTalentTrail.AddRedPoint(RedPointType.HeroTalentTrail, mViewHeroCfgID, RedPointMode.Point);
+                mGoTabLevel.AddRedPoint(RedPointType.HeroUpgrade, mViewHeroCfgID, redPointMode: RedPointMode.Point);
+                mGoTabStar.AddRedPoint(RedPointType.HeroStar, mViewHeroCfgID, redPointMode: RedPointMode.Point);
+                mGoTabSkill.AddRedPoint(RedPointType.HeroSkill, mViewHeroCfgID, redPointMode: RedPointMode.Point);
+                mGoTabFavor.AddRedPoint(RedPointType.HeroGift, mViewHeroCfgID, redPointMode: RedPointMode.Point);
+                mGoHeroEquipRed.AddRedPoint(RedPointType.HeroEquipPart, mViewHeroCfgID, redPointMode: RedPointMode.Point);
+                mBtnHeroTalentTrail.AddRedPoint(RedPointType.HeroTalentTrail, mViewHeroCfgID, redPointMode: RedPointMode.Point);
                 if (G.Player.GetMeta<HeroStickerMeta>().CheckShowHeroSticker(mViewHeroCfgID))
                 {
-                    mBtnBtnSticker.AddRedPoint(RedPointType.HeroStickerHeroUnlock, mViewHeroCfgID, RedPointMode.Point);
+                    mBtnBtnSticker.AddRedPoint(RedPointType.HeroStickerHeroUnlock, mViewHeroCfgID, redPointMode: RedPointMode.Point);
                 }
             }
             else
             {
-                mGoTabLevel.AddRedPoint(RedPointType.None, RedPointMode.Point);
-                mGoTabStar.AddRedPoint(RedPointType.None, RedPointMode.Point);
-                mGoTabSkill.AddRedPoint(RedPointType.None, RedPointMode.Point);
-                mGoTabFavor.AddRedPoint(RedPointType.None, RedPointMode.Point);
-                mGoHeroEquipRed.AddRedPoint(RedPointType.None, RedPointMode.Point);
-                mBtnBtnSticker.AddRedPoint(RedPointType.None, RedPointMode.Point);
-                mBtnHeroTalentTrail.AddRedPoint(RedPointType.None, RedPointMode.Point);
+                mGoTabLevel.AddRedPoint(RedPointType.None, redPointMode: RedPointMode.Point);
+                mGoTabStar.AddRedPoint(RedPointType.None, redPointMode: RedPointMode.Point);
+                mGoTabSkill.AddRedPoint(RedPointType.None, redPointMode: RedPointMode.Point);
+                mGoTabFavor.AddRedPoint(RedPointType.None, redPointMode: RedPointMode.Point);
+                mGoHeroEquipRed.AddRedPoint(RedPointType.None, redPointMode: RedPointMode.Point);
+                mBtnBtnSticker.AddRedPoint(RedPointType.None, redPointMode: RedPointMode.Point);
+                mBtnHeroTalentTrail.AddRedPoint(RedPointType.None, redPointMode: RedPointMode.Point);
 
             }
             CHeroCfg cHeroCfg = CHero.I(cfgID);
@@ -1167,8 +1167,8 @@ namespace UI
 
             if (!mIsShare)
             {
-                mBtnUpgrade.AddRedPoint(RedPointType.HeroUpgrade, mViewHeroCfgID, RedPointMode.Point);
-                mBtnBreak.AddRedPoint(RedPointType.HeroUpgrade, mViewHeroCfgID, RedPointMode.Point);
+                mBtnUpgrade.AddRedPoint(RedPointType.HeroUpgrade, mViewHeroCfgID, redPointMode: RedPointMode.Point);
+                mBtnBreak.AddRedPoint(RedPointType.HeroUpgrade, mViewHeroCfgID, redPointMode: RedPointMode.Point);
             }
         }
 
@@ -1209,7 +1209,7 @@ namespace UI
 
             if (!mIsShare)
             {
-                mBtnUpStar.AddRedPoint(RedPointType.HeroStar, mViewHeroCfgID, RedPointMode.Point);
+                mBtnUpStar.AddRedPoint(RedPointType.HeroStar, mViewHeroCfgID, redPointMode: RedPointMode.Point);
             }
 
             if (!haveHero)

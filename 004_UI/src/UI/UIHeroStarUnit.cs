@@ -133,7 +133,7 @@ namespace UI
                 {
                     upgradeRedType = RedPointType.HeroStar;
                 }
-                RedPointComponentHelper.AddRedPoint(model.GameObject, upgradeRedType, mHeroCfgID, RedPointMode.Star);
+                RedPointComponentHelper.AddRedPoint(model.GameObject, upgradeRedType, mHeroCfgID, redPointMode: RedPointMode.Star);
             }
         }
     }
