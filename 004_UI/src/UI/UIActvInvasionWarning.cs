@@ -1,4 +1,5 @@
 using GameCommon;
+using Activity = GameCommon.Activity;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using GARBEZO.UI;

@@ -3,6 +3,7 @@ namespace UI
     using System;
     using System.Collections.Generic;
     using GameCommon;
+    using Utils;
     using GameCommon.Cfg;
     using GameEvent;
     using Logic;

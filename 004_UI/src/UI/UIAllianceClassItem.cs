@@ -3,6 +3,7 @@ using System.Linq;
 using alteria;
 using DG.Tweening;
 using GameCommon;
+using Const = GameCommon.Const;
 using GameEvent;
 using Logic;
 using GARBEZO;

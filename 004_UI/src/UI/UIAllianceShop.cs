@@ -10,6 +10,7 @@ namespace UI
   using GARBEZO;
   using GARBEZO.UI;
   using GameCommon;
+  using Utils;
   using GameCommon.Cfg;
   using GameEvent;
   using UnityEngine.Rendering;

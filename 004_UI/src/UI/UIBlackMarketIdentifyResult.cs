@@ -1,6 +1,7 @@
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using GameCommon;
+using Const = GameCommon.Const;
 using GameEvent;
 using Logic;
 using System.Collections.Generic;

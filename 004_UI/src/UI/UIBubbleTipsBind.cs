@@ -3,6 +3,7 @@ using GARBEZO.Localization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
+using Logic;
 
 namespace UI
 {

@@ -2,6 +2,7 @@ using System;
 using Logic;
 using Cysharp.Threading.Tasks;
 using GameCommon;
+using ECode = GameCommon.ErrorCode;
 using GameCommon.Cfg;
 using GARBEZO;
 using GARBEZO.UI;

@@ -1,5 +1,6 @@
 using Cysharp.Threading.Tasks;
 using GameCommon;
+using Localization = GARBEZO.Localization;
 using GameCommon.Cfg;
 using GameEvent;
 using GARBEZO;

@@ -4,6 +4,7 @@ using DG.Tweening;
 using GameEvent;
 using GARBEZO;
 using UnityEngine;
+using Localization = GARBEZO.Localization;
 
 namespace UI
 {

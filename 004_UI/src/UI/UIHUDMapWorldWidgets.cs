@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI.Extensions;
 using GameCommon;
+using Logic;
 using GARBEZO.UI;
 using GARBEZO;
 
