@@ -579,13 +579,13 @@ namespace UI
         protected override void RegisterEvent()
         {
             base.RegisterEvent();
-            EventMgr.I.RegisterEvent<long>(TEventType.OnDisbandRally, OnDisbandRally);
-            EventMgr.I.RegisterEvent<long, long>(TEventType.OnRallyKickOut, OnRallyKickOut);
-            EventMgr.I.RegisterEvent<long>(TEventType.OnRallyQuit, OnRallyQuit);
-            EventMgr.I.RegisterEvent(TEventType.OnRefreshUnionRally, OnRefreshUnionRally);
-            EventMgr.I.RegisterEvent<GetUnionWarAck>(TEventType.OnGetUnionWar, OnGetUnionWar);
-            EventMgr.I.RegisterEvent<long, long, int, long>(TEventType.OnScoutSuccess, OnScoutSuccess);
-            EventMgr.I.RegisterEvent<PullDefendTroopsAck>(TEventType.OnPullDefendTroopsAck, OnPullDefendTroopsAck);
+            EventMgr.I.RegisterEvent<long>(TEventType.OnDisbandRally, OnDisbandRally, this);
+            EventMgr.I.RegisterEvent<long, long>(TEventType.OnRallyKickOut, OnRallyKickOut, this);
+            EventMgr.I.RegisterEvent<long>(TEventType.OnRallyQuit, OnRallyQuit, this);
+            EventMgr.I.RegisterEvent(TEventType.OnRefreshUnionRally, OnRefreshUnionRally, this);
+            EventMgr.I.RegisterEvent<GetUnionWarAck>(TEventType.OnGetUnionWar, OnGetUnionWar, this);
+            EventMgr.I.RegisterEvent<long, long, int, long>(TEventType.OnScoutSuccess, OnScoutSuccess, this);
+            EventMgr.I.RegisterEvent<PullDefendTroopsAck>(TEventType.OnPullDefendTroopsAck, OnPullDefendTroopsAck, this);
         }
         
         protected override void UnregisterEvent()

@@ -104,7 +104,7 @@ namespace UI
         protected override void RegisterEvent()
         {
             base.RegisterEvent();
-            EventMgr.I.RegisterEvent<long, bool>(TEventType.RallyUpdateReadyFinishInfoReceipt, OnRallyUpdateReadyFinishInfoReceipt);
+            EventMgr.I.RegisterEvent<long, bool>(TEventType.RallyUpdateReadyFinishInfoReceipt, OnRallyUpdateReadyFinishInfoReceipt, this);
         }
         
         protected override void UnregisterEvent()
