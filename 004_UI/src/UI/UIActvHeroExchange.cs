@@ -249,7 +249,7 @@ namespace UI
                 mGoTime, null, mEffectDisplayRole, null, null);
 
             // Marks the pack button with a point-style red dot tied to this activity.
-            mBtnPack.AddRedPoint(RedPointType.Activity, mActivityId, mode: RedPointMode.Point);
+            mBtnPack.AddRedPoint(RedPointType.Activity, mActivityId, redPointMode: RedPointMode.Point);
         }
 
         private void RefreshContent()
