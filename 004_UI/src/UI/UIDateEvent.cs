@@ -409,7 +409,7 @@ namespace UI
 
         void RefreshMemory()
         {
-            D v = D.I;
+            D.Logger v = D.I;
             v?.InfoFormat("RefreshMemory, activityID: {0}, memoryID: {1}", mCurActivityID,
                           mCurMemoryID);
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameCommon;
+using Const = GameCommon.Const;
 using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,6 +1,7 @@
 using Render.Scene;
 using Red;
 using GameCommon;
+using Logic;
 using alteria;
 using GameCommon.Cfg;
 using GARBEZO;

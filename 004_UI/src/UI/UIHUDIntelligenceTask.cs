@@ -1,4 +1,5 @@
 using GameCommon;
+using Logic;
 using System;
 using alteria;
 using GameCommon.Cfg;
