@@ -13,6 +13,7 @@ namespace UI
     using alteria;
     using Logic;
     using TGS;
+    using Red;
 
     /// <summary>
     /// Task icon placed on the minimap or embedded in the detail window; a click either opens the

@@ -16,6 +16,7 @@ using Application = UnityEngine.Application;
 using Random = UnityEngine.Random;
 using Time = UnityEngine.Time;
 using GameCommon.Cfg;
+using GameCommon.Const;
 
 namespace UI
 {

@@ -15,6 +15,7 @@ using Application = UnityEngine.Application;
 using Random = UnityEngine.Random;
 using Time = UnityEngine.Time;
 using GameEvent;
+using GameCommon.Cfg;
 
 namespace UI
 {

@@ -10,6 +10,7 @@ namespace UI
     using UnityEngine;
     using UnityEngine.EventSystems;
     using UnityEngine.UI;
+    using alteria;
 
     /// <summary>
     /// One row in the mail list: sender or title, time, read background and an unclaimed-reward

@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using GARBEZO;
 using GARBEZO.Localization;
 using UnityEngine.UI;
+using Extend;
 
 namespace UI
 {

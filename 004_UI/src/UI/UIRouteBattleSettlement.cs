@@ -14,6 +14,7 @@ namespace UI
 	using UnityEngine;
 	using UnityEngine.EventSystems;
 	using UnityEngine.UI;
+	using Utils;
 
 	/// <summary>
 	/// 挑战结算

@@ -10,6 +10,7 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Logic;
 
 namespace UI
 {

@@ -8,6 +8,7 @@ using GameCommon.Endow;
 using GARBEZO;
 using GARBEZO.UI;
 using Utils;
+using GameCommon.Const;
 
 namespace UI
 {

@@ -17,6 +17,7 @@ using System.Collections.Generic;
 
 using System.Linq;
 using EventTriggerType = GARBEZO.EventTriggerType;
+using GameCommon.Pool;
 
 namespace UI
 {

@@ -9,6 +9,7 @@ using GARBEZO.Localization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using EventTriggerType = GARBEZO.EventTriggerType;
+using alteria;
 
 namespace UI
 {

@@ -19,6 +19,7 @@ using EasyBuildSystem.Features;
 using GARBEZO.Localization;
 using Utils;
 using Const = GameCommon.Const;
+using GameCommon.Const;
 
 namespace UI
 {

@@ -9,6 +9,8 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using PointerEventData = UnityEngine.EventSystems.PointerEventData;
+using GameCommon.Const;
+using GameCommon.Cfg;
 
 namespace UI {
 	/// <summary>

@@ -6,6 +6,7 @@ using GameCommon.Cfg;
 using GameCommon.Const;
 using Logic;
 using GARBEZO.Localization;
+using alteria;
 
 namespace UI
 {

@@ -11,6 +11,7 @@ namespace UI
     using GameCommon.Cfg;
     using Logic;
     using GameEvent;
+    using Utils;
 
     #region Code-behind
     /// <summary>

@@ -11,6 +11,7 @@ using GARBEZO.Localization;
 using GARBEZO.UI;
 using ButtonGridData = System.ValueTuple<string, string, string, int>;
 using EventTriggerType = GARBEZO.EventTriggerType;
+using GameCommon;
 
 namespace UI
 {
