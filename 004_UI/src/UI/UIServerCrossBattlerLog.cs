@@ -11,6 +11,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using PointerEventData = UnityEngine.EventSystems.PointerEventData;
 using System.Linq;
+using System.Collections.Generic;
 
 namespace UI
 {

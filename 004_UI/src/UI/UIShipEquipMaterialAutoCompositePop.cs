@@ -16,6 +16,7 @@ using UnityEngine.EventSystems;
 using alteria;
 using GameEvent;
 using EventTriggerType = GARBEZO.EventTriggerType;
+using System.Collections.Generic;
 
 
 namespace UI 
