@@ -13,6 +13,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using TMPro;
 using EventTriggerType = GARBEZO.EventTriggerType;
+using GARBEZO;
 
 namespace UI
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using GARBEZO.UI;
 using UnityEngine;
+using GARBEZO;
 
 namespace UI
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
+using GARBEZO;
 
 namespace UI
 {

@@ -2,6 +2,7 @@ namespace UI
 {
     using GARBEZO.UI;
     using UnityEngine;
+    using GARBEZO;
 
     /// <summary>
     /// Hero portrait used in mail; hero ID 0 shows a fixed placeholder head.

@@ -2,6 +2,7 @@ using GARBEZO.UI;
 using UnityEngine;
 using GameEvent;
 using System.Collections.Generic;
+using GARBEZO;
 
 namespace UI
 {

@@ -1,6 +1,7 @@
 using alteria;
 using UnityEngine;
 using UnityEngine.UI;
+using GARBEZO;
 
 
 namespace UI

@@ -3,6 +3,7 @@ using System;
 using Cysharp.Threading.Tasks;
 using GARBEZO.Localization;
 using System.Collections.Generic;
+using GARBEZO;
 
 namespace UI
 {

@@ -1,6 +1,7 @@
 using GARBEZO.Localization;
 using UnityEngine;
 using System.Collections.Generic;
+using GARBEZO;
 
 
 namespace UI

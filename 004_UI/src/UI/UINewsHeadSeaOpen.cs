@@ -1,5 +1,6 @@
 using GARBEZO.Localization;
 using UnityEngine;
+using GARBEZO;
 
 namespace UI
 {

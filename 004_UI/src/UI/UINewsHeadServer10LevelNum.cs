@@ -2,6 +2,7 @@ using GARBEZO.Localization;
 using UnityEngine;
 using GameCommon;
 using System.Collections.Generic;
+using GARBEZO;
 
 namespace UI
 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GARBEZO;
 namespace UI
 {
     [UINodeDescribe("Assets/Res/UI/Prefab/News/UINewsMiniBlackMarketRankMost.prefab")]

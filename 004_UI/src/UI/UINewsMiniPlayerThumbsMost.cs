@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GARBEZO;
 namespace UI
 {
 	[UINodeDescribe(null, "Assets/Res/UI/Prefab/News/UINewsMiniPlayerThumbsMost.prefab")]

@@ -5,6 +5,7 @@ using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Logic;
+using GARBEZO;
 
 /// <summary>
 /// 这是一个自动化生成的文件

@@ -6,6 +6,7 @@ using GameCommon;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
+using GARBEZO;
 
 /// <summary>
 /// 这是一个自动化生成的文件

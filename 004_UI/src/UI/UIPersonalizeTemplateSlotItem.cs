@@ -2,6 +2,7 @@ using System;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using GARBEZO;
 
 namespace UI
 {

@@ -45,7 +45,7 @@ namespace UI
 
         public void Refresh(Utils.ShipID shipID, Red.RedPointType redPointType=Red.RedPointType.None)
         {
-            mGo.AddRedPoint(redPointType, shipID, Red.RedPointMode.Point);
+            mGo.AddRedPoint(redPointType, shipID, redPointMode: Red.RedPointMode.Point);
             // LevelConfigType 2 marks a paid slot, so the number shown is ShipPayIndexId rather
             // than the id itself.
             if (shipID.LevelConfigType == 2)
@@ -70,7 +70,7 @@ namespace UI
             }
             // The red point is attached a second time, after the state change, with the same
             // arguments as at the start of Refresh.
-            mGo.AddRedPoint(redPointType, shipID, Red.RedPointMode.Point);
+            mGo.AddRedPoint(redPointType, shipID, redPointMode: Red.RedPointMode.Point);
         }
 
         public void SetSelected(bool selected)

@@ -25,6 +25,7 @@ using Debug = UnityEngine.Debug;
 using Ease = DG.Tweening.Ease;
 using Object = UnityEngine.Object;
 using Random = System.Random;
+using Transform = UnityEngine.Transform;
 using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
