@@ -6,7 +6,6 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
 using Red;
-using RedPointComponentHelper = global::RedPointComponentHelper;
 using EventTriggerType = GARBEZO.EventTriggerType;
 using GARBEZO;
 using GARBEZO.Localization;

@@ -55,7 +55,7 @@ namespace UI
         {
             OnAutoLoad();
             mUIBtnPurchase = (UIBtnPurchase) WidgetContainer.AddSingle<UIBtnPurchase>(mGoUIBtnPurchase);
-            LoopScrollFactory.Create(mLoopScrollReward, mGoUIItemTemplate, ProvideItemData);
+            LoopScrollFactory.Create<UIItemTemplate>(mLoopScrollReward, mGoUIItemTemplate, ProvideItemData);
         }
 
         protected override void OnShown()

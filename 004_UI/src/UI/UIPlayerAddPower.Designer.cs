@@ -31,7 +31,7 @@ namespace UI
         protected override void OnLoad()
         {
             OnAutoLoad();
-            LoopScrollFactory.Create(mLoopVerticalScrollRectLoop, mGoUIPlayerAddPowerUnit, OnRefreshBar, this.WidgetContainer);
+            LoopScrollFactory.Create<UIPlayerAddPowerUnit>(mLoopVerticalScrollRectLoop, mGoUIPlayerAddPowerUnit, OnRefreshBar, this.WidgetContainer);
         }
 
         private void OnRefreshBar(UIPlayerAddPowerUnit unit, int index)

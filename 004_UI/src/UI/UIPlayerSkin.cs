@@ -185,7 +185,7 @@ namespace UI {
             OnAutoLoad();
             // The scroll view reuses SkinTemplate cells for both tabs and fills each one through
             // ProviderData whenever a cell comes into view.
-            LoopScrollFactory.Create(mLoopScrollContent, mGoSkinTemplate, ProviderData, WidgetContainer);
+            LoopScrollFactory.Create<SkinTemplate>(mLoopScrollContent, mGoSkinTemplate, ProviderData, WidgetContainer);
             this.mAttribute = new UICommonAttribute(mGoUICommonAttribute);
             this.mPlayerTitleItem = new PlayerTitleItem(mGoPlayerTitleItem);
             mTabGroupControllerTabs.AddAnyButtonClickEvent(OnClickTab);

@@ -69,7 +69,7 @@ public class UIRankRewardVarious : UIBase<UIRankRewardVariousData>
         mTabGroupControllerSub.AddAnyButtonClickEvent(OnClickSubTab);
 
         //实装滚动条
-        LoopScrollFactory.Create(mLoopVerticalScrollRectRankList, mGoUIRankAwardTemplate, ProviderData);
+        LoopScrollFactory.Create<UIRankAwardTemplate>(mLoopVerticalScrollRectRankList, mGoUIRankAwardTemplate, ProviderData);
     }
 
 

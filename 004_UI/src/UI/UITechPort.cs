@@ -85,7 +85,7 @@ namespace UI
             mSuggestTech = (SuggestTech) WidgetContainer.AddSingle<SuggestTech>(mGoSuggest);
             // The factory asks ProvideItemData for each visible row, so mTechRows has to be filled
             // before totalCount is set.
-            LoopScrollFactory.Create(mLoopScrollTechTree,mGoResearchRowGroup, ProvideItemData,WidgetContainer);
+            LoopScrollFactory.Create<ResearchRowGroup>(mLoopScrollTechTree,mGoResearchRowGroup, ProvideItemData,WidgetContainer);
         }
 
         protected override void OnShown()
