@@ -11,6 +11,7 @@ using UnityEngine.UI;
 using PointerEventData = UnityEngine.EventSystems.PointerEventData;
 using GameCommon.Const;
 using GameCommon.Cfg;
+using DataModel;
 
 namespace UI {
 	/// <summary>

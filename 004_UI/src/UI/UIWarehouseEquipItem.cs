@@ -112,7 +112,7 @@ namespace UI
             this.mCurrentSlotTips = mGo.GetComponent<GARBEZOText>("Root/EquipRoot/SlotTab/Txt");
             this.mGARBEZOImageQuality = mGo.GetComponent<GARBEZOImage>("Root/Quality");
             this.mGARBEZOImageIcon = mGo.GetComponent<GARBEZOImage>("Root/Icon");
-            this.mItemUnitViewRoot = mGo.GetComponent<global::ItemUnitView>("Root");
+            this.mItemUnitViewRoot = mGo.GetComponent<ItemUnitView>("Root");
             this.mMaskText = mGo.GetComponent<GARBEZOText>("Root/EquipRoot/Mask/Txt");
             this.mChildGroupControllerTerm = mGo.GetComponent<ChildGroupController>("Root/EquipRoot/Term");
             this.mBtnTxtCheck = mGo.FindByFullPath("Root/EquipRoot/TxtCheck");

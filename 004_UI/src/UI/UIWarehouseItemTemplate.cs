@@ -64,7 +64,7 @@ namespace UI
             this.mGoValidityPeriod = mGo.FindByFullPath("ValidityPeriod");
             this.mGoGiftRed = mGo.FindByFullPath("GiftRed");
             this.mGoTxtLife = mGo.FindByFullPath("Bottom/Tips/Txt/txt_Life");
-            this.mItemUnitViewcost_gold = mGo.GetComponent<global::ItemUnitView>("cost_gold");
+            this.mItemUnitViewcost_gold = mGo.GetComponent<ItemUnitView>("cost_gold");
             this.mImageKeyIcon = mGo.GetComponent<GARBEZOImage>("cost_key/icon");
             this.mTextKeyName = mGo.GetComponent<GARBEZOText>("cost_key/txt_name");
             this.mTextKeyCount = mGo.GetComponent<GARBEZOText>("cost_key/txt_minidesc");
