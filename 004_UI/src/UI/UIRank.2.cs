@@ -81,7 +81,7 @@ namespace UI
             mUIRankTemplateSlotItem.Hide();
         }
 
-        protected void InitRankInfo(LoopVerticalScrollRect rect, GameObject rankTemplate, GameObject myRank, int startCount, GameObject empty = null)
+        protected void InitRankInfo(LoopVerticalScrollRect rect, GameObject rankTemplate, GameObject myRank, int startCount = 0, GameObject empty = null)
         {
             mLoopVerticalScrollRectList = rect;
             mGoMyRank = myRank;

@@ -120,7 +120,7 @@ namespace UI
             mInShow = false;
             foreach (var perform in mPerformQueue)
             {
-                perform.Stop();
+                perform.Stop(false);
             }
 
             foreach (var uiSkillUnit in SkillUnits)

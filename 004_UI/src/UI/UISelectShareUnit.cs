@@ -59,7 +59,7 @@ namespace UI
                 // The name and avatar are set only after the player's cached info arrives, so at
                 // first the unit may show earlier text.
                 UIHelper.ShowPlayerBasicCacheInfo<GARBEZO.UI.GARBEZOText>(dataPackage.ChatRoomData.GetTarget(),
-                    mGARBEZOTextTxtName, completedAction: p =>
+                    mGARBEZOTextTxtName, onGetCacheCallback: p =>
                     {
                         mGARBEZOTextTxtName.text = UIChatHelper.FormatPlayerNameInSocialByUnifyInfo(p);
                         mUIPlayerAvatar.Show(p.BasicInfo);

@@ -7,6 +7,7 @@ using GARBEZO;
 using GameCommon;
 using GARBEZO.Localization;
 using EventTriggerType = GARBEZO.EventTriggerType;
+using System.Linq;
 
 namespace UI
 {

@@ -293,7 +293,7 @@ namespace UI
                 UIHelper.SetImageWithDisplayKey(mImageIconSelect, cfg.ShopIcon);
                 mTextNormal.text = cfg.GroupName;
                 mTextSelect.text = cfg.GroupName;
-                mGo.AddRedPoint(Red.RedPointType.GemsShop, data.ShopID, mode: Red.RedPointMode.Point);
+                mGo.AddRedPoint(Red.RedPointType.GemsShop, data.ShopID, redPointMode: Red.RedPointMode.Point);
             }
         }
     }

@@ -24,7 +24,7 @@ namespace UI
         private readonly UnityEngine.UI.Text mText;
         private Func<double, string> mParseFunc;
         
-        public UITextNumberRollUnit(UnityEngine.UI.Text txt, Func<double, string> parseFunc)
+        public UITextNumberRollUnit(UnityEngine.UI.Text txt, Func<double, string> parseFunc = null)
         {
             mText = txt;
             mParseFunc = parseFunc;
