@@ -12,6 +12,7 @@ using GameEvent;
 using Framework;
 using Logic;
 using alteria;
+using RankType = GameCommon.Const.RankType;
 
 namespace UI;
 

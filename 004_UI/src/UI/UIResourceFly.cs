@@ -9,6 +9,7 @@ using GameCommon;
 using GameCommon.Pool;
 using GameCommon.Cfg;
 using GameEvent;
+using EasyBuildSystem.Features.Scripts.Extensions;
 
 namespace UI
 {

@@ -1,6 +1,5 @@
 using Cysharp.Threading.Tasks;
 using UI;
-using ArrowDir = global::ArrowDir;
 using Logic;
 
 namespace UI

@@ -101,11 +101,11 @@ namespace UI {
 			}
 			// 模板不对齐规则，需要单独增加红点
 			if (!isOther) {
-				AddRedPoint(mGo, RedPointType.HeroStickerUnlock, stickerId);
+				RedPointComponentHelper.AddRedPoint(mGo, RedPointType.HeroStickerUnlock, stickerId);
 			} else {
 				// Tiles showing another player's stickers get a red point of type None instead of
 				// the unlock type.
-				AddRedPoint(mGo, RedPointType.None);
+				RedPointComponentHelper.AddRedPoint(mGo, RedPointType.None);
 			}
 			// 用图鉴直接展示贴纸大图 HeroStickerCfg.DKSticker=CardGameCfg.DKIllustration
 			SetImageWithDisplayKey(mGARBEZOImageSticker, CHeroStickers.I(stickerId)?.DKSticker ?? "");
