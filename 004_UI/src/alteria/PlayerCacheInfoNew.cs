@@ -16,7 +16,7 @@ namespace alteria
 	{
 		/// <summary>
 		/// The getters below read the keys "basicInfo", "unionInfo", "visitInfo", "accountInfo",
-		/// "arenaInfo" and "heroStickerInfo". Encode writes only this dictionary.
+		/// "arenaInfo", "heroStickerInfo" and "starfishInfo". Encode writes only this dictionary.
 		/// </summary>
 		public Dictionary<string, byte[]> cacheInfos { get; private set; } = new Dictionary<string, byte[]>();
 
@@ -187,6 +187,24 @@ namespace alteria
 				}
 
 				return mHeroStickerInfo;
+			}
+		}
+
+		[BsonIgnore] public PlayerStarfishCacheInfo StarfishInfo
+		{
+			get
+			{
+				if (mStarfishInfo != null) return mStarfishInfo;
+				if (!cacheInfos.TryGetValue("starfishInfo", out var data) || data.Length == 0)
+				{
+					mStarfishInfo = new PlayerStarfishCacheInfo();
+				}
+				else
+				{
+					mStarfishInfo = (ProtoUtility.BytesToMsg(data) as PlayerStarfishCacheInfo);
+				}
+
+				return mStarfishInfo;
 			}
 		}
 
