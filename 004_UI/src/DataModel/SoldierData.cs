@@ -62,7 +62,7 @@ namespace DataModel
         {
             var curCount = soldiers.GetValueOrDefault(soldierID, 0);
             // SafeAdd is used so large counts do not wrap to negative on int overflow.
-            soldiers[soldierID] = curCount.SafeAdd(count);
+            soldiers[soldierID] = MathUtility.SafeAdd(curCount, count);
             return soldiers[soldierID];
         }
 
@@ -90,7 +90,7 @@ namespace DataModel
         public void AddTroopSoldier(int soldierID, int count)
         {
             var curTroopSoldierCount = troopSoldiers.GetValueOrDefault(soldierID, 0);
-            troopSoldiers[soldierID] = curTroopSoldierCount.SafeAdd(count);
+            troopSoldiers[soldierID] = MathUtility.SafeAdd(curTroopSoldierCount, count);
         }
 
         /// <summary>
