@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using alteria;
 using GameCommon.Cfg;
+using GameCommon.Const;
 using GARBEZO;
 
 namespace GameCommon
@@ -46,7 +47,7 @@ namespace GameCommon
         public static bool IsAutoUseItem(int cfgID)
         {
             var itemCfg = CItem.I(cfgID);
-            return itemCfg != null && itemCfg.UseType == (int)ItemUseType.AUTO;
+            return itemCfg != null && itemCfg.UseType == (int)ItemUseType.AUTOUSE;
         }
         
         public static (int pieceItemID, int price) GetBuyItemCost(int cfgID)

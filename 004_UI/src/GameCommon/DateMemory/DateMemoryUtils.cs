@@ -1,3 +1,4 @@
+using DataModel;
 using GameCommon.Cfg;
 using Logic;
 
