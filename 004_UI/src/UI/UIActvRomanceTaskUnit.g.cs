@@ -41,8 +41,8 @@ namespace UI
 			mTextScoreCount = mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Score/txt_count");
 			mLoopScrollUnitReward = mGo.GetComponent<UnityEngine.UI.LoopHorizontalScrollRect>("RewardList");
 			mImageUnitScoreIcon = mGo.GetComponent<GARBEZO.UI.GARBEZOImage>("Score/Img_icon");
-			UIHelper.AddListener(UnityEngine.EventSystems.EventTriggerType.PointerClick, mGo, "btn_locked", OnBtnLockedTrigger, out mBtnLocked);
-			UIHelper.AddListener(UnityEngine.EventSystems.EventTriggerType.PointerClick, mGo, "btn_Claim", OnBtnClaimTrigger, out mBtnClaim);
+			UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mGo, "btn_locked", OnBtnLockedTrigger, out mBtnLocked);
+			UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mGo, "btn_Claim", OnBtnClaimTrigger, out mBtnClaim);
 		}
 	} // end UIActvRomanceTaskUnit
 } // end namespace UI

@@ -31,7 +31,7 @@ public class UIHeroSkillCapacity : UIBase<UIMapCreateTroopCreateData>
         mGoUIHeroSkillCapacityUnit = GameObject.FindByFullPath($"Root/List/UIHeroSkillCapacityUnit");
         mGoUIHeroAffixInfoUnit = GameObject.FindByFullPath($"Root/UIHeroAffixInfoUnit");
         mChildGroupControllerList = GameObject.GetComponent<ChildGroupController>($"Root/List");
-        UIHelper.AddListener(UnityEngine.EventSystems.EventTriggerType.PointerClick, GameObject, $"Root/CloseBtn", OnBtnCloseBtnTrigger, out mBtnCloseBtn);
+        UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, $"Root/CloseBtn", OnBtnCloseBtnTrigger, out mBtnCloseBtn);
     }
     #endregion
 

@@ -21,6 +21,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Utils;
 using PointerEventData = UnityEngine.EventSystems.PointerEventData;
+using Const = GameCommon.Const;
 
 namespace UI
 {
@@ -668,7 +669,7 @@ namespace UI
                     break;
                 case (int)eUnitType.RallyTroop:
                     UIHelper.ShowPlayerBasicCacheInfoAsync(unit.GetComponent<TroopComp>().PlayerID,
-                        mTextName, playerNameKey: "Text_Rally_Troop_Name").Forget();
+                        mTextName, nameFormat: "Text_Rally_Troop_Name").Forget();
                     break;
                 default:
                     mTextName.text = unit.Name;
