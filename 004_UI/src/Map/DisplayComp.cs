@@ -164,7 +164,7 @@ namespace Map
 
                     break;
                 }
-                case CUnitType.UNITTYPE_CITY:
+                case CUnitType.CITY:
                 {
                     WndMgr.Show<UIMapUnitInfo>(new UIMapUnitInfoData() { dataSource = dataSource, unitData = Master.UnitToUnitSummary()});
                     return;
@@ -297,7 +297,7 @@ namespace Map
         /// </summary>
         public string GetDkPrefab()
         {
-            if (Master.UnitType == CUnitType.UNITTYPE_CITY)
+            if (Master.UnitType == CUnitType.CITY)
             {
                 var cityComp = GetComponent<CityComp>();
                 return cityComp.GetSkinPrefab();
@@ -391,7 +391,7 @@ namespace Map
                     case CUnitType.UNITTYPE_SAILOR:
                         mCtrl?.DestroyGameObject();
                         break;
-                    case CUnitType.UNITTYPE_TROOP:
+                    case CUnitType.TROOP:
                     {
                         // A non-NPC troop with a fake movement keeps its model and returns early,
                         // so this path skips HideHUD and base.ExitScene while Loaded stays true.
@@ -400,7 +400,7 @@ namespace Map
                         mCtrl?.DestroyGameObject();
                     }
                         break;
-                    case CUnitType.UNITTYPE_MONSTER:
+                    case CUnitType.MONSTER:
                     case CUnitType.UNITTYPE_RANKMONSTER:
                         // A dead monster plays its death show instead of vanishing at once.
                         if(GetComponent<NumericComp>().IsDie)

@@ -546,8 +546,8 @@ namespace Map
                 GetMountPoint(mountPoint),
                 scale,
                 duration,
-                isActive: visible,
-                onFinished: OnEffectFinished
+                active: visible,
+                onFinish: OnEffectFinished
             );
 
             // Effects take the model's effect layer so they render with it.
@@ -598,8 +598,8 @@ namespace Map
             pos,
             rotation,
             scale,
-            isActive: visible,
-            onFinished: OnEffectFinished
+            active: visible,
+            onFinish: OnEffectFinished
             );
 
             handler.SetLayer(mEffectLayer);

@@ -41,11 +41,11 @@ namespace Map
         public EffectHandler CreateEffect(string effectDisplayKey, Transform mountPoint, bool active = true)
         {
             var effectHandler = Singleton<EffectManager>.Instance.CreateEffect(
-                effectDisplayKey: effectDisplayKey,
-                mountPoint: mountPoint,
+                displayKey: effectDisplayKey,
+                parent: mountPoint,
                 scale: Vector3.one,
                 active: active,
-                onFinished: OnEffectFinished);
+                onFinish: OnEffectFinished);
             effectHandler.SetLayer((int)Scene.SceneMode.GetEffectLayer());
             // Add throws if an effect id is already registered.
             EffectHandlers.Add(effectHandler.ID, effectHandler);
@@ -58,12 +58,12 @@ namespace Map
         public EffectHandler CreateEffect(string effectDisplayKey, Vector3 pos, Quaternion rotation, Vector3 scale, bool active = true)
         {
             var effectHandler = Singleton<EffectManager>.Instance.CreateEffect(
-                effectDisplayKey: effectDisplayKey,
+                displayKey: effectDisplayKey,
                 pos: pos,
                 rotation: rotation,
                 scale: scale,
                 active: active,
-                onFinished: OnEffectFinished);
+                onFinish: OnEffectFinished);
             effectHandler.SetLayer((int)Scene.SceneMode.GetEffectLayer());
             EffectHandlers.Add(effectHandler.ID, effectHandler);
             return effectHandler;

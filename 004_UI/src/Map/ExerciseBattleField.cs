@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using alteria;
 using GameCommon.Cfg;
 using GameEvent;

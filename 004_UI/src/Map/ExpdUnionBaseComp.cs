@@ -179,7 +179,7 @@ namespace Map
             return mExpdUnionBaseInfo.mistData is not null && mExpdUnionBaseInfo.mistData.GetBit(tileID);
         }
 
-        public void UnlockTileMist(int tileID, bool notifyClient)
+        public void UnlockTileMist(int tileID, bool notifyClient = false)
         {
             if (mExpdUnionBaseInfo.mistData == null)
             {

@@ -26,10 +26,10 @@ namespace Map
         {
             base.OnSceneLoaded();
             
-            using ListPool<UnityEngine.GameObject>.PooledObject _ = ListPool<UnityEngine.GameObject>.Get(out var goList);
+            using var _ = ListPool<UnityEngine.GameObject>.Get(out var goList);
 
             string sceneName = GameCommon.Cfg.CGameScenes.I(Scene.SceneConfigID).SceneName;
-            SceneManager.GetSceneByName(sceneName).GetRootGameObjects(goList);
+            UnityEngine.SceneManagement.SceneManager.GetSceneByName(sceneName).GetRootGameObjects(goList);
             // Only root objects are searched, so the fog object must sit at the top of the scene
             // hierarchy under the exact name "Fog".
             var fog = goList.Find(go => go.name == "Fog");
@@ -53,7 +53,7 @@ namespace Map
 
             // Only scene config 1001 follows the player's current sea areas; every other scene
             // opens all of them.
-            mFogGenerator.openSeaArea = Scene.SceneConfigID == 1001 ? Logic.G.CurSeaArea : SeaAreaFlag.All;
+            mFogGenerator.openSeaArea = Scene.SceneConfigID == 1001 ? Logic.G.CurSeaArea : GameCommon.Const.SeaAreaConst.ALL;
             mFogGenerator.UpdateFog();
         }
 

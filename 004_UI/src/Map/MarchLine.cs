@@ -85,7 +85,7 @@ public class MarchLine
             meshCollider.sharedMesh = mMeshFilter.sharedMesh;
             meshCollider.convex = false;
             meshCollider.isTrigger = false;
-            UIHelper.AddListener(EventTriggerType.Drag, gameObject, OnClick);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.Drag, gameObject, OnClick);
         }
 
         // Applies any SetActive call made while loading.
@@ -118,7 +118,7 @@ public class MarchLine
         mIsReleased = true;
         if (gameObject != null)
         {
-            UIHelper.RemoveListener(EventTriggerType.Drag, gameObject);
+            UIHelper.RemoveListener(GARBEZO.EventTriggerType.Drag, gameObject);
             GameObjectPool.Instance.Release(gameObject);
             gameObject = null;
         }

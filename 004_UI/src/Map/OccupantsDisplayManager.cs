@@ -187,7 +187,7 @@ namespace Map
             }
             
             mSurroundingOccupants.Add(occupant.ID, occupant);
-            var handler = EffectManager.GetSingleton().CreateEffect("DK_TeleportCityBkg", occupant.Position, Quaternion.identity, new Vector3(occupant.Radius, 1, occupant.Radius), -1);
+            var handler = EffectManager.Instance.CreateEffect("DK_TeleportCityBkg", occupant.Position, Quaternion.identity, new Vector3(occupant.Radius, 1, occupant.Radius), -1);
             mOtherOccupantHoleEffects.Add(occupant.ID, handler);
             return true;
         }

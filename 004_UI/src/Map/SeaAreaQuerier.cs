@@ -99,7 +99,7 @@ namespace Map
         {
             foreach (var (otherSeaAreaFlag, polygon) in RegionPolygons)
             {
-                if (seaAreaFlag.IsMatched((alteria.SeaAreaFlag)otherSeaAreaFlag) && PolygonUtility.IsPointInPolygon(pos, polygon))
+                if (SeaAreaConst.IsMatched(seaAreaFlag, (alteria.SeaAreaFlag)otherSeaAreaFlag) && PolygonUtility.IsPointInPolygon(pos, polygon))
                 {
                     return true;
                 }

@@ -596,7 +596,7 @@ namespace Map
             var configs = DataImportTool.GetSceneData<BornPointConfig>(Scene.SceneConfig.SceneName);
             foreach (var cfg in configs)
             {
-                var handler = EffectManager.GetSingleton().CreateEffect("DK_Teleport_Safe_Area", cfg.transform.position, Quaternion.identity,
+                var handler = EffectManager.Instance.CreateEffect("DK_Teleport_Safe_Area", cfg.transform.position, Quaternion.identity,
                     new Vector3((float)cfg.radius, 1, (float)cfg.radius), -1);
                 mBornAreaRangeEffectHandlers.Add(handler);
             }

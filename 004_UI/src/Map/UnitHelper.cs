@@ -42,7 +42,7 @@ namespace Map
         {
             switch (unitType)
             {
-                case CUnitType.Wonder:
+                case CUnitType.WONDER:
                     CUnitConfigWonderCfg wonderCfg = CUnitConfigWonder.I(typeID);
                     // A wonder config of Type 2 returns -1 rather than a time, so callers must
                     // handle a negative result.
@@ -53,10 +53,10 @@ namespace Map
 
                     // A missing wonder config gives 0.
                     return wonderCfg?.OccupyTime ?? 0;
-                case CUnitType.ExpdUnionTemple:
+                case CUnitType.EXPD_MONUMENT:
                     return CConstCfg.Instance.ActvExpdWonderOccupiedTime;
-                case CUnitType.KvkForte:
-                case CUnitType.ExpdGenTemple:
+                case CUnitType.KVK_TEMPLE:
+                case CUnitType.EXPD_THRONE:
                     return 0;
                 default:
                     D.I?.ErrorFormat("GetUnitOccupyTime BattleTypeID error UnitType:{0}",unitType);
@@ -88,13 +88,13 @@ namespace Map
             long leaderTroopID = 0;
             switch (unit.UnitType)
             {
-                case CUnitType.Troop:
+                case CUnitType.TROOP:
                     unitFightSummary.playerId = unit.PlayerID;
                     unitFightSummary.unionId = unit.UnionID;
                     // This assumes every Troop unit has a TroopComp.
                     unitFightSummary.firstHeroCfgID = unit.TroopComp.FirstHeroCfgID;
                     break;
-                case CUnitType.UnionShip:
+                case CUnitType.UNION_SHIP:
                     {
                         IUnionShipComp unionShipComp = unit.UnionShipComp;
                         unitFightSummary.unionId = unionShipComp.UnionID;
@@ -153,17 +153,17 @@ namespace Map
             fightSummary.ownerUnitType = unit.OwnerUnitType;
             switch (unit.UnitType) {
                 case CUnitType.CITY:
-                case CUnitType.Troop:
+                case CUnitType.TROOP:
                     fightSummary.playerId = unit.PlayerID;
                     fightSummary.unionId = unit.UnionID;
                     break;
-                case CUnitType.KvkTower:
-                case CUnitType.KvkForte:
-                case CUnitType.Wonder:
-                case CUnitType.UnionShip:
-                case CUnitType.ExpdUnionTemple:
-                case CUnitType.ExpdGenTemple:
-                case CUnitType.ExpdTrap: 
+                case CUnitType.KVK_TOWER:
+                case CUnitType.KVK_TEMPLE:
+                case CUnitType.WONDER:
+                case CUnitType.UNION_SHIP:
+                case CUnitType.EXPD_MONUMENT:
+                case CUnitType.EXPD_THRONE:
+                case CUnitType.EXPD_TILE: 
                 {
                     var troopComp = unit.GetComponent<BuildingBattleTroopComp>();
                     // playerId is filled from DefendLeaderTroopID here, unlike
@@ -210,11 +210,11 @@ namespace Map
 
             switch (unit.UnitType)
             {
-                case CUnitType.Monster:
-                case CUnitType.Troop:
-                case CUnitType.Boss:
-                case CUnitType.RallyMonster:
-                case CUnitType.ExpdMonster:
+                case CUnitType.MONSTER:
+                case CUnitType.TROOP:
+                case CUnitType.BOSS:
+                case CUnitType.RALLY_MONSTER:
+                case CUnitType.EXPD_MONSTER:
                     return unit.GetComponent<NumericComp>().MaxCombatPower;
             }
 
@@ -227,7 +227,7 @@ namespace Map
         /// </summary>
         public static void UnitToTargetInfo(Unit unit, TargetInfoData targetInfo)
         {
-            if (targetInfo == null || unit == null || unit.UnitType == CUnitType.ExpdTeleportTower)
+            if (targetInfo == null || unit == null || unit.UnitType == CUnitType.EXPD_TP)
             {
                 return;
             }
@@ -238,7 +238,7 @@ namespace Map
             targetInfo.ownerID = unit.OwnerID;
             targetInfo.ownerUnitType = unit.OwnerUnitType;
 
-            if (unit.UnitType == CUnitType.ExpdTrap) {
+            if (unit.UnitType == CUnitType.EXPD_TILE) {
                 long defendLeaderTroopId = unit.GetComponent<BuildingBattleTroopComp>().DefendLeaderTroopID;
                 // A leader troop id of 0 means there is no defender, so no skin is looked up. A
                 // missing unit or component in the chain gives skin 0.
@@ -273,7 +273,7 @@ namespace Map
                 return rallyTroops;
             }
 
-            List<Unit> allTroopUnits = unitSystem.GetUnitsByUnitType(CUnitType.Troop);
+            var allTroopUnits = unitSystem.GetUnitsByUnitType(CUnitType.TROOP);
             foreach (Unit unit in allTroopUnits)
             {
                 TroopComp troopComp = unit.GetComponent<TroopComp>();

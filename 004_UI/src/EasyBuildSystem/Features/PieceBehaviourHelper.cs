@@ -67,7 +67,7 @@ namespace EasyBuildSystem.Features
                     return FurnitureConst.NewPlayerDefaultUnLockSkinId[3];
                 }
 
-                Dictionary<int, CFurnitureSkinCfg> skinCfgs = CFurnitureSkin.Instance.Configs;
+                IReadOnlyDictionary<int, CFurnitureSkinCfg> skinCfgs = CFurnitureSkin.Instance.Configs;
                 // The first skin whose door display key matches the current prefab wins; if none
                 // matches, control falls through to the floor and wallpaper checks and ends at 0.
                 foreach (var skinCfg in skinCfgs.Where(skinCfg =>

@@ -13,14 +13,14 @@ namespace Map.UnitBuilder
 
         public override int UnitType()
         {
-            return CUnitType.ActivityTopTower;
+            return CUnitType.ACTIVITY_TOP;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid) {
             var config = CUnitConfigCity.I(typeid);
             // A city config with a different building type is rejected by returning null. This
             // assumes the config exists.
-            if (config.BuildingType != (int) CCityBuildingType.ActivityTower)
+            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_ACTIVITY_TOP)
             {
                 return null;
             }

@@ -12,7 +12,7 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.Boss;
+            return CUnitType.BOSS;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)

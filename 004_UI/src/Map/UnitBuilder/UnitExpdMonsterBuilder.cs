@@ -13,7 +13,7 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.ExpdMonster;
+            return CUnitType.EXPD_MONSTER;
         }
 
         /// <summary>

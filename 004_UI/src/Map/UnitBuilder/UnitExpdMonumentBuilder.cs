@@ -11,13 +11,13 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.ExpdUnionTemple;
+            return CUnitType.EXPD_MONUMENT;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)
         {
             var config = CUnitConfigCity.I(typeid);
-            if (config.BuildingType != (int) CCityBuildingType.ExpdMonument)
+            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_EXPD_MONUMENT)
             {
                 return null;
             }

@@ -11,13 +11,13 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.ExpdGenTemple;
+            return CUnitType.EXPD_THRONE;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)
         {
             var config = CUnitConfigCity.I(typeid);
-            if (config.BuildingType != (int) CCityBuildingType.ExpdThrone)
+            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_EXPD_THRONE)
             {
                 return null;
             }

@@ -12,13 +12,13 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.ExpdTrap;
+            return CUnitType.EXPD_TILE;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)
         {
             var config = CUnitConfigCity.I(typeid);
-            if (config.BuildingType != (int) CCityBuildingType.ExpdTile)
+            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_EXPD_TILE)
             {
                 return null;
             }

@@ -11,13 +11,13 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.ExpdTeleportTower;
+            return CUnitType.EXPD_TP;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)
         {
             var config = CUnitConfigCity.I(typeid);
-            if (config.BuildingType != (int) CCityBuildingType.ExpdTransferTower)
+            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_EXPD_TP)
             {
                 return null;
             }

@@ -12,13 +12,13 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.ExpdUnionCore;
+            return CUnitType.EXPD_UNION_BASE;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)
         {
             var config = CUnitConfigCity.I(typeid);
-            if (config.BuildingType != (int) CCityBuildingType.ExpdUnionCore)
+            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_EXPD_UNION_BASE)
             {
                 return null;
             }

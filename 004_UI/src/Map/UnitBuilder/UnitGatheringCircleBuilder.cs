@@ -12,7 +12,7 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.GatheringCircle;
+            return CUnitType.GATHERING_CIRCLE;
         }
 
         public override GameCommon.Cfg.IUnitConfigBase GetUnitConfig(int typeid)

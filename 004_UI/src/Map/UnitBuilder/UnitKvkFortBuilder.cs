@@ -12,13 +12,13 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.KvkForte;
+            return CUnitType.KVK_TEMPLE;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)
         {
             var config = CUnitConfigCity.I(typeid);
-            if (config.BuildingType != (int) CCityBuildingType.KvkForte)
+            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_KVK_TEMPLE)
             {
                 return null;
             }

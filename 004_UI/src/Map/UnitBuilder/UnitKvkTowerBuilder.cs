@@ -11,13 +11,13 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.KvkTower;
+            return CUnitType.KVK_TOWER;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)
         {
             var config = CUnitConfigCity.I(typeid);
-            if (config.BuildingType != (int) CCityBuildingType.KvkTower)
+            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_KVK_TOWER)
             {
                 return null;
             }

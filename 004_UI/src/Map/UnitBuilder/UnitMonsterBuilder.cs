@@ -12,7 +12,7 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.Monster;
+            return CUnitType.MONSTER;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)

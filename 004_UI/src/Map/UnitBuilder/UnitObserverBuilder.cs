@@ -11,13 +11,13 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.Observer;
+            return CUnitType.OBSERVER;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)
         {
             var config = CUnitConfigCity.I(typeid);
-            if (config.BuildingType != (int) CCityBuildingType.ObserverTower)
+            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_VIEW)
             {
                 return null;
             }

@@ -12,7 +12,7 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.RallyMonster;
+            return CUnitType.RALLY_MONSTER;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)

@@ -15,7 +15,7 @@ namespace Map.UnitBuilder
         /// </summary>
         public override int UnitType()
         {
-            return CUnitType.Debug;
+            return CUnitType.REPLAY;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)

@@ -12,7 +12,7 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.Troop;
+            return CUnitType.TROOP;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)

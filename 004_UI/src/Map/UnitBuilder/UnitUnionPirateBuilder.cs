@@ -11,7 +11,7 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.UnionPirate;
+            return CUnitType.UNION_PIRATE;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)

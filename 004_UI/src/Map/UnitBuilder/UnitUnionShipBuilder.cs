@@ -12,7 +12,7 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.UnionShip;
+            return CUnitType.UNION_SHIP;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)

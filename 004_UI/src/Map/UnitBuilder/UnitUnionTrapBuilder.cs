@@ -12,7 +12,7 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.UnionTrap;
+            return CUnitType.UNION_TRAP;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)

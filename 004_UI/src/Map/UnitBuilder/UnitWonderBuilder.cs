@@ -11,7 +11,7 @@ namespace Map.UnitBuilder
     {
         public override int UnitType()
         {
-            return CUnitType.Wonder;
+            return CUnitType.WONDER;
         }
 
         public override IUnitConfigBase GetUnitConfig(int typeid)

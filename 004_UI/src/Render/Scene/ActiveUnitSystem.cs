@@ -3,6 +3,7 @@ using UnityEngine;
 using EasyBuildSystem.Features;
 using GameCommon;
 using GameCommon.Pool;
+using GARBEZO;
 
 namespace Render.Scene
 {

@@ -7,6 +7,7 @@ using GameCommon.Random;
 using Unity.AI.Navigation;
 using UnityEngine;
 using UnityEngine.AI;
+using GARBEZO;
 using UnityEngine.UI.Extensions;
 using Utils;
 using Object = UnityEngine.Object;

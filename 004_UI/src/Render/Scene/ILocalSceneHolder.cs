@@ -120,7 +120,7 @@ namespace Render.Scene
             return createState.result.Value;
         }
 
-        public static void DestroyScene(ILocalSceneHolder holder, bool ignoreSceneLoader)
+        public static void DestroyScene(ILocalSceneHolder holder, bool ignoreSceneLoader = false)
         {
             var removed = GameApp.I.GetModule<LocalSceneModule>().RemoveScene(holder.SceneID, ignoreSceneLoader);
 

@@ -32,7 +32,7 @@ namespace Render.Scene
 
         public void GetRootGameObjects(List<GameObject> rootGameObjects)
         {
-            UnityEngine.SceneManagement.Scene scene = SceneManager.GetSceneByName(Scene.Name);
+            UnityEngine.SceneManagement.Scene scene = UnityEngine.SceneManagement.SceneManager.GetSceneByName(Scene.Name);
             if (scene.IsValid())
             {
                 scene.GetRootGameObjects(rootGameObjects);
@@ -95,7 +95,7 @@ namespace Render.Scene
 
                     if (AllowSceneActivation)
                     {
-                        if (!SceneManager.GetSceneByName(Scene.Name).IsValid())
+                        if (!UnityEngine.SceneManagement.SceneManager.GetSceneByName(Scene.Name).IsValid())
                         {
                             // Thrown here so the catch below logs and reports it, then stops the
                             // loop.

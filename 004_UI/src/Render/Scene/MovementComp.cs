@@ -1,6 +1,7 @@
 using EasyBuildSystem.Features;
 using UnityEngine;
 using UnityEngine.AI;
+using GARBEZO;
 using UnityEngine.UI.Extensions;
 
 namespace Render.Scene

@@ -251,6 +251,20 @@ namespace Render.Scene
             return false;
         }
 
+        /// <summary>
+        /// Adds to results every component, in the order added, that is a T; T may be an interface.
+        /// </summary>
+        public void GetComponents<T>(System.Collections.Generic.List<T> results)
+        {
+            foreach (var (_, unitComp) in UnitComps)
+            {
+                if (unitComp is T found)
+                {
+                    results.Add(found);
+                }
+            }
+        }
+
         public T GetSystem<T>() where T : SceneSystem
         {
             return BelongScene.GetSystem<T>();
