@@ -57,7 +57,7 @@ namespace EasyBuildSystem.Features
             {
                 return result;
             }
-            var go = mCurModel.transform.FindTransformInChild(mountPoint);
+            var go = GARBEZO.Common.FindTransformInChild(mCurModel.transform, mountPoint);
             if (go != null)
             {
                 if (go.localScale != Vector3.one)

@@ -488,7 +488,7 @@ namespace EasyBuildSystem.Features
             // Pieces on the Entrance layer keep their layer; every other piece moves to the
             // Furniture layer with its children.
             if (piece.gameObject.layer != (int)UnityLayers.Entrance)
-                piece.gameObject.SetLayerRecursively(UnityLayers.Furniture);
+                UI.UIHelper.SetLayerRecursively(piece.gameObject, UnityLayers.Furniture);
             BuildManager.EMgr?.FireEvent(GameEvent.TEventType.OnPieceInstantiated, piece);
             return piece;
         }

@@ -183,10 +183,10 @@ namespace Render.Expedition
             ActiveTileIDs.Clear();
             
             mMapIcons ??= UIWidgetAsyncDictionary<int, UIExpedMapIcon>.Create(
-                resID: 0,
-                resPath: null,
+                id: 0,
+                assetPath: null,
                 parent: mRootGameObject.transform,
-                allocCountPerFrame: 0,
+                capacity: 0,
                 comparer: null);
             foreach (var tile in expdSystem.ExpdTileConfig.IterAllTiles())
             {

@@ -141,7 +141,7 @@ namespace Render.Scene
             var trans = VirCamera.transform;
             if (trans != null)
             {
-                MoveToPosition(DefaultPos, smooth);
+                MoveToPosition(endPos: DefaultPos, smooth: smooth);
                 trans.rotation = DefaultQuaternion;
             }
         }

@@ -27,7 +27,7 @@ namespace Render.Scene
             {
                 // Plain bubbles are clickable and show the bubble HUD; the early return keeps them
                 // out of the room branch.
-                UIHUDMapWidgets.ShowUnit<LocalUnitHandle>(Master.ID, HudTypes.ServerBubble, Master as LocalUnitHandle);
+                UIHUDMapWidgets.ShowUnit<LocalUnitHandle>(Master.ID, HudTypes.ServerBubble, (LocalUnitHandle)Master);
                 GetComponent<DisplayComp>().OnClick += OnClick;
                 return;
             }
@@ -41,7 +41,7 @@ namespace Render.Scene
                 mEffectHandler = EffectManager.Instance.CreateEffect("DK_KVK_Fight_wonder_Floor",
                     displayComp.Position, displayComp.Rotation,
                     scale);
-                UIHUDMapWidgets.ShowUnit<LocalUnitHandle>(Master.ID, HudTypes.ServerMapKvkSculpture, Master as LocalUnitHandle);
+                UIHUDMapWidgets.ShowUnit<LocalUnitHandle>(Master.ID, HudTypes.ServerMapKvkSculpture, (LocalUnitHandle)Master);
             }
         }
 
@@ -96,7 +96,7 @@ namespace Render.Scene
 
             WndMgr.Show<UIServerUnitInfo>(new UIServerUnitInfoData
             {
-                unit = Master as LocalUnitHandle
+                unit = (LocalUnitHandle)Master
             });
         }
     }

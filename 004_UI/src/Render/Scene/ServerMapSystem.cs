@@ -49,7 +49,7 @@ namespace Render.Scene
         public override void OnPostInit()
         {
             base.OnPostInit();
-            GetSystem<UnitSystem>().CreateUnitRoot((int)UnitType.ServerMap, CenterPos, Quaternion.identity);
+            GetSystem<UnitSystem>().CreateUnitRoot((int)UnitType.ServerMap, CenterPos, Quaternion.identity, Vector3.one);
         }
         
         public override void OnDestroy()

@@ -92,7 +92,7 @@ namespace Render.Scene
         {
             if (visible)
             {
-                UIHUDMapWidgets.ShowUnit<LocalUnitHandle>(Master.ID, HudTypes.Visitor, Master as LocalUnitHandle);
+                UIHUDMapWidgets.ShowUnit<LocalUnitHandle>(Master.ID, HudTypes.Visitor, (LocalUnitHandle)Master);
             }
             else
             {

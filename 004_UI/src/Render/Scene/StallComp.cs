@@ -53,7 +53,7 @@ namespace Render.Scene
                 return;
             }
 
-            var furnitureParent = stallGameObject.FindObjInChild("FurniturePoint");
+            var furnitureParent = GARBEZO.Common.FindObjInChild(stallGameObject, "FurniturePoint");
             if (furnitureParent == null)
             {
                 return;

@@ -17,7 +17,7 @@ namespace Render.Scene
             // The tap listener is on the config object, not on the unit display, and is removed in
             // OnExitScene.
             UIHelper.AddListener(EventTriggerType.Down, BuildingConfig.gameObject, OnBuildingTapped, false);
-            UIHUDMapWidgets.ShowUnit<LocalUnitHandle>(Master.ID, HudTypes.BuildingInfo, Master as LocalUnitHandle);
+            UIHUDMapWidgets.ShowUnit<LocalUnitHandle>(Master.ID, HudTypes.BuildingInfo, (LocalUnitHandle)Master);
             
             var isUnlocked = G.Player.GetMeta<BuildingMeta>().IsBuildingUnlocked(BuildingConfig.buildingID);
             SetUnlockVisible(isUnlocked);

@@ -16,7 +16,7 @@ namespace EasyBuildSystem.Features.Scripts.Extensions
         /// <param name="distance"></param>
         /// <param name="hits"></param>
         /// <typeparam name="T"></typeparam>
-        public static void GetNeighborsTypeByBox<T>(Vector3 position, Vector3 size, Quaternion q, Vector3 dir,
+        public static void GetNeighborsTypeByBox<T>(this Vector3 position, Vector3 size, Quaternion q, Vector3 dir,
             LayerMask layer, float distance, List<T> hits)
         {
             // Forces trigger colliders to be reported for this cast only. The global setting is
