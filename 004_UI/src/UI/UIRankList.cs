@@ -13,6 +13,8 @@ using UI;
 using System.Linq;
 using Game.Extensions;
 using UnityEngine.EventSystems;
+using Const = GameCommon.Const;
+using Cfg = GameCommon.Cfg;
 
 namespace UI
 {
@@ -269,12 +271,12 @@ namespace UI
 					if (Const.RankType.PlayerRankTypes.Contains(rankType))
                     {
 						mGoUIPlayerAvatar.SetActive(true);
-						UIHelper.ShowPlayerBasicCacheInfo(id, mGARBEZOTextName, mAvatar,null, showServerNameByType: showServerName);
+						UIHelper.ShowPlayerBasicCacheInfo(id, mGARBEZOTextName, mAvatar,null, showServerName: showServerName);
 					}
                     else 
                     {
 						mGoIconAllianceSymbol.SetActive(true);
-						UIHelper.ShowUnionBasicCacheInfo(id, mGARBEZOTextName, mSymbolUnit, null, showServerNameByType: showServerName);
+						UIHelper.ShowUnionBasicCacheInfo(id, mGARBEZOTextName, mSymbolUnit, null, showServerName: showServerName);
 					}
                 }
 				else
