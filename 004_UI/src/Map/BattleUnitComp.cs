@@ -46,7 +46,7 @@ namespace Map
             {
                 fightFinishTime = ntf.attackFightData.fightFinishTime,
                 targetID = ntf.attackFightData.attack.unitID,
-                result = ntf.attackFightData.result == ResultType.Win? ResultType.Lose: ResultType.Win
+                result = ntf.attackFightData.result == ResultType.Success? ResultType.Failed: ResultType.Success
             };
             // Assumes the target has a BattleUnitComp; there is no null check here.
             unit.GetComponent<BattleUnitComp>().OnUnitBeAttacked(fightInfo);

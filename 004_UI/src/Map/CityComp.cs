@@ -8,6 +8,7 @@ using GameEvent;
 using Services.Effect;
 using UI;
 using UnityEngine;
+using GameCommon.ClientObj;
 
 namespace Map
 {

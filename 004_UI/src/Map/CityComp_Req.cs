@@ -5,6 +5,7 @@ using Const = GameCommon.Const;
 using GameEvent;
 using UI;
 using UnityEngine;
+using GameCommon.ClientObj;
 
 namespace Map
 {

@@ -94,7 +94,7 @@ namespace Map
                 }
                 // A moving unit is selected at its destination, and the info panel opens only once
                 // the selection is confirmed through OnSureSelect.
-                GetSystem<SelectSystem>()?.Select(Master.ID, true, moveComp.Destination, onSure: OnSureSelect);
+                GetSystem<SelectSystem>()?.Select(Master.ID, true, moveComp.Destination, selectEvent: _ => OnSureSelect());
             }
             else
             {
@@ -120,7 +120,7 @@ namespace Map
             if (Master.IsDestroyed) return;
 
             if (!CheckCanNeedClick()) return;
-            var dataSource = Master.BelongScene.SceneMode == alteria.SceneMode.Expd ? UIMapUnitInfoData.DataSource.Expd : UIMapUnitInfoData.DataSource.World;
+            var dataSource = Master.BelongScene.SceneMode == alteria.SceneMode.Expd ? UIMapUnitInfoData.DataSource.ExpdUnit : UIMapUnitInfoData.DataSource.MapUnit;
             // This type pair is checked before the switch and also passes CheckCanNeedClick; its
             // panel carries the owner unit's type ID, and nothing opens when the owner cannot be
             // found.

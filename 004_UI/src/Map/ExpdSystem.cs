@@ -11,6 +11,7 @@ using alteria;
 using GARBEZO;
 using UnityEngine;
 using Cfg = GameCommon.Cfg;
+using GameCommon.ClientObj;
 
 namespace Map
 {

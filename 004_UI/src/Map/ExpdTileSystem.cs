@@ -56,7 +56,7 @@ namespace Map
                 case 5: //是否有野怪叠加 补兵条
                     return tileInfo.hasMonsterCrowd ? 1 : 0;
                 case 6:
-                    return tileComp?.GetManagedUnitCount((int)UnitType.Monster) ?? 0;
+                    return tileComp?.GetManagedUnitCount(GameCommon.Const.CUnitType.MONSTER) ?? 0;
                 case 7: //自己是否在格子驻防
                     // With no tile unit, the garrison ID becomes 0, so this is true only if
                     // myUnionID is also 0.
@@ -224,7 +224,7 @@ namespace Map
             }
 
             // 检查是否有野怪
-            if (GetManagedUnitCount(tileID, (int)UnitType.Monster) > 0)
+            if (GetManagedUnitCount(tileID, GameCommon.Const.CUnitType.MONSTER) > 0)
             {
                 return ErrCode.ErrCodeExpdMonsterOnTile;
             }

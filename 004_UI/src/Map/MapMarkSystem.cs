@@ -150,7 +150,7 @@ namespace Map
                 position = markData.coord ?? new Coord() {Pos3 = Vector3.zero}
             };
             // The marker id is stored only when the unit system actually returns a unit.
-            var unit = GetSystem<UnitSystem>()?.CreateClientUnit((int)UnitType.MapMark, unitInfo.typeID, G.CurSeaArea, unitInfo, mUnitBuilder);
+            var unit = GetSystem<UnitSystem>()?.CreateClientUnit(GameCommon.Const.CUnitType.MAP_MARK, unitInfo.typeID, G.CurSeaArea, unitInfo, mUnitBuilder);
             if (unit != null)
             {
                 mMarkToUnitID[markData.id] = unit.ID;
@@ -167,7 +167,7 @@ namespace Map
         {
             public override int UnitType()
             {
-                return (int)GameCommon.UnitType.MapMark;
+                return GameCommon.Const.CUnitType.MAP_MARK;
             }
 
             public override GameCommon.Cfg.IUnitConfigBase GetUnitConfig(int typeid)

@@ -70,11 +70,11 @@ namespace Map
             try
             {
                 // Deserialized before the destroyed check so the log can name the message type.
-                IMessage message = msg.msgData.BytesToMsg();
+                IMessage message = ProtoUtility.BytesToMsg(msg.msgData);
                 if (Scene.IsDestroyed)
                 {
                     response?.ReplyErr((int)ErrCodeCommon.ErrCodeAsyncCallEntityNotExisted);
-                    Logger.WarnFormat("DispatchMsg {0} on destroyed scene {1}", message.GetMsgName(), Scene.ID);
+                    Logger.WarnFormat("DispatchMsg {0} on destroyed scene {1}", ProtoUtility.GetMsgName(message), Scene.ID);
                     return;
                 }
 
@@ -96,7 +96,7 @@ namespace Map
                     if (unit.IsDestroyed)
                     {
                         response?.ReplyErr((int)ErrCodeCommon.ErrCodeAsyncCallEntityNotExisted);
-                        Logger.WarnFormat("DispatchMsg {0} on destroyed unit {1}", message.GetMsgName(), unitID);
+                        Logger.WarnFormat("DispatchMsg {0} on destroyed unit {1}", ProtoUtility.GetMsgName(message), unitID);
                         return;
                     }
                     MsgDispatcher.Dispatch(unit, message, response);
@@ -157,7 +157,7 @@ namespace Map
                 ID = Scene.ID,
                 entityData = sceneData.MsgToBytes(forClient),
                 serviceID = Scene.MapServiceID,
-                entityType = nameof(ClientScene),
+                entityType = nameof(Logic.ClientScene),
                 bindAndAuthorize = true,
             };
             MessageSendClientDelegate?.Invoke(SubjectList.Create(playerSessionID), ntf);

@@ -19,6 +19,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utils;
+using GameCommon.ClientObj;
 
 namespace Map
 {

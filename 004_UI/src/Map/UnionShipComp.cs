@@ -11,6 +11,7 @@ using Services.Effect;
 using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using GameCommon.ClientObj;
 
 namespace Map;
 

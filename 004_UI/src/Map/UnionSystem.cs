@@ -33,7 +33,7 @@ namespace Map
             {
                 // Troops are handed to the union ship only if one is registered; a missing ship
                 // component just ends the call.
-                var unitId = GetUnitIDByUnionID(unionID, (int)UnitType.UnionShip);
+                var unitId = GetUnitIDByUnionID(unionID, GameCommon.Const.CUnitType.UNION_SHIP);
                 if (unitId > 0)
                 {
                     var shipComp = GetSystem<UnitSystem>().GetUnit(unitId)?.GetComponent<UnionShipComp>();
@@ -54,7 +54,7 @@ namespace Map
 
             if (troopIds != null && troopIds.Count > 0)
             {
-                long unitId = GetUnitIDByUnionID(unionID, (int)UnitType.UnionShip);
+                long unitId = GetUnitIDByUnionID(unionID, GameCommon.Const.CUnitType.UNION_SHIP);
                 if (unitId > 0)
                 {
                     var unionShip = GetSystem<UnitSystem>().GetUnit(unitId);

@@ -26,12 +26,12 @@ namespace Map
 
             switch (Master.UnitType)
             {
-                case UnitType.ExpdMonument:
+                case GameCommon.Const.CUnitType.EXPD_MONUMENT:
                 {
                     GameEvent.EventMgr.I.FireEvent(GameEvent.TEventType.OnExpdMonumentInfoChanged, Master.ID);
                     break;
                 }
-                case UnitType.ExpdThrone:
+                case GameCommon.Const.CUnitType.EXPD_THRONE:
                 {
                     GameEvent.EventMgr.I.FireEvent(GameEvent.TEventType.OnExpdThroneInfoChanged, Master.ID);
                     break;
@@ -133,8 +133,8 @@ namespace Map
             {
                 return Master.UnitType switch
                 {
-                    UnitType.ExpdMonument => GetComponent<ExpdMonumentComp>().UnionID,
-                    UnitType.ExpdThrone => GetComponent<ExpdThroneComp>().UnionID,
+                    GameCommon.Const.CUnitType.EXPD_MONUMENT => GetComponent<ExpdMonumentComp>().UnionID,
+                    GameCommon.Const.CUnitType.EXPD_THRONE => GetComponent<ExpdThroneComp>().UnionID,
                     _ => 0
                 };
             }

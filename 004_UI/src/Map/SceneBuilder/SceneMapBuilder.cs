@@ -1,4 +1,5 @@
 using alteria;
+using GameCommon.ClientObj;
 
 namespace Map.SceneBuilder
 {

@@ -1,6 +1,7 @@
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
+using GameCommon.ClientObj;
 
 namespace Map.UnitBuilder
 {

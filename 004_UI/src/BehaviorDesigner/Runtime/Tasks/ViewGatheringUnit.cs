@@ -7,6 +7,7 @@ using Logic;
 using Map;
 using UI;
 using UnityEngine;
+using GameCommon.ClientObj;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {

@@ -5,6 +5,7 @@ using Logic;
 using Map;
 using UI;
 using UnityEngine;
+using GameCommon.ClientObj;
 
 /// <summary>
 /// 查看集结怪

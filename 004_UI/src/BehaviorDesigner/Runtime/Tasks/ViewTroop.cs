@@ -3,6 +3,7 @@ using Logic;
 using Map;
 using UI;
 using UnityEngine;
+using GameCommon.ClientObj;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {

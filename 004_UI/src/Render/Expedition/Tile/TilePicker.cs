@@ -12,6 +12,7 @@ using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Utils;
+using GameCommon.ClientObj;
 
 namespace Render.Expedition.Tile
 {
