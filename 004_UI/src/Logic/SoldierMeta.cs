@@ -5,6 +5,7 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Numeric;
+using NumericType = GameCommon.Numeric.NumericType;
 using GameEvent;
 using Network;
 using Red;
@@ -312,7 +313,7 @@ namespace Logic
         /// </summary>
         /// <param name="soldierType"></param>
         /// <param name="useGem"></param>
-        public ErrorCode TryFinishRecruitSoldier(int soldierType, bool useGem)
+        public ErrorCode TryFinishRecruitSoldier(int soldierType, bool useGem = false)
         {
             var recruitInfo = Data.recruitInfos.GetValueOrDefault(soldierType);
             if (recruitInfo == null)

@@ -94,7 +94,7 @@ namespace Map
                 }
                 // A moving unit is selected at its destination, and the info panel opens only once
                 // the selection is confirmed through OnSureSelect.
-                GetSystem<SelectSystem>()?.Select(Master.ID, true, moveComp.Destination, onSure: OnSureSelect);
+                GetSystem<SelectSystem>()?.Select(Master.ID, true, moveComp.Destination, selectEvent: _ => OnSureSelect());
             }
             else
             {
@@ -120,7 +120,7 @@ namespace Map
             if (Master.IsDestroyed) return;
 
             if (!CheckCanNeedClick()) return;
-            var dataSource = Master.BelongScene.SceneMode == alteria.SceneMode.Expd ? UIMapUnitInfoData.DataSource.Expd : UIMapUnitInfoData.DataSource.World;
+            var dataSource = Master.BelongScene.SceneMode == alteria.SceneMode.Expd ? UIMapUnitInfoData.DataSource.ExpdUnit : UIMapUnitInfoData.DataSource.MapUnit;
             // This type pair is checked before the switch and also passes CheckCanNeedClick; its
             // panel carries the owner unit's type ID, and nothing opens when the owner cannot be
             // found.
@@ -164,7 +164,7 @@ namespace Map
 
                     break;
                 }
-                case CUnitType.UNITTYPE_CITY:
+                case CUnitType.CITY:
                 {
                     WndMgr.Show<UIMapUnitInfo>(new UIMapUnitInfoData() { dataSource = dataSource, unitData = Master.UnitToUnitSummary()});
                     return;
@@ -297,7 +297,7 @@ namespace Map
         /// </summary>
         public string GetDkPrefab()
         {
-            if (Master.UnitType == CUnitType.UNITTYPE_CITY)
+            if (Master.UnitType == CUnitType.CITY)
             {
                 var cityComp = GetComponent<CityComp>();
                 return cityComp.GetSkinPrefab();
@@ -391,7 +391,7 @@ namespace Map
                     case CUnitType.UNITTYPE_SAILOR:
                         mCtrl?.DestroyGameObject();
                         break;
-                    case CUnitType.UNITTYPE_TROOP:
+                    case CUnitType.TROOP:
                     {
                         // A non-NPC troop with a fake movement keeps its model and returns early,
                         // so this path skips HideHUD and base.ExitScene while Loaded stays true.
@@ -400,7 +400,7 @@ namespace Map
                         mCtrl?.DestroyGameObject();
                     }
                         break;
-                    case CUnitType.UNITTYPE_MONSTER:
+                    case CUnitType.MONSTER:
                     case CUnitType.UNITTYPE_RANKMONSTER:
                         // A dead monster plays its death show instead of vanishing at once.
                         if(GetComponent<NumericComp>().IsDie)
