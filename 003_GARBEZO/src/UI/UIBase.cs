@@ -176,6 +176,11 @@ public abstract class UIBase
 
     protected GameObject GameObject { get; private set; }
 
+    /// <summary>
+    /// The root object under the name the widgets give theirs, as many screens call it.
+    /// </summary>
+    protected GameObject mGo => GameObject;
+
     internal UIState State
     {
         get => mState;

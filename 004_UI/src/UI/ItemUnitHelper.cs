@@ -233,7 +233,7 @@ namespace UI
                 {
                     int itemID = rewardList[i];
                     var itemUnit = childGroup.GetChildGameObject(i).GetComponent<ItemUnitView>();
-                    itemUnit.RefreshByTypIDVal((int)ItemUnitType.Item, itemID, rewardDic[itemID]);
+                    itemUnit.RefreshByTypIDVal(GameCommon.Endow.EndowHelper.REWARD_ITEM_TYPE_ITEM, itemID, rewardDic[itemID]);
                     itemUnit.onClick = clickEvent;
                 }
             }

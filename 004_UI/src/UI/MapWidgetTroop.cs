@@ -25,7 +25,7 @@ namespace UI
             UIData uiData = new UIMapTroopInfoData()
             {
                 showID = Master.ID,
-                showType = troop.IsRallyTroop ? TroopInfoShowType.OwnRallyTroop : TroopInfoShowType.OtherTroop,
+                showType = troop.IsRallyTroop ? TroopInfoShowType.Rally : TroopInfoShowType.Normal,
                 sceneHandler = new MapSceneHandle(Data.BelongScene.ID),
             };
             WndMgr.Show<UIMapTroopInfo>(uiData);

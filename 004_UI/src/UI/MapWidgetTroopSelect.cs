@@ -134,7 +134,7 @@ namespace UI
             UIData uiData = new UIMapTroopInfoData()
             {
                 showID = Data.BindUnitID,
-                showType = troopComp.IsRallyTroop ? TroopInfoShowType.OwnRallyTroop : TroopInfoShowType.OtherTroop,
+                showType = troopComp.IsRallyTroop ? TroopInfoShowType.Rally : TroopInfoShowType.Normal,
                 sceneHandler = new MapSceneHandle(Data.BelongScene.ID),
             };
             WndMgr.Show<UIMapTroopInfo>(uiData);

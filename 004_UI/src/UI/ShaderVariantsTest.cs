@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using GameEvent;
+using GARBEZO;
 using UnityEngine;
 using UnityEngine.Rendering;
 

@@ -255,7 +255,7 @@ namespace UI
             {
                 return;
             }
-            var showType = info.isRobot ? TroopInfoShowType.Robot : TroopInfoShowType.ArenaPlayer;
+            var showType = info.isRobot ? TroopInfoShowType.ArenaRobot : TroopInfoShowType.ArenaPlayer;
             var data = new UIMapTroopInfoData()
             {
                 showID = info.playerID,

@@ -709,7 +709,7 @@ namespace UI
                     else
                     {
                         // 没有则弹非拥有的物品获取窗口
-                        UIHelper.ShowItemObtain(itemID, 1, WayType.Unknown);
+                        UIHelper.ShowItemObtain(itemID, 1);
                     }
                     break;
                 default:

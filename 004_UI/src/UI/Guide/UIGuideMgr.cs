@@ -600,7 +600,7 @@ namespace UI.Guide
                     // A state that is already being entered counts as the current state, so a
                     // pending change to the main city does not jump.
                     int? curState =  GameApp.I.GetModule<GameStateModule>().AlreadyOrWillEnterStateID();
-                    if (curState != (int)StateID.MainCity)
+                    if (curState != GameState.GSID.GS_HOME)
                     {
                         jump = true;
                         jumpId = int.Parse(config.ExtraData);
@@ -619,7 +619,7 @@ namespace UI.Guide
                     int taskCfgId = int.Parse(config.ExtraData);
                     // A task that is missing does not jump; only a known task that is no longer
                     // ongoing does.
-                    if (intelligenceMeta.GetTaskDataByCfgID(taskCfgId, out IntelligenceTaskData taskData) && taskData.status != TaskStatus.OnGoing)
+                    if (intelligenceMeta.GetTaskDataByCfgID(taskCfgId, out IntelligenceTaskData taskData) && taskData.status != IntelligenceTaskStatus.Started)
                     {
                         jump = true;
                         jumpId = NextRound;
