@@ -177,9 +177,11 @@ public abstract class UIBase
     protected GameObject GameObject { get; private set; }
 
     /// <summary>
-    /// The root object under the name the widgets give theirs, as many screens call it.
+    /// The root object under the names the screens give it (the widgets call theirs mGo).
     /// </summary>
     protected GameObject mGo => GameObject;
+    protected GameObject mGameObject => GameObject;
+    protected GameObject gameObject => GameObject;
 
     internal UIState State
     {

@@ -30,6 +30,18 @@ namespace UI
             }
         }
 
+        protected UIWidget()
+        {
+        }
+
+        /// <summary>
+        /// For widgets that hand their object to the base, the same as setting GameObject.
+        /// </summary>
+        protected UIWidget(GameObject go)
+        {
+            GameObject = go;
+        }
+
         public bool IsActive => mState == State.Shown;
         
         protected enum State

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Logic;
 using alteria;
 using GameCommon.Const;
+using RankType = GameCommon.Const.RankType;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

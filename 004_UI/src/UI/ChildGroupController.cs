@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using GARBEZO;
 using GARBEZO.UI;
+using EasyBuildSystem.Features.Scripts.Extensions;
 using UnityEngine;
 using UnityEngine.Assertions;
 

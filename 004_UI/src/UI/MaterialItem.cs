@@ -118,7 +118,15 @@ namespace UI
         {
             // Passes the last stored need, which is the truncated int value rather than the long
             // the caller gave.
-            UIHelper.ShowItemObtain(mItemCfgID, mNumNeed);
+            UseItem(mItemCfgID, mNumNeed);
+        }
+
+        /// <summary>
+        /// Opens the obtain window for the item; a screen's own material item may do otherwise.
+        /// </summary>
+        protected virtual void UseItem(int resID, long itemCount)
+        {
+            UIHelper.ShowItemObtain(resID, itemCount);
         }
 
         public void RefreshUI(int itemCfgID, long numNeed)

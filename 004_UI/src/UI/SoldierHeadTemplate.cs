@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using GARBEZO.UI;
 
-public class SoldierHeadTemplate: GARBEZO.UI.UIWidget
+public class SoldierHeadTemplate: UIWidget
 {
 	GARBEZOImage mGARBEZOImageHead;
 	GARBEZOText mTxtLv;

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using GARBEZO.UI;
 
 [UINodeDescribe(null,"Assets/Res/UI/Prefab/Soldier/SoldierType.prefab")]
-public class SoldierType: GARBEZO.UI.UIWidget
+public class SoldierType: UIWidget
 {
 	UnityEngine.GameObject mGoSoldier1;
 	UnityEngine.GameObject mGoSoldier2;

@@ -1,6 +1,7 @@
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
+using RankType = GameCommon.Const.RankType;
 using GameEvent;
 using Logic;
 using GARBEZO;

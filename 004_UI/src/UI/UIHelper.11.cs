@@ -653,7 +653,7 @@ namespace UI
             return (amount / monetary.divisor).ToString(CultureInfo.InvariantCulture);
         }
 
-        public static string ExchangeValue(long amount, int precision = 1, bool needOmit = false)
+        public static string ExchangeValue(this long amount, int precision = 1, bool needOmit = false)
         {
             MonetaryConfig monetary = null;
             foreach (var m in MonetaryConfigList)
@@ -746,12 +746,12 @@ namespace UI
         }
 
         #endregion
-        public static string ThreeDigitsCommaSeparated(long num)
+        public static string ThreeDigitsCommaSeparated(this long num)
         {
             return num.ToString("N0");
         }
 
-        public static string ThreeDigitsCommaSeparated(int num)
+        public static string ThreeDigitsCommaSeparated(this int num)
         {
             return num.ToString("N0");
         }

@@ -19,7 +19,7 @@ namespace UI
         /// repeat call therefore overwrites the previous callbacks instead of stacking a second
         /// countdown.
         /// </summary>
-        public static void StartTiming<T>(T text, long endTime, string format = null, string endText = null, bool useFormatTime = true,
+        public static void StartTiming<T>(this T text, long endTime, string format = null, string endText = null, bool useFormatTime = true,
             Action onEnd = null, Func<long, string> onUpdateFormat = null, bool useRegisterUpdate = false,
             float perInterval = 1f, Slider slider = null, long sliderDuration = 1) where T : MonoBehaviour, ITFWText
         {
@@ -67,7 +67,7 @@ namespace UI
         /// A null text is logged and ignored. A text that never started timing has no component, so
         /// nothing happens.
         /// </summary>
-        public static void StopTiming<T>(T text) where T : MonoBehaviour, ITFWText
+        public static void StopTiming<T>(this T text) where T : MonoBehaviour, ITFWText
         {
             if (text == null)
             {
@@ -226,7 +226,7 @@ namespace UI
                 }
             }
 
-            using (UnityPoolUtils.MakeAutoReleaseReferenceOfStringBuilder(out var sb, 256))
+            using (GARBEZO.StringBuilderCache.Acquire(out var sb, 256))
             {
                 bool isPrefix = true;
 
@@ -270,7 +270,7 @@ namespace UI
         /// </summary>
         public static string FormatTimestamp(long timeStamp, string dateDev = "-", int detail = 0, bool usedCN = false, bool notShowYear = false, string dateTimeDev = " ")
         {
-            using (UnityPoolUtils.MakeAutoReleaseReferenceOfStringBuilder(out var sb, 256))
+            using (GARBEZO.StringBuilderCache.Acquire(out var sb, 256))
             {
                 // The DateTime has Kind Unspecified, and no local-time conversion is applied.
                 // Output is the UTC wall clock.
@@ -381,7 +381,7 @@ namespace UI
             if (useDay)
             {
                 string ans;
-                using (UnityPoolUtils.MakeAutoReleaseReferenceOfStringBuilder(out var sb, 256))
+                using (GARBEZO.StringBuilderCache.Acquire(out var sb, 256))
                 {
                     if (days > 0)
                     {
@@ -444,7 +444,7 @@ namespace UI
             ConvertTimestamp2DHMS(ms, out long days, out long hours, out long min, out long second);
 
             string ans;
-            using (UnityPoolUtils.MakeAutoReleaseReferenceOfStringBuilder(out var sb, 256))
+            using (GARBEZO.StringBuilderCache.Acquire(out var sb, 256))
             {
                 if (days > 0)
                 {

@@ -82,53 +82,53 @@ namespace UI
                             (int)EMapExpdLogType.GARRISON_CHANGE or
                                     (int)EMapExpdLogType.EXPD_CHANGE_GARRISON_SEND or (int)EMapExpdLogType.EXPD_PEOPLE_DIG or
                                 (int)EMapExpdLogType.FORTRESS_CURE_RECOVERY => GetParamContent(c, logInfo.actParams, timeStr),
-                            (int)EMapExpdLogType.EXPD_SEND_PEOPLE => string.Format(Framework.TextHelper.Get(c.Content),
+                            (int)EMapExpdLogType.EXPD_SEND_PEOPLE => string.Format(GARBEZO.Localization.LocalizationMgr.Get(c.Content),
                                 timeStr,
                                 GetMapLogChapterText(logInfo.actParams[0]),
                                 GetMapLogMineName(logInfo.actParams[1]),
                                 logInfo.actParams[2]),
-                            (int)EMapExpdLogType.EXPD_BOSS_2_REWARD => string.Format(Framework.TextHelper.Get(c.Content),
+                            (int)EMapExpdLogType.EXPD_BOSS_2_REWARD => string.Format(GARBEZO.Localization.LocalizationMgr.Get(c.Content),
                                 timeStr,
                                 GetMapLogChapterText(logInfo.actParams[0]),
                                 GetMapLogMineName(logInfo.actParams[1]),
                                 logInfo.actParams[2]),
                             (int)EMapExpdLogType.EXPD_HOT => GetParamContent(c, logInfo.actParams, logInfo.time,
                                 timeStr, isShowUtc),
-                            (int)EMapExpdLogType.ATK_TEAM_MAX_HURT => string.Format(Framework.TextHelper.Get(c.Content),
+                            (int)EMapExpdLogType.ATK_TEAM_MAX_HURT => string.Format(GARBEZO.Localization.LocalizationMgr.Get(c.Content),
                                 timeStr,
                                 GetMapLogChapterText(logInfo.actParams[0]),
                                 GetMapLogMineName(logInfo.actParams[1]),
                                 logInfo.actParams[2],
                                 logInfo.actParams[3]),
-                            (int)EMapExpdLogType.EXPD_DAILY_DISCOVERY => string.Format(Framework.TextHelper.Get(c.Content),
+                            (int)EMapExpdLogType.EXPD_DAILY_DISCOVERY => string.Format(GARBEZO.Localization.LocalizationMgr.Get(c.Content),
                                 timeStr,
                                 GetMapLogChapterText(logInfo.actParams[0]),
                                 GetMapLogMineName(logInfo.actParams[1])),
                             (int)EMapExpdLogType.UNION_RALLY_2_TARGET or
                                 (int)EMapExpdLogType.UNION_RALLY_2_REINFORCE => string.Format(
-                                Framework.TextHelper.Get(c.Content),
+                                GARBEZO.Localization.LocalizationMgr.Get(c.Content),
                                 timeStr,
                                 GetMapLogChapterText(logInfo.actParams[0]),
                                 GetMapLogMineName(logInfo.actParams[1])),
                             (int)EMapExpdLogType.EXPD_GATHER_RES or
                                 (int)EMapExpdLogType.GARRISON_ARMY_ATK_PLAYER => string.Format(
-                                Framework.TextHelper.Get(c.Content),
+                                GARBEZO.Localization.LocalizationMgr.Get(c.Content),
                                 timeStr,
                                 GetMapLogChapterText(logInfo.actParams[0]),
                                 GetMapLogMineName(logInfo.actParams[^1])),
                             (int)EMapExpdLogType.EXPD_MONSTER_2_REWARD => string.Format(
-                                Framework.TextHelper.Get(c.Content),
+                                GARBEZO.Localization.LocalizationMgr.Get(c.Content),
                                 timeStr,
                                 GetMapLogChapterText(logInfo.actParams[0]),
                                 GetMapLogMineName(logInfo.actParams[1]),
                                 logInfo.actParams[2]),
-                            (int)EMapExpdLogType.RALLY_CALL_ALLIANCE => string.Format(Framework.TextHelper.Get(c.Content),
+                            (int)EMapExpdLogType.RALLY_CALL_ALLIANCE => string.Format(GARBEZO.Localization.LocalizationMgr.Get(c.Content),
                                 timeStr,
                                 GetMapLogChapterText(logInfo.actParams[0]),
                                 GetMapLogMineName(logInfo.actParams[1])
                             ),
                             (int)EMapExpdLogType.FLAG_GATE_ATK_PLAYER_REWARD => string.Format(
-                                Framework.TextHelper.Get(c.Content),
+                                GARBEZO.Localization.LocalizationMgr.Get(c.Content),
                                 timeStr,
                                 GetMapLogChapterText(logInfo.actParams[0]),
                                 GetMapLogMineName(logInfo.actParams[1]),
@@ -273,7 +273,7 @@ namespace UI
                 var timeStr = Framework.Common.GetDateTimeByTimeStamp(logInfo.time);
                 string text = c.LogType switch
                 {
-                    (int)EMapExpdLogType.UNION_TERRITORY_OWNERSHIP_LOG => string.Format(Framework.TextHelper.Get(c.Content),
+                    (int)EMapExpdLogType.UNION_TERRITORY_OWNERSHIP_LOG => string.Format(GARBEZO.Localization.LocalizationMgr.Get(c.Content),
                                 timeStr,
                                 logInfo.actParams[0],
                                 Utility.Text.Get(TerritoryUtility.GetTerritoryNameByTerritoryId(long.Parse(logInfo.actParams[1]))),

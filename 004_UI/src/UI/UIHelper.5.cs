@@ -780,7 +780,7 @@ public static partial class UIHelper
         return true;
     }
 
-    public static void SetImageWithDisplayKey(Image image, string displayKey, bool useNativeSize = false)
+    public static void SetImageWithDisplayKey(this Image image, string displayKey, bool useNativeSize = false)
     {
         // Null images, empty keys and keys with no asset path are skipped, leaving the current
         // sprite in place.

@@ -663,7 +663,7 @@ namespace UI
             return null;
         }
 
-        public static CItemCfg GetItemCfgByID(long itemID)
+        public static CItemCfg GetItemCfgByID(this long itemID)
         {
             return CItem.I(ItemUtils.GetItemCfgID(itemID));
         }

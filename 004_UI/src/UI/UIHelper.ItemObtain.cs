@@ -30,7 +30,7 @@ namespace UI
         /// show item obtain ui
         /// </summary>
         /// <returns>if true is shown, otherwise, is failed</returns>
-        public static bool ShowItemObtain(long itemID, long needCount, int param = 0,
+        public static bool ShowItemObtain(long itemID, long needCount = 0, int param = 0,
             bool noneTips = true, ItemObtainIgnoreData ignoreData = default,
             bool buySuccessClose = false, Action buySuccessAction = null)
         {

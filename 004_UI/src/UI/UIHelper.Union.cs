@@ -20,7 +20,7 @@ namespace UI
             {
                 return "";
             }
-            using (UnityPoolUtils.MakeAutoReleaseReferenceOfStringBuilder(out var sb, 256))
+            using (GARBEZO.StringBuilderCache.Acquire(out var sb, 256))
             {
                 sb.Append("[").Append(unionNickName).Append("]")
                     .Append(unionName);
@@ -35,7 +35,7 @@ namespace UI
             {
                 return string.Empty;
             }
-            using (UnityPoolUtils.MakeAutoReleaseReferenceOfStringBuilder(out var sb, 256))
+            using (GARBEZO.StringBuilderCache.Acquire(out var sb, 256))
             {
                 sb.Append("[").Append(unionNickName).Append("]");
                 return sb.ToString();
@@ -99,7 +99,7 @@ namespace UI
             {
                 return playerName;
             }
-            using (UnityPoolUtils.MakeAutoReleaseReferenceOfStringBuilder(out var sb, 256))
+            using (GARBEZO.StringBuilderCache.Acquire(out var sb, 256))
             {
                 sb.Append("[").Append(unionNickName).Append("]").Append(playerName);
                 return sb.ToString();
@@ -120,7 +120,7 @@ namespace UI
         
         public static string AddColor(string str, string color)
         {
-            using (UnityPoolUtils.MakeAutoReleaseReferenceOfStringBuilder(out var sb, 256))
+            using (GARBEZO.StringBuilderCache.Acquire(out var sb, 256))
             {
                 // color must be hex without the '#', such as "FF0000FF".
                 sb.Append("<color=#").Append(color).Append(">").Append(str).Append(COLOR_FORMAT_STR_END);
