@@ -18,6 +18,7 @@ using alteria;
 using Network;
 using TGS;
 using Cfg = GameCommon.Cfg;
+using G = Logic.G;
 
 #if TGDS_ANDROID_1_0_0_AND_UP
 using Google.Android.PerformanceTuner;

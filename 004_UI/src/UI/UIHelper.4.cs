@@ -176,7 +176,7 @@ namespace UI
             }
         }
 
-        public static void SetEndowItemBasicInfo(EndowItemData data, GARBEZO.UI.GARBEZOImage iconImage, GARBEZO.UI.GARBEZOText nameText, GARBEZO.UI.GARBEZOText numText, bool heroFullbody = false)
+        public static void SetEndowItemBasicInfo(EndowItemData data, GARBEZO.UI.GARBEZOImage iconImage, GARBEZO.UI.GARBEZOText nameText = null, GARBEZO.UI.GARBEZOText numText = null, bool heroFullbody = false)
         {
             // A preset preview string wins; otherwise the count is formatted with group
             // separators, e.g. 12345 becomes "x12,345". It is built only when there is a text to
@@ -191,7 +191,7 @@ namespace UI
             switch ((EndowItemType)data.itemType)
             {
                 case EndowItemType.Item:
-                    SetItemBasicInfo(data.itemID, iconImage: iconImage, nameText: nameText, numTextStr: numStr, numText: numText, heroFullbody: heroFullbody);
+                    SetItemBasicInfo(data.itemID, iconImage: iconImage, nameText: nameText, numStr: numStr, numText: numText, heroFullbody: heroFullbody);
                     break;
                 case EndowItemType.Blueprints:
                     // Blueprints show the linked item's icon and name, and pass no count string.
@@ -268,10 +268,10 @@ namespace UI
             {
                 case EndowItemType.Item:
                     UIBubbleTip.ShowItemTips(
-                        itemId: GameCommon.ItemUtils.GetItemCfgID(data.itemID),
-                        previewRewardID: data.previewRewardID,
-                        arrowDir: arrowDir,
-                        rectTransform: rectTransform);
+                        GameCommon.ItemUtils.GetItemCfgID(data.itemID),
+                        data.previewRewardID,
+                        arrowDir,
+                        rectTransform);
                     break;
                 case EndowItemType.Blueprints:
                     ShowBlueprintsDetailInfo(data.itemID); 

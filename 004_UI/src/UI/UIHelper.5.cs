@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using Cysharp.Threading.Tasks;
 using Extend;
+using GameCommon.ClientObj;
 using GameState;
 using Logic;
 using Map;

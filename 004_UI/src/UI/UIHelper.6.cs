@@ -845,7 +845,7 @@ namespace UI
             var transInfoList = EndowHelper.GetPreviewEndowItems(new List<int> { heroCfg.Regained });
             if (transInfoList.Count > 0)
             {
-                SetEndowItemBasicInfo(transInfoList[0], transIcon, textValue: transText);
+                SetEndowItemBasicInfo(transInfoList[0], transIcon, numText: transText);
             }
         }
 

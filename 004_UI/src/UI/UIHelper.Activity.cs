@@ -114,7 +114,7 @@ namespace UI
             {
                 var endowData = endowDatLst[0];
                 SetEndowItemTireLevel(endowData, levelRootObject, levelText, subTitleObject, subTitleText);
-                SetEndowItemBasicInfo(endowData, bgImage, numText: numText, forbidEnableImage:subActivityCfg.HeroFullbody);
+                SetEndowItemBasicInfo(endowData, bgImage, numText: numText, heroFullbody:subActivityCfg.HeroFullbody);
             }
         }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GameCommon;
+using Cfg = GameCommon.Cfg;
 using GameEvent;
 using Logic;
 using GARBEZO;

@@ -398,14 +398,14 @@ namespace UI
                         {
                             // When the end countdown finishes, the text is switched to the ended
                             // form right away and is not left showing zero.
-                            timeText.text = Localization.LocalizationMgr.Format("Text_WorldTrend_State_3", FormatTimestamp(data.endTime, "-", format: 0));
+                            timeText.text = Localization.LocalizationMgr.Format("Text_WorldTrend_State_3", FormatTimestamp(data.endTime, "-", detail: 0));
 
                             onEnd?.Invoke();
                         });
                 }
                 else
                 {
-                    timeText.text = Localization.LocalizationMgr.Format("Text_WorldTrend_State_3", FormatTimestamp(data.endTime, "-", format: 0));
+                    timeText.text = Localization.LocalizationMgr.Format("Text_WorldTrend_State_3", FormatTimestamp(data.endTime, "-", detail: 0));
                 }
             }
         }

@@ -78,7 +78,7 @@ namespace UI.Guide.Action
 			m_Rect.SetAsFirstSibling();
 			m_Rect.position = worldPos;
 			m_Rect.sizeDelta = size;
-			m_Listener = m_Rect.gameObject.GetAddComponent<EventTriggerListener>();
+			m_Listener = UIHelper.GetAddComponent<EventTriggerListener>(m_Rect.gameObject);
 			m_Listener.AddListener(GARBEZO.EventTriggerType.PointerClick, OnClickArena);	
 		}
 
