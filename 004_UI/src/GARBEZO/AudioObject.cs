@@ -151,7 +151,7 @@ namespace GARBEZO
         {
             var item = AudioManager.AcquireAudioClip(assetPath);
             mAssetPoolItem = item;
-            var clip = await item.GetAssetAsync<AudioClip>();
+            var clip = await item.GetAssetAsync<AudioClip>(default);
             // Another Play or Stop call may have released this item while it was loading. In that
             // case a stale clip must not be assigned.
             if (!item.IsValid) return;
