@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 namespace UI
 {
 	[UINodeDescribe(null, "Assets/Res/UI/Prefab/News/UINewsMiniPlayerVisitMost.prefab")]
@@ -54,7 +55,7 @@ namespace UI
 				mPlayerAvatar,
 				null,
 				null,
-				callback: (cache) =>
+				onGetCacheCallback: (cache) =>
 				{
 					string playerName = cache.ShowRankName;
 

@@ -11,6 +11,8 @@ using GameCommon;
 using alteria;
 using GARBEZO.Localization;
 using UnityEngine.UI;
+using Const = GameCommon.Const;
+using Cfg = GameCommon.Cfg;
 
 namespace UI
 {
