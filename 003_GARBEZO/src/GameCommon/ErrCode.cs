@@ -813,5 +813,7 @@ namespace GameCommon
         public static readonly ErrorCode ErrorCodeGiftAlreadyGetReward = (ErrorCode)1803;
         public static readonly ErrorCode ErrorCodeGiftNoRewardCanGet = (ErrorCode)1804;
         public static readonly ErrorCode ErrorCodeGiftNotBuy = (ErrorCode)1805;
+        public static readonly ErrorCode ErrCodeActivityLevelTooMax = (ErrorCode)1806;
+        public static readonly ErrorCode ErrCodeActivityRechargeAmountNotEnough = (ErrorCode)1807;
     }
 }

@@ -17,7 +17,7 @@ namespace Utils {
         /// Inverse of GenTechID: 30507 splits into research 305, level 7. Levels are assumed to
         /// stay below 100, or the split overlaps the research part.
         /// </summary>
-        public static (int researchID, int level) ParseID(int techID) {
+        public static (int id, int level) ParseID(int techID) {
             return new ValueTuple<int, int>(techID / 100, techID % 100);
         }
 

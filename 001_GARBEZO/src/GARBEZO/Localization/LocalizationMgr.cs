@@ -103,7 +103,7 @@ namespace GARBEZO.Localization
             }
         }
 
-        public static string Get(string key)
+        public static string Get(this string key)
         {
             if (key != null && sTexts.TryGetValue(key, out var text))
             {
@@ -117,7 +117,7 @@ namespace GARBEZO.Localization
         /// <summary>
         /// The key's text with the arguments put into its {0}, {1}… places.
         /// </summary>
-        public static string Format(string key, params object[] args)
+        public static string Format(this string key, params object[] args)
         {
             var text = Get(key);
             if (args == null || args.Length == 0 || text == null)
