@@ -91,7 +91,7 @@ namespace Global
                 // left, so an opened function with nothing to download shows no dialog.
                 if (mIsChecked && !IsDownloaded)
                 {
-                    WndMgr.Push<UISettingDownload>();
+                    WndMgr.Push<UISettingDownload>(null);
                 }
             }
         }
@@ -331,12 +331,12 @@ namespace Global
                 }
                 finally
                 {
-                    cachedPooledObject.Dispose();
+                    ((IDisposable)cachedPooledObject).Dispose();
                 }
             }
             finally
             {
-                remotePooledObject.Dispose();
+                ((IDisposable)remotePooledObject).Dispose();
             }
         }
 
@@ -385,7 +385,7 @@ namespace Global
             }
             finally
             {
-                pooledObject1.Dispose();
+                ((IDisposable)pooledObject1).Dispose();
             }
         }
 

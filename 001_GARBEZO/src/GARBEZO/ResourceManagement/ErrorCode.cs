@@ -9,5 +9,6 @@ namespace GARBEZO.ResourceManagement
         DownloadError,
         LoadFromDiskError,
         CreateDirectoryError,
+        INSUFFICIENT_STORAGE,
     }
 }
