@@ -10,6 +10,14 @@ namespace GARBEZO
     {
         private static readonly Vector3[] sCorners = new Vector3[4];
 
+        /// <summary>
+        /// The transform as a RectTransform, or null when it is a plain Transform.
+        /// </summary>
+        public static RectTransform AsRectTransform(this Transform transform)
+        {
+            return transform as RectTransform;
+        }
+
         public static float GetWidth(this RectTransform rectTransform)
         {
             return rectTransform.rect.width;
@@ -48,17 +56,17 @@ namespace GARBEZO
             return new Rect(minX, minY, maxX - minX, maxY - minY);
         }
 
-        public static float GetWidthInWorldSpace(RectTransform rectTransform)
+        public static float GetWidthInWorldSpace(this RectTransform rectTransform)
         {
             return GetWorldRect(rectTransform).width;
         }
 
-        public static float GetHeightInWorldSpace(RectTransform rectTransform)
+        public static float GetHeightInWorldSpace(this RectTransform rectTransform)
         {
             return GetWorldRect(rectTransform).height;
         }
 
-        public static void GetXBounds(RectTransform rectTransform, out float minX, out float maxX)
+        public static void GetXBounds(this RectTransform rectTransform, out float minX, out float maxX)
         {
             var rect = GetWorldRect(rectTransform);
             minX = rect.xMin;

@@ -107,7 +107,7 @@ namespace GameCommon
         /// 将消息序列化为二进制数据
         /// <para>格式：[msgID(4byte) + msgData(n byte)]</para>
         /// </summary>
-        public static byte[] MsgToBytes(IMessage msg, bool forClient = false, bool isOwner = true)
+        public static byte[] MsgToBytes(this IMessage msg, bool forClient = false, bool isOwner = true)
         {
             PooledMemoryStream ms = MemoryStreamPool.Get();
             //写入Msg ID
