@@ -54,12 +54,12 @@ namespace UI
         {
             // These events can fire before SetData; they compare against the default ID 0 in that
             // case.
-            G.EventMgr.RegisterEvent<int, long, string>(TEventType.ResChanged, OnResChanged, this);
-            G.EventMgr.RegisterEvent<HashSet<int>>(TEventType.OnStorageChanged, OnStorageChanged, this);
+            EventMgr.I.RegisterEvent<int, long, string>(TEventType.ResChanged, OnResChanged, this);
+            EventMgr.I.RegisterEvent<HashSet<int>>(TEventType.OnStorageChanged, OnStorageChanged, this);
         }
         protected override void UnregisterEvent()
         {
-            G.EventMgr.UnregisterEvent(this);
+            EventMgr.I.UnregisterEvent(this);
         }
 
         /// <summary>

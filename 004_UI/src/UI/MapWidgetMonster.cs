@@ -1,6 +1,7 @@
 using Spine.Unity;
 using Logic;
 using Map;
+using GameEvent;
 using UnityEngine;
 using UnityEngine.UI;
 using alteria;

@@ -7,6 +7,7 @@ using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using Render.Scene;
+using DisplayComp = Render.Scene.DisplayComp;
 
 namespace UI
 {

@@ -1,4 +1,5 @@
 using GameCommon;
+using GameCommon.Pool;
 using GameEvent;
 using Logic;
 using GARBEZO;

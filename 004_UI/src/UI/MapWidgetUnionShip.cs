@@ -4,6 +4,7 @@ using GameEvent;
 using Map;
 using UnityEngine;
 using GARBEZO.UI;
+using G = Logic.G;
 
 namespace UI
 {

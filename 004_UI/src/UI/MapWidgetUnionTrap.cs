@@ -5,6 +5,7 @@ using GameEvent;
 using Logic;
 using Map;
 using Render.Scene;
+using Unit = Map.Unit;
 using GARBEZO.Localization;
 using UnityEngine;
 using UnityEngine.Assertions;

@@ -1,5 +1,6 @@
 using Render.Scene;
 using GARBEZO;
+using GameCommon.Pool;
 using UnityEngine;
 
 namespace UI

@@ -2,6 +2,7 @@ using Render.Scene;
 using GARBEZO;
 using UnityEngine;
 using GameCommon;
+using GameCommon.Pool;
 using UnityEngine.Serialization;
 
 namespace UI

@@ -5,6 +5,7 @@ using Logic;
 using alteria;
 using GARBEZO;
 using GameCommon;
+using GameCommon.Pool;
 using Const = GameCommon.Const;
 using GameCommon.Cfg;
 using GameEvent;

@@ -8,6 +8,7 @@ using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {
@@ -89,13 +90,13 @@ namespace UI
             base.RegisterEvent();
             // Both events redraw the same row with the last requested need, so stock changes show
             // without the owner calling RefreshUI again.
-            G.EventMgr.RegisterEvent<HashSet<int>>(TEventType.OnStorageChanged, OnStorageChanged, this);
-            G.EventMgr.RegisterEvent<int, long, string>(TEventType.ResChanged, OnResChanged, this);
+            EventMgr.I.RegisterEvent<HashSet<int>>(TEventType.OnStorageChanged, OnStorageChanged, this);
+            EventMgr.I.RegisterEvent<int, long, string>(TEventType.ResChanged, OnResChanged, this);
         }
         protected override void UnregisterEvent()
         {
             mCallFlags &= ~(CallFlag.EventRegistered);
-            G.EventMgr.UnregisterEvent(this);
+            EventMgr.I.UnregisterEvent(this);
             base.UnregisterEvent();
         }
         private void OnResChanged(int resID, long count, string reason)

@@ -2,6 +2,7 @@ using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using EventTriggerType = GARBEZO.EventTriggerType;
 
 namespace UI
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameCommon;
+using GARBEZO;
 using GameEvent;
 using Logic;
 using Map;

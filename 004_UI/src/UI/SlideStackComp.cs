@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GARBEZO;
+using EasyBuildSystem.Features.Scripts.Extensions;
 using UnityEngine;
 using GameCommon;
 using Game.Extensions;

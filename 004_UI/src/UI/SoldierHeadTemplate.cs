@@ -6,6 +6,7 @@ using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using GARBEZO.UI;
+using GARBEZO;
 
 public class SoldierHeadTemplate: UIWidget
 {

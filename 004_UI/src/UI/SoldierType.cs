@@ -5,6 +5,7 @@ using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using GARBEZO.UI;
+using GARBEZO;
 
 [UINodeDescribe(null,"Assets/Res/UI/Prefab/Soldier/SoldierType.prefab")]
 public class SoldierType: UIWidget

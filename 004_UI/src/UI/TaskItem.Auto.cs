@@ -1,5 +1,6 @@
 using GARBEZO.Localization;
 using GARBEZO.UI;
+using GARBEZO;
 using UnityEngine;
 using UnityEngine.UI;
 
