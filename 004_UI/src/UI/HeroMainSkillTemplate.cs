@@ -99,11 +99,11 @@ namespace UI
             mGARBEZOSkillNumImageImg = mGo.GetComponent<GARBEZOImage>("Content/SkillNum/Img");
             mTextName = mGo.GetComponent<GARBEZOText>("Content/VerticalLayout/Name");
             mBtnContent = mGo.FindByFullPath("Content");
-            UIHelper.AddListener(mBtnContent, OnBtnContentTrigger);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mBtnContent, OnBtnContentTrigger);
             mBtnComposeTips = mGo.FindByFullPath("Content/ComposeTips");
-            UIHelper.AddListener(mBtnComposeTips, OnBtnComposeTipsTrigger);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mBtnComposeTips, OnBtnComposeTipsTrigger);
             mBtnUse = mGo.FindByFullPath("Content/VerticalLayout/UIBtnUse");
-            UIHelper.AddListener(mBtnUse, OnBtnUseTrigger);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mBtnUse, OnBtnUseTrigger);
         }
 
         protected override void OnLoad()
@@ -310,7 +310,7 @@ namespace UI
             mGoCold.SetActive(true);
             // When the countdown ends, it broadcasts RefreshSkillCDInfo with the skill id so
             // listeners can redraw.
-            UIHelper.StartTiming(mGARBEZOTextTimeTxt, coldTime, onCompleted: () =>
+            UIHelper.StartTiming(mGARBEZOTextTimeTxt, coldTime, onEnd: () =>
             {
                 GameEvent.EventMgr.I.FireEvent(GameEvent.TEventType.RefreshSkillCDInfo, skillID);
             });

@@ -54,7 +54,7 @@ namespace UI
             mGoRed = mGo.FindByFullPath("Root/Red");
             mGARBEZOImageIconClip = mGo.GetComponent<GARBEZOImage>("Root/Mask/IconClip");
             mBtnRoot = mGo.FindByFullPath("Root");
-            UIHelper.AddListener(mBtnRoot, OnBtnRootTrigger);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mBtnRoot, OnBtnRootTrigger);
         }
 
         protected override void OnLoad()

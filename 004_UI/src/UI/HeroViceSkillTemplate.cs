@@ -51,7 +51,7 @@ namespace UI
             mImageSkillIcon = mGo.GetComponent<GARBEZOImage>("Content/Common/Mask/Icon");
             mTextSkillLevel = mGo.GetComponent<GARBEZOText>("Content/TextLv");
             mBtnContent  = mGo.FindByFullPath("Content");
-            UIHelper.AddListener(mBtnContent, OnBtnContentTrigger);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mBtnContent, OnBtnContentTrigger);
         }
 
         protected override void OnLoad()

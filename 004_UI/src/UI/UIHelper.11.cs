@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using alteria;
 using Cysharp.Threading.Tasks;
 using GameCommon;
+using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Task;
 using Logic;
@@ -474,7 +475,7 @@ namespace UI
 
             var jumpType = (FunctionJumpType)taskTypeCfg.JumpType;
 
-            if (jumpType == FunctionJumpType.Invalid)
+            if (jumpType == FunctionJumpType.None)
                 return false;
 
             switch (jumpType)
@@ -535,7 +536,7 @@ namespace UI
             // in-progress task in list order is chosen.
             foreach (var data in dailyTaskDatas)
             {
-                if (data.state == DailyTaskState.Completed)
+                if (data.state == DailyTaskState.CanClaim)
                 {
                     taskData = data;
                     break;
@@ -860,6 +861,42 @@ namespace UI
             // Characters without a preset width and outside the CJK range fall back to their UTF-8
             // byte count. For example, ASCII counts as 1 and a three-byte symbol counts as 3.
             return Encoding.UTF8.GetByteCount(character.ToString());
+        }
+
+        /// <summary>
+        /// Replaces each emoji (a character outside the basic plane, or one of the symbol and
+        /// dingbat blocks U+2600 to U+27BF) with startTag, its code point in hex and endTag, so
+        /// that "a\U0001F600" with "[0#" and "]" becomes "a[0#1F600]". Other text is kept.
+        /// </summary>
+        public static string ReplaceEmojiInStringWithTag(this string text, string startTag, string endTag)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return text;
+            }
+
+            StringBuilder sb = null;
+            for (var i = 0; i < text.Length; i++)
+            {
+                var codePoint = char.IsSurrogatePair(text, i) ? char.ConvertToUtf32(text, i) : text[i];
+                var isEmoji = codePoint > 0xFFFF || (codePoint >= 0x2600 && codePoint <= 0x27BF);
+                if (isEmoji)
+                {
+                    sb ??= new StringBuilder(text, 0, i, text.Length + 16);
+                    sb.Append(startTag).Append(codePoint.ToString("X")).Append(endTag);
+                }
+                else
+                {
+                    sb?.Append(text[i]);
+                }
+
+                if (codePoint > 0xFFFF)
+                {
+                    i++;
+                }
+            }
+
+            return sb?.ToString() ?? text;
         }
 
         private static bool IsChineseLetter(char testChar)
