@@ -13,6 +13,16 @@ namespace Logic
         public ChatMessage RawMessage { get; }
 
         /// <summary>
+        /// The room the message was filed in.
+        /// </summary>
+        public ChatRoomName RoomName { get; set; }
+
+        public string GetChannelID()
+        {
+            return RoomName;
+        }
+
+        /// <summary>
         /// The service's database id; an id that does not parse is 0.
         /// </summary>
         public long DBId { get; }
@@ -29,6 +39,33 @@ namespace Logic
 
         public bool IsSelfSend => PlayerID != 0 && PlayerID == G.PlayerID;
 
+        private ChatPayloadPackage mPayloadPackage;
+
+        public ChatPayloadPackage payloadPackage => mPayloadPackage ??= new ChatPayloadPackage(RawMessage.payload);
+
+        public alteria.ChatUserDefineInfo UserDefineInfo => payloadPackage.UserDefineInfo;
+
+        public bool IsSystem => payloadPackage.IsSystem;
+
+        public bool IsNpc => payloadPackage.IsNpc;
+
+        /// <summary>
+        /// Received and history messages are Receive; this player's own are Sending until the
+        /// service answers, or SendFailed.
+        /// </summary>
+        public ChatMessageState State { get; set; } = ChatMessageState.Receive;
+
+        /// <summary>
+        /// Whether the message shows its translation; others' messages start with the player's
+        /// auto-translate setting.
+        /// </summary>
+        public bool NeedTranslate { get; private set; }
+
+        public void SetTranslate(bool needTranslate)
+        {
+            NeedTranslate = needTranslate;
+        }
+
         public ChatMessagePackage(ChatMessage message)
         {
             RawMessage = message;
@@ -41,6 +78,7 @@ namespace Logic
             {
                 PlayerID = playerID;
             }
+            NeedTranslate = !IsSelfSend && G.Player?.GetMeta<SocialMeta>()?.Mgr?.AutoTranslate == true;
         }
     }
 

@@ -400,7 +400,7 @@ namespace Logic
             return meta.Mgr.GetRoomByGroupType(roomType);
         }
 
-        public static ChatRoomType GetRoomIDByFunctionType(GameCommon.Const.FunctionType typ)
+        public static ChatRoomType GetRoomIDByFunctionType(this GameCommon.Const.FunctionType typ)
         {
             // An unmapped function type yields a null-backed ChatRoomType, which fails IsValid.
             FunctionChatRoomTypes.TryGetValue(typ, out string str);

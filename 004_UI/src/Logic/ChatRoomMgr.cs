@@ -286,7 +286,7 @@ namespace Logic
             {
                 foreach (var message in messages)
                 {
-                    var package = new ChatMessagePackage(message);
+                    var package = new ChatMessagePackage(message) { RoomName = roomName };
                     list.Add(package);
                     if (room != null && !IsMuted(package) && room.AddRecord(package, true))
                     {
@@ -320,7 +320,7 @@ namespace Logic
             {
                 from = from.Substring(0, slash);
             }
-            return from == mChatAccount ? message.to : from;
+            return from == mChatAccount || string.IsNullOrEmpty(from) ? message.to : from;
         }
 
         private void OnReceiveMessage(ChatMessage message)
@@ -328,22 +328,26 @@ namespace Logic
             AddLiveMessage(message);
         }
 
+        /// <summary>
+        /// This player's message, sent (success) or refused by the service (withError); the
+        /// refused one is kept in its room as SendFailed.
+        /// </summary>
         private void OnSendMessageComplete(ChatMessage message, bool success, bool withError)
         {
-            if (success)
+            if (success || withError)
             {
-                AddLiveMessage(message);
+                AddLiveMessage(message, success ? ChatMessageState.Receive : ChatMessageState.SendFailed);
             }
         }
 
-        private void AddLiveMessage(ChatMessage message)
+        private void AddLiveMessage(ChatMessage message, ChatMessageState state = ChatMessageState.Receive)
         {
             if (message == null)
             {
                 return;
             }
             var roomName = RoomOf(message);
-            var package = new ChatMessagePackage(message);
+            var package = new ChatMessagePackage(message) { RoomName = roomName, State = state };
             if (IsMuted(package))
             {
                 return;
