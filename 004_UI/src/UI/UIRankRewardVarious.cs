@@ -12,6 +12,7 @@ using GameEvent;
 using Framework;
 using Logic;
 using alteria;
+using RankType = GameCommon.Const.RankType;
 
 namespace UI;
 
@@ -69,7 +70,7 @@ public class UIRankRewardVarious : UIBase<UIRankRewardVariousData>
         mTabGroupControllerSub.AddAnyButtonClickEvent(OnClickSubTab);
 
         //实装滚动条
-        LoopScrollFactory.Create(mLoopVerticalScrollRectRankList, mGoUIRankAwardTemplate, ProviderData);
+        LoopScrollFactory.Create<UIRankAwardTemplate>(mLoopVerticalScrollRectRankList, mGoUIRankAwardTemplate, ProviderData);
     }
 
 

@@ -9,6 +9,9 @@ using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using PointerEventData = UnityEngine.EventSystems.PointerEventData;
+using GameCommon.Const;
+using GameCommon.Cfg;
+using DataModel;
 
 namespace UI {
 	/// <summary>
