@@ -336,7 +336,7 @@ namespace Logic
             return CheckCanReceiveActivityDailyFreeReward(activityId);
         }
 
-        public bool CheckHaveActivityGvGLotteryTicket(long activityId, bool isMulti)
+        public bool CheckHaveActivityGvGLotteryTicket(long activityId, bool isMulti = false)
         {
             if (GetActivityData(activityId) == null)
             {

@@ -227,7 +227,7 @@ namespace Logic
             return ErrCodeCommon.ErrCodeSuccess;
         }
 
-        public ErrorCode IsBuildingGoldUnlockable(int buildingID, bool showObtain)
+        public ErrorCode IsBuildingGoldUnlockable(int buildingID, bool showObtain = false)
         {
             var ret = IsBuildingUnlockable(buildingID);
             if (!ret)

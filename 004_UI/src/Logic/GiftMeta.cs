@@ -725,7 +725,7 @@ namespace Logic
             return true;
         }
         
-        public ErrorCode CheckCanBuyGift(long giftID, bool showObtain = true, BuyGiftExtraInfo extraInfo = null)
+        public ErrorCode CheckCanBuyGift(long giftID, bool showObtain = false, BuyGiftExtraInfo extraInfo = null)
         {
 	        if (extraInfo?.arkGiftExtraInfo != null)
 	        {
