@@ -163,7 +163,7 @@ namespace Logic
             }
             return false;
         }
-        public (long,long) GetUnlockShopStartTimeAndEndTime(int shopID)
+        public (long startTime, long endTime) GetUnlockShopStartTimeAndEndTime(int shopID)
         {
             return (Data.GetUnlockShopStartTime(shopID),Data.GetUnlockShopEndTime(shopID));
         }
