@@ -13,6 +13,7 @@ using UnityEngine.Pool;
 using static Utils.FlagUtils;
 using Red;
 using Const = GameCommon.Const;
+using Entity.Player;
 
 
 namespace Logic

@@ -12,6 +12,7 @@ using GameCommon.Mail;
 using System;
 using GameCommon.Numeric;
 using GameEvent;
+using Play;
 
 namespace Logic
 {
