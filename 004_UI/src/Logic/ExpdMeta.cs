@@ -14,6 +14,7 @@ namespace Logic {
     using UI;
     using UnityEngine;
     using GameTime = GameCommon.GameTime;
+    using GameCommon.ClientObj;
 
     [Name("expd")]
     public sealed class ExpdMeta : PlayerMetaBase<ExpdData> {

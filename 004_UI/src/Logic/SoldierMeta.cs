@@ -13,6 +13,7 @@ using GARBEZO;
 using UI;
 using UnityEngine;
 using Utils;
+using GameCommon.Troop;
 
 namespace Logic
 {

@@ -29,6 +29,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Utils;
+using Red;
 
 namespace Logic
 {

@@ -10,6 +10,7 @@ using GameCommon.Numeric;
 using GameEvent;
 using Red;
 using UnityEngine;
+using Utils;
 
 namespace Logic
 {
