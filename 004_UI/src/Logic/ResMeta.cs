@@ -7,6 +7,7 @@ using GameCommon;
 using GameCommon.Const;
 using alteria;
 using GameEvent;
+using Cfg = GameCommon.Cfg;
 
 namespace Logic
 {

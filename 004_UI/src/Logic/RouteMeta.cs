@@ -6,6 +6,7 @@ using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Pool;
 using GameEvent;
+using Cfg = GameCommon.Cfg;
 using Red;
 using GARBEZO;
 using UI;
