@@ -386,7 +386,7 @@ namespace UI
                 // A player without an alliance sees the join page. During SignUp it counts down to
                 // the end of sign-up, and in any other phase to the activity end.
                 var endTime = status == alteria.GvGStates.SignUp ? stateEndTime : activityEndTime;
-                UIHelper.StartTiming(mTextTimeJoinGuild, endTime,endCallback:ShowStageInfo);
+                UIHelper.StartTiming(mTextTimeJoinGuild, endTime,onEnd:ShowStageInfo);
                 // Returning here leaves mStatus unchanged and keeps the rank block hidden.
                 return;
             }
@@ -412,7 +412,7 @@ namespace UI
                         
                         var strKey = signCount >= cfg.UnionMinPeople ? "Text_GvG_SignCondition" : "Text_GvG_SignCondition1";
                         mTextConditionSignUpFailed.text = LocalizationMgr.Format(strKey, cfg.UnionMinPeople, gvgData.signNum, cfg.UnionMinPeople);
-                        UIHelper.StartTiming(mTextTimeSignupFail, activityEndTime,endCallback:ShowStageInfo);
+                        UIHelper.StartTiming(mTextTimeSignupFail, activityEndTime,onEnd:ShowStageInfo);
                         return;
                     }
                 }
@@ -432,7 +432,7 @@ namespace UI
             {
                 case alteria.GvGStates.SignUp:
                     mGoPageSignup.SetActive(true);
-                    UIHelper.StartTiming(mTextTimeSignup, endTime1,endCallback:ShowStageInfo);
+                    UIHelper.StartTiming(mTextTimeSignup, endTime1,onEnd:ShowStageInfo);
                     var strKey1 = signCount >= cfg.UnionMinPeople ? "Text_GvG_SignCondition" : "Text_GvG_SignCondition1";
                     mTextConditionSignup.text = LocalizationMgr.Format(strKey1, cfg.UnionMinPeople, gvgData.signNum, cfg.UnionMinPeople);
                     mTextBtnSignTitle.text = gvgData.hasSign ? "Text_GvG_LookTroop" : "Text_GvG_BtnSign";
@@ -464,7 +464,7 @@ namespace UI
                     // end times.
                     var recentRound = Utils.GvGUtils.GetGvGRound(prepareStartTime,prepareEndTime);
                     mTextTimePrepareTitle.text = LocalizationMgr.Format("Text_GvG_ReadyBattle", recentRound);
-                    UIHelper.StartTiming(mTextTimePrepare, endTime1,endCallback:ShowStageInfo);
+                    UIHelper.StartTiming(mTextTimePrepare, endTime1,onEnd:ShowStageInfo);
                     break;
                 case alteria.GvGStates.Battle:
                     mBtnSchedule.SetActive(true);
@@ -483,7 +483,7 @@ namespace UI
                         mGARBEZOTextTxtCompetitor1.text = "";
                     }
                     
-                    UIHelper.StartTiming(mTextTimeBattle, endTime1,endCallback:ShowStageInfo);
+                    UIHelper.StartTiming(mTextTimeBattle, endTime1,onEnd:ShowStageInfo);
                     break;
                 case alteria.GvGStates.Finish:
                 case alteria.GvGStates.End:

@@ -128,7 +128,7 @@ namespace UI
                 // The countdown runs to the next daily reset and closes the screen when it ends,
                 // since the question changes then.
                 UIHelper.StartTiming(mGARBEZOTextTimer, Logic.G.Player.GetMeta<BasicMeta>().NextDayUpdateUtcTs, "Text_HeroSecret_Qusetion_Timer",
-                    onComplete:() =>
+                    onEnd:() =>
                     {
                         CloseSelf();
                     });

@@ -230,7 +230,7 @@ namespace UI
                 if (taskInfo.destroyTime > GameTime.Time)
                 {
                     UIHelper.StartTiming(this.mTextMonsterTime, taskInfo.destroyTime, "Text_Hero_Verify_Last_Time", 
-                        onFinish: RefreshView);
+                        onEnd: RefreshView);
                 }
             }
             // Going to the monster on the map makes sense only while a summoned task exists.

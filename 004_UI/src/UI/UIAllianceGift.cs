@@ -169,7 +169,7 @@ namespace UI
                 // 倒计时
                 UIHelper.StartTiming(this.mGARBEZOTextTxtTime, giftInfo.endTime, 
                     "Text_Guild_gift_time_tip",
-                    onStop: () => {
+                    onEnd: () => {
                         // When a gift's countdown ends, the window is asked to refresh the list.
                         // The window ignores the event unless the tab's gift type matches.
                         EventMgr.I.FireEvent(TEventType.OnRefreshUnionGiftUI, this.mGiftType);

@@ -186,7 +186,7 @@ namespace UI
 				if (now - refreshTime < CConstCfg.Instance.GuildDonateMaterialRefreshCd)
 				{
 					mGoCountdown.SetActive(true);
-					UIHelper.StartTiming(mTextCountdown, refreshTime + CConstCfg.Instance.GuildDonateMaterialRefreshCd, onTimesupCB: () =>
+					UIHelper.StartTiming(mTextCountdown, refreshTime + CConstCfg.Instance.GuildDonateMaterialRefreshCd, onEnd: () =>
 					{
 						mGoCountdown.SetActive(false);
 					});

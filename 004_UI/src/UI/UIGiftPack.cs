@@ -159,7 +159,7 @@ namespace UI
                         // 支持配置-1不显示倒计时
                         if (previewEndTime > GameTime.Time && previewEndTime != GameTime.MAX_UTC_TIME_MS && previewEndTime != -1)
                         {
-                            UIHelper.StartTiming(mGARBEZOTextTime, previewEndTime, onTimeEnd: OnTimeEnd);
+                            UIHelper.StartTiming(mGARBEZOTextTime, previewEndTime, onEnd: OnTimeEnd);
                         }
                         if (giftInfo != null)
                         {
@@ -180,7 +180,7 @@ namespace UI
                         }
                         if (mUIData.ActivityData.MainShowEndTime > GameTime.Time)
                         {
-                            UIHelper.StartTiming(mGARBEZOTextTime, mUIData.ActivityData.MainShowEndTime, onTimeEnd: OnTimeEnd);
+                            UIHelper.StartTiming(mGARBEZOTextTime, mUIData.ActivityData.MainShowEndTime, onEnd: OnTimeEnd);
                         }
 
                         mGo.AddRedPoint(RedPointType.Activity, mUIData.ActivityData.ActivityId, redPointMode: RedPointMode.Point);
@@ -239,7 +239,7 @@ namespace UI
                         // The maximum UTC time means no end, so no countdown is started.
                         if (endTime > GameTime.Time && endTime != GameTime.MAX_UTC_TIME_MS)
                         {
-                            UIHelper.StartTiming(mGARBEZOTextTime, endTime, onTimeEnd: OnTimeEnd);
+                            UIHelper.StartTiming(mGARBEZOTextTime, endTime, onEnd: OnTimeEnd);
                         }
                         var configData = CChainPack.I(activityGiftData.ChainCfgID);
                         if (configData != null)
@@ -266,7 +266,7 @@ namespace UI
                         var groupActivityEndTime = activityMeta.GetGroupActivityEndTime(activityId);
                         if (groupActivityEndTime > GameTime.Time && groupActivityEndTime != GameTime.MAX_UTC_TIME_MS && groupActivityEndTime != -1)
                         {
-                            UIHelper.StartTiming(mGARBEZOTextTime, groupActivityEndTime, onTimeEnd: OnTimeEnd);
+                            UIHelper.StartTiming(mGARBEZOTextTime, groupActivityEndTime, onEnd: OnTimeEnd);
                         }
 
                         mGo.AddRedPoint(RedPointType.GroupActivity, mUIData.ActivityData.CfgId, redPointMode: RedPointMode.Point);
@@ -297,7 +297,7 @@ namespace UI
                         }
                         if (earliestPreExpireTime != -1)
                         {
-                            UIHelper.StartTiming(mGARBEZOTextTime, earliestPreExpireTime, onTimeEnd: OnTimeEnd);
+                            UIHelper.StartTiming(mGARBEZOTextTime, earliestPreExpireTime, onEnd: OnTimeEnd);
                         }
                         UIHelper.SetImageWithDisplayKey(mGARBEZOImageIcon, CConstCfg.Instance.MainPackUIBtn, false);
                     }

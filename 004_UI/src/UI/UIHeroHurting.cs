@@ -112,7 +112,7 @@ namespace UI
                     mGARBEZOTextState.text = "Text_HeroUpRoute_Hurting";
                     // When the countdown ends this method runs again to move on to the cooldown
                     // state or hide.
-                    UIHelper.StartTiming(mGARBEZOTextHurtTimeTxt, endTime, onCompleted: ShowHeroHurtInfo);
+                    UIHelper.StartTiming(mGARBEZOTextHurtTimeTxt, endTime, onEnd: ShowHeroHurtInfo);
                     return;
                 }
             }
@@ -126,7 +126,7 @@ namespace UI
                     // Skills with at most one use show no state label, only the timer.
                     mGARBEZOTextState.text = skillLevelCfg.SkillUseNum <= 1 ? string.Empty : "Text_Hero_Use_CD_ing";
 
-                    UIHelper.StartTiming(mGARBEZOTextHurtTimeTxt, endTime, onCompleted: ShowHeroHurtInfo);
+                    UIHelper.StartTiming(mGARBEZOTextHurtTimeTxt, endTime, onEnd: ShowHeroHurtInfo);
                     var cfg = CHeroSkillInfo.I(skillLevelCfg.SkillId);
                     var heroData = mHeroID > 0 ? heroMeta.GetHeroWithID(mHeroID) : null;
                     // The speed-up button appears only for a known owned hero whose skill allows
