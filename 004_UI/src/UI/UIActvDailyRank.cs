@@ -181,7 +181,7 @@ namespace UI
                     mGARBEZOTextTimeTxt,
                     mGARBEZOImageBG,
                     mBtnInfo,
-                    effectDisplayRole: mEffectDisplayRole,
+                    effectDisplay: mEffectDisplayRole,
                     goTime: mGoTime
                 );
 

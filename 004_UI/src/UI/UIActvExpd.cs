@@ -375,7 +375,7 @@ namespace UI
         {
             mUIBtnGift.ShowGift(this.mActivityId);
             mUIBtnProperty.ShowProperty(this.mActivityId, ArrowDir.Left);
-            UIHelper.SetActivityBaseInfo(this.mActivityId, this.mGARBEZOTextTxtTitle, this.mGARBEZOTextTxtDesc, this.mGARBEZOTextTime, this.mGARBEZOImageBG, this.mBtnInfo, actvTipsBg: this.mGoTime, btnShop: this.mBtnBtnShop);
+            UIHelper.SetActivityBaseInfo(this.mActivityId, this.mGARBEZOTextTxtTitle, this.mGARBEZOTextTxtDesc, this.mGARBEZOTextTime, this.mGARBEZOImageBG, this.mBtnInfo, goTime: this.mGoTime, shopBtn: this.mBtnBtnShop);
         }
 
         void OnExpdUnionAccessDataInfoUpdated()

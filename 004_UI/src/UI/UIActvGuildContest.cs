@@ -445,7 +445,7 @@ namespace UI
                     mGoPagePrepare.SetActive(true);
                     if (gvgData.hostileUnionID > 0)
                     {
-                        UIHelper.ShowUnionBasicCacheInfo(gvgData.hostileUnionID, mTextCompetitor, cacheCall: cache =>
+                        UIHelper.ShowUnionBasicCacheInfo(gvgData.hostileUnionID, mTextCompetitor, onGetCacheCallback: cache =>
                         {
                             mTextCompetitor.text = LocalizationMgr.Format("Text_GvG_RoundOpponent", cache.ShowServerName);
                         });
@@ -471,7 +471,7 @@ namespace UI
                     mGoPageBattle.SetActive(true);
                     if (gvgData.hostileUnionID > 0)
                     {
-                        UIHelper.ShowUnionBasicCacheInfo(gvgData.hostileUnionID, mGARBEZOTextTxtCompetitor1, cacheCall: cache =>
+                        UIHelper.ShowUnionBasicCacheInfo(gvgData.hostileUnionID, mGARBEZOTextTxtCompetitor1, onGetCacheCallback: cache =>
                         {
                             mGARBEZOTextTxtCompetitor1.text = LocalizationMgr.Format("Text_GvG_RoundOpponent", cache.ShowServerName);
                         });

@@ -479,7 +479,7 @@ namespace UI
 
         void RefreshView()
         {
-            UIHelper.SetActivityBaseInfo(mActivityId, mGARBEZOTextTxtTitle,mGARBEZOTextActvDesc, mGARBEZOTextTime,mGARBEZOImageHeroImg, timeGo:mGoTime);
+            UIHelper.SetActivityBaseInfo(mActivityId, mGARBEZOTextTxtTitle,mGARBEZOTextActvDesc, mGARBEZOTextTime,mGARBEZOImageHeroImg, goTime:mGoTime);
             var config = CActvHeroUpRoute.I(mContentID);
             // A missing chapter group stops the whole refresh. The reward strip, hero icons and
             // level panel below then stay as they were.

@@ -268,7 +268,7 @@ namespace UI
         private void RefreshView()
         {
             mUIBtnGift.ShowGift(mActivityId);
-            UIHelper.SetActivityBaseInfo(mActivityId, mGARBEZOTextTxtTitle, mGARBEZOTextTxtDesc, mGARBEZOTextTime, mGARBEZOImageBG, mBtnInfo, goShop:mBtnShop, goTime:mGoTime);
+            UIHelper.SetActivityBaseInfo(mActivityId, mGARBEZOTextTxtTitle, mGARBEZOTextTxtDesc, mGARBEZOTextTime, mGARBEZOImageBG, mBtnInfo, shopBtn:mBtnShop, goTime:mGoTime);
             // 我的积分
             var score = G.Player.GetMeta<ActivityMeta>().GetActivityProgressScore(mActivityId);
             mGARBEZOTextTxtScore.text = LocalizationMgr.Format("Text_Actv_My_Scoe", UIHelper.ThreeDigitsCommaSeparated(score));

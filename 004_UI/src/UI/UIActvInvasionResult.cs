@@ -47,7 +47,7 @@ namespace UI
             // The name and avatar fill in once the player cache arrives. The tip text, which holds
             // the server name and rank name, is written only inside the callback.
             UIHelper.ShowPlayerBasicCacheInfo(Data.PlayerID, mGARBEZOTextTxtName, mPlayerAvatar,
-                onGetCache: (cache) =>
+                onGetCacheCallback: (cache) =>
                 {
                     string serverName = UIHelper.GetServerName(cache.serverID)
                     + " " +

@@ -97,7 +97,7 @@ namespace UI
             {
                 // The sender's name is formatted as cross-server when the channel is a
                 // cross-server chat. Text is set only after the player info arrives.
-                UIHelper.ShowPlayerBasicCacheInfo<GARBEZO.UI.GARBEZORichText>(message.PlayerID, mTextMessage, completedAction: p =>
+                UIHelper.ShowPlayerBasicCacheInfo<GARBEZO.UI.GARBEZORichText>(message.PlayerID, mTextMessage, onGetCacheCallback: p =>
                 {
                     ChatRoomName channelId = message.GetChannelID(true);
                     // 当前房间是否来自跨服

@@ -225,8 +225,8 @@ namespace UI
                 mTextTime, 
                 mImageBG, 
                 mBtnInfo, 
-                mGoTime: mGoTime, 
-                mEffectRole: mEffectDisplayRole);
+                goTime: mGoTime, 
+                effectDisplay: mEffectDisplayRole);
             
             // BattlePass special
             int giftNum = G.Player.GetMeta<GiftMeta>().GetGiftPurchaseNum(mActivityId);
