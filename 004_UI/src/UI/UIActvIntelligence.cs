@@ -281,13 +281,13 @@ namespace UI
                 var endTime = GetStageEndTime(stage);
                 // The title row hides itself when the countdown expires, so an elapsed stage timer
                 // leaves no stale text.
-                UIHelper.StartTiming(mGARBEZOTextTxtStageTime, endTime, "Text_Actv_Stage_State_2", timeout: () => { mGoTitle.SetActive(false); });
+                UIHelper.StartTiming(mGARBEZOTextTxtStageTime, endTime, "Text_Actv_Stage_State_2", onEnd: () => { mGoTitle.SetActive(false); });
                 return;
             }
 
             //未开启的阶段
             var openTime = GetStageEndTime(stage);
-            UIHelper.StartTiming(mGARBEZOTextTxtStageTime, openTime, "Text_Actv_Stage_State_3", timeout: () => { mGoTitle.SetActive(false); });
+            UIHelper.StartTiming(mGARBEZOTextTxtStageTime, openTime, "Text_Actv_Stage_State_3", onEnd: () => { mGoTitle.SetActive(false); });
         }
 
         private long GetStageEndTime(int stageId)
