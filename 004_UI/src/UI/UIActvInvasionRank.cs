@@ -373,7 +373,7 @@ namespace UI
                 , ProviderRankData);
 
 
-            LoopScrollFactory.Create(mLoopVerticalScrollRectPageReward, mGoUIRankAwardTemplate,
+            LoopScrollFactory.Create<UIRankAwardTemplate>(mLoopVerticalScrollRectPageReward, mGoUIRankAwardTemplate,
                 ProviderRewardData);
         }
 

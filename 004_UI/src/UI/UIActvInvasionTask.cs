@@ -37,7 +37,7 @@ namespace UI
         protected override void OnLoad()
         {
             OnAutoLoad();
-            LoopScrollFactory.Create(mLoopVerticalScrollRectList
+            LoopScrollFactory.Create<ActvTaskTemplate>(mLoopVerticalScrollRectList
                 , mGoActvTaskTemplate
                 , ProvideData, WidgetContainer);
         }

@@ -224,7 +224,7 @@ namespace UI
 		{
 			OnAutoLoad();
 
-			LoopScrollFactory.Create(mLoopScrollContent, mGoTimeItem, BindItemData, WidgetContainer);
+			LoopScrollFactory.Create<TimeItem>(mLoopScrollContent, mGoTimeItem, BindItemData, WidgetContainer);
 		}
 
 		protected override bool ShowCheck(UIActvTimeVoteData data)

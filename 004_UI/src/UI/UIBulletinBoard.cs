@@ -30,7 +30,7 @@ namespace UI
         protected override void OnLoad()
         {
             OnAutoLoad();
-            LoopScrollFactory.Create(mLoopVerticalScrollRectLoop, mGoUIBulletinItem, OnRefreshBar);
+            LoopScrollFactory.Create<UIBulletinItem>(mLoopVerticalScrollRectLoop, mGoUIBulletinItem, OnRefreshBar);
             mTabGroupControllerTabs.AddRefreshBarEvent<UIBulletinBoardTab>(OnRefreshTab);
             mTabGroupControllerTabs.AddAnyButtonClickEvent(OnClickTab);
         }
