@@ -4,6 +4,7 @@ using System.Linq;
 using alteria;
 using DG.Tweening;
 using GameCommon;
+using DataModel;
 using GameCommon.Cfg;
 using GameCommon.Endow;
 using GameEvent;

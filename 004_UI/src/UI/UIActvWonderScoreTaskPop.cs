@@ -9,6 +9,7 @@ using GameCommon.Cfg;
 using static GameCommon.ErrCodeCommon;
 using GameEvent;
 using GameCommon;
+using GameCommon.Task;
 
 namespace UI
 {

@@ -10,6 +10,7 @@ namespace UI
     using alteria;
     using Cysharp.Threading.Tasks;
     using GameCommon;
+    using Utils;
     using GameCommon.Cfg;
     using GameCommon.Const;
     using Logic;

@@ -1,5 +1,6 @@
 using alteria;
 using GameCommon;
+using DataModel;
 using GameCommon.Cfg;
 using Logic;
 using GARBEZO;

@@ -10,6 +10,7 @@ namespace UI
 	using GARBEZO.Localization;
 	using GARBEZO.UI;
 	using GameCommon;
+	using Utils;
 	using GameEvent;
 	using Logic;
 	using Map;

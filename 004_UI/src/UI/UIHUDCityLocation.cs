@@ -1,4 +1,5 @@
 using GameCommon;
+using GameCommon.ClientObj;
 using GameEvent;
 using GARBEZO;
 using GARBEZO.UI;
