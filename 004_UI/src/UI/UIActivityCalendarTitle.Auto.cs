@@ -2,6 +2,7 @@ using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
+using GARBEZO;
 
 namespace UI
 {

@@ -3,6 +3,7 @@ using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
+using GARBEZO;
 
 namespace UI
 {

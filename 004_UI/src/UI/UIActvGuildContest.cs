@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using GameCommon;
+using GARBEZO;
 using GameCommon.Cfg;
 using GARBEZO.Localization;
 using GARBEZO.UI;

@@ -1,5 +1,6 @@
 using alteria;
 using GameCommon;
+using GARBEZO;
 using GameEvent;
 using Logic;
 using GARBEZO.UI;

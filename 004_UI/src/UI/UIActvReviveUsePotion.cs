@@ -1,5 +1,6 @@
 using System;
 using GameCommon;
+using GARBEZO;
 using GARBEZO.Localization;
 using GameCommon.Cfg;
 using Logic;

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using GARBEZO.Localization;
+using GARBEZO;
 
 namespace UI
 {

@@ -1,3 +1,5 @@
+using GARBEZO;
+
 namespace UI
 {
     [GameCommon.Identifier(141961863)]

@@ -1,4 +1,5 @@
 #pragma warning disable 0108
+using GARBEZO;
 
 namespace UI
 {

@@ -1,4 +1,5 @@
 using GameCommon;
+using GARBEZO;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System.Collections.Generic;

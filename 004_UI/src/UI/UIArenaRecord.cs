@@ -4,6 +4,7 @@ using System.Linq;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using GameCommon;
+using GARBEZO;
 using GameEvent;
 using Logic;
 using UnityEngine.EventSystems;

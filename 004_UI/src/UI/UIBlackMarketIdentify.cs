@@ -6,6 +6,7 @@ using alteria;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using GameCommon;
+using GARBEZO;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameEvent;

@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using Cysharp.Threading.Tasks;
 
 using GameCommon;
+using GARBEZO;
 using Framework;
 using UI;
 using UnityEngine;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using GameCommon;
+using GARBEZO;
 using GARBEZO.UI;
 using TGS.Chat;
 using UnityEngine;

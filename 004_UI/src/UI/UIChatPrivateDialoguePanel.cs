@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using GameEvent;
 using Cysharp.Threading.Tasks;
 using GameCommon;
+using GARBEZO;
 using Logic;
 using TGS.Chat;
 using UnityEngine;

@@ -1,6 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices.ComTypes;
 using GameCommon;
+using GARBEZO;
 using Logic;
 using GARBEZO.UI;
 using UnityEngine;

@@ -1,5 +1,6 @@
 using UI;
 using UnityEngine;
+using GARBEZO;
 
 namespace UI
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using DG.Tweening.Core.Easing;
 using UnityEngine;
+using GARBEZO;
 
 namespace UI
 {

@@ -1,4 +1,5 @@
 using GameCommon;
+using GARBEZO;
 using GameCommon.Cfg;
 using Logic;
 using UnityEngine;

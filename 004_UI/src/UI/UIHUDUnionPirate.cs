@@ -3,6 +3,7 @@ using UnityEngine;
 using Logic;
 using GameCommon.Cfg;
 using alteria;
+using GARBEZO;
 
 namespace UI
 {

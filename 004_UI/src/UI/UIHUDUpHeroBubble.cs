@@ -5,6 +5,7 @@ using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.Events;
 using GARBEZO.UI;
 using TMPro;
+using GARBEZO;
 
 namespace UI
 {

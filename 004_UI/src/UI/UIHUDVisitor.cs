@@ -8,6 +8,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using GARBEZO.UI;
 using TMPro;
+using GARBEZO;
 
 namespace UI
 {

@@ -7,6 +7,7 @@ using EventTriggerType = GARBEZO.EventTriggerType;
 using UnityEngine.Events;
 using GARBEZO.UI;
 using TMPro;
+using GARBEZO;
 
 namespace UI
 {

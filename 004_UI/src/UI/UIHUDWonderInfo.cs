@@ -7,6 +7,7 @@ using UnityEngine.Events;
 using GARBEZO.UI;
 using TMPro;
 using Cysharp.Threading.Tasks;
+using GARBEZO;
 
 namespace UI
 {

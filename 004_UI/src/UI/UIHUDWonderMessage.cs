@@ -4,6 +4,7 @@ using System.Threading;
 using alteria;
 using Cysharp.Threading.Tasks;
 using GameCommon;
+using GARBEZO;
 
 // 本文件自动生成, 禁止手动修改
 using UnityEngine;

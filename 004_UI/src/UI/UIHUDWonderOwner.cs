@@ -4,6 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using GARBEZO.UI;
 using TMPro;
+using GARBEZO;
 
 namespace UI
 {

@@ -1,5 +1,6 @@
 using alteria;
 using GameCommon;
+using GARBEZO;
 using GameCommon.Cfg;
 using GameCommon.Hero;
 using GameEvent;

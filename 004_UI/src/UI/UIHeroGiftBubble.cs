@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using EventTriggerType = GARBEZO.EventTriggerType;
 using GARBEZO.Localization;
+using GARBEZO;
 
 namespace UI
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using GARBEZO.UI;
 using alteria;
 using GameCommon;
+using GARBEZO;
 using GameCommon.Cfg;
 using GameCommon.Hero;
 using Logic;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using GameCommon;
+using GARBEZO;
 using GameCommon.Hero;
 using GARBEZO.Localization;
 using alteria;

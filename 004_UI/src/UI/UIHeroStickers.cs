@@ -6,6 +6,7 @@ using UnityEngine;
 using UI;
 using Framework;
 using GameCommon;
+using GARBEZO;
 using GameCommon.Cfg;
 using GameCommon.Hero;
 using GameCommon.Task;
