@@ -450,34 +450,34 @@ namespace UI
 
         private void OnAutoLoad()
         {
-            mGoTime = FindByFullPath(GameObject, @"Root/Actv/Top/Time");
-            mGoUIPlayerAvatar = FindByFullPath(GameObject, @"Root/Actv/Top/ChampionShow/UIPlayerAvatar");
-            mGoActvRank = FindByFullPath(GameObject, @"Root/Actv/Top/ActvRank");
-            mGoMyRank = FindByFullPath(GameObject, @"Root/Actv/Top/ChampionShow/MyRank");
-            mGoItem = FindByFullPath(GameObject, @"Root/Actv/Info/StageInfo/Stage/Item");
-            mGoGoal = FindByFullPath(GameObject, @"Root/Actv/Info/Goal");
-            mGoLeft = FindByFullPath(GameObject, @"Root/Actv/Info/Dialogue/ContentImg/Choose/Left");
-            mGoMaskPack = FindByFullPath(GameObject, @"Root/MaskPack");
-            mGoUIBtnGift = FindByFullPath(GameObject, @"Root/Actv/Top/UIBtnGift");
-            mGoTxt = FindByFullPath(GameObject, @"Root/Actv/Info/Prop/Txt");
-            mGoChampionShow = FindByFullPath(GameObject, @"Root/Actv/Top/ChampionShow");
-            mGoChoose = FindByFullPath(GameObject, @"Root/Actv/Info/Dialogue/ContentImg/Choose");
-            mGARBEZOImageBG = GetComponent<GARBEZOImage>(GameObject, @"Root/BG");
-            mGARBEZOTextTxtTitle = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Top/txt_title");
-            mGARBEZOTextTime = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Top/Time/txt");
-            mGARBEZOTextActvDesc = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Top/ActvDesc");
-            mGARBEZOTextMyRank = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Top/ChampionShow/MyRank/txt");
-            mChildGroupControllerStage = GetComponent<ChildGroupController>(GameObject, @"Root/Actv/Info/StageInfo/Stage");
-            mGARBEZOTextPowerNum = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/Power/Bg/Num");
-            mGARBEZOTextActionNum = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/ActionTime/Bg/Num");
-            mGARBEZOTextAtkNum = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/Prop/ATK/Num");
-            mGARBEZOTextDefNum = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/Prop/DEF/Num");
-            mGARBEZOTextGoalTxt = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/Goal/Condition/Txt");
-            mGARBEZOImageContentImg = GetComponent<GARBEZOImage>(GameObject, @"Root/Actv/Info/Dialogue/ContentImg");
-            mGARBEZOTextDialgueTxt = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/Dialogue/ContentImg/ImgDesc");
-            mGARBEZOTextConditionDesc = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/Prop/ConditionDesc");
-            mGARBEZOTextTop1PlayerName = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Top/ChampionShow/Bg/PlayerName/Txt");
-            mGARBEZOTextTotalActionNum = GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/UseActionTime/Bg/Num");
+            mGoTime = GameObjectExtensions.FindByFullPath(GameObject, @"Root/Actv/Top/Time");
+            mGoUIPlayerAvatar = GameObjectExtensions.FindByFullPath(GameObject, @"Root/Actv/Top/ChampionShow/UIPlayerAvatar");
+            mGoActvRank = GameObjectExtensions.FindByFullPath(GameObject, @"Root/Actv/Top/ActvRank");
+            mGoMyRank = GameObjectExtensions.FindByFullPath(GameObject, @"Root/Actv/Top/ChampionShow/MyRank");
+            mGoItem = GameObjectExtensions.FindByFullPath(GameObject, @"Root/Actv/Info/StageInfo/Stage/Item");
+            mGoGoal = GameObjectExtensions.FindByFullPath(GameObject, @"Root/Actv/Info/Goal");
+            mGoLeft = GameObjectExtensions.FindByFullPath(GameObject, @"Root/Actv/Info/Dialogue/ContentImg/Choose/Left");
+            mGoMaskPack = GameObjectExtensions.FindByFullPath(GameObject, @"Root/MaskPack");
+            mGoUIBtnGift = GameObjectExtensions.FindByFullPath(GameObject, @"Root/Actv/Top/UIBtnGift");
+            mGoTxt = GameObjectExtensions.FindByFullPath(GameObject, @"Root/Actv/Info/Prop/Txt");
+            mGoChampionShow = GameObjectExtensions.FindByFullPath(GameObject, @"Root/Actv/Top/ChampionShow");
+            mGoChoose = GameObjectExtensions.FindByFullPath(GameObject, @"Root/Actv/Info/Dialogue/ContentImg/Choose");
+            mGARBEZOImageBG = GameObjectExtensions.GetComponent<GARBEZOImage>(GameObject, @"Root/BG");
+            mGARBEZOTextTxtTitle = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Top/txt_title");
+            mGARBEZOTextTime = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Top/Time/txt");
+            mGARBEZOTextActvDesc = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Top/ActvDesc");
+            mGARBEZOTextMyRank = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Top/ChampionShow/MyRank/txt");
+            mChildGroupControllerStage = GameObjectExtensions.GetComponent<ChildGroupController>(GameObject, @"Root/Actv/Info/StageInfo/Stage");
+            mGARBEZOTextPowerNum = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/Power/Bg/Num");
+            mGARBEZOTextActionNum = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/ActionTime/Bg/Num");
+            mGARBEZOTextAtkNum = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/Prop/ATK/Num");
+            mGARBEZOTextDefNum = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/Prop/DEF/Num");
+            mGARBEZOTextGoalTxt = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/Goal/Condition/Txt");
+            mGARBEZOImageContentImg = GameObjectExtensions.GetComponent<GARBEZOImage>(GameObject, @"Root/Actv/Info/Dialogue/ContentImg");
+            mGARBEZOTextDialgueTxt = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/Dialogue/ContentImg/ImgDesc");
+            mGARBEZOTextConditionDesc = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/Prop/ConditionDesc");
+            mGARBEZOTextTop1PlayerName = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Top/ChampionShow/Bg/PlayerName/Txt");
+            mGARBEZOTextTotalActionNum = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject, @"Root/Actv/Info/UseActionTime/Bg/Num");
 
             UIHelper.AddListener(EventTriggerType.PointerClick, GameObject, @"Root/Actv/Top/btn_info", OnBtnBtnInfoTrigger, out mBtnBtnInfo);
             UIHelper.AddListener(EventTriggerType.PointerClick, GameObject, @"Root/MaskPack/Title/UIBtnGift", OnBtnUIBtnGiftTrigger, out mBtnUIBtnGift);
@@ -611,12 +611,12 @@ namespace UI
 
             private void OnAutoLoad()
             {
-                mGoCostBox = FindByFullPath(mGo, @"CostBox");
-                mGARBEZOImageItemIcon = GetComponent<GARBEZOImage>(mGo, @"CostBox/Img/ItemIcon");
-                mGARBEZOTextCostNum = GetComponent<GARBEZOText>(mGo, @"CostBox/Img/Cost/Num");
-                mGARBEZOTextEffect = GetComponent<GARBEZOText>(mGo, @"CostBox/Effect");
-                mGARBEZOTextHave = GetComponent<GARBEZOText>(mGo, @"CostBox/Have");
-                mGARBEZOTextTxt = GetComponent<GARBEZOText>(mGo, @"Bg/Txt");
+                mGoCostBox = GameObjectExtensions.FindByFullPath(mGo, @"CostBox");
+                mGARBEZOImageItemIcon = GameObjectExtensions.GetComponent<GARBEZOImage>(mGo, @"CostBox/Img/ItemIcon");
+                mGARBEZOTextCostNum = GameObjectExtensions.GetComponent<GARBEZOText>(mGo, @"CostBox/Img/Cost/Num");
+                mGARBEZOTextEffect = GameObjectExtensions.GetComponent<GARBEZOText>(mGo, @"CostBox/Effect");
+                mGARBEZOTextHave = GameObjectExtensions.GetComponent<GARBEZOText>(mGo, @"CostBox/Have");
+                mGARBEZOTextTxt = GameObjectExtensions.GetComponent<GARBEZOText>(mGo, @"Bg/Txt");
 
                 UIHelper.AddListener(EventTriggerType.PointerClick, mGo, OnBtnLeftTrigger);
             }
@@ -750,11 +750,11 @@ namespace UI
 
             private void OnAutoLoad()
             {
-                mGoEffect = FindByFullPath(mGo, @"BG/Reward/Effect");
-                mGoLight = FindByFullPath(mGo, @"BG/Light");
-                mGoBgbigreward = FindByFullPath(mGo, @"BG/Reward/bgbigreward");
-                mItemUnitViewUIItemTemplate = GetComponent<ItemUnitView>(mGo, @"BG/Reward/UIItemTemplate");
-                mGARBEZOTextTxt = GetComponent<GARBEZOText>(mGo, @"BG/Txt");
+                mGoEffect = GameObjectExtensions.FindByFullPath(mGo, @"BG/Reward/Effect");
+                mGoLight = GameObjectExtensions.FindByFullPath(mGo, @"BG/Light");
+                mGoBgbigreward = GameObjectExtensions.FindByFullPath(mGo, @"BG/Reward/bgbigreward");
+                mItemUnitViewUIItemTemplate = GameObjectExtensions.GetComponent<ItemUnitView>(mGo, @"BG/Reward/UIItemTemplate");
+                mGARBEZOTextTxt = GameObjectExtensions.GetComponent<GARBEZOText>(mGo, @"BG/Txt");
             }
 
             #endregion

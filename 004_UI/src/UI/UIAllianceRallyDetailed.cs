@@ -39,11 +39,11 @@ namespace UI
         
         private void OnAutoLoad()
         {
-            mGoUIRallyTroopCommmonUnit = FindByFullPath(GameObject,"Root/Animation/UIRallyTroopCommmonUnit");
-            mGoUIBtnSetoff = FindByFullPath(GameObject,"Root/Animation/BtnRoot/UIBtnSetoff");
-            mGoPower = FindByFullPath(GameObject,"Root/Animation/UIRallyTroopCommmonUnit/Top/Location/Power");
-            mGARBEZOTextPowerNum = GetComponent<GARBEZOText>(GameObject,"Root/Animation/UIRallyTroopCommmonUnit/Top/Location/Power/PowerNum");
-            mItemUnitViewCost = GetComponent<ItemUnitView>(GameObject,"Root/Animation/UIRallyTroopCommmonUnit/Top/btn_scout/Cost");
+            mGoUIRallyTroopCommmonUnit = GameObjectExtensions.FindByFullPath(GameObject,"Root/Animation/UIRallyTroopCommmonUnit");
+            mGoUIBtnSetoff = GameObjectExtensions.FindByFullPath(GameObject,"Root/Animation/BtnRoot/UIBtnSetoff");
+            mGoPower = GameObjectExtensions.FindByFullPath(GameObject,"Root/Animation/UIRallyTroopCommmonUnit/Top/Location/Power");
+            mGARBEZOTextPowerNum = GameObjectExtensions.GetComponent<GARBEZOText>(GameObject,"Root/Animation/UIRallyTroopCommmonUnit/Top/Location/Power/PowerNum");
+            mItemUnitViewCost = GameObjectExtensions.GetComponent<ItemUnitView>(GameObject,"Root/Animation/UIRallyTroopCommmonUnit/Top/btn_scout/Cost");
             UIHelper.AddListener(EventTriggerType.PointerClick, GameObject, "Root/Animation/BtnRoot/UIBtnJoin", OnBtnUIBtnJoinTrigger, out mBtnUIBtnJoin);
             UIHelper.AddListener(EventTriggerType.PointerClick, GameObject, "Root/Animation/Down/BtnClose", OnBtnBtnCloseTrigger, out mBtnBtnClose);
             UIHelper.AddListener(EventTriggerType.PointerClick, GameObject, "Root/Animation/BtnRoot/UIBtnInvite", OnBtnUIBtnInviteTrigger, out mBtnUIBtnInvite);

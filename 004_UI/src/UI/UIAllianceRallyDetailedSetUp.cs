@@ -24,7 +24,7 @@ namespace UI
 
         void OnAutoLoad()
         {
-            mGoChoose = FindByFullPath(GameObject,"CentreOther/Animation/Content/Choose/Btn/Choose");
+            mGoChoose = GameObjectExtensions.FindByFullPath(GameObject,"CentreOther/Animation/Content/Choose/Btn/Choose");
             UIHelper.AddListener(EventTriggerType.PointerClick, GameObject, "CentreOther/Animation/BtnConfirm", OnBtnBtnConfirmTrigger,out mBtnBtnConfirm);
             UIHelper.AddListener(EventTriggerType.PointerClick, GameObject, "CentreOther/Animation/Content/Choose", OnBtnChooseTrigger,out mBtnChoose);
             UIHelper.AddListener(EventTriggerType.PointerClick, GameObject, "CentreOther/Animation/Title/BtnClose", OnBtnBtnCloseTrigger,out mBtnBtnClose);

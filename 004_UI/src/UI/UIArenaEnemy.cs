@@ -416,11 +416,11 @@ namespace UI
 		/// </summary>
 		private void OnAutoLoad()
 		{
-		    mGoUIBtnChallenge = FindByFullPath("Root/Down/UIBtnChallenge");
-		    mGoPlayer = FindByFullPath("Root/PlayerList/Player");
-		    mGARBEZOTextTime = GetComponent<GARBEZO.UI.GARBEZOText>("Root/Down/Time");
-		    mGARBEZOTextPower = GetComponent<GARBEZO.UI.GARBEZOText>("Root/Down/MyPower/Power");
-		    mChildGroupControllerPlayerList = GetComponent<ChildGroupController>("Root/PlayerList");
+		    mGoUIBtnChallenge = GameObject.FindByFullPath("Root/Down/UIBtnChallenge");
+		    mGoPlayer = GameObject.FindByFullPath("Root/PlayerList/Player");
+		    mGARBEZOTextTime = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Down/Time");
+		    mGARBEZOTextPower = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Down/MyPower/Power");
+		    mChildGroupControllerPlayerList = GameObject.GetComponent<ChildGroupController>("Root/PlayerList");
 		    UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Title/BtnClose", OnBtnBtnCloseTrigger, out mBtnBtnClose);
 		    UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Down/UIBtnChallenge", OnBtnUIBtnChallengeTrigger, out mBtnUIBtnChallenge);
 		    UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Down/Troop", OnBtnTroopTrigger, out mBtnTroop);

@@ -417,9 +417,9 @@ namespace UI
 		/// </summary>
 		private void OnAutoLoad()
 		{
-		    mGoPlayer = FindByFullPath("Root/Loop Vertical Scroll Rect/Viewport/Player");
-		    mGARBEZOTextPower = GetComponent<GARBEZO.UI.GARBEZOText>("Root/Down/MyPower/Power");
-		    mLoopVerticalScrollRect = GetComponent<LoopVerticalScrollRect>("Root/Loop Vertical Scroll Rect");
+		    mGoPlayer = GameObject.FindByFullPath("Root/Loop Vertical Scroll Rect/Viewport/Player");
+		    mGARBEZOTextPower = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Down/MyPower/Power");
+		    mLoopVerticalScrollRect = GameObject.GetComponent<LoopVerticalScrollRect>("Root/Loop Vertical Scroll Rect");
 		    UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Title/BtnClose", OnBtnBtnCloseTrigger, out mBtnBtnClose);
 		    UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Down/Troop", OnBtnTroopTrigger, out mBtnTroop);
             UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Down/MyPower/Power/InfoBtn", OnBtnOwnInfoBtnTrigger, out mBtnOwnInfoBtn);
