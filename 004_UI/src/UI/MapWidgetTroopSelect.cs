@@ -87,7 +87,7 @@ namespace UI
             if (Common.IsDestroyed(Data)) { return; }
             var unit = Data.BelongScene?.GetSystem<UnitSystem>()?.GetUnit(Data.BindUnitID);
             // Anything that is not a troop, or a unit that no longer exists, hides the menu.
-            if (unit == null || unit.UnitType != UnitTypeMap.TROOP)
+            if (unit == null || unit.UnitType != Const.CUnitType.TROOP)
             {
                 Active = false;
                 return;
@@ -134,7 +134,7 @@ namespace UI
             UIData uiData = new UIMapTroopInfoData()
             {
                 showID = Data.BindUnitID,
-                showType = troopComp.IsRallyTroop ? TroopInfoShowType.OwnRallyTroop : TroopInfoShowType.OtherTroop,
+                showType = troopComp.IsRallyTroop ? TroopInfoShowType.Rally : TroopInfoShowType.Normal,
                 sceneHandler = new MapSceneHandle(Data.BelongScene.ID),
             };
             WndMgr.Show<UIMapTroopInfo>(uiData);
