@@ -4,6 +4,7 @@ using UnityEngine.EventSystems;
 using GARBEZO.UI;
 using GARBEZO.Localization;
 using Cysharp.Threading.Tasks;
+using GARBEZO;
 
 namespace UI
 {

@@ -1,4 +1,5 @@
 using GameCommon;
+using GARBEZO;
 using Activity = GameCommon.Activity;
 using UnityEngine;
 using UnityEngine.EventSystems;
