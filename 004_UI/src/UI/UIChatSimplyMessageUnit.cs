@@ -99,7 +99,7 @@ namespace UI
                 // cross-server chat. Text is set only after the player info arrives.
                 UIHelper.ShowPlayerBasicCacheInfo<GARBEZO.UI.GARBEZORichText>(message.PlayerID, mTextMessage, onGetCacheCallback: p =>
                 {
-                    ChatRoomName channelId = message.GetChannelID(true);
+                    ChatRoomName channelId = message.GetChannelID();
                     // 当前房间是否来自跨服
                     var strName = UIChatHelper.FormatPlayerNameInSocialByUnifyInfo(p, channelId.IsCrossServerChat());
                     messageStr = LocalizationMgr.Format("<color=#3CECF8>{0}：</color>{1}", new object[] { strName, messageStr });
