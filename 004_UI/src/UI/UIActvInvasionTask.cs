@@ -4,6 +4,7 @@ using UnityEngine.EventSystems;
 using GARBEZO.UI;
 using GARBEZO.Localization;
 using Cysharp.Threading.Tasks;
+using GARBEZO;
 
 namespace UI
 {
@@ -37,7 +38,7 @@ namespace UI
         protected override void OnLoad()
         {
             OnAutoLoad();
-            LoopScrollFactory.Create(mLoopVerticalScrollRectList
+            LoopScrollFactory.Create<ActvTaskTemplate>(mLoopVerticalScrollRectList
                 , mGoActvTaskTemplate
                 , ProvideData, WidgetContainer);
         }
