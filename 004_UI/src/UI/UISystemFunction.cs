@@ -86,7 +86,7 @@ namespace UI
         public readonly OpenSecondEnum Type;
         public readonly OpenSecondVerifyType VerifyType;
 
-        public OpenSecondData(OpenSecondEnum type, OpenSecondVerifyType verifyType)
+        public OpenSecondData(OpenSecondEnum type, OpenSecondVerifyType verifyType = OpenSecondVerifyType.IGNORE)
         {
             Type = type;
             VerifyType = verifyType;
