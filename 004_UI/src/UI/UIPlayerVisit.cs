@@ -69,7 +69,7 @@ namespace UI
                     mTextPlayerLevel.text = $"{playerData.playerLevel}";
                     mPlayerAvatar.Show(playerData.BasicInfo);
                     var basicMeta = Logic.G.Player.GetMeta<Logic.BasicMeta>();
-                    string curServerId = basicMeta.ServerID;
+                    int curServerId = basicMeta.ServerID;
                     // Liking is offered only once the feature is unlocked and the visited player
                     // is on the same server as the viewer.
                     if (UIHelper.IsUnlock(GameCommon.Const.FunctionType.Like)&& Utils.M.IsSameServer(curServerId, playerData.serverID))
