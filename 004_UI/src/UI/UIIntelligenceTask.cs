@@ -189,19 +189,19 @@ namespace UI
                 // which is written back into the task data so later calls keep it.
                 if (cfg != null && (cfg.Type == 1 || cfg.Type == 4))
                 {
-                    if (distance > pirateUnitRange.maxRadius || distance < pirateUnitRange.minRadius)
+                    if (distance > pirateUnitRange.max || distance < pirateUnitRange.min)
                     {
                         var randomPoint = UnityEngine.Random.insideUnitCircle;
-                        worldPos = new Vector3(Mathf.Lerp(pirateUnitRange.minRadius, pirateUnitRange.maxRadius, randomPoint.x), 0,
-                            Mathf.Lerp(pirateUnitRange.minRadius, pirateUnitRange.maxRadius, randomPoint.y));
+                        worldPos = new Vector3(Mathf.Lerp(pirateUnitRange.min, pirateUnitRange.max, randomPoint.x), 0,
+                            Mathf.Lerp(pirateUnitRange.min, pirateUnitRange.max, randomPoint.y));
                         taskData.pos.Pos3 = cityPos + worldPos;
                     }
                 }
-                else if (distance > normalUnitRange.maxRadius || distance < normalUnitRange.minRadius)
+                else if (distance > normalUnitRange.max || distance < normalUnitRange.min)
                 {
                     var randomPoint = UnityEngine.Random.insideUnitCircle;
-                    worldPos = new Vector3(Mathf.Lerp(normalUnitRange.minRadius, normalUnitRange.maxRadius, randomPoint.x), 0,
-                        Mathf.Lerp(normalUnitRange.minRadius, normalUnitRange.maxRadius, randomPoint.y));
+                    worldPos = new Vector3(Mathf.Lerp(normalUnitRange.min, normalUnitRange.max, randomPoint.x), 0,
+                        Mathf.Lerp(normalUnitRange.min, normalUnitRange.max, randomPoint.y));
                     taskData.pos.Pos3 = cityPos + worldPos;
                 }
             }

@@ -600,7 +600,7 @@ namespace UI
         {
             unit.Refresh(mBigTabDatas[index]);
             RedPointComponentHelper.AddRedPoint(unit.GameObject, RedPointType.Blueprints,
-                mBigTabDatas[index].id, RedPointMode.Point);
+                mBigTabDatas[index].id, redPointMode: RedPointMode.Point);
         }
         //小分类刷新回调
         void RefreshMidTab(int index, ManufactureTabMid unit)
@@ -613,7 +613,7 @@ namespace UI
             var midCfg = CBlueprintsType.I(midTabId);
             unit.Refresh(midCfg.DKIcon);
             RedPointComponentHelper.AddRedPoint(unit.GameObject, RedPointType.Blueprints,
-                bigTabId, midTabId,RedPointMode.Point);
+                bigTabId, midTabId, redPointMode: RedPointMode.Point);
         }
         //大分类点击回调
         void OnClickBigTab(int index)
