@@ -251,7 +251,7 @@ namespace UI
 
 
 
-        public void RefreshRallyTime(long? readyEndTs, string strDk, Action endFunc)
+        public void RefreshRallyTime(long? readyEndTs, string strDk, Action endFunc = null)
         {
             if (readyEndTs != null)
             {
