@@ -445,7 +445,7 @@ namespace UI
             var activityMeta = G.Player.GetMeta<ActivityMeta>();
             // Only the first merge activity is used. If none exists the default id is looked up,
             // and a null activity hides the button.
-            var id = activityMeta.GetActivityIdsByType(alteria.ActivityTypeEnum.UnionMerge).FirstOrDefault();
+            var id = activityMeta.GetActivityIdsByType((int)alteria.ActivityTypeEnum.UnionMerge).FirstOrDefault();
             var activity = activityMeta.GetActivityData(id);
             if (activity == null || activity.unionMergeData == null)
             {
@@ -495,7 +495,7 @@ namespace UI
         private void RefreshWonderBtn()
         {
             var activityMeta = G.Player.GetMeta<ActivityMeta>();
-            var activityId = activityMeta.GetActivityIdsByType(alteria.ActivityTypeEnum.WonderOrb).FirstOrDefault();
+            var activityId = activityMeta.GetActivityIdsByType((int)alteria.ActivityTypeEnum.WonderOrb).FirstOrDefault();
             var seaOfKingPlayer = activityMeta.GetSeaOfKingPlayerId(activityId);
             // time = win time at 24:00 after 2 days
             var time = GetTimestampAt24AfterNDays(activityMeta.GetActivityData(activityId)?.wonderData?.winTime ?? 0, 2);
@@ -584,7 +584,7 @@ namespace UI
 
         private void OnBtnMergeVoteTrigger(GameObject arg0, PointerEventData arg1)
         {
-            var id = G.Player.GetMeta<ActivityMeta>().GetActivityIdsByType(alteria.ActivityTypeEnum.UnionMerge).FirstOrDefault();
+            var id = G.Player.GetMeta<ActivityMeta>().GetActivityIdsByType((int)alteria.ActivityTypeEnum.UnionMerge).FirstOrDefault();
             var cfg = G.Player.GetMeta<ActivityMeta>().GetActivityCfg(id);
             // The merge screen needs a config id, so without a config the tap does nothing.
             if (cfg == null)
@@ -597,7 +597,7 @@ namespace UI
         private void OnBtnThroneTrigger(GameObject arg0, PointerEventData arg1)
         {
             var meta   = G.Player.GetMeta<ActivityMeta>();
-            var id     = meta.GetActivityIdsByType(alteria.ActivityTypeEnum.WonderOrb).FirstOrDefault();
+            var id     = meta.GetActivityIdsByType((int)alteria.ActivityTypeEnum.WonderOrb).FirstOrDefault();
             // Calls from UpdateKingOfSeas also stop here while no king is set.
             if (meta.GetSeaOfKingPlayerId(id) <= 0)
             {

@@ -294,7 +294,7 @@ namespace UI
                 // on every new selection.
                 if (mInPreview)
                 {
-                    string level = ShipUtils.GetShipEquipMaxLevelPowerCap(shipEquip);
+                    long level = ShipUtils.GetShipEquipMaxLevelPowerCap(shipEquip);
                     UIHelper.SetLongText(mGARBEZOTextReputation, level);
                 }
 

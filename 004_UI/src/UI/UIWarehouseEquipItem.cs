@@ -202,7 +202,7 @@ namespace UI
         {
             // When the config is missing, the root is shown but the level, state and terms keep
             // their Reset values.
-            CShipEquip cfg = GameCommon.Cfg.CShipEquip.I(equip.cfgId);
+            CShipEquipCfg cfg = GameCommon.Cfg.CShipEquip.I(equip.cfgId);
             if (cfg == null)
             {
                 return;
