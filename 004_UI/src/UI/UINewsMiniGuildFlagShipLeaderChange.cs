@@ -32,7 +32,7 @@ namespace UI
 		protected override void OnLoad()
 		{
 			OnAutoLoad();
-			mSymbolUnit = WidgetContainer.AddSingle<UIAllianceSymbolUnit>(mGoUIAllianceSymbolUnit) as UIAllianceSymbolUnit;
+			mSymbolUnit = WidgetContainer.AddSingle<UIAllianceSymbolUnit>(mGoUIAllianceSymbolUnit);
             OnNewsAutoLoad();
         }
         #endregion
