@@ -147,7 +147,7 @@ namespace UI
             mGoTime.SetActive(showTime);
             if (showTime)
             {
-                UIHelper.StartTiming(mTextTime, taskData.destroyTime, onTimeEnd: Hide);
+                UIHelper.StartTiming(mTextTime, taskData.destroyTime, onEnd: Hide);
             }
         }
 

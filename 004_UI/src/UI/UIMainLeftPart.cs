@@ -338,7 +338,7 @@ namespace UI
        
             // When the sign-up countdown ends, this method is called again to pick the next wonder
             // or hide the button.
-            UIHelper.StartTiming(mGARBEZOTextWonderTime, tmpTime, OnFinishTiming: RefreshVisibleOfBtnWonderList);
+            UIHelper.StartTiming(mGARBEZOTextWonderTime, tmpTime, onEnd: RefreshVisibleOfBtnWonderList);
         }
 
         private void OnPlayerUnionClassChanged()
@@ -424,7 +424,7 @@ namespace UI
 
                     // When the countdown ends, this method is called again, so the button hides or
                     // shows a new time.
-                    UIHelper.StartTiming(mTextActivityGroupTime, endTime, OnFinishTiming: RefreshVisibleOfBtnActivityGroup);
+                    UIHelper.StartTiming(mTextActivityGroupTime, endTime, onEnd: RefreshVisibleOfBtnActivityGroup);
                     break;
                 }
             }
@@ -893,7 +893,7 @@ namespace UI
                 // GetTrapBattleRemainTime is treated as an offset from now, and the end of the
                 // countdown re-runs this method.
                 long endTime = GameTime.Time + battleTime;
-                UIHelper.StartTiming(mGARBEZOUnionTrapText, endTime, OnFinishTiming: ShowUnionTrapInfo);
+                UIHelper.StartTiming(mGARBEZOUnionTrapText, endTime, onEnd: ShowUnionTrapInfo);
              
             }
             // 配置可创建

@@ -302,7 +302,7 @@ namespace UI
                 // When the countdown ends the whole list is rebuilt from the scene meta, so the
                 // shown entry and the tab count follow the current data rather than the stale
                 // list.
-                UIHelper.StartTiming(mGARBEZOTextTime, destoryTime, endTimeCB: RefreshView);
+                UIHelper.StartTiming(mGARBEZOTextTime, destoryTime, onEnd: RefreshView);
             }
         }
 

@@ -356,7 +356,7 @@ namespace UI {
                 // When the countdown ends, the item is treated as expired. The time and the use
                 // button are hidden, and the cells are redrawn in place to update the darkened and
                 // in-use marks.
-                UIHelper.StartTiming(mTextObtainTime, skinExpireTime, "Text_Speedup_left_time", timeoutAction: () => {
+                UIHelper.StartTiming(mTextObtainTime, skinExpireTime, "Text_Speedup_left_time", onEnd: () => {
                     mGoObtainTime.SetActive(false);
                     mBtnUse.SetActive(false);
                     RefreshContentList(0);
@@ -429,7 +429,7 @@ namespace UI {
             } else if (skinExpireTime > 0 ) {
                 // When the countdown ends, the time and the use button are hidden and the cells
                 // are redrawn in place.
-                UIHelper.StartTiming(mTextObtainTime, skinExpireTime, "Text_Speedup_left_time", timeoutAction: () => {
+                UIHelper.StartTiming(mTextObtainTime, skinExpireTime, "Text_Speedup_left_time", onEnd: () => {
                     mGoObtainTime.SetActive(false);
                     mBtnUse.SetActive(false);
                     RefreshContentList(0);

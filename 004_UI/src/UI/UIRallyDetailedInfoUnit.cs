@@ -270,7 +270,7 @@ namespace UI
 			{
 				mGoImgTime.SetActive(true);
 				mGARBEZOTextState.text = "Text_Rally_Team_State2";
-				UIHelper.StartTiming(mGARBEZOTextStateTime, arriveTs, theTextDuration: () => { RefreshArriveTs(0); } );
+				UIHelper.StartTiming(mGARBEZOTextStateTime, arriveTs, onEnd: () => { RefreshArriveTs(0); } );
 			}
 		}
 

@@ -265,8 +265,8 @@ namespace UI
                     return;
                 }
                 UIHelper.StartTiming
-                    (mGARBEZOTextRallyState, readyEndTs.Value, endFunc: endFunc,
-                    formatFunc: (long p) => {
+                    (mGARBEZOTextRallyState, readyEndTs.Value, onEnd: endFunc,
+                    onUpdateFormat: (long p) => {
                         // The prefix is localized again on every tick, in front of the remaining
                         // time.
                         return LocalizationMgr.Get(strDk) + UIHelper.GetFormatTime(p, true, true, true);

@@ -269,7 +269,7 @@ namespace UI
                 // open.
                 if (GameTime.Time < endTime)
                 {
-                    UIHelper.StartTiming(mTextTime, endTime, onComplete: CloseSelf);
+                    UIHelper.StartTiming(mTextTime, endTime, onEnd: CloseSelf);
                 }
 
                 mEffectDisplayRole.DisplayKey = cfgRoute.PackPopSpine;

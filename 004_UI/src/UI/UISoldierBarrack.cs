@@ -964,7 +964,7 @@ namespace UI
             // The countdown ends at the end time after speedup. Each tick also refreshes the gem
             // cost.
             UIHelper.StartTiming(mTextRecruitLeftTime, recruitInfo.GetEndTimeAfterSpeedUp(),
-                onUpdateFormat: _ => OnUpdateFormat(recruitInfo), onTimingEnd: OnTimeEnd);
+                onUpdateFormat: _ => OnUpdateFormat(recruitInfo), onEnd: OnTimeEnd);
         }
 
         private void OnTimeEnd()
