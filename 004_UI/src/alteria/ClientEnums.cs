@@ -2,72 +2,78 @@
 // the code uses are here, numbered in order (None/Unknown/No... at 0).
 namespace alteria
 {
-    public enum ActivityType
+    /// <summary>
+    /// Activity type ids, read as ints (GetActivityIdsByType, [ActivityTriggerCondition]).
+    /// </summary>
+    public static class ActivityType
     {
-        Exchange = 1,
-        Bounty = 2,
-        Community = 3,
-        Crafting = 4,
-        CrossPrepareActivity = 5,
-        Transport = 6,
-        UnionMergeActivity = 7,
-        ActvHeroUpRoute = 8,
-        ActvInvasaion = 9,
-        ActvKvk = 10,
-        ActivityTypeGvG = 11,
-        WonderScore = 12,
-        IntelligenceLevelUp = 13,
-        ActivityTypeDwarfSave = 14,
-        ActivityTypeKvKBattlePass = 15,
-        RemoteInvade = 16,
-        KvkBattlePass = 17,
-        PwCapActv = 18,
-        RomanceTask = 19,
-        ActvHeroChampionRoad = 20,
-        LevelGrowth = 21,
-        ActvDailyRank = 22,
-        ActvDiamondRebate = 23,
-        MultStActv = 24,
-        ActivityHeroSecrets = 25,
-        ActivityHeroUp = 26,
-        ActivityHeroUpRoute = 27,
-        ActvDonate = 28,
-        ActvDwarf = 29,
-        ActvExchange = 30,
-        ActvExchangeHeroPiece = 31,
-        ActvExercise = 32,
-        ActvExpdSeasonHero = 33,
-        ActvFinishing = 34,
-        ActvGvG = 35,
-        ActvHeroSecret = 36,
-        ActvHeroSecretSkillSell = 37,
-        BattlePass = 38,
-        BattlePassScore = 39,
-        BossBattle = 40,
-        CrossPrepare = 41,
-        Exercise = 42,
-        Fishing = 43,
-        GameMail = 44,
-        KvkActivity = 45,
-        KvkExpedWonderActivity = 46,
-        KvkSeasonActivity = 47,
-        KvkTask = 48,
-        LuckyWheel = 49,
-        PaySign = 50,
-        ProgressPack = 51,
-        Puzzle = 52,
-        Revive = 53,
+        public const int Exchange = 1;
+        public const int Bounty = 2;
+        public const int Community = 3;
+        public const int Crafting = 4;
+        public const int CrossPrepareActivity = 5;
+        public const int Transport = 6;
+        public const int UnionMergeActivity = 7;
+        public const int ActvHeroUpRoute = 8;
+        public const int ActvInvasaion = 9;
+        public const int ActvKvk = 10;
+        public const int ActivityTypeGvG = 11;
+        public const int WonderScore = 12;
+        public const int IntelligenceLevelUp = 13;
+        public const int ActivityTypeDwarfSave = 14;
+        public const int ActivityTypeKvKBattlePass = 15;
+        public const int RemoteInvade = 16;
+        public const int KvkBattlePass = 17;
+        public const int PwCapActv = 18;
+        public const int RomanceTask = 19;
+        public const int ActvHeroChampionRoad = 20;
+        public const int LevelGrowth = 21;
+        public const int ActvDailyRank = 22;
+        public const int ActvDiamondRebate = 23;
+        public const int MultStActv = 24;
+        public const int ActivityHeroSecrets = 25;
+        public const int ActivityHeroUp = 26;
+        public const int ActivityHeroUpRoute = 27;
+        public const int ActvDonate = 28;
+        public const int ActvDwarf = 29;
+        public const int ActvExchange = 30;
+        public const int ActvExchangeHeroPiece = 31;
+        public const int ActvExercise = 32;
+        public const int ActvExpdSeasonHero = 33;
+        public const int ActvFinishing = 34;
+        public const int ActvGvG = 35;
+        public const int ActvHeroSecret = 36;
+        public const int ActvHeroSecretSkillSell = 37;
+        public const int BattlePass = 38;
+        public const int BattlePassScore = 39;
+        public const int BossBattle = 40;
+        public const int CrossPrepare = 41;
+        public const int Exercise = 42;
+        public const int Fishing = 43;
+        public const int GameMail = 44;
+        public const int KvkActivity = 45;
+        public const int KvkExpedWonderActivity = 46;
+        public const int KvkSeasonActivity = 47;
+        public const int KvkTask = 48;
+        public const int LuckyWheel = 49;
+        public const int PaySign = 50;
+        public const int ProgressPack = 51;
+        public const int Puzzle = 52;
+        public const int Revive = 53;
     }
 
-    public enum eActivityType
+    /// <summary>
+    /// Activity type ids, read as ints (GetActivityIdsByType, [ActivityTriggerCondition]).
+    /// </summary>
+    public static class eActivityType
     {
-        Diamond_Rebate = 1,
-        HeroBadgeAccess = 2,
-        HeroSkillTryOut = 3,
-        HeroUp = 4,
-        HeroUpRoute = 5,
-        Intelligence = 6,
-        Invade = 7,
+        public const int Diamond_Rebate = 1;
+        public const int HeroBadgeAccess = 2;
+        public const int HeroSkillTryOut = 3;
+        public const int HeroUp = 4;
+        public const int HeroUpRoute = 5;
+        public const int Intelligence = 6;
+        public const int Invade = 7;
     }
 
     public enum ActivityTypeEnum

@@ -4,5 +4,6 @@ namespace TGS
     public enum AuthParameterKey
     {
         LANGUAGE,
+        Platform,
     }
 }
