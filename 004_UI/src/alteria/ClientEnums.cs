@@ -339,6 +339,8 @@ namespace alteria
         ExpdTroop = 81,
         EchoMonster = 82,
         General = 83,
+        Catapult = 84,
+        FireBallTower = 85,
     }
 
     /// <summary>
