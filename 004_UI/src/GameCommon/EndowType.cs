@@ -1,12 +1,11 @@
 namespace GameCommon
 {
     /// <summary>
-    /// The itemType of a reward entry (EndowItemData), as EndowHelper numbers them
-    /// (REWARD_ITEM_TYPE_ITEM = 1), under the names its callers give.
+    /// The itemType of a reward entry under the names these callers give; see Endow.EndowItemType.
     /// </summary>
     public enum EndowType
     {
-        Item = 1,
+        Item = Endow.EndowItemType.Item,
         EndowItemTypeItem = Item,
     }
 }

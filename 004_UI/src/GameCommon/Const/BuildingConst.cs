@@ -53,7 +53,7 @@ namespace GameCommon.Const
             };
         }
 
-        public static (int, int) ParseID(int longID)
+        public static (int id, int level) ParseID(int longID)
         {
             var shortID = longID / 1000;
             var level = longID % 1000;

@@ -61,6 +61,15 @@ namespace GameCommon.Const
         public const int EXPD_TP = 22; // 远征-传送点
         public const int EXPD_MONSTER = 23; // 远征-怪物
         public const int ACTIVITY_TOP = 24; // 联盟争霸 -大本
+        // Names the map's display code gives: the activity boss is the unit that carries the
+        // activity-top info, the stronghold the expedition union base; nothing gives the others'
+        // numbers, so they follow in order.
+        public const int UNITTYPE_ACTBOSS = ACTIVITY_TOP;
+        public const int UNITTYPE_STRONGHOLD = EXPD_UNION_BASE;
+        public const int UNITTYPE_RELICS = 25;
+        public const int UNITTYPE_RANKMONSTER = 26;
+        public const int UNITTYPE_GHOSTSHIP = 27;
+        public const int UNITTYPE_SAILOR = 28;
         /// <summary>
         /// Observer uses 100 so it stays apart from the normal unit type range.
         /// </summary>

@@ -376,7 +376,7 @@ namespace GameCommon.Numeric
     /// Uses the same two-pass recalculation as ConvertAttrToNumericValueDictionary, with the types
     /// taken from the keys of attrVals.
     /// </summary>
-    public static NumericValueDictionary ConvertMapNumericDataToNumericValueDictionary(MapNumericData numericData)
+    public static NumericValueDictionary ConvertMapNumericDataToNumericValueDictionary(this MapNumericData numericData)
     {
       var allNumericValue = new NumericValueDictionary(numericData.attrVals);
       HashSet<long> relatedNumericType = new HashSet<long>();
