@@ -2,6 +2,7 @@ using Bson;
 using alteria;
 using GameCommon;
 using GameCommon.Const;
+using RankType = GameCommon.Const.RankType;
 using MongoDB.Bson.Serialization.Attributes;
 using System.Collections.Generic;
 using System;
