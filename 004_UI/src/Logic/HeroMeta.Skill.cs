@@ -9,6 +9,8 @@ namespace Logic
     using System.Collections.Generic;
     using System.Linq;
     using UI;
+    using GameEvent;
+    using Red;
 
     public sealed partial class HeroMeta
     {
@@ -476,7 +478,7 @@ namespace Logic
             EventMgr.I.FireEvent(TEventType.HeroSkillLevelUp, heroData.cfgID, ack.skillID);
             EventMgr.I.FireEvent(TEventType.RefreshRedPoint, RedPointType.HeroSkill);
         }
-        public int GetSkillLevel(int skillID, bool ignoreExtra)
+        public int GetSkillLevel(int skillID, bool ignoreExtra = false)
         {
             int level = 0;
             // The group id from the skill is used as the lookup config id.

@@ -29,7 +29,7 @@ namespace Logic
             // unlocked before login.
             if (GetMeta<FunctionUnlockMeta>().IsUnlock(Const.FunctionType.GloryRank))
             {
-                OnFunctionStateChange(Const.FunctionType.GloryRank, true);
+                OnFunctionStateChange((int)Const.FunctionType.GloryRank, true);
             }
         }
 
@@ -74,7 +74,7 @@ namespace Logic
         
         private void OnFunctionStateChange(int type, bool state)
         {
-            if (type != Const.FunctionType.GloryRank)
+            if (type != (int)Const.FunctionType.GloryRank)
             {
                 return;
             }
@@ -105,7 +105,7 @@ namespace Logic
             }
         }
         
-        public ErrorCode ReqPullRankList(int rankType, long rankId, int begin, int end, int seasonNun, int reqServerID = 0)
+        public ErrorCode ReqPullRankList(int rankType, long rankId, int begin, int end, int seasonNun = 0, int reqServerID = 0)
         {
             if (!CRankCfg.ContainsKey(rankType))
             {
@@ -208,7 +208,7 @@ namespace Logic
             return ErrCodeCommon.ErrCodeSuccess;
         }
 
-        public ErrorCode ReqGetSelfRankSlot(int rankType, long rankId, int seasonNum, int reqServerID = 0)
+        public ErrorCode ReqGetSelfRankSlot(int rankType, long rankId, int seasonNum = 0, int reqServerID = 0)
         {
             if (!CRankCfg.ContainsKey(rankType))
             {
