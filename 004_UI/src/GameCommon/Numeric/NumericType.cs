@@ -30,6 +30,9 @@ namespace GameCommon.Numeric
 
         //战力
         public const long PowerCap = 1007;
+        // The affix key under which ship and hero helpers sum combat power (an int key, as their
+        // affix dictionaries are keyed by int).
+        public const int POWER_CAP = NumericConst.POWER_CAP_AFFIX_ID;
 
         //资源产量
         public const long ResourceProduction = 1009;
