@@ -4,6 +4,7 @@ using System.Linq;
 using alteria;
 using GameCommon.Const;
 using GameCommon.Numeric;
+using NumericType = GameCommon.Numeric.NumericType;
 using GameCommon.Random;
 using GameCommon.Troop;
 using GameCommon.Cfg;

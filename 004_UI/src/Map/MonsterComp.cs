@@ -3,6 +3,7 @@ using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Numeric;
+using NumericType = GameCommon.Numeric.NumericType;
 using GameCommon.Troop;
 
 namespace Map

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Cysharp.Threading.Tasks;
 using Framework;
 using GameCommon;
 using GameCommon.Cfg;
@@ -881,6 +882,6 @@ public sealed class UnionShipComp : UnitComp, IUnionShipComp, IMovementControlle
 
     private void EnterFightState()
     {
-        GetComponent<MovementComp>().StopMove(stopPosNow: false);
+        GetComponent<MovementComp>().StopMove(needUpdate: false);
     }
 }
