@@ -60,7 +60,7 @@ namespace Map
         #region ClickEvent
         public event Action<GameObject, UnityEngine.EventSystems.PointerEventData> OnClick;
 
-        public void HandleClick(GameObject go, UnityEngine.EventSystems.PointerEventData data)
+        public void HandleClick(GameObject go = null, UnityEngine.EventSystems.PointerEventData data = null)
         {
             // The tap runs without being awaited and is cancelled with the unit's token, so a unit
             // destroyed mid-move stops before it selects or opens a panel.

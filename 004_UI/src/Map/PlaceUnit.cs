@@ -232,7 +232,7 @@ namespace Map
 				mRangeEffect = Singleton<EffectManager>.Instance.CreateEffect("DK_TeleportCityBkg", mUnitGameObject.transform.parent, new Vector3(DragRange, 1, DragRange));
 				mRangeEffect.LocalPosition = TeleportCenter;
 				mRangeEffect.LocalRotation = Quaternion.identity;
-				var sr = await mRangeEffect.GetComponentInChildrenAsync<SpriteRenderer>(cancellationToken: cancellationToken);
+				var sr = await mRangeEffect.GetComponentInChildrenAsync<SpriteRenderer>(token: cancellationToken);
 				if (sr != null)
 				{
 					sr.color = Color.yellow;

@@ -189,7 +189,7 @@ namespace Render.AI
                                 var visitPiece = GetVisitingPiece();
                                 if (visitPiece != null)
                                 {
-                                    mRotateHandle = Agent.GetComponent<MovementComp>().RotateTo(visitPiece.Position);
+                                    mRotateHandle = Agent.GetComponent<MovementComp>().RotateTo(visitPiece.Position, 180f);
                                     mPhase = Phase.FaceToFurniture;
                                 }
                                 else
@@ -315,7 +315,7 @@ namespace Render.AI
                 // The piece is excluded before the move is tried, so a piece that cannot be
                 // reached is not picked again.
                 mExcludeFurnitureIDs.Add(piece.ID);
-                if (!MoveToFurniture(piece))
+                if (!MoveToFurniture(piece, false))
                 {
                     return false;
                 }
@@ -418,7 +418,7 @@ namespace Render.AI
                         // the piece again, whatever its current phase.
                         if (mMoveHandle != null)
                         {
-                            MoveToFurniture(visitPiece, moveAgain: true);
+                            MoveToFurniture(visitPiece, ignoreReachable: true);
                         }
                         else
                         {

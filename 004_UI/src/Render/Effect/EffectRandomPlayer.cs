@@ -90,7 +90,7 @@ namespace Render.Effect
             // 0.6·(leftUp−leftDown). rightUpPos only gates the visibility check.
             var position = horHintPos + verHintPos - leftDownPos;
             position += offset;
-            var handler = EffectManager.Instance.CreateEffect(displayKey.DisplayKey, position, UnityEngine.Quaternion.identity, UnityEngine.Vector3.one, callback: OnPlayFinish);
+            var handler = EffectManager.Instance.CreateEffect(displayKey.DisplayKey, position, UnityEngine.Quaternion.identity, UnityEngine.Vector3.one, onFinish: OnPlayFinish);
             // The effect is tracked by ID so OnDisable can release it while it is still running.
             Effects.Add(handler.ID, handler);
             
