@@ -82,7 +82,7 @@ namespace Render.Scene
                     return;
                 var btnGo = tr.gameObject;
                 btnGo.SetActive(true);
-                UIHelper.AddListener(EventTriggerType.PointerClick, btnGo, OnBtnSkipClick);
+                UI.UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, btnGo, OnBtnSkipClick);
             }
 
             /// <summary>
