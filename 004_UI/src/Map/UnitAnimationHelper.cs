@@ -17,8 +17,8 @@ namespace Map
             { (int)UnitAnimationState.Attack, "attack" },
             { (int)UnitAnimationState.Skill, "idle" },
             { (int)UnitAnimationState.Dead, "die" },
-            { (int)UnitAnimationState.Start, "start" },
-            { (int)UnitAnimationState.Stop, "stop" },
+            { (int)UnitAnimationState.MoveStart, "start" },
+            { (int)UnitAnimationState.MoveEnd, "stop" },
             { (int)UnitAnimationState.Rise, "rise" }
         };
 

@@ -45,5 +45,9 @@ namespace Map
 		/// 起身死亡
 		/// </summary>
 		Rise,
+		/// <summary>
+		/// Skill cast; UnitAnimationHelper plays idle for it by default.
+		/// </summary>
+		Skill,
 	}
 }

@@ -23,7 +23,7 @@ namespace Render.Scene
         {
             base.OnEnterScene();
 
-            if (Data.type == alteria.ServerBubbleType.SERVER_BUBBLE_BUBBLE)
+            if (Data.type == alteria.ServerBubbleType.SERVER)
             {
                 // Plain bubbles are clickable and show the bubble HUD; the early return keeps them
                 // out of the room branch.
@@ -48,7 +48,7 @@ namespace Render.Scene
         public override void OnExitScene()
         {
             UIHUDMapWidgets.HideUnit(Master.ID);
-            if (Data.type == alteria.ServerBubbleType.SERVER_BUBBLE_BUBBLE)
+            if (Data.type == alteria.ServerBubbleType.SERVER)
             {
                 GetComponent<DisplayComp>().OnClick -= OnClick;
             }
