@@ -4,6 +4,7 @@ using GameCommon;
 using GameCommon.Pool;
 using GameEvent;
 using GARBEZO;
+using UnityEngine;
 
 namespace Red
 {
