@@ -14,6 +14,12 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;
         public static event LowMemoryCallback lowMemory;
+
+        // The engine raises lowMemory when the device reports memory pressure.
+        private static void CallLowMemory(ApplicationMemoryUsage usage)
+        {
+            lowMemory?.Invoke();
+        }
         public static event Action quitting;
 
         private static string s_ProjectRoot;
