@@ -107,6 +107,15 @@ namespace GARBEZO
             return LoadScriptableObject(assetPath, typeof(T)) as T;
         }
 
+        /// <summary>
+        /// A settings asset loaded for owner: it stays loaded while owner holds it.
+        /// </summary>
+        public static T LoadScriptableObject<T>(Object owner, string assetPath) where T : ScriptableObject
+        {
+            BindAsset(owner, assetPath);
+            return LoadScriptableObject<T>(assetPath);
+        }
+
         static ScriptableObject LoadScriptableObject(string assetPath, Type type)
         {
             if (sLoaded.TryGetValue(assetPath ?? string.Empty, out var loaded) && type.IsInstanceOfType(loaded.asset))

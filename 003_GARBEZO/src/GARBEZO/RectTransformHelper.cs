@@ -28,6 +28,11 @@ namespace GARBEZO
             return rectTransform.rect.height;
         }
 
+        public static Vector2 GetSize(this RectTransform rectTransform)
+        {
+            return rectTransform.rect.size;
+        }
+
         /// <summary>
         /// Gives the rect this size whatever its anchors, growing or shrinking around its pivot.
         /// </summary>
