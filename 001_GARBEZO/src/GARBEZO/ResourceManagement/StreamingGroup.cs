@@ -15,6 +15,8 @@ namespace GARBEZO.ResourceManagement
 
         internal readonly List<BundleData> Bundles;
         internal readonly List<BundleData> Missing = new List<BundleData>();
+        // Counts the downloads started, so that a download paused and started again runs once.
+        internal int RunId;
 
         internal StreamingGroup(string name, List<BundleData> bundles)
         {

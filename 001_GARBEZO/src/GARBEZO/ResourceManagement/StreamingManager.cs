@@ -95,7 +95,7 @@ namespace GARBEZO.ResourceManagement
                 return;
             }
             group.Status = RetrieveStatus.RETRIEVING;
-            RetrieveAsync(group, sCts.Token).Forget();
+            RetrieveAsync(group, ++group.RunId, sCts.Token).Forget();
         }
 
         public static void CancelAllGroups()
@@ -138,18 +138,18 @@ namespace GARBEZO.ResourceManagement
             }
         }
 
-        private static async UniTaskVoid RetrieveAsync(StreamingGroup group, CancellationToken cancellationToken)
+        private static async UniTaskVoid RetrieveAsync(StreamingGroup group, int runId, CancellationToken cancellationToken)
         {
             var info = group.DownloadInfo;
             if (info.beginTime == default)
             {
                 info.beginTime = DateTime.UtcNow;
             }
-            while (group.Status == RetrieveStatus.RETRIEVING && group.Missing.Count > 0)
+            while (group.RunId == runId && group.Status == RetrieveStatus.RETRIEVING && group.Missing.Count > 0)
             {
                 var bundle = group.Missing[0];
                 var (size, failure) = await DownloadAsync(bundle, cancellationToken);
-                if (cancellationToken.IsCancellationRequested)
+                if (cancellationToken.IsCancellationRequested || group.RunId != runId)
                 {
                     return;
                 }
@@ -171,7 +171,7 @@ namespace GARBEZO.ResourceManagement
                     onProgress?.Invoke(info.downloadedSize, info.remainTotalSize);
                 }
             }
-            if (group.Status != RetrieveStatus.RETRIEVING)
+            if (group.RunId != runId || group.Status != RetrieveStatus.RETRIEVING)
             {
                 return;
             }
