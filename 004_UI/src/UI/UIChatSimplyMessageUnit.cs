@@ -97,9 +97,9 @@ namespace UI
             {
                 // The sender's name is formatted as cross-server when the channel is a
                 // cross-server chat. Text is set only after the player info arrives.
-                UIHelper.ShowPlayerBasicCacheInfo<GARBEZO.UI.GARBEZORichText>(message.PlayerID, mTextMessage, completedAction: p =>
+                UIHelper.ShowPlayerBasicCacheInfo<GARBEZO.UI.GARBEZORichText>(message.PlayerID, mTextMessage, onGetCacheCallback: p =>
                 {
-                    ChatRoomName channelId = message.GetChannelID(true);
+                    ChatRoomName channelId = message.GetChannelID();
                     // 当前房间是否来自跨服
                     var strName = UIChatHelper.FormatPlayerNameInSocialByUnifyInfo(p, channelId.IsCrossServerChat());
                     messageStr = LocalizationMgr.Format("<color=#3CECF8>{0}：</color>{1}", new object[] { strName, messageStr });
