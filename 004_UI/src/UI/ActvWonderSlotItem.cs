@@ -14,6 +14,7 @@ using GARBEZO.Localization;
 using GARBEZO.UI;
 using Object = System.Object;
 using EventTriggerType = GARBEZO.EventTriggerType;
+using GameEvent;
 
 namespace UI
 {

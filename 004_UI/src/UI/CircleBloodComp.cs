@@ -1,6 +1,7 @@
 using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;
+using EasyBuildSystem.Features.Scripts.Extensions;
 
 namespace UI
 {

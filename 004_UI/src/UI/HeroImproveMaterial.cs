@@ -1,4 +1,5 @@
 using Logic;
+using GARBEZO;
 namespace UI
 {
     using UnityEngine;

@@ -11,6 +11,7 @@ using GameCommon;
 using GameCommon.Cfg;
 using Render.Scene;
 using System.Threading;
+using GameEvent;
 
 namespace UI
 {

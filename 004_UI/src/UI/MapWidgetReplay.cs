@@ -6,6 +6,7 @@ using alteria;
 using GameCommon;
 using GameCommon.Cfg;
 using GARBEZO;
+using GameEvent;
 
 namespace UI
 {

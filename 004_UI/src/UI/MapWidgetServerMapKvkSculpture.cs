@@ -14,6 +14,7 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
+using DisplayComp = Render.Scene.DisplayComp;
 
 namespace UI
 {

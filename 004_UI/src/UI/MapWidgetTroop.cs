@@ -8,6 +8,8 @@ using Map;
 using UnityEngine;
 
 using GARBEZO;
+using GameCommon.Pool;
+using GameCommon.ClientObj;
 
 namespace UI
 {

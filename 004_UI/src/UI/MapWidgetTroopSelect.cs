@@ -8,6 +8,8 @@ using Logic;
 using Map;
 using GARBEZO;
 using UnityEngine;
+using GameCommon.Pool;
+using GameCommon.ClientObj;
 
 namespace UI
 {

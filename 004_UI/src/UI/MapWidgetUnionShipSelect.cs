@@ -7,6 +7,8 @@ using Map;
 using GARBEZO;
 using GARBEZO.Localization;
 using UnityEngine;
+using GameCommon.Pool;
+using GameCommon.ClientObj;
 
 namespace UI
 {

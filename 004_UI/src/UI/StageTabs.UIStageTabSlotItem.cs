@@ -4,6 +4,7 @@ using GARBEZO.Localization;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.UI;
+using GARBEZO;
 
 namespace UI
 {
