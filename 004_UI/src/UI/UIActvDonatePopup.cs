@@ -90,7 +90,7 @@ namespace UI
             var num = G.Player.GetMeta<StorageMeta>().GetItemNum(mItemId);
             mItemUnitViewUIItemTemplate.Refresh(new EndowItemData
             {
-                itemType = (uint)EndowType.EndowItemTypeItem,
+                itemType = (int)EndowType.EndowItemTypeItem,
                 itemID = donateItemCfg.ItemID,
                 num = num,
             });

@@ -83,7 +83,7 @@ namespace UI
                 var num = G.Player.GetMeta<StorageMeta>().GetItemNum(donateItem.ItemID);
                 mItemUnitViewUIItemTemplate.Refresh(new EndowItemData
                 {
-                    itemType = (uint)EndowType.EndowItemTypeItem,
+                    itemType = (int)EndowType.EndowItemTypeItem,
                     itemID = donateItem.ItemID,
                     num = num,
                 });

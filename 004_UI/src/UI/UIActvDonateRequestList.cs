@@ -134,7 +134,7 @@ namespace UI
             {
                 mItemUnitViewUIItemTemplate.Refresh(new EndowItemData
                 {
-                    itemType = (uint)EndowType.EndowItemTypeItem,
+                    itemType = (int)EndowType.EndowItemTypeItem,
                     itemID = myInfo.itemId,
                     num = myInfo.totalNum,
                 });

@@ -106,7 +106,7 @@ namespace UI
                 // item view draws it from itemID and num only.
                 var data = new global::alteria.EndowItemData()
                 {
-                    itemType = (int)E.ItemType.Item,
+                    itemType = (int)GameCommon.EndowType.Item,
                     itemID = itemId,
                     num = num
                 };

@@ -57,11 +57,11 @@ namespace UI
             // Deleting needs both a bound room and the player's confirmation in the message box.
             if (roomData != null)
             {
-                UIHelper.ShowMsgBoxOptions(textID: "Text_chat_delete_tips",onConfirm: () =>
+                UIHelper.ShowMsgBoxOptions(title: null, content: "Text_chat_delete_tips", sure: () =>
                 {
                     // The room name is read when the player confirms, not when the box opens.
                     G.Player.GetMeta<SocialMeta>().TryDeleteChatRoomReq(roomData.RoomName);
-                },opensecond:new OpenSecondData(OpenSecondEnum.PrivateChatDel, OpenSecondVerifyType.CHECKED_INVOKE_BTN2_RETURN));
+                }, openSecondData: new OpenSecondData(OpenSecondEnum.PrivateChatDel, OpenSecondVerifyType.CHECKED_INVOKE_BTN2_RETURN));
             }
         }
 
