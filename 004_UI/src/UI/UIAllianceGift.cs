@@ -9,6 +9,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 using GameCommon;
+using GameCommon.Endow;
 using GameCommon.Cfg;
 using GameEvent;
 using Logic;

@@ -7,6 +7,7 @@ using Cysharp.Threading.Tasks;
 using alteria;
 using Logic;
 using GameCommon;
+using GameCommon.Pool;
 using UnityEngine.Rendering;
 
 namespace UI {
