@@ -4,7 +4,6 @@ using System.Linq;
 using alteria;
 using DG.Tweening;
 using GameCommon;
-using DataModel;
 using GameCommon.Cfg;
 using GameCommon.Endow;
 using GameEvent;
@@ -409,7 +408,7 @@ namespace UI
         private void UpdatePackItemInfo()
         {
             ActivityMeta activityMeta = G.Player.GetMeta<ActivityMeta>();
-            ActivityData activityData = activityMeta.GetActivityData(mActivityId);
+            ActivityItem activityData = activityMeta.GetActivityData(mActivityId);
             if (activityData == null)
             {
                 return;

@@ -1,6 +1,5 @@
 using alteria;
 using GameCommon;
-using DataModel;
 using GameCommon.Cfg;
 using Logic;
 using GARBEZO;
@@ -44,7 +43,7 @@ namespace UI
 		/// </summary>
 		public void RefreshReward(MailBriefEx mailBriefEx, long activityId)
 		{
-			ActivityData actvData = G.Player.GetMeta<ActivityMeta>().GetActivityData(activityId);
+			ActivityItem actvData = G.Player.GetMeta<ActivityMeta>().GetActivityData(activityId);
 			if (actvData == null)
 			{
 				return;
