@@ -9,6 +9,7 @@ using Logic;
 using GARBEZO;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Localization = GARBEZO.Localization;
 
 namespace UI
 {
