@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GameCommon;
+using Cfg = GameCommon.Cfg;
 using GameEvent;
 using Logic;
 using GARBEZO;
@@ -20,7 +21,7 @@ namespace UI
             {
                 return "";
             }
-            using (UnityPoolUtils.MakeAutoReleaseReferenceOfStringBuilder(out var sb, 256))
+            using (GARBEZO.StringBuilderCache.Acquire(out var sb, 256))
             {
                 sb.Append("[").Append(unionNickName).Append("]")
                     .Append(unionName);
@@ -35,7 +36,7 @@ namespace UI
             {
                 return string.Empty;
             }
-            using (UnityPoolUtils.MakeAutoReleaseReferenceOfStringBuilder(out var sb, 256))
+            using (GARBEZO.StringBuilderCache.Acquire(out var sb, 256))
             {
                 sb.Append("[").Append(unionNickName).Append("]");
                 return sb.ToString();
@@ -99,7 +100,7 @@ namespace UI
             {
                 return playerName;
             }
-            using (UnityPoolUtils.MakeAutoReleaseReferenceOfStringBuilder(out var sb, 256))
+            using (GARBEZO.StringBuilderCache.Acquire(out var sb, 256))
             {
                 sb.Append("[").Append(unionNickName).Append("]").Append(playerName);
                 return sb.ToString();
@@ -120,7 +121,7 @@ namespace UI
         
         public static string AddColor(string str, string color)
         {
-            using (UnityPoolUtils.MakeAutoReleaseReferenceOfStringBuilder(out var sb, 256))
+            using (GARBEZO.StringBuilderCache.Acquire(out var sb, 256))
             {
                 // color must be hex without the '#', such as "FF0000FF".
                 sb.Append("<color=#").Append(color).Append(">").Append(str).Append(COLOR_FORMAT_STR_END);
