@@ -21,14 +21,6 @@ namespace GameCommon.Activity
         {
             TriggerType = triggerType;
         }
-
-        public ActivityTriggerConditionAttribute(alteria.ActivityType triggerType) : this((int)triggerType)
-        {
-        }
-
-        public ActivityTriggerConditionAttribute(alteria.eActivityType triggerType) : this((int)triggerType)
-        {
-        }
     }
 
     public static class ActivityTriggerConditionMgr
