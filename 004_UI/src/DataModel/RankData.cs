@@ -3,6 +3,7 @@ using alteria;
 using GameCommon;
 using GameCommon.Const;
 using RankType = GameCommon.Const.RankType;
+using Cfg = GameCommon.Cfg;
 using MongoDB.Bson.Serialization.Attributes;
 using System.Collections.Generic;
 using System;

@@ -35,7 +35,7 @@ namespace GameCommon.Activity
             {
                 mConditions.Clear();
             }
-            IList<TypeManager.TypeHolder> types = Singleton<TypeManager>.Instance.CollectSubtypes(typeof(IActivityTriggerCondition), true);
+            IEnumerable<TypeManager.TypeHolder> types = Singleton<TypeManager>.Instance.CollectSubtypes(typeof(IActivityTriggerCondition), true);
             foreach (TypeManager.TypeHolder typeHolder in types)
             {
                 ActivityTriggerConditionAttribute[] attributes = typeHolder.type.GetCustomAttributes<ActivityTriggerConditionAttribute>().ToArray();

@@ -75,7 +75,7 @@ namespace GameCommon.Const
             return (longId, level);
         }
 
-        public static (int, int) ParseStarInfo(int starLevel)
+        public static (int star, int subStar) ParseStarInfo(int starLevel)
         {
             var star = (int)(starLevel / 10);
             var subStar = (int)(starLevel % 10);

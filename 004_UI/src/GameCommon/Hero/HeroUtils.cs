@@ -979,7 +979,7 @@ namespace GameCommon.Hero
 
             // The building ID stored for the hero group is reused only for its building type,
             // combined with the hero's own building level.
-            var buildCfg = CBuilding.I(BuildingConst.GenID(BuildingConst.ParseID(buildID).buildingType, heroData.buildingLevel));
+            var buildCfg = CBuilding.I(BuildingConst.GenID(BuildingConst.ParseID(buildID).id, heroData.buildingLevel));
             if(buildCfg == null)
             {
                 return 0;
@@ -1479,7 +1479,7 @@ namespace GameCommon.Hero
         /// </summary>
         /// <param name="cfgID"></param>
         /// <returns></returns>
-        public static int GetHeroGroupIDByCfgID(int cfgID)
+        public static int GetHeroGroupIDByCfgID(this int cfgID)
         {
             var cfg = CHero.I(cfgID);
             if (cfg == null)
