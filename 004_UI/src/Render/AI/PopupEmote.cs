@@ -75,7 +75,7 @@ namespace Render.AI
             if (!string.IsNullOrEmpty(animationPath))
             {
                 // The clip is only assigned to animation.clip. Nothing here calls Play on it.
-                AnimationClip clip = await ResourceMgr.LoadResourceAsync<AnimationClip>(animationPath, true);
+                AnimationClip clip = await ResourceMgr.LoadResourceAsync<AnimationClip>(animationPath, keepLoaded: true);
                 if (animation != null)
                 {
                     animation.clip = clip;

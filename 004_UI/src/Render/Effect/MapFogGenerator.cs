@@ -98,7 +98,7 @@ namespace Render.Effect
 
             if (mHorizonFog.TryGetComponent(out MeshFilter meshFilter))
             {
-                meshFilter.sharedMesh.DestroyObject();
+                UObjectUtils.DestroyObject(meshFilter.sharedMesh);
                 var unityMesh = GenUnityMesh(mesh);
                 unityMesh.name = "HorizonFogMesh";
                 meshFilter.sharedMesh = unityMesh;
@@ -280,7 +280,7 @@ namespace Render.Effect
             scaledOriginContour.AddRange(positions.Select(c => new Vector2(c.x, c.z)));
                         
             // 确保顶点顺时针排序
-            var polygonOrientation = scaledOriginContour.GetPolygonOrientation();
+            var polygonOrientation = PolygonUtility.GetPolygonOrientation(scaledOriginContour);
             if (polygonOrientation == PolygonOrientation.Unknown)
             {
                 return;
@@ -291,7 +291,7 @@ namespace Render.Effect
                 scaledOriginContour.Reverse();
             }
 
-            scaledOriginContour.ScalePolygon(offset, scaledContour);
+            PolygonUtility.ScalePolygon(scaledOriginContour, offset, scaledContour);
         }
 
         // 沿着边缘生成贴片

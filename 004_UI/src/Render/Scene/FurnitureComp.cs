@@ -156,7 +156,7 @@ namespace Render.Scene
         /// </summary>
         private void OnPlayerDisaplayHeroChanged(int cfgID)
         {
-            if (DisplayHeroID.IsSameHeroGroupBySkinID(cfgID))
+            if (GameCommon.Hero.HeroUtils.IsSameHeroGroupBySkinID(DisplayHeroID, cfgID))
             {
                 UpdateDisplayHero();
             }

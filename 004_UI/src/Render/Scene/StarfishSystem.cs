@@ -105,7 +105,7 @@ namespace Render.Scene
 			comps.Add(new DisplayComp { DisplayKey = GameCommon.Cfg.CConstCfg.Instance.StarfishSellNPC, Name = "starfish_acquirer" });
 			comps.Add(new MovementComp());
 			comps.Add(new StarfishNpcComp { NpcType = 1/*收购者*/, PlayerCacheInfo = mPlayerCacheInfo, PathSetting = mStarfishSettings.sellNpcSetting });
-			var unit = GetSystem<UnitSystem>().CreateUnit(UnitType.UnitTypeNPC, comps);
+			var unit = GetSystem<UnitSystem>().CreateUnit((int)alteria.UnitType.NPC, comps);
 			mAcquirerUnitID = unit.ID;
 		}
 
@@ -131,7 +131,7 @@ namespace Render.Scene
 			comps.Add(new DisplayComp { DisplayKey = GameCommon.Cfg.CConstCfg.Instance.StarfishBuyNPC, Name = "starfish_fisherman" });
 			comps.Add(new MovementComp());
 			comps.Add(new StarfishNpcComp { NpcType = 2, PathSetting = mStarfishSettings.buyNpcSetting });
-			var unit = GetSystem<UnitSystem>().CreateUnit(UnitType.UnitTypeNPC, comps);
+			var unit = GetSystem<UnitSystem>().CreateUnit((int)alteria.UnitType.NPC, comps);
 			mFishermanUnitID = unit.ID;
 		}
 
