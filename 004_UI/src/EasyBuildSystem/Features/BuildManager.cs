@@ -201,7 +201,7 @@ namespace EasyBuildSystem.Features {
             }
             var wallpaperManager = Internal.GetManager<BuildWallpaperManager>();
             foreach (var behaviour in wallpaperManager.GetAllPieces()) {
-                var skinConfig = GameCommon.Cfg.CFurnitureSkin.I(homeDataProvider.GetSkinID(FurnitureCategory.wallpaper, behaviour.ID));
+                var skinConfig = GameCommon.Cfg.CFurnitureSkin.I(homeDataProvider.GetSkinID((int)FurnitureCategory.wallpaper, behaviour.ID));
                 if (skinConfig != null) {
                     behaviour.ChangePrefabs(skinConfig.FloorMaterial);
                 }
@@ -437,7 +437,7 @@ namespace EasyBuildSystem.Features {
             if (PieceBehaviourHelper.IsWallPaperWorkEdit(currentPreview)) {
                 var position = currentPreview.UnitTransform.GPosition;
                 // For wallpaper, position.y is sent as the target ID list.
-                return furnitureMeta.ChangeFurnitureSkinReq(FurnitureCategory.wallpaper, skinCfgID, new List<long> { (long) position.y });
+                return furnitureMeta.ChangeFurnitureSkinReq((int)FurnitureCategory.wallpaper, skinCfgID, new List<long> { (long) position.y });
             }
 
             return furnitureMeta.ChangeFurnitureSkinReq(FurnitureCategory.framework, skinCfgID);

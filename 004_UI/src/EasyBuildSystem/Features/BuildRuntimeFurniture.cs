@@ -211,7 +211,7 @@ namespace EasyBuildSystem.Features
             // Puts the wallpaper back flush with the wall and reloads its model; the load is
             // cancelled if this object is destroyed first.
             mPiece.Root.localPosition = new Vector3(0, 0, 0);
-            mPiece.ModelLoadTools.LoadModelAsync(cancellationToken: this.gameObject.GetCancellationTokenOnDestroy()).Forget();
+            mPiece.LoadModelAsync(token: this.gameObject.GetCancellationTokenOnDestroy()).Forget();
         }
 
         public void FixRotation() { }
