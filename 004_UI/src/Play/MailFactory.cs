@@ -149,7 +149,7 @@ namespace Play
                 sender = new MailAddrInfo
                 {
                     id = 0,
-                    type = (int)MailAddrType.MailAddrTypeSystem,
+                    type = (int)MailAddrType.Sys,
                 };
             }
 
