@@ -13,6 +13,7 @@ using UnityEngine.Pool;
 using static Utils.FlagUtils;
 using Red;
 using Const = GameCommon.Const;
+using Entity.Player;
 
 
 namespace Logic
@@ -227,7 +228,7 @@ namespace Logic
             return ErrCodeCommon.ErrCodeSuccess;
         }
 
-        public ErrorCode IsBuildingGoldUnlockable(int buildingID, bool showObtain)
+        public ErrorCode IsBuildingGoldUnlockable(int buildingID, bool showObtain = false)
         {
             var ret = IsBuildingUnlockable(buildingID);
             if (!ret)

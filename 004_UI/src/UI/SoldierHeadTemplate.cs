@@ -6,8 +6,9 @@ using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using GARBEZO.UI;
+using GARBEZO;
 
-public class SoldierHeadTemplate: GARBEZO.UI.UIWidget
+public class SoldierHeadTemplate: UIWidget
 {
 	GARBEZOImage mGARBEZOImageHead;
 	GARBEZOText mTxtLv;

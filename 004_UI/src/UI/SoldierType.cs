@@ -5,9 +5,10 @@ using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using GARBEZO.UI;
+using GARBEZO;
 
 [UINodeDescribe(null,"Assets/Res/UI/Prefab/Soldier/SoldierType.prefab")]
-public class SoldierType: GARBEZO.UI.UIWidget
+public class SoldierType: UIWidget
 {
 	UnityEngine.GameObject mGoSoldier1;
 	UnityEngine.GameObject mGoSoldier2;

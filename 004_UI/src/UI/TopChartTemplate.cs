@@ -1,6 +1,7 @@
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
+using RankType = GameCommon.Const.RankType;
 using GameEvent;
 using Logic;
 using GARBEZO;
@@ -70,14 +71,14 @@ namespace UI
             mGARBEZOImageRoleImg = this.mGo.GetComponent<GARBEZOImage>("Root/mask/RoleImg");
             mBtnUpvote = this.mGo.FindByFullPath("Root/BtnUpvote");
 
-            UIHelper.AddListener(UIEvtType.UI_Event_OnPointClick, this.mBtnUpvote, this.OnBtnUpvoteTrigger);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, this.mBtnUpvote, this.OnBtnUpvoteTrigger);
         }
 
         protected override void OnLoad()
         {
             OnAutoLoad();
             mSymbolUnit = (UIAllianceSymbolUnit)this.WidgetContainer.AddSingle<UIAllianceSymbolUnit>(mGoIconAllianceSymbol);
-            UIHelper.AddListener(UIEvtType.UI_Event_OnPointClick, this.mGo, this.OnBtnRootTrigger);
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, this.mGo, this.OnBtnRootTrigger);
         }
 
         protected override void RegisterEvent()

@@ -663,7 +663,7 @@ namespace UI
             return null;
         }
 
-        public static CItemCfg GetItemCfgByID(long itemID)
+        public static CItemCfg GetItemCfgByID(this long itemID)
         {
             return CItem.I(ItemUtils.GetItemCfgID(itemID));
         }
@@ -709,7 +709,7 @@ namespace UI
                     else
                     {
                         // 没有则弹非拥有的物品获取窗口
-                        UIHelper.ShowItemObtain(itemID, 1, WayType.Unknown);
+                        UIHelper.ShowItemObtain(itemID, 1);
                     }
                     break;
                 default:

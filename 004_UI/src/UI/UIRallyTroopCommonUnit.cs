@@ -251,7 +251,7 @@ namespace UI
 
 
 
-        public void RefreshRallyTime(long? readyEndTs, string strDk, Action endFunc)
+        public void RefreshRallyTime(long? readyEndTs, string strDk, Action endFunc = null)
         {
             if (readyEndTs != null)
             {
@@ -265,8 +265,8 @@ namespace UI
                     return;
                 }
                 UIHelper.StartTiming
-                    (mGARBEZOTextRallyState, readyEndTs.Value, endFunc: endFunc,
-                    formatFunc: (long p) => {
+                    (mGARBEZOTextRallyState, readyEndTs.Value, onEnd: endFunc,
+                    onUpdateFormat: (long p) => {
                         // The prefix is localized again on every tick, in front of the remaining
                         // time.
                         return LocalizationMgr.Get(strDk) + UIHelper.GetFormatTime(p, true, true, true);
