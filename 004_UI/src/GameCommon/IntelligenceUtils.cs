@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Cysharp.Threading.Tasks;
 using alteria;
+using CombatTroops.Enumerate;
 using GameCommon.Cfg;
 using UnityEngine;
 using Random = UnityEngine.Random;

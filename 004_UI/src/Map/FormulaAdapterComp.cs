@@ -8,6 +8,7 @@ using NumericType = GameCommon.Numeric.NumericType;
 using GameCommon.Random;
 using GameCommon.Troop;
 using GameCommon.Cfg;
+using CombatTroops.Enumerate;
 using static System.MidpointRounding;
 
 namespace Map

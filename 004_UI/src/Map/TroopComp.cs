@@ -749,7 +749,7 @@ namespace Map
         {
             var thisMapHeroData = TroopInfo.troopInfo.heroDatas.GetValueOrDefault(ntf.heroId);
             // Updates for heroes this troop does not hold, and None flags, are ignored.
-            if (thisMapHeroData == null || ntf.flag == UpdateHeroDataFlag.None)
+            if (thisMapHeroData == null || ntf.flag == MapHeroUpdateDataFlag.None)
             {
                 return;
             }

@@ -23,6 +23,11 @@ namespace alteria
 			/// 诱骗类型
 			/// </summary>
 			Bomb = 2,
+			// Player, Pirate and Monster are named by TroopComp and UIHUDTroopPopup; the code gives
+			// no values, so they follow in order.
+			Player = 3,
+			Pirate = 4,
+			Monster = 5,
 	}
 
 

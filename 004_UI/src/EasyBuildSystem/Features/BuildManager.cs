@@ -130,7 +130,7 @@ namespace EasyBuildSystem.Features {
             if (homeDataProvider == null) {
                 return;
             }
-            ChangeFrameworkSkin(homeDataProvider.GetSkinID(FurnitureCategory.framework));
+            ChangeFrameworkSkin(homeDataProvider.GetSkinID(GameCommon.Const.FurnitureConst.CSkinFrameworkType));
         }
 
         public static void ResetFloorSkin(IHomeDataProvider homeDataProvider) {
@@ -407,7 +407,7 @@ namespace EasyBuildSystem.Features {
             }
 
             var furnitureMeta = G.Player.GetMeta<FurnitureMeta>();
-            foreach (var furniture in homeDataProvider.GetTypedFurniture(FurnitureCategory.wallDecorate)) {
+            foreach (var furniture in homeDataProvider.GetTypedFurniture((int)FurnitureCategory.wallfurniture)) {
                 if (!furniture.show) {
                     continue;
                 }
@@ -440,7 +440,7 @@ namespace EasyBuildSystem.Features {
                 return furnitureMeta.ChangeFurnitureSkinReq((int)FurnitureCategory.wallpaper, skinCfgID, new List<long> { (long) position.y });
             }
 
-            return furnitureMeta.ChangeFurnitureSkinReq(FurnitureCategory.framework, skinCfgID);
+            return furnitureMeta.ChangeFurnitureSkinReq(GameCommon.Const.FurnitureConst.CSkinFrameworkType, skinCfgID);
         }
 
         #endregion

@@ -1298,14 +1298,14 @@ namespace GameCommon.Activity
                 case ActivityConst.Exercise:
                 {
                     CActvExerciseCfg exerciseCfg = CActvExercise.I(GetActvExerciseID(cfgId));
-                    CUnitConfigMonster monsterCfg = CUnitConfigMonster.I(exerciseCfg.MonsterID);
+                    CUnitConfigMonsterCfg monsterCfg = CUnitConfigMonster.I(exerciseCfg.MonsterID);
                     return monsterCfg;
                 }
                 case ActivityConst.ShipEquipSell:
                 {
                     var activityMeta = G.Player.GetMeta<ActivityMeta>();
                     int maxShipCfgId = activityMeta.GetShipEquipMonsterId(activityId, out _);
-                    CUnitConfigMonster monsterCfg = CUnitConfigMonster.I(maxShipCfgId);
+                    CUnitConfigMonsterCfg monsterCfg = CUnitConfigMonster.I(maxShipCfgId);
 
                     return monsterCfg;
                 }

@@ -68,6 +68,10 @@ namespace GameCommon.Const
         public const int TRIGGER_TYPE_SOLDIER_EQUIP_TASK = 57;
         public const int TRIGGER_TYPE_HERO_VERIFY = 58;
         public const int TRIGGER_TYPE_WONDER_SCORE = 59;
+        // The activity types that ActivityUtils.GetActivityUnitConfig switches on (CActvOnline.ActvType,
+        // read against the TRIGGER_TYPE_ values as the sets below are).
+        public const int Exercise = TRIGGER_TYPE_EXERCISE;
+        public const int ShipEquipSell = TRIGGER_TYPE_SHIP_EQUIP_EXERCISE;
         public static readonly HashSet<int> UnionSubActivityRewardNeedCheckHasUnion = new HashSet<int>
         {
             TRIGGER_TYPE_UNION_SINGLE_RANK

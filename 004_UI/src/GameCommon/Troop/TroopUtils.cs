@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using alteria;
+using CombatTroops.Enumerate;
 using GameCommon.Const;
 using GameCommon.Cfg;
 using GameCommon.Numeric;
