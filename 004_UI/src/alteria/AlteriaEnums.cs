@@ -201,6 +201,12 @@ namespace alteria
         WaitToServe = 1,
         Served = 2,
         Refused = 3,
+        // Displaying, Deal, Dwell and Queue are named by the stall, furniture and pirate-invasion
+        // systems; the code gives no values, so they follow in order.
+        Displaying = 4,
+        Deal = 5,
+        Dwell = 6,
+        Queue = 7,
     }
 
     public enum CustomerType

@@ -38,4 +38,22 @@ namespace EasyBuildSystem.Features
             FurnitureCategory.floor.ToString()
         };
     }
+
+    /// <summary>
+    /// Area ids that FloorManager hands to AreaManager.GetAreaByID; the value is the one above.
+    /// </summary>
+    public static class AreaType
+    {
+        public const int Floor = Constants.FloorSkinAreaID;
+    }
+
+    /// <summary>
+    /// Area ids that PieceManager and PerspectiveManager hand to AreaManager.GetAreaByID: Main is
+    /// the furniture area 0 (the one AreaManager shows by default), Room the all-room area.
+    /// </summary>
+    public static class AreaFunctionType
+    {
+        public const int Main = Constants.FurnitureAreaID;
+        public const int Room = Constants.AllRoomAreaID;
+    }
 }

@@ -81,7 +81,7 @@ namespace GameCommon.ClientObj
                     return;
                 }
 
-                if (result == LoadSceneResult.SUCCESS)
+                if (result == LoadSceneResult.Success)
                 {
                     // OnSceneLoaded must not run before OnPostInit, so the method waits frame by
                     // frame until init is done.

@@ -350,6 +350,8 @@ namespace GameCommon.Numeric
         ///Hp
         public const long HP = 10;
         public const long MaxHP = 11;
+        // A unit's combat power is held as its MaxHP (BossComp and UnionPirateComp set power under 11).
+        public const long CombatPower = MaxHP;
         public const long RallyMaxHP = 12;
         
         /// <summary>

@@ -165,7 +165,7 @@ namespace Render.Scene
                 // Checked again here so a cancellation during the wait does not go on to start the
                 // next display.
                 cancellationToken.ThrowIfCancellationRequested();
-                await changeDisplay.StartAsync();
+                await changeDisplay.StartAsync(null);
             }
             catch (System.OperationCanceledException)
             {

@@ -53,6 +53,7 @@ namespace Render.Scene
         ServerMap,          // 服务器地图
         EditWallPaper,      // 编辑壁纸
         ExpdMap,            // 探险地图
+        RoomArea,           // named by BuildStateChangeManager; no other code gives its place
     }
 
     /// <summary>

@@ -46,7 +46,7 @@ namespace Render.Scene
                 if (buildingMeta.IsBuildingUpgrading(buildingID) 
                     && buildingMeta.GetBuildingUpgradeProgress(buildingID) >= 1f)
                 {
-                    buildingMeta.FinishUpgradeBuilding(buildingID);
+                    buildingMeta.FinishUpgradeBuilding(buildingID, false);
                     return;
                 }
 

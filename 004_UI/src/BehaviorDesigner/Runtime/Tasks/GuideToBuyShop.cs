@@ -41,13 +41,12 @@ namespace BehaviorDesigner.Runtime.Tasks
             var shopUIType = ShopConst.ShopUIType.GetValueOrDefault(shopCfg.ShopType);
             if (shopUIType != null)
             {
-                // No cancellation token is passed here, unlike the other guides.
                 UIHelper.GuideAsync(new Guide.CustomGuideActionCfg(),
                     new Guide.CustomerGuideTargetCfg()
                     {
                         ownerName = shopUIType.Name,
                         targetPath = string.Format("Root/Content/LoopScroll/Viewport/Content/ShopItemUnit_{0}/Root", cfgID),
-                    }).Forget();
+                    }, G.GetCancellationTokenOnPlayerDestroyed()).Forget();
             }
 
             return TaskStatus.Success;

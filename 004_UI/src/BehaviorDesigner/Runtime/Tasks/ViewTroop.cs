@@ -45,7 +45,7 @@ namespace BehaviorDesigner.Runtime.Tasks
                 }
                 return TaskStatus.Failure;
             }
-            if (!UIHelper.ViewTroop(((GameCommon.Entity)scene).ID, troopID.Value))
+            if (!UIHelper.ViewTroop(((Map.Entity)scene).ID, troopID.Value))
             {
                 return TaskStatus.Failure;
             }

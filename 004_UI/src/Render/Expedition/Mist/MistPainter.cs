@@ -169,7 +169,7 @@ namespace Render.Expedition.Mist
             }
             
             // The matrix is passed by ref so the helper can allocate or resize it.
-            ExpdTileHelper.UpdateMarkMatrix(ref mMarkMatrix, tileIDs, tileConfig);
+            ExpdTileHelper.UpdateMarkMatrix(ref mMarkMatrix, tileIDs, tileConfig, 0, 0);
         }
     }
 }
