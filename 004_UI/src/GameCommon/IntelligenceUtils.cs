@@ -478,7 +478,7 @@ namespace GameCommon
             {
                 using (ListPool<TroopInfoData>.Get(out var troopInfoList))
                 {
-                    troopMeta.GetTroopInfosByType(TroopType.IntelligenceMonster, troopInfoList);
+                    troopMeta.GetTroopInfosByType(CUnitType.INTELLIGENCE, troopInfoList);
                     foreach (var otherTroopInfo in troopInfoList)
                     {
                         if (otherTroopInfo.target.unitID == monsterUnitID)
@@ -618,7 +618,7 @@ namespace GameCommon
                     foreach (var privilege in packCfg.Privilege)
                     {
                         var privilegeCfg = CPrivilege.I(privilege);
-                        if (privilegeCfg != null && privilegeCfg.PrivilegeType == (int)PrivilegeType.AutoCompleteTask)
+                        if (privilegeCfg != null && privilegeCfg.PrivilegeType == PrivilegeConst.PRIVILEGE_TYPE_AUTO_INTELLIGENCE)
                         {
                             return privilegeCfg.Duration;
                         }

@@ -55,7 +55,7 @@ namespace Map
         /// the nested lookup counts as 0.
         /// </summary>
         public long TriggerSkillFatalStrikeCount => AttackerBattleResultInfos?.scoreInfos?.GetValueOrDefault(0L)?.scoreInfo
-            ?.GetValueOrDefault((int)EnumBattleScore.SkillFatalStrike) ?? 0L;
+            ?.GetValueOrDefault((int)CombatScoreEvent.SkilFatalStrike) ?? 0L;
 
         protected override void OnInitBattleField()
         {

@@ -201,7 +201,7 @@ namespace Map
 				}
 			}
 
-			if (UnitConfig.UnitType == (int)ApollopbV2.Unit.UnitType.City)
+			if (UnitConfig.UnitType == GameCommon.Const.CUnitType.CITY)
 			{
 				mHudID = Singleton<IdGenerater>.Instance.GenerateId();
 				UIHUDMapWidgets.ShowUnit(mHudID, HudTypes.FakeCity, new MapWidgetCityData

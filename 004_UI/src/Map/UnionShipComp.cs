@@ -747,7 +747,7 @@ public sealed class UnionShipComp : UnitComp, IUnionShipComp, IMovementControlle
         {
             // A target whose x and z are both near zero clears the target position, and the target
             // ID stays as it was. ClearTarget depends on this to reset with Vector3.zero.
-            if (value.x.Approximately(0) && value.z.Approximately(0))
+            if (Mathf.Approximately(value.x, 0) && Mathf.Approximately(value.z, 0))
             {
                 mUnionShipUnitInfo.targetPos = null;
                 return;

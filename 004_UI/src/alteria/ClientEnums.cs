@@ -341,6 +341,7 @@ namespace alteria
         General = 83,
         Catapult = 84,
         FireBallTower = 85,
+        TownBuilding = 86,
     }
 
     /// <summary>

@@ -20,6 +20,9 @@ namespace EasyBuildSystem.Features
         Building = 1,
         Room = 2,
         Guide = 3,
+        // Unexplored and Explored are named by RoomComp; the code gives no values, so they follow.
+        Unexplored = 4,
+        Explored = 5,
     }
 
     public enum StateType
@@ -34,6 +37,7 @@ namespace EasyBuildSystem.Features
         UnlockRoom,
         AllRoom,
         FurnitureRange,
+        None,               // named by PerspectiveManager; no value given, so last
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using alteria;
 using GameCommon.Pool;
 using UnityEngine;
 

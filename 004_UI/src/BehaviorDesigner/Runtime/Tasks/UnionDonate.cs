@@ -67,8 +67,8 @@ namespace BehaviorDesigner.Runtime.Tasks
             }
             
             // 点击捐献按钮
-            var act = new CustomGuideActionCfg();
-            var tgt = new CustomerGuideTargetCfg()
+            var act = new Guide.CustomGuideActionCfg();
+            var tgt = new Guide.CustomerGuideTargetCfg()
             {
                 ownerName = "UIAllianceWarehouse",
                 targetPath = donateBtnPath,
