@@ -16,7 +16,10 @@ namespace DataModel
         // 可领取
         CanClaim = 2,            
         // 已领取
-        Claimed = 3            
+        Claimed = 3,
+        // Completed and CanLevelUp are named by DateMemoryUtils; the code gives no values, so they follow.
+        Completed = 4,
+        CanLevelUp = 5,
     }
 
     /// <summary>

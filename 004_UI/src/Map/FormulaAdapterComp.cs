@@ -42,7 +42,7 @@ namespace Map
 				mBattleResultInfos.recordTriggerSkillCDs.Add(skillCfdID);
 			}
 		}
-		public void TriggerCombatInfoStatEvent(CombatScoreEvent eventId, long id, long score)
+		public void TriggerCombatInfoStatEvent(CombatScoreEvent eventId, long id = 0, long score = 1)
 		{
 			// A zero score is dropped before anything is allocated, so no empty entry is created
 			// for that ID.

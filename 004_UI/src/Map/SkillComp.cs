@@ -73,7 +73,7 @@ namespace Map
                 battleContext.skillIDs = new List<int>(monsterCfg.Skill.Count);
                 foreach (var originSkillID in monsterCfg.Skill)
                 {
-                    battleContext.skillIDs.Add(HeroUtils.GenHeroSkillID(originSkillID));
+                    battleContext.skillIDs.Add(HeroUtils.GenHeroSkillID(originSkillID, 1));
                 }
             }
             return battleContext;

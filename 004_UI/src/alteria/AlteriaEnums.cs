@@ -215,6 +215,11 @@ namespace alteria
         Browser = 1,
         Seller = 2,
         Dialogue = 3,
+        // WaitForBuyer, Promoter and VIPPromoter are named by WaitToServeStateCreator; the code gives
+        // no values, so they follow in order.
+        WaitForBuyer = 4,
+        Promoter = 5,
+        VIPPromoter = 6,
     }
 
     public enum DailyTaskState

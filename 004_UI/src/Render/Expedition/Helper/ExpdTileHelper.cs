@@ -1011,13 +1011,13 @@ public static class ExpdTileHelper
         // vertical.
         if (Mathf.Approximately(cur.y, next.y))
         {
-            type = cur.x < next.x ? EdgeType.LeftToRight : EdgeType.RightToLeft;
+            type = cur.x < next.x ? EdgeType.HORIZONTAL_LR : EdgeType.HORIZONTAL_RL;
             mid = new Vector2((cur.x + next.x) * .5f, cur.y);
             length = Mathf.Abs(cur.x - next.x);
         }
         else
         {
-            type = cur.y < next.y ? EdgeType.BottomToTop : EdgeType.TopToBottom;
+            type = cur.y < next.y ? EdgeType.VERTICAL_BT : EdgeType.VERTICAL_TB;
             mid = new Vector2(cur.x, (cur.y + next.y) * .5f);
             length = Mathf.Abs(cur.y - next.y);
         }
