@@ -314,7 +314,7 @@ namespace Map
         {
             // Only transitions into or out of Strategical change what the mist hides, so other LOD
             // changes skip the refresh.
-            if (last != (int)LodSettings.Strategical && cur != (int)LodSettings.Strategical)
+            if (last != MapCommon.MapLod.LOD_LOW && cur != MapCommon.MapLod.LOD_LOW)
                 return;
             UpdateUnitsVisible();
         }
@@ -324,7 +324,7 @@ namespace Map
             var worldCameraSystem = Scene.GetSystem<WorldCameraSystem>();
             // Newly unlocked tiles matter only at Strategical LOD; at other LODs the refresh
             // happens on the next switch to it.
-            if (worldCameraSystem.LOD == (int)LodSettings.Strategical)
+            if (worldCameraSystem.LOD == MapCommon.MapLod.LOD_LOW)
             {
                 UpdateUnitsVisible();
             }

@@ -8,7 +8,7 @@ namespace Map
 {
     public sealed partial class KvkActivityComp
     {
-        private EffectIdentifier mProtectEffect = null;
+        private EffectIdentifier mProtectEffect = default(EffectIdentifier);
         private const string EFFECT__ROOT_NAME = "EffectRoot";
 
         private alteria.KvkActivityUnitInfo mKvkActivityUnitInfo;
@@ -45,7 +45,7 @@ namespace Map
         public void CheckAttackSign()
         {
             var defendUnionId = GetComponent<BuildingBattleTroopComp>().DefendUnionId;
-            var templs = GetSystem<UnitSystem>().GetUnitsByUnitType(EntityType.KvkTemple);
+            var templs = GetSystem<UnitSystem>().GetUnitsByUnitType(GameCommon.Const.CUnitType.KVK_TEMPLE);
             var isInKvK = GetSystem<CrossSystem>().BattleState == alteria.KvkBattleState.Battle;
             var displayComp = GetComponent<DisplayComp>();
             foreach (var templ in templs)
@@ -68,7 +68,7 @@ namespace Map
         
         public void OnDefendUnionChanged(long defendUnionId, long defendStartTime)
         {
-            var templs = GetSystem<UnitSystem>().GetUnitsByUnitType(EntityType.KvkTemple);
+            var templs = GetSystem<UnitSystem>().GetUnitsByUnitType(GameCommon.Const.CUnitType.KVK_TEMPLE);
             foreach (var templ in templs)
             {
                 var templComp = templ?.GetComponent<KvkTowerComp>();

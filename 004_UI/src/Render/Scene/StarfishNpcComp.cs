@@ -100,7 +100,7 @@ namespace Render.Scene
 		{
 			UIStarfishData.OperateType type;
 			if (NpcType == 1)
-				type = PlayerCacheInfo == null ? UIStarfishData.OperateType.Sell : UIStarfishData.OperateType.Appraise;
+				type = PlayerCacheInfo == null ? UIStarfishData.OperateType.SellToSelf : UIStarfishData.OperateType.SellToOther;
 			else if (NpcType == 2)
 				type = UIStarfishData.OperateType.Buy;
 			else

@@ -72,7 +72,7 @@ namespace BehaviorDesigner.Runtime.Tasks
                 return;
             }
 
-            var worldCamera = Scene.Current?.GetSystem<WorldCameraSystem>();
+            var worldCamera = G.CurScene?.GetSystem<WorldCameraSystem>();
             if (worldCamera == null)
             {
                 mStatus = TaskStatus.Failure;
@@ -97,7 +97,7 @@ namespace BehaviorDesigner.Runtime.Tasks
             Unit unit;
             // The unit may not be spawned until the camera reaches its area, so this polls for up
             // to 2 seconds.
-            while ((unit = Scene.Current?.GetSystem<UnitSystem>()?.GetUnit(unitId)) == null)
+            while ((unit = G.CurScene?.GetSystem<UnitSystem>()?.GetUnit(unitId)) == null)
             {
                 await UniTask.DelayFrame(1, PlayerLoopTiming.NextFrame, cancellationToken);
                 if (Time.realtimeSinceStartup - checkPointTime >= 2)
@@ -115,7 +115,7 @@ namespace BehaviorDesigner.Runtime.Tasks
 
             var resIndex = mUnitAck.unitResIndexes[0];
 
-            Scene.Current?.GetSystem<SelectSystem>().Select(unitId);
+            G.CurScene?.GetSystem<SelectSystem>().Select(unitId);
 
             WndMgr.Show<UIMapQuestPopup>(new UIMapQuestPopupData
             {
