@@ -189,7 +189,7 @@ namespace DataModel
                 {
                     // Time-limited packs that do not cost gems survive the daily reset even though
                     // their type is in the daily list.
-                    if (packCfg.PackType == (int)GiftConst.PackType.TimeLimited && !packCfg.UseGem) continue;
+                    if (packCfg.PackType == (int)alteria.PackType.TimeLimited && !packCfg.UseGem) continue;
                     outdatedList.Add(item.Key);
                 }
             }
@@ -274,7 +274,7 @@ namespace DataModel
             var packType = packCfg?.PackType ?? 10000;
             // Gem-bought mall items only bump the mall counter; no cooldown, gift record or
             // purchase count is kept for them.
-            if (packType == (int) GiftConst.PackType.GemBuyItem)
+            if (packType == (int) alteria.PackType.GemBuyItem)
             {
                 var mallItemCount = 1;
                 AddMallItemNum(cfgID, mallItemCount);
@@ -313,7 +313,7 @@ namespace DataModel
 
             switch (packType)
             {
-                case (int)GiftConst.PackType.WeeklyCard:
+                case (int)alteria.PackType.WeeklyCard:
                     {
                         var serverTime = GameTime.Time;
                         giftInfo.extraInfo ??= new GiftExtraInfo();
@@ -343,13 +343,13 @@ namespace DataModel
                         }
                     }
                     break;
-                case (int)GiftConst.PackType.GrowthFund:
+                case (int)alteria.PackType.GrowthFund:
                     {
                         giftInfo.extraInfo ??= new GiftExtraInfo();
                         giftInfo.extraInfo.growthFoundInfo ??= new GiftGrowthFoundExtraInfo();
                     }
                     break;
-                case (int)GiftConst.PackType.ChainGift:
+                case (int)alteria.PackType.ChainGift:
                     {
                         // Assumes extraInfo.chainInfo already exists; unlike the other cases it is
                         // not created here.

@@ -1,0 +1,14 @@
+namespace GameCommon.Const
+{
+    /// <summary>
+    /// Skin change types as FurnitureSystem reads them from OnFurnitureSkinChange (the changeType
+    /// of ChangeFurnitureSkinReq). Flat and Framework are FurnitureConst's skin types; Wallpaper is
+    /// 12, FurnitureCategory.wallpaper, the type BuildManager sends wallpaper skin changes under.
+    /// </summary>
+    public enum FurnitureType
+    {
+        Flat = FurnitureConst.CSkinFloorType,
+        Framework = FurnitureConst.CSkinFrameworkType,
+        Wallpaper = 12,
+    }
+}
