@@ -20,7 +20,7 @@ namespace GameCommon {
 			Buffer.BlockCopy(src, 0, dst, 0, src.Length);
 		}
 
-		public static void SetBit(byte[] bytes, int index) {
+		public static void SetBit(this byte[] bytes, int index) {
 			ValidateBitIndex(bytes, index, out int byteIndex, out int bitIndexInByte);
 			bytes[byteIndex] |= (byte)(1 << bitIndexInByte);
 		}
@@ -30,7 +30,7 @@ namespace GameCommon {
 			bytes[byteIndex] &= (byte)~(1 << bitIndexInByte);
 		}
 
-		public static bool GetBit(byte[] bytes, int index) {
+		public static bool GetBit(this byte[] bytes, int index) {
 			ValidateBitIndex(bytes, index, out int byteIndex, out int bitIndexInByte);
 			return (bytes[byteIndex] & (byte)(1 << bitIndexInByte)) != 0;
 		}
@@ -39,7 +39,7 @@ namespace GameCommon {
 		/// Bit 0 is the highest bit of byte 0, the same order ValidateBitIndex uses. For example,
 		/// byte 1 with value 0x80 yields 8.
 		/// </summary>
-		public static IEnumerable<int> IterSetBits(byte[] mistData) {
+		public static IEnumerable<int> IterSetBits(this byte[] mistData) {
 			int len = mistData.Length;
 			for (int i = 0; i < len; i++) {
 				byte byteValue = (byte)mistData[i];

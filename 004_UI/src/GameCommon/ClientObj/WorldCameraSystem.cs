@@ -93,8 +93,8 @@ namespace GameCommon.ClientObj
                 mCityID = Logic.G.Player?.GetMeta<Logic.SceneMeta>().CityID ?? 0;
             }
             
-            SceneCameraManager.I?.OnShow(ID);
-            SceneCameraManager.I?.SetDefaultCamera(Scene.SceneMode == SceneMode.Map ? GameCameraType.ScenePerspective : GameCameraType.Expedition);
+            SceneCameraManager.I?.OnShow(Scene.ID);
+            SceneCameraManager.I?.SetDefaultCamera(Scene.SceneMode == SceneMode.Map ? GameCameraType.WorldMap : GameCameraType.ExpdMap);
             // Camera bounds are half the grid minus the border; for example, gridSize 101 and
             // borderSize 5 give ceil(50.5) - 5 = 46, a range of -46 to 46.
             var half = Mathf.CeilToInt(Scene.SceneConfigData.gridSize * 0.5f) - Scene.SceneConfigData.borderSize;
@@ -109,8 +109,8 @@ namespace GameCommon.ClientObj
         {
             mNeedUpdate = true;
             UIHUDMapWidgets.ShowLayer((int)SceneLayerUtils.GetHudLayer(Scene.SceneMode));
-            SceneCameraManager.I?.OnShow(ID);
-            SceneCameraManager.I?.SetDefaultCamera(Scene.SceneMode == SceneMode.Map ? GameCameraType.ScenePerspective : GameCameraType.Expedition);
+            SceneCameraManager.I?.OnShow(Scene.ID);
+            SceneCameraManager.I?.SetDefaultCamera(Scene.SceneMode == SceneMode.Map ? GameCameraType.WorldMap : GameCameraType.ExpdMap);
         }
 
         public void Exit()
@@ -168,7 +168,7 @@ namespace GameCommon.ClientObj
             mLookTargetPos = null;
             mSmooth = false;
             mOnFinished = null;
-            SceneCameraManager.I?.Clear(ID);
+            SceneCameraManager.I?.Clear(Scene.ID);
             UIHUDMapWidgets.HideLayer((int)SceneLayerUtils.GetHudLayer(Scene.SceneMode));
             return base.Destroy(removeFromDB);
         }
@@ -246,7 +246,7 @@ namespace GameCommon.ClientObj
 
             mUpdateViewReq.position.Pos3 = mViewCenter.Value;
             mUpdateViewReq.lod = LOD;
-            GetSystem<MsgSystem>().SendUnitMsg(mCityID, mUpdateViewReq);
+            GetSystem<Map.MsgSystem>().SendUnitMsg(mCityID, mUpdateViewReq);
             mLastSendViewPos = mViewCenter.Value;
             mLastSendTs = GameCommon.GameTime.Time;
         }

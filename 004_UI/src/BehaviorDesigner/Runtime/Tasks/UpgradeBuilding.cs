@@ -71,8 +71,8 @@ namespace BehaviorDesigner.Runtime.Tasks
                         return;
                     }
 
-                var customGuideAction = new CustomGuideActionCfg();
-                var target = new CustomerGuideTargetCfg
+                var customGuideAction = new Guide.CustomGuideActionCfg();
+                var target = new Guide.CustomerGuideTargetCfg
                 {
                     ownerName = nameof(UIMain), targetPath = townBtnPath, arrowDir = GuideArrowDir.Bottom,
                 };
@@ -91,8 +91,8 @@ namespace BehaviorDesigner.Runtime.Tasks
             if (unlocked)
             {
                 WndMgr.Show<UIBuildingPopup>(new UIBuildingData { BuildingID = buildingID.Value,  CanSwitchUpgrade = true});
-                var customGuideAction = new CustomGuideActionCfg();
-                var target = new CustomerGuideTargetCfg
+                var customGuideAction = new Guide.CustomGuideActionCfg();
+                var target = new Guide.CustomerGuideTargetCfg
                 {
                     ownerName = nameof(UIBuildingPopup), targetPath = goldUpgradeBtnPath, arrowDir = GuideArrowDir.Top,
                 };
@@ -104,10 +104,10 @@ namespace BehaviorDesigner.Runtime.Tasks
             WndMgr.Show<UIBuildingUnlock>(new UIBuildingData { BuildingID = buildingID.Value, CanSwitchUpgrade = false});
             
             var building = G.Player.GetMeta<BuildingMeta>().GetBuildingCfg(buildingID.Value);
-            var action = new CustomGuideActionCfg();
+            var action = new Guide.CustomGuideActionCfg();
             // A GoldCost of 0 means the free unlock button is shown, so the arrow must point there
             // and not at the gold button.
-            var t = new CustomerGuideTargetCfg
+            var t = new Guide.CustomerGuideTargetCfg
             {
                 ownerName = nameof(UIBuildingUnlock), 
                 targetPath = building.GoldCost == 0 ? freeUnlockBtnPath : goldUnlockBtnPath,
