@@ -169,7 +169,7 @@ namespace UI
             UIHelper.ShareManufactureInfoToChat(new EndowItemData()
             {
                 itemID   = mData.BpCfgID,
-                itemType = ItemType.ItemEquip
+                itemType = (int)ItemType.ItemEquip
             });
 
         }

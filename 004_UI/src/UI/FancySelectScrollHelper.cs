@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI.Extensions;
+using GARBEZO;
 
 namespace UI
 {
