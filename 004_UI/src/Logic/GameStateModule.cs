@@ -224,7 +224,7 @@ namespace Logic
 
         #region 进入世界地图
 
-        public UniTask<bool> EnterWorldMap(long sceneID, Vector3? pos, long unitID, long activity = 0, bool sendRequest = true, long mapServiceID = 0)
+        public UniTask<bool> EnterWorldMap(long sceneID, Vector3? pos = null, long unitID = 0, long activity = 0, bool sendRequest = true, long mapServiceID = 0)
         {
             return ChangeState(1001, new GSMapServerData(sceneID, pos, unitID, activity, sendRequest, mapServiceID), mLoadingChangeDisplay);
         }

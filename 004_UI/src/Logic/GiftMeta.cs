@@ -617,7 +617,7 @@ namespace Logic
 	        RefreshRedPoints();
         }
         
-        public IEnumerable<GiftInfo> EnumerateGiftInfos(int packType)
+        public IEnumerable<GiftInfo> EnumerateGiftInfos(int packType = 0)
         {
 			return Data.EnumerateGiftInfos(packType);
         }

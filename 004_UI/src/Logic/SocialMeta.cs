@@ -732,7 +732,7 @@ namespace Logic
             EventMgr.I.FireEvent(TEventType.OnMutePlayer, ack.playerId, ack.isMute);
         }
 
-        public bool CheckInMute(bool tips)
+        public bool CheckInMute(bool tips = false)
         {
             // Returns true whenever this player is muted, even when tips is false. The pop-up
             // shows the mute end time in milliseconds.
