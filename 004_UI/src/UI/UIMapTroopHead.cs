@@ -46,7 +46,7 @@ namespace UI
             OnAutoLoad();
         }
 
-        public void BindData(int heroId, float percent)
+        public void BindData(int heroId, float percent = 1f)
         {
             // Binding shows the widget, so callers need not call Show first.
             if (!IsActive)
@@ -63,7 +63,7 @@ namespace UI
                 UIHelper.SetImageWithDisplayKey(mGARBEZOImageImgHead, CConstCfg.Instance.GeneralHeadImg);
             }
         }
-        public void BindSkinData(int heroId, float percent)
+        public void BindSkinData(int heroId, float percent = 1f)
         {
             if (!IsActive)
             {
