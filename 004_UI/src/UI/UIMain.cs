@@ -748,10 +748,10 @@ namespace UI
             var content = LocalizationMgr.Format("Text_Invasion_Map_Back", remainTimes, CConstCfg.Instance.InvasionNumMax);
             UIHelper.ShowMsgBoxOptions(null, content, () =>
             {
-                // The request runs only if the player confirms. Any error code other than Ok is
+                // The request runs only if the player confirms. Any error code other than Success is
                 // shown as a tip.
                 var res = G.Player.GetMeta<ActivityMeta>().ReqRecallInvadeActivity(mInvadeActivityID);
-                if (res != ErrorCode.Ok)
+                if (res != ErrorCode.Success)
                 {
                     UIHelper.PopErrCodeTips(res);
                 }

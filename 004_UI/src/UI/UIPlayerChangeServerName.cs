@@ -96,7 +96,7 @@ namespace UI
             {
                 // On finish the window refreshes itself, which stops the timer and clears the text
                 // once the end is reached.
-                mGARBEZOTextCountDown.StartTiming(endTime, onFinish: RefreshInfo, parse: p => LocalizationMgr.Format("Text_GiveServerNamePop_Timer", UIHelper.FormatTimeStr(p)));
+                mGARBEZOTextCountDown.StartTiming(endTime, onEnd: RefreshInfo, onUpdateFormat: p => LocalizationMgr.Format("Text_GiveServerNamePop_Timer", UIHelper.FormatTimeStr(p)));
             }
         }
 

@@ -257,7 +257,7 @@ namespace UI
                 if (endTime - now > 0)
                 {
                     this.mGoTime.SetActive(true);
-                    this.mTextTime.StartTiming(endTime, endCallback: this.OnTimeEnd, seconds:1);
+                    this.mTextTime.StartTiming(endTime, onEnd: this.OnTimeEnd, perInterval: 1);
                 }
                 
                 long nextDayUpdateTime = G.Player.GetMeta<BasicMeta>().NextDayUpdateUtcTs;
@@ -266,8 +266,8 @@ namespace UI
                 if (this.mIsReceive && left > 0 && nextDayUpdateTime - now > 0)
                 {
                     this.mGoCountdown.SetActive(true);
-                    this.mTextCold.StartTiming(nextDayUpdateTime, endCallback: this.OnNextDayTimeEnd, 
-                        displayFormatCallback: (leftTime) => LocalizationMgr.Format("Text_Pack_WeeklyCard_Countdown", UIHelper.GetFormatTime(leftTime)), seconds:1);
+                    this.mTextCold.StartTiming(nextDayUpdateTime, onEnd: this.OnNextDayTimeEnd, 
+                        onUpdateFormat: (leftTime) => LocalizationMgr.Format("Text_Pack_WeeklyCard_Countdown", UIHelper.GetFormatTime(leftTime)), perInterval: 1);
                 }
             }
 
