@@ -104,7 +104,7 @@ namespace UI
                 {
                     UIHelper.StartTiming(mtimeText, endTime, null, null, true, CloseSelf, null, true,
                         slider: mTimeSlider,
-                        duration: Data.duration);
+                        sliderDuration: Data.duration);
                 }
             }
             else

@@ -135,7 +135,7 @@ namespace UI
                         ? GameCommon.Cfg.CUnionShipLevel.I(unionMeta.UnionShipLevel + 1)?.UpgradeTime ?? 0
                         : GameCommon.Cfg.CUnionShipLevel.I(unionMeta.UnionShipLevel)?.RebuildCD ?? 0;
                     UIHelper.StartTiming(mGARBEZOTextTextSlider, endTime,
-                        onEnd: OnRefreshEnd, timeSpan: timerCD, slider: mSliderTimeSlider);
+                        onEnd: OnRefreshEnd, sliderDuration: timerCD, slider: mSliderTimeSlider);
                     return;
                 }
 

@@ -201,7 +201,7 @@ namespace UI
                 return;
             }
 
-            UIHelper.StartTiming(mGARBEZOTextTime, endTime, slider: mSlider, allLeftTime: stateDuration);
+            UIHelper.StartTiming(mGARBEZOTextTime, endTime, slider: mSlider, sliderDuration: stateDuration);
         }
 
         private void StopTime()
