@@ -48,7 +48,7 @@ namespace UI
 
         public void SetEchoMonsterInfo(string name,bool isCrowd,int level)
         {
-            mGARBEZOTextMeshProLabPower.text = name.GetExpdMonsterName(isCrowd);
+            mGARBEZOTextMeshProLabPower.text = UIHelper.GetExpdMonsterName(name, isCrowd);
             var levelCfg = CKVKEchoMonsterLevel.I(level);
             // An unknown level falls back to an empty key for the icon.
             var iconName = levelCfg?.DKDifficultyIcon ?? "";

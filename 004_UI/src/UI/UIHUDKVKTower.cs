@@ -52,7 +52,7 @@ namespace UI
             var alreadyTime = endTime - GameTime.Time;
             // Example: charge 100 s started 25 s ago gives 0.25 and 75 s left.
             mGARBEZOSliderProgressBar.value = Mathf.Clamp01((GameTime.Time - startTime) / (float)chargeTime);
-            mGARBEZOTextMeshProAttackingText.text = LocalizationMgr.Format("Text_Kvk_Tower_Attacking", alreadyTime.FormatTimeStr());
+            mGARBEZOTextMeshProAttackingText.text = LocalizationMgr.Format("Text_Kvk_Tower_Attacking", UIHelper.FormatTimeStr(alreadyTime));
         }
     }
 }

@@ -52,7 +52,7 @@ namespace UI
         {
             OnAutoLoad();
 
-            mSymbolUnit = WidgetContainer.AddSingle<UIAllianceSymbolUnit>(mGoUIAllianceSymbolUnitMonument) as UIAllianceSymbolUnit;
+            mSymbolUnit = WidgetContainer.AddSingle<UIAllianceSymbolUnit>(mGoUIAllianceSymbolUnitMonument);
         }
 
         public void HideTimeRemain()
@@ -144,7 +144,7 @@ namespace UI
         {
             mGoUIAllianceSymbolUnitMonument.SetActive(true);
             mGoHeadMonument.SetActive(false);
-            mSymbolUnit.Refresh(flag.UnionFlag2Table());
+            mSymbolUnit.Refresh(UIHelper.UnionFlag2Table(flag));
         }
     }
 }

@@ -35,7 +35,7 @@ namespace UI
         {
             OnAutoLoad();
 
-            mSymbolUnit = WidgetContainer.AddSingle<UIAllianceSymbolUnit>(mGoUIAllianceSymbolUnitMonument) as UIAllianceSymbolUnit;
+            mSymbolUnit = WidgetContainer.AddSingle<UIAllianceSymbolUnit>(mGoUIAllianceSymbolUnitMonument);
         }
 
         public void RefreshUnionBg(bool isOwn)
@@ -64,7 +64,7 @@ namespace UI
         /// </summary>
         private void RefreshOccupy(int flag, string name)
         {
-            mSymbolUnit.Refresh(flag.UnionFlag2Table());
+            mSymbolUnit.Refresh(UIHelper.UnionFlag2Table(flag));
             mTextNameMonument.text = name;
         }
     }

@@ -33,7 +33,7 @@ namespace UI
 
             // Clicking the avatar uses the default player action. The frame material depth is
             // adjusted so the frame renders correctly inside the HUD.
-            mPlayerAvatar = WidgetContainer.AddSingle<UIPlayerAvatar>(mGoPlayerAvatar) as UIPlayerAvatar;
+            mPlayerAvatar = WidgetContainer.AddSingle<UIPlayerAvatar>(mGoPlayerAvatar);
             mPlayerAvatar.ShowDefaultClickPlayerAvatar = true;
             mPlayerAvatar.ChangeFrameMaterialDepth = true;
         }

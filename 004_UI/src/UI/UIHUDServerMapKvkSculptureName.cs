@@ -39,11 +39,11 @@ namespace UI
 
             // Only one of the two texts is ever enabled. In the prepare state, stateEndTime is
             // formatted as the war date.
-            if (state == alteria.KvkBattleState.KVK_BATTLE_STATE_PREPARE)
+            if (state == alteria.KvkBattleState.Prepare)
             {
                 mTextFighting.enabled = false;
                 mTextWarDate.enabled = true;
-                mTextWarDate.text = LocalizationMgr.Format("Text_HUDServerMapKvkSculptureName_WarDate", stateEndTime.FormatTimestamp());
+                mTextWarDate.text = LocalizationMgr.Format("Text_HUDServerMapKvkSculptureName_WarDate", UIHelper.FormatTimestamp(stateEndTime));
             }
             else
             {

@@ -61,7 +61,7 @@ namespace UI
         protected override void OnHide()
         {
             base.OnHide();
-            if (GetState() == State.HIDE)
+            if (GetState() == State.Hidden)
             {
                 mHeroCardUnit?.Hide();
             }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GameCommon;
 using GameCommon.Cfg;
 using GameEvent;
