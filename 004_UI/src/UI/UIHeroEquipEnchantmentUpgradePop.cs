@@ -159,7 +159,7 @@ namespace UI
             foreach (var kv in enchantmentUpgradeCfg.CostItems)
             {
                 var unit = mChildGroupControllerUpgradeMeterial.GetChildBindObject<UIItemFastBuy>(i);
-                unit.Refresh(kv.Key, kv.Value);
+                unit.Refresh(kv.Key, kv.Value, true);
                 i++;
             }
         }

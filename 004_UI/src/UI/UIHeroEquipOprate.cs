@@ -56,7 +56,7 @@ namespace UI
             }
 
             // The preview button state is read by Refresh, so it must be updated first.
-            mMaxLevelPreviewBtn.Refresh();
+            mMaxLevelPreviewBtn.Refresh(mMaxLevelPreviewBtn.IsPreviewOn);
             
             mGoButtons.SetActive(!mIsShare);
             mBtnBtnShare.SetActive(!mIsShare);

@@ -166,7 +166,7 @@ namespace UI
             {
                 // Fire-and-forget: the follow is delayed, presumably until layout settles, and is
                 // not awaited.
-                mAutoFollowBubbleTipRoot.DelayFollowPosition(Data.rect).Forget();
+                mAutoFollowBubbleTipRoot.DelayFollowPosition(Data.rect, ArrowDir.Auto).Forget();
             }
         }
 

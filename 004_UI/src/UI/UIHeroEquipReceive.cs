@@ -80,7 +80,7 @@ namespace UI
             // for the new gear.
             mUIHeroEquipAttribute.RefreshSelfEquip(Data.equipData, true, false);
             // The icon is built from the item type and config id, not from the instance.
-            mItemUnitViewUIItemTemplate.RefreshByTypIDVal((int)ItemType.HeroEquip, Data.equipData.CfgID);
+            mItemUnitViewUIItemTemplate.RefreshByTypIDVal((int)ItemType.HeroEquip, Data.equipData.CfgID, 0);
         }
 
         void OnBtnSureBtnTrigger(GameObject go,PointerEventData data)
