@@ -48,7 +48,7 @@ namespace UI
         {
             // name is a localization key, not display text.
             mGARBEZOTextName.text = LocalizationMgr.Get(name);
-            mItemUnitViewResource.Refresh(targetItem);
+            mItemUnitViewResource.Refresh(targetItem, 0);
         }
         void OnBtnNameTrigger(GameObject arg0, PointerEventData arg1)
         {
