@@ -21,14 +21,6 @@ namespace GameCommon.Activity
         {
             TriggerType = triggerType;
         }
-
-        public ActivityTriggerConditionAttribute(alteria.ActivityType triggerType) : this((int)triggerType)
-        {
-        }
-
-        public ActivityTriggerConditionAttribute(alteria.eActivityType triggerType) : this((int)triggerType)
-        {
-        }
     }
 
     public static class ActivityTriggerConditionMgr
@@ -43,7 +35,7 @@ namespace GameCommon.Activity
             {
                 mConditions.Clear();
             }
-            IList<TypeManager.TypeHolder> types = Singleton<TypeManager>.Instance.CollectSubtypes(typeof(IActivityTriggerCondition), true);
+            IEnumerable<TypeManager.TypeHolder> types = Singleton<TypeManager>.Instance.CollectSubtypes(typeof(IActivityTriggerCondition), true);
             foreach (TypeManager.TypeHolder typeHolder in types)
             {
                 ActivityTriggerConditionAttribute[] attributes = typeHolder.type.GetCustomAttributes<ActivityTriggerConditionAttribute>().ToArray();
