@@ -8,7 +8,6 @@ using GameEvent;
 using Services.Effect;
 using UI;
 using UnityEngine;
-using GameCommon.ClientObj;
 
 namespace Map
 {

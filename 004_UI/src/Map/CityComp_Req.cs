@@ -5,7 +5,6 @@ using Const = GameCommon.Const;
 using GameEvent;
 using UI;
 using UnityEngine;
-using GameCommon.ClientObj;
 
 namespace Map
 {

@@ -11,7 +11,6 @@ using alteria;
 using GARBEZO;
 using UnityEngine;
 using Cfg = GameCommon.Cfg;
-using GameCommon.ClientObj;
 
 namespace Map
 {

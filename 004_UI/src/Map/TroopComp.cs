@@ -19,7 +19,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utils;
-using GameCommon.ClientObj;
 
 namespace Map
 {

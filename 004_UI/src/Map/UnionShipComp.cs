@@ -12,7 +12,6 @@ using Services.Effect;
 using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using GameCommon.ClientObj;
 
 namespace Map;
 

@@ -1,5 +1,4 @@
 using alteria;
-using GameCommon.ClientObj;
 
 namespace Map.SceneBuilder
 {

@@ -1,7 +1,6 @@
 using GameCommon;
 using GameCommon.Cfg;
 using GameCommon.Const;
-using GameCommon.ClientObj;
 
 namespace Map.UnitBuilder
 {

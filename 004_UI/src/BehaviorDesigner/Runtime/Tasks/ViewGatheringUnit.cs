@@ -7,7 +7,6 @@ using Logic;
 using Map;
 using UI;
 using UnityEngine;
-using GameCommon.ClientObj;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {

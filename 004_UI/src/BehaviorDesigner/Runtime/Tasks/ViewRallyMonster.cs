@@ -5,7 +5,6 @@ using Logic;
 using Map;
 using UI;
 using UnityEngine;
-using GameCommon.ClientObj;
 
 /// <summary>
 /// 查看集结怪

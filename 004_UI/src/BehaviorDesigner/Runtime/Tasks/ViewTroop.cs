@@ -3,7 +3,6 @@ using Logic;
 using Map;
 using UI;
 using UnityEngine;
-using GameCommon.ClientObj;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {

@@ -12,7 +12,6 @@ using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Utils;
-using GameCommon.ClientObj;
 
 namespace Render.Expedition.Tile
 {
