@@ -451,7 +451,7 @@ namespace Map
             }
             else if (taskData.status == IntelligenceTaskStatus.Started)
             {
-                if (IntelligenceUtils.ParseMonsterInfo(taskData.cfgID).isMonster)
+                if (IntelligenceUtils.ParseMonsterInfo(taskData.cfgID).isValid)
                 {
                     UIHelper.PopErrCodeTips(ErrCode.ErrCodeIntelligenceAlreadyHasTroop);
                     return ErrCode.ErrCodeIntelligenceAlreadyHasTroop;
@@ -818,17 +818,17 @@ namespace Map
                 case IntelligenceTaskType.KillActvMonster:
                     {
                         var range = IntelligenceUtils.GetPirateUnitCreateRange();
-                        return FindBornPosition(range.minRadius, (float)range.maxRadius1, (float)range.maxRadius2);
+                        return FindBornPosition(range.min, (float)range.scope, (float)range.max);
                     }
                 case IntelligenceTaskType.HeroVerifyMonster:
                     {
                         var range = IntelligenceUtils.GetIntelligenceUnitCreateRange(taskData.cfgID);
-                        return FindBornPosition(range.minRadius, (float)range.maxRadius1, (float)range.maxRadius2);
+                        return FindBornPosition(range.min, (float)range.scope, (float)range.max);
                     }
                 default:
                     {
                         var range = IntelligenceUtils.GetNormalUnitCreateRange();
-                        return FindBornPosition(range.minRadius, (float)range.maxRadius1, (float)range.maxRadius2);
+                        return FindBornPosition(range.min, (float)range.scope, (float)range.max);
                     }
             }
         }
