@@ -8,7 +8,7 @@ namespace Map
 {
     public sealed partial class KvkActivityComp
     {
-        private EffectIdentifier mProtectEffect = null;
+        private EffectIdentifier mProtectEffect = default;
         private const string EFFECT__ROOT_NAME = "EffectRoot";
 
         private alteria.KvkActivityUnitInfo mKvkActivityUnitInfo;

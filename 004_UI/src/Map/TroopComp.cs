@@ -1001,7 +1001,7 @@ namespace Map
         public bool ExploreFinish => TroopInfo.exploreInfo?.finish ?? true;
         public bool IsRallyTroop => TroopInfo.rallyInfo != null;
 
-        public bool IsNpc => TroopInfo.troopType != UnitTroopType.Player;
+        public bool IsNpc => TroopInfo.troopType != UnitTroopType.None;
 
         public int MemberCount => TroopInfo.rallyInfo?.playerTroops.Count ?? 1;
 

@@ -171,7 +171,7 @@ namespace Render.Scene
             {
                 return;
             }
-            if (BuildManager.CurMode != BuildMode.Normal)
+            if (BuildManager.CurMode != BuildMode.None)
             {
                 return;
             }
