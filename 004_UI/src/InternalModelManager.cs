@@ -9,6 +9,7 @@ using GARBEZO;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Pool;
+using UI;
 
 /// <summary>
 /// Owns one pooled root holding a single model for a display data entry, and reloads it when the
@@ -75,7 +76,7 @@ public class InternalModelManager
     private async UniTaskVoid Load(ModelDisplayData displayData,GameObject root, CancellationTokenSource cts)
     {
         string curDk = displayData.DisplayKey;
-        var obj = await GameObjectPool.Instance.GetWithDisplayKeyAsync(curDk, token: cts.Token);
+        var obj = await GameObjectPool.Instance.GetWithDisplayKeyAsync(curDk, cancellationToken: cts.Token);
         if (obj == null)
             return;
         // If the key changed or the root is gone while waiting, the loaded object is returned to

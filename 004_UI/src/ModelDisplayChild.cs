@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UI;
 
 /// <summary>
 /// An extra model under a display config; its own transform supplies position, rotation and scale.

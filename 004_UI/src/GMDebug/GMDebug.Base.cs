@@ -35,6 +35,7 @@ using Render.Expedition.Mist;
 using GameCommon.Task;
 using UnityEngine.Pool;
 using Firebase.Analytics;
+using GARBEZO.Feval;
 using UnityEngine.Diagnostics;
 using System.Diagnostics;
 using System.Threading.Tasks;
@@ -374,7 +375,7 @@ namespace GMDebug {
 
         [GMHandler(GMMenuType.GuideTask, "[程序_跳转]测试功能跳转")]
         private void GMJump(int type) {
-            GameApp.I.GetModule<FunctionJump>().Jump((FunctionJumpType)type);
+            GameApp.I.GetModule<FunctionJump>().Jump((FunctionJumpType)type, null);
         }
 
         [GMHandler(GMMenuType.GuideTask, "[程序_跳转]测试功能跳转(带参数)")]
@@ -598,7 +599,7 @@ namespace GMDebug {
             for (int i = 0; i < msgCount; i++) {
                 // The last send time is reset before every send, so that rapid sends are not held
                 // back by the room's send timing.
-                dataPackage?.ResetLastSendTime();
+                if (dataPackage != null) dataPackage.LastSendTime = 0;
                 ChatRoomNameHelper.SendTextMessage(chatRoomName, content + i);
                 if (msgDelay > 0) {
                     await UniTask.Delay(msgDelay);

@@ -8,7 +8,7 @@ namespace GMDebug
         [GMHandler(GMMenuType.Mail, "[邮聊_邮件]获取邮件详情")]
         private void GMGetMailContent(long mailId)
         {
-            TgsHelper.Instance.GetMailContent(mailId);
+            TgsHelper.Instance.GetMailContent(mailId, null);
         }
 
         [GMHandler(GMMenuType.Mail, "[邮聊_邮件]设置邮件已读")]

@@ -23,7 +23,7 @@ namespace GameState
         /// <summary>
         /// The scene culling mask shows only the Default and Water layers.
         /// </summary>
-        public GSFishing() : base(GameStateID.Fishing, typeof(UIIdleMain))
+        public GSFishing() : base(GSID.GS_FISHING, typeof(UIIdleMain))
         {
             SceneData = new SceneData("Fish");
             var mask = Global.UnityLayers.GetMask(

@@ -19,7 +19,7 @@ namespace GameState
     /// <summary>
     /// 主界面 - 家园游戏状态
     /// </summary>
-    public class GSHome : GSBase, ILocalSceneHolder, ISceneBuilder, IDataHolder<UIMainData>
+    public class GSHome : GSBase, ILocalSceneHolder, ISceneHolder, ISceneBuilder, IDataHolder<UIMainData>
     {
         // 本地场景数据
         readonly SceneData SceneData;
@@ -58,7 +58,7 @@ namespace GameState
             var stopwatch = System.Diagnostics.Stopwatch.StartNew();
 
             // 场景创建并加载
-            var createResult = await ILocalSceneHolder.CreateSceneAsync(this, immediatePrepare: true, immediateActivate: false, token);
+            var createResult = await ILocalSceneHolder.CreateSceneAsync(this, true, false, token);
             // Starts as the create result and is turned false only if the wait below is cancelled.
             // createResult keeps the original value for logging.
             var result = createResult;
@@ -146,7 +146,7 @@ namespace GameState
             }
 
             // 销毁本地场景
-            ILocalSceneHolder.DestroyScene(this, immediate: true);
+            ILocalSceneHolder.DestroyScene(this, true);
         }
 
         protected override async UniTask<bool> OnReconnectedImplAsync(bool silent, CancellationToken token)

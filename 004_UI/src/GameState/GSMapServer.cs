@@ -195,7 +195,7 @@ namespace GameState
             if (silent)
             {
                 D.I?.Debug("GSMapServer.OnReconnected: silent reconnected, reenter world map");
-                G.Player?.GetMeta<SceneMeta>().RequestEnterWorldMap();
+                G.Player?.GetMeta<SceneMeta>().RequestEnterWorldMap(null, 0);
             }
 
             // A non-silent reconnect reports false. A silent one reports true right after sending
@@ -232,7 +232,7 @@ namespace GameState
             if (scene != null)
             {
                 // 进入 WorldCamera
-                scene.GetSystem<Map.WorldCameraSystem>().Enter();
+                scene.GetSystem<GameCommon.ClientObj.WorldCameraSystem>().Enter();
 
                 // 显示地图上所有游戏对象
                 USceneObjectRegistry.SetAllGameObjectsActive(scene.SceneConfig.SceneName, true);
@@ -259,7 +259,7 @@ namespace GameState
             if (scene != null)
             {
                 // 退出 WorldCamera
-                scene.GetSystem<Map.WorldCameraSystem>().Exit();
+                scene.GetSystem<GameCommon.ClientObj.WorldCameraSystem>().Exit();
 
                 // 隐藏地图上所有游戏对象
                 USceneObjectRegistry.SetAllGameObjectsActive(scene.SceneConfig.SceneName, false);

@@ -15,7 +15,7 @@ namespace GameState
     using GARBEZO;
 
     /// 城镇界面状态，显示场景和仅一个 TownUI
-    public class GSTown : GSBase, ILocalSceneHolder, ISceneBuilder
+    public class GSTown : GSBase, ILocalSceneHolder, ISceneHolder, ISceneBuilder
     {
         readonly SceneData SceneData;
         private int? mLastGameStateID;
@@ -38,7 +38,7 @@ namespace GameState
         {
             // Creates and prepares the scene without activating it. Activation happens through
             // ISceneHolder.ActivateScene.
-            return await ILocalSceneHolder.CreateSceneAsync(this, immediatePrepare: true, immediateActivate: false, token);
+            return await ILocalSceneHolder.CreateSceneAsync(this, true, false, token);
         }
 
         protected override void EnterImpl(IGState fromState)
@@ -76,13 +76,13 @@ namespace GameState
             WndMgr.Clear();
 
             // 销毁本地场景
-            ILocalSceneHolder.DestroyScene(this, immediate: true);
+            ILocalSceneHolder.DestroyScene(this, true);
         }
 
         protected override async UniTask<bool> OnReconnectedImplAsync(bool silent, CancellationToken token)
         {
             // 重新创建场景（静默恢复）
-            var result = await ILocalSceneHolder.CreateSceneAsync(this, immediatePrepare: false, immediateActivate: true, token);
+            var result = await ILocalSceneHolder.CreateSceneAsync(this, false, true, token);
 
             // UI is re-shown on any successful reconnect, silent or not.
             if (result)

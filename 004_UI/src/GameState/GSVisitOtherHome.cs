@@ -49,7 +49,7 @@ namespace GameState {
             SceneData.Datas.SetData(Data.PlayerCacheInfo);
             mShopTradeMgr.Init();
             mVisitHomeDataProvider = new VisitHomeDataProvider(Data.PlayerCacheInfo);
-            return await this.CreateSceneAsync(true, false, token);
+            return await ILocalSceneHolder.CreateSceneAsync(this, true, false, token);
         }
 
         protected override void EnterImpl(IGState fromState) {
@@ -64,7 +64,7 @@ namespace GameState {
         protected override void ExitImpl(IGState toState) {
             mShopTradeMgr.Clear();
             WndMgr.HideAll();
-            this.DestroyScene();
+            ILocalSceneHolder.DestroyScene(this);
         }
 
         protected override void OnDisconnectedImpl(bool silent) {
@@ -72,7 +72,7 @@ namespace GameState {
             // reopen stale windows.
             mUIHistories?.Clear();
             WndMgr.Clear(false);
-            this.DestroyScene(true);
+            ILocalSceneHolder.DestroyScene(this, true);
         }
 
         protected override async UniTask<bool> OnReconnectedImplAsync(bool silent, CancellationToken token) {
@@ -82,7 +82,7 @@ namespace GameState {
                 return false;
             }
 
-            var isCreated = await this.CreateSceneAsync(false, true, token);
+            var isCreated = await ILocalSceneHolder.CreateSceneAsync(this, false, true, token);
             if (isCreated) {
                 ShowUI();
             }

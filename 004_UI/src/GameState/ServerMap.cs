@@ -13,11 +13,11 @@ namespace GameState {
         public override void Enter() {
             // Scene creation is not awaited, so the UI below can be shown before the scene has
             // finished building.
-            this.CreateSceneAsync(false, false, G.GetCancellationTokenOnPlayerDestroyed()).Forget();
+            ILocalSceneHolder.CreateSceneAsync(this, false, false, G.GetCancellationTokenOnPlayerDestroyed()).Forget();
             SceneCameraManager.I?.SwitchCamera(GameCameraType.ServerMap, null, false);
             SetCameraEffectEnabled(false);
             var uiBase = WndMgr.Show<UIServerMapMain>(new UIServerMapMainData {
-                scene = this.GetScene()
+                scene = ILocalSceneHolder.GetScene(this)
             });
             // Hiding the server map UI removes this plugin, and Exit then tears down the scene and
             // restores the camera.
@@ -25,7 +25,7 @@ namespace GameState {
         }
 
         public override void Exit(GsStatePluginExitReason reason) {
-            this.DestroyScene();
+            ILocalSceneHolder.DestroyScene(this);
             SceneCameraManager.I?.BackDefault();
             SetCameraEffectEnabled(true);
         }

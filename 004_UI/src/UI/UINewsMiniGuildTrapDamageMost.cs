@@ -63,7 +63,7 @@ namespace UI
                 // that is not an integer.
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>(){ leaderName, UIHelper.ThreeDigitsCommaSeparated(long.Parse(totalTrapDamage))});
                 mGARBEZOTextTxt.text = LocalizationMgr.Format(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], leaderName, UIHelper.ThreeDigitsCommaSeparated(long.Parse(totalTrapDamage)));
-            },allowClick:false,allowLongPress:false);
+            });
         }
 
     }

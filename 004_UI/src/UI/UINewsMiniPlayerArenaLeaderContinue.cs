@@ -67,7 +67,7 @@ namespace UI
                 // The placeholders are filled in order: leader name, then the day count unchanged,
                 // so "7" is shown as "7".
                 mGARBEZOTextTxt.text = LocalizationMgr.Format(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], leaderName, strContinueDays);
-            }, allowClick:false, allowLongPress: false);
+            });
         }
 
     }

@@ -71,7 +71,7 @@ namespace UI
                 // The same text is written straight to the label as well as stored through
                 // SetContent.
                 mGARBEZOTextTxt.text = LocalizationMgr.Format(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], leaderName, UIHelper.ThreeDigitsCommaSeparated(longGuildSilverCoins));
-            }, allowClick:false, allowLongPress: false);
+            });
         }
 
     }

@@ -58,7 +58,7 @@ namespace UI
                 // A level of 1500 is shown as "1,500", next to the player's rank name.
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>(){ leaderName, UIHelper.ThreeDigitsCommaSeparated(long.Parse(fishingLevel))});
                 mGARBEZOTextTxt.text = LocalizationMgr.Format(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], leaderName, UIHelper.ThreeDigitsCommaSeparated(long.Parse(fishingLevel)));
-            }, allowClick:false, allowLongPress: false);
+            });
         }
 
     }

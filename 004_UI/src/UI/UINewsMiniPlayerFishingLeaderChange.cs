@@ -82,7 +82,7 @@ namespace UI
                 var leaderName = cache.ShowRankName;
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>(){ leaderName, lagPlayerName, lagContinueDays});
                 mGARBEZOTextTxt.text = LocalizationMgr.Format(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], leaderName, lagPlayerName, lagContinueDays);
-            }, allowClick:false, allowLongPress: false);
+            });
         }
 
     }

@@ -65,7 +65,7 @@ namespace UI
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>(){ leaderName, strContinueDays});
                 // The placeholders are the leader name, then the raw day count.
                 mGARBEZOTextTxt.text = LocalizationMgr.Format(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], leaderName, strContinueDays);
-            }, allowClick:false, allowLongPress: false);
+            });
         }
 
     }

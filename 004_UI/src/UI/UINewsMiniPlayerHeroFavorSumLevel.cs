@@ -69,7 +69,7 @@ namespace UI
                 // A favor total of 12345 is shown as "12,345" after the player's name.
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>(){ leaderName, UIHelper.ThreeDigitsCommaSeparated(totalFavorLevel)});
                 mGARBEZOTextTxt.text = LocalizationMgr.Format(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], leaderName, UIHelper.ThreeDigitsCommaSeparated(totalFavorLevel));
-            }, allowClick:false, allowLongPress: false);
+            });
         }
 
     }

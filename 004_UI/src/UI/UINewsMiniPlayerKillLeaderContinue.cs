@@ -62,7 +62,7 @@ namespace UI
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>(){ leaderName, strContinueDays});
                 // The placeholders are the player's rank name, then continue_days as raw text.
                 mGARBEZOTextTxt.text = LocalizationMgr.Format(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], leaderName, strContinueDays);
-            }, allowClick:false, allowLongPress: false);
+            });
         }
 
     }

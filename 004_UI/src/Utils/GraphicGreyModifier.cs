@@ -184,7 +184,7 @@ namespace Utils
             for (var i = 0; i < nodes.Count; i++)
             {
                 var trans = nodes[i];
-                UIHelper.GetEventList(trans.gameObject, mEventSystemHandlers);
+                UIHelper.GetEventList<IEventSystemHandler>(trans.gameObject, mEventSystemHandlers);
 
                 if (!isCollectChildren)
                 {

@@ -597,7 +597,7 @@ namespace Utils
 			// would add power.
 			var shipCfg = detailData.ShipID.GetShipLevelCfg(detailData.lv);
 			if (null == shipCfg) return (0, 0);
-			var power = shipCfg.Power;
+			long power = shipCfg.Power;
 			foreach (var kvp in detailData.equips)
 			{
 				var equipData = data.GetShipEquipData(kvp.Value);
@@ -628,7 +628,7 @@ namespace Utils
 			if (null == detailData) return 0;
 			var shipCfg = detailData.ShipID.GetShipLevelCfg(detailData.lv);
 			if (null == shipCfg) return 0;
-			var power = shipCfg.Power;
+			long power = shipCfg.Power;
 			foreach (var kvp in detailData.equips)
 			{
 				var equipData = data.GetShipEquipData(kvp.Value);
