@@ -1640,7 +1640,7 @@ namespace Logic
 		        return;
 	        }
 
-	        Data.freeGrowthFundCfgIds.AddRange(ack.subCfgIds);
+	        Sirenix.Utilities.LinqExtensions.AddRange(Data.freeGrowthFundCfgIds, ack.subCfgIds);
 	        if (ack.specialSubCfgIds.Count > 0)
 	        {
 		        Data.gifts.TryGetValue(40001, out var giftInfo);
