@@ -38,6 +38,7 @@ namespace UI{
         ColorByBag = 2, // 仅背包持有的颜色
         ColorAndBag = 3, // 需求与背包都有颜色
         Original = None,
+        Normal = 4, // named by ItemUnitHelper; the code gives it no value
     }
     
     /// <summary>

@@ -82,6 +82,51 @@ namespace UI
         public const int CheckShipEquip = 19;
         public const int CheckHaveHero = 20;
     }
+
+    /// <summary>
+    /// Guide action Extra values as UIGuideMgr names them. BuildingLevelJump, PlotReward, ScrollTo
+    /// and HaveHero are GuideActionExtraType's CheckBuildingLevelJump, CheckPlotReward,
+    /// ScrollToTarget and CheckHaveHero; the code gives the others no values, so they follow on.
+    /// </summary>
+    public enum GuideExtraType
+    {
+        None = GuideActionExtraType.None,
+        BuildingLevelJump = GuideActionExtraType.CheckBuildingLevelJump,
+        PlotReward = GuideActionExtraType.CheckPlotReward,
+        ScrollTo = GuideActionExtraType.ScrollToTarget,
+        HaveHero = GuideActionExtraType.CheckHaveHero,
+        HaveTroop = 21,
+        NotInMainCity = 22,
+        IsTaskFinish = 23,
+        FurnitureLvGreaterThanZero = 24,
+        NotInLoginScene = 25,
+        HeroSkillLvGreaterThan = 26,
+        UnlockExploreQuest = 27,
+        LibraryTechIsResearching = 28,
+        HaveNormalIdentifyTask = 29,
+        BuildingLevelAndHeroNumCheck = 30,
+        MultiGuide = 31,
+        MultiGuideFinish = 32,
+        HasBattleShip = 33,
+        OwnHero = 34,
+    }
+
+    /// <summary>
+    /// Guide target Extra values that FinderTask names; the code gives no value, so ClearText
+    /// follows GuideTargetExtraType's last.
+    /// </summary>
+    public enum GuideExtraEnum
+    {
+        ClearText = 11,
+    }
+
+    /// <summary>
+    /// Guide condition ids that ConditionMgr names; the code gives no values.
+    /// </summary>
+    public enum GuideConditionEnum
+    {
+        FinishQuest = 1,
+    }
 }
 
 namespace UI.Guide

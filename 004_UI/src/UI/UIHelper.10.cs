@@ -305,7 +305,7 @@ namespace UI
             {
                 // With no custom name, award ships share one fixed key, and other ships get a
                 // numbered name from their id.
-                if (new ShipID(shipID).LevelConfigType == GameCommon.ShipLevelConfigType.Award)
+                if (((ShipID)shipID).LevelConfigType == GameCommon.ShipLevelConfigType.Award)
                 {
                     // The key is returned as is, not run through LocalizationMgr.
                     return "Text_Ship_Pay_Name";

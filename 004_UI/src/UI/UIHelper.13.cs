@@ -195,7 +195,7 @@ namespace UI
             else if (retCode != ErrCodeCommon.ErrCodeSuccess)
             {
                 // Any other failure maps through the shared error code localization table.
-                tips = LocalizationMgr.Get(((int)retCode).GetErrorCodeLocalization());
+                tips = LocalizationMgr.Get(MessageMgrEx.GetErrorCodeLocalization((int)retCode));
             }
 
             return (retCode, tips);
@@ -216,7 +216,7 @@ namespace UI
             }
             else if (retCode != ErrCodeCommon.ErrCodeSuccess)
             {
-                tips = LocalizationMgr.Get(((int)retCode).GetErrorCodeLocalization());
+                tips = LocalizationMgr.Get(MessageMgrEx.GetErrorCodeLocalization((int)retCode));
             }
 
             return (retCode, tips);
@@ -690,13 +690,13 @@ namespace UI
             var now = GameTime.Time;
             if (functionUnlockMeta.IsUnlock(FunctionType.Recharge))
             {
-                foreach (var giftInfo in giftMeta.EnumerateGiftInfos())
+                foreach (var giftInfo in giftMeta.EnumerateGiftInfos(0))
                 {
                     var packCfg = giftMeta.GetGiftCfg(giftInfo.ID);
                     if (packCfg != null && packCfg.PopUp.Contains(1))
                     {
                         sortDict[giftInfo.ID] = packCfg.Priority;
-                        if (packCfg.PackType == (int)GARBEZO.PackType.SoldierSpeedUpPackage || packCfg.PackType == (int)GARBEZO.PackType.GrowPackage)
+                        if (packCfg.PackType == (int)alteria.PackType.SoldierSpeedUpPackage || packCfg.PackType == (int)alteria.PackType.GrowPackage)
                         {
                             if (!CConstCfg.Instance.MainPackSpecial.Contains(giftInfo.cfgID) && packCfg.HeadShowTime > 0
                                                                                             && giftInfo.previewEndTime > now)

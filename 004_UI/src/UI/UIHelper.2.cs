@@ -746,7 +746,7 @@ namespace UI
             }
 
             //mute退出
-            if (G.Player.GetMeta<SocialMeta>().CheckInMute())
+            if (G.Player.GetMeta<SocialMeta>().CheckInMute(false))
             {
                 return false;
             }

@@ -719,7 +719,7 @@ namespace UI
             {
                 // With no current scene, the world map is entered first and the building placement
                 // starts once entry succeeds.
-                G.Player.GetMeta<SceneMeta>().TryEnterWorldMap(center, onEnterSuccess: () =>
+                G.Player.GetMeta<SceneMeta>().TryEnterWorldMap(center, action: () =>
                 {
                      G.CurScene?.GetSystem<TeleportSystem>().StartCreateBuildingAsync(center, unitType, typeID, onConfirm).Forget();
                 });

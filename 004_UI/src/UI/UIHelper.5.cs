@@ -502,7 +502,7 @@ public static partial class UIHelper
             
             return await GameApp.I
                     .GetModule<GameStateModule>()
-                    .EnterWorldMap(sceneMeta.GetSceneID());
+                    .EnterWorldMap(sceneMeta.GetSceneID(), null, 0);
         }
 
         // The wait for a pending world-map state is capped at 15 seconds of real time, so it is

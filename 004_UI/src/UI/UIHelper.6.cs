@@ -498,8 +498,8 @@ namespace UI
         public static int CompareHeroForHeroUI(int h1, int h2)
         {
             var heroMeta = G.Player.GetMeta<HeroMeta>();
-            var h1CanFusion = heroMeta.IsCanFusionHeroWithCfgID(h1);
-            var h2CanFusion = heroMeta.IsCanFusionHeroWithCfgID(h2);
+            bool h1CanFusion = heroMeta.IsCanFusionHeroWithCfgID(h1);
+            bool h2CanFusion = heroMeta.IsCanFusionHeroWithCfgID(h2);
 
             // The arguments are reversed so that heroes able to fuse (true) sort ahead of those
             // that cannot.

@@ -137,7 +137,7 @@ namespace UI
                 return;
             }
 
-            StaticExpdTile expdTile = G.Player.GetMeta<ExpdMeta>().GetExpdTile(tileId);
+            Extend.StaticExpdTile expdTile = G.Player.GetMeta<ExpdMeta>().GetExpdTile(tileId);
             if (expdTile == null)
             {
                 return;
@@ -611,10 +611,10 @@ namespace UI
                     heroSecretInfo = new ChatShareHeroSecretInfo()
                     {
                         heroCfgId = heroCfgId,
-                        args = { args },
                     }
                 }
             };
+            chatUserDefineInfo.shareInfo.heroSecretInfo.args.AddRange(args);
 
             UISharePopupData popupData = new UISharePopupData
             {

@@ -646,7 +646,7 @@ namespace UI
             var meta = G.Player.GetMeta<GiftMeta>();
             var cubePackInfos = new List<UIPackCommonData>();
             var now = GameTime.Time;
-            foreach (var gift in meta.EnumerateGiftInfos())
+            foreach (var gift in meta.EnumerateGiftInfos(0))
             {
                 var packCfg = meta.GetGiftCfg(gift.ID);
                 // The conditions on HeadShowTime require packCfg to be present, so ark gifts

@@ -128,7 +128,7 @@ namespace UI
         {
             int heroCfgId = GameCommon.Const.WonderConst.GetHeroId(seasonNum);
             ShowHeroSpine(heroCfgId, display, image);
-            head.BindData(heroCfgId);
+            head.BindData(heroCfgId, 1f);
         }
 
         public static string GetWonderHeroFullBody(int seasonNum)

@@ -140,6 +140,27 @@ namespace alteria
         EQUIP = 23,
     }
 
+    /// <summary>
+    /// Kvk map log ids (CKVKMapLog rows, MapSceneExpdLogInfo.logID) that UIHelper names; the code
+    /// gives no values.
+    /// </summary>
+    public enum KvkLogType
+    {
+        btid_Occupy = 1,
+        btid_Crash = 2,
+        btid_JoinExpd = 3,
+        btid_KickOutExpd = 4,
+        btid_OccupyExpd = 5,
+        btid_AbandonExpd = 6,
+        btid_OpenExpd = 7,
+        btid_UnionTerritoryChange = 8,
+        btid_AttackStart = 9,
+        btid_Sos = 10,
+        btid_UnionLeaderNomated = 11,
+        btid_ExpdInvest = 12,
+        btid_LeaderAppoint = 13,
+    }
+
     public enum MailBoxType
     {
         NoMailBoxType = 0,

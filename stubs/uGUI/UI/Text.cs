@@ -173,6 +173,19 @@ namespace UnityEngine.UI
             }
         }
 
+        public float lineSpacing
+        {
+            get => m_LineSpacing;
+            set
+            {
+                if (m_LineSpacing == value)
+                    return;
+                m_LineSpacing = value;
+                SetVerticesDirty();
+                SetLayoutDirty();
+            }
+        }
+
         /// <summary>Pixels per unit of the canvas the text is on (1 without a canvas).</summary>
         public float pixelsPerUnit
         {

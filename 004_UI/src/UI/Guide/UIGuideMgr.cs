@@ -302,7 +302,7 @@ namespace UI.Guide
                 mGuideAction.Cancel();
                 IsInGuide = false;
                 D.I?.Error($"[Guide] Last Guide Action {mGuideAction.ActionID} Is Not Finish", true);
-                Singleton<TgsHelper>.Instance.TraceUserFte($"Last_Guide_Action_{mGuideAction.ActionID}_Is_Not_Finish");
+                Singleton<TgsHelper>.Instance.TraceUserFte($"Last_Guide_Action_{mGuideAction.ActionID}_Is_Not_Finish", "guide");
             }
 
             GuideLog($"[Guide] DoTriggerGuide type:{type} param:{param} id:{triggerId} name: {name}");
@@ -486,7 +486,7 @@ namespace UI.Guide
             var ui = WndMgr.Get<UIGuide>();
             if (ui == null || !ui.IsActive)
             {
-                WndMgr.Hide<UIGuide>(animate:false);
+                WndMgr.Hide<UIGuide>(instant: true);
             }
         }
 
@@ -542,7 +542,7 @@ namespace UI.Guide
 
             IsInGuide = true;
             GuideLog($"[Guide] 执行引导 ActionID：{config.ID}");
-            Singleton<TgsHelper>.Instance.TraceUserFte($"执行引导_{config.ID}");
+            Singleton<TgsHelper>.Instance.TraceUserFte($"执行引导_{config.ID}", "guide");
             
             // Input is turned off before the action runs; the action itself is expected to restore
             // it.
@@ -635,7 +635,7 @@ namespace UI.Guide
                     break;
                 case GuideExtraType.NotInLoginScene:
                     curState =  GameApp.I.GetModule<GameStateModule>().AlreadyOrWillEnterStateID();
-                    if (curState != (int)StateID.Login)
+                    if (curState != (int)GameState.StateID.Login)
                     {
                         jump = true;
                         jumpId = int.Parse(config.ExtraData);
