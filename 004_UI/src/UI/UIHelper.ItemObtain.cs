@@ -248,7 +248,7 @@ namespace UI
                     // configured there.
                     foreach (int shopTypeID in shopGroupCfg.Content)
                     {
-                        if (shopMeta.CheckItemIsShowInTypeShop(shopTypeID: shopTypeID, shopItemCfgID: shopItemCfgID))
+                        if (shopMeta.CheckItemIsShowInTypeShop(shopType: shopTypeID, shopItemCfgID: shopItemCfgID))
                         {
                             isShow = true;
                             break;
@@ -260,7 +260,7 @@ namespace UI
                 {
                     // The ignore data hides routes that point back to the screen the caller came
                     // from, matched by function type or by jump type.
-                    if (ignoreData.functionType != FunctionType.Invalid &&
+                    if (ignoreData.functionType != Const.FunctionType.None &&
                         (int)ignoreData.functionType == cfg.FunctionUnlockID)
                         return false;
 
@@ -326,7 +326,7 @@ namespace UI
                     if(!heroMeta.IsHaveHero(heroID)) /*未拥有，不能兑换*/
                         return false;
             
-                    if (!heroMeta.CheckExchangeHeroPiece(heroID))/*不能兑换，提示途径*/
+                    if (!heroMeta.CheckExchangeHeroPiece(heroID, null))/*不能兑换，提示途径*/
                         return false;
 
                     return true;
@@ -614,7 +614,7 @@ namespace UI
             }
             else
             {
-                GameApp.I.GetModule<FunctionJump>().Jump((FunctionJumpType)cfg.JumpType);
+                GameApp.I.GetModule<FunctionJump>().Jump((FunctionJumpType)cfg.JumpType, null);
             }
         }
 
@@ -632,7 +632,7 @@ namespace UI
             GameObject target;
             while (true)
             {
-                target = targetCfg.ObjectType == Const.GuideTargetObjectType.UI 
+                target = targetCfg.ObjectType == GuideTargetObjectType.UIObject 
                     ? UIGuideMgr.FindGameObject(targetCfg.OwnerName, targetCfg.TargetPath) 
                     : UIGuideMgr.FindSceneObject(targetCfg.OwnerName, targetCfg.TargetPath);
                 if (target != null)
@@ -643,7 +643,7 @@ namespace UI
                     return false;
             }
                             
-            if (targetCfg.ObjectType == Const.GuideTargetObjectType.Scene)
+            if (targetCfg.ObjectType == GuideTargetObjectType.SceneObject)
             {
                 SceneCameraManager.I?.Current.MoveToLookTargetWithGuide(target.transform.position);
                 
@@ -668,7 +668,7 @@ namespace UI
                 targetCfg = targetCfg,
                 next = isClickTarget =>
                 {
-                    UIGuide.CloseGuide();
+                    UIGuide.CloseGuide(true);
                     if (cancellationToken.IsCancellationRequested)
                     {
                         tcs.TrySetCanceled(cancellationToken);
@@ -767,11 +767,11 @@ namespace UI
             {
                 var buyablePackCfgIDs = new List<int>();
                 ExceptExclusionGiftPackCfgIDs(obtainCfg, buyablePackCfgIDs);
-                return EnumerateBuyableGiftPackCfgIDs(itemID, buyablePackCfgIDs);
+                return UsableGifts(itemID, buyablePackCfgIDs);
             }
             else
             {
-                return EnumerateBuyableGiftPackCfgIDs(itemID, obtainCfg.Value);
+                return UsableGifts(itemID, obtainCfg.Value);
             }
         }
         
@@ -829,11 +829,11 @@ namespace UI
         private static bool CheckIsOrContainHeroEquip(int itemCfgID)
         {
             var itemCfg = CItem.I(itemCfgID);
-            if (itemCfg.UseEffect == Const.ItemUseEffect.HeroEquip)
+            if (itemCfg.UseEffect == Const.ItemUseEffect.EffectTypeHeroEquip)
             {/*英雄装备道具*/
                 return true;
             }
-            else if (itemCfg.UseEffect == Const.ItemUseEffect.Endow)
+            else if (itemCfg.UseEffect == Const.ItemUseEffect.EffectTypeReward)
             {/*宝箱*/
                 // Goes into container rewards recursively, so nested containers holding hero
                 // equipment also count.
