@@ -430,29 +430,29 @@ namespace UI
             var itemCfg = CItem.I(itemID);
             // itemCfg is not null-checked, and every branch reads UseParameter[0], so the config
             // must exist and have at least one parameter for these use types.
-            switch ((ItemUseType)itemCfg.UseEffect)
+            switch (itemCfg.UseEffect)
             {
-                case ItemUseType.GainWaggon:
+                case GameCommon.Const.ItemUseEffect.EffectTypeShipSkin:
                     //获得换装券
                     if (G.Player.GetMeta<ShipMeta>().IsHavePermanentSkin(itemCfg.UseParameter[0]))
                     {
                         return ErrCode.ErrCodeShopItemHasSkin;
                     }
                     break;
-                case ItemUseType.GainClothing:
+                case GameCommon.Const.ItemUseEffect.EffectTypeSkin:
                     //获得换装券
                     if (G.Player.GetMeta<SkinMeta>().IsHavePermanentSkin(itemCfg.UseParameter[0]))
                     {
                         return ErrCode.ErrCodeShopItemHasSkin;
                     }
                     break;
-                case ItemUseType.SeaUnLockSkin:
+                case GameCommon.Const.ItemUseEffect.SeaUnLockSkin:
                     if (G.Player.GetMeta<BasicMeta>().IsHavePermanentSkin(itemCfg.UseParameter[0]))
                     {
                         return ErrCode.ErrCodeShopItemHasSkin;
                     }
                     break;
-                case ItemUseType.FurnitureUnlock:
+                case GameCommon.Const.ItemUseEffect.EffectTypeFurniture:
                     // When isShow is false, owned furniture is still reported as buyable, since
                     // furniture can be held more than once.
                     if (!isShow)
@@ -467,19 +467,19 @@ namespace UI
                         return ErrCode.ErrCodeShopItemHasSkin;
                     }
                     break;
-                case ItemUseType.BuyFurnitureSkin:
+                case GameCommon.Const.ItemUseEffect.EffectTypeFurnitureDecorateSkin:
                     if (G.Player.GetMeta<FurnitureMeta>().IsDecorateSkinUnLock(itemCfg.UseParameter[0]))
                     {
                         return ErrCode.ErrCodeShopItemHasSkin;
                     }
                     break;
-                case ItemUseType.BuyFurnitureSkinColor:
+                case GameCommon.Const.ItemUseEffect.EffectTypeFurnitureSkin:
                     if (G.Player.GetMeta<FurnitureMeta>().IsSkinUnLock(itemCfg.UseParameter[0]))
                     {
                         return ErrCode.ErrCodeShopItemHasSkin;
                     }
                     break;
-                case ItemUseType.GainHeroSkin:
+                case GameCommon.Const.ItemUseEffect.EffectTypeHeroSkin:
                     //指挥官换装
                     if (G.Player.GetMeta<HeroMeta>().IsHaveSkin(itemCfg.UseParameter[0]))
                     {
@@ -588,7 +588,7 @@ namespace UI
                 var shopCfg = CShopCfg.I(shopTypeID);
                 // Unlock-type shops count down to the group's unlock end. Other shops count down
                 // to the shop type's next refresh.
-                if (shopCfg is { RefreshType: (int)ShopRefreshType.Unlock })
+                if (shopCfg is { RefreshType: (int)GameCommon.Const.ShopRefreshType.Unlock })
                 {
                     endTime = G.Player.GetMeta<ShopMeta>().GetUnlockShopEndTime(shopID);
                 }

@@ -763,7 +763,7 @@ namespace UI
                 Dictionary<string, string> dict = new Dictionary<string, string>()
                     { { "playerID", $"{playerID}" }, { "isVisitShow", $"{isVisitShow}" } };
                 TraceExceptionUtils.TraceWithCaptureStacktrace("ShowPlayerInfo playerId is error null",
-                    printLog: false, reportMaxCount: 10, context: dict);
+                    logError: false, maxFrames: 10, extraDatas: dict);
             }
 
             WndMgr.Show<UIPlayerInfo>(new UIPlayerInfoData()

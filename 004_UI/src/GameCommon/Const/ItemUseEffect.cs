@@ -41,6 +41,7 @@ namespace GameCommon.Const
         public const int EffectTypeSkillCD = 26;
         public const int EffectTypeGvGAffix = 28;
         public const int EffectTypeAddShip = 29;
+        public const int SeaUnLockSkin = 30; // named by UIHelper's shop check; the code gives no value
 
         /// <summary>
         /// Effects that act on the city itself; only the shield is included.

@@ -11,6 +11,7 @@ namespace GameCommon.Const
         TimeCycle = 4, //时间周期刷新
         None = 5, //不自动刷新
         ActivityCycle = 6,
-        Privilege = 7
+        Privilege = 7,
+        Unlock = 8, // named by UIHelper's shop countdown; the code gives no value
     }
 }
