@@ -48,7 +48,7 @@ namespace UI
 			OnAutoLoad();
 			
 			LoopScrollFactory.Create<UIFurnitureShopUnit>(mLoopScrollRectContent, mGoFurnitureShopUnit, ProvideData);
-			mUIBtnPurchase = WidgetContainer.AddSingle<UIBtnPurchase>(mGoUIBtnPurchase) as UIBtnPurchase;
+			mUIBtnPurchase = WidgetContainer.AddSingle<UIBtnPurchase>(mGoUIBtnPurchase);
 			mUIBtnGemUnlock = new UIBtnGemUnlock(mGoUIBtnGemUnlock);
 		}
 
