@@ -1,0 +1,58 @@
+namespace Logic
+{
+    // Names the activity and sticker metas use that nothing declares. Where another enum holds the
+    // same name its value is taken; otherwise the code gives no values and they are distinct, in
+    // order.
+
+    /// <summary>Activity types (compared with CActvOnline's ActvType).</summary>
+    public enum ActvType
+    {
+        ActVSmithingExchange = 1,
+        ActivityLuckyWheel,
+        ActvTypeHeroChampionRoad,
+        ActvTypeHeroSecret,
+        ActvTypeRevive,
+        ActvTypeScoreGuildInternal,
+        ActvTypeShipEquipSell,
+        ActvTypeTavernAdventure,
+        Expedition,
+    }
+
+    /// <summary>Activity types passed as ints to the activity lookups.</summary>
+    public static class ActivityKind
+    {
+        public const int Transport = (int)alteria.ActivityType.Transport;
+    }
+
+    /// <summary>
+    /// Activity types passed as ints to the activity lookups; the two without a counterpart take
+    /// ids outside alteria.ActivityType's range.
+    /// </summary>
+    public static class ActivityTypeID
+    {
+        public const int ActivityTypeKVKBattlePass = (int)alteria.ActivityType.ActivityTypeKvKBattlePass;
+        public const int ActivityTypeKVKMonument = 1001;
+        public const int ActivityTypeKVKSeason = 1002;
+    }
+
+    /// <summary>Kinds of a hero sticker's show condition (CShowConditionGroup's ConditionType).</summary>
+    public enum ShowConditionType
+    {
+        NONE = 0,
+        TIME_CYCLE,
+        PLAYER_LEVEL,
+        HERO_STAR,
+        PRE_UNLOCK,
+        PRE_STICKER_HERO,
+        PRE_STICKER_SPECIFY_HERO,
+        ACT_CONTAIN,
+    }
+
+    /// <summary>Kinds of a hero sticker's light condition (CLightConditionGroup's ConditionType).</summary>
+    public enum LightCondition
+    {
+        LIGHT_CONDITION_SKIN = 1,
+        LIGHT_CONDITION_HERO_OPEN,
+        LIGHT_CONDITION_HERO_STAR,
+    }
+}
