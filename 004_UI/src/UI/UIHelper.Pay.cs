@@ -646,7 +646,7 @@ namespace UI
             var meta = G.Player.GetMeta<GiftMeta>();
             var cubePackInfos = new List<UIPackCommonData>();
             var now = GameTime.Time;
-            foreach (var gift in meta.EnumerateGiftInfos())
+            foreach (var gift in meta.EnumerateGiftInfos(0))
             {
                 var packCfg = meta.GetGiftCfg(gift.ID);
                 // The conditions on HeadShowTime require packCfg to be present, so ark gifts
@@ -763,7 +763,7 @@ namespace UI
                 Dictionary<string, string> dict = new Dictionary<string, string>()
                     { { "playerID", $"{playerID}" }, { "isVisitShow", $"{isVisitShow}" } };
                 TraceExceptionUtils.TraceWithCaptureStacktrace("ShowPlayerInfo playerId is error null",
-                    printLog: false, reportMaxCount: 10, context: dict);
+                    logError: false, maxFrames: 10, extraDatas: dict);
             }
 
             WndMgr.Show<UIPlayerInfo>(new UIPlayerInfoData()

@@ -201,6 +201,12 @@ namespace alteria
         WaitToServe = 1,
         Served = 2,
         Refused = 3,
+        // Displaying, Deal, Dwell and Queue are named by the stall, furniture and pirate-invasion
+        // systems; the code gives no values, so they follow in order.
+        Displaying = 4,
+        Deal = 5,
+        Dwell = 6,
+        Queue = 7,
     }
 
     public enum CustomerType
@@ -209,6 +215,11 @@ namespace alteria
         Browser = 1,
         Seller = 2,
         Dialogue = 3,
+        // WaitForBuyer, Promoter and VIPPromoter are named by WaitToServeStateCreator; the code gives
+        // no values, so they follow in order.
+        WaitForBuyer = 4,
+        Promoter = 5,
+        VIPPromoter = 6,
     }
 
     public enum DailyTaskState
