@@ -549,7 +549,7 @@ namespace UI
         }
 
 		/// 全局通用跳转功能
-        public static bool GoToFunction(FunctionType functionType, bool tips)
+        public static bool GoToFunction(FunctionType functionType, bool tips = true)
         {
             // IsUnlock may show a tip when tips is true; a locked function returns false and opens
             // nothing.
