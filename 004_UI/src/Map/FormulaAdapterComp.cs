@@ -8,6 +8,7 @@ using NumericType = GameCommon.Numeric.NumericType;
 using GameCommon.Random;
 using GameCommon.Troop;
 using GameCommon.Cfg;
+using CombatTroops.Enumerate;
 using static System.MidpointRounding;
 
 namespace Map
@@ -41,7 +42,7 @@ namespace Map
 				mBattleResultInfos.recordTriggerSkillCDs.Add(skillCfdID);
 			}
 		}
-		public void TriggerCombatInfoStatEvent(CombatScoreEvent eventId, long id, long score)
+		public void TriggerCombatInfoStatEvent(CombatScoreEvent eventId, long id = 0, long score = 1)
 		{
 			// A zero score is dropped before anything is allocated, so no empty entry is created
 			// for that ID.

@@ -19,7 +19,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utils;
-using GameCommon.ClientObj;
 
 namespace Map
 {
@@ -749,7 +748,7 @@ namespace Map
         {
             var thisMapHeroData = TroopInfo.troopInfo.heroDatas.GetValueOrDefault(ntf.heroId);
             // Updates for heroes this troop does not hold, and None flags, are ignored.
-            if (thisMapHeroData == null || ntf.flag == UpdateHeroDataFlag.None)
+            if (thisMapHeroData == null || ntf.flag == MapHeroUpdateDataFlag.None)
             {
                 return;
             }
@@ -1002,7 +1001,7 @@ namespace Map
         public bool ExploreFinish => TroopInfo.exploreInfo?.finish ?? true;
         public bool IsRallyTroop => TroopInfo.rallyInfo != null;
 
-        public bool IsNpc => TroopInfo.troopType != UnitTroopType.Player;
+        public bool IsNpc => TroopInfo.troopType != UnitTroopType.None;
 
         public int MemberCount => TroopInfo.rallyInfo?.playerTroops.Count ?? 1;
 

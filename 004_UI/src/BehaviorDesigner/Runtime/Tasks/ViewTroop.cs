@@ -3,7 +3,6 @@ using Logic;
 using Map;
 using UI;
 using UnityEngine;
-using GameCommon.ClientObj;
 
 namespace BehaviorDesigner.Runtime.Tasks
 {
@@ -45,7 +44,7 @@ namespace BehaviorDesigner.Runtime.Tasks
                 }
                 return TaskStatus.Failure;
             }
-            if (!UIHelper.ViewTroop(((GameCommon.Entity)scene).ID, troopID.Value))
+            if (!UIHelper.ViewTroop(((Map.Entity)scene).ID, troopID.Value))
             {
                 return TaskStatus.Failure;
             }
