@@ -605,7 +605,7 @@ namespace Logic
             {
                 // The diamond cost is checked only when the rename is not free. The cooldown and
                 // the ban below apply to every rename.
-                var ret = this.GetMeta<ResMeta>().IsResEnough(ResType.Diamond, CConstCfg.Instance.ChangeNameGems);
+                var ret = this.GetMeta<ResMeta>().IsResEnough(GameCommon.Const.ResID.GEM, CConstCfg.Instance.ChangeNameGems);
                 if (!ret)
                 {
                     return ret;

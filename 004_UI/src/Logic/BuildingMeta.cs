@@ -23,7 +23,7 @@ namespace Logic
     /// and upgrade notifications. Public methods only validate and send requests; local data
     /// changes only in the server reply handlers.
     /// </summary>
-    [Name(MetaName.building)]
+    [Name(MetaName.BUILDING)]
     public sealed class BuildingMeta : PlayerMetaBase<BuildingData>
     {
         public Dictionary<int, long> BuildingHeroGift => Data.buildingHeroGift;
@@ -234,7 +234,7 @@ namespace Logic
             if (!ret)
                 return ret;
             var buildingCfg = GetBuildingCfg(buildingID);
-            ret = this.GetMeta<ResMeta>().IsResEnough(Const.ResType.RES_TYPE_GOLD, buildingCfg.GoldCost, showObtain);
+            ret = this.GetMeta<ResMeta>().IsResEnough(ResID.GOLD, buildingCfg.GoldCost, showObtain);
             if (!ret)
                 return ret;;
             return ErrCodeCommon.ErrCodeSuccess;
@@ -370,7 +370,7 @@ namespace Logic
                     return ErrCode.ErrCodeBuildingUpgradeMaterialNotEnough;
             }
             var discountGold = GetBuildingUpgradeGoldCost(buildingID, upgradeType);
-            ret = this.GetMeta<ResMeta>().IsResEnough(Const.ResType.RES_TYPE_GOLD, discountGold, showObtain);
+            ret = this.GetMeta<ResMeta>().IsResEnough(ResID.GOLD, discountGold, showObtain);
             if (!ret)
                 return ret;;
 
@@ -617,7 +617,7 @@ namespace Logic
                 // The diamond cost is per started minute of the upgrade time, rounded up. For
                 // example, 90000 ms at 2 per minute gives ceil(1.5 × 2) = 3.
                 long gem = (long)Math.Ceiling(GetBuildingUpgradeTime(buildingID, upgradeType) / 60000f * CConstCfg.Instance.BuildingLevelupDiamondPerMinute);
-                ret = this.GetMeta<ResMeta>().IsResEnough(Const.ResType.RES_TYPE_DIAMOND, gem, true);
+                ret = this.GetMeta<ResMeta>().IsResEnough(ResID.GEM, gem, true);
                 if (!UIHelper.CheckErrorCode(ret,true))
                     return ret;
             }
@@ -684,7 +684,7 @@ namespace Logic
                 long gem = (long)Math.Ceiling(leftTime / 60000f * CConstCfg.Instance.BuildingLevelupDiamondPerMinute);
                 if (gem > 0)
                 {
-                    ret = this.GetMeta<ResMeta>().IsResEnough(Const.ResType.RES_TYPE_DIAMOND, gem, true);
+                    ret = this.GetMeta<ResMeta>().IsResEnough(ResID.GEM, gem, true);
                     if (!UIHelper.CheckErrorCode(ret, true))
                         return ret;
                 }

@@ -35,6 +35,9 @@ namespace GameCommon.Const
         public const int HospitalBuildingID = 1422001;
         public const int AcademyBuildingID = 1425001;
         public const int TavernBuildingID = 1426001;
+        public const int ID_TAVERN = TavernBuildingID;
+        // the vault whose cap protects gold is the storage building
+        public const int ID_VAULT = StorageBuildingID;
         public const int PortBuildingID = 1427001;
         public const int TroopDepotBuildingID = 1428001;
         public const int MichelinBuildingID = 1429001;
