@@ -5,6 +5,7 @@ using alteria;
 using Framework;
 using GameCommon;
 using GameCommon.Cfg;
+using GameCommon.ClientObj;
 using GameCommon.Const;
 using GameCommon.Numeric;
 using GameCommon.Troop;
@@ -19,7 +20,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Utils;
-using GameCommon.ClientObj;
 
 namespace Map
 {
@@ -1002,7 +1002,7 @@ namespace Map
         public bool ExploreFinish => TroopInfo.exploreInfo?.finish ?? true;
         public bool IsRallyTroop => TroopInfo.rallyInfo != null;
 
-        public bool IsNpc => TroopInfo.troopType != UnitTroopType.Player;
+        public bool IsNpc => TroopInfo.troopType != UnitTroopType.None;
 
         public int MemberCount => TroopInfo.rallyInfo?.playerTroops.Count ?? 1;
 

@@ -549,7 +549,7 @@ namespace UI
         }
 
 		/// 全局通用跳转功能
-        public static bool GoToFunction(FunctionType functionType, bool tips)
+        public static bool GoToFunction(FunctionType functionType, bool tips = true)
         {
             // IsUnlock may show a tip when tips is true; a locked function returns false and opens
             // nothing.
@@ -719,7 +719,7 @@ namespace UI
             {
                 // With no current scene, the world map is entered first and the building placement
                 // starts once entry succeeds.
-                G.Player.GetMeta<SceneMeta>().TryEnterWorldMap(center, onEnterSuccess: () =>
+                G.Player.GetMeta<SceneMeta>().TryEnterWorldMap(center, action: () =>
                 {
                      G.CurScene?.GetSystem<TeleportSystem>().StartCreateBuildingAsync(center, unitType, typeID, onConfirm).Forget();
                 });
