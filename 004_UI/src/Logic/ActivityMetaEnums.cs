@@ -4,18 +4,22 @@ namespace Logic
     // same name its value is taken; otherwise the code gives no values and they are distinct, in
     // order.
 
-    /// <summary>Activity types (compared with CActvOnline's ActvType).</summary>
+    /// <summary>
+    /// Activity types (compared with CActvOnline's ActvType, which holds ActivityConst's
+    /// TRIGGER_TYPE_ numbering, so the values are taken from there; Expedition has none and
+    /// follows the last one).
+    /// </summary>
     public enum ActvType
     {
-        ActVSmithingExchange = 1,
-        ActivityLuckyWheel,
-        ActvTypeHeroChampionRoad,
-        ActvTypeHeroSecret,
-        ActvTypeRevive,
-        ActvTypeScoreGuildInternal,
-        ActvTypeShipEquipSell,
-        ActvTypeTavernAdventure,
-        Expedition,
+        ActVSmithingExchange = GameCommon.Const.ActivityConst.TRIGGER_TYPE_CRAFTING,
+        ActivityLuckyWheel = GameCommon.Const.ActivityConst.TRIGGER_TYPE_LUCKY_WHEEL,
+        ActvTypeHeroChampionRoad = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_CHAMPION_ROAD,
+        ActvTypeHeroSecret = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_SECRET,
+        ActvTypeRevive = GameCommon.Const.ActivityConst.TRIGGER_TYPE_REVIVE,
+        ActvTypeScoreGuildInternal = GameCommon.Const.ActivityConst.TRIGGER_TYPE_SCORE_GUILD_INTERNAL,
+        ActvTypeShipEquipSell = GameCommon.Const.ActivityConst.TRIGGER_TYPE_SHIP_EQUIP_EXERCISE,
+        ActvTypeTavernAdventure = GameCommon.Const.ActivityConst.TRIGGER_TYPE_TAVERN_ADVENTURE,
+        Expedition = GameCommon.Const.ActivityConst.TRIGGER_TYPE_WONDER_SCORE + 1,
     }
 
     /// <summary>Activity types passed as ints to the activity lookups.</summary>
