@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Entity.Player;
 using GameCommon;
 using GameCommon.Activity;
-using GameCommon.ClientObj;
 using GameCommon.Gift;
 using GameCommon.Skill.SkillEffector;
 using GameCommon.Skill.SkillTrigger;

@@ -232,7 +232,7 @@ namespace GameState
             if (scene != null)
             {
                 // 进入 WorldCamera
-                scene.GetSystem<GameCommon.ClientObj.WorldCameraSystem>().Enter();
+                scene.GetSystem<Map.WorldCameraSystem>().Enter();
 
                 // 显示地图上所有游戏对象
                 USceneObjectRegistry.SetAllGameObjectsActive(scene.SceneConfig.SceneName, true);
@@ -259,7 +259,7 @@ namespace GameState
             if (scene != null)
             {
                 // 退出 WorldCamera
-                scene.GetSystem<GameCommon.ClientObj.WorldCameraSystem>().Exit();
+                scene.GetSystem<Map.WorldCameraSystem>().Exit();
 
                 // 隐藏地图上所有游戏对象
                 USceneObjectRegistry.SetAllGameObjectsActive(scene.SceneConfig.SceneName, false);

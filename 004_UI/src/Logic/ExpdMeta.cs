@@ -14,7 +14,6 @@ namespace Logic {
     using UI;
     using UnityEngine;
     using GameTime = GameCommon.GameTime;
-    using GameCommon.ClientObj;
 
     [Name("expd")]
     public sealed class ExpdMeta : PlayerMetaBase<ExpdData> {

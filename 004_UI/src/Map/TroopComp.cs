@@ -5,7 +5,6 @@ using alteria;
 using Framework;
 using GameCommon;
 using GameCommon.Cfg;
-using GameCommon.ClientObj;
 using GameCommon.Const;
 using GameCommon.Numeric;
 using GameCommon.Troop;

@@ -9,7 +9,6 @@ using UnityEngine;
 
 using GARBEZO;
 using GameCommon.Pool;
-using GameCommon.ClientObj;
 
 namespace UI
 {

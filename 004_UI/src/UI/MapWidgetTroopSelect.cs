@@ -9,7 +9,6 @@ using Map;
 using GARBEZO;
 using UnityEngine;
 using GameCommon.Pool;
-using GameCommon.ClientObj;
 
 namespace UI
 {

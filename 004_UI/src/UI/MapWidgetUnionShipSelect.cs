@@ -8,7 +8,6 @@ using GARBEZO;
 using GARBEZO.Localization;
 using UnityEngine;
 using GameCommon.Pool;
-using GameCommon.ClientObj;
 
 namespace UI
 {

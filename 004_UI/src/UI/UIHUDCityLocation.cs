@@ -1,5 +1,4 @@
 using GameCommon;
-using GameCommon.ClientObj;
 using GameEvent;
 using GARBEZO;
 using GARBEZO.UI;

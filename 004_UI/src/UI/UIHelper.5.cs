@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using Cysharp.Threading.Tasks;
 using Extend;
-using GameCommon.ClientObj;
 using GameState;
 using Logic;
 using Map;

@@ -25,7 +25,7 @@ namespace UI
 			base.OnShown();
 			// Either the scene or its camera system may be absent, in which case the text keeps
 			// its old value until the next view-centre event.
-			var viewCenter = Data.sceneHandle.Scene?.GetSystem<GameCommon.ClientObj.WorldCameraSystem>()?.ViewCenter;
+			var viewCenter = Data.sceneHandle.Scene?.GetSystem<Map.WorldCameraSystem>()?.ViewCenter;
 			if(viewCenter != null)
 				OnViewCenterChange(viewCenter.Value);
 			

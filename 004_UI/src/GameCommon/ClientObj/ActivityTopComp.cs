@@ -1,7 +1,7 @@
 using GameCommon.Cfg;
 using Map;
 using UI;
-namespace GameCommon.ClientObj
+namespace Map
 {
     public class ActivityTopComp : UnitComp
     {

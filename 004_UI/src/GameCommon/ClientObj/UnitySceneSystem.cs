@@ -13,7 +13,7 @@ using GameCommon;
 using GameCommon.Cfg;
 using UnityEngine.SceneManagement;
 
-namespace GameCommon.ClientObj
+namespace Map
 {
     /// <summary>
     /// Loads the Unity scene for this map scene and calls OnSceneLoaded once both the load and the

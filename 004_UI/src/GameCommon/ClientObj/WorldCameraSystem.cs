@@ -7,7 +7,7 @@ using Render.Scene;
 using UI;
 using UnityEngine;
 
-namespace GameCommon.ClientObj
+namespace Map
 {
     /// <summary>
     /// Drives the scene camera, tracks LOD and view center, and sends the view to the server
