@@ -162,7 +162,7 @@ namespace UI
             Vector3 p = movementComp.Path[0];
             // Clears the selection before moving the camera, which closes this menu.
             scene.GetSystem<SelectSystem>().Target = 0;
-            scene.GetSystem<WorldCameraSystem>()?.MoveToLookTargetWithLod(p);
+            scene.GetSystem<WorldCameraSystem>()?.MoveToLookTargetWithLod(p, null);
         }
 
         private void OnClickReCallBtn()
@@ -185,7 +185,7 @@ namespace UI
             var len = movementComp.Path.Count;
             Vector3 p = movementComp.Path[len - 1];
             scene.GetSystem<SelectSystem>().Target = 0;
-            scene.GetSystem<WorldCameraSystem>()?.MoveToLookTargetWithLod(p);
+            scene.GetSystem<WorldCameraSystem>()?.MoveToLookTargetWithLod(p, null);
         }
         
         private void OnClickSeaBtn()

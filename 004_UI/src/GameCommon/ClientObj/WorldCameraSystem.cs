@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using alteria;
+using GameCommon;
 using MapCommon;
 using Render.LOD;
 using Render.Scene;
