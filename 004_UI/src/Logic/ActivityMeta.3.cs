@@ -33,10 +33,9 @@ namespace Logic
                         if (kvkCfg.KVKTemple > 0)
                             continue;
                         var status = activity.kvkData.basicData.status;
-                        // Only Kvk activities whose battle is at or past UnionFight and still
-                        // before BattleEnd yield a chat room; temple-type Kvk configs are skipped
-                        // entirely.
-                        if (status >= alteria.KvkBattleState.BattleEnd || status < alteria.KvkBattleState.UnionFight)
+                        // Only Kvk activities whose battle has started and not yet finished
+                        // yield a chat room; temple-type Kvk configs are skipped entirely.
+                        if (status >= alteria.KvkBattleState.Finish || status < alteria.KvkBattleState.Battle)
                             continue;
                     }
                     yield return (activity.activityId, activity.startTime);
@@ -320,11 +319,11 @@ namespace Logic
             {
                 return ActivityError.ErrCodeActivityRechargeAmountNotEnough;
             }
-            if (cfg.RequireFunction != GameCommon.Const.UI.CommonNoFunction && !this.GetMeta<FunctionUnlockMeta>().IsUnlock(cfg.RequireFunction))
+            if (cfg.RequireFunction != (int)GameCommon.Const.FunctionType.None && !this.GetMeta<FunctionUnlockMeta>().IsUnlock(cfg.RequireFunction))
             {
                 return ActivityError.ErrCodeActivityIsNotOpened;
             }
-            if (cfg.FinshTask != GameCommon.Const.UI.CommonNoFunction &&
+            if (cfg.FinshTask != (int)GameCommon.Const.FunctionType.None &&
                 !this.GetMeta<FunctionUnlockMeta>().IsTaskCompleted(cfg.FinshTask))
             {
                 return ActivityError.ErrCodeActivityIsNotOpened;

@@ -72,6 +72,39 @@ namespace GameCommon.Const
         // read against the TRIGGER_TYPE_ values as the sets below are).
         public const int Exercise = TRIGGER_TYPE_EXERCISE;
         public const int ShipEquipSell = TRIGGER_TYPE_SHIP_EQUIP_EXERCISE;
+        // the activity types ActivityMeta reads under these names
+        public const int Kvk = TRIGGER_TYPE_KVK;
+        public const int Intelligence = TRIGGER_TYPE_INTELLIGENCE;
+        public const int GachaLuckyWheel = TRIGGER_TYPE_LUCKY_WHEEL;
+        public const int Exchange = TRIGGER_TYPE_EXCHANGE;
+        public const int ExchangeHeroPiece = TRIGGER_TYPE_HERO_PIECE_EXCHANGE;
+        public const int Crafting = TRIGGER_TYPE_CRAFTING;
+        public const int Puzzle = TRIGGER_TYPE_PUZZLE;
+        public const int BattlePassScore = TRIGGER_TYPE_BATTLE_PASS_SCORE;
+        public const int ReviveActivity = TRIGGER_TYPE_REVIVE;
+        public const int ProgressPack = TRIGGER_TYPE_PROGRESS_PACK;
+        public const int KvkBattlePass = TRIGGER_TYPE_KVK_BATTLE_PASS;
+        public const int GemRebate = TRIGGER_TYPE_DIAMOND_REBATE;
+        public const int KvkHighLandMonument = TRIGGER_TYPE_KVK_MONUMENT;
+        public const int HeroSkillSell = TRIGGER_TYPE_HERO_SKILL_SELL;
+        public const int Underpants = TRIGGER_TYPE_ACTIVITY_UNDERPANTS;
+        public const int Dwarf = TRIGGER_TYPE_DWARF;
+        public const int ContinuousVoyage = TRIGGER_TYPE_VOYAGE;
+        public const int Donate = TRIGGER_TYPE_DONATE;
+        public const int TavernAdventure = TRIGGER_TYPE_TAVERN_ADVENTURE;
+        public const int HeroSecret = TRIGGER_TYPE_HERO_SECRET;
+        public const int HeroUpRoute = TRIGGER_TYPE_HERO_UP_ROUTE;
+        public const int Transport = TRIGGER_TYPE_TRANSPORT;
+        public const int UnionMerge = TRIGGER_TYPE_UNION_MERGE;
+        public const int WishingPool = TRIGGER_TYPE_WISHING_POOL;
+        public const int HeroChampionRoad = TRIGGER_TYPE_HERO_CHAMPION_ROAD;
+        public const int HeroUpTaskActivity = TRIGGER_TYPE_HERO_UP;
+        public const int SeasonActivity = TRIGGER_TYPE_KVK_SEASON;
+        public const int VisitPackGift = TRIGGER_TYPE_VISIT_PACK;
+        public const int GvG = TRIGGER_TYPE_GVG;
+        // named by ActivityMeta.3 with no TRIGGER_TYPE_ counterpart: the code gives no value, so these follow the last one
+        public const int ActivityPiecesLimit = 60;
+        public const int ActivityTaskFundLottery = 61;
         public static readonly HashSet<int> UnionSubActivityRewardNeedCheckHasUnion = new HashSet<int>
         {
             TRIGGER_TYPE_UNION_SINGLE_RANK
