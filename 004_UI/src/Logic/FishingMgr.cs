@@ -104,7 +104,7 @@ namespace Logic
                 return;
             }
 
-            using ListPool<GameObject>.PooledObject _ = ListPool<GameObject>.Get(out List<GameObject> rootGameObjectsCache);
+            using var _ = ListPool<GameObject>.Get(out List<GameObject> rootGameObjectsCache);
             scene.GetRootGameObjects(rootGameObjectsCache);
             var goBoat = rootGameObjectsCache.Find((GameObject g) => g.name == "Boat");
             if (goBoat != null)

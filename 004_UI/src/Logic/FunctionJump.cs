@@ -115,7 +115,7 @@ namespace Logic
 
         public void JumpWithParameters<T>(FunctionJumpType type, T param)
         {
-            using DictionaryPool<string, object>.PooledObject _ = DictionaryPool<string, object>.Get(out var variableValues);
+            using var _ = DictionaryPool<string, object>.Get(out var variableValues);
             // Trees read their inputs from a single "parameters" list variable, whatever the
             // number of values.
             variableValues.Add(PARAMETERS, new List<T> { param });
@@ -126,14 +126,14 @@ namespace Logic
 
         public void JumpWithParameters<T>(FunctionJumpType type, T param1, T param2)
         {
-            using DictionaryPool<string, object>.PooledObject _ = DictionaryPool<string, object>.Get(out var variableValues);
+            using var _ = DictionaryPool<string, object>.Get(out var variableValues);
             variableValues.Add(PARAMETERS, new List<T> { param1, param2 });
             Jump(type, variableValues);
         }
 
         public void JumpWithParameters<T>(FunctionJumpType type, IEnumerable<T> parameters)
         {
-            using DictionaryPool<string, object>.PooledObject _ = DictionaryPool<string, object>.Get(out var variableValues);
+            using var _ = DictionaryPool<string, object>.Get(out var variableValues);
             variableValues.Add(PARAMETERS, new List<T>(parameters));
             Jump(type, variableValues);
         }

@@ -11,6 +11,7 @@ namespace Logic
 	{
 		public FunctionType functionType;
 		public FunctionJumpType jumpType;
+		public bool ignoreBuyAndUse;
 	}
 
 	/// <summary>

@@ -1071,7 +1071,7 @@ namespace Logic
             // Returns null when map data has not arrived, the server has no bubble, or the bubble
             // is not a server bubble.
             ServerBubble bubble = mServerMapData?.bubbles.GetValueOrDefault(serverId);
-            if (bubble == null || bubble.type != ServerBubbleType.BubbleTy_Server)
+            if (bubble == null || bubble.type != ServerBubbleType.SERVER)
             {
                 return null;
             }

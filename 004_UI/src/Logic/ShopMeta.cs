@@ -364,7 +364,7 @@ namespace Logic
             if (shopCfg == null || shopCfg.RefreshType == 0) return 0;
 
             //珍藏商店只记录了刷新时间
-            if (shopCfg.RefreshType == (int) ShopConst.ShopRefreshType.TimeLimit) return Data.GetUnlockShopEndTime(shopCfgID);
+            if (shopCfg.RefreshType == (int) GameCommon.Const.ShopRefreshType.TimeLimit) return Data.GetUnlockShopEndTime(shopCfgID);
 
             //特殊商店
             if (ShopConst.ShopRefreshType2ClockID.TryGetValue(shopCfg.RefreshType, out var id))
@@ -693,7 +693,7 @@ namespace Logic
                     else
                     {
                         var itemCfg = CItem.I(shopItemCfg.ItemID);
-                        if (itemCfg != null && itemCfg.UseEffect == (int) ItemUseEffect.ObtainHero)
+                        if (itemCfg != null && itemCfg.UseEffect == (int) ItemUseEffect.EffectTypeHero)
                         {
                             // When the extra info is missing, the hero is shown as a first gain
                             // and not a repeat.

@@ -13,5 +13,6 @@ namespace GameCommon.Const
         ActivityCycle = 6,
         Privilege = 7,
         Unlock = 8, // named by UIHelper's shop countdown; the code gives no value
+        TimeLimit = Unlock, // ShopMeta reads these unlock shops' end time under this name
     }
 }
