@@ -188,7 +188,7 @@ namespace Logic
             
             long gemCost = Utils.UnionUtils.GetUnionSpeedUpCost(type, min);
             var res = G.Player.GetMeta<ResMeta>();
-            var gemRequire = res.IsResEnough(ConstResID.GEM, gemCost);
+            var gemRequire = res.IsResEnough(GameCommon.Const.ResID.GEM, gemCost);
             if (gemRequire != ErrCodeCommon.ErrCodeSuccess)
             {
                 return gemRequire;
@@ -334,7 +334,7 @@ namespace Logic
 
                 var perGoldValue = nextCfg.PerGoldValue;
                 var storage = this.GetMeta<StorageMeta>();
-                var ret = storage.CheckItemEnough(ConstResID.GOLD, (int)perGoldValue);
+                var ret = storage.CheckItemEnough(GameCommon.Const.ResID.GOLD, (int)perGoldValue);
                 if (ret != ErrCodeCommon.ErrCodeSuccess)
                 {
                     return ret;
@@ -344,7 +344,7 @@ namespace Logic
             {
                 var gemValue = GetGemDonateNum(researchID);
                 var storage = this.GetMeta<StorageMeta>();
-                var ret = storage.CheckItemEnough(ConstResID.GEM, (int)gemValue);
+                var ret = storage.CheckItemEnough(GameCommon.Const.ResID.GEM, (int)gemValue);
                 if (ret != ErrCodeCommon.ErrCodeSuccess)
                 {
                     return ret;
@@ -877,7 +877,7 @@ namespace Logic
                 return ErrCode.ErrCodeUnionTechR4TeleportNotUnlocked;
             }
 
-            ErrorCode resErr = G.Player.GetMeta<ResMeta>().IsResEnough(ConstResID.GEM, CConstCfg.Instance.GuildInviteTransferCost);
+            ErrorCode resErr = G.Player.GetMeta<ResMeta>().IsResEnough(GameCommon.Const.ResID.GEM, CConstCfg.Instance.GuildInviteTransferCost);
             if (resErr != ErrCodeCommon.ErrCodeSuccess)
             {
                 return resErr;
