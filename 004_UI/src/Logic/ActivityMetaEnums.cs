@@ -22,21 +22,18 @@ namespace Logic
         Expedition = GameCommon.Const.ActivityConst.TRIGGER_TYPE_WONDER_SCORE + 1,
     }
 
-    /// <summary>Activity types passed as ints to the activity lookups.</summary>
+    /// <summary>Activity types passed as ints to the activity lookups (ActivityConst's numbering, as ActvType).</summary>
     public static class ActivityKind
     {
-        public const int Transport = (int)alteria.ActivityType.Transport;
+        public const int Transport = GameCommon.Const.ActivityConst.Transport;
     }
 
-    /// <summary>
-    /// Activity types passed as ints to the activity lookups; the two without a counterpart take
-    /// ids outside alteria.ActivityType's range.
-    /// </summary>
+    /// <summary>Activity types passed as ints to the activity lookups (ActivityConst's numbering, as ActvType).</summary>
     public static class ActivityTypeID
     {
-        public const int ActivityTypeKVKBattlePass = (int)alteria.ActivityType.ActivityTypeKvKBattlePass;
-        public const int ActivityTypeKVKMonument = 1001;
-        public const int ActivityTypeKVKSeason = 1002;
+        public const int ActivityTypeKVKBattlePass = GameCommon.Const.ActivityConst.KvkBattlePass;
+        public const int ActivityTypeKVKMonument = GameCommon.Const.ActivityConst.KvkHighLandMonument;
+        public const int ActivityTypeKVKSeason = GameCommon.Const.ActivityConst.SeasonActivity;
     }
 
     /// <summary>Kinds of a hero sticker's show condition (CShowConditionGroup's ConditionType).</summary>
