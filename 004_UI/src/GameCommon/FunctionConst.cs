@@ -109,6 +109,9 @@ namespace GameCommon
             FindUnderpants = 1093, // 猫咪寻内裤
             HeroStickers = 1094,//头贴活动
             PirateInvasionWarning = 1095, //海盗警告（红鲷鱼亭）
+            // The to-do list's troop slot opens these panels; the code gives no values, so they follow the last.
+            IntelligenceTroop = 1096,
+            March = 1097,
 
             //=========================================
             // 显示框：8000-8999

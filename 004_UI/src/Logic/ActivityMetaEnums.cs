@@ -36,6 +36,12 @@ namespace Logic
         public const int ActivityTypeKVKSeason = GameCommon.Const.ActivityConst.SeasonActivity;
     }
 
+    /// <summary>Activity types compared with CActvOnline's ActvType (ActivityConst's numbering).</summary>
+    public enum ActiveType
+    {
+        DWARF_SAVE = GameCommon.Const.ActivityConst.TRIGGER_TYPE_DWARF,
+    }
+
     /// <summary>Kinds of a hero sticker's show condition (CShowConditionGroup's ConditionType).</summary>
     public enum ShowConditionType
     {

@@ -231,4 +231,21 @@ namespace UI{
         Union = 0,
         Personal = 1,
     }
+
+    /// <summary>
+    /// Reward entry kinds for ItemUnitView.RefreshByTypIDVal, as EndowHelper numbers them.
+    /// </summary>
+    public enum RewardType
+    {
+        RewardBlueprints = 2, // EndowHelper.REWARD_ITEM_TYPE_BLUEPRINT
+    }
+
+    /// <summary>
+    /// Hero pack recommendation kinds (CPackRecommend's TriggerType) for UIHeroPackRecommend.Show.
+    /// The other screens pass 1, 2, 3 and 5; the code gives Scout no value, so it follows the last.
+    /// </summary>
+    public enum ECanSeekRevengeType
+    {
+        Scout = 6,
+    }
 }

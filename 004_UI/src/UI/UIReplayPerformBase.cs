@@ -16,6 +16,7 @@ namespace UI
         /// Passed through unchanged here; how actions are ordered is left to whoever runs them.
         /// </summary>
         public int Sort { get; set; }
+        public ReplayPerformType PerformType { get; set; }
         public Action EndEvent { get; set; }
 
         /// <summary>

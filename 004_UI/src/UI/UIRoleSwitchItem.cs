@@ -117,7 +117,7 @@ namespace UI
             // The ban tip is hidden by default and only turned back on for an active timed ban or
             // a permanent one, so a reused entry never keeps a stale tip.
             mGoBanTip.SetActive(false);
-            if (data.ItemType == RoleSwitchItemType.Create)
+            if (data.ItemType == RoleSwitchItemType.CreateRole)
             {
                 mGoAccountCreate.SetActive(true);
                 mGoAccountTemplate.SetActive(false);
@@ -160,7 +160,7 @@ namespace UI
         {
             // Both click areas sit on one entry, so each handler checks the bound type and ignores
             // clicks that do not match it, including before any data is bound.
-            if (mRoleSwitchData?.ItemType != RoleSwitchItemType.Create) return;
+            if (mRoleSwitchData?.ItemType != RoleSwitchItemType.CreateRole) return;
 
             WndMgr.Show<UICreateRole>();
         }

@@ -71,12 +71,12 @@ namespace UI
 			mGoLvBg.SetActive(!showIcon && !highLight);
 			mGoLvBg10.SetActive(showIcon);
 			mGoLvBgNow.SetActive(!showIcon && highLight);
-			mTextLv.text = UIHelper.GetRouteLevelStr(mLevel);
+			mTextLv.text = UIHelper.GetRouteLevelStr(mLevel, false);
 		}
 
 		private void OnBtnTouchTrigger(GameObject go, PointerEventData data)
 		{
-			UIHelper.ShowUIRouteLevelBubble(mTowerID, mLevel, mShowDownArrow ? ArrowDir.Down : ArrowDir.Up, go.transform as RectTransform);
+			UIHelper.ShowUIRouteLevelBubble(mTowerID, mLevel, mShowDownArrow ? ArrowDir.Down : ArrowDir.Top, go.transform as RectTransform);
 		}
 
 		private int mTowerID;

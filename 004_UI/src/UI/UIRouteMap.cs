@@ -233,7 +233,7 @@ namespace UI
                 mUIBtnCost.Show(needItems, Challenge);
             }
 
-            mTextLevel.text = UIHelper.GetRouteLevelStr(showLevel);
+            mTextLevel.text = UIHelper.GetRouteLevelStr(showLevel, false);
             var showLevelCfg = CRouteLevels.I(RouteUtils.GetRouteLevelCfgId(Data.towerID, showLevel));
             if (showLevelCfg != null)
             {

@@ -9,6 +9,8 @@ namespace UI
     using GARBEZO;
     using GameCommon;
     using Logic;
+    using static TGS.Login;
+    using static TGS.SDKAuth;
     
     
     /// <summary>

@@ -137,7 +137,7 @@ namespace UI
 
             if (uimain != null)
             {
-                var data = uimain.Data;
+                var data = ((IDataHolder<UIMainData>)uimain).Data;
 
                 if (data != null)
                 {

@@ -32,12 +32,12 @@ namespace UI
                 // 更新英雄方顶
                 if (mapUnitData.mapHeroData is not null)
                 {
-                    mUIHeroSquareUnit.RefreshHero(cfgId: mapUnitData.mapHeroData.cfgID, dressCfgId: mapUnitData.mapHeroData.dressCfgID);
+                    mUIHeroSquareUnit.RefreshHero(heroCfgID: mapUnitData.mapHeroData.cfgID, dressID: mapUnitData.mapHeroData.dressCfgID);
                 }
                 // 更新怪物方顶
                 else if (mapUnitData.unitType == 6 && mapUnitData.typeId != 0)
                 {
-                    mUIHeroSquareUnit.RefreshMonster(monsterCfgId: mapUnitData.typeId);
+                    mUIHeroSquareUnit.RefreshMonster(monsterCfgID: mapUnitData.typeId);
                 }
                 else
                 {

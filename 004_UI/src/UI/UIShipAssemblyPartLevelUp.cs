@@ -513,7 +513,7 @@ namespace UI
         void RefreshBarAssemblyPart(int index, UIShipAssemblyPart unit)
         {
             var id = CShipPartsInfo.Instance.AllIDs[index];
-            unit.Refresh(CurShipID, id, bCanUpgradeShow: true);
+            unit.Refresh(CurShipID, id, addRedPoint: true);
             unit.SetSelected(mCurSelectPartId == id);
             unit.onClick = OnClickPartUnit;
         }

@@ -264,7 +264,7 @@ namespace UI
                 mDurableText.text = String.Empty;
                 mStateText.text = String.Empty;
                 mGARBEZOTextEquipType.text = String.Empty;
-                mUIShipAttribute.RefreshByShipEquipData(null);
+                mUIShipAttribute.RefreshByShipEquipData();
                 mGARBEZOTextReputation.text = String.Empty;
                 // This is a localization key, not display text.
                 mGARBEZOTextEquipName.text = "Text_Arena_First_Null";

@@ -240,7 +240,7 @@ namespace UI
         {
             IReadOnlyDictionary<int, int> suitAffix =
                 ShipUtils.GetShipEquipSuitAffix(G.Player.GetMeta<ShipMeta>().GetShipData(m_shipDetailData.ID).ActivateSuitIds);
-            m_suitAttribute.Refresh(suitAffix);
+            m_suitAttribute.Refresh(suitAffix, false);
         }
 
         /// <summary>

@@ -103,7 +103,7 @@ namespace UI
         
         private void RefreshTab()
         {
-            mSlotGroup.Show(false);
+            mSlotGroup.Show(false, Red.RedPointType.None);
         }
 
         private List<int> mSkinIDs = new List<int>();

@@ -109,7 +109,7 @@ namespace UI
             // own purchase dialog.
             var shipGiftID = unit.mShipID.ShipGiftID(unit.mSlotId);
             var desc = LocalizationMgr.Format("Text_Ship_Repair_Buy_Tips");
-            UIHelper.ShowMsgBoxSingle("Text_Pack_Gift_Pop_Title", desc, MsgBoxPurchaseBtnParam.Create(shipGiftID), null, 0L);
+            UIHelper.ShowMsgBoxSingle("Text_Pack_Gift_Pop_Title", desc, MsgBoxPurchaseBtnParam.Create(shipGiftID, 0L), null, 0L);
         }
     }
 }

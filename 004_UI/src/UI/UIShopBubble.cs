@@ -158,7 +158,7 @@ namespace UI
             
             // Follows the anchor after a delay and is not awaited. Refresh returns before the
             // position is applied.
-            mAutoFollowBubbleTipRoot.DelayFollowPosition(Data.rectTransform).Forget();
+            mAutoFollowBubbleTipRoot.DelayFollowPosition(Data.rectTransform, ArrowDir.Auto).Forget();
 
             mBtnBtnGoto.SetActive(shopOpenStatus);
         }

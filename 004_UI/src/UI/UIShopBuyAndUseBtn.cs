@@ -126,7 +126,7 @@ namespace UI
 
             // After buying a gift pack, the use callback fires straight away, as it does when an
             // owned gift pack is used.
-            if (itemCfg.Type == ItemType.GiftPack)
+            if (itemCfg.Type == (int)ItemType.GiftPack)
             {
                 OnUseClick?.Invoke(mCfgID);
             }
@@ -156,7 +156,7 @@ namespace UI
             OnUseClick?.Invoke(mCfgID);
             var storageMeta = G.Player.GetMeta<StorageMeta>();
             alteria.ItemData itemData = storageMeta.GetItemDataByConfigID(mCfgID);
-            if (CItem.I(mCfgID).Type != ItemType.GiftPack)
+            if (CItem.I(mCfgID).Type != (int)ItemType.GiftPack)
             {
                 // Assumes mShopItemUseInfo and the stored item data exist whenever the use button
                 // is showing.

@@ -112,7 +112,7 @@ namespace UI
 			}
             // Function unlock: the goal is the fixed SliderMax once the first condition id is
             // unlocked.
-            if (cfg.UnlockType == (int)CSliderBubble_UnlockType.Functiom && cfg.UnlockCondition.Count > 0)
+            if (cfg.UnlockType == (int)SliderBubbleUnlockType.function && cfg.UnlockCondition.Count > 0)
 			{
 				if (G.Player.GetMeta<FunctionUnlockMeta>().IsUnlock(cfg.UnlockCondition[0]))
 				{
@@ -124,7 +124,7 @@ namespace UI
             // Level unlock: the two conditions give a building type and a level range. The goal is
             // the gold cost of the first level above the current one, searched up to max+1. With
             // range 3..5 and current level 4, it is the level-5 cost.
-            if (cfg.UnlockType == (int)CSliderBubble_UnlockType.Level && cfg.UnlockCondition.Count > 1)
+            if (cfg.UnlockType == (int)SliderBubbleUnlockType.building && cfg.UnlockCondition.Count > 1)
 			{
 				int goldLvlMax = 0;
 				var buildingMeta = G.Player.GetMeta<BuildingMeta>();

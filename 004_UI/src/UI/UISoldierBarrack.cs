@@ -752,7 +752,7 @@ namespace UI
                 {
                     var techID = UnionUtils.GetSoldierLevel2ResearchID(SoldierConst.ParseSoldierID(mCurSoldierID).level);
                     // This turns the research ID into the config key.
-                    techID = UnionUtils.GenTechID(techID);  // ResID+TechLevel
+                    techID = UnionUtils.GenTechID(techID, 1);  // ResID+TechLevel
                     var researchCfg = CUnionResearchCfg.I(techID);
                     if (researchCfg != null)
                     {
@@ -855,7 +855,7 @@ namespace UI
                 mGoBtnDiamond.SetActive(true);
                 int gemCost = G.Player.GetMeta<SoldierMeta>()
                     .GetSoldierGemRecruitGemCost(mCurSoldierID, mCurCount);
-                mBtnDiamond.ShowGem(gemCost, OnGemRecruitTrigger, showTimingEggImage: false);
+                mBtnDiamond.ShowGem(gemCost, OnGemRecruitTrigger);
             }
             else
             {
@@ -934,7 +934,7 @@ namespace UI
                     long gemCost = miUnionMeta.CheckCanFreeSpeedUp()
                         ? 0
                         : miUnionMeta.GetSoldierRecruitSpeedUpGemCost();
-                    mBtnDiamondShipSpeedUp.ShowGem(gemCost, OnGemSpeedUpShipRecruit, descTxt: btnDesc);
+                    mBtnDiamondShipSpeedUp.ShowGem(gemCost, OnGemSpeedUpShipRecruit, title: btnDesc);
                 }
                 else
                 {
@@ -1345,7 +1345,7 @@ namespace UI
                 else
                 {
                     var techID = UnionUtils.GetSoldierLevel2ResearchID(level);
-                    techID = UnionUtils.GenTechID(techID);  // ResID+TechLevel
+                    techID = UnionUtils.GenTechID(techID, 1);  // ResID+TechLevel
                     var researchCfg = CUnionResearchCfg.I(techID);
                     if (researchCfg != null)
                     {
@@ -1730,7 +1730,7 @@ namespace UI
             public long GetRes(int resId)
             {
                 return G.Player.GetMeta<StorageMeta>()
-                    .GetItemNum(resId, quality: alteria.ItemQualityType.White, filterLocked: true);
+                    .GetItemNum(resId, lowQuality: alteria.ItemQualityType.White, useLockedItem: false);
             }
 
             public long GetSoldierRecruitTimeCost(int curSoldierID, int curCount)

@@ -644,7 +644,7 @@ namespace UI
         private void OnBtnPackTrigger(GameObject go, PointerEventData data)
         {
             WndMgr.Show<UIRecharge>(new UIRechargeData
-            { mallType = (int)MallType.Treat });
+            { mallType = Const.MallType.Treat });
         }
 
         private void OnBtnFinishAllTrigger(GameObject go, PointerEventData data)
@@ -775,7 +775,7 @@ namespace UI
             /// </summary>
             protected override void OnHide()
             {
-                if (base.GetState() == State.destroing)
+                if (base.GetState() == State.Destroyed)
                 {
                     mUseCount.SetMinMaxWithCur(0, mSoldierData.count, 0, 1, false);
                 }

@@ -244,8 +244,8 @@ namespace UI
             var timecost = mDataProvider.GetSoldierUpgradeTimeCost(mSoldierID, mCurCount, mTargetSoldierID);
             mTextRecruitTimeCost.text = UIHelper.FormatTimeStr(timecost);
 
-            // The instant gem upgrade is offered only in the main (King) barrack.
-            if (mBarrackType == UISoldierBarrackType.King)
+            // The instant gem upgrade is offered only in the personal barrack.
+            if (mBarrackType == UISoldierBarrackType.Personal)
             {
                 mBtnDiamond.Show();
                 var gemCost =  G.Player.GetMeta<SoldierMeta>().GetSoldierGemUpgradeGemCost(mSoldierID, mCurCount, mTargetSoldierID);

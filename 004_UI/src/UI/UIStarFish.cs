@@ -304,7 +304,7 @@ namespace UI
 			        new EndowItemData
 			        {
 				        itemID = 13000,
-				        itemType = (int) EndowItemDataType.Item,
+				        itemType = (int) DropType.ITEM,
 				        num = count
 			        }
 		        }

@@ -108,7 +108,7 @@ namespace UI {
 				RedPointComponentHelper.AddRedPoint(mGo, RedPointType.None);
 			}
 			// 用图鉴直接展示贴纸大图 HeroStickerCfg.DKSticker=CardGameCfg.DKIllustration
-			SetImageWithDisplayKey(mGARBEZOImageSticker, CHeroStickers.I(stickerId)?.DKSticker ?? "");
+			UIHelper.SetImageWithDisplayKey(mGARBEZOImageSticker, CHeroStickers.I(stickerId)?.DKSticker ?? "");
 			RefreshSticker();
 		}
 

@@ -72,12 +72,12 @@ namespace UI
 			var tabType = GameCommon.Const.TaskConst.PageTypes[index];
 			switch (tabType)
 			{
-				case GameCommon.Const.TaskConst.PageTypeDaily:
+				case GameCommon.Const.TaskConst.TASK_PAGE_DAILY_TASK:
 				{
 					RedPointComponentHelper.AddRedPoint(go, Red.RedPointType.DailyTask, redPointMode: Red.RedPointMode.Point);
 					break;
 				}
-				case GameCommon.Const.TaskConst.PageTypeGuide:
+				case GameCommon.Const.TaskConst.TASK_PAGE_GUIDE_TASK:
 				{
 					RedPointComponentHelper.AddRedPoint(go, Red.RedPointType.NewbieTask, redPointMode: Red.RedPointMode.Point);
 					break;
@@ -95,7 +95,7 @@ namespace UI
 		{
 			switch (pageType)
 			{
-				case GameCommon.Const.TaskConst.PageTypeDaily:
+				case GameCommon.Const.TaskConst.TASK_PAGE_DAILY_TASK:
 				{
 					var wnd = WndMgr.Get<UIDailyTask>();
 					// A page that is already showing and active is not opened again, so clicking
@@ -106,7 +106,7 @@ namespace UI
 					}
 					break;
 				}
-				case GameCommon.Const.TaskConst.PageTypeGuide:
+				case GameCommon.Const.TaskConst.TASK_PAGE_GUIDE_TASK:
 				{
 					var wnd = WndMgr.Get<UIGuideTask>();
 					if (wnd == null || !wnd.IsActive)
@@ -131,24 +131,24 @@ namespace UI
 				if (useFirstChapter1TaskType1)
 				{
 					mTabGroupController.RefreshChildCount(0);
-					OpenSubPanel(GameCommon.Const.TaskConst.PageTypeDaily);
+					OpenSubPanel(GameCommon.Const.TaskConst.TASK_PAGE_DAILY_TASK);
 				}
 				else
 				{
 					mTabGroupController.RefreshChildCount(GameCommon.Const.TaskConst.PageTypes.Length);
 					if (hasUncompletedGuideTask)
 					{
-						var tabIndex = GameCommon.Const.TaskConst.GetPageTypeIndex(GameCommon.Const.TaskConst.PageTypeGuide);
+						var tabIndex = GameCommon.Const.TaskConst.GetPageTypeIndex(GameCommon.Const.TaskConst.TASK_PAGE_GUIDE_TASK);
 						mTabGroupController.SwitchTab(tabIndex);
 					}
 					else if (useFirstTaskType1 && (recommendTask == null || recommendTask.state != 0))
 					{
-						var tabIndex = GameCommon.Const.TaskConst.GetPageTypeIndex(GameCommon.Const.TaskConst.PageTypeGuide);
+						var tabIndex = GameCommon.Const.TaskConst.GetPageTypeIndex(GameCommon.Const.TaskConst.TASK_PAGE_GUIDE_TASK);
 						mTabGroupController.SwitchTab(tabIndex);
 					}
 					else
 					{
-						var tabIndex = GameCommon.Const.TaskConst.GetPageTypeIndex(GameCommon.Const.TaskConst.PageTypeDaily);
+						var tabIndex = GameCommon.Const.TaskConst.GetPageTypeIndex(GameCommon.Const.TaskConst.TASK_PAGE_DAILY_TASK);
 						mTabGroupController.SwitchTab(tabIndex);
 					}
 				}
@@ -156,12 +156,12 @@ namespace UI
 			else if (isCanReceiveGuideTask)
 			{
 				mTabGroupController.RefreshChildCount(0);
-				OpenSubPanel(GameCommon.Const.TaskConst.PageTypeGuide);
+				OpenSubPanel(GameCommon.Const.TaskConst.TASK_PAGE_GUIDE_TASK);
 			}
 			else if (isCanReceiveDailyTask)
 			{
 				mTabGroupController.RefreshChildCount(0);
-				OpenSubPanel(GameCommon.Const.TaskConst.PageTypeDaily);
+				OpenSubPanel(GameCommon.Const.TaskConst.TASK_PAGE_DAILY_TASK);
 			}
 		}
 

@@ -408,7 +408,7 @@ public class UIToDoList : UIBase {
 
     private void BindTechData(int idx, UIToDoTechUnit item)
     {
-        item.Show(mResearchIDs[idx], (int)TechConst.Type.Library);
+        item.Show(mResearchIDs[idx], (int)TechGroupType.LIBRARY);
     }
 
     #endregion
@@ -421,7 +421,7 @@ public class UIToDoList : UIBase {
         mKVKResearchIDs.Clear();
         if (G.Player.GetMeta<ExpdMeta>().ExpdSeasonCfgID > 0)
         {
-            mKVKResearchIDs.Add(techMeta.GetResearchingIds((int)TechConst.Type.KVK));
+            mKVKResearchIDs.Add(techMeta.GetResearchingIds((int)TechGroupType.KVK));
             mChildGroupKVKTech.gameObject.SetActive(true);
         }
         else
@@ -434,7 +434,7 @@ public class UIToDoList : UIBase {
 
     private void BindKVKTechData(int idx, UIToDoTechUnit item)
     {
-        item.Show(mKVKResearchIDs[idx], (int)TechConst.Type.KVK);
+        item.Show(mKVKResearchIDs[idx], (int)TechGroupType.KVK);
     }
 
     #endregion
@@ -565,7 +565,7 @@ public class UIToDoList : UIBase {
         if (unlock)
         {
             var techMeta = G.Player.GetMeta<TechMeta>();
-            var researchingID = techMeta.GetResearchingIds((int)TechConst.Type.Port);
+            var researchingID = techMeta.GetResearchingIds((int)TechGroupType.PORT);
             mPortIDs.Add(researchingID);
         }
 
@@ -667,7 +667,7 @@ public class UIToDoList : UIBase {
                 var researchingInfo = techMeta.GetTechResearchingInfo(mResearchID);
                 var researchStartTime = researchingInfo?.researchStartTime ?? 0;
                 var TotalTimems = (researchingInfo?.researchEndTime ?? 0) - researchStartTime;
-                UIHelper.StartTiming(mTextSliderPort, researchingInfo.researchEndTime - researchingInfo.researchUpTime, null, "Text_CountDown_Finish", true, null, null, true, onUpdateSlider: mSliderResearchPort, mSliderTotalTime:TotalTimems );
+                UIHelper.StartTiming(mTextSliderPort, researchingInfo.researchEndTime - researchingInfo.researchUpTime, null, "Text_CountDown_Finish", true, null, null, true, slider: mSliderResearchPort, sliderDuration:TotalTimems );
             }
             else
             {
@@ -884,7 +884,7 @@ public class UIToDoList : UIBase {
 
         private void OnBtnBuildingFinishTrigger(GameObject go, PointerEventData data)
         {
-            var result = G.Player.GetMeta<BuildingMeta>().FinishUpgradeBuilding(mBuildingID);
+            var result = G.Player.GetMeta<BuildingMeta>().FinishUpgradeBuilding(mBuildingID, false);
             if (!result)
             {
                 UIHelper.PopErrCodeTips(result);

@@ -125,7 +125,7 @@ namespace UI
                     // The countdown length is end time minus the info's researchUpTime, not minus
                     // now. Unlike the line above, this dereferences the info without a null check,
                     // so it requires info to exist whenever left time is positive.
-                    UIHelper.StartTiming(mTextSliderResearch, techResearchingInfo.researchEndTime - techResearchingInfo.researchUpTime, completeTextFormat: "Text_CountDown_Finish", slider: mSliderResearch, allLeftTime: allLeftTime);
+                    UIHelper.StartTiming(mTextSliderResearch, techResearchingInfo.researchEndTime - techResearchingInfo.researchUpTime, endText: "Text_CountDown_Finish", slider: mSliderResearch, sliderDuration: allLeftTime);
                 }
                 else
                 {
@@ -153,7 +153,7 @@ namespace UI
         {
             // The shortcut's target depends on the type passed to Show, so one unit serves both
             // research screens.
-            if (mType == JumpType.KvKResearch)
+            if (mType == TechGroupType.KVK)
             {
                 WndMgr.Show<UIKVKResearchMain>();
             }

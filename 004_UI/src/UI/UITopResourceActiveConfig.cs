@@ -114,7 +114,7 @@ namespace UI
                     WndMgr.Show<UITopResourcePanel>(lastConfig.mTopResourcePanelData);
                 }
             }
-            else if (WndMgr.OperateAuthority == UIOperateAuthority.Top)
+            else if (WndMgr.OperateAuthority == UIOperateAuthority.Allow)
             {
                 WndMgr.Hide<UITopResourcePanel>(false);
             }

@@ -160,7 +160,7 @@ namespace UI
             // The UTC clock shows only over UIMain once the game is in, or heading to, the main
             // scene. The debug switch can force it on anywhere.
             bool showUTCTime = Data.HostUIType == typeof(UIMain) &&
-                               G.GameApp.GetModule<GameStateModule>().IsAlreadyOrWillEnterState((int)GameStateType.MainScene);
+                               GameApp.I.GetModule<GameStateModule>().IsAlreadyOrWillEnterState(global::GameState.GSID.GS_HOME);
             showUTCTime |= Utils.M.DebugShowUTCTime();
             mGoTime.SetActive(showUTCTime);
             if (showUTCTime)
@@ -241,7 +241,7 @@ namespace UI
             // The menu button and the whole avatar root are shown only when no build mode is
             // active, the host is UIMain, and Menu is unlocked. Because the avatar root is set
             // here, this overrides the ShowPlayerHead choice made earlier in OnShown.
-            bool show = BuildManager.CurMode == BuildMode.NONE && Data.HostUIType == typeof(UIMain) &&
+            bool show = BuildManager.CurMode == BuildMode.None && Data.HostUIType == typeof(UIMain) &&
                         G.Player.GetMeta<FunctionUnlockMeta>().IsUnlock(FunctionType.Menu);
             mBtnMenu.gameObject.SetActive(show);
             mGoAvatarRoot.SetActive(show);
@@ -350,9 +350,9 @@ namespace UI
             
             var soldierMeta = G.Player.GetMeta<SoldierMeta>();
 
-            var fighter = soldierMeta.GetSoldierCountByType((int)CSoldierType.ST_Melee);
-            var shooter = soldierMeta.GetSoldierCountByType((int)CSoldierType.ST_Range);
-            var hunter = soldierMeta.GetSoldierCountByType((int)CSoldierType.ST_Specialty);
+            var fighter = soldierMeta.GetSoldierCountByType((int)SoldierConst.SoldierType.Fighter);
+            var shooter = soldierMeta.GetSoldierCountByType((int)SoldierConst.SoldierType.Shooter);
+            var hunter = soldierMeta.GetSoldierCountByType((int)SoldierConst.SoldierType.Hunter);
 
             var sb = new StringBuilder();
             sb.Append(LocalizationMgr.Get("Text_Towm_Toop_Desc"));
@@ -391,7 +391,7 @@ namespace UI
 
         private void PerSecondUpdate(float obj)
         {
-            mTextUICTime.text = LocalizationMgr.Format("Text_UTC_Time", GameTime.Time.FormatTimestamp());
+            mTextUICTime.text = LocalizationMgr.Format("Text_UTC_Time", UIHelper.FormatTimestamp(GameTime.Time));
         }
 
         protected override void RegisterEvent()

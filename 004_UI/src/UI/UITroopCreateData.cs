@@ -621,7 +621,7 @@ namespace UI
             // again from scratch; otherwise the selection is only adjusted for capacity.
             long mainHeroID = SelectHeroIDs.GetValueOrDefault(0, 0);
             long tmpHeroID = listCount > 0 ? list[0] : 0;
-            if(this.RecommendSceneType != HeroRecommendSceneType.HRST_None)
+            if(this.RecommendSceneType != HeroRecommendSceneType.None)
             {
                 if (mainHeroID > 0)
                 {

@@ -89,7 +89,7 @@ namespace UI
                 // are kept, so fewer than num heroes may be selected.
                 if(RouteUtils.LimitHeroSoldierType(RouteCfgID) > 0)
                 {
-                    foreach(var id in result.heroIds)
+                    foreach(var id in result.Item1)
                     {
                         var heroInfo = heroMeta.GetHeroWithID(id);
                         if(heroInfo.SoldierType == routeCfg.SoldierType)
@@ -100,7 +100,7 @@ namespace UI
                 }
                 else
                 {
-                    heroIds.AddRange(result.heroIds);  
+                    heroIds.AddRange(result.Item1);  
                 }            
             }
 

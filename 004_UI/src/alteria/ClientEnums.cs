@@ -138,6 +138,7 @@ namespace alteria
         ItemTypeShipEquip = 21,
         ItemTypeHeroEquip = 22,
         EQUIP = 23,
+        GiftPack = GameCommon.Const.StorageConst.ITEM_TYPE_CHEST, // CItem's Type of a pack bought to be opened at once, as StorageConst numbers it
     }
 
     /// <summary>
@@ -225,6 +226,15 @@ namespace alteria
         RTUnionTechScore = 1,
     }
 
+    /// <summary>
+    /// Route kinds (CRoute's Type) that need a ship; the code gives no values.
+    /// </summary>
+    public enum RouteType
+    {
+        RouteTypeEnergy = 1,
+        RouteTypkRelic = 2,
+    }
+
     public enum SceneUnitType
     {
         KvkTower = 1,
@@ -246,6 +256,74 @@ namespace alteria
     public enum eSkinType
     {
         MoveTrail = GameCommon.Const.SkinConst.SHIP_MOVE_SKIN_TYPE,
+    }
+
+    /// <summary>
+    /// Shop ids for UIShopData.SelectedShopID; the route map's shop is ShopConst's route shop, the
+    /// one UIRoute opens.
+    /// </summary>
+    public enum TShopID
+    {
+        Rune = 130, // ShopConst.ROUTE_SHOP_ID
+    }
+
+    /// <summary>
+    /// Reward kinds of the skin preview: an item's UseEffect, so those ItemUseEffect names take its
+    /// values; the kinds without a preview have none there and follow its last, in order.
+    /// </summary>
+    public enum EItemUseEffectEnum
+    {
+        Avatar = GameCommon.Const.ItemUseEffect.EffectTypeFrame,
+        ShipSkin = GameCommon.Const.ItemUseEffect.EffectTypeShipSkin,
+        FurnitureSkin = GameCommon.Const.ItemUseEffect.EffectTypeFurniture,
+        CitySkin = GameCommon.Const.ItemUseEffect.EffectTypeSkin,
+        MemorialCard = GameCommon.Const.ItemUseEffect.EffectTypeMemorialCard,
+        FurnitureDecorateSkin = GameCommon.Const.ItemUseEffect.EffectTypeFurnitureDecorateSkin,
+        PlayerTitle = GameCommon.Const.ItemUseEffect.EffectTypeTitle,
+        FurnitureSkinItem = GameCommon.Const.ItemUseEffect.EffectTypeFurnitureSkin,
+        MiniGameScore = GameCommon.Const.ItemUseEffect.SeaUnLockSkin + 1,
+        BizhiShop,
+        SpeBizhiShop,
+        TemporaryAffair,
+        TaskCard,
+    }
+
+    /// <summary>
+    /// Skin kinds (CSkin's SkinType), as GameCommon.Const.SkinConst numbers them.
+    /// </summary>
+    public enum ESkinTypeEnum
+    {
+        ShipMove = GameCommon.Const.SkinConst.SHIP_MOVE_SKIN_TYPE,
+    }
+
+    /// <summary>
+    /// Ship ids for ShipMeta.GetShipData. The code gives no value; ship ids start at 1
+    /// (ShipConst.GetShipID).
+    /// </summary>
+    public enum ELittleShipTypeEnum
+    {
+        ShipBig = 1,
+    }
+
+    /// <summary>
+    /// Speed-up item subtypes (CItem's SubType) as StorageConst numbers them; the general one is
+    /// its universal subtype.
+    /// </summary>
+    public enum ItemSubType
+    {
+        SpeedupType = GameCommon.Const.StorageConst.ITEM_SUBTYPE_SPEEDUP_UNIVERSAL,
+    }
+
+    /// <summary>
+    /// The hospital's speed-up item subtypes, as SoldierMeta.GetSpeedUpItemTotalTime counts them
+    /// (StorageConst's cure and universal); SpeedUp is the cure subtype that UISpeedupPopup matches
+    /// items against.
+    /// </summary>
+    public enum ItemSpeedUpTypeEnum
+    {
+        Both = GameCommon.Const.StorageConst.ITEM_SUBTYPE_SPEEDUP_UNIVERSAL,
+        SpeedUpTime = GameCommon.Const.StorageConst.ITEM_SUBTYPE_SPEEDUP_CURE,
+        SpeedUp = SpeedUpTime,
     }
 
     public enum SpeedUpType

@@ -12,5 +12,6 @@ namespace TGS
         public string MetaInfo { get; set; }
         public string Icon { get; set; }
         public string IconFrame { get; set; }
+        public long ForbiddenTime { get; set; }
     }
 }
