@@ -233,6 +233,19 @@ namespace UI{
     }
 
     /// <summary>
+    /// Hero groups of the role screen by soldier type, as SoldierConst.SoldierType numbers them
+    /// (marksman the shooter, infantry the fighter, lancer the remaining hunter); the default group,
+    /// heroes not owned, follows the last.
+    /// </summary>
+    public enum Soldier
+    {
+        SOLDIER_LANCER = GameCommon.Const.SoldierConst.SoldierType.Hunter,
+        SOLDIER_MARKSMAN = GameCommon.Const.SoldierConst.SoldierType.Shooter,
+        SOLDIER_INFANTRY = GameCommon.Const.SoldierConst.SoldierType.Fighter,
+        SOLDIER_DEFAULT = SOLDIER_INFANTRY + 1,
+    }
+
+    /// <summary>
     /// Reward entry kinds for ItemUnitView.RefreshByTypIDVal, as EndowHelper numbers them.
     /// </summary>
     public enum RewardType

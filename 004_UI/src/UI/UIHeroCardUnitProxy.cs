@@ -28,6 +28,15 @@ namespace UI
         private const int STATE_LOADED = 2;
         private const int STATE_DESTROYED = 3;
 
+        /// <summary>
+        /// Layouts of the proxied cards; UIRole passes HERO_LIST as its cards per row. The code
+        /// gives no value.
+        /// </summary>
+        public enum DisplayType
+        {
+            HERO_LIST = 1,
+        }
+
         public UIHeroCardUnitProxy() { }
         public UIHeroCardUnitProxy(GameObject go) { GameObject = go; }
 

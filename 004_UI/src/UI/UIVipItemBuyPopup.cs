@@ -203,7 +203,7 @@ namespace UI
             VipMeta vipMeta = G.Player.GetMeta<VipMeta>();
             if (vipMeta.Activated)
             {
-                this.mTextVipDesc.text = GARBEZO.Localization.LocalizationMgr.Format("Text_Speedup_left_time", vipMeta.VipLeftTime.GetFormatTime());
+                this.mTextVipDesc.text = GARBEZO.Localization.LocalizationMgr.Format("Text_Speedup_left_time", UIHelper.GetFormatTime(vipMeta.VipLeftTime));
             }
             else
             {
@@ -238,7 +238,7 @@ namespace UI
         {
             // Only controls how many icons fly; the experience actually gained is unaffected.
             long showGetExp = Math.Min(expGot, 10); //飘字最多只展示10个,防止数量太多时把cap压到
-            UIResourceFly.Fly(1013, showGetExp, flyTo: new UIResourceFly.FlyPositionData
+            UIResourceFly.Fly(1013, showGetExp, endPos: new UIResourceFly.FlyPositionData
             {
                 pos = this.mTextExp.transform.position,
             });

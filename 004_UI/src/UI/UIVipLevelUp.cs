@@ -1,5 +1,6 @@
 using GameCommon;
 using Logic;
+using GARBEZO;
 using GARBEZO.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -82,7 +82,7 @@ namespace UI
 					                                                                             data.counts);
 				                                  });
 
-				mGARBEZOTextTime.text = UIHelper.FormatTimestamp(data.timeStamp, "-", dateOnly: false, timeOnly: false);
+				mGARBEZOTextTime.text = UIHelper.FormatTimestamp(data.timeStamp, "-", detail: 3);
 
 				// A claimed record shows the received mark and the visit-back button; an unclaimed
 				// one shows only the receive button.

@@ -276,7 +276,7 @@ namespace UI
             {
                 // The config lookup uses CfgID narrowed to int. When the config is missing, the
                 // method returns and leaves the previous binding in place.
-                CShipEquip cfg = GameCommon.Cfg.CShipEquip.I((int)idVal.CfgID);
+                CShipEquipCfg cfg = GameCommon.Cfg.CShipEquip.I((int)idVal.CfgID);
                 if (cfg == null)
                 {
                     return;

@@ -58,7 +58,7 @@ namespace UI
         {
             // The clock icon shows only when the warning has an end time.
             this.mGoIcon.SetActive(warningInfo.endTime > 0);
-            UIHelper.ShowWarningInfo(warningInfo, this.mGARBEZOTextName, this.mGARBEZOTextTime, "Text_Atk_Warning_desc");
+            UIHelper.ShowWarningInfo(warningInfo, this.mGARBEZOTextName, this.mGARBEZOTextTime, "", "Text_Atk_Warning_desc");
             this.mWarningInfo = warningInfo;
         }
         #endregion
@@ -73,7 +73,7 @@ namespace UI
             WndMgr.Hide<UIWarningPopup>(false);
             // An NPC attacker is located through its mailbox scene and id. Any other attacker is
             // located by unit id on the world map.
-            if (mWarningInfo.attackerUnitType == (int)EMapType.Npc)
+            if (mWarningInfo.attackerUnitType == (int)alteria.UnitType.NPC)
             {
                 UIHelper.ViewTroop(mWarningInfo.attackerMailbox.sceneId, mWarningInfo.attackerMailbox.id);
             }

@@ -59,7 +59,7 @@ namespace UI
                 // skill id falls back to 0, which needs a config entry for 0.
                 mGARBEZOTextTips.text = LocalizationMgr.Format("Text_Actv_EquipSell_Term_Trigger", LocalizationMgr.Get(skillCfg.Name));
                 // 17 is passed as the type argument for the reward item display.
-                mItemUnitViewUIItemTemplate.RefreshByTypIDVal(17, shipEquipId);
+                mItemUnitViewUIItemTemplate.RefreshByTypIDVal(17, shipEquipId, 0);
             }
         }
         
@@ -78,7 +78,7 @@ namespace UI
             mItemUnitViewUIItemTemplate = mGo.GetComponent<ItemUnitView>("Success/ShipEquip/UIItemTemplate");
             mGARBEZOTextTips = mGo.GetComponent<GARBEZOText>("Success/ShipEquip/Tips");
             mBtnReplayBtn = mGo.FindByFullPath("Success/ReplayBtn");
-            UIHelper.AddListener(EventTriggerType.lclick,mBtnReplayBtn, OnBtnReplayBtnTrigger, false);
+            UIHelper.AddListener(EventTriggerType.Click,mBtnReplayBtn, OnBtnReplayBtnTrigger, false);
         }
         private GameObject mGoBgFail;
         private GameObject mGoBgSuccess;

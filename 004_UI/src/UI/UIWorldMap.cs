@@ -111,7 +111,7 @@ namespace UI
                 if (null != cfg)
                 {
                     UIHelper.SetImageWithDisplayKey(mGARBEZOImageMarkerIcon, cfg.MarkIcon);
-                    mEffectHandler = Singleton<Services.Effect.EffectManager>.Instance.CreateEffect(cfg.DKUIprefab, mGoEffect.transform);
+                    mEffectHandler = Singleton<Services.Effect.EffectManager>.Instance.CreateEffect(cfg.DKUIprefab, mGoEffect.transform, Vector3.one);
                 }
                 UpdatePosition(markData.coord.Pos3, uiMapSize);
             }
@@ -560,7 +560,7 @@ namespace UI
 
             int curSceneServerId = G.CurScene.ServerID;
             long curSceneId = G.CurScene.ID;
-            List<MapMarkData> mapMarkDatas = G.Player.GetMeta<UnionMeta>().FillMapMarkData(curSceneServerId, curSceneId);
+            List<MapMarkData> mapMarkDatas = new List<MapMarkData>(G.Player.GetMeta<UnionMeta>().FillMapMarkData(curSceneServerId, curSceneId));
             
             for (int i = 0; i < mapMarkDatas.Count; i++)
             {

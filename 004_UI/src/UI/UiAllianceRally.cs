@@ -234,7 +234,7 @@ namespace UI
                 mGoUIPlayerAvatar.SetActive(false);
                 mGoSelf.SetActive(false);
                 //非玩家
-                if (rallyMember.troopType != TroopType.Player)
+                if (rallyMember.troopType != UnitTroopType.Player)
                 {
                     // Non-player members are looked up by shipID in the troop config, not by
                     // player id.

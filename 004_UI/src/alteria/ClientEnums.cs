@@ -107,6 +107,15 @@ namespace alteria
         UnionTechEffectCreateShip = 1,
     }
 
+    /// <summary>
+    /// Kinds of an IIDVal entry (its Typ); ship equipment is the Typ ItemUnitView shows as such,
+    /// StorageConst's item type.
+    /// </summary>
+    public enum EInventoryType
+    {
+        ShipEquip = GameCommon.Const.StorageConst.ITEM_TYPE_SHIP_EQUIP,
+    }
+
     public enum ItemCfgID
     {
         ItemCfgIDUnknown = 0,

@@ -107,7 +107,7 @@ namespace GameCommon.Endow
         /// <summary>
         /// 得到图标列表
         /// </summary>
-        public static IReadOnlyList<alteria.EndowItemData> GetPreviewEndowItems(IReadOnlyList<int> gids)
+        public static IReadOnlyList<alteria.EndowItemData> GetPreviewEndowItems(this IReadOnlyList<int> gids)
         {
             List<alteria.EndowItemData> list = new List<alteria.EndowItemData>();
 
