@@ -117,7 +117,7 @@ namespace UI
                 mGoOn.SetActive(false);
                 mGoOff.SetActive(false);
                 // New stages get the "new" badge mode as well as the point.
-                mGoRed.AddRedPoint(RedPointType.WorldTrend, data.stageID, data.isNew ? RedPointMode.New | RedPointMode.Point : RedPointMode.Point);
+                mGoRed.AddRedPoint(RedPointType.WorldTrend, data.stageID, redPointMode: data.isNew ? RedPointMode.New | RedPointMode.Point : RedPointMode.Point);
                 Refresh();
             }
 

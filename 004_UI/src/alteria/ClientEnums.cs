@@ -335,14 +335,19 @@ namespace alteria
         SpeedUp = SpeedUpTime,
     }
 
+    /// <summary>
+    /// Timer kinds that UISpeedupPopup matches speed-up items against by their SubType, so they
+    /// take StorageConst's speed-up subtypes (UIBuildingPopup passes 2, UISoldierBarrack 3, and
+    /// SpeedUpMeta takes ST_Building..ST_Hospital as the valid range); the two tech names are ST_Tech.
+    /// </summary>
     public enum SpeedUpType
     {
-        ST_Building = 1,
-        ST_Hospital = 2,
-        ST_Recruit = 3,
-        ST_Tech = 4,
-        Research = 5,
-        TechUpgrade = 6,
+        ST_Building = GameCommon.Const.StorageConst.ITEM_SUBTYPE_SPEEDUP_BUILDING,
+        ST_Hospital = GameCommon.Const.StorageConst.ITEM_SUBTYPE_SPEEDUP_CURE,
+        ST_Recruit = GameCommon.Const.StorageConst.ITEM_SUBTYPE_SPEEDUP_RECRUIT,
+        ST_Tech = GameCommon.Const.StorageConst.ITEM_SUBTYPE_SPEEDUP_RESEARCH,
+        Research = ST_Tech,
+        TechUpgrade = ST_Tech,
     }
 
     public enum TGSMailType
