@@ -7,6 +7,7 @@ using Logic;
 using GARBEZO;
 using UI;
 using UnityEngine;
+using UnitType = alteria.UnitType;
 
 namespace Map
 {
@@ -86,7 +87,7 @@ namespace Map
                 var config = go.GetComponent<BattleUnitConfig>();
                 // A soldier's config is always rebuilt, so any effects set in the prefab are
                 // replaced.
-                if (Master.UnitType == UnitType.Soldier)
+                if (Master.UnitType == (int)UnitType.Soldier)
                 {
                     if (config == null)
                     {
@@ -364,7 +365,7 @@ namespace Map
         /// Only these unit types drop back to Idle when attacking ends. Other types keep whatever
         /// animation they have.
         /// </summary>
-        private bool CanPlayIdleAnim => Master.UnitType == UnitType.Beast || Master.UnitType == UnitType.Mercenary;
+        private bool CanPlayIdleAnim => Master.UnitType == (int)UnitType.Beast || Master.UnitType == (int)UnitType.Mercenary;
         
         private void EnsureUpdateTimer()
         {

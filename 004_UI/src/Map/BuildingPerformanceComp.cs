@@ -5,6 +5,7 @@ using GARBEZO;
 using UI;
 using UnityEngine;
 using GARBEZO.Localization;
+using UnitType = alteria.UnitType;
 
 namespace Map
 {
@@ -23,9 +24,9 @@ namespace Map
             {
                 switch (Master.UnitType)
                 {
-                    case UnitType.Trap:
+                    case (int)UnitType.Trap:
                         return GetComponent<UnionTrapComp>().FinishTime;
-                    case UnitType.Pier:
+                    case (int)UnitType.Pier:
                         return GetComponent<UnionShipComp>().FinishTime;
                     default:
                         GARBEZO.D.I?.ErrorFormat("BuildingDisplayComp.FinishTime: invalid unit type {0}", Master.UnitType);

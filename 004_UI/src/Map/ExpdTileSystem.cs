@@ -6,6 +6,7 @@ using Extend;
 using GameCommon;
 using GameEvent;
 using UnityEngine;
+using UnitType = alteria.UnitType;
 
 namespace Map
 {

@@ -17,6 +17,7 @@ using GARBEZO.Localization;
 using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnitTypeCommon = GameCommon.Const.CUnitType;
 
 namespace Map
 {
@@ -869,7 +870,7 @@ namespace Map
                     {
                         // A spot must be placeable for a 0.5 radius in the current sea area and
                         // must not overlap another task's occupied radius.
-                        if (locationSystem.CanPlaceOccupant(pos, 0.5f, G.CurSeaArea, checkSeaAreaClosed: true) && !IntersectTaskOccupant(pos))
+                        if (locationSystem.CanPlaceOccupant(pos, 0.5f, G.CurSeaArea) && !IntersectTaskOccupant(pos))
                         {
                             return pos;
                         }
@@ -892,7 +893,7 @@ namespace Map
             var locationSystem = this.GetSystem<LocationSystem>();
             foreach (var p in MapUtils.EnumeratePosAround(pos, 200, 0.5f))
             {
-                if (locationSystem.CanPlaceOccupant(p, 0.5f, G.CurSeaArea, checkSeaAreaClosed: true) && !IntersectTaskOccupant(p))
+                if (locationSystem.CanPlaceOccupant(p, 0.5f, G.CurSeaArea) && !IntersectTaskOccupant(p))
                 {
                     return p;
                 }

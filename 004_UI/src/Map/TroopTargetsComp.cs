@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using GameCommon;
+using UnitType = alteria.UnitType;
 
 namespace Map
 {

@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Cfg;
+using GameCommon.Numeric;
 using Logic;
 using GARBEZO;
 using UI;
 using UnityEngine;
 using LocalizationMgr = GARBEZO.Localization.LocalizationMgr;
+using UnitType = alteria.UnitType;
 
 namespace Map
 {
@@ -367,7 +369,7 @@ namespace Map
                     {
                         UIHelper.CheckErrorCode(G.Player.GetMeta<UnionMeta>()
                             .ReqRecallTroopFromSpecialRally(mailBox, target.unitID, target.unitType, troopID,unionID,
-                                G.PlayerID))
+                                G.PlayerID, false))
                             ;
                     });
                     return;

@@ -368,10 +368,10 @@ namespace Map
             // are the owner unit itself. Every other type counts as owned.
             switch (unit.UnitType)
             {
-                case UnitType.MainCity:
+                case (int)UnitType.MainCity:
                     return this.PlayerID == unit.PlayerID;
-                case UnitType.BattleTroop:
-                case UnitType.ExpdTroop:
+                case (int)UnitType.BattleTroop:
+                case (int)UnitType.ExpdTroop:
                     return unit.ID == OwnerID;
                 default:
                     return true;

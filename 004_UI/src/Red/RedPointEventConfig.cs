@@ -3074,9 +3074,9 @@ namespace Red{
 		private static int RedPointShipEquipTask()
 		{
 			var shipMeta = G.Player.GetMeta<ShipMeta>();
-			if (shipMeta.RedPointChapterTask((int) ShipEquipTaskType.Common) > 0)
+			if (shipMeta.RedPointChapterTask((int) ShipEquipTaskType.Chapter) > 0)
 				return 1;
-			if (shipMeta.RedPointChapterTask((int) ShipEquipTaskType.SpaceStation) > 0)
+			if (shipMeta.RedPointChapterTask((int) ShipEquipTaskType.Branch) > 0)
 				return 1;
 			// Star tasks count only once parts modification is unlocked. Chapter tasks above do
 			// not depend on that unlock.

@@ -93,6 +93,7 @@ namespace UI
         public static HudType<LocalUnitHandle> UpHeroBubble { get; } = HudType<LocalUnitHandle>.Create<MapWidgetUpHeroBubble>();
         public static HudType<LocalUnitHandle> Visitor { get; } = HudType<LocalUnitHandle>.Create<MapWidgetVisitor>();
         public static HudType<StallComp> Stall { get; } = HudType<StallComp>.Create<MapWidgetStall>();
+        public static HudType<Render.Scene.Unit> Starfish { get; } = HudType<Render.Scene.Unit>.Create<MapWidgetStarfish>();
         public static HudType<VisitThumbsUpComp> VisitThumbsUp { get; } = HudType<VisitThumbsUpComp>.Create<MapWidgetVisitThumbsUp>();
         public static HudType<GuideBubbleData> GuideBubble { get; } = HudType<GuideBubbleData>.Create<MapWidgetGuideBubble>();
         public static HudType<HUDFightResultData> FightResult { get; } = HudType<HUDFightResultData>.Create<MapWidgetFightResult>();

@@ -107,6 +107,27 @@ namespace alteria
         UnionTechEffectCreateShip = 1,
     }
 
+    /// <summary>
+    /// Union research effect kinds that UnionUtils names, keys of the same table as
+    /// EUnionTechEffectType; the code gives no value, so it follows UnionTechEffectCreateShip.
+    /// </summary>
+    public enum UnionResearchAffixType
+    {
+        AffixSoldierAtk = 2,
+    }
+
+    /// <summary>
+    /// Map unit types that take time votes (UnionUtils.GetUnitVoteInterval): the builder is the
+    /// wonder (CUnitType.WONDER, the type UIActvTimeVote checks), the monster CUnitType.MONSTER;
+    /// the code gives the barbarian no value, so it follows CUnitType's last unit type.
+    /// </summary>
+    public enum OpenServerStatueUnitType
+    {
+        OpenServerStatueUnitBuilder = GameCommon.Const.CUnitType.WONDER,
+        OpenServerStatueUnitMonster = GameCommon.Const.CUnitType.MONSTER,
+        OpenServerStatueUnitBarbarian = GameCommon.Const.CUnitType.UNITTYPE_SAILOR + 1,
+    }
+
     public enum ItemCfgID
     {
         ItemCfgIDUnknown = 0,
@@ -159,6 +180,15 @@ namespace alteria
         btid_UnionLeaderNomated = 11,
         btid_ExpdInvest = 12,
         btid_LeaderAppoint = 13,
+    }
+
+    /// <summary>
+    /// Expedition map log ids (MapSceneExpdLogInfo.logID) that ExpdUtils names; the code gives no
+    /// values.
+    /// </summary>
+    public enum ExpdLogType
+    {
+        ExpdLogTypeKill = 1,
     }
 
     public enum MailBoxType
@@ -363,6 +393,20 @@ namespace alteria
         Catapult = 84,
         FireBallTower = 85,
         TownBuilding = 86,
+        // The map code compares these with the server's unit types: those with a CUnitType
+        // counterpart take its value, the others follow in order.
+        Monster = GameCommon.Const.CUnitType.MONSTER,
+        Troops = GameCommon.Const.CUnitType.TROOP,
+        Rally = GameCommon.Const.CUnitType.GATHERING_CIRCLE,
+        Trap = GameCommon.Const.CUnitType.UNION_TRAP,
+        Pier = GameCommon.Const.CUnitType.UNION_SHIP,
+        UnionPirate = GameCommon.Const.CUnitType.UNION_PIRATE,
+        RockTile = GameCommon.Const.CUnitType.EXPD_TILE,
+        UnionPirateForUnion = 87,
+        ResourceHouse = 88,
+        Soldier = 89,
+        Beast = 90,
+        Mercenary = 91,
     }
 
     /// <summary>

@@ -11,5 +11,8 @@ namespace GameCommon.Numeric
         SET = NumericConstType.SetType,
         FINALPCT = NumericConstType.FinalPctType,
         MAX_LIMIT = NumericConstType.MaxLimitAddType,
+        // The additive kinds under the names the troop formulas use.
+        OLD_PLUS_ABS = NumericConstType.AbsType,
+        OLD_PLUS_PERCENT = NumericConstType.PctType,
     }
 }

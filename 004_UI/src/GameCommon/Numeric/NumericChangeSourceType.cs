@@ -42,6 +42,8 @@ namespace GameCommon.Numeric
         RallyMember = 32,
         HeroSticker = 33,
         SoldierEquip = 34,
+        // Speed-up items used on a marching troop or union ship.
+        TroopSpeedUp = 35,
 
         /// <summary>
         /// Max must stay last, because it bounds the source ids.

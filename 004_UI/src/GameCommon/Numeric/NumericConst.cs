@@ -10,6 +10,9 @@ namespace GameCommon.Numeric
         /// Multiplying by this avoids a division by SCALE_FACTOR each time; 10000 stands for 100%.
         /// </summary>
         public const float SCALE_FACTOR_RATIO = 0.0001f; // SCALE_FACTOR提前计算好，避免计算时出现浮点数运算，性能更优（客户端计算数值时请勿直接反复标度）
+        // The 10^4 scale under the names the troop formulas use (10000 stands for 100%).
+        public const int Magnify4 = SCALE_FACTOR;
+        public const int Denominator = SCALE_FACTOR;
         public const long MAX_NORMAL_NUMERIC_ID = 99990;
         public const long AUTO_COST_USE_SKILL_ID = -1; // 自动Cost技能ID，设置为-1避免与E技能ID冲突
         /// <summary>

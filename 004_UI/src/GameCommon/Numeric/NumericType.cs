@@ -305,6 +305,9 @@ namespace GameCommon.Numeric
         /// New ids keep rising in the 50xx range.
         /// </summary>
         public const long ActivateHeroStarAttr = 5023;
+        // Damage taken down for the enemy at a barbarian-forest battle's round end; the code gives
+        // no id, so it takes the next one in the 50xx range.
+        public const long BarbarianForestBattleEnemyRoundFinishDamageDown = 5024;
         /// <summary>
         /// 因为上锁保护 ：Max 与 Min 表达 需要重点关注 修改
         /// </summary>

@@ -973,7 +973,7 @@ namespace GameCommon.Troop
                 }
             }
             // The converted values then replace matching keys in attrs, not add to them.
-            var data = NumericUtils.ConvertAffixToMapNumericData(NumericChangeSourceType.None, 0, affixNums);
+            var data = NumericUtils.ConvertAffixToMapNumericData(NumericChangeSourceType.None, 0, affixNums, true);
             foreach(var attr in data.attrVals)
             {
                 // Keys in attrs that are not produced here stay as they were.
@@ -1213,7 +1213,7 @@ namespace GameCommon.Troop
             var injureRatioAdd = playerInjureRatio + enemyInjurePctAdd;
             // Divided by Magnify4 and clamped to [0, 1], so no bonus can push the share below zero
             // or above the whole.
-            var injureRatio = Math.Min(Math.Max((1f * NumericFormula.BaseCalcNumericVal(0, injurePctAdd, injureRatioAdd)/NumericConst.Magnify4), 0f), 1f);
+            var injureRatio = Math.Min(Math.Max((1f * NumericFormula.BaseCalcNumericVal(0, injurePctAdd, injureRatioAdd, 0)/NumericConst.Magnify4), 0f), 1f);
             
             // 玩家部队的死亡加成的绝对数值，死亡比率加成
             var playerTroopDeathAdd = playerInjureAndDeathNumerics.deathAbs;
@@ -1221,7 +1221,7 @@ namespace GameCommon.Troop
             var deathPctAdd = troopInjureRatio.Item2 + playerTroopDeathAdd + enemyDeathAdd;
             var deathRatioAdd = playerDeathRatio + enemyDeathPctAdd;
             // 每部队部队死亡的比例
-            var soldierSeriousRatio = Math.Min(Math.Max((1f * NumericFormula.BaseCalcNumericVal(0, deathPctAdd, deathRatioAdd)/NumericConst.Magnify4), 0f), 1f);
+            var soldierSeriousRatio = Math.Min(Math.Max((1f * NumericFormula.BaseCalcNumericVal(0, deathPctAdd, deathRatioAdd, 0)/NumericConst.Magnify4), 0f), 1f);
 
             if (suppressSoldierLevel > 0)
             {

@@ -329,7 +329,7 @@ namespace Render.Scene
                     // Only one missing function furniture is created per pass. The next one is
                     // created when this one is instantiated, which chains the creations one at a
                     // time.
-                    if (BuildManager.CreateByCfgID(item.Value))
+                    if (BuildManager.CreateByCfgID(item.Value, 0))
                     {
                         mAutoCreateCfgID = item.Value;
                         return;
