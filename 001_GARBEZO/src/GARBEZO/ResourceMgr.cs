@@ -271,9 +271,13 @@ namespace GARBEZO
 
         static Texture2D BlankTexture() => new Texture2D(4, 4);
 
-        public static Material LoadMaterial(Object owner, string assetPath)
+        /// <summary>
+        /// The owner may be any object, as the march lines' manager passes itself; only an engine
+        /// object holds the material, any other leaves it loaded until Unload.
+        /// </summary>
+        public static Material LoadMaterial(object owner, string assetPath)
         {
-            return LoadArt(owner, assetPath, () => new Material(Shader.Find("Hidden/Blank")));
+            return LoadArt(owner as Object, assetPath, () => new Material(Shader.Find("Hidden/Blank")));
         }
 
         public static ShaderVariantCollection LoadShaderVariantCollection(string assetPath)

@@ -2,7 +2,7 @@ namespace Map
 {
     public sealed class BattleFieldSystem : SceneSystem
     {
-        public BattleFieldSystem(Scene scene) : base(scene)
+        public BattleFieldSystem(Scene scene)
         {
         }
     }

@@ -11,7 +11,7 @@ namespace Map
         private EventMgr mEventMgr = new EventMgr();
 
         
-        public EventComp(Unit master) : base(master)
+        public EventComp(Unit master)
         {
         }
         
