@@ -197,8 +197,8 @@ namespace Logic {
             this.mGoToUnitID = unitID;
             this.mLod = lod;
             var gameStateModule = GameApp.I.GetModule<GameStateModule>();
-            if (gameStateModule.HasPlugin<GameState.Expedition>() == false) {
-                gameStateModule.AddPlugin<GameState.Expedition>();
+            if (gameStateModule.HasPlugin<global::GameState.Expedition>() == false) {
+                gameStateModule.AddPlugin<global::GameState.Expedition>();
             }
             return ErrCodeCommon.ErrCodeSuccess;
         }
