@@ -167,7 +167,7 @@ namespace Logic
             var storageMeta = GetMeta<StorageMeta>();
             // The result of the money check is returned directly, so a shortfall in
             // ShipQualityRefreshCost becomes the method's error code.
-            return storageMeta.CheckItemEnough(ItemType.Money, cfg.ShipQualityRefreshCost);
+            return storageMeta.CheckItemEnough(GameCommon.Const.ResID.GEM, cfg.ShipQualityRefreshCost);
         }
 
         #endregion

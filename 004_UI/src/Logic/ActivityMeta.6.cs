@@ -855,7 +855,7 @@ namespace Logic
 
             // The troop window is closed and the troop snapshot removed before the activity data
             // lookup, so both happen even when the activity is no longer cached.
-            UI.WndMgr.Hide<UI.UIMapCreateTroop>(bCacheView: false);
+            UI.WndMgr.Hide<UI.UIMapCreateTroop>();
             GetMeta<TroopMeta>().RemoveTroopSnapshotData(ack.activityID);
             var activityData = GetActivityData(ack.activityID);
             if (activityData == null)

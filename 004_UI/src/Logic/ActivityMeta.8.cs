@@ -748,10 +748,10 @@ namespace Logic
             
             // These range checks compare the numeric values of KvkBattleState, so they depend on
             // the enum's declared order. States from Prepare through Finish keep the cross-server
-            // chat room. A state ranked at or after Activity, but outside that range, removes it.
+            // chat room. A state ranked at or after ActivityEnd, but outside that range, removes it.
             if((int)kvkData.status is >= (int)KvkBattleState.Prepare and <= (int)KvkBattleState.Finish)
                 GetMeta<SocialMeta>().CheckCrossServerChatRoom();
-            else if((int)kvkData.status >= (int)KvkBattleState.Activity)
+            else if((int)kvkData.status >= (int)KvkBattleState.ActivityEnd)
                 GetMeta<SocialMeta>().DelCrossServerChatRoom(ntf.activityId);
 
             // Preview is the lowest state these checks treat specially. Past it, any battle info

@@ -873,7 +873,7 @@ namespace Logic
             
             // Only members at Deputy rank or higher may build the portal, except in the red-point
             // check.
-            if (!redPointCheck && unionMeta.ClassID < (int)EClassID.Deputy)
+            if (!redPointCheck && unionMeta.ClassID < (int)GameCommon.Const.AllianceClassEnum.Class4)
             {
                 return ErrCode.ErrCodeUnionAuthorityDenied;
             }
@@ -913,7 +913,7 @@ namespace Logic
 
             if (checkRes)
             {
-                var resRet = unionMeta.IsUnionResEnough((ulong)EUnionResType.KVK, Cfg.CConstCfg.Instance.ExpdPortalBuildCoast);
+                var resRet = unionMeta.IsUnionResEnough((int)ItemCfgID.ItemCfgIDMetalBlock, Cfg.CConstCfg.Instance.ExpdPortalBuildCoast);
                 if (resRet != ErrCodeCommon.ErrCodeSuccess)
                 {
                     return resRet;
@@ -931,7 +931,7 @@ namespace Logic
                 return ErrCode.ErrCodePlayerHasNotJoinedUnion;
             }
             
-            if (unionMeta.ClassID < (int)EClassID.Deputy)
+            if (unionMeta.ClassID < (int)GameCommon.Const.AllianceClassEnum.Class4)
             {
                 return ErrCode.ErrCodeUnionTrapRemoveAuthorityDenied;
             }
@@ -953,7 +953,7 @@ namespace Logic
                 return ErrCode.ErrCodePlayerHasNotJoinedUnion;
             }
 
-            if (unionMeta.ClassID < (int)EClassID.Deputy)
+            if (unionMeta.ClassID < (int)GameCommon.Const.AllianceClassEnum.Class4)
             {
                 return ErrCode.ErrCodeUnionAuthorityDenied;
             }
@@ -981,7 +981,7 @@ namespace Logic
                 return ErrCode.ErrCodeExpdTpNotInCd;
             }
 
-            var resEnough = unionMeta.IsUnionResEnough((ulong)EUnionResType.KVK, Cfg.CConstCfg.Instance.ExpdPortalRebuildCDCost);
+            var resEnough = unionMeta.IsUnionResEnough((int)ItemCfgID.ItemCfgIDMetalBlock, Cfg.CConstCfg.Instance.ExpdPortalRebuildCDCost);
             if (resEnough != ErrCodeCommon.ErrCodeSuccess)
             {
                 return resEnough;

@@ -7,19 +7,25 @@ namespace Logic
     /// <summary>
     /// Activity types (compared with CActvOnline's ActvType, which holds ActivityConst's
     /// TRIGGER_TYPE_ numbering, so the values are taken from there; Expedition has none and
-    /// follows the last one).
+    /// follows the last one). Ints, as the activity lookups take them with or without a cast.
     /// </summary>
-    public enum ActvType
+    public static class ActvType
     {
-        ActVSmithingExchange = GameCommon.Const.ActivityConst.TRIGGER_TYPE_CRAFTING,
-        ActivityLuckyWheel = GameCommon.Const.ActivityConst.TRIGGER_TYPE_LUCKY_WHEEL,
-        ActvTypeHeroChampionRoad = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_CHAMPION_ROAD,
-        ActvTypeHeroSecret = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_SECRET,
-        ActvTypeRevive = GameCommon.Const.ActivityConst.TRIGGER_TYPE_REVIVE,
-        ActvTypeScoreGuildInternal = GameCommon.Const.ActivityConst.TRIGGER_TYPE_SCORE_GUILD_INTERNAL,
-        ActvTypeShipEquipSell = GameCommon.Const.ActivityConst.TRIGGER_TYPE_SHIP_EQUIP_EXERCISE,
-        ActvTypeTavernAdventure = GameCommon.Const.ActivityConst.TRIGGER_TYPE_TAVERN_ADVENTURE,
-        Expedition = GameCommon.Const.ActivityConst.TRIGGER_TYPE_WONDER_SCORE + 1,
+        public const int ActVSmithingExchange = GameCommon.Const.ActivityConst.TRIGGER_TYPE_CRAFTING;
+        public const int ActivityLuckyWheel = GameCommon.Const.ActivityConst.TRIGGER_TYPE_LUCKY_WHEEL;
+        public const int ActvTypeHeroChampionRoad = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_CHAMPION_ROAD;
+        public const int ActvTypeHeroSecret = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_SECRET;
+        public const int ActvTypeRevive = GameCommon.Const.ActivityConst.TRIGGER_TYPE_REVIVE;
+        public const int ActvTypeScoreGuildInternal = GameCommon.Const.ActivityConst.TRIGGER_TYPE_SCORE_GUILD_INTERNAL;
+        public const int ActvTypeShipEquipSell = GameCommon.Const.ActivityConst.TRIGGER_TYPE_SHIP_EQUIP_EXERCISE;
+        public const int ActvTypeTavernAdventure = GameCommon.Const.ActivityConst.TRIGGER_TYPE_TAVERN_ADVENTURE;
+        public const int Expedition = GameCommon.Const.ActivityConst.TRIGGER_TYPE_WONDER_SCORE + 1;
+    }
+
+    /// <summary>Kinds of an activity's extra reward counts (ActivityExtraRewardData's receivedCounts keys); the code gives no values.</summary>
+    public enum ExtraRewardOpType
+    {
+        KillMonster = 1,
     }
 
     /// <summary>Activity types passed as ints to the activity lookups (ActivityConst's numbering, as ActvType).</summary>

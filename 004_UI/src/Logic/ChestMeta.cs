@@ -80,7 +80,7 @@ namespace Logic
             // Neither is deducted here; the result comes back in OnOpenChestAck.
             if (useGem)
             {
-                ret = GetMeta<ResMeta>().IsResEnough(RoleRes.Diamond,
+                ret = GetMeta<ResMeta>().IsResEnough(GameCommon.Const.ResID.GEM,
                     chestCfg.DiaCost);
                 if (!UIHelper.CheckErrorCode(ret)) return ret; 
             }

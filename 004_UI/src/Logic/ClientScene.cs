@@ -33,8 +33,8 @@ namespace Logic
                 }
 
                 var  sceneData = GameCommon.ProtoUtility.BytesToMsg(entityData) as alteria.MapSceneData;
-                // Missing or unreadable data counts as Main mode.
-                mSceneMode          = sceneData?.basicData?.sceneMode ?? alteria.SceneMode.Main;
+                // Missing or unreadable data counts as Map mode.
+                mSceneMode          = sceneData?.basicData?.sceneMode ?? alteria.SceneMode.Map;
                 // Expd scenes never become the current scene. Other modes claim CurSceneID before
                 // the load so the current ID is known during the await.
                 if (mSceneMode != alteria.SceneMode.Expd)

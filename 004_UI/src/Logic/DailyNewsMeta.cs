@@ -131,7 +131,7 @@ namespace Logic
             {
                 // Automatic replies show the digest only on the home screen and at most once per
                 // day.
-                if (GameApp.I.GetModule<GameStateModule>().IsEnteredState(GameObjectDefine.GameProc.Home) && !GameTime.InSameDay(ShowDailyNewsTime))
+                if (GameApp.I.GetModule<GameStateModule>().IsEnteredState(GameState.GSID.GS_HOME) && !GameTime.InSameDay(ShowDailyNewsTime))
                 {
                     ShowUI(req.isAuto);
                     EventMgr.I.FireEvent<Red.RedPointType>(GameEvent.TEventType.RefreshRedPoint,Red.RedPointType.DailyNews);

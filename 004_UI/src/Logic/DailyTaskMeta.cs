@@ -56,7 +56,7 @@ namespace Logic
             // A Finished task has met its goal but its points are not claimed yet.
             foreach (var taskData in Data.taskDatas)
             {
-                if (taskData.state == alteria.DailyTaskState.Finished)
+                if (taskData.state == alteria.DailyTaskState.CanClaim)
                 {
                     return true;
                 }

@@ -83,7 +83,7 @@ namespace Logic
             mWeatherSystemHandler.Release();
             mWeatherSystemHandler = Singleton<EffectManager>.Instance.CreateEffect("DK_Fish_Day_Environment",
                 Vector3.zero, Quaternion.identity, Vector3.one);
-            mWeatherSystemHandler.SetParent();
+            mWeatherSystemHandler.SetParent(null);
         }
 
         public void SetToNightEnvironment()
@@ -91,7 +91,7 @@ namespace Logic
             mWeatherSystemHandler.Release();
             mWeatherSystemHandler = Singleton<EffectManager>.Instance.CreateEffect("DK_Fish_Night_Environment",
                 Vector3.zero, Quaternion.identity, Vector3.one);
-            mWeatherSystemHandler.SetParent();
+            mWeatherSystemHandler.SetParent(null);
         }
 
         #region Weapon & WeaponHero

@@ -74,7 +74,7 @@ namespace Logic
                 if(poolCfg == null)continue;
                 // Only character pools with a hero set qualify. When none is open, the
                 // featured-hero NPC is removed.
-                if(poolCfg.PoolsType == (int)CardPoolsType.CharacterPool && poolCfg.Hero > 0)
+                if(poolCfg.PoolsType == (int)Const.GachaPoolsType.Special && poolCfg.Hero > 0)
                 {
                     targetHeroID = poolCfg.Hero;
                     targetPoolID = poolID;
@@ -330,7 +330,7 @@ namespace Logic
                         D.I?.ErrorFormat("not found match card pool, CardPools={0}", gachaID);
                         // Normal pools fall back to the configured default pool when no matching
                         // time cycle is open. Other pool types keep the fallback chosen above.
-                        if (gachaPoolCfg.PoolsType == (int) CardPoolsType.Normal)
+                        if (gachaPoolCfg.PoolsType == (int) Const.GachaPoolsType.Normal)
                         {
                             gachaPoolCfg = CDrawCards.I(CConstCfg.Instance.DefaultCardPool);
                         }

@@ -20,7 +20,7 @@ namespace Logic
         public bool IsAutoUseSkill(int skillID)
         {
             // A skill with no entry counts as not automatic, because the stored default is 0.
-            return Data.skillAutoUseTypes.GetValueOrDefault(skillID, 0) == (int)SkillAutoUseType.Auto;
+            return Data.skillAutoUseTypes.GetValueOrDefault(skillID, 0) == (int)SkillAutoUseType.AutoUse;
         }
 
         //获取技能的是否自动使用
@@ -244,8 +244,8 @@ namespace Logic
         {
             if ((ErrorCode)ack.errCode != ErrCodeCommon.ErrCodeSuccess)
                 return;
-            // Waiting is the default state, so its entry is removed rather than stored.
-            if (ack.autoUseType == SkillAutoUseType.Waiting)
+            // TipsUse is the default state, so its entry is removed rather than stored.
+            if (ack.autoUseType == SkillAutoUseType.TipsUse)
             {
                 Data.skillAutoUseTypes.Remove(ack.skillID);
             }
@@ -930,7 +930,7 @@ namespace Logic
         {
             var buffMeta = this.GetMeta<BuffMeta>();
             // The buff must exist and carry a player in its extra data for either request.
-            if (buffMeta.GetBuff(CConstCfg.Instance.SkillReciprocalTreatyID) is not BuffBase addSkillTradeResBuff)
+            if (buffMeta.GetBuff(CConstCfg.Instance.SkillReciprocalTreatyID) is not BuffNumericInfo addSkillTradeResBuff)
                 return ErrCode.ErrCodeHeroNoSkillTradeBuff;
 
             if (addSkillTradeResBuff.extraData?.player == null)
@@ -942,7 +942,7 @@ namespace Logic
         private ErrorCode CheckCanReceiveAddSkillTradeReward()
         {
             var buffMeta = this.GetMeta<BuffMeta>();
-            if (buffMeta.GetBuff(CConstCfg.Instance.SkillReciprocalTreatyID) is not BuffBase addSkillTradeResBuff)
+            if (buffMeta.GetBuff(CConstCfg.Instance.SkillReciprocalTreatyID) is not BuffNumericInfo addSkillTradeResBuff)
                 return ErrCode.ErrCodeHeroNoSkillTradeBuff;
 
             if (addSkillTradeResBuff.extraData?.player == null)

@@ -141,7 +141,7 @@ namespace Logic
             if (Data.tasks.TryGetValue(monsterUnitID, out IntelligenceTaskData taskData))
             {
                 CIntelligenceTaskCfg cfg = CIntelligenceTask.I(taskData.cfgID);
-                isPirateTask = (cfg != null && cfg.Type == (int)IntelligenceTaskType.Pirate);
+                isPirateTask = (cfg != null && cfg.Type == (int)IntelligenceTaskType.KillPirate);
             }
             return isPirateTask;
         }
@@ -169,7 +169,7 @@ namespace Logic
             {
                 return ErrCode.ErrCodeIntelligenceTaskNotExists;
             }
-            if (taskData.status != IntelligenceTaskStatus.NoSend)
+            if (taskData.status != IntelligenceTaskStatus.NotStarted)
             {
                 return ErrCode.ErrCodeIntelligenceTaskStatusNotMatch;
             }
@@ -239,7 +239,7 @@ namespace Logic
             }
             // Hero verify tasks may be moved in any status; every other type may only be moved
             // before it is sent.
-            if (taskCfg.Type != (int)IntelligenceTaskType.HeroVerify && taskData.status != IntelligenceTaskStatus.NoSend)
+            if (taskCfg.Type != (int)IntelligenceTaskType.HeroVerifyMonster && taskData.status != IntelligenceTaskStatus.NotStarted)
             {
                 return ErrCode.ErrCodeIntelligenceTaskStatusNotMatch;
             }            
@@ -273,7 +273,7 @@ namespace Logic
             // Cost depends on how many tasks were already bought, so the same num can cost more
             // after earlier purchases.
             long cost = IntelligenceUtils.CalcBuyStoreTaskNumCost(Data.boughtStoreTaskNum, num);
-            ErrorCode errorCode = GetMeta<ResMeta>().IsResEnough((int)MoneyType.DropCoin, cost);
+            ErrorCode errorCode = GetMeta<ResMeta>().IsResEnough(ResID.GEM, cost);
             if (!errorCode)
             {
                 return errorCode;
@@ -406,7 +406,7 @@ namespace Logic
             IntelligenceTaskData taskData = null;
             foreach (var (_, td) in Data.tasks)
             {
-                if (td.status == IntelligenceTaskStatus.NoSend)
+                if (td.status == IntelligenceTaskStatus.NotStarted)
                 {
                     var taskCfg = CIntelligenceTask.I(td.cfgID);
                     if (taskCfg != null && taskCfg.Type == (int)IntelligenceTaskType.WolfFleet)

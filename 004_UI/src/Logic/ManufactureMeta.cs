@@ -99,12 +99,12 @@ namespace Logic
 
         public CSlotsCfg GetCanUnlockSlotsConfig()
         {
-            if (!CSlots.Instance.MaxUnlockData.TryGetValue((int)EntityType.Player, out int maxSlot))
+            if (!CSlots.Instance.MaxUnlockData.TryGetValue((int)SlotsConst.SlotType.Manufacture, out int maxSlot))
             {
                 return null;
             }
 
-            if (!CSlots.Instance.SlotIDLookup.TryGetValue((int)EntityType.Player, out var slotsIDLookup))
+            if (!CSlots.Instance.SlotIDLookup.TryGetValue((int)SlotsConst.SlotType.Manufacture, out var slotsIDLookup))
             {
                 return null;
             }
@@ -132,7 +132,7 @@ namespace Logic
             }
 
             //未解锁蓝图
-            if (blueprintData.bpState == BlueprintState.Locked || blueprintData.bpState == BlueprintState.Acquired)
+            if (blueprintData.bpState == BlueprintState.Unacquired || blueprintData.bpState == BlueprintState.Acquired)
             {
                 return ErrCode.ErrCodeManufatureLockedBP;
             }
@@ -179,7 +179,7 @@ namespace Logic
             }
 
             //未解锁蓝图
-            if (blueprintData.bpState == BlueprintState.Locked || blueprintData.bpState == BlueprintState.Acquired)
+            if (blueprintData.bpState == BlueprintState.Unacquired || blueprintData.bpState == BlueprintState.Acquired)
             {
                 return ErrCode.ErrCodeManufatureLockedBP;
             }
@@ -650,7 +650,7 @@ namespace Logic
         public bool IsMaxQueueCount()
         {
             bool b = false;
-            if (CSlots.Instance.MaxUnlockData.TryGetValue((int)EntityType.Player, out int maxSlot))
+            if (CSlots.Instance.MaxUnlockData.TryGetValue((int)SlotsConst.SlotType.Manufacture, out int maxSlot))
             {
                 b = SlotCount >= maxSlot;
             }
@@ -1177,17 +1177,17 @@ namespace Logic
             speedUp *= 100;
 
             long numID = NumericUtils.NewNumericTypeID((int)NumericBelongType.Base,
-                (long)(int)FuncNumericType.Spd_CraftSpeed, (int)RootNumericType.Spd, blueprintCfg.Type);
+                SpecialNumericConvertType.SPECIAL_TYPE_PRODUCT_TYPE, NumericType.CraftingSpd, blueprintCfg.Type);
             // Falls back to the root speed numeric when no numeric exists for this blueprint type.
             if (!CBuffTemplate.Instance.Sub2ParentNumeric.ContainsKey(numID))
             {
-                numID = (int)RootNumericType.Spd;
+                numID = NumericType.CraftingSpd;
             }
 
             var nm = this.GetMeta<NumericMeta>();
             var value = nm.NumericData;
             speedUp += value.GetNumericPct(numID);
-            var initVal = CProperty.I((int)RootNumericType.Spd).InitVal;
+            var initVal = CProperty.I((int)NumericType.CraftingSpd).InitVal;
             var sumVal = value.GetNumericAbs(numID);
             return 1f * NumericFormula.BaseCalcNumericVal(initVal, sumVal, speedUp, 0, 0, 0) /
                    10000f;
@@ -1257,7 +1257,7 @@ namespace Logic
         {
             var cfg = CBlueprints.I(bpCfgID);
             var msUpData = cfg.CraftingUpDatas[msUpKey];
-            if (msUpData.Type == (int)ManufatureConst.CraftingUpgradeType.ColToQualityIncrease)
+            if (msUpData.Type == (int)ManufatureConst.CraftingUpgradeType.UnlockBlueprint)
             {
                 UIBlueprintsResearchData data = new UIBlueprintsResearchData
                 {

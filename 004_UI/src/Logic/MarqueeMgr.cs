@@ -20,6 +20,12 @@ namespace Logic
 
     public class MarqueeMgr
     {
+        // Marquee kinds as CMarqueeRuntipsCfg.MarqueeType holds them; the code gives no values.
+        private enum MarqueeType
+        {
+            WonderHero = 1,
+        }
+
         private List<MarqueeData> mMarqueeDatas = new List<MarqueeData>();
 
         public void Init()
@@ -136,7 +142,7 @@ namespace Logic
             {
                 return;
             }
-            if (ntf.seaArea != SeaAreaType.All && !SeaAreaConst.IsMatched(ntf.seaArea, G.CurSeaArea))
+            if (ntf.seaArea != SeaAreaConst.ALL && !SeaAreaConst.IsMatched(ntf.seaArea, G.CurSeaArea))
             {
                 return;
             }

@@ -21,8 +21,8 @@ namespace Logic
         public bool IsSpeedUpTypeValid(int speedUpType)
         {
             // A valid type lies in the enum range from ST_Building to ST_Hospital, inclusive.
-            return speedUpType >= (int)GameCommon.SpeedUpType.ST_Building &&
-                   speedUpType <= (int)GameCommon.SpeedUpType.ST_Hospital;
+            return speedUpType >= (int)SpeedUpType.ST_Building &&
+                   speedUpType <= (int)SpeedUpType.ST_Hospital;
         }
 
         public long GetLeftTime(int speedUpType, SpeedUpExtraInfo extraInfo)
@@ -188,8 +188,8 @@ namespace Logic
 
                 // An item must be a speed-up item, and it must be either of this timer's subtype
                 // or universal.
-                if (cfg.Type != (int)GameCommon.ItemType.IT_SpeedUp ||
-                    (cfg.SubType != speedUpType && cfg.SubType != (int)GameCommon.SpeedUpSubType.SST_Universal))
+                if (cfg.Type != GameCommon.Const.StorageConst.ITEM_TYPE_SPEED_UP ||
+                    (cfg.SubType != speedUpType && cfg.SubType != GameCommon.Const.StorageConst.ITEM_SUBTYPE_SPEEDUP_UNIVERSAL))
                 {
                     return ErrCode.ErrCodeSpeedUpItemError;
                 }
@@ -226,7 +226,7 @@ namespace Logic
         public List<ItemData> GetSortedAvailableSpeedUpItems(int speedUpType)
         {
             var res = new List<ItemData>();
-            var itemsData = G.Player.GetMeta<StorageMeta>().GetStorageItems((int)ToolType.TOOL_TYPE_SPEEDUP);
+            var itemsData = G.Player.GetMeta<StorageMeta>().GetStorageItems(GameCommon.Const.StorageConst.STORAGE_TYPE_SPEED_UP);
             foreach (var itemDataPair in itemsData)
             {
                 var itemCfgId = itemDataPair.Key;
@@ -238,7 +238,7 @@ namespace Logic
 
                 // Only universal items and items of the requested type are kept. Items whose
                 // config cannot be found are skipped.
-                if (cfg.SubType == (int)SpeedUpSubType.SST_Universal || cfg.SubType == speedUpType)
+                if (cfg.SubType == GameCommon.Const.StorageConst.ITEM_SUBTYPE_SPEEDUP_UNIVERSAL || cfg.SubType == speedUpType)
                 {
                     res.Add(itemDataPair.Value);
                 }
@@ -306,7 +306,7 @@ namespace Logic
                 bool existsSpecialType = alternativeItems.Any(item => item.subType == speedUpType);
                 foreach (var tempItem in alternativeItems)
                 {
-                    if (existsSpecialType && tempItem.subType == (int)SpeedUpSubType.SST_Universal)
+                    if (existsSpecialType && tempItem.subType == GameCommon.Const.StorageConst.ITEM_SUBTYPE_SPEEDUP_UNIVERSAL)
                     {
                         break;
                     }

@@ -118,7 +118,7 @@ namespace Logic
             // Cost is checked locally before sending so an unaffordable request returns the
             // resource error without a round trip.
             var totalCost = StarfishUtil.CalcSundayStarfishBuyPriceTotal(maxLimit, count);
-            var errorCode = GetMeta<ResMeta>().IsResEnough(ResID.Core, totalCost);
+            var errorCode = GetMeta<ResMeta>().IsResEnough(ResID.GOLD, totalCost);
             if (!errorCode)
             {
                 return errorCode;

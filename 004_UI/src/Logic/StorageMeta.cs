@@ -175,14 +175,14 @@ namespace Logic
             }
 
             int storageType = StorageConst.ItemType2StorageType(itemType);
-            return Data.storageDatas[storageType].GetItemNum(itemCfgID, lowQuality, useLockedItem).total;
+            return Data.storageDatas[storageType].GetItemNum(itemCfgID, lowQuality, useLockedItem).itemNum;
         }
 
         /// <summary>
-        /// For resources, unused is always 0. When locked items are excluded, withLockItem is
+        /// For resources, itemId is always 0. When locked items are excluded, withLockItem is
         /// recounted including them, so the caller sees both figures.
         /// </summary>
-        public (long total, long unused, long withLockItem) GetItemNumWithCheck(int itemCfgID,
+        public (long total, long itemId, long withLockItem) GetItemNumWithCheck(int itemCfgID,
             ItemQualityType lowQuality = ItemQualityType.White, bool useLockedItem = true)
         {
             var itemCfg = CItem.I(itemCfgID);
@@ -199,9 +199,9 @@ namespace Logic
             var statInfo = Data.storageDatas[storageType].GetItemNum(itemCfgID, lowQuality, useLockedItem);
             if (useLockedItem)
             {
-                return (statInfo.total, statInfo.unused, statInfo.total);
+                return (statInfo.itemNum, statInfo.itemId, statInfo.itemNum);
             }
-            return (statInfo.total, statInfo.unused, GetItemNum(itemCfgID, lowQuality));
+            return (statInfo.itemNum, statInfo.itemId, GetItemNum(itemCfgID, lowQuality));
         }
 
         public long GetItemNumByID(long itemID, bool useLockedItem = true)
@@ -252,7 +252,7 @@ namespace Logic
             }
             else
             {
-                currentNum = storageData.GetItemNum(itemCfgID, lowQuality, notUseLockedItem).total;
+                currentNum = storageData.GetItemNum(itemCfgID, lowQuality, notUseLockedItem).itemNum;
             }
             if (currentNum >= num)
             {
@@ -262,8 +262,7 @@ namespace Logic
             // not-enough message.
             if (showObtain)
             {
-                UIHelper.ShowItemObtain(newItemCfgID, num, showQualityLabel: true,
-                    itemObtainIgnoreData: itemObtainIgnoreData);
+                UIHelper.ShowItemObtain(newItemCfgID, num, ignoreData: itemObtainIgnoreData);
                 return ErrCode.ErrCodeStorageNotEnoughNoShow;
             }
             return ErrCode.ErrCodeStorageNotEnough;
@@ -288,8 +287,7 @@ namespace Logic
             }
             if (showObtain)
             {
-                UIHelper.ShowItemObtain(itemID, num, showQualityLabel: true,
-                    itemObtainIgnoreData: itemObtainIgnoreData);
+                UIHelper.ShowItemObtain(itemID, num, ignoreData: itemObtainIgnoreData);
                 return ErrCode.ErrCodeStorageNotEnoughNoShow;
             }
             return ErrCode.ErrCodeStorageNotEnough;

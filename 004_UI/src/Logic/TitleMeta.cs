@@ -64,7 +64,7 @@ namespace Logic
                 // The server's expire time overwrites any earlier value, so re-unlocking a title
                 // renews it.
                 Data.unlockTitles[unlockTitle.Key] = unlockTitle.Value;
-                UIGetSkin.Open(GetSkinType.Title, (int)unlockTitle.Key);
+                UIGetSkin.Open(0, unlockTitle.Key, UIGetSkinData.SkinType.Title);
 
             }
 

@@ -231,7 +231,7 @@ namespace Logic
             if (!CheckServeCustomer(customerData))
                 return ErrCode.ErrCodeTradeCustomerStatusNotMatched;
 
-            if (customerData.chatState != CustomerChatState.Empty)
+            if (customerData.chatState != CustomerChatState.None)
                 return ErrCode.ErrCodeTradeChattedWitCustomer;
 
             // The roll uses the player's RandomSeed and a pool index. The index goes to the server
@@ -244,10 +244,10 @@ namespace Logic
             // A roll equal to the probability counts as success, so a probability of 1 always
             // succeeds and 0 succeeds only on an exact 0 roll.
             var chatState = random <= GameCommon.Cfg.CConstCfg.Instance.SellGossipSuccessProbability
-                ? CustomerChatState.Completed : CustomerChatState.Failure;
+                ? CustomerChatState.Succeed : CustomerChatState.Failed;
 
             // The chat state is set locally before the reply arrives; this is what stops a second
-            // chat request, because chatState is no longer Empty.
+            // chat request, because chatState is no longer None.
             customerData.chatState = chatState;
             var req = new ChatWithCustomerReq();
             req.customerID = customerID;
@@ -273,7 +273,7 @@ namespace Logic
                 if (buyData == null)
                     return ErrCode.ErrCodeTradeOrderException;
 
-                if (buyData.opState != alteria.TradeCostOpState.Normal)
+                if (buyData.opState != alteria.TradeCostOpState.None)
                     return ErrCode.ErrCodeTradeCostIsOperated;
             }
             else
@@ -306,7 +306,7 @@ namespace Logic
                 if (buyData == null)
                     return ErrCode.ErrCodeTradeOrderException;
 
-                if (buyData.opState != alteria.TradeCostOpState.Normal)
+                if (buyData.opState != alteria.TradeCostOpState.None)
                     return ErrCode.ErrCodeTradeCostIsOperated;
 
                 // The surcharge energy comes out negative, meaning a cost, so its absolute value

@@ -99,7 +99,7 @@ namespace Logic
 			int num = 0;
 			foreach (var troop in Data.troops)
 			{
-				if (troop.Value.target.unitType == (int)TUnit.EUnitType.MINE)
+				if (troop.Value.target.unitType == CUnitType.GATHERING_CIRCLE)
 				{
 					num++;
 				}
@@ -191,7 +191,7 @@ namespace Logic
 
 			if (effectType == NumericEffectType.NONE)
 			{
-				troopCapacity += otherNumericData.GetAsLong(NumericConst.TroopCapacity);
+				troopCapacity += otherNumericData.GetAsLong(GameCommon.Numeric.NumericType.TroopCapacity);
 			}
 			else
 			{
@@ -307,13 +307,13 @@ namespace Logic
 			NumericValueDictionary otherNumericData = GetTroopShipHeroNumericData(
 				shipId, heroIDs, skillTriggerScene, recommendSceneType, includeTryOutHero, useSeasonNumeric, extraData);
 
-			long numericIndex = NumericConst.TroopSpeed;
+			long numericIndex = GameCommon.Numeric.NumericType.TroopMarchSpd;
 			// Non-default target types read a speed stat keyed by target type, so each target kind
 			// can have its own speed modifiers.
-			if (troopTargetType != TroopTargetType.Default)
+			if (troopTargetType != TroopTargetType.None)
 			{
 				numericIndex = NumericUtils.NewNumericTypeID(
-					0, NumericConst.SpecialID_TroopMoveSpeed, NumericConst.TroopSpeed, (int)troopTargetType);
+					0, SpecialNumericConvertType.SPECIAL_TYPE_MARCH, GameCommon.Numeric.NumericType.TroopMarchSpd, (int)troopTargetType);
 			}
 
 			// 取得所有营帐buff加成总和的速度
@@ -344,7 +344,7 @@ namespace Logic
 		{
 			var numericMeta = G.Player.GetMeta<NumericMeta>();
 			var otherNumericData = GetTroopShipHeroNumericData(shipId, heroIDs, 0, HeroRecommendSceneType.Gather, false, useSeasonNumeric, extraData);
-			long numericType = NumericConst.ExploreEfficiency;
+			long numericType = GameCommon.Numeric.NumericType.ExploreEfficiency;
 			// 取得所有营帐buff加成总和的效率
 			long numericAbs = numericMeta.GetNumericAbs(numericType, true);
 			numericAbs += otherNumericData.GetNumericAbs(numericType);
@@ -353,7 +353,7 @@ namespace Logic
 			numericPct += otherNumericData.GetNumericPct(numericType);
 			long numericFinalPct = numericMeta.GetNumericFinalPct(numericType, true);
 			numericFinalPct += otherNumericData.GetNumericFinalPct(numericType);
-			var cfg = CProperty.I(NumericConst.ExploreEfficiency);
+			var cfg = CProperty.I(GameCommon.Numeric.NumericType.ExploreEfficiency);
 			// Unlike speed, efficiency starts from the configured initial value; the /1e4 scaling
 			// is the same.
 			return 1.0 * NumericFormula.BaseCalcNumericVal(cfg.InitVal, numericAbs, numericPct, numericFinalPct) / 1e4;
@@ -366,7 +366,7 @@ namespace Logic
 
 			// extraData 特殊处理
 			var specialNumerics = CBuffTemplate.Instance.Parent2SubNumericIDs.GetValueOrDefault(
-				NumericConst.SkillAllTroop);
+				GameCommon.Numeric.NumericType.SkillValueMultiplier);
 			if (specialNumerics != null && specialNumerics.Vals.Count > 0)
 			{
 				foreach (var numericType in specialNumerics.Vals)
@@ -574,7 +574,7 @@ namespace Logic
 				return;
 			}
 			// Auto skills are considered only for rallies or for targets that are not mines.
-			if (rallyInfo != null || targetInfo.unitType != (int) TUnit.EUnitType.MINE)
+			if (rallyInfo != null || targetInfo.unitType != CUnitType.GATHERING_CIRCLE)
 			{
 				foreach (var heroID in heroIDs)
 				{
@@ -677,7 +677,7 @@ namespace Logic
 				}
 				// Rallying on an alliance city whose owner is the current shock player is refused;
 				// an ID of 0 means no shock.
-				if (joinRallyTarget.unitType == (int)TUnit.EUnitType.CITY && joinRallyTarget.relation == TTarget.ERelation.ERelation_UNION &&
+				if (joinRallyTarget.unitType == CUnitType.CITY && joinRallyTarget.relation == TargetRelationType.Friend &&
 							GetMeta<BuffMeta>().GetShockPlayerID() > 0 && GetMeta<BuffMeta>().GetShockPlayerID() == joinRallyTarget.ownerID)
 				{
 					return ErrCode.ErrCodeCreateTroopInShock;
@@ -685,23 +685,23 @@ namespace Logic
 			}
 			switch (targetInfo.unitType)
 			{
-				case (int)TUnit.EUnitType.PIONEER:
+				case CUnitType.MONSTER:
 					if (targetInfo.ownerUnitType == 14 &&
 							targetInfo.isPirateTaskMonster != GetMeta<IntelligenceMeta>().IsPirateTaskMonster(targetInfo.ownerID))
 					{
 						return ErrCode.ErrCodeTroopInvalidPirateParam;
 					}
 					break;
-				case (int)TUnit.EUnitType.CITY:
-					if (targetInfo.relation == TTarget.ERelation.ERelation_UNION &&
+				case CUnitType.CITY:
+					if (targetInfo.relation == TargetRelationType.Friend &&
 							GetMeta<BuffMeta>().GetShockPlayerID() > 0 && GetMeta<BuffMeta>().GetShockPlayerID() == targetInfo.ownerID)
 					{
 						return ErrCode.ErrCodeCreateTroopInShock;
 					}
 					break;
-				case (int)TUnit.EUnitType.BOSS:
+				case CUnitType.BOSS:
 					// Bosses other than world bosses need an alliance and rally info.
-					if (CUnitConfigMonster.I(targetInfo.typeID).MonsterType != (int) MonsterType.WorldBoss)
+					if (CUnitConfigMonster.I(targetInfo.typeID).MonsterType != CUnitType.MONSTER_TYPE_BOSS)
 					{
 						if (!GetMeta<UnionMeta>().HaveUnion)
 						{
@@ -835,7 +835,7 @@ namespace Logic
 			if (!TroopConst.IsFunctionTemplateID(templateID))
 			{
 				// Function templates skip the ID range and icon checks.
-				if (templateID <= 0 || templateID > TroopTemplate.MaxTemplateID || templateIconIndex < 0)
+				if (templateID <= 0 || templateID > TroopConst.TROOP_TEMPLATE_MAX_COUNT || templateIconIndex < 0)
 				{
 					return ErrCodeCommon.ErrCodeParamError;
 				}
@@ -1074,7 +1074,7 @@ namespace Logic
 				return ErrCode.ErrCodeTroopNotExist;
 			}
 			//目前只支持部队召回
-			if (troop.UnitType != (int)TTarget.EUnitType.UNIT_COLLECTOR)
+			if (troop.UnitType != CUnitType.GATHERING_CIRCLE)
 			{
 				return ErrCode.ErrCodeTroopNotSupportFreeRecall;
 			}

@@ -38,6 +38,13 @@ namespace Logic
     [Order(4)]
     public sealed class UIModule : GameFlowModule, IUpdate
     {
+        // Pack popup rules as CPackCfg.PopUp lists them; the code gives no values, so they are in order.
+        private enum EnumGiftRule
+        {
+            Popup = 1,
+            PopupPrestige,
+        }
+
         private bool mInited = false;
         public override UniTask OnPlayerCreatedAsync(bool isReconnected, CancellationToken cancellationToken)
         {
@@ -284,10 +291,10 @@ namespace Logic
                     continue;
                 switch (item.itemType)
                 {
-                    case (int)EnumRewardType.Blueprint:
+                    case (int)EndowItemType.Blueprints:
                         blueprints.Add(item);
                         break;
-                    case (int) EnumRewardType.Item:
+                    case (int) EndowItemType.Item:
                     {
                         var itemCfg = CItem.I(ItemUtils.GetItemCfgID(item.itemID));
                         if (itemCfg == null)
@@ -309,7 +316,7 @@ namespace Logic
                         }
                         
                         //纪念卡道具，匹配最新纪念卡奖励
-                        if (itemCfg.UseType == CItemCfg.EnumUseType.UseImmediate && itemCfg.UseEffect == (int) ItemUseEffectType.SwitchMemorialCard
+                        if (itemCfg.UseType == CItemCfg.EnumUseType.UseImmediate && itemCfg.UseEffect == ItemUseEffect.EffectTypeMemorialCard
                             && item.num == 1L && G.Player.GetMeta<MemorialCardMeta>().CheckMemorialCardIsNew(itemCfg.UseParameter[0]))
                         {
                             // The first new memorial card that comes alone (num 1) skips the popup

@@ -102,7 +102,7 @@ namespace Logic
             var costCoin = CConstCfg.Instance.CreateUnionCostCoin;
             // A failed storage check is returned as is, so the caller sees the storage error code
             // rather than a union one.
-            var check = GetMeta<StorageMeta>().CheckItemEnough((int) Item.SilverCoin, costCoin);
+            var check = GetMeta<StorageMeta>().CheckItemEnough(ResID.GEM, costCoin);
             if (!check)
                 return check;
             return ErrCodeCommon.ErrCodeSuccess;
@@ -461,7 +461,7 @@ namespace Logic
                 return ErrCode.ErrCodePlayerHasNotJoinedUnion;
             // Registration is checked through UnionConst with the raw ClassID, not
             // CheckHavePermission. It also reports its own wonder-specific denial code.
-            if (!UnionConst.CheckHavePermission((int) AlliancePermissionEnum.Wonder, ClassID))
+            if (!UnionConst.CheckHavePermission((int) AlliancePermissionEnum.UnionAuthorityWonderRegister, ClassID))
                 return ErrCode.ErrCodeUnionWonderRegisterAuthorityDenied;
             if (GetMeta<ActivityMeta>().InUnionMerge()) // 联盟合并禁止参与活动
             {
@@ -498,7 +498,7 @@ namespace Logic
                 return ErrCode.ErrCodePlayerHasNotJoinedUnion;
             // This relies on Owner being the highest class value. Anything below it, including
             // every officer rank, cannot cancel a sign-up.
-            if (ClassID < (int) AllianceClassEnum.Owner) // 只有盟主能够取消报名
+            if (ClassID < (int) AllianceClassEnum.Class5) // 只有盟主能够取消报名
                 return ErrCode.ErrCodeUnionCancelWonderRegisterAuthorityDenied;
             if (GetMeta<ActivityMeta>().InUnionMerge()) // 联盟合并禁止参与活动
             {
@@ -870,9 +870,9 @@ namespace Logic
                 return ErrCode.ErrCodeUnionAuthorityDenied;
             // Only classes from Member to Owner inclusive are accepted. Promotion to Owner also
             // needs UpdateGov on top of SetClass.
-            if (classID > (int)AllianceClassEnum.Owner || classID < (int)AllianceClassEnum.Member)
+            if (classID > (int)AllianceClassEnum.Class5 || classID < (int)AllianceClassEnum.Class1)
                 return ErrCode.ErrCodeUnionClassIllegal;
-            if (classID==(int)AllianceClassEnum.Owner&&!CheckHavePermission(AlliancePermissionEnum.UpdateGov))
+            if (classID==(int)AllianceClassEnum.Class5&&!CheckHavePermission(AlliancePermissionEnum.UpdateGov))
                 return ErrCode.ErrCodeUnionAuthorityDenied;
             var cfg = CUnionClass.I(classID);
             if (cfg == null)

@@ -179,7 +179,7 @@ namespace Logic
         {
             var meta = GetMeta<FunctionUnlockMeta>();
             if (!meta.IsUnlock(Const.FunctionType.Union)) return ErrCode.ErrCodeUnionFunctionNotUnlock;
-            if (helpType == alteria.UnionHelpType.Unknown) return ErrCode.ErrCodeUnionHelpTypeInvalid;
+            if (helpType == alteria.UnionHelpType.None) return ErrCode.ErrCodeUnionHelpTypeInvalid;
             // The already-requested check is done before the union check, so a player outside a
             // union with a stale request sees that error first.
             if (!Data.CheckCanSeekUnionHelp(helpType, cfgId)) return ErrCode.ErrCodeUnionHelpAlreadyRequested;
@@ -394,7 +394,7 @@ namespace Logic
 
         ErrorCode CheckInvalidName(string name)
         {
-            ErrorCode code = UIHelper.CheckNameLength(name, minLen: 1, maxLen: 40);
+            ErrorCode code = UIHelper.CheckNameLength(name, minLength: 1, maxLength: 40);
             if (code != ErrCodeCommon.ErrCodeSuccess) return code;
             return ErrCodeCommon.ErrCodeSuccess;
         }

@@ -647,7 +647,7 @@ namespace Logic
             // With no ship, UnionShipLevel reports 1, so the build cost comes from the level 1
             // row.
             int cost = CUnionShipLevel.I(UnionShipLevel).BuildCost;
-            ErrorCode code = IsUnionResEnough((int)RESOURCE_TYPE.UN, cost);
+            ErrorCode code = IsUnionResEnough(ResID.UNION_SILVER, cost);
             if (code != ErrCodeCommon.ErrCodeSuccess)
             {
                 return code;
@@ -698,7 +698,7 @@ namespace Logic
             // Both the cost and the tech score requirement come from the next level's row. The
             // max-level check above makes sure that row exists.
             var levelCfg = CUnionShipLevel.I(UnionShipLevel + 1);
-            ErrorCode code = IsUnionResEnough((int)RESOURCE_TYPE.UN, levelCfg.UpgradeCost);
+            ErrorCode code = IsUnionResEnough(ResID.UNION_SILVER, levelCfg.UpgradeCost);
             if (code != ErrCodeCommon.ErrCodeSuccess)
             {
                 return code;
@@ -745,7 +745,7 @@ namespace Logic
                 return ErrCode.ErrCodeUnionShipRepairFinish;
             }
             int cost = CUnionShipLevel.I(UnionShipLevel).BuildCost;
-            ErrorCode code = IsUnionResEnough((int)RESOURCE_TYPE.UN, cost);
+            ErrorCode code = IsUnionResEnough(ResID.UNION_SILVER, cost);
             if (code != ErrCodeCommon.ErrCodeSuccess)
             {
                 return code;

@@ -35,7 +35,7 @@ namespace Logic
                 return ErrCode.ErrCodeUnionShipNotExisted;
             }
 
-            if (ShipState != alteria.UnionShipState.Active)
+            if (ShipState != alteria.UnionShipState.Standby)
             {
                 return ErrCode.ErrCodeUnionShipStartPirateDenied;
             }
@@ -98,7 +98,7 @@ namespace Logic
             }
 
             var taskData = Data.taskPirateDatas.GetValueOrDefault(taskCfgID);
-            if (taskData == null || taskData.state != alteria.UnionPirateTaskState.Finished)
+            if (taskData == null || taskData.state != alteria.UnionPirateTaskState.CanClaim)
             {
                 return ErrCode.ErrCodeUnionPirateTaskNotFinished;
             }
@@ -208,7 +208,7 @@ namespace Logic
             
             // Claiming everything needs at least one task in the Finished state. An empty task map
             // also counts as nothing to claim.
-            if (Data.taskPirateDatas.Values.All(taskData => taskData.state != alteria.UnionPirateTaskState.Finished))
+            if (Data.taskPirateDatas.Values.All(taskData => taskData.state != alteria.UnionPirateTaskState.CanClaim))
             {
                 return ErrCode.ErrCodeUnionPirateTaskRewardReceived;
             }

@@ -175,7 +175,7 @@ namespace Logic
                 return ErrCode.ErrCodePlayerHasNotJoinedUnion;
             }
 
-            if (min <= 0 || type == UnionSpeedUpType.Undefined)
+            if (min <= 0 || type == UnionSpeedUpType.None)
             {
                 return ErrCodeCommon.ErrCodeParamError;
             }
@@ -800,7 +800,7 @@ namespace Logic
             }
             TotalTechScore = msg.totalTechScore;
             var curTechCfg = CUnionResearchCfg.I(UnionUtils.GenTechID(msg.technology.researchID, msg.technology.level));
-            if (curTechCfg != null && curTechCfg.ResearchEffect == (int)Const.UnionTechResearchEffect.UnlockTier)
+            if (curTechCfg != null && curTechCfg.ResearchEffect == (int)EUnionTechEffectType.UnlockTier)
             {
                 var tier = curTechCfg.ResearchParameter[0];
                 // The unlocked tier only ever rises here; a lower tier from another tech does not
@@ -846,7 +846,7 @@ namespace Logic
             {
                 return err;
             }
-            bool forceOfflineInvite = PanelTabRecord.GetSecondConfirm(PanelTabRecord.BehaviorType.UnionInviteTransfer);
+            bool forceOfflineInvite = PanelTabRecord.GetSecondConfirm((int)OpenSecondEnum.UnionInviteTransfer);
             SendGameMsg(new InviteUnionTeleportReq { forceOfflineInvite = forceOfflineInvite});
 
             return ErrCodeCommon.ErrCodeSuccess;
@@ -859,7 +859,7 @@ namespace Logic
                 return ErrCode.ErrCodePlayerHasNotJoinedUnion;
             }
             // Ranks below the leader-and-vice class cannot invite.
-            if ((int)ClassID < (int)Const.UnionClassIDEnum.LeaderAndVice)
+            if ((int)ClassID < (int)Const.AllianceClassEnum.Class4)
             {
                 return ErrCode.ErrCodeUnionAuthorityDenied;
             }
@@ -872,7 +872,7 @@ namespace Logic
 
             // The vice rank additionally needs the alliance effect unlocked; ranks above it skip
             // this check.
-            if ((int)ClassID == (int)Const.UnionClassIDEnum.LeaderAndVice && !IsUnlockUnionEffect((int)Const.UnionTechResearchEffect.NotifyWarning))
+            if ((int)ClassID == (int)Const.AllianceClassEnum.Class4 && !IsUnlockUnionEffect((int)EUnionTechEffectType.NotifyWarning))
             {
                 return ErrCode.ErrCodeUnionTechR4TeleportNotUnlocked;
             }

@@ -364,6 +364,8 @@ namespace alteria
         KillActvDwarfMonster = 5,
         HeroTalentTrail = 6,
         HeroVerifyMonster = 7,
+        // The task IntelligenceMeta's autocomplete looks for; the code gives it no value, so it follows the last.
+        WolfFleet = 8,
     }
 
     public enum ItemQualityType

@@ -105,6 +105,9 @@ namespace alteria
     public enum EUnionTechEffectType
     {
         UnionTechEffectCreateShip = 1,
+        // UnionMeta's tier unlock and R4 teleport-warning effects; the code gives no values, so they follow.
+        UnlockTier = 2,
+        NotifyWarning = 3,
     }
 
     public enum ItemCfgID

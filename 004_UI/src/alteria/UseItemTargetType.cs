@@ -14,6 +14,11 @@ namespace alteria
         All = 0,
 
         /// <summary>
+        /// No target: StorageMeta's check for items used directly; callers send All (0) with no target.
+        /// </summary>
+        Invalid = All,
+
+        /// <summary>
         /// 士兵
         /// </summary>
         Troop = 1,

@@ -33,6 +33,14 @@ namespace GameCommon.Activity
         WonderScore = ActivityConst.TRIGGER_TYPE_WONDER_SCORE,
     }
 
+    // Activity types ActivityMeta checks under these names; the values are ActivityConst's.
+    public enum DateType
+    {
+        LuckyWheelNew = ActivityConst.TRIGGER_TYPE_LUCKY_WHEEL,
+        Puzzle = ActivityConst.TRIGGER_TYPE_PUZZLE,
+        Revive = ActivityConst.TRIGGER_TYPE_REVIVE,
+    }
+
     // Activity trigger numbers that conditions give as plain ints.
     public static class ActivityConditionType
     {

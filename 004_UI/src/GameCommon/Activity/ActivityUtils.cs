@@ -585,7 +585,7 @@ namespace GameCommon.Activity
         /// </summary>
         /// <param name="activityData"></param>
         /// <returns></returns>
-        public static int GetKvkBattlePassScoreLevel(ActivityItem activityData, out int extraLevel)
+        public static int GetKvkBattlePassScoreLevel(this ActivityItem activityData, out int extraLevel)
         {
             extraLevel = 0;
             if (activityData == null)

@@ -32,6 +32,12 @@ namespace GameCommon.Cfg
 		/// </summary>
 		public int UseType { get; }
 
+		/// <summary>UseType values by name: 1 is used on obtain and takes no storage space (StorageMeta).</summary>
+		public static class EnumUseType
+		{
+			public const int UseImmediate = 1;
+		}
+
         /// <summary>
         /// 道具使用效果
         /// </summary>

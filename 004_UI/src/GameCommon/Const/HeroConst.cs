@@ -17,6 +17,8 @@ namespace GameCommon.Const
         public const int UNIVERSAL_BLUE_PIECE_ID = 52001;
         public const int UNIVERSAL_PURPLE_PIECE_ID = 52002;
         public const int UNIVERSAL_ORANGE_PIECE_ID = 52003;
+        // 专属芯片: the star-up item HeroMeta names; the code gives no item id, so none matches.
+        public const int HeroStarItemIqp = 0;
 
         // 随从某些配置项和随从本身的小类强相关
         public const int HERO_EQUIP_AVAILABLE_ALL_SOLDIER = 0;          // 任意兵种

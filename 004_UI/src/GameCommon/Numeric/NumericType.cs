@@ -33,6 +33,8 @@ namespace GameCommon.Numeric
         // The affix key under which ship and hero helpers sum combat power (an int key, as their
         // affix dictionaries are keyed by int).
         public const int POWER_CAP = NumericConst.POWER_CAP_AFFIX_ID;
+        // ShipMeta reads the ship assembly's power under this name; ShipUtils sums it under POWER_CAP.
+        public const int MatrixPower = POWER_CAP;
 
         //资源产量
         public const long ResourceProduction = 1009;
