@@ -33,6 +33,8 @@ namespace GameCommon.Numeric
         // The affix key under which ship and hero helpers sum combat power (an int key, as their
         // affix dictionaries are keyed by int).
         public const int POWER_CAP = NumericConst.POWER_CAP_AFFIX_ID;
+        // ShipMeta reads the ship assembly's power under this name; ShipUtils sums it under POWER_CAP.
+        public const int MatrixPower = POWER_CAP;
 
         //资源产量
         public const long ResourceProduction = 1009;
@@ -305,6 +307,9 @@ namespace GameCommon.Numeric
         /// New ids keep rising in the 50xx range.
         /// </summary>
         public const long ActivateHeroStarAttr = 5023;
+        // Damage taken down for the enemy at a barbarian-forest battle's round end; the code gives
+        // no id, so it takes the next one in the 50xx range.
+        public const long BarbarianForestBattleEnemyRoundFinishDamageDown = 5024;
         /// <summary>
         /// 因为上锁保护 ：Max 与 Min 表达 需要重点关注 修改
         /// </summary>
