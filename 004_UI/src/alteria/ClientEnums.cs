@@ -268,15 +268,6 @@ namespace alteria
         RTUnionTechScore = 1,
     }
 
-    /// <summary>
-    /// Route kinds (CRoute's Type) that need a ship; the code gives no values.
-    /// </summary>
-    public enum RouteType
-    {
-        RouteTypeEnergy = 1,
-        RouteTypkRelic = 2,
-    }
-
     public enum SceneUnitType
     {
         KvkTower = 1,
