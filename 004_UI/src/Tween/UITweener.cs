@@ -51,6 +51,11 @@ namespace Tween
             PlayForward();
         }
 
+        public void Play(bool forward)
+        {
+            Play(forward ? 1f : -1f);
+        }
+
         public void PlayForward()
         {
             Play(1f);
@@ -80,6 +85,21 @@ namespace Tween
             enabled = false;
             mFactor = 1f;
             Sample(mFactor, true);
+        }
+
+        /// <summary>
+        /// Jumps a running tween to the end of its current direction of play and stops it there.
+        /// </summary>
+        public void Finish()
+        {
+            if (!enabled)
+            {
+                return;
+            }
+            mFactor = mDirection < 0f ? 0f : 1f;
+            Sample(mFactor, true);
+            enabled = false;
+            OnFinished?.Invoke();
         }
 
         /// <summary>

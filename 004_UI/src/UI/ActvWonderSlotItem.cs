@@ -92,7 +92,7 @@ namespace UI
 			mGoSelect.SetActive(mData.unionSignUp);
 			mTxtStatus.text = mData.unionSignUp ? "Text_Actv_Wonder_Applied" : "Text_Actv_Wonder_Not_Applied";
 
-			if (mData.wonderStatus == (int) WonderState.SignUpWaiting && mData.signUpEndTime > GameTime.Time)
+			if (mData.wonderStatus == (int) WonderState.SignUp && mData.signUpEndTime > GameTime.Time)
 			{
 				var unionMeta = G.Player.GetMeta<UnionMeta>();
 

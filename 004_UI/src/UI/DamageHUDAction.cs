@@ -126,7 +126,7 @@ namespace UI
 
             if (mDamageDatas.Count > 0)
             {
-                Singleton<HUDEventMonitor>.Instance.PopDamage<T>(mDamageDatas);
+                Singleton<HUDEventMonitor>.Instance.PopDamage<T>(mDamageDatas, false);
             }
            
             mCurrentIndex++;

@@ -39,7 +39,7 @@ namespace UI
                 damage = mVal, typ = mDamageType, followUnit = unit, isOwn = false, randomType = BattleFloatRandomType.MaxXMaxY
             };
             // Any started floating text on the damage windows is hidden again by Stop.
-            Singleton<HUDEventMonitor>.Instance.PopDamage<T>(damageData);
+            Singleton<HUDEventMonitor>.Instance.PopDamage<T>(damageData, false);
             needImmediateEnd = true;
             return true;
         }

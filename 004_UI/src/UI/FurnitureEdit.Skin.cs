@@ -64,7 +64,7 @@ namespace UI
 
             if(select.IsWallPaperWorkEdit())
             {
-                UIHelper.CheckErrorCode(meta.ChangeFurnitureSkinReq((int)furnitureSkinType.TrUniversityWallPaper, cfgID));
+                UIHelper.CheckErrorCode(meta.ChangeFurnitureSkinReq((int)GameCommon.Const.FurnitureType.Wallpaper, cfgID));
             }else if(select.IsFloorSkinEdit())
             {
                 UIHelper.CheckErrorCode(meta.ModifyFloorSkinReq(cfgID, 0, 0, 12, 12));

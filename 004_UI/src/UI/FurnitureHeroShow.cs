@@ -458,7 +458,7 @@ namespace UI
 			public void Refresh(HeroData heroData)
 			{
 				this.mHero = heroData;
-				mUIHeroCardUnit.Refresh(heroData.cfgID, isShowProperty: false);
+				mUIHeroCardUnit.Refresh(heroData.cfgID);
 				mUIHeroCardUnit.SetLocked(false);
 				// The lock overlay follows the favor threshold, and the card's own lock is always
 				// turned off.

@@ -118,7 +118,7 @@ namespace UI
             
             // Equipment overlays only apply to ItemHeroEquip. For any other type they are turned
             // off.
-            if (showEquipBase && idVal.Typ != ItemType.ItemHeroEquip)
+            if (showEquipBase && idVal.Typ != (int)ItemType.ItemHeroEquip)
             {
                 showEquipBase = false;
             }
@@ -250,7 +250,7 @@ namespace UI
         {
             if (!visible)
             {
-                mItemUnitViewRoot.SetTroopType();
+                mItemUnitViewRoot.SetTroopType(string.Empty);
             }
         }
 

@@ -103,7 +103,7 @@ namespace UI
         {
             if (!need || HeroId <= 0 || PartId <= 0)
             {
-                RedPointComponentHelper.AddRedPoint(mGoRed, Red.RedPointType.None, Red.RedPointMode.Count);
+                RedPointComponentHelper.AddRedPoint(mGoRed, Red.RedPointType.None, redPointMode: Red.RedPointMode.Count);
                 return;
             }
 

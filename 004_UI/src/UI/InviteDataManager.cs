@@ -120,7 +120,7 @@ namespace UI
                 if (playerID == G.PlayerID)
                     return;
 
-                if (PanelTabRecord.GetSecondConfirm((int)OpenPanelType.RallyJoin))
+                if (PanelTabRecord.GetSecondConfirm((int)OpenSecondEnum.AutoRallyInvite))
                     return;
 
                 // A null rally or position counts as the world origin in the distance check.

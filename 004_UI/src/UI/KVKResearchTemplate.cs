@@ -223,7 +223,7 @@ namespace UI {
                 
                 mGoSuggest.SetActive(false);
 
-                bool showEffect = meta.GetResearchingIds(mResearchID.GetGroupTypeByResearchId()) == mResearchID;
+                bool showEffect = meta.GetResearchingIds(Utils.TechUtils.GetGroupTypeByResearchId(mResearchID)) == mResearchID;
                 mGoEffect.SetActive(showEffect);
             }
             else

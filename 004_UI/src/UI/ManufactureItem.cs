@@ -301,7 +301,7 @@ namespace UI
 			// or building requirement instead.
 			switch(mData.status)
 			{
-				case BlueprintState.None:
+				case BlueprintState.Unacquired:
 				{
 					// A nonzero FromID means this blueprint is unlocked by crafting a prerequisite
 					// blueprint. The bar then shows that progress, and the building requirement is
@@ -315,7 +315,7 @@ namespace UI
 				}
 				case BlueprintState.Unlocked:
 				case BlueprintState.Acquired:
-				case BlueprintState.Named:
+				case BlueprintState.Skillful:
 				{
 					var skillful = Logic.G.Player.GetMeta<Logic.ManufactureMeta>().IsSkillfulByID(mData.bpCfgID);
 					if(skillful)
@@ -427,12 +427,12 @@ namespace UI
 			}
 			switch (mData.status)
 			{
-				case BlueprintState.None:
+				case BlueprintState.Unacquired:
 					ShowUnacquiredBar();
 					break;
 				case BlueprintState.Unlocked:
 				case BlueprintState.Acquired:
-				case BlueprintState.Named:
+				case BlueprintState.Skillful:
 					ShowUnlockedBar();
 					break;
 			}
@@ -671,7 +671,7 @@ namespace UI
 				UIHelper.ShowMsgBoxSingle("Text_System_Promot_title", msg, btnParam);
 			};
 			//如果制作蓝图等级大于产蓝等级，则显示锁，不允许制作，判断资源不足不制作
-			if (blueprintData == null || blueprintData.bpState == BlueprintState.None||blueprintData.bpState==BlueprintState.Acquired)
+			if (blueprintData == null || blueprintData.bpState == BlueprintState.Unacquired||blueprintData.bpState==BlueprintState.Acquired)
 			{
 				if (!err)
 				{

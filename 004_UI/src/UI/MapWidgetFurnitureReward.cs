@@ -18,7 +18,7 @@ namespace UI
 			// The request result is only used to show an error tip; the display refreshes through
 			// OnFurnitureInfoChange.
 			var err = Logic.G.Player.GetMeta<FurnitureMeta>().ReceiveFurnitureProductionReq(Data.FurnitureID);
-			var result = UIHelper.CheckErrorCode(err, showErrTips: true);
+			var result = UIHelper.CheckErrorCode(err, showTip: true);
 		}
 
 		protected override void OnLoadUnit()

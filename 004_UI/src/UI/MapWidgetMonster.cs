@@ -88,7 +88,7 @@ namespace UI
 
             // NumericUpdate fires for every unit and stat, so only current HP of this monster
             // moves the bar.
-            if (Data.ID != change.UnitID || change.NumericType != (int)GameCommon.NumericType.CurHP)
+            if (Data.ID != change.UnitID || change.NumericType != (int)GameCommon.Numeric.NumericType.HP)
                 return;
             
             Element.Move(change.New);

@@ -57,7 +57,7 @@ namespace UI
             EventMgr.I.RegisterEvent<bool>(TEventType.OnJoinUnion, OnJoinUnion, this);
             EventMgr.I.RegisterEvent(TEventType.OnCreateUnion, Refresh, this);
             // The union info argument is ignored; any union update triggers a full redraw.
-            EventMgr.I.RegisterEvent<UnionInfo>(TEventType.OnUpdateUnionInfo, _ => Refresh(), this);
+            EventMgr.I.RegisterEvent<alteria.UnionInfo>(TEventType.OnUpdateUnionInfo, _ => Refresh(), this);
             EventMgr.I.RegisterEvent(TEventType.OnExitUnion, Refresh, this);
             EventMgr.I.RegisterEvent<long, string>(TEventType.OnUnitNameChanged, OnUnitNameChanged, this);
             EventMgr.I.RegisterEvent<long, long>(TEventType.OnUnitUnionChanged, OnUnitUnionChanged, this);

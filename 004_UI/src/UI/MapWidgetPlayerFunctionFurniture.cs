@@ -114,7 +114,7 @@ namespace UI
             bool show = false;
             // The black market effect shows only when the building has that function and the
             // player's leaderboard ranking config exists.
-            if (cfg.FunctionID == (int)FunctionType.BlackMarket_Building && CBlackMarketLeaderboardAct.I(G.Player.GetMeta<BlackMarketMeta>().RankCfgId) != null)
+            if (cfg.FunctionID == (int)FunctionType.BlackMarket && CBlackMarketLeaderboardAct.I(G.Player.GetMeta<BlackMarketMeta>().RankCfgId) != null)
             {
                 show = true;
             }

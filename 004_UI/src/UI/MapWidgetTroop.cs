@@ -109,7 +109,7 @@ namespace UI
             bool isMyUnion = playerInfo != null && playerInfo.unionID == G.Player.GetMeta<UnionMeta>().UnionID && playerInfo.unionID != 0;
             bool isMyTroop = Troop.PlayerID == G.PlayerID;
 
-            if (Troop.TargetType == (byte)TroopTargetType.ResourceQuarry && (isMyUnion || isMyTroop))
+            if (Troop.TargetType == (int)UnitType.ResourceAdamantBlock && (isMyUnion || isMyTroop))
             {
                 if (Troop?.TroopInfo?.troopInfo != null)
                 {
@@ -211,7 +211,7 @@ namespace UI
 
         private void OnAttributeValueChange(NumericChange change)
         {
-            if (UnitID != change.UnitID || change.NumericType != (long)CPropertyNameMap.MoveSpeed)
+            if (UnitID != change.UnitID || change.NumericType != GameCommon.Numeric.NumericType.TroopMarchSpd)
             {
                 return;
             }

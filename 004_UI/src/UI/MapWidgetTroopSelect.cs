@@ -223,7 +223,7 @@ namespace UI
             if (cameraSytem != null)
             {
                 // The tile panel opens only after the camera finishes moving.
-                cameraSytem.MoveToLookTargetCurHeight(worldPosition, onComplete: () => ShowTileUI(mTileID, worldPosition));
+                cameraSytem.MoveToLookTargetCurHeight(worldPosition, onFinished: () => ShowTileUI(mTileID, worldPosition));
             }
         }
         

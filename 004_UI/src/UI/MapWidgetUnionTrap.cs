@@ -120,9 +120,9 @@ namespace UI
             // open.
             if (mOpenCd == 0)
             {
-                if (timeCycleMeta.IsTimeCycleOpen(alteria.TimeCycleType.TimeCycleTrapFightInterval))
+                if (timeCycleMeta.IsTimeCycleOpen((int)alteria.TimeCycleType.TimeCycleTrapFightInterval))
                 {
-                    mOpenEndTime = timeCycleMeta.GetEndTime(alteria.TimeCycleType.TimeCycleTrapFightInterval);
+                    mOpenEndTime = timeCycleMeta.GetEndTime((int)alteria.TimeCycleType.TimeCycleTrapFightInterval);
                 }
             }
             // Turns the relative cooldown into an absolute time, e.g. 600 left at time 1000 gives
@@ -171,13 +171,13 @@ namespace UI
                 
                 if (myUnionMeta.IsTrapOpened)
                 {
-                    var time = UIHelper.GetFormatTime(timeCycleMeta.GetNextFireStartTime(alteria.TimeCycleType.TimeCycleTrapFightInterval) - curTime, true, true, true);
+                    var time = UIHelper.GetFormatTime(timeCycleMeta.GetNextFireStartTime((int)alteria.TimeCycleType.TimeCycleTrapFightInterval) - curTime, true, true, true);
                     Element.ShowStateInfo(LocalizationMgr.Format("Text_Guild_Trap_State_1", time));
                 }
                 else
                 {
                     Element.ShowStateOpen(true);
-                    var tempTime = GameTime.GetUtcDateTime(timeCycleMeta.GetStartTime(alteria.TimeCycleType.TimeCycleTrapFightInterval));
+                    var tempTime = GameTime.GetUtcDateTime(timeCycleMeta.GetStartTime((int)alteria.TimeCycleType.TimeCycleTrapFightInterval));
                     // Auto-start time is the cycle start's UTC date at the alliance's configured
                     // trap hour and minute.
                     var serverOpenTime = GameTime.GetUtcTimestamp(new DateTime(tempTime.Year,tempTime.Month,tempTime.Day,myUnionMeta.TrapHour,myUnionMeta.TrapMinute,0));

@@ -41,7 +41,7 @@ namespace UI
         
         protected override void Awake()
         {
-            mConfig = PopupConfig.Load();
+            mConfig = PopupConfig.Instance;
             GameEvent.EventMgr.I.RegisterEvent<UIOperateAuthority, UIOperateAuthority>(GameEvent.TEventTypeCCommon.UIOperateAuthorityChanged, OnUIOperateAuthorityChanged, this);
             GameEvent.EventMgr.I.RegisterEvent<int?, int>(GameEvent.TEventType.GameStateChanged, OnGameStateChanged, this);
         }
@@ -113,13 +113,13 @@ namespace UI
             }
             popupData.state = State.Wait;
             D.I?.DebugFormat("Show Popup name:{0} priority:{1}", popupData.uiType.Name, popupData.priority);
-            WndMgr.Show(popupData.uiType, popupData.uiData, ShowFinish, popupData);
+            WndMgr.Show(popupData.uiType, popupData.uiData, false, ShowFinish, popupData);
         }
         
         private void ShowFinish(object state, UIBase ui)
         {
             PopupData popupData = (PopupData)state;
-            // Authority reset to Normal can set the entry back to Idle while the window was
+            // Authority reset to Allow can set the entry back to Idle while the window was
             // loading; that stale callback is then ignored.
             if (popupData.state == State.Idle)
             {
@@ -150,7 +150,7 @@ namespace UI
 
         private void OnUIOperateAuthorityChanged(UIOperateAuthority last, UIOperateAuthority cur)
         {
-            if (cur != UIOperateAuthority.Normal)
+            if (cur != UIOperateAuthority.Allow)
             {
                 return;
             }

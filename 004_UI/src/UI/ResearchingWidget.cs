@@ -221,7 +221,7 @@ namespace UI
             }
             UISpeedupData uiData = new UISpeedupData()
             {
-                SpeedUpType = (int)SpeedUpType.Research,
+                SpeedUpType = (int)alteria.SpeedUpType.Research,
                 TotalTime = researchingInfo.researchEndTime - researchingInfo.researchStartTime,
                 GemCostPerMinute = GameCommon.Cfg.CConstCfg.Instance.ResearchDiamondPerMinute,
                 ExtraInfo = new alteria.SpeedUpExtraInfo() { researchID = mResearchID },

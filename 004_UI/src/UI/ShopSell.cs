@@ -113,7 +113,7 @@ namespace UI
             TradeMeta tradeMeta = G.Player.GetMeta<TradeMeta>();
             // The customer may have left between the event and this refresh; the screen is then
             // left as it was.
-            if (!tradeMeta.TryGetCustomerData(Data.shopCounter.SelectedCustomerID, out CustomData customerData))
+            if (!tradeMeta.TryGetCustomerData(Data.shopCounter.SelectedCustomerID, out CustomerData customerData))
             {
                 return;
             }
@@ -142,7 +142,7 @@ namespace UI
             }
         }
 
-        private void ShowBuyerInfo(TradeMeta tradeMeta, CustomData customerData, bool smoothPrice)
+        private void ShowBuyerInfo(TradeMeta tradeMeta, CustomerData customerData, bool smoothPrice)
         {
             // All action buttons are hidden first, then only those this customer type needs are
             // shown again.
@@ -372,7 +372,7 @@ namespace UI
             mBtnRaisePrice.SetActive(functionUnlockMeta.IsUnlock(FunctionType.MarkUps));
         }
 
-        private void ShowSellerInfo(TradeMeta tradeMeta, CustomData customerData, bool smoothPrice)
+        private void ShowSellerInfo(TradeMeta tradeMeta, CustomerData customerData, bool smoothPrice)
         {
             CustomerSellData sellData = customerData.sellData;
             if (sellData == null) return;
@@ -425,7 +425,7 @@ namespace UI
             mGoSpine.SetActive(false);
         }
 
-        private void ShowHeroSellerInfo(TradeMeta tradeMeta, CustomData customerData, bool smoothPrice)
+        private void ShowHeroSellerInfo(TradeMeta tradeMeta, CustomerData customerData, bool smoothPrice)
         {
             CustomerSellData sellData = customerData.sellData;
             if (sellData == null) return;
@@ -617,7 +617,7 @@ namespace UI
         {
             TradeMeta tradeMeta = G.Player.GetMeta<TradeMeta>();
             long customerID = Data.shopCounter.SelectedCustomerID;
-            if (!tradeMeta.TryGetCustomerData(customerID, out CustomData customerData))
+            if (!tradeMeta.TryGetCustomerData(customerID, out CustomerData customerData))
             {
                 return;
             }
@@ -756,7 +756,7 @@ namespace UI
         private void OnBtnProductTrigger(GameObject go, PointerEventData data)
         {
             TradeMeta tradeMeta = G.Player.GetMeta<TradeMeta>();
-            if (!tradeMeta.TryGetCustomerData(Data.shopCounter.SelectedCustomerID, out CustomData customerData))
+            if (!tradeMeta.TryGetCustomerData(Data.shopCounter.SelectedCustomerID, out CustomerData customerData))
             {
                 return;
             }
@@ -795,7 +795,7 @@ namespace UI
         private int GetLinkHeroCfgId()
         {
             TradeMeta tradeMeta = G.Player.GetMeta<TradeMeta>();
-            if (!tradeMeta.TryGetCustomerData(Data.shopCounter.SelectedCustomerID, out CustomData customerData))
+            if (!tradeMeta.TryGetCustomerData(Data.shopCounter.SelectedCustomerID, out CustomerData customerData))
             {
                 return 0;
             }

@@ -48,7 +48,7 @@ namespace UI
         protected override void OnLoad()
         {
             OnAutoLoad();
-            RedPointComponentHelper.AddRedPoint(this.mGo, Red.RedPointType.TaskEntrance, Red.RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(this.mGo, Red.RedPointType.TaskEntrance, redPointMode: Red.RedPointMode.Point);
         }
 
         protected override void RegisterEvent()
@@ -115,7 +115,7 @@ namespace UI
                 SetToDailyTask();
                 // Normal look when all daily tasks are unlocked or this one is not yet finished;
                 // only a finished task while more remain locked gets the finish look.
-                if (isUnlockAllDailyTask || dailyTask.state != TaskState.TaskStateFinished)
+                if (isUnlockAllDailyTask || dailyTask.state != alteria.DailyTaskState.CanClaim)
                 {
                     mGoNormal.SetActive(true);
                     mGoFinish.SetActive(false);
@@ -209,7 +209,7 @@ namespace UI
         /// </summary>
         private void OnFunctionStateChange(int functionID, bool isUnlock)
         {
-            if (functionID == FunctionType.DailyTask || functionID == FunctionType.NewbieTask)
+            if (functionID == (int)FunctionType.DailyTask || functionID == (int)FunctionType.NewbieTask)
             {
                 Refresh();
             }

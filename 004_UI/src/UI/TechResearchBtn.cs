@@ -149,7 +149,7 @@ namespace UI
         {
             // The red point is reset to none first; the union view adds its free speed-up point
             // afterwards.
-            RedPointComponentHelper.AddRedPoint(this.mGo, Red.RedPointType.None, Red.RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(this.mGo, Red.RedPointType.None, redPointMode: Red.RedPointMode.Point);
             // An old tween and countdown are stopped before any early return so a hidden button
             // leaves nothing running.
             this.ReleaseTween();
@@ -251,7 +251,7 @@ namespace UI
 
         private void RefreshUnionView()
         {
-            RedPointComponentHelper.AddRedPoint(this.mGo, Red.RedPointType.None, Red.RedPointMode.Point);
+            RedPointComponentHelper.AddRedPoint(this.mGo, Red.RedPointType.None, redPointMode: Red.RedPointMode.Point);
             var unionMeta = G.Player.GetMeta<UnionMeta>();
 
             // Alliance research only shows on the group-1 button and only while research is
@@ -271,7 +271,7 @@ namespace UI
             if (unionMeta.GetResearchLeftTime() > 0)
             {
                 RedPointComponentHelper.AddRedPoint(this.mGo, Red.RedPointType.UnionFreeSpeedUp,
-                    Red.RedPointMode.Point);
+                    redPointMode: Red.RedPointMode.Point);
 
                 this.mSliderProgress.gameObject.SetActive(true);
                 HandleProgress(unionMeta.ResearchStartTime, unionMeta.ResearchEndTime,

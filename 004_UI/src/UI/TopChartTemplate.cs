@@ -122,7 +122,7 @@ namespace UI
                 // The upvote button and its red point exist only for rank types whose config
                 // enables upvoting.
                 mGoBtnUpvote.SetActive(cfg.Upvate);
-                RedPointComponentHelper.AddRedPoint(mGoBtnUpvote, Red.RedPointType.GloryRankThumbsUp, mRankType, Red.RedPointMode.Point);
+                RedPointComponentHelper.AddRedPoint(mGoBtnUpvote, Red.RedPointType.GloryRankThumbsUp, mRankType, redPointMode: Red.RedPointMode.Point);
 
                 //点赞
                 if (cfg.Upvate)
@@ -157,7 +157,7 @@ namespace UI
                         // local increments in the upvote event handler.
                         mBeRankThumbsUpCount = playerCache.GetRankTotalBeThumbsUpCounts(this.mRankType);
                         mGARBEZOTextTxtNum.text = UIHelper.ThreeDigitsCommaSeparated(mBeRankThumbsUpCount);
-                    }, "", "", showServerName: showServerName, hideOffline: false);
+                    }, "", "", showServerName: showServerName);
                 }
                 //联盟排行榜
                 else
@@ -171,7 +171,7 @@ namespace UI
                         mData.serverId = unionCache.serverId;
                         mBeRankThumbsUpCount = unionCache.GetRankTotalBeThumbsUpCounts(this.mRankType);
                         mGARBEZOTextTxtNum.text = UIHelper.ThreeDigitsCommaSeparated(mBeRankThumbsUpCount);
-                    }, showServerName: showServerName, hideOffline: false);
+                    }, showServerName: showServerName);
                 }
             }
             //无数据

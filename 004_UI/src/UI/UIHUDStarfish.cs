@@ -51,6 +51,17 @@ namespace UI
             mAnims = mBtnStarFish.GetComponents <DOTweenAnimation>();
         }
 
+        /// <summary>
+        /// Shows the sell mark for an acquirer (NpcType 1) and the buy mark for a buyer (NpcType 2),
+        /// the operations StarfishNpcComp.Select opens for them.
+        /// </summary>
+        public void Refresh(Render.Scene.Unit unit)
+        {
+            var npcType = unit.GetComponent<StarfishNpcComp>().NpcType;
+            mImgSell.gameObject.SetActive(npcType == 1);
+            mImgBuy.gameObject.SetActive(npcType == 2);
+        }
+
         public void Release()
         {
 

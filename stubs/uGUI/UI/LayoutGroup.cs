@@ -15,8 +15,20 @@ namespace UnityEngine.UI
         [System.NonSerialized] private RectTransform m_Rect;
         [System.NonSerialized] private readonly List<RectTransform> m_RectChildren = new List<RectTransform>();
 
+        [SerializeField] protected RectOffset m_Padding = new RectOffset();
+
         protected LayoutGroup()
         {
+        }
+
+        public RectOffset padding
+        {
+            get => m_Padding;
+            set
+            {
+                m_Padding = value;
+                SetDirty();
+            }
         }
 
         protected RectTransform rectTransform

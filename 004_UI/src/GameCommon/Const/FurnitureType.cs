@@ -10,5 +10,9 @@ namespace GameCommon.Const
         Flat = FurnitureConst.CSkinFloorType,
         Framework = FurnitureConst.CSkinFrameworkType,
         Wallpaper = 12,
+        // Scenery and Tavern are furniture config types FurnitureEdit compares with
+        // CFurnitureDecorate.Type; the code gives no values, so they follow.
+        Scenery = 13,
+        Tavern = 14,
     }
 }
