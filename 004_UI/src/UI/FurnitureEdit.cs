@@ -118,22 +118,22 @@ namespace UI
             if (selectedCfg == null)
                 return;
 
-            // Outside Construction mode the piece is being placed or edited, so buy and rotate
-            // apply. In Construction mode only the edit button is offered.
-            var isCreate = BuildManager.CurMode != BuildMode.Construction;
-            bool is_scenery = selectedCfg.Type == (int)FurnitureType.Scenery;
+            // Outside None mode the piece is being placed or edited, so buy and rotate
+            // apply. In None mode only the edit button is offered.
+            var isCreate = BuildManager.CurMode != BuildMode.None;
+            bool is_scenery = selectedCfg.Type == FurnitureConst.CFurnitureWallDecorateType;
             RefreshBuyBtn(isCreate);
             mGoRotationBtn.SetActive(isCreate && !is_scenery);
             mGoEditBtn.SetActive(!isCreate);
 
-            // The storage button needs all of these: a type 2 piece, Construction mode, a linked
+            // The storage button needs all of these: a type 2 piece, None mode, a linked
             // building, and a config other than one excluded id.
             bool res_show = (selectedCfg.Type == 2) && !isCreate && selectedCfg.Building > 0 && selectedCfg.ID != 11001001;
             RefreshResStorageBtn(res_show);
             mGoCloseBtn.SetActive(true);
 
             bool btn_store_show = selectedCfg.ID != 11101001;
-            // Storing needs the piece to be on display, the mode to be other than Construction,
+            // Storing needs the piece to be on display, the mode to be other than None,
             // and the config to be other than one excluded id.
             mGoStoredBtn.SetActive(btn_store_show && show && isCreate);
             mBtnNextBtn.SetActive(is_scenery);
@@ -312,7 +312,7 @@ namespace UI
 
         /// <summary>
         /// What closing does depends on the mode. In Edit mode the piece is saved and editing ends,
-        /// or the skin list reopens. In Placement mode the shop reopens. In Construction mode the
+        /// or the skin list reopens. In Placement mode the shop reopens. In None mode the
         /// selection is only cleared.
         /// </summary>
         private void OnBtnCloseBtnTrigger(GameObject go, UnityEngine.EventSystems.PointerEventData data)
@@ -342,7 +342,7 @@ namespace UI
                 BuildManager.ChangeBuildMode(BuildMode.Edit);
                 WndMgr.Show<FurnitureShop>();
             }
-            else if (BuildManager.CurMode == BuildMode.Construction)
+            else if (BuildManager.CurMode == BuildMode.None)
             {
                 BuildManager.CancelSelect();
             }

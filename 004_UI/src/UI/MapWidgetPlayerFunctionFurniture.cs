@@ -15,7 +15,7 @@ namespace UI
     {
         /// <summary>
         /// Cached in RefreshVisible and read by the red-point handler; it stays at its default
-        /// until the first refresh in select mode.
+        /// until the first refresh in None mode.
         /// </summary>
         private FunctionType mFunctionType; // 配置FunctionID
         
@@ -63,15 +63,15 @@ namespace UI
 
         private void OnOperateMoveStart()
         {
-            if (BuildManager.CurMode == BuildMode.Select)
+            if (BuildManager.CurMode == BuildMode.None)
             {
                 Element.ShowName();
             }
         }
         private void OnOperateMoveEnd()
         {
-            // After a move the name stays visible only if the build mode is still Select.
-            Element.HideName(BuildManager.CurMode != BuildMode.Select);
+            // After a move the name stays visible only if the build mode is still None.
+            Element.HideName(BuildManager.CurMode != BuildMode.None);
         }
         
         private void OnSelectPieceChange(PieceBehaviour arg1, PieceBehaviour cur)
@@ -131,8 +131,8 @@ namespace UI
 
         private void RefreshVisible()
         {
-            // Outside select mode both icon and shake are always off.
-            if (BuildManager.CurMode == BuildMode.Select)
+            // Outside None mode both icon and shake are always off.
+            if (BuildManager.CurMode == BuildMode.None)
             {
                 mFunctionType = (FunctionType)CFurnitureDecorate.I(Data.Furniture.cfgID).FunctionID;
                 RedPointType redType = RedPointConfig.FunctionToRedType(mFunctionType);

@@ -6,7 +6,7 @@ using UnityEngine.Rendering;
 namespace EasyBuildSystem.Features
 {
     [System.Serializable]
-    public enum BuildMode { None, Placement, Edit, Expansion, Observation, Construction, Select } // Observation (BuilderSelectManager), Construction (FurnitureEdit), Select (MapWidgetPlayerFunctionFurniture): named, no value given
+    public enum BuildMode { None, Placement, Edit, Expansion, Observation } // Observation: named by BuilderSelectManager, no value given
 
     [System.Serializable]
     public enum BuildEditMode { None, Furniture, WallFurniture, Wall }

@@ -10,9 +10,8 @@ namespace GameCommon.Const
         Flat = FurnitureConst.CSkinFloorType,
         Framework = FurnitureConst.CSkinFrameworkType,
         Wallpaper = 12,
-        // Scenery and Tavern are furniture config types FurnitureEdit compares with
-        // CFurnitureDecorate.Type; the code gives no values, so they follow.
-        Scenery = 13,
-        Tavern = 14,
+        // Tavern is the furniture config type FurnitureEdit compares with CFurnitureDecorate.Type
+        // for its upgrade button; the code gives no value, so it follows.
+        Tavern = 13,
     }
 }
