@@ -106,7 +106,7 @@ namespace UI
         /// <param name="onComplete">完成回调</param>
         /// <param name="onFailure">失败回调</param>
         /// <returns>是否成功播放动画</returns>
-        public async UniTask<bool> PlayAnimAsync(string animID, CancellationToken token, System.Action onComplete = null, System.Action onFailure = null)
+        public async UniTask<bool> PlayAnimAsync(string animID, CancellationToken token = default, System.Action onComplete = null, System.Action onFailure = null)
         {
             // An unknown ID runs onFailure and returns false without touching any tween; a known
             // ID always returns true once its tweens stop.

@@ -16,6 +16,7 @@ namespace GameCommon
             KICK = 7,				//踢出
             Impeach = 8,			//弹劾
             Visit = 9,              //访问
+            SendLike = 10,          // named by UIAllianceOptTips; the code gives no value
         }
 
         /// <summary>

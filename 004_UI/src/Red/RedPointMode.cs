@@ -15,5 +15,6 @@ namespace Red
 		YellowArrow = 1 << 4,
 		Star = 1 << 5,
 		Gift = 1 << 6,
+		TextMoldToFree = 1 << 7, // named by UIBuildingInfoItem's free-upgrade dot; the code gives no value
 	}
 }

@@ -223,6 +223,7 @@ namespace UI{
 
     public enum LogType
     {
+        None, // UIAllianceLogData's default; the code gives no values
         UnionLog,
         GvG,
     }

@@ -51,7 +51,7 @@ public class HUDEventMonitor : Singleton<HUDEventMonitor>
         InternalPopDamage(data, isWorld);
     }
 
-    public void PopDamage<T>(List<BattleDamageData> dataList, bool isWorld)
+    public void PopDamage<T>(List<BattleDamageData> dataList, bool isWorld = false)
         where T : UIBase
     {
         var data = new UIBattleDamageList{
@@ -63,7 +63,7 @@ public class HUDEventMonitor : Singleton<HUDEventMonitor>
     /// <summary>
     /// Shows the popup as a sub-window of T instead of as a top-level window.
     /// </summary>
-    public void PopDamage<T>(BattleDamageData data, bool isWorld)
+    public void PopDamage<T>(BattleDamageData data, bool isWorld = false)
         where T : UIBase
     {
         var attackerData = new UIBattleDamageList{

@@ -33,7 +33,7 @@ namespace UI
 
             // A group row shows only its title, using the group's entrance name or a default key,
             // and has no bar.
-            if (data.acType == ActivityCalendarType.ACT_Group)
+            if (data.acType == ActivityCalendarType.Title)
             {
                 mTextTitle.text = GameCommon.Cfg.CActvGroup.I(data.cfgID)?.MainEntranceName ??
                                   "Text_Actv_calendar_tab";
@@ -51,7 +51,7 @@ namespace UI
             // The red point is keyed by the end of the whole view, not by this event's end.
             bool ended = showEndTime <= GameCommon.GameTime.Time;
 
-            mGoRed.AddRedPoint(ended ? Red.RedPointType.Invalid : Red.RedPointType.SubActivity, data.activityID);
+            mGoRed.AddRedPoint(ended ? Red.RedPointType.None : Red.RedPointType.ActivitySubItem, data.activityID);
 
             // The slider holds the number of whole days from the view start to the event end,
             // rounded up. For example, 2.3 days becomes 3.
@@ -70,7 +70,7 @@ namespace UI
 
             var text = LocalizationMgr.Get(actvOnline.ActvName);
             // The name is shortened to fit the label's rect.
-            mGARBEZOTextText.text = text.ConvertToDisplayShortText(mGARBEZOTextText, mGARBEZOTextText.GetComponent<RectTransform>());
+            mGARBEZOTextText.text = UIHelper.ConvertToDisplayShortText(text, mGARBEZOTextText, mGARBEZOTextText.GetComponent<RectTransform>());
         }
         private void OnBtnItemTrigger(GameObject go, PointerEventData data)
         {

@@ -368,7 +368,7 @@ namespace UI
                 ActivityMeta activityMeta = G.Player.GetMeta<ActivityMeta>();
                 ActivityItem activityItem = activityMeta.GetActivityData(mActivityId);
                 bool purchased = activityItem?.battlePassData?.purchased ?? false;
-                bool finished = activityMeta.CheckSubActivityFinished(activityId:mActivityId, id:uiData.SubActivityId);
+                bool finished = activityMeta.CheckSubActivityFinished(activityId:mActivityId, subActivityId:uiData.SubActivityId);
                 bool received = false;
                 bool battlePassReceived = false;
                 // Claim flags are only read for finished tiers, so an unfinished tier always

@@ -111,7 +111,7 @@ namespace UI
             // always have something to read.
             info.battlePassScoreData ??= new ActivityBattlePassScoreData
             {
-                purchased = (uint)ActivityBPScorePurchasedType.Free
+                purchased = (int)ActivityBattlePassScoreRewardType.Free
             };
             int selectCount = this.mCommonUseCount.Cur;
             int level = selectCount + this.mLevel;
@@ -143,12 +143,12 @@ namespace UI
 
                 // Advance and Super are bit flags in purchased, so the player can hold both tracks
                 // and have both previewed.
-                if ((info.battlePassScoreData.purchased & (int)ActivityBPScorePurchasedType.Advance) > 0)
+                if ((info.battlePassScoreData.purchased & (int)ActivityBattlePassScoreRewardType.AdvancePack) > 0)
                 {
                     reward.Add(GameCommon.Cfg.CBattlePassScoreReward.I(nextID).AdvanceReward);
                 }
 
-                if ((info.battlePassScoreData.purchased & (int)ActivityBPScorePurchasedType.Super) > 0)
+                if ((info.battlePassScoreData.purchased & (int)ActivityBattlePassScoreRewardType.SuperPack) > 0)
                 {
                     reward.Add(GameCommon.Cfg.CBattlePassScoreReward.I(nextID).SuperReward);
                 }

@@ -62,8 +62,8 @@ namespace UI
             CActvOnlineCfg cfg = CActvOnline.I(Data.calendarData.cfgID);
             UIHelper.SetImageWithDisplayKey(mGARBEZOImageIcon, cfg.ActvIcon);
             this.mGARBEZOTextTitle.text = cfg.ActvName;
-            string startTime = UIHelper.FormatTimestamp(Data.calendarData.startTime, digit: 2, omitCurRaws: false, omitCurCols: false);
-            string endTime = UIHelper.FormatTimestamp(Data.calendarData.endTime, digit: 2, omitCurRaws: false, omitCurCols: false);
+            string startTime = UIHelper.FormatTimestamp(Data.calendarData.startTime, detail: 2);
+            string endTime = UIHelper.FormatTimestamp(Data.calendarData.endTime, detail: 2);
             // Timestamps are compared in their raw units against a fixed span. Longer events show
             // only a localized start-time line; shorter ones show start-end.
             if (Data.calendarData.endTime - Data.calendarData.startTime > 86400000000L)

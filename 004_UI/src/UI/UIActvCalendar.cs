@@ -143,7 +143,7 @@ namespace UI
 
         private void PerSecondUpdate(float obj)
         {
-            mGARBEZOTextTxtTime.text = LocalizationMgr.Format(nameof(StringConst.Text_UTC_Time),
+            mGARBEZOTextTxtTime.text = LocalizationMgr.Format("Text_UTC_Time",
                 UIHelper.FormatTimestamp(GameTime.Time));
         }
 
@@ -293,8 +293,8 @@ namespace UI
 
         private void OnActivityClick(GameObject clickObj, ActivityCalendarData data)
         {
-            // None-type rows open no bubble.
-            if (data.acType == ActivityCalendarType.None)
+            // Title (group) rows open no bubble.
+            if (data.acType == ActivityCalendarType.Title)
             {
                 return;
             }

@@ -77,7 +77,7 @@ namespace UI
                 mIsShowUtc = isShowUtc;
                 // Number of stages in one day, which is also the index of the first stage of
                 // tomorrow; e.g. a 4-hour duration gives 86400000 / 14400000 = 6.
-                long calenderNum = GameTimeConst.DayMilliSeconds / CConstCfg.Instance.ActvDailyRankStageDuration;
+                long calenderNum = GameTime.ONE_DAY / CConstCfg.Instance.ActvDailyRankStageDuration;
                 long currTime = GameTime.Time;
                 // The current stage is the one whose half-open range [mTime, mTime + duration)
                 // contains the game time, and it gets its own background instead of the
@@ -187,7 +187,7 @@ namespace UI
             mFirstTime = GameCommon.GameTime.GetUtcTimestamp(GameCommon.GameTime.Today);
             // Two days of stages, today plus tomorrow; with a 4-hour duration this is 6 * 2 = 12
             // rows.
-            mMaxItemNum=(int)(GameTimeConst.DayMilliSeconds/GameCommon.Cfg.CConstCfg.Instance.ActvDailyRankStageDuration)*2;
+            mMaxItemNum=(int)(GameTime.ONE_DAY/GameCommon.Cfg.CConstCfg.Instance.ActvDailyRankStageDuration)*2;
             mLoopVerticalScrollRectScrollView.totalCount = mMaxItemNum;
             mLoopVerticalScrollRectScrollView.RefreshCells();
         }

@@ -128,7 +128,7 @@ namespace UI
             // Any unit type other than troop or flagship does nothing, and the pop-up stays open.
             switch (Data.type)
             {
-                case GvGDeployUnitType.TROOP:
+                case GvGDeployUnitType.MEMBER:
                     BatchAdjustGvGTroopsDir(dir);
                     break;
                 case GvGDeployUnitType.FLAGSHIP:

@@ -242,8 +242,7 @@ namespace UI
                     mGARBEZOTextTime,
                     nextRefreshRankTime,
                     "Text_Actv_Time",
-                    updateAction: UpdateRankStep,
-                    canJump: true
+                    onEnd: UpdateRankStep
                 );
 
                 mGARBEZOTextTxtNum.text = UIHelper.ThreeDigitsCommaSeparated(activityData.progressScore);
@@ -816,8 +815,7 @@ namespace UI
                 UIHelper.StartTiming(
                     mGARBEZOTextEmptyTime,
                     nextRefreshRankTime,
-                    updateAction: UpdateRankStep,
-                    canJump: true
+                    onEnd: UpdateRankStep
                 );
                 
                 return;

@@ -159,7 +159,7 @@ namespace UI
             // subscription per cell.
             unit.onClickAction -= OnMainSkillClick;
             unit.onClickAction += OnMainSkillClick;
-            unit.ShowSkill(mSkillIDs[index]);
+            unit.ShowSkill(mSkillIDs[index], null);
         }
 
         private void OnMainSkillClick(HeroMainSkillTemplate model)
@@ -331,7 +331,7 @@ namespace UI
             {
                 return;
             }
-            WndMgr.Show<UIHeroInfo>(new UIHeroInfoData(){heroCfgID = cfg.HeroID, tabIndex = (int)UIHeroInfoTab.HeroPower});
+            WndMgr.Show<UIHeroInfo>(new UIHeroInfoData(){heroCfgID = cfg.HeroID, tabIndex = (int)UIHeroInfo.TabIndex.Level});
         }
 
         private void OnBtnUIHeroGetTrigger(GameObject arg0, PointerEventData arg1)

@@ -55,7 +55,7 @@ namespace UI
                 mGoTxtDateUp.SetActive(isValueZero);
                 mGoTxtTitleUp.SetActive(isValueZero);
 
-                String dateStr = UIHelper.FormatTimestamp(scheduleInfo.time,"/",0,isAddOffset:false);
+                String dateStr = UIHelper.FormatTimestamp(scheduleInfo.time,"/",0);
                 mGARBEZOTextTxtTitle.text = scheduleInfo.name;
                 mGARBEZOTextTxtDate.text = dateStr;
                 mGARBEZOTextTxtTitleUp.text = scheduleInfo.name;
@@ -445,14 +445,14 @@ namespace UI
                         var donateCount = Math.Min(itemNum, needCount);
                         // donateCount is captured by the lambda, so a click donates the amount
                         // computed at this refresh, narrowed to Int32 for the request.
-                        mBtnDonateAll.Show(ExpdTemplateCfg.InvestItem, donateCount, onClick: () => { OnDonate((Int32)donateCount); });
+                        mBtnDonateAll.Show(ExpdTemplateCfg.InvestItem, donateCount, callBack: () => { OnDonate((Int32)donateCount); });
                         // 获得奖励
                         mpReward = donateCount * (contributionItemParam?.GuildDonateMP ?? 0);
                         conReward = donateCount * CConstCfg.Instance.KVKInfluenceItemContribution;
                     }
                     else
                     {
-                        mBtnDonate.Show(ExpdTemplateCfg.InvestItem, 1, onClick: () => { OnDonate(1); });
+                        mBtnDonate.Show(ExpdTemplateCfg.InvestItem, 1, callBack: () => { OnDonate(1); });
                         mpReward = contributionItemParam?.GuildDonateMP ?? 0;
                         conReward = CConstCfg.Instance.KVKInfluenceItemContribution;
                     }

@@ -198,7 +198,7 @@ namespace UI
                     item.Show(mContentID, dirType, simpleTroopInfos, flagshipLevel, flagshipDir);
                 }
 
-                UIHelper.ShowUnionBasicCacheInfo(unionID, mTextTitleEnemyInfo, textLang: "Text_GvG_LastOpponent");
+                UIHelper.ShowUnionBasicCacheInfo(unionID, mTextTitleEnemyInfo, nameFormat: "Text_GvG_LastOpponent");
             }
             else
             {

@@ -192,14 +192,14 @@ namespace UI
                 mTextStart.gameObject.SetActive(true);
                 mTextProcess.gameObject.SetActive(false);
                 mTextOver.gameObject.SetActive(false);
-                UIHelper.StartTiming(mTextStart, startTime, "Text_GvG_ReadyTime", showSecond: true);
+                UIHelper.StartTiming(mTextStart, startTime, "Text_GvG_ReadyTime");
             }
             else if (nowTime < startTime + CConstCfg.Instance.GVGBattleTime)
             {
                 mTextStart.gameObject.SetActive(false);
                 mTextProcess.gameObject.SetActive(true);
                 mTextOver.gameObject.SetActive(false);
-                UIHelper.StartTiming(mTextProcess, startTime + CConstCfg.Instance.GVGBattleTime, "Text_GvG_Progress", showSecond: true);
+                UIHelper.StartTiming(mTextProcess, startTime + CConstCfg.Instance.GVGBattleTime, "Text_GvG_Progress");
             }
             else
             {

@@ -204,7 +204,7 @@ namespace UI
                 UIHelper.StartTiming(
                     mGARBEZOTextTxtEndTips,
                     G.Player.GetMeta<ActivityMeta>().GetActivityEndShowTime(mActivityId),
-                    LocalText.Text_Actv_End_Show_Time_Tip,
+                    "Text_Actv_End_Show_Time_Tip",
                     null,
                     true,
                     ShowEndTimeOver);
@@ -216,7 +216,7 @@ namespace UI
             
             G.Player.GetMeta<ActivityMeta>().GetActivityFishingInfo(mActivityId,
                 out int currentLevel, out int serverLevel, out int groupId, out int dropLevel, out int startLevel, out int endLevel);
-            mGARBEZOTextIdleLevel.text = LocalizationMgr.Format(LocalText.Text_Idle_Actv_Sever_Level,serverLevel);
+            mGARBEZOTextIdleLevel.text = LocalizationMgr.Format("Text_Idle_Actv_Sever_Level",serverLevel);
             // The strip always holds 2 * OFFSET_NUM + 1 entries centred on the current stage, for
             // example current 10 gives stages 7 to 13. Entries outside the event's start and end
             // stages are hidden by the unit itself, so bounds that pass below 1 are acceptable
@@ -278,7 +278,7 @@ namespace UI
             mCanReceive = minLevel == int.MaxValue ? false : true;
             mGoBtnServiceReward.SetActive(mCanReceive);
 
-            mGARBEZOTextServiceRewardTitle.text = LocalizationMgr.Format(LocalText.Text_Idle_Actv_Sever_Reward_Title, mShowLevel);
+            mGARBEZOTextServiceRewardTitle.text = LocalizationMgr.Format("Text_Idle_Actv_Sever_Reward_Title", mShowLevel);
 
             // When no level config exists for the chosen level, reward id 0 is used and the
             // preview list is built from it.

@@ -173,7 +173,7 @@ namespace UI
             // redraws the screen and picks up the next stage.
             if (GameTime.Time < timestamp)
             {
-                UIHelper.StartTiming(mGARBEZOTextInvadeTime, timestamp, callback: ShowInvadeState, realTime: true);
+                UIHelper.StartTiming(mGARBEZOTextInvadeTime, timestamp, onEnd: ShowInvadeState);
             }
 
             var winnerServerId = activityMeta.GetInvadeActivityWinnerServerId(mActivityId);

@@ -369,8 +369,8 @@ namespace UI
             OnAutoLoad();
             mTabGroupControllerTabs.AddAnyButtonClickEvent(OnClickTab);
 
-            InitRankInfo(mLoopVerticalScrollRectScrollList, mGoRankTemplate, mGoMyRank
-                , ProviderRankData);
+            InitRankInfo<UIActvInvasionRankSlotItem>(mLoopVerticalScrollRectScrollList, mGoRankTemplate, mGoMyRank
+                , ProviderRankData, 0);
 
 
             LoopScrollFactory.Create<UIRankAwardTemplate>(mLoopVerticalScrollRectPageReward, mGoUIRankAwardTemplate,

@@ -99,7 +99,7 @@ namespace UI
                 string str = string.Empty;
                 switch (state)
                 {
-                    case Activity.ActvInvasionState.BeforeStart:
+                    case Activity.ActvInvasionState.Prepare:
                         str = "Text_Stage_Time_Start";
                         break;
                     case Activity.ActvInvasionState.Invading:

@@ -155,7 +155,7 @@ namespace UI
                 mRankType = CActvScoreMulti.I(mGroupId).RankID;
             }
             UIHelper.ShowRankCondition(mRankType, mGARBEZOTextTxtCondition);
-            ShowSelfRank();
+            RefreshShowSelfRank();
             ShowRankInfo();
             // The condition, own rank and list header are shown first, then the list is pulled
             // from index 0.

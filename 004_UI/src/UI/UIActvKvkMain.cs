@@ -275,7 +275,7 @@ namespace UI
             // leaves the text unchanged.
             if (GameTime.Time < targetTime)
             {
-                UIHelper.StartTiming(mGARBEZOTextTxtStageTime, targetTime, null, onEnd:ShowKvkState, isBackForward: true);
+                UIHelper.StartTiming(mGARBEZOTextTxtStageTime, targetTime, null, onEnd:ShowKvkState);
             }
 
             mGoLordInfo.SetActive(false);
@@ -392,7 +392,7 @@ namespace UI
                         // countdown text explains the wait. When the countdown ends it calls
                         // ShowKvkState, which enables the button again.
                         UIHelper.SetEventEnabled(mBtnBtnBattle, false);
-                        UIHelper.StartTiming(mGARBEZOTextTxtBattleCD, reEnterTime, "Text_Actv_Kvk_Btn_Goto_tip", onEnd:ShowKvkState, isBackForward: true);
+                        UIHelper.StartTiming(mGARBEZOTextTxtBattleCD, reEnterTime, "Text_Actv_Kvk_Btn_Goto_tip", onEnd:ShowKvkState);
                     }
                     else
                     {

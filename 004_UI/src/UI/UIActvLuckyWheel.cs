@@ -224,7 +224,7 @@ namespace UI
             {
                 // The red point reports to its parent, so the bonus button's count includes this
                 // slot.
-                mGo.AddRedPoint(RedPointType.ActivityLuckyWheel, activityID, subActivityID, proneToFather: true);
+                mGo.AddRedPoint(RedPointType.ActivityLuckyWheel, activityID, subActivityID);
                 mActivityID = activityID;
                 mSubActivityID = subActivityID;
                 var otherRewardCfg = CActvLuckyWheelOtherReward.I(mSubActivityID);
@@ -579,8 +579,7 @@ namespace UI
                 mGARBEZOTextRefreshTime.text = "";
                 return;
             }
-            mGARBEZOTextRefreshTime.StartTiming(nextUpdateUtcTs, "Text_Lucky_Wheel_Free_Time", autoRefresh: true,
-                stopCb: ShowNextRefreshTime, isIndependentOfTimescale: false);
+            mGARBEZOTextRefreshTime.StartTiming(nextUpdateUtcTs, "Text_Lucky_Wheel_Free_Time", onEnd: ShowNextRefreshTime);
         }
 
         /// <summary>

@@ -516,7 +516,7 @@ namespace UI
                 return;
             }
             //路段需要倒走pos个
-            if (eventCfg.EventType == (int)VoyageEventType.VOYAGE_EVENT_TYPE_BACK)
+            if (eventCfg.EventType == ActivityConst.ACTIVITY_VOYAGE_EVENT_TYPE_RETREAT)
             {
                 // Any walk sequence still held is killed first, so only one sequence drives the
                 // figure.
@@ -568,7 +568,7 @@ namespace UI
                 {
                     mUIAnimationIcon.PlayAnimAsync("bag").Forget();
                 }
-            }, logReason: "Actv");
+            }, animID: "Actv");
         }
 
         //活动体验完毕

@@ -43,12 +43,12 @@ namespace UI
         {
             OnAutoLoad();
 
-            mUIBtnGift = WidgetContainer.AddSingle<UIBtnGift>(mGoUIBtnGift) as UIBtnGift;
-            mUIBtnProperty = WidgetContainer.AddSingle<UIBtnProperty>(mGoUIBtnProperty) as UIBtnProperty;
+            mUIBtnGift = WidgetContainer.AddSingle<UIBtnGift>(mGoUIBtnGift);
+            mUIBtnProperty = WidgetContainer.AddSingle<UIBtnProperty>(mGoUIBtnProperty);
             // The reward list builds its rows through ProvideRewardData, which indexes
             // mRewardEndowItemDatas, so the row count must never exceed that list's length.
             mChildGroupControllerLordGift.AddRefreshBarEvent<UIItemTemplate>(ProvideRewardData);
-            mAvatar = WidgetContainer.AddSingle<UIPlayerAvatar>(mGoUIPlayerAvatar) as UIPlayerAvatar;
+            mAvatar = WidgetContainer.AddSingle<UIPlayerAvatar>(mGoUIPlayerAvatar);
             mAvatar.ShowDefaultClickPlayerAvatar = true;
             // The current frame sprite is saved so the avatar can be put back after showing
             // another player's cached info.
@@ -89,7 +89,7 @@ namespace UI
             long nMaxStartTime = 0;
             var cycleMeta = G.Player.GetMeta<TimeCycleMeta>();
             var unionMeta = G.Player.GetMeta<UnionMeta>();
-            var wonderSignUpWday = unionMeta.GetWonderSignUp(CConstCfg.Instance.CenterWonderID);
+            var wonderSignUpWday = unionMeta.GetWonderSignUp(CConstCfg.Instance.CenterWonderID, 0);
 
             // While sign-up is open, the countdown runs to the end of this sign-up window;
             // otherwise it runs to the end of the next window.
@@ -106,7 +106,7 @@ namespace UI
 
             //Show 奇迹中心英雄立绘
             var herorId = WonderConst.GetHeroId(G.Player.GetMeta<SceneMeta>().WonderSeasonNum);
-            UIHelper.ShowHeroSpine(herorId, mEffectDisplayHerorPortrait1);
+            UIHelper.ShowHeroSpine(herorId, mEffectDisplayHerorPortrait1, null);
 
             RefreshLoadView();
 

@@ -33,7 +33,7 @@ namespace UI
         protected override void OnLoad()
         {
             OnAutoLoad();
-            mUIPlayerAvatar = WidgetContainer.AddSingle<UIPlayerAvatar>(mGoPlayerHead) as UIPlayerAvatar;
+            mUIPlayerAvatar = WidgetContainer.AddSingle<UIPlayerAvatar>(mGoPlayerHead);
         }
 
         protected override void OnShown()

@@ -261,7 +261,7 @@ namespace UI
 
             // ActvWonderRefreshCost must hold at least two entries. The first two are passed to
             // the gem button, and it is also shown when no refreshes are left.
-            mBtnGemUnlock.Show(CConstCfg.Instance.ActvWonderRefreshCost[0], CConstCfg.Instance.ActvWonderRefreshCost[1], OnClickRefreshBtn, priceSale: true);
+            mBtnGemUnlock.Show(CConstCfg.Instance.ActvWonderRefreshCost[0], CConstCfg.Instance.ActvWonderRefreshCost[1], OnClickRefreshBtn);
             // With no refreshes left, the button's events are turned off rather than the button
             // being hidden.
             UIHelper.SetEventEnabled(mGoUIBtnGemRefresh, leftTime > 0);

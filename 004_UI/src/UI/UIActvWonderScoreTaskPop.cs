@@ -191,7 +191,7 @@ namespace UI
         /// </summary>
         private bool OnBtnDonateTrigger(int itemId, int num)
         {
-            ErrCodeCommon errorCode = Logic.G.Player.GetMeta<Logic.ActivityMeta>().ActivityWonderScoreDonateReq(Data.actvId, Data.taskId, itemId, num);
+            ErrorCode errorCode = Logic.G.Player.GetMeta<Logic.ActivityMeta>().ActivityWonderScoreDonateReq(Data.actvId, Data.taskId, itemId, num);
             return UIHelper.CheckErrorCode(errorCode);
         }
         void OnBtnBtnGoTrigger(GameObject go, PointerEventData data)

@@ -215,7 +215,7 @@ namespace UI
             private void RefreshEquip(int shipEquipId)
             {
                 mUIShipAttribute.RefreshByEquipCfgID(shipEquipId, true, false);
-                mItemUnitViewUIItemTemplate.RefreshByTypIDVal((int)EGridType.ShipEquip, shipEquipId);
+                mItemUnitViewUIItemTemplate.RefreshByTypIDVal((int)alteria.ItemType.ShipEquip, shipEquipId, 0);
 
                 CShipEquipCfg shipEquipCfg = CShipEquip.I(shipEquipId);
                 mGARBEZOTextEquipType.text = UIHelper.GetShipEquipTypeName(shipEquipCfg.EquipType);
@@ -400,7 +400,7 @@ namespace UI
             private void OnBtnAddTrigger(GameObject arg0, PointerEventData arg1)
             {
                 WndMgr.ShowAsSub<UIActvWoodpile, UIActvWoodpileExchange>(new UIActvWoodpileExchangeData()
-                    { activityId = Data.ActivityId }, addToStack: true);
+                    { activityId = Data.ActivityId });
             }
 
             private void OnBtnOneTimeTrigger(GameObject arg0, PointerEventData arg1)
@@ -420,7 +420,7 @@ namespace UI
 
             private void OnBtnRecordTrigger(GameObject arg0, PointerEventData arg1)
             {
-                WndMgr.ShowAsSub<UIActvWoodpile, UIActvWoodpileRecord>(Data, addToStack: true);
+                WndMgr.ShowAsSub<UIActvWoodpile, UIActvWoodpileRecord>(Data);
             }
 
             private void OnAutoLoad()

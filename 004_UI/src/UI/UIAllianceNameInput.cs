@@ -1,4 +1,5 @@
 #pragma warning disable 0108
+using Cysharp.Threading.Tasks;
 using GARBEZO;
 
 namespace UI

@@ -105,7 +105,7 @@ namespace UI
             {
                 return;
             }
-            if (mRallyData.target.unitType == (int) TargetUnitType.TargetUnitPlayer)
+            if (mRallyData.target.unitType == (int) UnitType.UnitCity)
             {
                 // A player target's power comes from the player cache asynchronously, so
                 // RefreshPower below runs first with the old scout info and again when the cache
@@ -204,7 +204,7 @@ namespace UI
             mBtnUIBtnJoin.gameObject.SetActive(!isJoined && isOnJoinTime);
             mBtnUIBtnInvite.gameObject.SetActive(isJoined && isOnJoinTime);
             UIHelper.SetGray(mBtnUIBtnJoin, false);
-            if (rallyInfo.target?.unitType == (int)TargetUnitType.TargetUnitPlayer)
+            if (rallyInfo.target?.unitType == (int) UnitType.UnitCity)
             {
                 var shockPlayerId = G.Player.GetMeta<BuffMeta>().GetShockPlayerID();
                 // Join is grayed only when a shock player id is set and equals the target player's
@@ -290,7 +290,7 @@ namespace UI
                 UIHelper.PopErrCodeTips(ErrCode.ErrCodeLimitJoinRallyWaitTime);
                 return;
             }
-            if (!TroopUnitHelper.CheckTroopQueue(true))
+            if (!Map.TroopUnitHelper.CheckTroopQueue(true))
             {
                 return;
             }
@@ -301,7 +301,7 @@ namespace UI
                 {
                     unitType = (int) UnitType.UnitUnionWar,
                     unitID = mRallyData.rallyID,
-                }, mTarget:mRallyData.target)
+                }, null, mRallyData.target)
                 {
                     // The cap is the free capacity; for example capacity 100000 with 60000 troops
                     // already in gives 40000.
@@ -316,7 +316,7 @@ namespace UI
             // open it directly.
             switch (mRallyData.target.unitType)
             {
-                case (int) TargetUnitType.TargetUnitPlayer:
+                case (int) UnitType.UnitCity:
                     var shockPlayerId = G.Player.GetMeta<BuffMeta>().GetShockPlayerID();
                     if (shockPlayerId != 0 && shockPlayerId == mRallyData.target.ownerID)
                     {
@@ -328,7 +328,7 @@ namespace UI
                 case (int) UnitType.UnitResourcePoint: 
                     break;
                 case (int) UnitType.UnitMonster:
-                    if (CUnitConfigMonster.I(mRallyData.target.typeID).MonsterType == CUnitConfigMonster.EType.SceneBoss)
+                    if (CUnitConfigMonster.I(mRallyData.target.typeID).MonsterType == (int)CombatTroops.Enumerate.MonsterType.SceneBoss)
                     {
                         WndMgr.Show<UIMapCreateTroop>(key);
                         return;
@@ -502,7 +502,7 @@ namespace UI
             {
                 return;
             }
-            var playerId = mRallyData.target.unitType== (int)TargetUnitType.TargetUnitPlayer 
+            var playerId = mRallyData.target.unitType== (int) UnitType.UnitCity 
                 ? (long) mRallyData.target.ownerID
                 : 0;
             var mailbox = mRallyData.target.mailbox;

@@ -102,7 +102,7 @@ namespace UI
       memberDatas.Sort(new UnionWarRallyMemberComparer(mRallyInfo.leaderPlayerID));
 
       mRallyTroopUnit.RefreshMember(memberDatas, mRallyInfo.target, UnionMeta.RallyInvitePlayerType.Assist);
-      mRallyTroopUnit.RefreshRallyTime(unitStatus: "Text_union_status_help");
+      mRallyTroopUnit.RefreshRallyTime(null, "Text_union_status_help");
       RefreshRallyTeamInfo();
       RefreshBtnVisible();
       mRallyTroopUnit.RefreshTargetInfo(mRallyInfo.target);

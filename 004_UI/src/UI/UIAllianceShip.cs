@@ -478,7 +478,7 @@ namespace UI
 	            {
 		            // bPlay plays the appear animation, which RefreshUI(true) requests after death
 		            // or after repair ends; otherwise the idle animation plays.
-		            mModelDisplayConfigShipModel.PlayAnimation(bPlay ? UnitAnimationState.Appear : UnitAnimationState.Idle);
+		            mModelDisplayConfigShipModel.PlayAnimation(bPlay ? UnitAnimationState.Rise : UnitAnimationState.Idle);
 	            }
             }
             

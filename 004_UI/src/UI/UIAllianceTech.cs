@@ -186,12 +186,12 @@ namespace UI
             if (researchID > 0)
             {
                 jumpID = researchID;
-                var info = CUnionResearchCfg.I(Utils.UnionUtils.GenTechID(jumpID));
+                var info = CUnionResearchCfg.I(Utils.UnionUtils.GenTechID(jumpID, 1));
                 if (info != null)
                 {
                     // The target and the recommended research each build their config key with a
                     // different helper, GenTechID and GenTechId.
-                    var recommend = CUnionResearchCfg.I(Utils.TechUtils.GenTechId(meta.RecommendResearchID));
+                    var recommend = CUnionResearchCfg.I(Utils.TechUtils.GenTechId(meta.RecommendResearchID, 1));
                     if (recommend != null && recommend.Category == info.Category)
                     {
                         jumpID = meta.RecommendResearchID;
@@ -200,7 +200,7 @@ namespace UI
             }
             if (jumpID > 0)
             {
-                var cur = CUnionResearchCfg.I(Utils.UnionUtils.GenTechID(jumpID));
+                var cur = CUnionResearchCfg.I(Utils.UnionUtils.GenTechID(jumpID, 1));
                 if (cur != null)
                 {
                     var index = mTechCategoryIDs.IndexOf(cur.Category);

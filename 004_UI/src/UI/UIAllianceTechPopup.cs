@@ -418,11 +418,11 @@ namespace UI
                 var tips = LocalizationMgr.Format("Text_Btn_Member_Speedup",
                     CConstCfg.Instance.GuildResearchPerTime);
                 mGoUIBtnSpeedup.AddRedPoint(RedPointType.UnionFreeSpeedUp, RedPointMode.Point, true);
-                mBtnDiamondTechSpeedUp.ShowGem(cost, OnGemSpeedUpTech, tips: tips);
+                mBtnDiamondTechSpeedUp.ShowGem(cost, OnGemSpeedUpTech, title: tips);
             }
 
-            mTextTimeResearching.StartTiming(showEndTime, endTimeCallback: OnTimeEnd,
-                function: OnUpdateFormat);
+            mTextTimeResearching.StartTiming(showEndTime, onEnd: OnTimeEnd,
+                onUpdateFormat: OnUpdateFormat);
 
             // When speed-ups have pushed the remaining time to zero or below, no tween is started,
             // because DOValue with a non-positive duration would finish immediately. The slider is

@@ -306,7 +306,7 @@ namespace UI
             }
 
             // The ship must be in the staying state to be started.
-            if (unionMeta.ShipState != UnionShipState.Staying)
+            if (unionMeta.ShipState != alteria.UnionShipState.Standby)
             {
                 UIHelper.PopTips("Text_PirateShip_open_failed_tip");
                 return;

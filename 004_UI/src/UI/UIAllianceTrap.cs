@@ -311,10 +311,10 @@ namespace UI
                     // The build countdown ends at the last removal time plus the configured build
                     // cooldown; GetTrapBuildCd only decides whether the countdown is shown.
                     var endTime = meta.TrapLastRemoveTime + GameCommon.Cfg.CConstCfg.Instance.GuildTrapBuildingCD;
-                    UIHelper.StartTiming(mTextTimeBuild, endTime, showTextKey: "Text_Guild_Trap_btn_tip_2", formatter: (leftTime) =>
+                    UIHelper.StartTiming(mTextTimeBuild, endTime, endText: "Text_Guild_Trap_btn_tip_2", onUpdateFormat: (leftTime) =>
                     {
                         return LocalizationMgr.Format("Text_Guild_Trap_State_4",UIHelper.GetFormatTime(leftTime));
-                    }, timingType: 1);
+                    });
                 }
                 else
                 {
@@ -334,10 +334,10 @@ namespace UI
                 // schedule countdown below is skipped.
                 if (cd > 0)
                 {
-                    UIHelper.StartTiming(mTextTimeOpen, GameTime.Time + cd, showTextKey: string.Empty, formatter: (leftTime) =>
+                    UIHelper.StartTiming(mTextTimeOpen, GameTime.Time + cd, endText: string.Empty, onUpdateFormat: (leftTime) =>
                     {
                         return LocalizationMgr.Format("Text_Guild_Trap_State_1",UIHelper.GetFormatTime(leftTime));
-                    }, timingType: 1);
+                    });
                     return;
                 }
 
@@ -354,10 +354,10 @@ namespace UI
                     DateTime opentime = GameTime.GetUtcDateTime(meta_time.GetNextFireStartTime(5001, -1, 0));
                     target_timestamp = GameTime.GetUtcTimestamp(new DateTime(opentime.Year,opentime.Month,opentime.Day,meta.TrapHour,meta.TrapMinute,0));
                 }
-                UIHelper.StartTiming(mTextTimeOpen, target_timestamp, showTextKey: string.Empty, formatter: (leftTime) =>
+                UIHelper.StartTiming(mTextTimeOpen, target_timestamp, endText: string.Empty, onUpdateFormat: (leftTime) =>
                 {
                     return LocalizationMgr.Format("Text_Actv_Time_auto_start",UIHelper.GetFormatTime(leftTime));
-                }, timingType: 1);
+                });
             }
             
             private void ShowBattle()
@@ -371,10 +371,10 @@ namespace UI
                 // starting a countdown from the past.
                 if (endTime > GameTime.Time)   
                 {
-                    UIHelper.StartTiming(mTextTimeBattle, endTime, showTextKey: string.Empty, formatter: (leftTime) =>
+                    UIHelper.StartTiming(mTextTimeBattle, endTime, endText: string.Empty, onUpdateFormat: (leftTime) =>
                     {
                         return LocalizationMgr.Format("Text_Guild_Trap_State_3", UIHelper.GetFormatTime(leftTime));
-                    }, timingType: 1);
+                    });
                 }
             }
             private void OnBtnTeleportTrigger(GameObject go, PointerEventData data)

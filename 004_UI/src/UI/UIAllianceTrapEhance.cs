@@ -144,7 +144,7 @@ namespace UI
         private void OnBtnDenoteTrigger(GameObject go, PointerEventData data)
         {
             // Needs at least one item; the storage check may show its own popup when short.
-            if (!Logic.G.Player.GetMeta<StorageMeta>().CheckItemEnough(CConstCfg.Instance.GuildTrapEnhanceItem, 1, isPopC: true))
+            if (!Logic.G.Player.GetMeta<StorageMeta>().CheckItemEnough(CConstCfg.Instance.GuildTrapEnhanceItem, 1, showObtain: true))
             {
                 return;
             }
@@ -153,8 +153,7 @@ namespace UI
             if (Logic.G.Player.GetMeta<UnionMeta>().IsTrapMaxLevel)
             {
                 UIHelper.ShowMsgBoxOptions(null, "Text_Union_Trap_Max_Level_Donate",
-                    OpenDonateWndTrigger,
-                    null);
+                    OpenDonateWndTrigger);
             }
             else
             {

@@ -194,7 +194,7 @@ namespace UI
             mChildGroupMaterial.RefreshChildCount(mCurDayItemIDs.Count);
 
             long nextDate = G.Player.GetMeta<BasicMeta>().NextDayUpdateUtcTs;
-            mTextRefreshTime.StartTiming(nextDate, formatter: delegate(long deltaTime)
+            mTextRefreshTime.StartTiming(nextDate, onUpdateFormat: delegate(long deltaTime)
             {
                 return LocalizationMgr.Format("Text_Guild_Donate_Material_title", UIHelper.GetFormatTime(deltaTime, true, true, true));
             });

@@ -274,7 +274,7 @@ namespace UI
                 var additionalIndex = challengeMaxCount - CConstCfg.Instance.ArenaDailyChallengeNum;
                 var cost = GameCommon.Cfg.CConstCfg.Instance.ArenaDailyAdditionalChallengeNumSpend[additionalIndex];
                 UIHelper.SetGray(mGoUIBtnChallenge, false);
-                mUIBtnChallenge.BindData(ItemID.ItemID1002, cost);
+                mUIBtnChallenge.BindData(GameCommon.Const.ResID.GEM, cost);
                 return;
             }
             

@@ -255,7 +255,7 @@ namespace UI
 		            GARBEZO.TgsHelper.Instance.SetReadFlag(mBriefEx.MailId);
 		        }
 		        mBtnUIBtnCommon.SetActive(haveToRevenge);
-		        mTimeTxt.text = UIHelper.FormatTimestamp(brief.CreateTime, "-", 3, false, false);
+		        mTimeTxt.text = UIHelper.FormatTimestamp((long)brief.CreateTime, "-", 3, false, false);
 		    }
 
 		}

@@ -124,7 +124,7 @@ namespace UI
 				// 发邮件那一秒的判定，此时应关闭倒计时
 				if (endSeasonTime > GameCommon.GameTime.Time)
 				{
-    				UIHelper.StartTiming(mTextTime, endSeasonTime, "Text_Item_Shop_Refresh_Tips", formatFun: null, true, OnTimeEnd, onChanged: null, false, 1);
+    				UIHelper.StartTiming(mTextTime, endSeasonTime, "Text_Item_Shop_Refresh_Tips", endText: null, true, OnTimeEnd, onUpdateFormat: null, false, 1);
 				}
 			}
 		}

@@ -130,7 +130,7 @@ public class UIBattleDamageHelper
             return false;
         }
 
-        if (unit.UnitType == (int)Global.Unit.TRoop) // 部队
+        if (unit.UnitType == (int)alteria.UnitType.TroopUnit) // 部队
         {
             var troop = unit.GetComponent<TroopComp>();
             // 集结部队算权限主的部队

@@ -229,7 +229,7 @@ namespace UI
                     mRankID = blackMarketLeaderboardActCfg.Rank;
                     // Sets mRankID before requesting so the matching ack is accepted. Only the top
                     // entry is requested.
-                    G.Player.GetMeta<RankMeta>().ReqPullRankList(mRankID, 0, limit: 1);
+                    G.Player.GetMeta<RankMeta>().ReqPullRankList(mRankID, 0, 0, 1);
                 }
             }
 

@@ -202,7 +202,7 @@ namespace UI
                         mRankID = lastBlackMarketLeaderboardActCfg.Rank;
                         // Requests up to the leaderboard's configured size, although only the
                         // first entry is displayed.
-                        G.Player.GetMeta<RankMeta>().ReqPullRankList(mRankID, 0, limit: cfg.MaxRankSize);
+                        G.Player.GetMeta<RankMeta>().ReqPullRankList(mRankID, 0, 0, cfg.MaxRankSize);
                     }
                 }
             }

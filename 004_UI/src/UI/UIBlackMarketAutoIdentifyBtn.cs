@@ -73,7 +73,7 @@ namespace UI
         {
             PrivilegeMeta privilegeMeta = G.Player.GetMeta<PrivilegeMeta>();
             // Starting needs the privilege; stopping is never gated.
-            bool checkPrivilege = privilegeMeta.CheckPrivilege((int)PrivilegeEffectType.AutoBlackMarketPvp);
+            bool checkPrivilege = privilegeMeta.CheckPrivilege(Const.PrivilegeConst.PRIVILEGE_TYPE_BLACKMARKET_AUTO_IDENTIFY);
             if (!checkPrivilege)
             {
                 MsgBoxColorBtnParam btnParam = MsgBoxColorBtnParam.CreateGreen("Text_BlackMarketAutoIdentifyTips_NoMonthCardBtn", () =>

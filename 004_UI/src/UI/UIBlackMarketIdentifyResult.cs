@@ -307,7 +307,7 @@ namespace UI
             {
                 // HighestValuation keeps whichever item has the higher price; on equal prices the
                 // pending item is sold.
-                if(meta.DecisionType == alteria.BmIdentifyDecisionType.HighestValuation)
+                if(meta.DecisionType == GameCommon.Const.DecisionType.Star)
                 {
                     if(!isNoPending)
                     {

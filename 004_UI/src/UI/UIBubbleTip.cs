@@ -207,7 +207,7 @@ namespace UI
                 else if(data.itemsData != null)
                 {
                     mGoRewardList.SetActive(true);
-                    ItemUnitHelper.RefreshReward(mGoItemList, data.itemsData, false, action: OnClickItemUnit);
+                    ItemUnitHelper.RefreshReward(mGoItemList, data.itemsData, false, clickEvent: OnClickItemUnit);
                     GoRewardList.GetComponent<ScrollRect>().verticalNormalizedPosition = 1;
                 }
                 else

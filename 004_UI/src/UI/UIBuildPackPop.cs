@@ -100,7 +100,7 @@ namespace UI
                 // The player's level is read from the level-1 id of the same static building,
                 // because the row id points at a specific level config rather than at the building
                 // the player owns.
-                int buildingLevel = G.Player.GetMeta<BuildingMeta>().GetBuildingLevel(BuildingConst.GenID(BuildingConst.ParseID(mBuildingId).BStaticID, 1));
+                int buildingLevel = G.Player.GetMeta<BuildingMeta>().GetBuildingLevel(BuildingConst.GenID(BuildingConst.ParseID(mBuildingId).id, 1));
                 mGARBEZOTextTitle.text = LocalizationMgr.Format("Text_Building_Pack_Need_Lv", buildingCfg.Level);
                 mGARBEZOTextDesc.text = LocalizationMgr.Format("Text_Building_Pack_Need_Lv_Desc",
                                                            LocalizationMgr.Get(CHero.I(buildingCfg.HeroID).Name),
@@ -119,7 +119,7 @@ namespace UI
                 // lookup above.
                 WndMgr.Show<UIBuildingPopup>(new UIBuildingData()
                 {
-                    BuildingID = BuildingConst.GenID(BuildingConst.ParseID(mBuildingId).BStaticID, 1)
+                    BuildingID = BuildingConst.GenID(BuildingConst.ParseID(mBuildingId).id, 1)
                 });
             }
 

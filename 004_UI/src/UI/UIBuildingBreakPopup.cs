@@ -74,7 +74,7 @@ namespace UI
             var initialValue = originalCost / (long)freeLvAdd;
             mTextOriginalCost.text = UIHelper.ExchangeValue(initialValue);
             var resMeta = G.Player.GetMeta<ResMeta>();
-            var goldCount = resMeta.GetRes(GameCommon.Const.ResConst.RES_ID_1001);
+            var goldCount = resMeta.GetRes(GameCommon.Const.ResID.GOLD);
             // Two text keys so the gold count can be styled differently when the player holds too
             // little.
             var key = goldCount >= originalCost ? "Text_Btn_Building_Break_value": "Text_Btn_Building_Break_value_1";
@@ -104,7 +104,7 @@ namespace UI
         /// </summary>
         private void OnResChanged(int resID, long resCount, string reason)
         {
-            if (resID == GameCommon.Const.ResConst.RES_ID_1001 || resID == GameCommon.Const.ResConst.RES_ID_1002)
+            if (resID == GameCommon.Const.ResID.GOLD || resID == GameCommon.Const.ResID.GEM)
             {
                 RefreshUI();
                 return;

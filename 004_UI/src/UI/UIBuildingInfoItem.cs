@@ -182,7 +182,7 @@ namespace UI {
                 var canFreeUpgrade = mgr.CheckCanMaxDiscountUpgradeBuilding(mBuildingID);
                 // A max-discount upgrade shows the "to free" text mode. In every other case the
                 // red dot shows a number.
-                RedPointComponentHelper.AddRedPoint(mGo, Red.RedPointType.Building, mBuildingID, canFreeUpgrade ? Red.RedPointMode.TextMoldToFree : Red.RedPointMode.Num);
+                RedPointComponentHelper.AddRedPoint<int>(mGo, Red.RedPointType.Building, mBuildingID, canFreeUpgrade ? Red.RedPointMode.TextMoldToFree : Red.RedPointMode.Count);
             }
         }
 

@@ -262,7 +262,7 @@ namespace UI
             }
         }
 
-        protected virtual void PullRankList(int begin)
+        protected virtual void PullRankList(int begin = 0)
         {
             //每屏预加载20个
             var end = begin + 20;

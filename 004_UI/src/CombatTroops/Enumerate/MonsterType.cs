@@ -12,5 +12,6 @@ namespace CombatTroops.Enumerate
         WorldBoss = 2,
         BarbarianForest = 3,
         MonsterSecureSoul = 4,
+        SceneBoss = 5,
     }
 }

@@ -1265,7 +1265,7 @@ namespace GameCommon.Activity
         /// <param name="oneNeedNum"></param>
         /// <param name="tenNeedNum"></param>
         /// <returns></returns>
-        public static int LuckyNeedItemNum(int count, int oneNeedNum, int tenNeedNum)
+        public static int LuckyNeedItemNum(this int count, int oneNeedNum, int tenNeedNum)
         {
             if (count <= 0)
             {

@@ -14,6 +14,8 @@ namespace GameCommon.Task
 		/// black market and ship equipment, and 2000s for KVK; check for a free code in the
 		/// relevant block before adding one.
 		/// </summary>
+		// the wonder score task whose items are donated (UIActvWonderScoreTaskPop), counted as ItemDonateTotalCount
+		public const int AddActiveScore = ItemDonateTotalCount;
 		public const int ArenaJoinBattleCount = 700;
 		public const int ArenaJoinBattleWinCount = 710;
 
@@ -53,6 +55,8 @@ namespace GameCommon.Task
 		public const int CraftItemUnlockCount = 100;
 		public const int DateCardDrawCount = 800;
 		public const int DefaltEnemyIslandCount = 416;
+		// no task type: the value a task config holds when none is set
+		public const int Error = 0;
 		public const int ExpdWonderAttackPlayerTotalCount = 1202;
 		public const int ExpdWonderAttackTotalCount = 1200;
 		public const int ExpdWonderGarrisonTotalTime = 1201;
