@@ -462,7 +462,7 @@ namespace UI
             }
             if (cfg.Type == CItemCfg.TbType.HeroEquip)
             {
-                ShowHeroEquipTips(new IDValView(cfg.Type, cfg.UseParameter[0]), arrowDir, rect);
+                ShowHeroEquipTips(new IDValView(cfg.Type, cfg.UseParameter[0], 1), arrowDir, rect);
                 return true;
             }
             // 武将碎片
@@ -488,7 +488,7 @@ namespace UI
 
         public static void ShowEquipTips(int cfgId, ArrowDir arrowDir, RectTransform rect)
         {
-            ShowEquipTips(new IDValView(EAwardTyp.EAT_SHIP_EQUIP, cfgId), arrowDir, rect);
+            ShowEquipTips(new IDValView(EAwardTyp.EAT_SHIP_EQUIP, cfgId, 1), arrowDir, rect);
         }
 
         /// <summary>
@@ -614,7 +614,7 @@ namespace UI
                 // 特殊物品在这里处理下
                 if(cfg.ID == CItemCfg.TbID.ChargeBack)
                 {  
-                    sb.Append(UIHelper.GetNumericChangeSourceStr(NumericType.RechargeBackDiamond));     
+                    sb.Append(UIHelper.GetNumericChangeSourceStr(GameCommon.Numeric.NumericType.RechargeBackDiamond));     
                 }
                 // 保险箱额外描述
                 else if (cfg.ID == CItemCfg.TbID.SafeDeposit)

@@ -435,6 +435,46 @@ namespace GameCommon.Cfg
 
         private string mSubtitle;
 		public string Subtitle => mSubtitle ??= CfgHelper.CheckAndConvertCfgTxtToEmpty(string.Intern($"TXT_Item_Subtitle_{ID}"));
+
+		/// <summary>
+		/// Item kinds (Type) that UIBubbleTip names, as StorageConst numbers them: hero skins, ship
+		/// equipment components and hero equipment.
+		/// </summary>
+		public static class TbType
+		{
+			public const int Skin = GameCommon.Const.StorageConst.ITEM_TYPE_HERO_SKIN;
+			public const int Component = GameCommon.Const.StorageConst.ITEM_TYPE_SHIP_EQUIP;
+			public const int HeroEquip = GameCommon.Const.StorageConst.ITEM_TYPE_HERO_EQUIP;
+		}
+
+		/// <summary>
+		/// Use effects (UseEffect) that UIBubbleTip names, as ItemUseEffect numbers them. The code gives
+		/// the portal appearance and carousel items no value and ItemUseEffect has none for them, so
+		/// they follow its last one (30).
+		/// </summary>
+		public static class TbUseEffect
+		{
+			public const int OpenPackage = GameCommon.Const.ItemUseEffect.EffectTypeReward;
+			public const int ExchangePackage = GameCommon.Const.ItemUseEffect.EffectTypeSelectBox;
+			public const int LandSkin = GameCommon.Const.ItemUseEffect.EffectTypeSkin;
+			public const int AvatarFrame = GameCommon.Const.ItemUseEffect.EffectTypeFrame;
+			public const int ShipSkin = GameCommon.Const.ItemUseEffect.EffectTypeShipSkin;
+			public const int TitlePack = GameCommon.Const.ItemUseEffect.EffectTypeTitle;
+			public const int ShipModel = GameCommon.Const.ItemUseEffect.EffectTypeAddShip;
+			public const int PortalAppearancePackage = 31;
+			public const int CarouselTicket = 32;
+			public const int CarouselMusic = 33;
+		}
+
+		/// <summary>
+		/// Single items that UIBubbleTip describes apart. The code gives them no ids; they take 1 and 2,
+		/// below the item ids the code names (ResID starts at 1001).
+		/// </summary>
+		public static class TbID
+		{
+			public const int ChargeBack = 1;
+			public const int SafeDeposit = 2;
+		}
     }
 
 }

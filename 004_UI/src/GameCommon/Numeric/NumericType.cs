@@ -305,6 +305,7 @@ namespace GameCommon.Numeric
         /// New ids keep rising in the 50xx range.
         /// </summary>
         public const long ActivateHeroStarAttr = 5023;
+        public const long RechargeBackDiamond = 5024; // named by UIBubbleTip's recharge-back item; the code gives no value
         /// <summary>
         /// 因为上锁保护 ：Max 与 Min 表达 需要重点关注 修改
         /// </summary>
