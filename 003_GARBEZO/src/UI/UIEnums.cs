@@ -60,7 +60,11 @@ namespace UI
     {
         SET_ROOT_ACTIVE,
         SET_LAYER,
-        SET_CANVAS_ENABLED
+        SET_CANVAS_ENABLED,
+        // Modes two screens name; UIUtils.VerifyVisibleMode has no helper for them and uses
+        // SET_ROOT_ACTIVE.
+        Unlimited,
+        Overlay,
     }
 
     internal enum UIState

@@ -17,6 +17,11 @@ namespace Logic
 		private static ClientPlayer sPlayer;
 		private static System.Threading.CancellationTokenSource sCtsWithPlayer;
 
+		// Time factors the item overview names: ms per second, seconds per minute, hours per day.
+		public const int NUMBER_1000 = 1000;
+		public const int NUMBER_60 = 60;
+		public const int NUMBER_24 = 24;
+
 		public static ClientPlayer Player
 		{
 			get => sPlayer;

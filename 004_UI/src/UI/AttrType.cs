@@ -18,5 +18,6 @@ namespace UI
         SoldierEnhance = 3,
         MemorialCard = 4,
         Furniture = 5,
+        Essence = 6, // UIMemoryList's second tab; the code gives no value
     }
 }

@@ -21,6 +21,22 @@ namespace UI
     public class UIIOEntryListContent : UIWidget
     {
         /// <summary>
+        /// CItemObtainCfg.ObtainType as the rows name it. Chest, shop and function rows take the
+        /// UIParamItemObtain jump types whose helpers they call (Supply, BuyShopItem, Function); the
+        /// code gives the others no values, so they follow UIParamItemObtain's last.
+        /// </summary>
+        private enum ItemObtainType
+        {
+            Treasure = UIParamItemObtain.UIItemObtainJumpType_Supply,
+            Shop = UIParamItemObtain.UIItemObtainJumpType_BuyShopItem,
+            FunctionGo = UIParamItemObtain.UIItemObtainJumpType_Function,
+            PlayeLv = UIParamItemObtain.UIItemObtainJumpType_HeroExchange + 1,
+            MageLv,
+            MonsterRank,
+            Drop,
+        }
+
+        /// <summary>
         /// A single source row, bound to one ItemObtain config ID and holding its own copy of the
         /// source data.
         /// </summary>

@@ -67,14 +67,14 @@ namespace UI
         /// </summary>
         public void ShowContent(ItemObtainSourceData sourceData, ItemObtainIgnoreData ignoreData, Action actionBuySuccess = null)
         {
-            var itemCfg = GameCommon.Cfg.CItem.I(sourceData.itemID.GetItemCfgID());
+            var itemCfg = GameCommon.Cfg.CItem.I(ItemUtils.GetItemCfgID(sourceData.itemID));
             if (itemCfg == null || itemCfg.ObtainID == null || itemCfg.ObtainID.Count <= 0) return;
             mFastBuyGiftObtainCfgIDs.Clear();
             foreach (var obtainCfgID in itemCfg.ObtainID)
             {
-                if (!sourceData.itemID.CanShowItemObtain(obtainCfgID, ignoreData)) continue;
+                if (!UIHelper.CanShowItemObtain(sourceData.itemID, obtainCfgID, ignoreData)) continue;
                 var obtainCfg = GameCommon.Cfg.CItemObtain.I(obtainCfgID);
-                if (obtainCfg.ObtainType == (int)ItemObtainType.GIFT)
+                if (obtainCfg.ObtainType == UIParamItemObtain.UIItemObtainJumpType_SingleGift)
                 {
                     mFastBuyGiftObtainCfgIDs.Add(obtainCfgID);
                 }
@@ -113,7 +113,7 @@ namespace UI
                     {
                         var obtainCfg = GameCommon.Cfg.CItemObtain.I(obtainCfgID);
                         if (obtainCfg == null) continue;
-                        uniqueGiftPackCfgIDs.UnionWith(sourceData.itemID.EnumerateBuyableGiftPackCfgIDs(obtainCfg));
+                        uniqueGiftPackCfgIDs.UnionWith(UIHelper.EnumerateBuyableGiftPackCfgIDs(sourceData.itemID, obtainCfg));
                     }
                 
                     foreach (var giftPackCfgID in uniqueGiftPackCfgIDs)

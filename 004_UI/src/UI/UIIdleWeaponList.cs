@@ -367,13 +367,7 @@ namespace UI
                 }
 
                 mUIHeroCardUnit.Refresh(mHeroID,
-                    mPowerMax: false,
-                    mPowerSelect: false,
-                    mPowerIdle: (state & (StateEffective | StateSuggest | StateEquip)) == StateEffective,
-                    mPowerBoss: false,
-                    mPowerSuggest: (state & (StateSuggest | StateEquip)) == StateSuggest,
-                    mPowerDungeon: false,
-                    mPowerInfo: false
+                    showSuggest: (state & (StateSuggest | StateEquip)) == StateSuggest
                 );
 
                 mUIHeroCardUnit.onClick = OnClickUnit;

@@ -47,7 +47,7 @@ namespace UI
         
         void OnAutoLoad()
         {
-            UIWidget parent;
+            UIIntelligenceAutoPop parent;
             parent = this;
             mGoItem = parent.GameObject.FindByFullPath("Root/Content/Viewport/Item");
             mLoopListRecords = parent.GameObject.GetComponent<LoopVerticalScrollRect>("Root/Content");

@@ -76,7 +76,7 @@ namespace UI
 
         void OnAutoLoad()
         {
-            UIWidget parent;
+            UIIntelligencePop parent;
             parent = this;
             
             

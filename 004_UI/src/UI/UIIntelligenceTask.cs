@@ -224,8 +224,8 @@ namespace UI
         {
             switch (mTaskData.status)
             {
-                case IntelligenceTaskStatus.Active:
-                case IntelligenceTaskStatus.Watching:
+                case IntelligenceTaskStatus.NotStarted:
+                case IntelligenceTaskStatus.Started:
                     WndMgr.ShowAsSub<UICommandRoom, UIIntelligencePop>(new UIIntelligencePopData() { taskID = mTaskData.id });
                     return;
                 case IntelligenceTaskStatus.Finished:

@@ -236,7 +236,7 @@ namespace UI
         {
             CItemCfg itemCfg = CItem.I(mItemCfgID);
             //  10014 UseEffect=23配置的道具为跳转类道具，参数为需要跳转的地方，跳转表ItemObtainSource
-            if (itemCfg.UseEffect == (int)ItemUseEffect.Jump)
+            if (itemCfg.UseEffect == (int)ItemUseEffect.EffectTypeJump)
             {
                 // Reads only the first use parameter as the jump target; an empty parameter list
                 // would throw here.
@@ -345,7 +345,7 @@ namespace UI
             UIHelper.ShareItemInfoToChat(new EndowItemData()
             {
                 itemID = itemCfg.IsExpireItem ? itemData.cfgID : (int)Data.ItemID,
-                itemType = (int)EndowItemData.Type.Item,
+                itemType = (int)EndowType.Item,
                 num = itemData.itemNum
             });
         }

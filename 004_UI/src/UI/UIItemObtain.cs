@@ -105,7 +105,7 @@ namespace UI
         /// </summary>
         private void ShowHead(ref ItemObtainSourceData sourceData)
         {
-            mItemTemplate.Refresh(sourceData.itemID);
+            mItemTemplate.Refresh(sourceData.itemID, 0);
             var itemCfg = ItemUtils.GetItemCfgID(sourceData.itemID);
             var qua = ItemUtils.GetItemQualityType(sourceData.itemID);
             var temp = CItem.I(itemCfg);

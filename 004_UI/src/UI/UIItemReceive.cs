@@ -17,6 +17,16 @@ namespace UI
 	[UIDescribe("Assets/Res/UI/Prefab/Public/UIItemReceive.prefab", "Window", UILabel.Jump)]
 	public class UIItemReceive : UIBase<UIItemReceiveData>,IUpdate
 	{
+		/// <summary>
+		/// Endow item kinds that get no fly effect; the code gives no values, so they follow
+		/// EndowItemType's last.
+		/// </summary>
+		private enum ItemTypEnum
+		{
+			FavorItem = (int)GameCommon.Endow.EndowItemType.Reward + 1,
+			EquipPart,
+		}
+
 		protected GameObject mGoUIItemTemplate;
 		protected GameObject mGoMemoryFragmentHint;
 		protected GameObject mGoMemoryFragmentOverflow;
@@ -134,7 +144,7 @@ namespace UI
 				foreach (var itemData in Data.items)
 				{
 					// For DateMemory rewards, items with config ID 1019 get no fly effect.
-					if (transfer && itemData.itemID.GetItemCfgID() == 1019)
+					if (transfer && ItemUtils.GetItemCfgID(itemData.itemID) == 1019)
 					{
 						continue;
 					}
@@ -162,7 +172,7 @@ namespace UI
 		{
 			// Pushed windows are cleared first so the gather screen opens without them.
 			WndMgr.ClearPushes();
-			UIHelper.GoToGather(CollectionCfgConfRewardEnum.Explore, Data.gatheringCfgID);
+			UIHelper.GoToGather(GameCommon.Const.CUnitType.GATHERING_CIRCLE, Data.gatheringCfgID);
 			CloseSelf();
 		}
 
@@ -209,11 +219,11 @@ namespace UI
 		protected override void OnShown()
 		{
 			base.OnShown();
-			mGoItemScroll.RefreshLoopReward(Data.rewardID);
+			ItemUnitHelper.RefreshLoopReward(mGoItemScroll, Data.rewardID);
 			// The second title shows only when there are extra reward items; a null rewardItems
 			// would throw here.
 			mGoTitle1.SetActive(Data.rewardItems.Count > 0);
-			mGoItemScroll1.RefreshLoopReward((IReadOnlyDictionary<long, long>)Data.rewardItems);
+			ItemUnitHelper.RefreshLoopReward(mGoItemScroll1, (IReadOnlyDictionary<long, long>)Data.rewardItems);
 		}
 
 		protected override void OnHidden()

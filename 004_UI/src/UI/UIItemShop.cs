@@ -147,7 +147,7 @@ namespace UI
                 // Only the first type in the group decides the countdown text; First throws if
                 // Content is empty.
                 var shopCfg = CShopCfg.I(sgCfg.Content.First());
-                if (shopCfg != null && shopCfg.RefreshType == (int)ShopRefreshTypeEnum.Other_Guild_Auction)
+                if (shopCfg != null && shopCfg.RefreshType == (int)GameCommon.Const.ShopRefreshType.Other_Guild_Auction)
                 {
                     noTip = "Text_Guild_Trap_State_3";
                 }

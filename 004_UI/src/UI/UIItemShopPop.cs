@@ -189,7 +189,7 @@ namespace UI
 				case 2:
 					mItemUnitView.Refresh(new EndowItemData()
 					{
-						itemType = (int)GameDefine.EndowItemType.Weapon,
+						itemType = (int)GameCommon.Endow.EndowItemType.Blueprints,
 						itemID = shopItemCfg.ItemID
 					});
 					mBtnBlueprint.SetActive(true);
@@ -477,10 +477,10 @@ namespace UI
 					errCode = G.Player.GetMeta<ShopMeta>().BuyItem(Data.ShopItemID, mCurNum, null, mSelectDiscountItemID);
 					break;
 				case ItemPopType.ExchangeActivity:
-					errCode = G.Player.GetMeta<ActivityMeta>().ReqActivityExchange(Data.ActivityID, Data.ExchangeItemID, mCurNum, (int)ItemChangeReason.ICR_ExchangeActivity, mSelectDiscountItemID);
+					errCode = G.Player.GetMeta<ActivityMeta>().ReqActivityExchange(Data.ActivityID, Data.ExchangeItemID, mCurNum, GameCommon.Const.ActivityConst.Exchange, mSelectDiscountItemID);
 					break;
 				case ItemPopType.ExchangeHeroPieceActivity:
-					errCode = G.Player.GetMeta<ActivityMeta>().ReqActivityExchange(Data.ActivityID, Data.ExchangeItemID, mCurNum, (int)ItemChangeReason.ICR_ActivityHeroGift, mSelectDiscountItemID);
+					errCode = G.Player.GetMeta<ActivityMeta>().ReqActivityExchange(Data.ActivityID, Data.ExchangeItemID, mCurNum, GameCommon.Const.ActivityConst.ExchangeHeroPiece, mSelectDiscountItemID);
 					break;
 				default:
 					break;

@@ -178,10 +178,10 @@ namespace UI
             // Clicks are disabled only when a limit exists and is used up. For example, Limit 5
             // with buyNum 5 disables the cell.
             bool limitZero = cfgShopItem.Limit > 0 && bugNum <= 0;
-            mBtnRoot.SetEventEnabled(!limitZero);
+            UIHelper.SetEventEnabled(mBtnRoot, !limitZero);
 
             UIHelper.SetIntText(mTextPrice, cfgShopItem.Price);
-            var resCode = Logic.G.Player.GetMeta<ResMeta>().IsResEnough(mCostID, cfgShopItem.Price, notice: false);
+            var resCode = Logic.G.Player.GetMeta<ResMeta>().IsResEnough(mCostID, cfgShopItem.Price, showObtain: false);
             UIHelper.SetColorToSpecialOrRed(mTextPrice, mOriColor, resCode);
             mTextOriginalPrice.gameObject.SetActive((cfgShopItem.OriginalPrice > 0));
             UIHelper.SetIntText(mTextOriginalPrice, cfgShopItem.OriginalPrice);

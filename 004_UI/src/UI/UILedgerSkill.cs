@@ -76,10 +76,10 @@ namespace UI
                 {
                     mUIHeroSquareUnit.Show();
                     mUIHeroSquareUnit.RefreshHero(mapHeroData.cfgID, mapHeroData.level, mapHeroData.starLevel, mapHeroData.starStep, 
-                        isShowLock: false, isShowLeader: true, isShowStarLevel: true, 
-                        dressId: mapHeroData.dressCfgID);
+                        showStart: true, 
+                        dressID: mapHeroData.dressCfgID);
                 }
-                else if (mapUnitData is { unitType: alteria.ReplayFightInfo.ReplayMapUnitData.Type.Monster, typeId: not 0 })
+                else if (mapUnitData is { unitType: GameCommon.Const.CUnitType.MONSTER, typeId: not 0 })
                 {
                     mUIHeroSquareUnit.RefreshMonster(mapUnitData.typeId);
                 }

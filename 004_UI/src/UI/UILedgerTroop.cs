@@ -105,7 +105,7 @@ namespace UI
                 mMailTroopInfos.AddRange(
                     mailTypeCfg.UIType switch
                     {
-                        (int)EMailUIType.PvPPlayer or (int)EMailUIType.DefendInSelfLandHasCover =>
+                        (int)MailUIType.PvPPlayer or (int)MailUIType.DefendInSelfLandHasCover =>
                             playerBattleInfo.troops.Where(t => t.playerID != 0),
                         _ => playerBattleInfo.troops,
                     }
@@ -127,7 +127,7 @@ namespace UI
                 mMailTroopInfosEnemy.AddRange(
                     mailTypeCfg.UIType switch
                     {
-                        (int)EMailUIType.PvPPlayer or (int)EMailUIType.DefendInSelfLandHasCover =>
+                        (int)MailUIType.PvPPlayer or (int)MailUIType.DefendInSelfLandHasCover =>
                             enemyBattleInfo.troops.Where(t => t.playerID != 0),
                         _ => enemyBattleInfo.troops,
                     }
@@ -144,8 +144,8 @@ namespace UI
 
             switch (mailTypeCfg.UIType)
             {
-                case (int)EMailUIType.PvPPlayer:
-                case (int)EMailUIType.DefendInSelfLandHasCover:
+                case (int)MailUIType.PvPPlayer:
+                case (int)MailUIType.DefendInSelfLandHasCover:
                     mChildGroupTroopEnemy.gameObject.SetActive(true);
                     // Only the first troop with playerID 0 is taken as the alliance troop; Find
                     // returns null when there is none, and that null goes on to Show.

@@ -88,7 +88,7 @@ namespace UI
             // set even when no troop rows are listed.
             mRightName = UIHelper.GetUnitName(mailScout.unitType, mailScout.typeID);
             mRightImage = UIHelper.GetUnitHeadIcon(mailScout.unitType, mailScout.typeID);
-            if (mailScout.IsNotNull() && mailScout.troops.IsNotNullOrEmpty())
+            if (mailScout != null && mailScout.troops is { Count: > 0 })
             {
                 foreach (var mailTroopInfo in mailScout.troops)
                 {

@@ -245,8 +245,8 @@ namespace UI
             {
                 // Name text is filled in by the callback, not by the helper, so it can be
                 // shortened to the label's RectTransform first.
-                UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(playerID, this.mTextName, null, null, null, showNameText: false,
-                    setupCallback: (cache) =>
+                UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(playerID, this.mTextName, null, null, null,
+                    onGetCacheCallback: (cache) =>
                     {
                         this.mTextName.text = UIHelper.ConvertToDisplayShortText(cache.playerName, this.mTextName, this.mTextName.transform as RectTransform);
                     }

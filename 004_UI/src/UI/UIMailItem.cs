@@ -116,7 +116,7 @@ namespace UI
             this.mImageMailFrame.gameObject.SetActive(false);
             switch (this.mMailBrief.BoxId)
             {
-                case (int)MailBoxType.Player:
+                case MailConst.MAIL_BOX_TYPE_PERSONAL:
                 {
                     this.mTextName.text = this.mMailBrief.From;
                     // A numeric From is treated as a player ID and loads that player's cached name
@@ -124,7 +124,7 @@ namespace UI
                     if (long.TryParse(this.mMailBrief.From, out long serverId))
                     {
                         UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(serverId, this.mTextName,
-                            this.mPlayerAvatar, null, null, showNameText: false);
+                            this.mPlayerAvatar, null, null);
                     }
                     else
                     {
@@ -134,7 +134,7 @@ namespace UI
                     break;
                 }
 
-                case (int)MailBoxType.OutBox:
+                case MailConst.MAIL_BOX_TYPE_SENT:
                 {
                     this.mTextName.text = this.mMailBrief.To;
                     // Outbox rows show the recipient, using the same numeric-ID rule as the Player
@@ -142,7 +142,7 @@ namespace UI
                     if (long.TryParse(this.mMailBrief.To, out long serverId))
                     {
                         UIHelper.ShowPlayerBasicCacheInfo<GARBEZOText>(serverId, this.mTextName,
-                            this.mPlayerAvatar, null, null, showNameText: false);
+                            this.mPlayerAvatar, null, null);
                     }
                     else
                     {
@@ -179,16 +179,16 @@ namespace UI
             }
             switch (cfg.UIType)
             {
-                case (int)CMailTypeCfg.UIType.Rank:
+                case (int)MailUIType.Rank:
                     WndMgr.ShowAsSub<UIMail, UIMailRank>(new UIMailRanklData()
                     {
                         MailBrief = this.mMailBrief
                     });
                     break;
-                case (int)CMailTypeCfg.UIType.Report:
-                case (int)CMailTypeCfg.UIType.BossReport:
-                case (int)CMailTypeCfg.UIType.WorldBossReport:
-                case (int)CMailTypeCfg.UIType.ExploreReport:
+                case (int)MailUIType.Report:
+                case (int)MailUIType.BossReport:
+                case (int)MailUIType.WorldBossReport:
+                case (int)MailUIType.ExploreReport:
                     // These report types only log an error and open no window.
                     D.I?.ErrorFormat("don't support mail ui type {0}", cfg.UIType);
                     break;

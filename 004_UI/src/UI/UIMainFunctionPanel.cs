@@ -113,7 +113,7 @@ namespace UI
                 if (CFunctionUnlock.I((int)functionType) != null)
                 {
                     RedPointType redType = RedPointConfig.FunctionToRedType(functionType);
-                    if (redType != RedPointType.INVALID)
+                    if (redType != RedPointType.None)
                         mGo.AddRedPoint(redType, RedPointMode.Point, true);
                 }
             }

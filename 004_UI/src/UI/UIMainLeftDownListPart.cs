@@ -53,7 +53,7 @@ namespace UI
         {
             // The event carries every activity type that changed; only expedition changes matter
             // here.
-            if (actvTypes.Contains((int)EActivityType.Expd))
+            if (actvTypes.Contains(GameCommon.Const.ActivityConst.TRIGGER_TYPE_KVK_SEASON))
                 RefreshExpdBtn();
         }
 

@@ -352,8 +352,8 @@ namespace UI
             var unionMeta = G.Player.GetMeta<UnionMeta>();
             var lastFireStartTime = G.Player
                 .GetMeta<TimeCycleMeta>()
-                .GetLastFireStartTime(GameCommon.Const.TimeCycleType
-                    .CAT_PIRATE_DAY_CHALLENGE_COUNT);
+                .GetLastFireStartTime(GameCommon.Const.UnionConst
+                    .UNION_PIRATE_REFRESH_TIME_CYCLE);
 
             // Outside today's challenge cycle, or once the pirate event is finished, the task
             // reward alone decides visibility. Within an unfinished current cycle the button
@@ -412,10 +412,10 @@ namespace UI
                     // When the countdown ends, onLoop refreshes the button, which points the timer
                     // at the next creation time.
                     UIHelper.StartTiming(mUnionPirateTime, nextModifyTime,
-                        arg2: true, onLoop: () =>
+                        onEnd: () =>
                         {
                             RefreshPirateBtn();
-                        }, onStringLoop: UIHelper.FormatOnePostfixTimeStr);
+                        }, onUpdateFormat: UIHelper.FormatOnePostfixTimeStr);
 
                     // The return keeps the claim and can-open labels from overwriting the round
                     // text.
@@ -469,8 +469,7 @@ namespace UI
                 // The vote closes the configured vote duration after the first entry's begin time.
                 // Later entries are ignored.
                 UIHelper.StartTiming(mMergeVoteTime,
-                    voteInfo.beginTime + GameCommon.Cfg.CConstCfg.Instance.GuildMergeVoteTime,
-                    arg2: true);
+                    voteInfo.beginTime + GameCommon.Cfg.CConstCfg.Instance.GuildMergeVoteTime);
             }
             else
             {
@@ -509,7 +508,7 @@ namespace UI
                 // The loop callback re-runs this method, so the button hides itself once the
                 // deadline passes. The timer also starts when the deadline is already past, and
                 // each loop then refreshes again.
-                UIHelper.StartTiming(mGARBEZOTextThroneTime, time, arg2: true, onLoop: RefreshWonderBtn);
+                UIHelper.StartTiming(mGARBEZOTextThroneTime, time, onEnd: RefreshWonderBtn);
             }
         }
 

@@ -31,6 +31,14 @@ namespace UI
 		private UIMainRankList mUIMainRankList;
 		private bool mIsResetAnimation;
 		private int mLastCount;
+		/// <summary>
+		/// The tabs in TabGroupController order; the code gives no values, so they follow in order.
+		/// </summary>
+		private enum MainRanksTab
+		{
+			Troop,
+			Battle,
+		}
         private UIAnimation mUIAnimationTroops;
         private UIPirateInvasionWarning mUIPirateInvasionWarning;
 
@@ -135,7 +143,7 @@ namespace UI
 				// monument type.
 				if (inExpdScene)
 				{
-					if (wonderBattleInfo.unitType == CUnitType.KvkExpdMonument)
+					if (wonderBattleInfo.unitType == CUnitType.EXPD_MONUMENT)
 					{
 						continue;
 					}
@@ -809,12 +817,10 @@ namespace UI
 				return;
 			}
 
-			mGoUIAllianceSymbolUnit.SetActive(true);
-			
 			// Expedition monuments show the alliance name without its symbol.
-			var showSymbol = !(mData.Type == MainRankType.Wonder && mData.RankWonderData.UnitType == CUnitType.KvkExpdMonument);
-			UIHelper.ShowUnionBasicCacheInfo(defendUnionId, mGARBEZOTextUnionName, mSymbolUnit,
-				showSymbol: showSymbol);
+			var showSymbol = !(mData.Type == MainRankType.Wonder && mData.RankWonderData.UnitType == CUnitType.EXPD_MONUMENT);
+			mGoUIAllianceSymbolUnit.SetActive(showSymbol);
+			UIHelper.ShowUnionBasicCacheInfo(defendUnionId, mGARBEZOTextUnionName, showSymbol ? mSymbolUnit : null);
 
 			//王城战(王城里 UnitType== CUnitType.KvkWonder) & 王座战 & 修陵墓 现在这个行为比较奇怪，要额外另外判断
 			if (mData.Type == MainRankType.Wonder)

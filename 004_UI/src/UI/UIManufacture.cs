@@ -258,7 +258,7 @@ namespace UI
             }
 
             var classId = mBigTabDatas[bigIndex].id;
-            if (!CBlueprintsClass.I(classId, out var classCfg))
+            if (CBlueprintsClass.I(classId) is not { } classCfg)
             {
                 return false;
             }
@@ -266,7 +266,7 @@ namespace UI
             var typeIds = classCfg.IDs;
             foreach (var item in mAllBPList)
             {
-                if (!CBlueprints.I(item.cfgID, out var bpCfg))
+                if (CBlueprints.I(item.cfgID) is not { } bpCfg)
                 {
                     continue;
                 }
@@ -299,7 +299,7 @@ namespace UI
 
             var midIndex = index[0];
             var classId = mBigTabDatas[bigIndex].id;
-            if (!CBlueprintsClass.I(classId, out var classCfg))
+            if (CBlueprintsClass.I(classId) is not { } classCfg)
             {
                 return false;
             }
@@ -314,7 +314,7 @@ namespace UI
 
             foreach (var item in mAllBPList)
             {
-                if (!CBlueprints.I(item.cfgID, out var bpCfg))
+                if (CBlueprints.I(item.cfgID) is not { } bpCfg)
                 {
                     continue;
                 }
@@ -542,7 +542,7 @@ namespace UI
             {
                 foreach (var item in mAllBPList)
                 {
-                    if (!CBlueprints.I(item.cfgID, out var bpCfg))
+                    if (CBlueprints.I(item.cfgID) is not { } bpCfg)
                     {
                         continue;
                     }
@@ -621,7 +621,7 @@ namespace UI
             mBigIndex = index;
             D.I?.Info($"OnClickBigTab:{index}|{mMidIndex}");
             mMidTabIDs.Clear();
-            if (CBlueprintsClass.I(mBigTabDatas[mBigIndex].id, out var cfg))
+            if (CBlueprintsClass.I(mBigTabDatas[mBigIndex].id) is { } cfg)
             {
                 mMidTabIDs.AddRange(cfg.IDs);
             }
@@ -658,8 +658,8 @@ namespace UI
             var now = GameTime.Time;
             mShowBPList.Sort((b1, b2) =>
             {
-                CBlueprints.I(b1.cfgID, out var cfg1);
-                CBlueprints.I(b2.cfgID, out var cfg2);
+                var cfg1 = CBlueprints.I(b1.cfgID);
+                var cfg2 = CBlueprints.I(b2.cfgID);
                 int new1 = 0;
                 if(manufacture.AcquireBlueprintTime.TryGetValue(b1.cfgID, out var time1))
                 {
@@ -687,8 +687,8 @@ namespace UI
                     return new2.CompareTo(new1);
                 }
 
-                CItem.I(cfg1.ItemLink, out var item1);
-                CItem.I(cfg2.ItemLink, out var item2);
+                var item1 = CItem.I(cfg1.ItemLink);
+                var item2 = CItem.I(cfg2.ItemLink);
 
                 // If either linked item config is missing the pair compares as equal, so such
                 // blueprints keep no defined order relative to others.
@@ -712,9 +712,9 @@ namespace UI
             mShowBPList.Clear();
             foreach (var item in mAllBPList)
             {
-                // The "all" tab leaves out blueprints that are not unlocked, while class tabs also
+                // The "all" tab leaves out blueprints not acquired yet, while class tabs also
                 // show them.
-                if (item.bpState == BlueprintState.NotUnlock)
+                if (item.bpState == BlueprintState.Unacquired)
                 {
                     continue;
                 }
@@ -800,12 +800,12 @@ namespace UI
                 return false;
             }
 
-            if (!CBlueprints.I(mSelectBlueprintsCfgID.Value, out blueprintsCfg))
+            if ((blueprintsCfg = CBlueprints.I(mSelectBlueprintsCfgID.Value)) == null)
             {
                 return false;
             }
 
-            if (!CBlueprintsType.I(blueprintsCfg.Type, out blueprintsTypeCfg))
+            if ((blueprintsTypeCfg = CBlueprintsType.I(blueprintsCfg.Type)) == null)
             {
                 return false;
             }

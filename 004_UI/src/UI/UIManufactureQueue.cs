@@ -168,11 +168,11 @@ namespace UI
 	        int? innerID = null;
 	        if (customPointerEventData!=null)
 	        {
-		        var extra = customPointerEventData.CustomData.guideExtra;
-		        var innerStr = customPointerEventData.CustomData.guideExtraData;
+		        var extra = ((GuideCustomData)customPointerEventData.CustomData).guideExtra;
+		        var innerStr = ((GuideCustomData)customPointerEventData.CustomData).guideExtraData;
 		        // A guide click carries the blueprint to preselect as a string; int.Parse throws
 		        // if that string is not a number.
-		        if (extra==(int)GuideExtra.UIManufactureBtn)
+		        if (extra==GuideTargetExtraType.JumpTargetBlueprint)
 		        {
 			        innerID = int.Parse(innerStr);
 		        }

@@ -230,7 +230,7 @@ namespace UI
 			}
 
 			// City targets are sent as unit ID 0. A positive expdTpUnitID overrides both cases.
-			long unitID = (target.ownerUnitType == (int)GameCommon.MapUnitType.uutMapUnitTypeCity) ? 0 : target.unitID;
+			long unitID = (target.ownerUnitType == GameCommon.Const.CUnitType.CITY) ? 0 : target.unitID;
 			unitID = (target.expdTpUnitID > 0) ? target.expdTpUnitID : unitID;
 
 			// Mesh paths are requested through the city component when a city is loaded, otherwise
@@ -433,10 +433,10 @@ namespace UI
 			int tmpHeroUnLockLevel = 0;
 
 			bool unLock;
-			// In HoldingUp mode, each slot unlocks by ship level, and slots are 1-based here, so
+			// In Unlock mode, each slot unlocks by ship level, and slots are 1-based here, so
 			// index 0 asks about slot 1. With no ship, ship type 0's thresholds are compared
 			// against level 1.
-			if((int)CurData.FillHeroType == (int)TroopConst.FillHeroType.HoldingUp)
+			if(CurData.FillHeroType == UITroopCreateDataBase.HeroNumType.Unlock)
 			{
 				var heroSlotIndex = index + 1;
 
@@ -544,7 +544,7 @@ namespace UI
 		void OnClickHeroUnit(UICreateTroopUnit unit)
 		{
 			// On a failed selection the marker and the panel stay unchanged.
-			var err = CurData.SetSelectHeroID(unit.Index);
+			var err = CurData.SetSelectHeroID(unit.Index, CurData.SelectHeroIDs.GetValueOrDefault(unit.Index));
 			if(err != ErrCode.ErrCodeSuccess)
 			{
 				UIHelper.PopErrCodeTips(err);
@@ -700,7 +700,7 @@ namespace UI
 			{
 				return;
 			}
-			UIHelper.ShowArenaBuffTips(mGoUIDateMemoryNode.transform as RectTransform, cfgId);
+			UIHelper.ShowArenaBuffTips(mGoUIDateMemoryNode.transform as RectTransform, cfgId, ArrowDir.Right);
 		}
 		#endregion
 		#region GameEvent

@@ -267,12 +267,12 @@ namespace UI
 		private void RefreshSoldierTypeCount()
 		{
 			mCreateData.CalculateSoldierTypePer();
-			mChildGroupControllerList.RefreshChildCount(SoldierType.AllPlayerSoldierTypes.Count);
+			mChildGroupControllerList.RefreshChildCount(SoldierConst.SoldierType.AllPlayerSoldierTypes.Count);
 		}
 
 		private void OnRefreshSoldierType(int index, UISoldierTypePercent unit)
 		{
-			int soldierType = SoldierType.AllPlayerSoldierTypes[index];
+			int soldierType = SoldierConst.SoldierType.AllPlayerSoldierTypes[index];
 			int per = mCreateData.soldierTypePer.GetValueOrDefault(soldierType);
 			unit.Refresh(soldierType, per);
 		}
@@ -474,7 +474,7 @@ namespace UI
 		private bool HasUnlockedSoldier()
 		{
 			BuildingMeta buildingMeta = Logic.G.Player.GetMeta<BuildingMeta>();
-			foreach (var soldierType in SoldierType.AllPlayerSoldierTypes)
+			foreach (var soldierType in SoldierConst.SoldierType.AllPlayerSoldierTypes)
 			{
 				int buildingId = CBuilding.Instance.SoldierTypeToBuildingID.GetValueOrDefault(soldierType);
 				if ((bool)buildingMeta.IsBuildingUnlocked(buildingId))
@@ -512,7 +512,7 @@ namespace UI
 				// A FlagShip target farther than TroopPursueDistance fails even before the arrival
 				// time is compared.
 				if (mCreateData is UITroopCreateDataMapUnit unitCreateData
-					&& unitCreateData.UnitType == (int)WorldUnitType.FlagShip
+					&& unitCreateData.UnitType == CUnitType.UNION_SHIP
 					&& mCreateData.Distance > CConstCfg.Instance.TroopPursueDistance)
 				{
 					if (tips)
@@ -600,7 +600,7 @@ namespace UI
 			SoldierMeta soldierMeta = Logic.G.Player.GetMeta<SoldierMeta>();
 			BuildingMeta buildingMeta = Logic.G.Player.GetMeta<BuildingMeta>();
 			int defaultSoldierType = 0;
-			foreach (var soldierType in SoldierType.AllPlayerSoldierTypes)
+			foreach (var soldierType in SoldierConst.SoldierType.AllPlayerSoldierTypes)
 			{
 				int buildingId = CBuilding.Instance.SoldierTypeToBuildingID.GetValueOrDefault(soldierType);
 				if ((bool)buildingMeta.IsBuildingUnlocked(buildingId))

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using alteria;
+using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Cfg;
 using Logic;

@@ -34,6 +34,15 @@ namespace UI
 			PERSONAL
 		}
 
+		/// <summary>
+		/// CMapMarkCfg.MarkType, on MapMarkMeta's numbers: 1 is a personal mark, 2 a union mark.
+		/// </summary>
+		private enum MapMarkTypeEnum
+		{
+			PERSONAL = 1,
+			UNION = 2,
+		}
+
 		protected GameObject mGoUIMapMarkIconUnit;
 		protected TabGroupController mGroupControllerTabs;
 		protected ChildGroupController mChildGroupControllerCollectList;

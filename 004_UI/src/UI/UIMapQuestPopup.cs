@@ -343,7 +343,7 @@ namespace UI
         /// </summary>
         private void OnBtnShareTrigger(GameObject arg0, PointerEventData arg1)
         {
-            IScene scene =  Logic.G.CurScene;
+            Scene scene =  Logic.G.CurScene;
             Unit unit = scene.GetSystem<UnitSystem>().GetUnit(Data.unitID);
             if (unit == null)
             {
@@ -373,7 +373,7 @@ namespace UI
                     ownerID = Data.resIndex,
                     position = new Coord{Pos3 = Data.pos }
                 },
-	            sceneID = ((Entity)Logic.G.CurScene).ID,
+	            sceneID = ((Map.Entity)Logic.G.CurScene).ID,
                 serverID = Logic.G.CurScene.ServerID,
 			};
             WndMgr.Show<UIMapMarkPopup>(uiData);

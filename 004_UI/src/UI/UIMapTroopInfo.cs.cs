@@ -496,7 +496,7 @@ namespace UI
                 var loadCapacity = GameCommon.Troop.TroopUtils.CalcSoldierBaseLoadCapacity(member.soldiers);
                 var totalHP = member.power;
                 ShowTroopInfo(member.SoldierCount, isLeader, totalHP, loadCapacity, member.playerName);
-                RefreshShipName(member.troopID, member.shipID, member.troopType != default(TroopType));
+                RefreshShipName(member.troopID, member.shipID, member.troopType != default(UnitTroopType));
             }
 
             public void RefreshByMonsterCfg(long monsterCfgID, bool isLeader, long comPower)

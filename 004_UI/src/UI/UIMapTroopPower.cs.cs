@@ -240,7 +240,7 @@ namespace UI
             // Calculated with an empty hero list, so subtracting the soldier power leaves only
             // what the ship adds. The result is clamped at zero.
             mShipPower = troopMeta.CalcTroopCombatPower(list, Data.soldiers, 
-                Data.shipId, skillTriggerScene, recommendSceneType, useExtraHero:Data.includeTryOutHero, 
+                Data.shipId, skillTriggerScene, recommendSceneType, includeTryOutHero:Data.includeTryOutHero, 
                 useSeasonNumeric:Data.useSeasonNumeric) 
                          - allSoldierPowerCap;
             mShipPower = Math.Max(0, mShipPower);
@@ -261,14 +261,14 @@ namespace UI
                 mHeroPower.Add(id, temp - allSoldierPowerCap);
             }
             
-            ListPool<long>.Release(list);
+            GARBEZO.Utility.ListPool<long>.Release(list);
         }
 
         private void RefreshPower()
         {
             var totalPower = G.Player.GetMeta<TroopMeta>()
                 .CalcTroopCombatPower(Data.heroIDs, Data.soldiers, Data.shipId, 
-                    Data.skillTriggerScene, Data.recommendSceneType, useExtraHero:false, includeOtherNumeric:Data.includeOtherNumeric,
+                    Data.skillTriggerScene, Data.recommendSceneType, includeTryOutHero:false, includeOtherNumeric:Data.includeOtherNumeric,
                     useSeasonNumeric:Data.useSeasonNumeric, extraData:Data.extraData);
             mAllTotalPower.text = totalPower.ThreeDigitsCommaSeparated();
             

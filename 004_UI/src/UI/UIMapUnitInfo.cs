@@ -138,6 +138,85 @@ namespace UI
         private List<(int companionCost, int goldCost)> mTalentOpenCostDatas = new();
         private Dictionary<int, GameObject> mAllBtns = new Dictionary<int, GameObject>();
 
+        /// <summary>
+        /// Map unit types as Unit.UnitType holds them, so each takes its GameCommon.Const.CUnitType
+        /// value. Where the name differs, the unit is the one whose components this popup reads:
+        /// ExpdMonsterComp (EXPD_MONSTER), ExpdThroneComp (EXPD_THRONE), UnionTrapComp
+        /// (UNION_TRAP), TroopComp (TROOP), MonsterComp with a level (MONSTER), the rally monster
+        /// (RALLY_MONSTER), and the boss that WonderComp.BossUnitId and UnionTrapComp.BossID name
+        /// (BOSS). The code gives KvkBarrack no number, so it follows CUnitType.T.KvkThrone, the last
+        /// numbered unit type.
+        /// </summary>
+        private enum eUnitType
+        {
+            City = Const.CUnitType.CITY,
+            KvkTower = Const.CUnitType.KVK_TOWER,
+            KvkTemple = Const.CUnitType.KVK_TEMPLE,
+            Wonder = Const.CUnitType.WONDER,
+            LevelMonster = Const.CUnitType.MONSTER,
+            RallyTroop = Const.CUnitType.TROOP,
+            OudMonster = Const.CUnitType.BOSS,
+            RallyTarget = Const.CUnitType.RALLY_MONSTER,
+            ExpdUnionTrap = Const.CUnitType.UNION_TRAP,
+            Intelligence = Const.CUnitType.INTELLIGENCE,
+            UnionShip = Const.CUnitType.UNION_SHIP,
+            ExpdUnionBase = Const.CUnitType.EXPD_UNION_BASE,
+            ExpdWonder = Const.CUnitType.EXPD_THRONE,
+            ExpdTp = Const.CUnitType.EXPD_TP,
+            ExpdMonsterTile = Const.CUnitType.EXPD_MONSTER,
+            KvkBarrack = Const.CUnitType.T.KvkThrone + 1,
+        }
+
+        /// <summary>
+        /// The action buttons, numbered by the keys OnAutoLoad gives them in mAllBtns.
+        /// </summary>
+        private enum BtnType
+        {
+            Return = 1,
+            Visit = 2,
+            Attack = 3,
+            Garrison = 4,
+            GarrisonList = 5,
+            Register = 6,
+            Transfer = 8,
+            CancelRegister = 9,
+            Reward = 10,
+            Maintain = 11,
+            Collect = 12,
+            Scout = 13,
+            Rally = 14,
+            Assistance = 15,
+            AssistanceList = 16,
+            TrapOpen = 17,
+            TrapDemolition = 18,
+            TrapEnhance = 19,
+            Shield = 20,
+            MarkPoint = 21,
+            FlagShip_Info = 22,
+            FlagShip_Go = 23,
+            FlagShip_transfer = 24,
+            FlagShip_Stop = 25,
+            FlagShip_Speedup = 26,
+            FlagShip_Atk = 27,
+            Skin = 28,
+            InviteTransfer = 29,
+            GloryList = 30,
+            ViewTroop = 31,
+            Message = 32,
+            TrailOpen = 33,
+            HeroStarUp = 34,
+            TalentInfo = 35,
+        }
+
+        /// <summary>
+        /// CUnitConfigMonsterCfg.MonsterType. The expedition rally target is the one bound to a
+        /// CPackRally pack, so it takes CUnitType.MONSTER_TYPE_RALLY_PACK.
+        /// </summary>
+        private enum UnitMonsterType
+        {
+            Expdition = Const.CUnitType.MONSTER_TYPE_RALLY_PACK,
+        }
+
         private void OnAutoLoad()
         {
             mGoBtnReturn = this.GameObject.FindByFullPath("Root/Btns/btn_return");
@@ -725,7 +804,7 @@ namespace UI
             }
             // When the countdown reaches zero the popup closes itself, so the panel never outlives
             // the monster.
-            mGARBEZOTextDurationTime.StartTiming(expdMonster.DestroyTime, isCountDown: true, onEnded: CloseSelf);
+            mGARBEZOTextDurationTime.StartTiming(expdMonster.DestroyTime, onEnd: CloseSelf);
             
             if (expdMonster.IsCrowd)
             {
@@ -741,7 +820,7 @@ namespace UI
                 if (curTime < crowdPlunderTime)
                 {
                     mGoEchoGroupThreat.SetActive(true);
-                    mGARBEZOTextTextEchoCrowdRight.StartTiming(crowdPlunderTime, isCountDown: true, onEnded: () =>
+                    mGARBEZOTextTextEchoCrowdRight.StartTiming(crowdPlunderTime, onEnd: () =>
                     {
                         // When the countdown ends only the text is cleared; the threat panel
                         // itself stays active until the next refresh.
@@ -804,7 +883,7 @@ namespace UI
                 return;
             }
 
-            mGARBEZOTextShieldDesc.StartTiming(finishTime, "Text_Shielder_remaining_time_title", isCountDown: true, onEnded: RefreshView);
+            mGARBEZOTextShieldDesc.StartTiming(finishTime, "Text_Shielder_remaining_time_title", onEnd: RefreshView);
         }
         
         private void ShowHeroSkillInfo() {
@@ -862,7 +941,7 @@ namespace UI
             if (time > 0)
             {
                 mGoHpRecoverTime.SetActive(true);
-                mGARBEZOTextHpRecover.StartTiming(GameTime.Time + time, "Text_Homecity_Maintain_time", isCountDown: true, onEnded: RefreshView);
+                mGARBEZOTextHpRecover.StartTiming(GameTime.Time + time, "Text_Homecity_Maintain_time", onEnd: RefreshView);
             }
         }
 
@@ -923,7 +1002,7 @@ namespace UI
                         var captureEffect = CUnitConfigWonder.I(unit.TypeID)?.CaptureEffect;
                         if (captureEffect != null && captureEffect.Count > 0)
                         {
-                            foreach (var (strLeft, strRight) in UIHelper.GetPreviewBuffNameAndValList(captureEffect, showRange: true))
+                            foreach (var (strLeft, strRight) in UIHelper.GetPreviewBuffNameAndValList(captureEffect, needShowAddPlus: true))
                             {
                                 mInfoItemDatas.Add(new UIMapUnitInfoItemData()
                                 {
@@ -1797,7 +1876,7 @@ namespace UI
                     switch (relation)
                     {
                         case RelationshipState.Self:
-                        case RelationshipState.Friend:
+                        case RelationshipState.Ally:
                         {
                             showTypes.Add((int)BtnType.Garrison);
                             showTypes.Add((int)BtnType.Rally);
@@ -2010,8 +2089,7 @@ namespace UI
                         // it is a repair priced from the ship level config. The `when` guards
                         // choose between the two.
                         case BtnType.Maintain when Data.unitData.unitType == (int)eUnitType.City:
-                            mMaintainGemCost.ShowGem(CConstCfg.Instance.HomecityHPRecoverCost, RecoverCityHp,
-                                autoSwitchToGem: true);
+                            mMaintainGemCost.ShowGem(CConstCfg.Instance.HomecityHPRecoverCost, RecoverCityHp);
                             break;
                         case BtnType.Maintain when Data.unitData.unitType == (int)eUnitType.UnionShip:
                         {
@@ -3262,7 +3340,7 @@ namespace UI
                 // The rally target check is asynchronous, so the unit is fetched again in the
                 // callback and the exclusivity is checked again, because either may have changed.
                 UIRallyHelper.CheckRallyMonster(targetUnit.ID, true,
-                    onSuccess: () =>
+                    sureEvent: () =>
                     {
                         var unit = mMapSceneHandle.GetUnit(Data.unitData.unitID);
                         if (unit == null)
@@ -3802,7 +3880,7 @@ namespace UI
                 {
                     // The progress fraction is 1 − remaining/UpgradeTime. For example, 300 s left
                     // of 1200 gives 0.75. The countdown ends by refreshing, to read the new level.
-                    mGARBEZOTextTextCountdown.StartTiming(startTime + towerCfg.UpgradeTime, isCountDown: true, onEnded: Refresh, textHandler: p =>
+                    mGARBEZOTextTextCountdown.StartTiming(startTime + towerCfg.UpgradeTime, onEnd: Refresh, onUpdateFormat: p =>
                     {
                         mGARBEZOSliderUpgradeProgress.value = 1 - Mathf.Clamp01((float)p / towerCfg.UpgradeTime);
                         return UIHelper.FormatTimeStr(p);

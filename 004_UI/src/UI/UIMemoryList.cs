@@ -319,7 +319,7 @@ namespace UI
         {
             WndMgr.Show<UIAttributeAll>(new UIAttributeAllData
             {
-                attrType = mTableIndex == 0 ? DataModel.Attribute.AttrType.Memory : DataModel.Attribute.AttrType.Essence
+                attrType = mTableIndex == 0 ? AttrType.Memory : AttrType.Essence
             });
         }
 

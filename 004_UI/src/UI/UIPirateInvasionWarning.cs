@@ -107,7 +107,7 @@ namespace UI
             if (isShowDurationWarning)
             {
                 // The slider's range is the configured warning duration, not end minus start.
-                UIHelper.StartTiming(mGARBEZOTextTime, battleEndTime, slider: mGARBEZOSliderDurationWarning, sliderDuration: CConstCfg.Instance.PirateInvasionWarningDutationTime, sliderAsProgress: true, getTimingFinish: Refresh, showText: true);
+                UIHelper.StartTiming(mGARBEZOTextTime, battleEndTime, slider: mGARBEZOSliderDurationWarning, sliderDuration: CConstCfg.Instance.PirateInvasionWarningDutationTime, onEnd: Refresh);
             }
             else
             {
@@ -115,7 +115,7 @@ namespace UI
                 // The slider spans from loop start to battle start. Example: loop start at 1000
                 // and battle start at 4600 give a range of 3600. If the two are equal, the range
                 // is zero.
-                UIHelper.StartTiming(mGARBEZOTextTime, battleStartTime, slider: mSliderTimeSlider, sliderDuration: battleStartTime - loopStart, sliderAsProgress: true, getTimingFinish: Refresh, showText: true);
+                UIHelper.StartTiming(mGARBEZOTextTime, battleStartTime, slider: mSliderTimeSlider, sliderDuration: battleStartTime - loopStart, onEnd: Refresh);
             }
             // The two phases use separate nodes. The effect and the duration bar show during the
             // battle; the title and the time slider show before it.

@@ -152,7 +152,7 @@ namespace UI
                 if (!string.IsNullOrEmpty(frameCfg.FramePrefab))
                 {
                     // 创建边框特效
-                    this.mFrameHandler = EffectManager.Instance.CreateEffect(frameCfg.FramePrefab, mFrame.transform);
+                    this.mFrameHandler = EffectManager.Instance.CreateEffect(frameCfg.FramePrefab, mFrame.transform, Vector3.one);
                     // The effect component is found asynchronously, and depth is reapplied once it
                     // exists so the effect renders over the masked head.
                     if (ChangeFrameMaterialDepth)

@@ -500,7 +500,7 @@ namespace UI
 			// the window closes.
 			var playerId = Data.PlayerID;
 			CloseSelf();
-			UIHelper.GoToVisitPlayerAsync(playerId, checker: Check).Forget();
+			UIHelper.GoToVisitPlayerAsync(playerId, check: Check).Forget();
 			// Lets the visit go on when this window is gone, inactive, or now showing the same
 			// player; if it has been reopened for someone else, the visit is dropped.
 			bool Check(long playerID)

@@ -335,7 +335,7 @@ namespace UI {
             mTextObtainTips.text = skinCfg.SourceDesc;
             // 皮肤属性加成有无
             mGoEffect.SetActive(skinCfg.AffixInfos.Count > 0);
-            mAttribute.Refresh(skinCfg.AffixInfos);
+            mAttribute.Refresh(skinCfg.AffixInfos, true);
 
             var skinMeta = G.Player.GetMeta<SkinMeta>();
             bool unlock = skinMeta.IsUnlockSkin(skinCfg.ID);
@@ -360,7 +360,7 @@ namespace UI {
                     mGoObtainTime.SetActive(false);
                     mBtnUse.SetActive(false);
                     RefreshContentList(0);
-                }, allowDay: true);
+                });
             }
         }
 
@@ -408,7 +408,7 @@ namespace UI {
             mTextObtainTips.text = skinCfg.ObtainDesc;
             // 皮肤属性加成有无
             mGoEffect.SetActive(skinCfg.AffixInfos.Count > 0);
-            mAttribute.Refresh(skinCfg.AffixInfos);
+            mAttribute.Refresh(skinCfg.AffixInfos, true);
 
             var titleMeta = G.Player.GetMeta<TitleMeta>();
             bool unlock = titleMeta.IsUnlockTitle(skinCfg.ID);
@@ -433,7 +433,7 @@ namespace UI {
                     mGoObtainTime.SetActive(false);
                     mBtnUse.SetActive(false);
                     RefreshContentList(0);
-                }, allowDay: true);
+                });
             }
         }
 

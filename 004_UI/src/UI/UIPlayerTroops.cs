@@ -241,7 +241,7 @@ namespace UI
 
             mGoTroopTop.SetActive(false);
             mGoOuterTroopPage.SetActive(false);
-            mTroopMember.Refresh(mAllSoldierNumDic);
+            mTroopMember.Refresh(mAllSoldierNumDic, null);
         }
 
         private void RefreshSoldierInner()
@@ -262,7 +262,7 @@ namespace UI
             int shipHeroNum = ship == null ? 0 : G.Player.GetMeta<ShipMeta>().GetHeroNum(ship.ID);
             G.Player.GetMeta<HeroMeta>().GetHighPowerFreeHeroData(list, shipHeroNum);
             // An empty hero list is passed as null so the widget shows no hero row.
-            mTroopMember.Refresh(mInnerSoldierNumDic, heroDatas: list.Count > 0 ? list : null,isTroopMember:false);
+            mTroopMember.Refresh(mInnerSoldierNumDic, null, heroDatas: list.Count > 0 ? list : null);
         }
 
         /// <summary>

@@ -165,18 +165,18 @@ namespace UI
                 }
 
                 mPrivilegeCfgId = privilegeCfgId;
-                // Pass entries use the content block with a shop button. Every other type uses the
+                // Shop privileges use the content block with a shop button. Every other type uses the
                 // single buff line instead.
-                mGoContent.SetActive(cfg.PrivilegeType == PrivilegeType.Pass);
+                mGoContent.SetActive(cfg.PrivilegeType == GameCommon.Const.PrivilegeConst.PRIVILEGE_TYPE_SHOP);
                 mGARBEZOTextTitle.text = LocalizationMgr.Get(cfg.PrivilegeUnlockDesc);
-                mGARBEZOTextBuffDesc.gameObject.SetActive(cfg.PrivilegeType != PrivilegeType.Pass);
-                if (cfg.PrivilegeType == PrivilegeType.Active)
+                mGARBEZOTextBuffDesc.gameObject.SetActive(cfg.PrivilegeType != GameCommon.Const.PrivilegeConst.PRIVILEGE_TYPE_SHOP);
+                if (cfg.PrivilegeType == GameCommon.Const.PrivilegeConst.PRIVILEGE_TYPE_BUFF)
                 {
                     // EffectParam must hold at least two values for Active privileges, or indexing
                     // throws.
                     mGARBEZOTextBuffDesc.text = $"{UIHelper.GetAffixInfo(cfg.EffectParam[0], cfg.EffectParam[1])} {LocalizationMgr.Format("Text_Avatar_Frame_Validity_Period", UIHelper.FormatOnePostfixTimeStr(cfg.Duration))}";
                 }
-                else if (cfg.PrivilegeType == PrivilegeType.Pass)
+                else if (cfg.PrivilegeType == GameCommon.Const.PrivilegeConst.PRIVILEGE_TYPE_SHOP)
                 {
                     mGARBEZOTextDesc.text = $"{LocalizationMgr.Get(cfg.PrivilegeName2)} {LocalizationMgr.Format("Text_Avatar_Frame_Validity_Period", UIHelper.FormatOnePostfixTimeStr(cfg.Duration))}";
                 }

@@ -86,7 +86,7 @@ namespace UI
 
             private void OnBuildingUnlocked(int buildingID)
             {
-                if (buildingID == (int)BuildingID.SoldierHospital)
+                if (buildingID == GameCommon.Const.BuildingConst.HospitalBuildingID)
                 {
                     RefreshUI();
                 }
@@ -106,7 +106,7 @@ namespace UI
                 ReleaseTween();
                 UIHelper.StopTiming(mTextCure);
                 var isBuildingUnlocked =
-                    G.Player.GetMeta<BuildingMeta>().IsBuildingUnlocked((int)BuildingID.SoldierHospital);
+                    G.Player.GetMeta<BuildingMeta>().IsBuildingUnlocked(GameCommon.Const.BuildingConst.HospitalBuildingID);
                 mGo.SetActive(isBuildingUnlocked);
                 if (!isBuildingUnlocked)
                 {
@@ -147,7 +147,7 @@ namespace UI
                 // The timer targets the end time after speed-ups, but the text is rebuilt from the
                 // live hospital info on every tick (see OnUpdateCureFormat).
                 UIHelper.StartTiming(mTextCure, cureInfo.GetEndTimeAfterSpeedUp(), null, "Text_Btn_cure",
-                    onEnd: OnCureEnd, format: OnUpdateCureFormat, haveEndHint:false);
+                    onEnd: OnCureEnd, onUpdateFormat: OnUpdateCureFormat);
             }
 
             /// <summary>

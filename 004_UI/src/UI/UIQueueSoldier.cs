@@ -98,31 +98,31 @@ namespace UI
             }
 
             mInited = true;
-            mRecruitItems[(int)SoldierType.SoldierHunter] = new UIQueueSoldierRecruitItem(mGoRecruitHunter)
+            mRecruitItems[(int)GameCommon.SoldierType.SoldierHunter] = new UIQueueSoldierRecruitItem(mGoRecruitHunter)
                 { QueueType = QueueType };
-            mRecruitItems[(int)SoldierType.SoldierFighter] = new UIQueueSoldierRecruitItem(mGoRecruitFighter)
+            mRecruitItems[(int)GameCommon.SoldierType.SoldierFighter] = new UIQueueSoldierRecruitItem(mGoRecruitFighter)
                 { QueueType = QueueType };
-            mRecruitItems[(int)SoldierType.SoldierShooter] = new UIQueueSoldierRecruitItem(mGoRecruitShooter)
+            mRecruitItems[(int)GameCommon.SoldierType.SoldierShooter] = new UIQueueSoldierRecruitItem(mGoRecruitShooter)
                 { QueueType = QueueType };
             // Personal tiles use per-soldier-type red points. Union tiles register a cleared point
             // that RefreshUI switches to the free speed-up hint.
             if (QueueType == UIQueueType.Personal)
             {
-                mRecruitItems[(int)SoldierType.SoldierHunter].GameObject.AddRedPoint(RedPointType.Soldier
-                    , (int)SoldierType.SoldierHunter, RedPointMode.Point);
-                mRecruitItems[(int)SoldierType.SoldierFighter].GameObject.AddRedPoint(RedPointType.Soldier
-                    , (int)SoldierType.SoldierFighter, RedPointMode.Point);
-                mRecruitItems[(int)SoldierType.SoldierShooter].GameObject.AddRedPoint(RedPointType.Soldier
-                    , (int)SoldierType.SoldierShooter, RedPointMode.Point);
+                mRecruitItems[(int)GameCommon.SoldierType.SoldierHunter].GameObject.AddRedPoint(RedPointType.Soldier
+                    , (int)GameCommon.SoldierType.SoldierHunter, redPointMode: RedPointMode.Point);
+                mRecruitItems[(int)GameCommon.SoldierType.SoldierFighter].GameObject.AddRedPoint(RedPointType.Soldier
+                    , (int)GameCommon.SoldierType.SoldierFighter, redPointMode: RedPointMode.Point);
+                mRecruitItems[(int)GameCommon.SoldierType.SoldierShooter].GameObject.AddRedPoint(RedPointType.Soldier
+                    , (int)GameCommon.SoldierType.SoldierShooter, redPointMode: RedPointMode.Point);
             }
             else
             {
-                mRecruitItems[(int)SoldierType.SoldierHunter].GameObject.AddRedPoint(RedPointType.None
-                    , RedPointMode.Point);
-                mRecruitItems[(int)SoldierType.SoldierFighter].GameObject.AddRedPoint(RedPointType.None
-                    , RedPointMode.Point);
-                mRecruitItems[(int)SoldierType.SoldierShooter].GameObject.AddRedPoint(RedPointType.None
-                    , RedPointMode.Point);
+                mRecruitItems[(int)GameCommon.SoldierType.SoldierHunter].GameObject.AddRedPoint(RedPointType.None
+                    , redPointMode: RedPointMode.Point);
+                mRecruitItems[(int)GameCommon.SoldierType.SoldierFighter].GameObject.AddRedPoint(RedPointType.None
+                    , redPointMode: RedPointMode.Point);
+                mRecruitItems[(int)GameCommon.SoldierType.SoldierShooter].GameObject.AddRedPoint(RedPointType.None
+                    , redPointMode: RedPointMode.Point);
             }
 
             // Group type 1 drives the first tech button and group type 2 drives the second.

@@ -205,7 +205,7 @@ namespace UI
             // The format lambda captures this recruitInfo, so each tick shows that record's live
             // left time.
             UIHelper.StartTiming(mText, recruitInfo.GetEndTimeAfterSpeedUp(), null, "Text_Btn_recruit_title",
-                onEnd: OnRecruitEnd, format: _ => OnUpdateRecruitFormat(recruitInfo), haveEndHint:false);
+                onEnd: OnRecruitEnd, onUpdateFormat: _ => OnUpdateRecruitFormat(recruitInfo));
         }
 
         private string OnUpdateRecruitFormat(SoldierRecruitInfo recruitInfo)
@@ -263,7 +263,7 @@ namespace UI
                 new UISoldierBarrackData()
                 {
                     SoldierBarrackType = this.QueueType == UIQueueSoldier.UIQueueType.Personal
-                        ? UISoldierBarrackType.Player
+                        ? UISoldierBarrackType.Personal
                         : UISoldierBarrackType.Union,
                     SoldierType = mSoldierType, 
                     Reason = "UIQueueSoldierRecruitItem-Recruit",

@@ -64,7 +64,7 @@ namespace UI
 			}
 
 
-			if (itemCfg.UseEffect == (int)ItemTypeEffect.IslandSkin)
+			if (itemCfg.UseEffect == GameCommon.Const.ItemUseEffect.EffectTypeSkin)
 			{
 				// The first use parameter of a skin item is taken as the skin ID; an empty
 				// parameter list would throw here.
@@ -88,7 +88,7 @@ namespace UI
 				return;
 			}
 
-			if (itemCfg.UseEffect == (int)ItemTypeEffect.ShipSkin)
+			if (itemCfg.UseEffect == GameCommon.Const.ItemUseEffect.EffectTypeShipSkin)
 			{
 				int skinID = itemCfg.UseParameter[0];
 				if (unlockSkins.Keys.Contains(skinID))
@@ -138,11 +138,11 @@ namespace UI
 			}
 
 			// Effects other than ship or island skin leave the description text as it was.
-			if (itemCfg.UseEffect == (int)ItemTypeEffect.ShipSkin)
+			if (itemCfg.UseEffect == GameCommon.Const.ItemUseEffect.EffectTypeShipSkin)
 			{
 				mGARBEZOTextDesc.text = LocalizationMgr.Format("Text_ShipSkin_Use_Tips", LocalizationMgr.Get(itemCfg.Name));
 			}
-			else if (itemCfg.UseEffect == (int)ItemTypeEffect.IslandSkin)
+			else if (itemCfg.UseEffect == GameCommon.Const.ItemUseEffect.EffectTypeSkin)
 			{
 				mGARBEZOTextDesc.text = LocalizationMgr.Format("Text_IslandsSkin_Use_Tips", LocalizationMgr.Get(itemCfg.Name));
 			}

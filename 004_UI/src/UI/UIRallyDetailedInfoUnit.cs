@@ -115,7 +115,7 @@ namespace UI
 			mUIPlayerAvatar.Hide();
 			// Non-player troops take their name and head from unit config keyed by shipID; a
 			// missing config leaves the name blank and the avatar hidden.
-			if (rallyMember.troopType != CommonTroopType.CtPlayerTroop)
+			if (rallyMember.troopType != UnitTroopType.None)
 			{
 				var unitCfg = CUnitConfigTroop.I(rallyMember.shipID);
 				if (unitCfg != null)
@@ -312,7 +312,7 @@ namespace UI
 		private void OnClickPlayerAvatar()
 		{
 			// Profiles exist only for player troops.
-			if (null == MemberData || MemberData.troopType != CommonTroopType.CtPlayerTroop)
+			if (null == MemberData || MemberData.troopType != UnitTroopType.None)
 			{
 				return;
 			}

@@ -101,13 +101,13 @@ namespace UI
         /// </summary>
         public static (SpecialUnionWarRallyInfo, long) GetRallyInfo(int unitType,long unitId,EntityUnitMailBox mailBox)
         {
-            if (unitType != Const.CUnitType.TypePlayerCityMain &&
+            if (unitType != Const.CUnitType.CITY &&
                 !Const.CUnitType.BuildingTroopTypes.Contains(unitType))
             {
                 return (null, 0);
             }
 
-            if (unitType == Const.CUnitType.TypePlayerCityMain)
+            if (unitType == Const.CUnitType.CITY)
             {
                 G.Player.GetMeta<UnionMeta>().ReqPullDefendTroops(unitType,mailBox);
                 return (null, 0);

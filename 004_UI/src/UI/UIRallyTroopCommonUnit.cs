@@ -169,13 +169,13 @@ namespace UI
             // 目标名称
             switch (infoData.unitType)
             {
-                case CUnitType.Player://小队已创建的机甲无头像，id=2 的情况获取玩家缓存中的信息
+                case CUnitType.CITY://小队已创建的机甲无头像，id=2 的情况获取玩家缓存中的信息
                     UIHelper.ShowPlayerBasicCacheInfo(infoData.ownerID,
                         mGARBEZOTextTargetNam,
                         this.UIPlayerAvatar,
                         null);
                     break;
-                case CUnitType.Monster:
+                case CUnitType.MONSTER:
                     // This cast assumes that a Monster unit type always resolves to a monster
                     // config.
                     var level = ((CUnitConfigMonsterCfg)cfg).Level;
@@ -186,7 +186,7 @@ namespace UI
                     this.UIPlayerAvatar.Show(new UIPlayerAvatar.CustomData("DK_img_research_monsteravatar"));
                     mGARBEZOTextTargetNam.text = UIHelper.GetExpdMonsterName(targetName, false);
                     break;
-                case CUnitType.ExpeditionTile:
+                case CUnitType.EXPD_TILE:
                     this.UIPlayerAvatar.Show(new UIPlayerAvatar.CustomData("DK_Icon_expd_grid_head"));
                     if (infoData.targetPos != null)
                     {
@@ -209,12 +209,12 @@ namespace UI
             modelDisPlay.ChangeMaterial(null);//部队模型的特效说明未及时清空，暂进行恢复初始化
             switch (infoData.unitType)
             {
-                case CUnitType.UnionShip:
+                case CUnitType.UNION_SHIP:
                     mGoTargetModel.SetActive(false);
                     mGoUnionShipModel.SetActive(true);
                     UIHelper.GetAddComponent<ModelDisplayConfig>(mGoUnionShipModel).DisplayKey = cfg.DKPrefab;
                     break;
-                case CUnitType.Player:
+                case CUnitType.CITY:
                     mGoUnionShipModel.SetActive(false);
                     mGoTargetModel.SetActive(true);
                     // The player model key comes from the unit data rather than from the config.
@@ -226,7 +226,7 @@ namespace UI
                     modelDisPlay.DisplayKey = cfg.DKPrefab;
                     modelDisPlay.ChangeMaterial("DK_TroopCloneShadow");
                     break;
-                case CUnitType.ExpeditionTile:
+                case CUnitType.EXPD_TILE:
                     mGoTargetModel.SetActive(false);
                     mGoUnionShipModel.SetActive(true);
                     // A missing skin falls back to troop ID 0. If no troop config is found, the

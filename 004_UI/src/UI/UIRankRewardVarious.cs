@@ -184,7 +184,7 @@ public class UIRankRewardVarious : UIBase<UIRankRewardVariousData>
         BigTabInfos.Clear();
         var actvMeta = G.Player.GetMeta<ActivityMeta>();
         //光荣探险的排行信息从基础排行遍历
-        var gloryRankList = RankType.GetGloryRankList();
+        var gloryRankList = RankType.GetGloryRankList(G.Player.GetMeta<ExpdMeta>().ExpdSeasonCfgID);
         foreach (var rankType in gloryRankList)
         {
             CRankCfgCfg rankCfg = CRankCfg.I(rankType);

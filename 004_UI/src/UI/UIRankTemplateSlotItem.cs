@@ -185,7 +185,7 @@ namespace UI
             {
                 if (mData.rank > 0)
                 {
-                    UIHelper.ShowBlackMarketRankInfo(mRankType, mData.id);
+                    UIHelper.ShowBlackMarketRankInfo(mRankType, mData.id, null);
                     return;
                 }
             }

@@ -79,7 +79,7 @@ namespace UI
             // Slots beyond the received entries get an empty entry, so they draw as blank places
             // rather than keeping an old player.
             var data = index >= 0 && index < mRankItemDatas.Count ? mRankItemDatas[index] : new alteria.RankSlotItemData();
-            item.Show(mRankType, data, self: false);
+            item.Show(mRankType, data, isGloryRank: false);
         }
 
         public UIRankTopThree()

@@ -235,6 +235,15 @@ namespace alteria
         Wonder = 6,
     }
 
+    /// <summary>
+    /// Alliance ranks as UnionMeta.ClassID holds them: R4 is class 4, the rank UnionMeta's own
+    /// authority checks compare against.
+    /// </summary>
+    public enum SigleAllianceBossClass
+    {
+        KBigR4 = 4,
+    }
+
     public enum SigleAllianceFunctionType
     {
         kSupportShip = 1,

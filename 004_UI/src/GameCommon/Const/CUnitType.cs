@@ -70,6 +70,20 @@ namespace GameCommon.Const
         public const int UNITTYPE_RANKMONSTER = 26;
         public const int UNITTYPE_GHOSTSHIP = 27;
         public const int UNITTYPE_SAILOR = 28;
+        // Names the rally and rank screens give. The clone is the expedition echo monster (named by
+        // UIHelper.GetExpdMonsterName, drawn with the troop clone shadow); the major city is the
+        // owner whose typeID reads CUnitConfigWonder. Nothing gives the fortress structure a
+        // number, so it follows UNITTYPE_SAILOR.
+        public const int Clone = EXPD_MONSTER;
+        public const int MajorCity = WONDER;
+        public const int FortressStruct = 29;
+        public static class T
+        {
+            // UIMainTroops names the KvK wonder 20 where its other copy names it T.KvkWonder; the
+            // code gives the throne no number, so it follows FortressStruct.
+            public const int KvkWonder = EXPD_THRONE;
+            public const int KvkThrone = 30;
+        }
         /// <summary>
         /// Observer uses 100 so it stays apart from the normal unit type range.
         /// </summary>

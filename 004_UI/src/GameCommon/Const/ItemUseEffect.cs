@@ -42,6 +42,7 @@ namespace GameCommon.Const
         public const int EffectTypeGvGAffix = 28;
         public const int EffectTypeAddShip = 29;
         public const int SeaUnLockSkin = 30; // named by UIHelper's shop check; the code gives no value
+        public const int TaskReroll = 31; // named by UIItemInfo's go-to button; the code gives no value
 
         /// <summary>
         /// Effects that act on the city itself; only the shield is included.

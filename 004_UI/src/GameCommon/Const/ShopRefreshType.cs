@@ -14,5 +14,6 @@ namespace GameCommon.Const
         Privilege = 7,
         Unlock = 8, // named by UIHelper's shop countdown; the code gives no value
         TimeLimit = Unlock, // ShopMeta reads these unlock shops' end time under this name
+        Other_Guild_Auction = 9, // named by UIItemShop's guild auction countdown; the code gives no value
     }
 }
