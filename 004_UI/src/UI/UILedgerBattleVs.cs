@@ -324,7 +324,7 @@ namespace UI
                 var towerAttackInfo = portData.kvkTowerInfo;
                 // A unitType of zero or less falls back to KvkTower so the config lookup still
                 // finds a unit.
-                var unitType = towerAttackInfo.unitType > 0 ? towerAttackInfo.unitType : GameCommon.Const.CUnitType.KVK_TOWER;
+                var unitType = towerAttackInfo.unitType > 0 ? towerAttackInfo.unitType : (int)EUnitType.KvkTower;
                 var keyTowerCfg = UIHelper.GetUnitCfg(unitType, towerAttackInfo.typeID);
                 if (portData.playerBattleInfo != null)
                 {
@@ -382,7 +382,7 @@ namespace UI
                 {
                     //磷矿研究野怪 左侧怪物 右侧玩家
                     var target = mMailData.MailTypeDetailInfo.targetInfo;
-                    if ((int)target.unitType == GameCommon.Const.CUnitType.EXPD_MONSTER)
+                    if ((int)target.unitType == (int)EUnitType.MineMonster)
                     {
                         this.mTextNameLeft.text = UIHelper.GetExpdMonsterName(playerBattleInfo.name, false);
                         this.mPlayerAvatarLeft.Show(new UIPlayerAvatar.CustomData("DK_img_research_monsteravatar"));
@@ -405,7 +405,7 @@ namespace UI
                 if (enemyBattleInfo?.playerID == 0)
                 {
                     var target = mMailData.MailTypeDetailInfo.targetInfo;
-                    if ((int)target.unitType == GameCommon.Const.CUnitType.EXPD_MONSTER)
+                    if ((int)target.unitType == (int)EUnitType.MineMonster)
                     {
                         this.mTextNameRight.text = UIHelper.GetExpdMonsterName(enemyBattleInfo.name, false);
                         this.mPlayerAvatarRight.Show(new UIPlayerAvatar.CustomData("DK_img_research_monsteravatar"));
