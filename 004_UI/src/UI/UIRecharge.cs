@@ -348,7 +348,7 @@ namespace UI
                         GiftInfoData = giftInfo,
                         HideCloseUI = true
                     };
-                    ShowSub(subPath, mGoPages.transform, subUIdata, NavigationHelper.I.IsHistoryShown(GetType()));
+                    ShowSub(subPath, mGoPages.transform, subUIdata, IsIndependentShown());
                     return;
                 }
             }
@@ -359,7 +359,7 @@ namespace UI
             {
                 // selectID is passed only by the opening path in OnShown; tab clicks send 0.
                 var uiPathDataSub = new UIRechargeTabData() { PackTypeID = shop.PackType, PackID = shop.GiftID, SelectID = selectID };
-                ShowSub(type, mGoPages.transform, uiPathDataSub, NavigationHelper.I.IsHistoryShown(GetType()));
+                ShowSub(type, mGoPages.transform, uiPathDataSub, IsIndependentShown());
             }
         }
 
