@@ -26,6 +26,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Utils;
+using static BehaviorDesigner.Runtime.Tasks.Guide;
 using Debug = UnityEngine.Debug;
 using Random = UnityEngine.Random;
 using Services.Effect;
@@ -177,8 +178,9 @@ namespace UI
         [UINodeDescribe(typeof(UIBuildingPopup), "Root/Dynamic/Animation/pageinfo")]
         class UIPageInfo : UIWidget
         {
-            class MaterialItem : UIRoleInfoUpgradeMaterialItem
+            class MaterialItem : UI.MaterialItem
             {
+                public MaterialItem() { }
                 public MaterialItem(GameObject go)
                 {
                     mGo = go;
@@ -625,8 +627,8 @@ namespace UI
                         // tab.
                         UnionHelpType helpType = buildMgr.GetBuildingUpgradeInfo(mBuildingID).upgradeType
                                                  == BuildingConst.BuildingUpgradeType.Level
-                            ? UnionHelpType.BuildLevelup
-                            : UnionHelpType.StarLevelUp;
+                            ? UnionHelpType.Building
+                            : UnionHelpType.BuildingStar;
                         
                         var errCode = G.Player.GetMeta<UnionMeta>()
                             .CheckCanSeekUnionHelp(helpType,
@@ -639,7 +641,7 @@ namespace UI
                         // press can show the union error. After that the speed-up button takes its
                         // place.
                         bool needHelp = errCode == ErrCodeCommon.ErrCodeSuccess ||
-                                        (errCode == ErrCode.ErrCodePlayerHasNotJoinedUnion && !flag.HasLoginFlag());
+                                        (errCode == ErrCode.ErrCodePlayerHasNotJoinedUnion && !FlagUtils.HasLoginFlag(flag));
                         mGoBtnHelp.SetActive(needHelp);
                         mGoBtnSpeedup.SetActive(!needHelp);
                     } 
@@ -846,8 +848,8 @@ namespace UI
                 long endTime = buildMgr.GetBuildingUpgradeEndTime(mBuildingID);
 
                 UnionHelpType helpType = mUpgradeType == BuildingConst.BuildingUpgradeType.Level
-                    ? UnionHelpType.BuildLevelup
-                    : UnionHelpType.StarLevelUp;
+                    ? UnionHelpType.Building
+                    : UnionHelpType.BuildingStar;
                 
                 var errCode = G.Player.GetMeta<UnionMeta>()
                     .ReqSeekUnionHelp(helpType, 
@@ -857,10 +859,10 @@ namespace UI
                 string flag = buildMgr.GetUnionHelpBuildingUpgradeFlag(mBuildingID);
                 // The flag is set before the result is checked. Then a player outside a union who
                 // presses help once gets the speed-up button on the RefreshBottom that follows.
-                flag.SetFlag();
+                FlagUtils.SetFlag(flag);
                 if (!errCode)
                 {
-                    errCode.PopErrCodeTips();
+                    UIHelper.PopErrCodeTips(errCode);
                     if (errCode == ErrCode.ErrCodePlayerHasNotJoinedUnion)
                     {
                         RefreshBottom();
@@ -1005,16 +1007,16 @@ namespace UI
             // is armor, the same slot numbers used by the equip buttons.
             mArmsSoldierType.GameObject.AddRedPoint(
                 buildingCfg.Type == 4 ?
-                SoldierConst.GetBuildingEquipRedPointType(buildingCfg.SoldierType, 1) : RedPointType.None, 
+                RedPointType.SoldierEquip : RedPointType.None, 
                 buildingCfg.SoldierType , 
                 1,
-                mode : RedPointMode.Point);
+                redPointMode : RedPointMode.Point);
             mArmorSoldierType.GameObject.AddRedPoint(
                 buildingCfg.Type == 4 ?
-                    SoldierConst.GetBuildingEquipRedPointType(buildingCfg.SoldierType, 2) : RedPointType.None, 
+                    RedPointType.SoldierEquip : RedPointType.None, 
                 buildingCfg.SoldierType , 
                 2,
-                mode : RedPointMode.Point);
+                redPointMode : RedPointMode.Point);
             
             PlayBuildingAudio();
             RefreshUI(true);
@@ -1217,24 +1219,24 @@ namespace UI
         {
             BuildingMeta bm = G.Player.GetMeta<BuildingMeta>();
             var level = BuildingConst.ParseStarInfo(bm.GetBuildingStarLevel(mBuildingID));
-            mGARBEZOTextStarBefore.text = level.lv.ToString();
+            mGARBEZOTextStarBefore.text = level.star.ToString();
 
-            var nextLevel = level.lv + 1;
+            var nextLevel = level.star + 1;
             if (CBuildingStar.Instance.MaxLevels.TryGetValue(mBuildingID, out var maxLv))
             {
                 var max = BuildingConst.ParseStarInfo(maxLv);
                 // The next star level shown is capped at the configured maximum. Example: current
                 // 5 with max 5 shows 5 → 5 instead of 6.
-                if (nextLevel > max.lv)
+                if (nextLevel > max.star)
                 {
-                    nextLevel = max.lv;
+                    nextLevel = max.star;
                 }
             }
             mGARBEZOTextStarAfter.text = (nextLevel).ToString();
             
             // The step is how many of the STAR_STEP_NUM (5) markers are lit. RefreshStarItem
             // lights index < mStarStep, so step 3 lights markers 0 to 2.
-            mStarStep = level.step;
+            mStarStep = level.subStar;
             mChildGroupControllerStarUp.RefreshChildCount(STAR_STEP_NUM);            
             RefreshBasicInfoUI();
         }
@@ -1782,7 +1784,7 @@ namespace UI
                 WndMgr.Show<UIBubbleTip>(new BubbleTipData()
                 {
                     desc = text,
-                    itemsData = new List<IIDVal>(){new IDValView(itemCfgID)},
+                    itemsData = new List<IIDVal>(){new IDValView(itemCfgID, 1)},
                     arrowDir = ArrowDir.Down,
                     rectTransform = arg0.transform as RectTransform,
                 });

@@ -85,7 +85,7 @@ namespace UI
 
         private void OnFunctionStateChange(int functionTypeInt, bool ret)
         {
-            if (functionTypeInt == (int) GameCommon.FunctionType.BuildingQueue2)
+            if (functionTypeInt == (int) GameCommon.Const.FunctionType.SecondBuildingQueue)
             {
                 RefreshUI();
             }
@@ -108,7 +108,7 @@ namespace UI
 
         private void OnNumericChanged(long numericType, long oldValue, long newValue)
         {
-            if (numericType == (long) GameCommon.NumericType.BuildingQueueSize)
+            if (numericType == (long) GameCommon.Numeric.NumericType.BuildingUpgradeSlot)
             {
                RefreshUI(); 
             }

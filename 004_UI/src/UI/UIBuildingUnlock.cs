@@ -107,7 +107,7 @@ namespace UI
                 mGoRequirement.SetActive(true);
                 // Shown when the building cannot be unlocked yet; the list of required buildings
                 // replaces both buttons.
-                mRequirement.ShowRequirement(buildingCfg.Buildings);
+                mRequirement.ShowRequirement(buildingCfg.Buildings, null, null, null);
             }
         }
 
@@ -137,7 +137,7 @@ namespace UI
 
         private void OnResChanged(int resID, long resCount, string reason)
         {
-            if (resID == (int)GameCommon.ResType.Food || resID == (int)GameCommon.ResType.Gold)
+            if (resID == GameCommon.Const.ResID.GOLD)
             {
                 RefreshResBtns();
             }

@@ -51,7 +51,7 @@ namespace UI
             var type = (UIEmojiTab)index;
             switch (type)
             {
-                case UIEmojiTab.Expression:
+                case UIEmojiTab.Emoji:
                     mGifPanelUnit.Hide();
                     mEmojiPanelUnit.Show();
                     break;

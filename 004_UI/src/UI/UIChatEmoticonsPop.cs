@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Cysharp.Threading.Tasks;
 using GameCommon;
+using GARBEZO;
 using GARBEZO.UI;
 using TGS.Chat;
 using UnityEngine;

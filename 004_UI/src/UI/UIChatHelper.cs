@@ -382,7 +382,7 @@ namespace UI
 
         public static void ReportPlayer(long playerID, string name)
         {
-            var cancelParam = MsgBoxColorBtnParam.CreateRed("MENU_cancel_cap");
+            var cancelParam = MsgBoxColorBtnParam.CreateRed("MENU_cancel_cap", null);
             // The report is sent only on confirm, and cancel does nothing.
             var confirmParam = MsgBoxColorBtnParam.CreateGreen("MENU_confirm_cap", () =>
             {

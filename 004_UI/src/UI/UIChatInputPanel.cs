@@ -188,7 +188,7 @@ namespace UI
             if (!active)
             {
                 var limitLeft = G.Player.GetMeta<SocialMeta>().MuteTime;
-                UIHelper.StartTiming(mGARBEZOTextUnInputeableObj, limitLeft, "Text_Chat_Banned", null, true, () => { SetInputable(true); },  resetInterval : 1f);
+                UIHelper.StartTiming(mGARBEZOTextUnInputeableObj, limitLeft, "Text_Chat_Banned", null, true, () => { SetInputable(true); },  perInterval : 1f);
                 mBtnSendText.text = "Text_Chat_Mute_Btn_Txt";
             }
         }

@@ -43,7 +43,7 @@ namespace UI
         {
             // The skill is never offered to yourself or to players on another server. The click
             // handler checks this again.
-            if (!Logic.G.ServerID.IsSameServer(Data.serverID) || Logic.G.PlayerID == Data.playerID)
+            if (!Utils.M.IsSameServer(Logic.G.ServerID, Data.serverID) || Logic.G.PlayerID == Data.playerID)
             {
                 mGoSkillList.SetActive(false);
                 return;
@@ -109,7 +109,7 @@ namespace UI
 
         private void OnBtnHeroSkillReciprocalTreaty(UIHeroSkillUnit skillUnit)
         {
-            if (!Logic.G.ServerID.IsSameServer(Data.serverID) || Logic.G.PlayerID == Data.playerID)
+            if (!Utils.M.IsSameServer(Logic.G.ServerID, Data.serverID) || Logic.G.PlayerID == Data.playerID)
             {
                 return;
             }

@@ -236,7 +236,7 @@ namespace UI
             unit.RefreshTabName(txtname);
             // Private tabs track the private red point; every other tab shares the general chat
             // red point.
-            unit.AddRedPoint(type == FunctionType.PrivateChat ? RedPointType.Chat_private : RedPointType.Chat);
+            unit.AddRedPoint(type == FunctionType.PrivateChat ? RedPointType.PrivateChat : RedPointType.Chat);
         }
 
         /// <summary>

@@ -67,7 +67,7 @@ namespace UI
                     // Otherwise the plain message text is shown.
                     if (extraInfo != null && extraInfo.unionID > 0 && extraInfo.tileID > 0)
                     {
-                        UIHelper.ShowUnionBasicCacheInfo<GARBEZO.UI.GARBEZORichText>(extraInfo.unionID, mTextMessage, completedAction: unionCache =>
+                        UIHelper.ShowUnionBasicCacheInfo<GARBEZO.UI.GARBEZORichText>(extraInfo.unionID, mTextMessage, onGetCacheCallback: unionCache =>
                         {
                             // This writes the union's server name into the message's first content
                             // argument, which changes the shared message object itself.
@@ -78,7 +78,7 @@ namespace UI
 
                             messageStr = message.UserDefineInfo.marqueeInfo.Content;
                             mGARBEZORichTextSystemMessage.text = messageStr;
-                        }, false);
+                        }, showServerName: false);
                     }
                 }
                 else

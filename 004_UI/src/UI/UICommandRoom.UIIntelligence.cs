@@ -75,10 +75,10 @@ namespace UI
             /// </summary>
             private readonly Dictionary<int, int> TaskStatusPriority = new()
             {
-                { (int)IntelligenceTaskStatus.Disable,   2 },
-                { (int)IntelligenceTaskStatus.Completed, 2 },
-                { (int)IntelligenceTaskStatus.Processing, 1 },
-                { (int)IntelligenceTaskStatus.Unfinished, 0 }
+                { (int)IntelligenceTaskStatus.Received,   2 },
+                { (int)IntelligenceTaskStatus.Finished,  2 },
+                { (int)IntelligenceTaskStatus.Started, 1 },
+                { (int)IntelligenceTaskStatus.NotStarted, 0 }
             };
 
             private int CompareTaskStaus(UIIntelligenceTask a, UIIntelligenceTask b)
@@ -263,12 +263,12 @@ namespace UI
                 );
 
                 mTextTaskStoreNumTitle.text = "Text_Intelligence_Capacity";
-                mTextTaskStoreNum.text = $"{info.StoreTaskNum}/{curCfg.TaskNumMax}";
+                mTextTaskStoreNum.text = $"{info.num}/{curCfg.TaskNumMax}";
                 // For example, 4 stored with a maximum of 10 gives 0.4.
-                mSliderTaskStoreNum.value = (float)info.StoreTaskNum / curCfg.TaskNumMax;
+                mSliderTaskStoreNum.value = (float)info.num / curCfg.TaskNumMax;
 
                 // At or above capacity nothing recharges, so the recharge countdown is hidden.
-                if (info.StoreTaskNum >= curCfg.TaskNumMax)
+                if (info.num >= curCfg.TaskNumMax)
                 {
                     mTextTaskSupplyTime.enabled = false;
                 }
@@ -278,7 +278,7 @@ namespace UI
                     // NextRemainingTime is taken from the recharge interval, so the next charge
                     // lies interval minus that value ahead. For example, an interval of 600 and a
                     // value of 200 gives now + 400.
-                    var nextTime = GameTime.Time + curCfg.TaskNumAddTime - info.NextRemainingTime;
+                    var nextTime = GameTime.Time + curCfg.TaskNumAddTime - info.remainingTime;
                     // On expiry, ShowBasicInfo runs again, which recounts the stored tasks and
                     // restarts this timer for the next charge.
                     UIHelper.StartTiming(mTextTaskSupplyTime, nextTime, null, null, true, ShowBasicInfo, (long leftTime) =>
@@ -381,7 +381,7 @@ namespace UI
                 // load is cancelled on hide.
                 mActiveTasks.TryAddForAsync(taskData.id, (widget, param) =>
                 {
-                    widget.SetData(param);
+                    widget.SetData(param, true);
                     widget.CalcPosition(param, mMapRadius);
                 }, taskData, GetCancellationTokenOnHide()).Forget();
             }

@@ -13,7 +13,7 @@ namespace UI
     {
         public string title;
         public string content;
-        public OpenSecondEnum openSecondEnum = OpenSecondEnum.none;
+        public OpenSecondEnum openSecondEnum = OpenSecondEnum.None;
         public MsgBoxColorBtnParam btn1data;
         public MsgBoxColorBtnParam btn2data;
         public MsgBoxGemBtnParam btnGemData;
@@ -90,7 +90,7 @@ namespace UI
             mGoReturn.gameObject.SetActive(Data.closeBtnData != null);
             // The "don't ask again" toggle appears only for a non-none enum, with a generic
             // fallback label for enums missing from sToggleTexts.
-            bool isSecondValid = (int)Data.openSecondEnum != (int)OpenSecondEnum.none;
+            bool isSecondValid = (int)Data.openSecondEnum != (int)OpenSecondEnum.None;
             mGoToggle.gameObject.SetActive(isSecondValid);
             if (isSecondValid)
             {
@@ -100,7 +100,7 @@ namespace UI
             mGARBEZOTextTitle.text = string.IsNullOrEmpty(Data.title) ? "Text_System_Promot_title" : Data.title;
             RefreshContent();
             var isCheck = false;
-            if (Data.openSecondEnum != OpenSecondEnum.none)
+            if (Data.openSecondEnum != OpenSecondEnum.None)
             {
                 // The toggle starts from the stored choice for this enum, otherwise unchecked.
                 isCheck = PanelTabRecord.GetSecondConfirm((int)Data.openSecondEnum);
@@ -171,7 +171,7 @@ namespace UI
 
         private static Dictionary<int, string> sToggleTexts = new()
         {
-            {(int)OpenSecondEnum.gemUnionWar, "Text_Guild_Invite_Transfer_Toggle_desc"}
+            {(int)OpenSecondEnum.UnionInviteTransfer, "Text_Guild_Invite_Transfer_Toggle_desc"}
         };
 
         private void OnBtnReturnTrigger(GameObject go, UnityEngine.EventSystems.PointerEventData data)
@@ -203,7 +203,7 @@ namespace UI
             MsgBoxColorBtnParam col = Data.btn2data;
             if(col == null)
                 return;
-            if (Data.openSecondEnum != OpenSecondEnum.none)
+            if (Data.openSecondEnum != OpenSecondEnum.None)
             {
                 PanelTabRecord.SetSecondConfirm((int)Data.openSecondEnum, mGARBEZOToggleCheckBox.isOn);
             }
@@ -217,7 +217,7 @@ namespace UI
             MsgBoxGemBtnParam col = Data.btnGemData;
             if (col == null)
                 return;
-            if (Data.openSecondEnum != OpenSecondEnum.none)
+            if (Data.openSecondEnum != OpenSecondEnum.None)
             {
                 PanelTabRecord.SetSecondConfirm((int)Data.openSecondEnum, mGARBEZOToggleCheckBox.isOn);
             }

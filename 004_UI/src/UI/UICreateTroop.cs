@@ -118,7 +118,7 @@ namespace UI
 
             //武将
             mHeroStarUnit.Refresh(heroData.cfgID, false, heroRecommend, false, isBorrow, false, !includeInInjured);
-            mHeroStarUnit.ShowSKillByRecommendScene(heroData, (int)sceneType);
+            mHeroStarUnit.ShowSKillByRecommendScene(heroData, (int)sceneType, false);
         }
 
         //如果 show == false，则level无效

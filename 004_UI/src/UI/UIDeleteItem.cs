@@ -87,7 +87,7 @@ namespace UI
 
             mTextTip.text = GARBEZO.Localization.LocalizationMgr.Format("Text_Delete_Item_Tips", itemName);
 
-            UIHelper.SetItemBasicInfo(Data.ItemID, mImageItemIcon, null, mImageItemIcon, "",overflow:false);
+            UIHelper.SetItemBasicInfo(Data.ItemID, mImageItemIcon, null, mImageItemIcon, "");
         }
 
         private void OnBtnCancelTrigger(UnityEngine.GameObject go, UnityEngine.EventSystems.PointerEventData data)

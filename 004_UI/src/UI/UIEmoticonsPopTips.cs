@@ -2,6 +2,7 @@ using Cysharp.Threading.Tasks;
 using DG.Tweening.Core.Easing;
 using GameCommon;
 using GameCommon.Cfg;
+using GARBEZO;
 using GARBEZO.UI;
 using TGS.Chat;
 using UnityEngine;

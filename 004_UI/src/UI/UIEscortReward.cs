@@ -73,7 +73,7 @@ namespace UI
 			}
 
 			UIHelper.SetImageWithDisplayKey(mGARBEZOImageIcon, transportCfg.Icon);
-			mGARBEZOTextTime.text = UIHelper.FormatTimestamp(mailBriefEx.CreateTime);
+			mGARBEZOTextTime.text = UIHelper.FormatTimestamp((long)mailBriefEx.CreateTime);
 			ItemUnitHelper.RefreshLoopReward(mLoopHorizontalScrollRectLoopHorizontalScrollRect.gameObject, extraInfo.endowItemDatas);
 		}
 

@@ -206,11 +206,11 @@ namespace UI
             {
                 // 宝箱按钮红点
                 RedPointComponentHelper.AddRedPoint(mBtnFreeBox,
-                    mNeedStatus ? Red.RedPointType.GlobalMapKvKActivitiesFreeBox : Red.RedPointType.None, mActivityId,
-                    Red.RedPointMode.Count);
+                    mNeedStatus ? Red.RedPointType.ActivityKvkBpFreeBox : Red.RedPointType.None, mActivityId,
+                    redPointMode: Red.RedPointMode.Count);
                 RedPointComponentHelper.AddRedPoint(mBtnPackBox,
-                    mNeedStatus ? Red.RedPointType.GlobalMapKvKActivitiesPackBox : Red.RedPointType.None, mActivityId,
-                    Red.RedPointMode.Count);
+                    mNeedStatus ? Red.RedPointType.ActivityKvkBpPackBox : Red.RedPointType.None, mActivityId,
+                    redPointMode: Red.RedPointMode.Count);
             }
 
             var subActivityData = mSubActivityDatas[mIndex];

@@ -236,7 +236,7 @@ namespace UI
             if (mPlayerId > 0)
             {
                 UIHelper.ShowPlayerBasicCacheInfo(mPlayerId, mGARBEZOTextTxt, mPlayerAvatar,
-                    textId:"Text_Bounty_Task_In_Progress");
+                    nameFormat:"Text_Bounty_Task_In_Progress");
             }
 
             // An end time of 0 or less means there is no deadline, so the timer row is hidden.

@@ -54,14 +54,13 @@ namespace UI
             UIHelper.StartTiming(mGARBEZOTextTime,mTroopInfo.endTime, "Text_KVK_Transport_Escort_Time");
             if (!mTroopInfo.isRobot)
             {
-                // needResetData and useSaveSetPlayerAvatar:false make the avatar reflect this
-                // escort's owner rather than a cached or locally saved one; the name is filled in
+                // The avatar shows this escort's owner from the player cache; the name is filled in
                 // only when the cache callback runs, so it may appear after the pop-up is shown.
-                UIHelper.ShowPlayerBasicCacheInfo(mTroopInfo.playerId, mGARBEZOTextName,mPlayerAvatar, needResetData: true, onComplete: cache =>
+                UIHelper.ShowPlayerBasicCacheInfo(mTroopInfo.playerId, mGARBEZOTextName,mPlayerAvatar, onGetCacheCallback: cache =>
                 {
                     mPlayerName = cache.playerName;
                     mGARBEZOTextName.text = LocalizationMgr.Format("Text_KVK_Transport_Sailing_Escort",mPlayerName);
-                }, useSaveSetPlayerAvatar:false);
+                });
             }
             else
             {
@@ -70,7 +69,7 @@ namespace UI
                 // null warning only and a missing entry is not handled here.
                 var monsterCfg = CUnitConfigMonster.I((int)mTroopInfo.playerId)!;
                 mGARBEZOTextName.text = LocalizationMgr.Format("Text_KVK_Transport_Sailing_Escort",LocalizationMgr.Get(monsterCfg.Name));
-                mPlayerAvatar.Show(new UIPlayerAvatar.CustomData(head:monsterCfg.DKHead,unkown:0));
+                mPlayerAvatar.Show(new UIPlayerAvatar.CustomData(headDisplayKey:monsterCfg.DKHead,frameCfgId:0));
             }
             // Power is shown with comma grouping, e.g. 1234567 becomes "1,234,567".
             mGARBEZOTextPower.text = UIHelper.ThreeDigitsCommaSeparated(mTroopInfo.combatPower);

@@ -1204,7 +1204,7 @@ namespace UI
                         // Unheld monument: the confirm date is the start of the season plus
                         // (OpenDay - 1) days, so OpenDay 1 falls on the start day itself and
                         // OpenDay 3 falls two days later.
-                        confirmTime = startTime + (comp.OpenDay - 1) * GameTime.OneDayMil;
+                        confirmTime = startTime + (comp.OpenDay - 1) * GameTime.ONE_DAY;
                     }
                     else
                     {
@@ -1223,7 +1223,7 @@ namespace UI
                         }
                         // Example: with OpenDayList {3, 6}, OpenDay 3 and a battle that started on
                         // day index 2 (3 - 1), the date shown is season start + 5 days.
-                        confirmTime = startTime + (openDay - 1) * GameTime.OneDayMil;
+                        confirmTime = startTime + (openDay - 1) * GameTime.ONE_DAY;
                     }
                     confirmDateTime = GameTime.GetUtcDateTime(confirmTime);
                     if (mIsShowUtc)

@@ -266,7 +266,7 @@ namespace UI
             }
             catch (System.Exception e)
             {
-                Log.Error($"[expd.map.unit] fail to render tile {tileID} icon, {e}");
+                D.I?.Error($"[expd.map.unit] fail to render tile {tileID} icon, {e}");
             }
         }
 

@@ -18,7 +18,7 @@ namespace UI
         /// Places this marker at the centre of the given expedition tile, using the expedition
         /// system of the map scene passed in.
         /// </summary>
-        public void Show(MapSceneHandle sceneHandle, int tileID, int lod = (int)EExpdTileLod.EETL_Size2)
+        public void Show(MapSceneHandle sceneHandle, int tileID, int lod = MapCommon.MapLod.LOD_MEDIUM)
         {
             base.Show();
             StaticExpdTile tile;

@@ -1,3 +1,4 @@
+using Cysharp.Threading.Tasks;
 using GameCommon;
 using GameCommon.Cfg;
 using Logic;
@@ -131,7 +132,7 @@ namespace UI
 		    {
 		        CGatheringCfg cfg = CGathering.I(key);
 		        widget.Refresh(cfg);
-		    });
+		    }, System.Threading.CancellationToken.None);
 		}
 
 		void OnItemClick(int gatheringID)

@@ -346,7 +346,7 @@ namespace UI
                 itemID = itemCfg.ID,
                 needCount = needCount,
             };
-            mIOPackContent.ShowContent(newSource);
+            mIOPackContent.ShowContent(newSource, default);
         }
 
         #region 进度刷新

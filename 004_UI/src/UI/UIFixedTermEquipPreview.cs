@@ -76,7 +76,7 @@ namespace UI
         /// </summary>
         void Refresh(bool needPos = true)
         {
-            var shipEquipCfg = CShipEquip.I(Data.idVal.CfgID);
+            var shipEquipCfg = CShipEquip.I((int)Data.idVal.CfgID);
             var shipEquipQualityCfg = CShipEquipQuality.I(shipEquipCfg.EquipQuality);
             // The config maximum durability is written first and then overwritten for owned or map
             // items, so only bare config entries keep it.
@@ -117,7 +117,7 @@ namespace UI
                     mMaxLevelPreviewBtn.Hide();
                     
                 }
-                mUIShipAttribute.RefreshByEquipCfgID(Data.idVal.CfgID, true, shipEquipCfg.ShipTermID.Count > 0 && mMaxLevelPreviewBtn.IsPreviewOn);
+                mUIShipAttribute.RefreshByEquipCfgID((int)Data.idVal.CfgID, true, shipEquipCfg.ShipTermID.Count > 0 && mMaxLevelPreviewBtn.IsPreviewOn);
             }
 
             if(needPos)

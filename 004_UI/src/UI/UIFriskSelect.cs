@@ -28,6 +28,17 @@ namespace UI
             Fail
         }
 
+        /// <summary>
+        /// The frisk types that ThiefComp.ThiefFrisk plays (2 and 4 the idle mincing, 3 the frisk);
+        /// the code gives these names no values, so they take that method's cases in order.
+        /// </summary>
+        public static class FriskState
+        {
+            public const int Success = 2;
+            public const int Fail = 3;
+            public const int Finish = 4;
+        }
+
         protected GameObject mGoGuideText;
         protected GameObject mGoUIItemTemplate;
         protected GameObject mGoTouchMask;

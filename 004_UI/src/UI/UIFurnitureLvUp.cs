@@ -92,7 +92,7 @@ namespace UI
                 // positive.
                 mGoSpEffect.SetActive(cfg.PropType > 0 && cfg.PropNum > 0);
                 propInfo.Add(cfg.PropType, cfg.PropNum);
-                mUIShipAttribute.Refresh(propInfo);
+                mUIShipAttribute.Refresh(propInfo, true);
             }
             else
             {
@@ -106,7 +106,7 @@ namespace UI
                 SetModelDisplayKey(skinCfg.SkinPfb);
                 mGoSpEffect.SetActive(skinCfg.PropType > 0 && skinCfg.PropNum > 0);
                 propInfo.Add(skinCfg.PropType, skinCfg.PropNum);
-                mUIShipAttribute.Refresh(propInfo);
+                mUIShipAttribute.Refresh(propInfo, true);
             }
         }
 

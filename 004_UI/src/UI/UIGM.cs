@@ -71,7 +71,7 @@ namespace UI
 
 			// Data is rebuilt on every show, so expand state and search results from a previous
 			// opening are discarded.
-			mGmData = new GMData(() => Singleton<GMDebug.GMDebug>.Instance);
+			mGmData = new GMData(() => Singleton<global::GMDebug.GMDebug>.Instance);
 			mGmData.onRefresh = Refresh;
 	
 			// Passing false here and sizing the list without the search row means the first
@@ -162,7 +162,7 @@ namespace UI
 				paramDesc = $"{paramDesc} {param[i]}";
 			}
 			
-			Singleton<GMDebug.GMDebug>.Instance.DispatchGM(paramDesc);
+			Singleton<global::GMDebug.GMDebug>.Instance.DispatchGM(paramDesc);
 
 		}
 		
@@ -173,7 +173,7 @@ namespace UI
 			// the panel closes.
 			if (string.IsNullOrEmpty(inputText)) return;
 			
-			Singleton<GMDebug.GMDebug>.Instance.DispatchGM(inputText);
+			Singleton<global::GMDebug.GMDebug>.Instance.DispatchGM(inputText);
 			CloseSelf();
 		}
 

@@ -249,7 +249,7 @@ namespace UI
                 // The level label and description are written even when the skill config is
                 // missing, while the section holding them stays hidden in that case.
                 mTextSkillLv.text = LocalizationMgr.Format("Text_Title_Level", 1);
-                var heroSkillID = GameCommon.Hero.HeroUtils.GenHeroSkillID(skillID);
+                var heroSkillID = GameCommon.Hero.HeroUtils.GenHeroSkillID(skillID, 1);
                 mTextSkillDesc.text = UIHelper.GetHeroSkillDesc(heroSkillID);
             }
 

@@ -323,7 +323,7 @@ namespace UI
                         UIHelper.PopTips("Text_Skin_Use_Success");
                     break;
                 case UIGetSkinData.SkinType.Furniture:
-                    if (GameCommon.Const.FurnitureUtils.CheckFurnitureAdd(G.Player.GetMeta<FurnitureMeta>().GetFurniture(Data.getSkinID)).GetValueOrDefault())
+                    if (GameCommon.Const.FurnitureUtils.CheckFurnitureAdd(G.Player.GetMeta<FurnitureMeta>().GetFurniture(Data.getSkinID)))
                         UIHelper.PopTips("Text_Skin_Use_Success");
                     break;
                 case UIGetSkinData.SkinType.FurnitureModelSkin:

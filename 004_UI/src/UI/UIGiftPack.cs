@@ -157,7 +157,7 @@ namespace UI
                         // null-checked giftInfo above.
                         long previewEndTime = data.GiftData.GiftInfoData.previewEndTime;
                         // 支持配置-1不显示倒计时
-                        if (previewEndTime > GameTime.Time && previewEndTime != GameTime.MAX_UTC_TIME_MS && previewEndTime != -1)
+                        if (previewEndTime > GameTime.Time && previewEndTime != GameTime.MaxTimestamp && previewEndTime != -1)
                         {
                             UIHelper.StartTiming(mGARBEZOTextTime, previewEndTime, onEnd: OnTimeEnd);
                         }
@@ -237,7 +237,7 @@ namespace UI
                         }
                         long endTime = activityGiftData.endTime;
                         // The maximum UTC time means no end, so no countdown is started.
-                        if (endTime > GameTime.Time && endTime != GameTime.MAX_UTC_TIME_MS)
+                        if (endTime > GameTime.Time && endTime != GameTime.MaxTimestamp)
                         {
                             UIHelper.StartTiming(mGARBEZOTextTime, endTime, onEnd: OnTimeEnd);
                         }
@@ -264,7 +264,7 @@ namespace UI
                         }
                         var activityMeta = G.Player.GetMeta<ActivityMeta>();
                         var groupActivityEndTime = activityMeta.GetGroupActivityEndTime(activityId);
-                        if (groupActivityEndTime > GameTime.Time && groupActivityEndTime != GameTime.MAX_UTC_TIME_MS && groupActivityEndTime != -1)
+                        if (groupActivityEndTime > GameTime.Time && groupActivityEndTime != GameTime.MaxTimestamp && groupActivityEndTime != -1)
                         {
                             UIHelper.StartTiming(mGARBEZOTextTime, groupActivityEndTime, onEnd: OnTimeEnd);
                         }
@@ -283,7 +283,7 @@ namespace UI
                         long earliestPreExpireTime = -1;
                         foreach (var giftInfo in data.GiftData.GiftInfos)
                         {
-                            if (giftInfo.previewEndTime > GameTime.Time && giftInfo.previewEndTime != GameTime.MAX_UTC_TIME_MS)
+                            if (giftInfo.previewEndTime > GameTime.Time && giftInfo.previewEndTime != GameTime.MaxTimestamp)
                             {
                                 if (earliestPreExpireTime == -1)
                                 {

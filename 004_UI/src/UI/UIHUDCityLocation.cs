@@ -317,7 +317,7 @@ namespace UI
             }
             //仅区域地图中展示
             int lod = cameraSystem.LOD;
-            if(lod != (int)ExpdLOD.Lod1 && lod != (int)ExpdLOD.Lod2)
+            if(lod != MapCommon.MapLod.LOD_HIGH && lod != MapCommon.MapLod.LOD_MEDIUM)
             {
                 binData.ret = false;
                 return;

@@ -117,7 +117,7 @@ namespace UI
             mBtnToDo.SetActive(isToDo);
 
             // 消红点
-            mGoRedPoint.AddRedPoint(isToDo ? RedPointType.None : RedPointType.Hero_SkillReciprocalTreaty,
+            mGoRedPoint.AddRedPoint(isToDo ? RedPointType.None : RedPointType.HeroSkillReciprocalTreaty,
                 RedPointMode.Point, false);
         }
     }

@@ -84,8 +84,7 @@ namespace UI
         {
             // The request is sent with the original id list, including ids skipped in the preview;
             // the popup closes only when the error check passes.
-            if (UIHelper.CheckErrorCode(G.Player.GetMeta<HeroMeta>().DecomposeHeroEquipReq(Data.equipIds),
-                    ignoreNone: true))
+            if (UIHelper.CheckErrorCode(G.Player.GetMeta<HeroMeta>().DecomposeHeroEquipReq(Data.equipIds)))
             {
                 CloseSelf();
             }

@@ -143,7 +143,7 @@ namespace UI
 
         private void OnRefreshEquipList(HeroEquipTemplate unit, int index)
         {
-            unit.Refresh(mEquipList[index], needShowAddPlus: true);
+            unit.Refresh(mEquipList[index], showEquipBase: true);
         }
 
         protected override void RegisterEvent()
@@ -204,8 +204,7 @@ namespace UI
 
             // An empty list is still sent as a request; the window closes only when the error
             // check passes.
-            if (UIHelper.CheckErrorCode(G.Player.GetMeta<HeroMeta>().DecomposeHeroEquipReq(toDecomposeEquips),
-                    ignoreNone: true))
+            if (UIHelper.CheckErrorCode(G.Player.GetMeta<HeroMeta>().DecomposeHeroEquipReq(toDecomposeEquips)))
             {
                 CloseSelf();
             }

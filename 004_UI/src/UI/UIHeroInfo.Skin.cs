@@ -249,7 +249,7 @@ namespace UI
                 level = HeroUtils.GetMaxSkillLevel(model.SkillCfgID);
             }
             UIHelper.ShowUIHeroSkillBubble(HeroUtils.GenHeroSkillID(model.SkillCfgID, level), ArrowDir.Down,
-                model.GameObject.transform as RectTransform, type : BubbleType.SkillWithoutUp, needLock:needLock);
+                model.GameObject.transform as RectTransform, bubbleType : BubbleType.SkillWithoutUp);
         }
 
         private void OnBtnSkinCancelTrigger(GameObject go, PointerEventData data)
@@ -289,7 +289,7 @@ namespace UI
             var needItemId = heroSkinCfg.ObtainItemID;
             // After the obtain window finishes, the picker reloads so a newly obtained skin moves
             // into the usable group.
-            UIHelper.ShowItemObtain(needItemId, callBack:RefreshChooseSkinView);
+            UIHelper.ShowItemObtain(needItemId, buySuccessAction:RefreshChooseSkinView);
         }
     }
 }

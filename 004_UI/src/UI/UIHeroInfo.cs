@@ -1608,7 +1608,7 @@ namespace UI
                 case TabIndex.Favor:
                     break;
                 case TabIndex.Level:
-                    if (resID == (int)GameResType.Exp || resID == (int)GameResType.Gold)
+                    if (resID == ResID.HERO_EXP || resID == ResID.GOLD)
                     {
                         RefreshLevelView();
                     }

@@ -113,11 +113,11 @@ namespace UI
                         heroData.starLevel,
                         heroData.starStep,
                         false,
-                        showSpecialStar: true,
-                        showStar: true,
+                        showStart: true,
+                        showLevel: true,
                         false,
                         heroData.DressID,
-                        heroCapacity:heroData.powerCap);
+                        power:heroData.powerCap);
                 }
 	        }
 
@@ -244,11 +244,11 @@ namespace UI
 				heroData.starLevel,
 				heroData.starStep,
 				false,
-				showSpecialStar: true,
-				showStar: true,
+				showStart: true,
+				showLevel: true,
 				false,
 				0,
-				heroCapacity:heroData.powerCap);
+				power:heroData.powerCap);
 	    }
 
 		private void OnBtnHeroTrigger(UIHeroSquareUnit unit)

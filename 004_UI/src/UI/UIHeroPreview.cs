@@ -298,7 +298,7 @@ namespace UI
 			bool showButtonClear = false;
 			Action onCompleted = CloseSelf;
 			ItemObtainIgnoreData ignoreData = new ItemObtainIgnoreData();
-			bool showUI = UIHelper.ShowItemObtain(itemID, itemCount, reason, showButtonClear, ignoreData, onCompleted: onCompleted);
+			bool showUI = UIHelper.ShowItemObtain(itemID, itemCount, reason, showButtonClear, ignoreData, buySuccessAction: onCompleted);
 			if (showUI)
 				return;
 			if (string.IsNullOrEmpty(heroCfg.UnlockTips))

@@ -271,8 +271,8 @@ public class UIHeroSkillBubble : UIBase<UIHeroSkillBubbleData>
         {
             mTextUpDesc.gameObject.SetActive(true);
             UIHelper.StartTiming(mTextUpDesc, endTime, 
-                startTxt: string.Empty,
-                onFormat: deltaTime =>
+                format: string.Empty,
+                onUpdateFormat: deltaTime =>
                 {
                     // Zero-value units are dropped from the remaining time, which is then placed
                     // into the source-specific timeTxt key.

@@ -143,7 +143,7 @@ namespace UI
 			curActivityId = 0;
 			var activityMeta = G.Player.GetMeta<ActivityMeta>();
 			//把活动id找出来
-			var activityIds = activityMeta.GetActivityIdsByType((int) ActivitySysType.HeroSkillTryUse);
+			var activityIds = activityMeta.GetActivityIdsByType(GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_SKILL_TRY_OUT);
 			foreach (var id in activityIds)
 			{
 				var contentID = activityMeta.GetContentId(id);

@@ -220,6 +220,14 @@ namespace alteria
         ChainGift = 12,
     }
 
+    /// <summary>
+    /// A union member's class (classCfgID); R4 is class 4, the row UIAlliancePermission shows for it.
+    /// </summary>
+    public enum PlayerClass
+    {
+        R4 = 4,
+    }
+
     public enum RankType
     {
         RTUnionTechScore = 1,
@@ -273,6 +281,18 @@ namespace alteria
     public enum UnionClass
     {
         Vice = 1,
+    }
+
+    /// <summary>
+    /// Union tech effects (UnionMeta.IsUnlockUnionEffect). The ship and trap teleports take 7 and 3,
+    /// the effects UIAllianceShip and UIAllianceTrap check before the same teleports; the code gives
+    /// R4Teleport no value, so it takes the next free one.
+    /// </summary>
+    public enum UnionEffect
+    {
+        TrapCityUUIDGoToGlobal = 3,
+        UnionShipUUIDGoToGlobal = 7,
+        R4Teleport = 8,
     }
 
     public enum UnitType

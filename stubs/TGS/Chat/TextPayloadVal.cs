@@ -4,6 +4,7 @@ namespace TGS.Chat
     public class TextPayloadVal : PayloadValueBase
     {
         public string content;
-        public string contentTranslated;
+        /// <summary>The translations by language code.</summary>
+        public System.Collections.Generic.Dictionary<string, string> contentTranslated;
     }
 }

@@ -20,5 +20,8 @@ namespace GameCommon.Const
 
         GvG,
         Expd,
+
+        // The home scene (UICreateTroop asks no recommended skills there); the code gives it no value, so it follows the last.
+        HeroRecommendSceneType_Home,
     }
 }

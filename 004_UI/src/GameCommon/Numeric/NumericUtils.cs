@@ -14,6 +14,22 @@ namespace GameCommon.Numeric
     private const int MAGIC_NUM = 10000000; //1千万放特种分类
     private const int SUB_MAGIC_NAME = 10000; //放四位
 
+    /// <summary>
+    /// The special and sub types of the hero group buff ids that UIHeroPower builds with
+    /// NewNumericTypeID. The code gives them no values: the special type follows
+    /// NumericWatcherType's last, the sub types are numbered in order.
+    /// </summary>
+    public static class NumericIDGroupType
+    {
+      public const long BuffAtkPct = 3;
+    }
+
+    public static class NumericIDSubType
+    {
+      public const long StandardGroup = 1;
+      public const long StandardDefend = 2;
+    }
+
     public static long GetNumericInitVal(long numericType)
     {
       return CProperty.I(numericType)?.InitVal ?? 0L;
