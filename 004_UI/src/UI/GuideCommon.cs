@@ -57,6 +57,36 @@ namespace UI
     }
 
     /// <summary>
+    /// Guide values as UIGuide names them. Step is the target extra that skips the target's click
+    /// but keeps the mask (SkipFurnitureClick, where GuideArrow hides its effect too); CLICK is the
+    /// strong guide that only the target passes, ANY the weak one that any tap passes; FULL is the
+    /// mask value that DialogueGuide shows the mask for. The code gives LOC_POINT no value, so it
+    /// follows GuideTargetObjectType's last.
+    /// </summary>
+    public static class E_GuideExtra
+    {
+        public const int None = GuideTargetExtraType.None;
+        public const int Step = GuideTargetExtraType.SkipFurnitureClick;
+    }
+
+    public static class E_ObjectType
+    {
+        public const int UI = GuideTargetObjectType.UIObject;
+        public const int LOC_POINT = 3;
+    }
+
+    public static class E_GuideType
+    {
+        public const int ANY = GuideActionGuideType.WeakGuide;
+        public const int CLICK = GuideActionGuideType.StrongGuide;
+    }
+
+    public static class E_GuideMask
+    {
+        public const int FULL = 2;
+    }
+
+    /// <summary>
     /// The value 8 is not used.
     /// </summary>
     public static class GuideActionExtraType

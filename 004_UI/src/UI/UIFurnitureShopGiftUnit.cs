@@ -52,7 +52,7 @@ namespace UI
             // it.
             mGoProp.SetActive((cfg.AffixInfos.Count > 0));
             mUICommonAttribute.Show();
-            mUICommonAttribute.Refresh(cfg.AffixInfos);
+            mUICommonAttribute.Refresh(cfg.AffixInfos, true);
             UIHelper.SetImageWithDisplayKey(mGARBEZOImageIcon, cfg.Icon);
         }
         public void Refresh(CFurnitureSkinCfg cfg)

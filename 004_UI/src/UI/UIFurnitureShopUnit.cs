@@ -22,6 +22,17 @@ namespace UI
     [UINodeDescribeAttribute(typeof(FurnitureShop), "UIRoot/Root/Content/Viewport/Content/FurnitureShopUnit")]
     public class UIFurnitureShopUnit : UIWidget
     {
+        /// <summary>
+        /// Furniture config types this cell treats apart. Capacity is FurnitureConst's resource
+        /// type, the one that FurnitureMeta refuses with ErrCodeNoHaveRoomCapacity in a full room;
+        /// the code gives Function no value, so it takes FurnitureConst's player function type.
+        /// </summary>
+        private enum FurnitureShopType
+        {
+            Capacity = FurnitureConst.CFurnitureResType,
+            Function = FurnitureConst.CFurniturePlayerFunctionType,
+        }
+
         public CFurnitureDecorateCfg mCfg;
         public CFurnitureSkinCfg mSkinCfg;
         public CFurnitureDecorateSkinCfg mSkinDecorateCfg;
@@ -284,7 +295,7 @@ namespace UI
             else if (cfg.EnergyCap > 0)
             {
                 mItemUnitViewResource.gameObject.SetActive(true);
-                mItemUnitViewResource.Refresh((long)ObjLogicType.Energy, cfg.EnergyCap, 0);
+                mItemUnitViewResource.Refresh((long)ResID.ENERGY, cfg.EnergyCap, 0);
                 mItemUnitViewResource.SetAmountLabelText(UIHelper.GetSymbolNumber(cfg.EnergyCap));
             }
         }
@@ -408,7 +419,7 @@ namespace UI
             if (affixID == (int)Prop.FurniturePresitge)
             {
                 mItemUnitViewResource.gameObject.SetActive(true);
-                mItemUnitViewResource.Refresh((int)ObjLogicType.FurniturePrestige, cfg.Prestige, 0);
+                mItemUnitViewResource.Refresh(ResID.PRESTIGE, cfg.Prestige, 0);
             }
             else
             {
@@ -566,7 +577,7 @@ namespace UI
                 // proceeds to placement.
                 if (remain == 0)
                 {
-                    var itemCfgId = (int)ItemIdConst.Capacity;
+                    var itemCfgId = FurnitureConst.FURNITURE_CAPACITY_ITEM_ID;
                     // Prefer the item-obtain panel for the capacity item; fall back to an error
                     // tip when it cannot be shown.
                     if (UIHelper.CanShowItemObtain(itemCfgId))
@@ -596,7 +607,7 @@ namespace UI
                 {
                     UISkinPreviewData data = new UISkinPreviewData();
                     data.cfgId = mCfg.ID;
-                    data.useType = (int)UseSkinType.Furniture;
+                    data.useType = ItemUseEffect.EffectTypeFurniture;
                     WndMgr.Show<UISkinPreview>(data);
                     return;
                 }
@@ -605,7 +616,7 @@ namespace UI
 
             // Null when none of this cfg is in storage; when set, its ID is passed to the preview
             // so the placed piece reuses that stored furniture instead of a new one.
-            alteria.Furniture furniture = furnitureMeta.GetFurnitureWithHighLevel(mCfg.ID);
+            alteria.Furniture furniture = furnitureMeta.GetFurnitureWithHighLevel(mCfg.ID, false);
             // 是否超过家具放置上限
             if (furniture == null && mCfg.NumMax >= 0 && furnitureMeta.GetFurnitureOccupyCount(mCfg.ID, true) >= mCfg.NumMax)
             {
@@ -699,7 +710,7 @@ namespace UI
             {
                 UISkinPreviewData data = new UISkinPreviewData();
                 data.cfgId = mSkinCfg.ID;
-                data.useType = (int)UseSkinType.FurnitureSkin;
+                data.useType = ItemUseEffect.EffectTypeFurnitureSkin;
                 WndMgr.Show<UISkinPreview>(data);
 
                 return;

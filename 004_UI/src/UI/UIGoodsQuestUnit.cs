@@ -65,7 +65,7 @@ namespace UI
 
             mItemUnitViewRoot.gameObject.SetActive(true);
             mItemUnitViewRoot.Refresh(cfgID, 0L, 0L);
-            mGARBEZOTextTxtPower.text = UIHelper.GetAttrShowVal((long)(E_AttrType.AttrPower), GameCommon.ItemUtils.GetItemPower(cfgID), false);
+            mGARBEZOTextTxtPower.text = UIHelper.GetAttrShowVal(GameCommon.Numeric.NumericType.PowerCap, GameCommon.ItemUtils.GetItemPower(cfgID), false);
         }
 
         public void RefreshUnLock(int level, bool show)

@@ -274,10 +274,10 @@ public class UIHeroSkillBubble : UIBase<UIHeroSkillBubbleData>
                 format: string.Empty,
                 onUpdateFormat: deltaTime =>
                 {
-                    // Zero-value units are dropped from the remaining time, which is then placed
+                    // A zero day count is left out of the remaining time, which is then placed
                     // into the source-specific timeTxt key.
                     return LocalizationMgr.Format(timeTxt, 
-                        UIHelper.GetFormatTime((long)deltaTime, hideZeroUnit:true));
+                        UIHelper.GetFormatTime((long)deltaTime));
                 });
         }
         
