@@ -41,7 +41,22 @@ namespace Logic
 
         private ChatPayloadPackage mPayloadPackage;
 
-        public ChatPayloadPackage payloadPackage => mPayloadPackage ??= new ChatPayloadPackage(RawMessage.payload);
+        public ChatPayloadPackage payloadPackage => mPayloadPackage ??= new ChatPayloadPackage(RawMessage.payload, PlayerID);
+
+        private ChatPayloadPackage mRefPayloadPackage;
+
+        /// <summary>
+        /// The payload of the message this one replies to, with that message's sender; null when
+        /// it replies to none.
+        /// </summary>
+        public ChatPayloadPackage RefPayloadPackage => RawMessage.referMsg == null
+            ? null
+            : mRefPayloadPackage ??= new ChatPayloadPackage(RawMessage.referMsg.payload, ParseSender(RawMessage.referMsg));
+
+        /// <summary>
+        /// The database id of the message this one replies to; 0 when it replies to none.
+        /// </summary>
+        public long Pid { get; }
 
         public alteria.ChatUserDefineInfo UserDefineInfo => payloadPackage.UserDefineInfo;
 
@@ -71,14 +86,21 @@ namespace Logic
             RawMessage = message;
             long.TryParse(message.dbid, out var dbid);
             DBId = dbid;
-            // A room message comes from room@host/account, a private one from the account itself.
+            long.TryParse(message.referMsg?.dbid, out var pid);
+            Pid = pid;
+            PlayerID = ParseSender(message);
+            NeedTranslate = !IsSelfSend && G.Player?.GetMeta<SocialMeta>()?.Mgr?.AutoTranslate == true;
+        }
+
+        /// <summary>
+        /// A room message comes from room@host/account, a private one from the account itself; a
+        /// sender that is not a player account is 0.
+        /// </summary>
+        private static long ParseSender(ChatMessage message)
+        {
             var from = message.from ?? string.Empty;
             var slash = from.IndexOf('/');
-            if (ChatUtils.AnalysisChatAccount(slash >= 0 ? from.Substring(slash + 1) : from, out var playerID))
-            {
-                PlayerID = playerID;
-            }
-            NeedTranslate = !IsSelfSend && G.Player?.GetMeta<SocialMeta>()?.Mgr?.AutoTranslate == true;
+            return ChatUtils.AnalysisChatAccount(slash >= 0 ? from.Substring(slash + 1) : from, out var playerID) ? playerID : 0;
         }
     }
 

@@ -23,14 +23,33 @@ namespace Logic
 
         public int NpcID => UserDefineInfo?.npcChatInfo?.npcId ?? 0;
 
-        public ChatPayloadPackage(Payload payload)
+        /// <summary>
+        /// Who sent the message the payload came with.
+        /// </summary>
+        public ChatPayloadHead Head { get; }
+
+        public ChatPayloadPackage(Payload payload, long playerID = 0)
         {
             Payload = payload;
+            Head = new ChatPayloadHead(playerID);
             var content = payload?.textPayloadValue?.content;
             if (CurPayloadType == PayloadType.UserDefine && !string.IsNullOrEmpty(content))
             {
                 UserDefineInfo = ProtoUtility.BytesToMsg(System.Convert.FromBase64String(content)) as ChatUserDefineInfo;
             }
+        }
+    }
+
+    /// <summary>
+    /// The sender of a chat payload; PlayerID is 0 when the sender is not a player account.
+    /// </summary>
+    public readonly struct ChatPayloadHead
+    {
+        public long PlayerID { get; }
+
+        public ChatPayloadHead(long playerID)
+        {
+            PlayerID = playerID;
         }
     }
 }

@@ -189,7 +189,7 @@ namespace UI
 
                 protected override void UseItem(int resID, long itemCount)
                 {
-                    OpenUI.UseItem(resID);
+                    UIHelper.ShowItemObtain(resID);
                 }
             }
             

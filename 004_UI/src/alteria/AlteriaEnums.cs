@@ -366,6 +366,8 @@ namespace alteria
         HeroVerifyMonster = 7,
         // The task IntelligenceMeta's autocomplete looks for; the code gives it no value, so it follows the last.
         WolfFleet = 8,
+        // The tasks the command room drops once their destroy time has passed; the code gives it no value, so it follows the last.
+        OpenServerAchieve = 9,
     }
 
     public enum ItemQualityType

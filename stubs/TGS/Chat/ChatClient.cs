@@ -74,6 +74,7 @@ namespace TGS.Chat
                 to = toJid,
                 timeStamp = System.DateTime.UtcNow.Ticks,
                 payload = new Payload { payloadTypeInEnum = PayloadType.Textpayload, textPayloadValue = new TextPayloadVal { content = content } },
+                referMsg = referMsg,
             };
             mHandler?.OnSendMessageFailed(message, NoService);
         }

@@ -11,5 +11,7 @@ namespace TGS.Chat
         /// <summary>DateTime ticks.</summary>
         public long timeStamp;
         public Payload payload;
+        /// <summary>The message this one replies to, as the sender handed it to SendMessage; null for none.</summary>
+        public ChatMessage referMsg;
     }
 }
