@@ -65,6 +65,43 @@ namespace Logic
         public bool IsNpc => payloadPackage.IsNpc;
 
         /// <summary>
+        /// The reactions on the message: how many players reacted with each emoji id.
+        /// </summary>
+        public Dictionary<int, int> Expression { get; }
+
+        private readonly Dictionary<int, List<long>> mExpressionPlayerIDs = new Dictionary<int, List<long>>();
+
+        /// <summary>
+        /// The players who reacted with the emoji, as the service last listed them; null until it
+        /// has.
+        /// </summary>
+        public List<long> GetExpressionPlayerIDs(int expressionID)
+        {
+            return mExpressionPlayerIDs.GetValueOrDefault(expressionID);
+        }
+
+        public bool IsOwnExpressionPlayerID(int expressionID, long playerID)
+        {
+            return GetExpressionPlayerIDs(expressionID)?.Contains(playerID) == true;
+        }
+
+        /// <summary>
+        /// Takes the service's list of the players who reacted with the emoji; its count follows.
+        /// </summary>
+        public void SetExpressionPlayerIDs(int expressionID, List<long> playerIDs)
+        {
+            mExpressionPlayerIDs[expressionID] = playerIDs;
+            if (playerIDs.Count > 0)
+            {
+                Expression[expressionID] = playerIDs.Count;
+            }
+            else
+            {
+                Expression.Remove(expressionID);
+            }
+        }
+
+        /// <summary>
         /// Received and history messages are Receive; this player's own are Sending until the
         /// service answers, or SendFailed.
         /// </summary>
@@ -89,6 +126,7 @@ namespace Logic
             long.TryParse(message.referMsg?.dbid, out var pid);
             Pid = pid;
             PlayerID = ParseSender(message);
+            Expression = message.expressions != null ? new Dictionary<int, int>(message.expressions) : new Dictionary<int, int>();
             NeedTranslate = !IsSelfSend && G.Player?.GetMeta<SocialMeta>()?.Mgr?.AutoTranslate == true;
         }
 

@@ -62,6 +62,14 @@ namespace Logic
         }
 
         /// <summary>
+        /// The held message with that database id; null when the room holds none.
+        /// </summary>
+        public ChatMessagePackage GetRecordByDBId(long dbid)
+        {
+            return mRecordIds.Contains(dbid) ? mRecords.Find(record => record.DBId == dbid) : null;
+        }
+
+        /// <summary>
         /// Removes the messages that match; returns how many went.
         /// </summary>
         public int RemoveRecords(System.Predicate<ChatMessagePackage> match)

@@ -274,6 +274,61 @@ namespace Logic
         }
 
         /// <summary>
+        /// Adds this player's reaction to a message, or takes it back when the player already
+        /// reacted so; once the service has done it, the message's reactors are listed again.
+        /// </summary>
+        public void RemoveOrAddExpression(ChatRoomName roomName, long dbid, int expressionID)
+        {
+            RemoveOrAddExpressionAsync(roomName, dbid, expressionID).Forget();
+        }
+
+        private async UniTaskVoid RemoveOrAddExpressionAsync(ChatRoomName roomName, long dbid, int expressionID)
+        {
+            var message = GetChatRoomUnit(roomName)?.GetRecordByDBId(dbid);
+            if (message == null || mClient == null)
+            {
+                return;
+            }
+            bool add = !message.IsOwnExpressionPlayerID(expressionID, G.PlayerID);
+            var reply = await mClient.SetExpressionAsync(roomName, dbid.ToString(), expressionID, add);
+            if (reply.ErrorCode != 2000)
+            {
+                D.I?.Info($"<X3Chat>SetExpression Error Room:{roomName} ErrorCode:{reply.ErrorCode} ErrorMsg:{reply.ErrorMsg}");
+                return;
+            }
+            await GetExpressionCharacterListAsync(roomName, dbid, expressionID);
+        }
+
+        /// <summary>
+        /// Asks the service who reacted to a message with the emoji; the answer is kept on the
+        /// message, and OnGetExpressionCharacterList tells the screens.
+        /// </summary>
+        public async UniTask GetExpressionCharacterListAsync(ChatRoomName roomName, long dbid, int expressionID)
+        {
+            var message = GetChatRoomUnit(roomName)?.GetRecordByDBId(dbid);
+            if (message == null || mClient == null)
+            {
+                return;
+            }
+            var reply = await mClient.GetExpressionAccountsAsync(roomName, dbid.ToString(), expressionID);
+            if (reply.ErrorCode != 2000)
+            {
+                D.I?.Info($"<X3Chat>GetExpressionAccounts Error Room:{roomName} ErrorCode:{reply.ErrorCode} ErrorMsg:{reply.ErrorMsg}");
+                return;
+            }
+            var playerIDs = new List<long>();
+            foreach (var account in reply.Data)
+            {
+                if (ChatUtils.AnalysisChatAccount(account, out var playerID))
+                {
+                    playerIDs.Add(playerID);
+                }
+            }
+            message.SetExpressionPlayerIDs(expressionID, playerIDs);
+            EventMgr.I.FireEvent(TEventType.OnGetExpressionCharacterList, roomName, dbid);
+        }
+
+        /// <summary>
         /// A page of history from the service: its messages go into the room, and the pull
         /// manager learns how many were new.
         /// </summary>

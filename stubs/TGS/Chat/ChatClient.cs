@@ -61,6 +61,18 @@ namespace TGS.Chat
             return Task.FromResult(NotDone(new NewMsgCount()));
         }
 
+        /// <summary>Adds this account's reaction expressionID to the record dbid of jid (add), or takes it back.</summary>
+        public Task<ChatReply<bool>> SetExpressionAsync(string jid, string dbid, int expressionID, bool add)
+        {
+            return Task.FromResult(NotDone(false));
+        }
+
+        /// <summary>The accounts that reacted with expressionID to the record dbid of jid.</summary>
+        public Task<ChatReply<List<string>>> GetExpressionAccountsAsync(string jid, string dbid, int expressionID)
+        {
+            return Task.FromResult(NotDone(new List<string>()));
+        }
+
         public IDictionary<string, SessionInfo> GetPrivateSessionList()
         {
             return new Dictionary<string, SessionInfo>();

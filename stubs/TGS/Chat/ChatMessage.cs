@@ -13,5 +13,7 @@ namespace TGS.Chat
         public Payload payload;
         /// <summary>The message this one replies to, as the sender handed it to SendMessage; null for none.</summary>
         public ChatMessage referMsg;
+        /// <summary>The reactions on the record: how many accounts reacted with each emoji id.</summary>
+        public System.Collections.Generic.Dictionary<int, int> expressions;
     }
 }
