@@ -33,6 +33,15 @@ namespace UI
             Function = FurnitureConst.CFurniturePlayerFunctionType,
         }
 
+        /// <summary>
+        /// The affix whose amount the cell shows as the furniture's prestige; the code gives it no
+        /// value.
+        /// </summary>
+        private enum Prop
+        {
+            FurniturePresitge = 1,
+        }
+
         public CFurnitureDecorateCfg mCfg;
         public CFurnitureSkinCfg mSkinCfg;
         public CFurnitureDecorateSkinCfg mSkinDecorateCfg;

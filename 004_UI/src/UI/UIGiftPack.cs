@@ -211,7 +211,7 @@ namespace UI
                     {
                         mGoRoot.SetActive(true);
                         mGo.name = $"WeekCard";
-                        var packTypeInfoCfg = CPackTypeInfo.I((int)GameCommon.Const.GiftConst.MallType.WeekCard);
+                        var packTypeInfoCfg = CPackTypeInfo.I(GameCommon.Const.GiftConst.PACK_TYPE_WEEKLY);
                         if (packTypeInfoCfg != null)
                         {
                             mTextName.text = packTypeInfoCfg.Name;
@@ -312,7 +312,7 @@ namespace UI
 
         private string OnUpdateFormat(long deltaTime)
         {
-            return UIHelper.FormatTimeDDHHMMSS(deltaTime, (int)TimeLayout.TimeLayout_5);
+            return UIHelper.FormatTimeDDHHMMSS(deltaTime);
         }
 
         private void OnTimeEnd()
@@ -348,7 +348,7 @@ namespace UI
                     WndMgr.Show<UIBlackMarket>();
                     break;
                 case LeftPartItemType.WeekCardItem:
-                    WndMgr.Show<UIRecharge>(new UIRechargeData() { mallType = (int)GameCommon.Const.GiftConst.MallType.WeekCard });
+                    WndMgr.Show<UIRecharge>(new UIRechargeData() { mallType = GameCommon.Const.GiftConst.MALL_TYPE_WEEKLY });
                     break;
                 case LeftPartItemType.ActivityChainPackItem:
                     WndMgr.Show<UIChainPack>(new UIChainPackData() { activityID = mUIData.ActivityData.ActivityId });

@@ -89,6 +89,15 @@ namespace GameCommon.Const
         public const int PACK_TABLE_UI_TYPE_PACK_PROMOTE = 3; // 阿米娜种族升级
         public const int PACK_TABLE_UI_TYPE_PACK_EMOJI = 4; // 表情礼包
 
+        /// <summary>
+        /// The pack UI type (CPack.UIType) that UIGiftPack names; the code gives Simplify no value,
+        /// so it follows the table UI types above.
+        /// </summary>
+        public enum PackUIType
+        {
+            Simplify = PACK_TABLE_UI_TYPE_PACK_EMOJI + 1,
+        }
+
         #endregion
 
         //推荐类型 位运算
