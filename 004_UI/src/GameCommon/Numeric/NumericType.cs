@@ -310,6 +310,7 @@ namespace GameCommon.Numeric
         // Damage taken down for the enemy at a barbarian-forest battle's round end; the code gives
         // no id, so it takes the next one in the 50xx range.
         public const long BarbarianForestBattleEnemyRoundFinishDamageDown = 5024;
+        public const long RechargeBackDiamond = 5025; // named by UIBubbleTip's recharge-back item; the code gives no value
         /// <summary>
         /// 因为上锁保护 ：Max 与 Min 表达 需要重点关注 修改
         /// </summary>
