@@ -11,5 +11,9 @@ namespace TGS.Chat
         /// <summary>DateTime ticks.</summary>
         public long timeStamp;
         public Payload payload;
+        /// <summary>The message this one replies to, as the sender handed it to SendMessage; null for none.</summary>
+        public ChatMessage referMsg;
+        /// <summary>The reactions on the record: how many accounts reacted with each emoji id.</summary>
+        public System.Collections.Generic.Dictionary<int, int> expressions;
     }
 }
