@@ -247,7 +247,7 @@ namespace UI
 		{
 			// Skills are shown at level 1 in preview mode, while the bubble on click resolves the
 			// level from mShowHeroData.
-			model.ShowSkill(mSkillIDs[index],mShowHeroData,1,isPreview:true);
+			model.ShowSkill(mSkillIDs[index],mShowHeroData,1);
 			model.onClickAction = OnMainSkillClick;
 		}
 
