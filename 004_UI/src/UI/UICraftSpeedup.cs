@@ -169,9 +169,8 @@ namespace UI
                     {
                         mBtnCancel.SetActive(true);
                         // A waiting order has not started, so the gem cost comes from its full
-                        // duration. durationTime is in milliseconds and the formula takes hours:
-                        // 5400000 ms gives sumTime 1.5.
-                        var gemNum = Utils.G.T(Cfg.CFormula.I(63).Formula(), ("marketPrice", 200), ("sumTime", orderData.durationTime / 3600000f));
+                        // duration (milliseconds), priced as the making order's remaining time is.
+                        var gemNum = Utils.M.CalGemCraft(orderData.durationTime);
                         mBtnGemSpeedup.ShowGem(gemNum, OnBtnGemSpeedup);
                         mGoCancelTips.SetActive(true);
                         mGroupRes.gameObject.SetActive(true);
