@@ -338,7 +338,7 @@ namespace UI
 				}
 
 				TextDate.gameObject.SetActive(false);
-				UIHelper.SetLogContent(mShowExpdLogInfos[mIndex], TextLog, mIsShowUtc).Forget();
+				UIHelper.ShowExpdLog(mShowExpdLogInfos[mIndex], TextLog, mIsShowUtc).Forget();
 				RefreshTime();
 				RefreshPos();
 			}

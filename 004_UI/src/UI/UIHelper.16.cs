@@ -26,7 +26,7 @@ namespace UI
         /// earlier call is still waiting on a name lookup. Nothing is written to the label until
         /// the final line; every early return leaves it empty.
         /// </summary>
-        public static async UniTaskVoid FillMapLogText<T>(alteria.MapSceneExpdLogInfo logInfo, T logText, bool isShowUtc = false) where T : ITFWText
+        public static async UniTaskVoid ShowExpdLog<T>(alteria.MapSceneExpdLogInfo logInfo, T logText, bool isShowUtc = false) where T : ITFWText
         {
             if (logText != null)
             {
