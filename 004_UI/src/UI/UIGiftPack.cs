@@ -157,7 +157,7 @@ namespace UI
                         // null-checked giftInfo above.
                         long previewEndTime = data.GiftData.GiftInfoData.previewEndTime;
                         // 支持配置-1不显示倒计时
-                        if (previewEndTime > GameTime.Time && previewEndTime != GameTime.MAX_UTC_TIME_MS && previewEndTime != -1)
+                        if (previewEndTime > GameTime.Time && previewEndTime != GameTime.MaxTimestamp && previewEndTime != -1)
                         {
                             UIHelper.StartTiming(mGARBEZOTextTime, previewEndTime, onEnd: OnTimeEnd);
                         }
@@ -211,7 +211,7 @@ namespace UI
                     {
                         mGoRoot.SetActive(true);
                         mGo.name = $"WeekCard";
-                        var packTypeInfoCfg = CPackTypeInfo.I((int)GameCommon.Const.GiftConst.MallType.WeekCard);
+                        var packTypeInfoCfg = CPackTypeInfo.I(GameCommon.Const.GiftConst.PACK_TYPE_WEEKLY);
                         if (packTypeInfoCfg != null)
                         {
                             mTextName.text = packTypeInfoCfg.Name;
@@ -237,7 +237,7 @@ namespace UI
                         }
                         long endTime = activityGiftData.endTime;
                         // The maximum UTC time means no end, so no countdown is started.
-                        if (endTime > GameTime.Time && endTime != GameTime.MAX_UTC_TIME_MS)
+                        if (endTime > GameTime.Time && endTime != GameTime.MaxTimestamp)
                         {
                             UIHelper.StartTiming(mGARBEZOTextTime, endTime, onEnd: OnTimeEnd);
                         }
@@ -264,7 +264,7 @@ namespace UI
                         }
                         var activityMeta = G.Player.GetMeta<ActivityMeta>();
                         var groupActivityEndTime = activityMeta.GetGroupActivityEndTime(activityId);
-                        if (groupActivityEndTime > GameTime.Time && groupActivityEndTime != GameTime.MAX_UTC_TIME_MS && groupActivityEndTime != -1)
+                        if (groupActivityEndTime > GameTime.Time && groupActivityEndTime != GameTime.MaxTimestamp && groupActivityEndTime != -1)
                         {
                             UIHelper.StartTiming(mGARBEZOTextTime, groupActivityEndTime, onEnd: OnTimeEnd);
                         }
@@ -283,7 +283,7 @@ namespace UI
                         long earliestPreExpireTime = -1;
                         foreach (var giftInfo in data.GiftData.GiftInfos)
                         {
-                            if (giftInfo.previewEndTime > GameTime.Time && giftInfo.previewEndTime != GameTime.MAX_UTC_TIME_MS)
+                            if (giftInfo.previewEndTime > GameTime.Time && giftInfo.previewEndTime != GameTime.MaxTimestamp)
                             {
                                 if (earliestPreExpireTime == -1)
                                 {
@@ -312,7 +312,7 @@ namespace UI
 
         private string OnUpdateFormat(long deltaTime)
         {
-            return UIHelper.FormatTimeDDHHMMSS(deltaTime, (int)TimeLayout.TimeLayout_5);
+            return UIHelper.FormatTimeDDHHMMSS(deltaTime);
         }
 
         private void OnTimeEnd()
@@ -348,7 +348,7 @@ namespace UI
                     WndMgr.Show<UIBlackMarket>();
                     break;
                 case LeftPartItemType.WeekCardItem:
-                    WndMgr.Show<UIRecharge>(new UIRechargeData() { mallType = (int)GameCommon.Const.GiftConst.MallType.WeekCard });
+                    WndMgr.Show<UIRecharge>(new UIRechargeData() { mallType = GameCommon.Const.GiftConst.MALL_TYPE_WEEKLY });
                     break;
                 case LeftPartItemType.ActivityChainPackItem:
                     WndMgr.Show<UIChainPack>(new UIChainPackData() { activityID = mUIData.ActivityData.ActivityId });

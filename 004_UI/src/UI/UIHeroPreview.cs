@@ -247,7 +247,7 @@ namespace UI
 		{
 			// Skills are shown at level 1 in preview mode, while the bubble on click resolves the
 			// level from mShowHeroData.
-			model.ShowSkill(mSkillIDs[index],mShowHeroData,1,isPreview:true);
+			model.ShowSkill(mSkillIDs[index],mShowHeroData,1);
 			model.onClickAction = OnMainSkillClick;
 		}
 
@@ -298,7 +298,7 @@ namespace UI
 			bool showButtonClear = false;
 			Action onCompleted = CloseSelf;
 			ItemObtainIgnoreData ignoreData = new ItemObtainIgnoreData();
-			bool showUI = UIHelper.ShowItemObtain(itemID, itemCount, reason, showButtonClear, ignoreData, onCompleted: onCompleted);
+			bool showUI = UIHelper.ShowItemObtain(itemID, itemCount, reason, showButtonClear, ignoreData, buySuccessAction: onCompleted);
 			if (showUI)
 				return;
 			if (string.IsNullOrEmpty(heroCfg.UnlockTips))

@@ -263,6 +263,14 @@ namespace alteria
         ChainGift = 12,
     }
 
+    /// <summary>
+    /// A union member's class (classCfgID); R4 is class 4, the row UIAlliancePermission shows for it.
+    /// </summary>
+    public enum PlayerClass
+    {
+        R4 = 4,
+    }
+
     public enum RankType
     {
         RTUnionTechScore = 1,
@@ -276,6 +284,15 @@ namespace alteria
         ExpeditionMonument = 4,
         ExpeditionThrone = 5,
         Wonder = 6,
+    }
+
+    /// <summary>
+    /// Alliance ranks as UnionMeta.ClassID holds them: R4 is class 4, the rank UnionMeta's own
+    /// authority checks compare against.
+    /// </summary>
+    public enum SigleAllianceBossClass
+    {
+        KBigR4 = 4,
     }
 
     public enum SigleAllianceFunctionType
@@ -389,6 +406,18 @@ namespace alteria
     public enum UnionClass
     {
         Vice = 1,
+    }
+
+    /// <summary>
+    /// Union tech effects (UnionMeta.IsUnlockUnionEffect). The ship and trap teleports take 7 and 3,
+    /// the effects UIAllianceShip and UIAllianceTrap check before the same teleports; the code gives
+    /// R4Teleport no value, so it takes the next free one.
+    /// </summary>
+    public enum UnionEffect
+    {
+        TrapCityUUIDGoToGlobal = 3,
+        UnionShipUUIDGoToGlobal = 7,
+        R4Teleport = 8,
     }
 
     public enum UnitType

@@ -10,5 +10,8 @@ namespace GameCommon.Const
         Flat = FurnitureConst.CSkinFloorType,
         Framework = FurnitureConst.CSkinFrameworkType,
         Wallpaper = 12,
+        // Tavern is the furniture config type FurnitureEdit compares with CFurnitureDecorate.Type
+        // for its upgrade button; the code gives no value, so it follows.
+        Tavern = 13,
     }
 }
