@@ -1,5 +1,6 @@
 // The start: does the Unity player's part for the boot scene. It runs the game assembly's
-// [RuntimeInitializeOnLoadMethod] methods, creates the boot scene's object (a GameObject with GameBoot)
+// [RuntimeInitializeOnLoadMethod] methods, creates the boot scene's objects (its two tagged cameras, which
+// the window manager and the world look up by tag, and a GameObject with GameBoot)
 // and runs frames until Application.Quit or --frames N. The game's log goes to standard output.
 //   dotnet run --project Player -- [--frames N] [--set-pref KEY=VALUE]...
 // --set-pref stores a PlayerPrefs string before the boot starts (e.g. NAME_URL_DEV=<name service url>).
@@ -38,6 +39,10 @@ static class Program
         PlayerPrefs.Save();
 
         Engine.RunRuntimeInitializeMethods(typeof(GameBoot).Assembly);
+        foreach (var cameraTag in new[] { "MainCamera", "UICamera" })
+        {
+            new GameObject(cameraTag) { tag = cameraTag }.AddComponent<Camera>();
+        }
         var boot = new GameObject("GameBoot");
         boot.AddComponent<GameBoot>();
         var ran = Engine.Run(frames);

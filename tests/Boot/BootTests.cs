@@ -38,7 +38,7 @@ namespace Tests.Boot
             Engine.Reset();
             if (mServer != null && !mServer.HasExited)
             {
-                mServer.Kill();
+                mServer.Kill(entireProcessTree: true);
             }
             mServer?.Dispose();
         }
