@@ -47,7 +47,7 @@ namespace Tests.Net
             Engine.Reset();
             if (mServer != null && !mServer.HasExited)
             {
-                mServer.Kill();
+                mServer.Kill(true); // dotnet run and the server it started
             }
             mServer?.Dispose();
         }
