@@ -1,79 +1,83 @@
 // Enums that the client code names in alteria but no message file declares. Only the members
-// the code uses are here, numbered in order (None/Unknown/No... at 0).
+// the code uses are here, numbered in order (None/Unknown/No... at 0), except the activity types
+// below, which take ActivityConst's values.
 namespace alteria
 {
     /// <summary>
-    /// Activity type ids, read as ints (GetActivityIdsByType, [ActivityTriggerCondition]).
+    /// Activity type ids, read as ints (GetActivityIdsByType, [ActivityTriggerCondition]) against
+    /// CActvOnline's ActvType, so each is ActivityConst's TRIGGER_TYPE_ for the same activity
+    /// (matched by name and by the condition class that registers it); names of one activity share it.
     /// </summary>
     public static class ActivityType
     {
-        public const int Exchange = 1;
-        public const int Bounty = 2;
-        public const int Community = 3;
-        public const int Crafting = 4;
-        public const int CrossPrepareActivity = 5;
-        public const int Transport = 6;
-        public const int UnionMergeActivity = 7;
-        public const int ActvHeroUpRoute = 8;
-        public const int ActvInvasaion = 9;
-        public const int ActvKvk = 10;
-        public const int ActivityTypeGvG = 11;
-        public const int WonderScore = 12;
-        public const int IntelligenceLevelUp = 13;
-        public const int ActivityTypeDwarfSave = 14;
-        public const int ActivityTypeKvKBattlePass = 15;
-        public const int RemoteInvade = 16;
-        public const int KvkBattlePass = 17;
-        public const int PwCapActv = 18;
-        public const int RomanceTask = 19;
-        public const int ActvHeroChampionRoad = 20;
-        public const int LevelGrowth = 21;
-        public const int ActvDailyRank = 22;
-        public const int ActvDiamondRebate = 23;
-        public const int MultStActv = 24;
-        public const int ActivityHeroSecrets = 25;
-        public const int ActivityHeroUp = 26;
-        public const int ActivityHeroUpRoute = 27;
-        public const int ActvDonate = 28;
-        public const int ActvDwarf = 29;
-        public const int ActvExchange = 30;
-        public const int ActvExchangeHeroPiece = 31;
-        public const int ActvExercise = 32;
-        public const int ActvExpdSeasonHero = 33;
-        public const int ActvFinishing = 34;
-        public const int ActvGvG = 35;
-        public const int ActvHeroSecret = 36;
-        public const int ActvHeroSecretSkillSell = 37;
-        public const int BattlePass = 38;
-        public const int BattlePassScore = 39;
-        public const int BossBattle = 40;
-        public const int CrossPrepare = 41;
-        public const int Exercise = 42;
-        public const int Fishing = 43;
-        public const int GameMail = 44;
-        public const int KvkActivity = 45;
-        public const int KvkExpedWonderActivity = 46;
-        public const int KvkSeasonActivity = 47;
-        public const int KvkTask = 48;
-        public const int LuckyWheel = 49;
-        public const int PaySign = 50;
-        public const int ProgressPack = 51;
-        public const int Puzzle = 52;
-        public const int Revive = 53;
+        public const int Exchange = GameCommon.Const.ActivityConst.TRIGGER_TYPE_EXCHANGE;
+        public const int Bounty = GameCommon.Const.ActivityConst.TRIGGER_TYPE_BOUNTY;
+        public const int Community = GameCommon.Const.ActivityConst.TRIGGER_TYPE_COMMUNITY;
+        public const int Crafting = GameCommon.Const.ActivityConst.TRIGGER_TYPE_CRAFTING;
+        public const int CrossPrepareActivity = GameCommon.Const.ActivityConst.TRIGGER_TYPE_CROSS_PREPARE;
+        public const int Transport = GameCommon.Const.ActivityConst.TRIGGER_TYPE_TRANSPORT;
+        public const int UnionMergeActivity = GameCommon.Const.ActivityConst.TRIGGER_TYPE_UNION_MERGE;
+        public const int ActvHeroUpRoute = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_UP_ROUTE;
+        public const int ActvInvasaion = GameCommon.Const.ActivityConst.TRIGGER_TYPE_INVADE;
+        public const int ActvKvk = GameCommon.Const.ActivityConst.TRIGGER_TYPE_KVK;
+        public const int ActivityTypeGvG = GameCommon.Const.ActivityConst.TRIGGER_TYPE_GVG;
+        public const int WonderScore = GameCommon.Const.ActivityConst.TRIGGER_TYPE_WONDER_SCORE;
+        public const int IntelligenceLevelUp = GameCommon.Const.ActivityConst.TRIGGER_TYPE_INTELLIGENCE;
+        public const int ActivityTypeDwarfSave = GameCommon.Const.ActivityConst.TRIGGER_TYPE_DWARF;
+        public const int ActivityTypeKvKBattlePass = GameCommon.Const.ActivityConst.TRIGGER_TYPE_KVK_BATTLE_PASS;
+        public const int RemoteInvade = GameCommon.Const.ActivityConst.TRIGGER_TYPE_INVADE;
+        public const int KvkBattlePass = GameCommon.Const.ActivityConst.TRIGGER_TYPE_KVK_BATTLE_PASS;
+        public const int PwCapActv = GameCommon.Const.ActivityConst.TRIGGER_TYPE_RANK_POWER_CAP;
+        public const int RomanceTask = GameCommon.Const.ActivityConst.TRIGGER_TYPE_ROMANCE_TASK;
+        public const int ActvHeroChampionRoad = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_CHAMPION_ROAD;
+        public const int LevelGrowth = GameCommon.Const.ActivityConst.TRIGGER_TYPE_GROWTH;
+        public const int ActvDailyRank = GameCommon.Const.ActivityConst.TRIGGER_TYPE_DAILY_RANK;
+        public const int ActvDiamondRebate = GameCommon.Const.ActivityConst.TRIGGER_TYPE_DIAMOND_REBATE;
+        public const int MultStActv = GameCommon.Const.ActivityConst.TRIGGER_TYPE_MULTI_STAGE_RANK;
+        public const int ActivityHeroSecrets = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_SECRET;
+        public const int ActivityHeroUp = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_UP;
+        public const int ActivityHeroUpRoute = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_UP_ROUTE;
+        public const int ActvDonate = GameCommon.Const.ActivityConst.TRIGGER_TYPE_DONATE;
+        public const int ActvDwarf = GameCommon.Const.ActivityConst.TRIGGER_TYPE_DWARF;
+        public const int ActvExchange = GameCommon.Const.ActivityConst.TRIGGER_TYPE_EXCHANGE;
+        public const int ActvExchangeHeroPiece = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_PIECE_EXCHANGE;
+        public const int ActvExercise = GameCommon.Const.ActivityConst.TRIGGER_TYPE_EXERCISE;
+        public const int ActvExpdSeasonHero = GameCommon.Const.ActivityConst.TRIGGER_TYPE_EXPD_SEASON_HERO;
+        public const int ActvFinishing = GameCommon.Const.ActivityConst.TRIGGER_TYPE_FISHING;
+        public const int ActvGvG = GameCommon.Const.ActivityConst.TRIGGER_TYPE_GVG;
+        public const int ActvHeroSecret = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_SECRET;
+        public const int ActvHeroSecretSkillSell = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_SKILL_SELL;
+        public const int BattlePass = GameCommon.Const.ActivityConst.TRIGGER_TYPE_BATTLE_PASS;
+        public const int BattlePassScore = GameCommon.Const.ActivityConst.TRIGGER_TYPE_BATTLE_PASS_SCORE;
+        public const int BossBattle = GameCommon.Const.ActivityConst.TRIGGER_TYPE_SHIP_EQUIP_EXERCISE;
+        public const int CrossPrepare = GameCommon.Const.ActivityConst.TRIGGER_TYPE_CROSS_PREPARE;
+        public const int Exercise = GameCommon.Const.ActivityConst.TRIGGER_TYPE_EXERCISE;
+        public const int Fishing = GameCommon.Const.ActivityConst.TRIGGER_TYPE_FISHING;
+        public const int GameMail = GameCommon.Const.ActivityConst.TRIGGER_TYPE_MAIL;
+        public const int KvkActivity = GameCommon.Const.ActivityConst.TRIGGER_TYPE_KVK;
+        public const int KvkExpedWonderActivity = GameCommon.Const.ActivityConst.TRIGGER_TYPE_KVK_MONUMENT;
+        public const int KvkSeasonActivity = GameCommon.Const.ActivityConst.TRIGGER_TYPE_KVK_SEASON;
+        public const int KvkTask = GameCommon.Const.ActivityConst.TRIGGER_TYPE_KVK_TASK;
+        public const int LuckyWheel = GameCommon.Const.ActivityConst.TRIGGER_TYPE_LUCKY_WHEEL;
+        public const int PaySign = GameCommon.Const.ActivityConst.TRIGGER_TYPE_PAY_SIGN;
+        public const int ProgressPack = GameCommon.Const.ActivityConst.TRIGGER_TYPE_PROGRESS_PACK;
+        public const int Puzzle = GameCommon.Const.ActivityConst.TRIGGER_TYPE_PUZZLE;
+        public const int Revive = GameCommon.Const.ActivityConst.TRIGGER_TYPE_REVIVE;
     }
 
     /// <summary>
-    /// Activity type ids, read as ints (GetActivityIdsByType, [ActivityTriggerCondition]).
+    /// Activity type ids, read as ints (GetActivityIdsByType, [ActivityTriggerCondition]); the
+    /// values are ActivityConst's, as in ActivityType above.
     /// </summary>
     public static class eActivityType
     {
-        public const int Diamond_Rebate = 1;
-        public const int HeroBadgeAccess = 2;
-        public const int HeroSkillTryOut = 3;
-        public const int HeroUp = 4;
-        public const int HeroUpRoute = 5;
-        public const int Intelligence = 6;
-        public const int Invade = 7;
+        public const int Diamond_Rebate = GameCommon.Const.ActivityConst.TRIGGER_TYPE_DIAMOND_REBATE;
+        public const int HeroBadgeAccess = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_VERIFY;
+        public const int HeroSkillTryOut = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_SKILL_TRY_OUT;
+        public const int HeroUp = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_UP;
+        public const int HeroUpRoute = GameCommon.Const.ActivityConst.TRIGGER_TYPE_HERO_UP_ROUTE;
+        public const int Intelligence = GameCommon.Const.ActivityConst.TRIGGER_TYPE_INTELLIGENCE;
+        public const int Invade = GameCommon.Const.ActivityConst.TRIGGER_TYPE_INVADE;
     }
 
     public enum ActivityTypeEnum
