@@ -6,8 +6,9 @@ namespace Logic
 
     /// <summary>
     /// Activity types (compared with CActvOnline's ActvType, which holds ActivityConst's
-    /// TRIGGER_TYPE_ numbering, so the values are taken from there; Expedition has none and
-    /// follows the last one). Ints, as the activity lookups take them with or without a cast.
+    /// TRIGGER_TYPE_ numbering, so the values are taken from there; Expedition is the KvK season
+    /// activity, the one that carries the expedition season, as UIMainLeftDownListPart reads it).
+    /// Ints, as the activity lookups take them with or without a cast.
     /// </summary>
     public static class ActvType
     {
@@ -19,7 +20,7 @@ namespace Logic
         public const int ActvTypeScoreGuildInternal = GameCommon.Const.ActivityConst.TRIGGER_TYPE_SCORE_GUILD_INTERNAL;
         public const int ActvTypeShipEquipSell = GameCommon.Const.ActivityConst.TRIGGER_TYPE_SHIP_EQUIP_EXERCISE;
         public const int ActvTypeTavernAdventure = GameCommon.Const.ActivityConst.TRIGGER_TYPE_TAVERN_ADVENTURE;
-        public const int Expedition = GameCommon.Const.ActivityConst.TRIGGER_TYPE_WONDER_SCORE + 1;
+        public const int Expedition = GameCommon.Const.ActivityConst.TRIGGER_TYPE_KVK_SEASON;
     }
 
     /// <summary>Kinds of an activity's extra reward counts (ActivityExtraRewardData's receivedCounts keys); the code gives no values.</summary>
