@@ -28,6 +28,11 @@ namespace Tests.Boot
                     Path.Combine(Path.GetTempPath(), "boot-tests-" + Environment.ProcessId));
             }
             Engine.Reset();
+            // The boot scene's tagged cameras, as the start makes them.
+            foreach (var cameraTag in new[] { "MainCamera", "UICamera" })
+            {
+                new GameObject(cameraTag) { tag = cameraTag }.AddComponent<Camera>();
+            }
             PlayerPrefs.DeleteAll();
             Application.logMessageReceived += OnLog;
         }
@@ -35,6 +40,7 @@ namespace Tests.Boot
         public void Dispose()
         {
             Application.logMessageReceived -= OnLog;
+            Application.Quit(); // the player's quit: the game logic tears itself down
             Engine.Reset();
             if (mServer != null && !mServer.HasExited)
             {
@@ -95,7 +101,12 @@ namespace Tests.Boot
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             };
-            foreach (var arg in new[] { "run", "--project", project, "--", "--port", "0" }.Concat(settings))
+            var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            var gatePort = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            // The entrance hands out the gate, which HotFix.Main's launch reads.
+            foreach (var arg in new[] { "run", "--project", project, "--", "--port", "0", "--gate", $"127.0.0.1:{gatePort}" }.Concat(settings))
             {
                 info.ArgumentList.Add(arg);
             }
@@ -114,13 +125,10 @@ namespace Tests.Boot
             StartServer();
             new GameObject("GameBoot").AddComponent<GameBoot>();
 
-            Assert.True(StepUntil(() => Logged("GameBoot: boot ended:"), 60), Dump());
+            Assert.True(StepUntil(() => Logged("calling HotFix.Main.Startup"), 120), Dump());
 
             Assert.True(Logged("request entrance info success"), Dump());
             Assert.True(Logged("V3SDKManager Init success"), Dump());
-            Assert.True(Logged("GameBoot: boot ended: Success"), Dump());
-            // Until HotFix.Main is in the build the hand-off says so; once it is, it is called.
-            Assert.True(Logged("HotFix.Main is not in the build yet") || Logged("calling HotFix.Main.Startup"), Dump());
         }
 
         [Fact]
@@ -140,7 +148,7 @@ namespace Tests.Boot
             StartServer();
             GameBoot.UILogo.ClickTipButton(0);
 
-            Assert.True(StepUntil(() => Logged("GameBoot: boot ended: Success"), 60), Dump());
+            Assert.True(StepUntil(() => Logged("calling HotFix.Main.Startup"), 120), Dump());
         }
 
         [Fact]

@@ -35,6 +35,11 @@ namespace Tests.Net
                     Path.Combine(Path.GetTempPath(), "net-tests-" + Environment.ProcessId));
             }
             Engine.Reset();
+            // The boot scene's tagged cameras, as the start makes them.
+            foreach (var cameraTag in new[] { "MainCamera", "UICamera" })
+            {
+                new GameObject(cameraTag) { tag = cameraTag }.AddComponent<Camera>();
+            }
             PlayerPrefs.DeleteAll();
             Application.logMessageReceived += OnLog;
             // As the start does before the boot: the message registrations among them.
@@ -44,6 +49,7 @@ namespace Tests.Net
         public void Dispose()
         {
             Application.logMessageReceived -= OnLog;
+            Application.Quit(); // the player's quit: the game logic tears itself down
             Engine.Reset();
             if (mServer != null && !mServer.HasExited)
             {
