@@ -222,7 +222,8 @@ namespace alteria
 
     public enum MapMarkType
     {
-        MarkTypeUnion = 1,
+        // MapMarkMeta hands marks of type 2 to the union module and keeps 1 as personal.
+        MarkTypeUnion = 2,
     }
 
     public enum MarqueePushType
