@@ -16,6 +16,7 @@ namespace UnityEngine
         public static string ToJson(object obj, bool prettyPrint)
             => obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, s_Settings);
+        public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
 
         private sealed class FieldResolver : DefaultContractResolver
         {

@@ -4,7 +4,6 @@ using System.IO;
 using System.Threading;
 using Cysharp.Threading.Tasks;
 using GARBEZO.ResourceManagement;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -116,31 +115,6 @@ namespace GARBEZO
             return LoadScriptableObject<T>(assetPath);
         }
 
-        /// <summary>
-        /// Settings assets are read as the engine serializes them: public fields and fields marked
-        /// [SerializeField], private ones included.
-        /// </summary>
-        static readonly JsonSerializerSettings sSerializedFields = new() { ContractResolver = new SerializedFieldResolver() };
-
-        sealed class SerializedFieldResolver : Newtonsoft.Json.Serialization.DefaultContractResolver
-        {
-            protected override IList<Newtonsoft.Json.Serialization.JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
-            {
-                var properties = new List<Newtonsoft.Json.Serialization.JsonProperty>();
-                for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-                {
-                    foreach (var field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-                    {
-                        if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) continue;
-                        var property = CreateProperty(field, memberSerialization);
-                        property.Readable = property.Writable = true;
-                        properties.Add(property);
-                    }
-                }
-                return properties;
-            }
-        }
-
         static ScriptableObject LoadScriptableObject(string assetPath, Type type)
         {
             if (sLoaded.TryGetValue(assetPath ?? string.Empty, out var loaded) && type.IsInstanceOfType(loaded.asset))
@@ -154,7 +128,7 @@ namespace GARBEZO
             var asset = ScriptableObject.CreateInstance(type);
             try
             {
-                JsonConvert.PopulateObject(File.ReadAllText(GetFullPath(assetPath)), asset, sSerializedFields);
+                JsonUtility.FromJsonOverwrite(File.ReadAllText(GetFullPath(assetPath)), asset);
             }
             catch (Exception e)
             {
