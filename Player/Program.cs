@@ -1,9 +1,10 @@
 // The start: does the Unity player's part for the boot scene. It runs the game assembly's
 // [RuntimeInitializeOnLoadMethod] methods, creates the boot scene's objects (its two tagged cameras, which
-// the window manager and the world look up by tag, and a GameObject with GameBoot)
+// the window manager and the world look up by tag, the EventSystem, and a GameObject with GameBoot)
 // and runs frames until Application.Quit or --frames N. The game's log goes to standard output.
-//   dotnet run --project Player -- [--frames N] [--set-pref KEY=VALUE]...
+//   dotnet run --project Player -- [--frames N] [--set-pref KEY=VALUE]... [--do "CMD"]...
 // --set-pref stores a PlayerPrefs string before the boot starts (e.g. NAME_URL_DEV=<name service url>).
+// --do "CMD" and the lines of standard input are the device's input (DeviceInput.cs): click, type, tree, show.
 using System;
 using GameBootInstall;
 using UnityEngine;
@@ -31,8 +32,11 @@ static class Program
                     }
                     PlayerPrefs.SetString(pair.Substring(0, eq), pair.Substring(eq + 1));
                     break;
+                case "--do" when i + 1 < args.Length:
+                    DeviceInput.Enqueue(args[++i]);
+                    break;
                 default:
-                    Console.Error.WriteLine($"unknown argument {args[i]}; usage: [--frames N] [--set-pref KEY=VALUE]...");
+                    Console.Error.WriteLine($"unknown argument {args[i]}; usage: [--frames N] [--set-pref KEY=VALUE]... [--do \"CMD\"]...");
                     return 2;
             }
         }
@@ -43,6 +47,8 @@ static class Program
         {
             new GameObject(cameraTag) { tag = cameraTag }.AddComponent<Camera>();
         }
+        DeviceInput.Start();
+        DeviceInput.ReadStandardInput();
         var boot = new GameObject("GameBoot");
         boot.AddComponent<GameBoot>();
         var ran = Engine.Run(frames);

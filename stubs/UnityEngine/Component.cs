@@ -54,8 +54,7 @@ namespace UnityEngine
             for (var t = transform; t != null; t = t.parent)
             {
                 if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
+                if (t.gameObject.TryGetComponent<T>(out var c)) return c;
             }
             return default;
         }
@@ -64,8 +63,7 @@ namespace UnityEngine
             for (var t = transform; t != null; t = t.parent)
             {
                 if (!t.gameObject.activeInHierarchy) continue;
-                var c = t.gameObject.GetComponent(type);
-                if (c != null) return c;
+                if (t.gameObject.TryGetComponent(type, out var c)) return c;
             }
             return null;
         }

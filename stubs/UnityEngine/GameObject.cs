@@ -13,6 +13,10 @@ namespace UnityEngine
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
         internal bool m_ActiveInHierarchy;
+        // Loaded for a prefab that does not ship (see StandIn.Placeholder), or made inside such an object.
+        internal bool m_Placeholder;
+        // Set while this object's active state is being applied (OnEnable/OnDisable of it and its children).
+        private bool m_Activating;
         private string m_Tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
@@ -46,6 +50,11 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value) return;
+            if (m_Activating)
+            {
+                Debug.LogError($"GameObject {name} is already being activated or deactivated.");
+                return;
+            }
             m_ActiveSelf = value;
             var parent = transform.parent;
             if (parent == null || parent.gameObject.m_ActiveInHierarchy) UpdateActive(value);
@@ -57,10 +66,34 @@ namespace UnityEngine
             bool now = active && m_ActiveSelf;
             if (now == m_ActiveInHierarchy) return;
             m_ActiveInHierarchy = now;
-            foreach (var c in m_Components.ToArray())
-                if (c is MonoBehaviour mb) mb.OnHierarchyActiveChanged(now);
-            foreach (var child in transform.m_Children.ToArray())
-                child.gameObject.UpdateActive(now);
+            m_Activating = true;
+            try
+            {
+                foreach (var c in m_Components.ToArray())
+                    if (c is MonoBehaviour mb) mb.OnHierarchyActiveChanged(now);
+                foreach (var child in transform.m_Children.ToArray())
+                    child.gameObject.UpdateActive(now);
+            }
+            finally { m_Activating = false; }
+        }
+
+        // Whether this object or one above it is a blank placeholder prefab.
+        internal bool InPlaceholder
+        {
+            get
+            {
+                for (var t = transform; t != null; t = t.m_Parent)
+                    if (t.gameObject.m_Placeholder) return true;
+                return false;
+            }
+        }
+
+        // In a placeholder, a component that is looked up and missing comes into being, if it is a concrete component type.
+        private Component AddMissingComponent(Type type)
+        {
+            if (m_Destroyed || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters || !typeof(Component).IsAssignableFrom(type)
+                || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || !InPlaceholder) return null;
+            return AddComponent(type);
         }
 
         // A new clone (built inactive in the hierarchy) wakes as Unity's objects do when they enter the scene.
@@ -81,7 +114,7 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                    if (t != null && !TryGetComponent(t, out _)) AddComponent(t);
             var c = (Component)Activator.CreateInstance(componentType, true);
             AttachComponent(c);
             if (m_ActiveInHierarchy && c is MonoBehaviour mb) mb.OnHierarchyActiveChanged(true);
@@ -104,11 +137,11 @@ namespace UnityEngine
             return rt;
         }
 
-        public T GetComponent<T>() => m_Components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => m_Components.FirstOrDefault(type.IsInstanceOfType);
+        public T GetComponent<T>() => TryGetComponent<T>(out var c) ? c : (T)(object)AddMissingComponent(typeof(T));
+        public Component GetComponent(Type type) => TryGetComponent(type, out var c) ? c : AddMissingComponent(type);
         public Component GetComponent(string type) => m_Components.FirstOrDefault(c => c.GetType().Name == type);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-        public bool TryGetComponent(Type type, out Component component) { component = GetComponent(type); return component != null; }
+        public bool TryGetComponent<T>(out T component) { component = m_Components.OfType<T>().FirstOrDefault(); return component != null; }
+        public bool TryGetComponent(Type type, out Component component) { component = m_Components.FirstOrDefault(type.IsInstanceOfType); return component != null; }
         public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(m_Components.OfType<T>()); }
         public Component[] GetComponents(Type type) => m_Components.Where(type.IsInstanceOfType).ToArray();

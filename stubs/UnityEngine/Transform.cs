@@ -59,7 +59,12 @@ namespace UnityEngine
 
         public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount => m_Children.Count;
-        public Transform GetChild(int index) => m_Children[index];
+        public Transform GetChild(int index)
+        {
+            if (index >= m_Children.Count && gameObject.InPlaceholder)
+                while (m_Children.Count <= index) AddPlaceholderChild("Child" + m_Children.Count);
+            return m_Children[index];
+        }
         public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
@@ -71,7 +76,7 @@ namespace UnityEngine
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
-        // A path of child names, separated by '/'.
+        // A path of child names, separated by '/'. In a placeholder the missing nodes of the path come into being.
         public Transform Find(string n)
         {
             if (n == null) return null;
@@ -82,10 +87,18 @@ namespace UnityEngine
                 if (part == "..") { t = t.m_Parent; if (t == null) return null; continue; }
                 Transform next = null;
                 foreach (var c in t.m_Children) if (c.name == part) { next = c; break; }
-                if (next == null) return null;
-                t = next;
+                if (next == null && !t.gameObject.InPlaceholder) return null;
+                t = next ?? t.AddPlaceholderChild(part);
             }
             return t;
+        }
+
+        // A blank node of a placeholder prefab, as the code looks it up.
+        private Transform AddPlaceholderChild(string childName)
+        {
+            var go = new GameObject(childName, gameObject.m_ActiveInHierarchy, typeof(RectTransform)) { m_Placeholder = true };
+            go.transform.SetParent(this, false, false);
+            return go.transform;
         }
 
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();

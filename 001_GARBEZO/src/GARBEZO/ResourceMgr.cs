@@ -330,12 +330,12 @@ namespace GARBEZO
 
         /// <summary>
         /// A new instance of the prefab at assetPath; framingInstantiate spreads the instantiation
-        /// over frames.
+        /// over frames. No prefab ships: the instance is the engine's blank placeholder.
         /// </summary>
         public static async UniTask<GameObject> LoadGameObjectAsync(string assetPath, bool framingInstantiate = false)
         {
             await UniTask.Yield();
-            var instance = new GameObject(Path.GetFileNameWithoutExtension(assetPath ?? string.Empty));
+            var instance = UnityEngine.StandIn.Placeholder.Mark(new GameObject(Path.GetFileNameWithoutExtension(assetPath ?? string.Empty)), assetPath);
             BindAsset(instance, assetPath);
             return instance;
         }

@@ -52,8 +52,7 @@ namespace UnityEngine.UI
                 var rect = rectTransform.GetChild(i) as RectTransform;
                 if (rect == null || !rect.gameObject.activeInHierarchy)
                     continue;
-                var element = rect.GetComponent<LayoutElement>();
-                if (element != null && element.isActiveAndEnabled && element.ignoreLayout)
+                if (rect.TryGetComponent<LayoutElement>(out var element) && element.isActiveAndEnabled && element.ignoreLayout)
                     continue;
                 m_RectChildren.Add(rect);
             }
