@@ -1,13 +1,14 @@
 namespace GARBEZO
 {
     /// <summary>
-    /// Where assets are loaded from: the project's files, asset bundles shipped in the package, or
-    /// bundles fetched from the CDN.
+    /// Where assets are loaded from: asset bundles shipped in the package (Asset, which the code
+    /// also names Assetbundle: OnDemandAssetsMgr calls it asset-bundle loading, Boot gives it the
+    /// package's empty remote manifest), or bundles fetched from the CDN.
     /// </summary>
     public enum AssetType
     {
         Asset,
-        Assetbundle,
+        Assetbundle = Asset,
         WebAsset,
     }
 }

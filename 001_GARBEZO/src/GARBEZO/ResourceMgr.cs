@@ -12,8 +12,8 @@ using Object = UnityEngine.Object;
 namespace GARBEZO
 {
     /// <summary>
-    /// Loads the game's assets by their project path ("Assets/Res/..."). With LoadType Asset they
-    /// are read from the project's data folder (the parent of Application.dataPath); loaded
+    /// Loads the game's assets by their project path ("Assets/Res/..."). The bundles of LoadType Asset
+    /// are read here from the project's data folder (the parent of Application.dataPath); loaded
     /// objects are kept until Unload, or until every owner they were loaded for has let them go
     /// (UnloadAssets, or the owner destroyed and Collect). Art that the project does not ship
     /// (prefabs, materials, shaders, sprites, textures) loads as a blank placeholder of its type.
