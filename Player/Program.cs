@@ -47,6 +47,8 @@ static class Program
         boot.AddComponent<GameBoot>();
         var ran = Engine.Run(frames);
         Console.WriteLine($"[Player] {ran} frames, exit code {Engine.ExitCode}");
+        // The Unity player ends its process here, whatever threads the game left running (NetManager's NetThread).
+        Environment.Exit(Engine.ExitCode);
         return Engine.ExitCode;
     }
 }
