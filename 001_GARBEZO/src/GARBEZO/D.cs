@@ -45,7 +45,7 @@ namespace GARBEZO
             public void Warn(object message, Exception exception, bool withStackTrace = false) => Write(LEVEL_WARN, message, exception, withStackTrace);
             public void WarnFormat(string format, params object[] args) => WriteFormat(LEVEL_WARN, format, args, false);
             public void WarnFormatWithoutStackTrace(string format, params object[] args) => WriteFormat(LEVEL_WARN, format, args, false);
-            public void Error(object message, bool withStackTrace = false) => Write(LEVEL_ERROR, message, null, withStackTrace);
+            public void Error(object message, bool withStackTrace = false, bool forceLog = false) => Write(LEVEL_ERROR, message, null, withStackTrace, forceLog);
             public void Error(object message, Exception exception, bool withStackTrace = false) => Write(LEVEL_ERROR, message, exception, withStackTrace);
             public void ErrorFormat(string format, params object[] args) => WriteFormat(LEVEL_ERROR, format, args, true);
             public void ErrorFormatWithoutStackTrace(string format, params object[] args) => WriteFormat(LEVEL_ERROR, format, args, false);
@@ -82,9 +82,12 @@ namespace GARBEZO
                 Write(level, message, null, withStackTrace);
             }
 
-            void Write(int level, object message, Exception exception, bool withStackTrace)
+            /// <summary>
+            /// forceLog prints the message whatever the current level.
+            /// </summary>
+            void Write(int level, object message, Exception exception, bool withStackTrace, bool forceLog = false)
             {
-                if (level < Level)
+                if (level < Level && !forceLog)
                 {
                     return;
                 }

@@ -323,7 +323,7 @@ namespace GARBEZO
             // first applied tier.
             if (m_IsInit)
             {
-                D.I?.Error("GameQuality already init!", true);
+                D.I?.Error("GameQuality already init!", forceLog: true);
                 return;
             }
 
@@ -489,7 +489,7 @@ namespace GARBEZO
         {
             if (!m_IsInit)
             {
-                D.I?.Error("GameQuality not init yet!", true);
+                D.I?.Error("GameQuality not init yet!", forceLog: true);
             }
         }
 
