@@ -143,8 +143,8 @@ namespace UI
         {
             var totalPowerCap = G.Player.GetMeta<NumericMeta>().NumericData.PowerCap;
             mGARBEZOTextNum.text = UIHelper.ThreeDigitsCommaSeparated(totalPowerCap);
-            mGARBEZOTextTxt.text = UIHelper.GetPowerUpLevelDesc(totalPowerCap, (int)GameCommon.Const.PowerCapSourceType.Total, mProgressID);
-            var powerUpCfg = UIHelper.GetPowerUpCfg((int)GameCommon.Const.PowerCapSourceType.Total, mProgressID);
+            mGARBEZOTextTxt.text = UIHelper.GetPowerUpLevelDesc(totalPowerCap, (int)POWER_SOURCE.TOTAL, mProgressID);
+            var powerUpCfg = UIHelper.GetPowerUpCfg((int)POWER_SOURCE.TOTAL, mProgressID);
             mSliderSlider.value = (float)totalPowerCap / powerUpCfg.Power1;
             // Markers are placed relative to Power1. The threshold list and the object list are
             // paired by position: Power5 goes with Point1, and so on up to Power2 with Point4.
@@ -154,7 +154,7 @@ namespace UI
             
             // GetValueOrDefault yields null when the server sent no entry for TOTAL, and that null
             // is passed on to the score description.
-            var data = mPowerDatas.GetValueOrDefault((int)GameCommon.Const.PowerCapSourceType.Total);
+            var data = mPowerDatas.GetValueOrDefault((int)POWER_SOURCE.TOTAL);
             mGARBEZOTextTxtScore.text = UIHelper.GetPowerUpScoreDesc(totalPowerCap, data);
 
             // The head icon changes only when a skin is equipped. Otherwise the icon from the
@@ -168,7 +168,7 @@ namespace UI
         }
 
         /// <summary>
-        /// Rebuilds the visible source list from ids 2 up to, but not including, Max.
+        /// Rebuilds the visible source list from ids 2 up to, but not including, BATTLEFORTRESS.
         /// Sources still locked are remembered so an unlock event can trigger this rebuild again.
         /// </summary>
         private void ShowDetails()
@@ -176,7 +176,7 @@ namespace UI
             mUnlockIds.Clear();
             var functionUnlockMeta = G.Player.GetMeta<FunctionUnlockMeta>();
             mSourceTypeIds.Clear();
-            for (var i = 2; i < (int)(GameCommon.Const.PowerCapSourceType.Max); i++)
+            for (var i = 2; i < (int)(POWER_SOURCE.BATTLEFORTRESS); i++)
             {
                 var cfg = CPowerUpMain.I(i);
                 var functionUnlockId = cfg.FunctionUnlockID;
@@ -201,7 +201,7 @@ namespace UI
         {
             // The MIN source type is used as a signal to re-check which rows are unlocked, not as
             // a real source value.
-            if (sourceType == (int)GameCommon.Const.PowerCapSourceType.None)
+            if (sourceType == (int)POWER_SOURCE.POWER_SOURCE_MIN)
             {
                 //刷新解锁功能状态
                 ShowDetails();
