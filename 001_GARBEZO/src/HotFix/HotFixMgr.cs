@@ -48,7 +48,7 @@ namespace HotFix
         /// <summary>
         /// Calls a static method of a type by name. The type is looked for in the named assembly and,
         /// where the game is one assembly, in this one. Returns what the method returns, or null when
-        /// the type or method is not in the build.
+        /// the type or method is not found.
         /// </summary>
         public static object InvokeStatic(string assemblyName, string typeName, string methodName, params object[] args)
         {
@@ -57,7 +57,7 @@ namespace HotFix
             var type = assemblies.Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null);
             if (type == null)
             {
-                D.I?.ErrorFormatWithoutStackTrace("HotFixMgr: {0} is not in the build yet (looked in {1}); {0}.{2} is not called",
+                D.I?.ErrorFormatWithoutStackTrace("HotFixMgr: {0} not found (looked in {1}); {0}.{2} is not called",
                     typeName, string.Join(", ", assemblies.Select(a => a.GetName().Name).Prepend(assemblyName).Distinct()), methodName);
                 return null;
             }
