@@ -205,8 +205,9 @@ namespace GameState
 
         private void OnEnterWorldMapAck(ErrorCode errCode)
         {
-            // The result is read by the Prepare loop, which ends only on false.
-            mCanEnterWorldMap = errCode != 0;
+            // The result is read by the Prepare loop: a success (0) lets it wait for the scene, a
+            // failure ends it with false.
+            mCanEnterWorldMap = errCode == 0;
         }
 
         private void OnLoseMapServer()
