@@ -37,7 +37,7 @@ namespace UI {
             var id = transform.GetInstanceID();
             if (!mUse.TryGetValue(id, out T element))
             {
-                element = Activator.CreateInstance(typeof(T), transform.gameObject) as T;
+                element = Activator.CreateInstance(typeof(T), new object[] { transform.gameObject }) as T;
                 mUse[id] = element;
             }
 

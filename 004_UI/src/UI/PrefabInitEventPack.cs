@@ -18,7 +18,7 @@ namespace UI
             if (!Temp.TryGetValue(id, out T element))
             {
                 // T must have a constructor taking a GameObject, or creation throws.
-                element = Activator.CreateInstance(typeof(T), go) as T;
+                element = Activator.CreateInstance(typeof(T), new object[] { go }) as T;
                 Temp[id] = element;
             }
 

@@ -16,7 +16,7 @@ namespace UI
             {
                 // T must have a public constructor taking the GameObject; the helper's new()
                 // constraint alone does not guarantee that.
-                outer = (T)System.Activator.CreateInstance(typeof(T), go);
+                outer = (T)System.Activator.CreateInstance(typeof(T), new object[] { go });
                 mTemp[instanceId] = outer;
             }
 
