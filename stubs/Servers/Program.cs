@@ -3,6 +3,7 @@
 //       every service asked for is located at this server itself.
 //   GET /entrance?client_id=<game>:<version>&bundle_id=<id>    -> the entrance info for that client: its own
 //       version and bundle id, the gate address, CDN and download URL of the settings, the caller's IP, the times.
+//   Any other path -> 404, among them /gm/GMCommandSet.txt (the GM console's command set: there is none here).
 // Settings (command line, else environment): --port/STANDIN_PORT (0: a free port), --min-version/STANDIN_MIN_VERSION
 // (minimum compatible app version; default: the client's own), --gate/STANDIN_GATE_ADDR (gate addresses for the
 // game server, ';'-separated; the first one, on 127.0.0.1, is served by the gate stand-in in Gate.cs), --login-errcode/

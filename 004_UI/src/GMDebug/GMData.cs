@@ -702,7 +702,8 @@ namespace GMDebug
         //GM下载URl
         private void DownloadTextFile()
         {
-            string url = "http://203.0.113.10:9090/gm/GMCommandSet.txt";
+            // The GM_SERVER_URL setting, where given, names the GM server (the stand-in server's).
+            string url = UnityEngine.PlayerPrefs.GetString("GM_SERVER_URL", "http://203.0.113.10:9090") + "/gm/GMCommandSet.txt";
             // Forget runs the download in the background, so ResetData returns before downloaded
             // commands exist.
             DownloadTextFileAsync(url).Forget();
