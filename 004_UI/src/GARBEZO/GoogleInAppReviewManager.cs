@@ -1,15 +1,35 @@
-// Stand-in for the Google Play in-app review flow, which needs the store on a device and is
-// not rebuilt here: a review launch completes at once without showing anything.
 using Cysharp.Threading.Tasks;
+using Google.Play.Review;
 
 namespace GARBEZO
 {
+    /// <summary>
+    /// The store's in-app review: asks the Play review plug-in for a review flow, then launches it.
+    /// A failed step is logged with the plug-in's error and the game goes on.
+    /// </summary>
     public sealed class GoogleInAppReviewManager : Singleton<GoogleInAppReviewManager>
     {
-        public UniTask LaunchReview()
+        private ReviewManager mReviewManager;
+
+        public async UniTask LaunchReview()
         {
-            D.I?.Info("in-app review is not available here");
-            return UniTask.CompletedTask;
+            mReviewManager ??= new ReviewManager();
+            var requestFlowOperation = mReviewManager.RequestReviewFlow();
+            await UniTask.WaitUntil(() => requestFlowOperation.IsDone);
+            if (requestFlowOperation.Error != ReviewErrorCode.NoError)
+            {
+                D.I?.WarnFormat("GoogleInAppReviewManager: request review flow failed: {0}", requestFlowOperation.Error);
+                return;
+            }
+
+            var launchFlowOperation = mReviewManager.LaunchReviewFlow(requestFlowOperation.GetResult());
+            await UniTask.WaitUntil(() => launchFlowOperation.IsDone);
+            if (launchFlowOperation.Error != ReviewErrorCode.NoError)
+            {
+                D.I?.WarnFormat("GoogleInAppReviewManager: launch review flow failed: {0}", launchFlowOperation.Error);
+                return;
+            }
+            D.I?.Info("GoogleInAppReviewManager: review flow finished");
         }
     }
 }
