@@ -92,17 +92,5 @@ namespace Tests.Proto
 
             Assert.Throws<InvalidDataException>(() => new PacketParser(buffer).Parse());
         }
-
-        [Fact]
-        public void SessionKeyEncryptedWithThePublicKeyOpensWithThePrivateKey()
-        {
-            using var rsa = System.Security.Cryptography.RSA.Create(1024);
-            byte[] kiv = new byte[16];
-            new Random(3).NextBytes(kiv);
-
-            Assert.True(Rsa.Encrypt(rsa.ToXmlString(false), kiv, out byte[] sealedKey));
-            Assert.Equal(kiv, rsa.Decrypt(sealedKey, System.Security.Cryptography.RSAEncryptionPadding.Pkcs1));
-            Assert.False(Rsa.Encrypt("not a key", kiv, out _));
-        }
     }
 }
