@@ -1,6 +1,8 @@
 using GameBootInstall;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Boot
@@ -10,6 +12,15 @@ namespace Tests.Boot
     /// </summary>
     public sealed class BootTests : StartFixture
     {
+        // The loading screen's tip box buttons that show.
+        static Button[] TipButtons() => GameBoot.UILogo.GetComponentsInChildren<Button>();
+
+        // A tap on the button, as the event system hands it over.
+        static void Press(Button button)
+        {
+            ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        }
+
         [Fact]
         public void BootReachesTheHandOffToHotFixMain()
         {
@@ -34,10 +45,10 @@ namespace Tests.Boot
 
             Assert.True(StepUntil(() => Logged("GameBoot: boot ended:"), 60), Dump());
             Assert.True(Logged("GameBoot: boot ended: Failure"), Dump());
-            Assert.Equal(1, GameBoot.UILogo.TipButtons.Count);
+            Assert.Single(TipButtons());
 
             StartServers();
-            GameBoot.UILogo.ClickTipButton(0);
+            Press(TipButtons()[0]);
 
             Assert.True(StepUntil(() => Logged("calling HotFix.Main.Startup"), 120), Dump());
         }
@@ -48,11 +59,11 @@ namespace Tests.Boot
             StartServers("--min-version", "99.0");
             StartGame();
 
-            Assert.True(StepUntil(() => GameBoot.UILogo != null && GameBoot.UILogo.TipButtons.Count > 0, 60), Dump());
-            Assert.Contains("new version", GameBoot.UILogo.TipText);
+            Assert.True(StepUntil(() => GameBoot.UILogo != null && TipButtons().Length > 0, 60), Dump());
+            Assert.Contains("new version", GameBoot.UILogo.transform.Find("Tip/Text").GetComponent<Text>().text);
             Assert.False(Logged("V3SDKManager Init success"), Dump());
 
-            GameBoot.UILogo.ClickTipButton(0);
+            Press(TipButtons()[0]);
 
             Assert.True(Logged("GameBoot: boot ended: CancelReBoot"), Dump());
             Assert.True(Logged("Application.OpenURL: "), Dump());

@@ -1,8 +1,8 @@
 using System;
-using System.Collections.Generic;
 using GARBEZO;
 using GARBEZO.Localization;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace GameBootInstall
 {
@@ -13,21 +13,6 @@ namespace GameBootInstall
     /// </summary>
     public class UILogo : MonoBehaviour
     {
-        /// <summary>
-        /// One button of the tip box.
-        /// </summary>
-        public readonly struct TipButton
-        {
-            public readonly string Text;
-            public readonly Action OnClick;
-
-            public TipButton(string text, Action onClick)
-            {
-                Text = text;
-                OnClick = onClick;
-            }
-        }
-
         static readonly int sPhaseCount = Enum.GetValues(typeof(GameBootPhase)).Length;
 
         bool mActive = true;
@@ -46,12 +31,11 @@ namespace GameBootInstall
         public string PromptText { get; private set; } = string.Empty;
         public string NetworkStatusText { get; private set; } = string.Empty;
 
-        /// <summary>
-        /// The tip box's text, empty while no tip shows.
-        /// </summary>
-        public string TipText { get; private set; } = string.Empty;
-        public IReadOnlyList<TipButton> TipButtons => mTipButtons;
-        readonly List<TipButton> mTipButtons = new();
+        // The tip box, a child "Tip" with its "Text" and buttons "Btn1" and "Btn2" (each with a
+        // "Text" label), made the first time a tip shows.
+        GameObject mTip;
+        Text mTipText;
+        readonly Button[] mTipButtons = new Button[2];
 
         public void SetActive(bool active)
         {
@@ -108,30 +92,46 @@ namespace GameBootInstall
         /// </summary>
         public void ShowTip(string text, string btnText, Action onClick, string btn2Text = null, Action onClick2 = null)
         {
-            TipText = LocalizationMgr.Get(text) ?? string.Empty;
-            mTipButtons.Clear();
-            mTipButtons.Add(new TipButton(LocalizationMgr.Get(btnText), onClick));
+            if (mTip == null)
+            {
+                mTip = NewChild(transform, "Tip");
+                mTipText = NewChild(mTip.transform, "Text").AddComponent<Text>();
+                for (int i = 0; i < mTipButtons.Length; i++)
+                {
+                    mTipButtons[i] = NewChild(mTip.transform, "Btn" + (i + 1)).AddComponent<Button>();
+                    NewChild(mTipButtons[i].transform, "Text").AddComponent<Text>();
+                }
+            }
+            mTipText.text = LocalizationMgr.Get(text);
+            var labels = SetTipButton(0, btnText, onClick);
             if (btn2Text != null)
             {
-                mTipButtons.Add(new TipButton(LocalizationMgr.Get(btn2Text), onClick2));
+                labels += "] [" + SetTipButton(1, btn2Text, onClick2);
             }
-            D.I?.InfoFormat("[UILogo] tip: {0} [{1}]", TipText, string.Join("] [", mTipButtons.ConvertAll(b => b.Text)));
+            mTipButtons[1].gameObject.SetActive(btn2Text != null);
+            mTip.SetActive(true);
+            D.I?.InfoFormat("[UILogo] tip: {0} [{1}]", mTipText.text, labels);
         }
 
-        /// <summary>
-        /// What pressing the tip box's button number index does.
-        /// </summary>
-        public void ClickTipButton(int index)
+        static GameObject NewChild(Transform parent, string name)
         {
-            if (index < 0 || index >= mTipButtons.Count)
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent, false);
+            return go;
+        }
+
+        string SetTipButton(int index, string text, Action onClick)
+        {
+            var label = mTipButtons[index].GetComponentInChildren<Text>(true);
+            label.text = LocalizationMgr.Get(text);
+            mTipButtons[index].onClick.RemoveAllListeners();
+            mTipButtons[index].onClick.AddListener(() =>
             {
-                return;
-            }
-            var button = mTipButtons[index];
-            D.I?.InfoFormat("[UILogo] tip button pressed: {0}", button.Text);
-            TipText = string.Empty;
-            mTipButtons.Clear();
-            button.OnClick?.Invoke();
+                D.I?.InfoFormat("[UILogo] tip button pressed: {0}", label.text);
+                mTip.SetActive(false);
+                onClick?.Invoke();
+            });
+            return label.text;
         }
 
         /// <summary>
