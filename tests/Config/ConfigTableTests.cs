@@ -51,11 +51,13 @@ namespace Tests.Config
         [Fact]
         public void MissingTableFile_IsReportedAndLeavesNoTable()
         {
+            // Every table ships its file, so the error path is taken through a path that has none.
+            const string missingPath = "Assets/Res/Config/ProtoGen/NoSuchTable.bytes";
             CGrade instance = null;
-            var errors = CollectErrors(() => instance = CGrade.Instance);
+            var errors = CollectErrors(() => instance = CfgHelper.CreateCfgType<CGrade>(missingPath));
 
             Assert.Null(instance);
-            Assert.Contains(errors, e => e.Contains("Load Table Data: " + CGrade.AssetPath + " failed"));
+            Assert.Contains(errors, e => e.Contains("Load Table Data: " + missingPath + " failed"));
         }
 
         [Fact]
