@@ -1,7 +1,13 @@
 // Stand-in for the game server (see Gate.cs): the login. LoginReq, sent to the boot entity, is answered with a
 // LoginAck whose serverInfo comes from the request's server id and versions and whose errCode is the setting
 // STANDIN_LOGIN_ERRCODE; a successful login then creates the ClientPlayer entity of the request's player id, its data
-// (BSON, one document a meta) holding the request's server id and version.
+// (BSON, one document a meta) holding the request's server id and version, and whether the player has done the
+// newbie intro (functionunlock.isCompleteNewbieGuide): a new player's unless the setting --newbie-done/
+// STANDIN_NEWBIE_DONE is 1/true, or the player has sent CompleteNewbieGuideReq to this gate before.
+// After the login: PullAnnouncementsReq -> PullAnnouncementsAck (no announcements);
+// CompleteNewbieGuideReq (to the player entity) -> CompleteNewbieGuideAck to that entity, the player then counted done.
+using System;
+using System.Collections.Generic;
 using alteria;
 using GameCommon;
 using GARBEZO.Google.Protobuf;
@@ -9,8 +15,28 @@ using MongoDB.Bson;
 
 sealed partial class Gate
 {
+    readonly bool mNewbieGuideDone = IsSet("--newbie-done", "STANDIN_NEWBIE_DONE");
+    readonly HashSet<long> mNewbieGuideDonePlayers = new();
+
+    static bool IsSet(string arg, string env)
+    {
+        var args = Environment.GetCommandLineArgs();
+        var i = Array.IndexOf(args, arg);
+        var value = i >= 0 && i + 1 < args.Length ? args[i + 1] : Environment.GetEnvironmentVariable(env);
+        return value == "1" || string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
+    }
+
     partial void HandleLogin(Session session, long entityID, IMessage msg, long nowMs)
     {
+        if (msg is CompleteNewbieGuideReq)
+        {
+            lock (mNewbieGuideDonePlayers)
+            {
+                mNewbieGuideDonePlayers.Add(entityID);
+            }
+            SendToEntity(session, entityID, new CompleteNewbieGuideAck());
+            return;
+        }
         if (msg is not LoginReq req)
         {
             return;
@@ -42,7 +68,19 @@ sealed partial class Gate
                 ["version"] = req.cInfo?.version ?? string.Empty,
                 ["loginTime"] = nowMs,
             },
+            ["functionunlock"] = new BsonDocument
+            {
+                ["isCompleteNewbieGuide"] = mNewbieGuideDone || IsNewbieGuideDone(req.playerID),
+            },
         };
         Send(session, new CreateEntityNtf { ID = req.playerID, entityType = "ClientPlayer", entityData = data.ToBson() });
+    }
+
+    bool IsNewbieGuideDone(long playerID)
+    {
+        lock (mNewbieGuideDonePlayers)
+        {
+            return mNewbieGuideDonePlayers.Contains(playerID);
+        }
     }
 }

@@ -9,6 +9,8 @@
 //                           errCode from the setting STANDIN_LOGIN_ERRCODE, default 0) + CreateEntityNtf("ClientPlayer")
 //                           with the player's data (BSON) when the login succeeded
 //   C2GateHeartBeatReq   -> C2GateHeartBeatAck; C2GameHeartBeatReq (in EntityMessageNtf) -> C2GameHeartBeatAck
+//   PullAnnouncementsReq -> PullAnnouncementsAck (no announcements: this server has none)
+//   CompleteNewbieGuideReq (in EntityMessageNtf) -> CompleteNewbieGuideAck (Gate.Login.cs)
 // The RSA key pair is made at start; its public half is printed as "gate public key <xml>" for the client's
 // GATE_PUB_KEY setting.
 using System;
@@ -111,6 +113,9 @@ sealed partial class Gate
                 break;
             case C2GateHeartBeatReq req:
                 Send(session, new C2GateHeartBeatAck { clientTS = req.clientTS, serverTS = nowMs });
+                break;
+            case PullAnnouncementsReq:
+                Send(session, new PullAnnouncementsAck());
                 break;
             case EntityMessageNtf wrapper:
                 var inner = ProtoUtility.BytesToMsg(wrapper.msgData);
