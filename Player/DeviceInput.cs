@@ -4,7 +4,7 @@
 //   click PATH        pointer down, up and click on the active object at that hierarchy path ("UIRoot/UIMain/Root/btn")
 //   type PATH TEXT    the InputField at PATH gets TEXT as typed, character by character, then the edit ends
 //   tree [PATH]       the active hierarchy (below PATH), with each Text's text: what the screen shows
-//   show SCREEN       WndMgr.Show of the screen of that class name (with its data type's defaults, if it takes data)
+//   show SCREEN [FIELD=VALUE]...   WndMgr.Show of the screen of that class name, with its data's fields set
 // A path with no active object, or a command that is not one of these, is refused with a line that says so.
 using System;
 using System.Collections.Concurrent;
@@ -171,24 +171,46 @@ public static class DeviceInput
         }
     }
 
-    static string Show(string screen)
+    // "show SCREEN [FIELD=VALUE]...": the screen's data, if it takes data, has its type's defaults but for the fields named,
+    // as its caller would set them (the home state opens UIMain with status=Shop).
+    static string Show(string rest)
     {
+        var words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         var types = typeof(UIBase).Assembly.GetTypes()
-            .Where(t => t.Name == screen && typeof(UIBase).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition).ToList();
+            .Where(t => t.Name == words[0] && typeof(UIBase).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition).ToList();
         if (types.Count != 1)
         {
             return types.Count == 0
-                ? $"[Player] show refused: no screen named {screen}"
-                : $"[Player] show refused: {screen} names {string.Join(", ", types.Select(t => t.FullName))}";
+                ? $"[Player] show refused: no screen named {words[0]}"
+                : $"[Player] show refused: {words[0]} names {string.Join(", ", types.Select(t => t.FullName))}";
         }
-        // A screen that takes data gets its data type's defaults, as a screen opened with no particulars.
-        var data = types[0];
-        while (data != null && !(data.IsGenericType && data.GetGenericTypeDefinition() == typeof(UIBase<>)))
+        var holder = types[0];
+        while (holder != null && !(holder.IsGenericType && holder.GetGenericTypeDefinition() == typeof(UIBase<>)))
         {
-            data = data.BaseType;
+            holder = holder.BaseType;
         }
-        WndMgr.Show(types[0], data == null ? null : (UIData)Activator.CreateInstance(data.GetGenericArguments()[0]));
-        return $"[Player] show {types[0].FullName}";
+        var data = holder == null ? null : (UIData)Activator.CreateInstance(holder.GetGenericArguments()[0]);
+        foreach (var pair in words.Skip(1))
+        {
+            var eq = pair.IndexOf('=');
+            var field = eq > 0 ? data?.GetType().GetField(pair.Substring(0, eq)) : null;
+            if (field == null)
+            {
+                return $"[Player] show refused: {words[0]}'s data has no field {pair}";
+            }
+            var value = pair.Substring(eq + 1);
+            try
+            {
+                field.SetValue(data, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value, true)
+                    : Convert.ChangeType(value, field.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException || e is OverflowException)
+            {
+                return $"[Player] show refused: {value} is no {field.FieldType.Name}";
+            }
+        }
+        WndMgr.Show(types[0], data);
+        return $"[Player] show {rest}";
     }
 
     static GameObject[] Roots()

@@ -330,12 +330,23 @@ namespace GARBEZO
 
         /// <summary>
         /// A new instance of the prefab at assetPath; framingInstantiate spreads the instantiation
-        /// over frames. No prefab ships: the instance is the engine's blank placeholder.
+        /// over frames. No prefab's art ships: the instance is the engine's blank placeholder. A
+        /// prefab whose settings a screen needs ships in its plainest form, the JSON of its
+        /// components' serialized fields by "Type" or "node/path:Type".
         /// </summary>
         public static async UniTask<GameObject> LoadGameObjectAsync(string assetPath, bool framingInstantiate = false)
         {
             await UniTask.Yield();
             var instance = UnityEngine.StandIn.Placeholder.Mark(new GameObject(Path.GetFileNameWithoutExtension(assetPath ?? string.Empty)), assetPath);
+            if (Exists(assetPath))
+            {
+                foreach (var (key, fields) in Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(GetFullPath(assetPath))))
+                {
+                    var colon = key.LastIndexOf(':');
+                    var node = colon < 0 ? instance.transform : instance.transform.Find(key.Substring(0, colon));
+                    JsonUtility.FromJsonOverwrite(fields.ToString(), node.gameObject.GetComponent(typeof(ResourceMgr).Assembly.GetType(key.Substring(colon + 1))));
+                }
+            }
             BindAsset(instance, assetPath);
             return instance;
         }
