@@ -99,7 +99,8 @@ namespace GARBEZO
         }
 
         /// <summary>
-        /// A settings asset; its file holds the asset's fields as JSON. Null when it is missing.
+        /// A settings asset; its file holds the asset's fields as JSON (a prefab it references by
+        /// its path). Null when it is missing.
         /// </summary>
         public static T LoadScriptableObject<T>(string assetPath) where T : ScriptableObject
         {
@@ -128,7 +129,7 @@ namespace GARBEZO
             var asset = ScriptableObject.CreateInstance(type);
             try
             {
-                JsonUtility.FromJsonOverwrite(File.ReadAllText(GetFullPath(assetPath)), asset);
+                Overwrite(Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(GetFullPath(assetPath))), asset, null);
             }
             catch (Exception e)
             {
@@ -344,11 +345,39 @@ namespace GARBEZO
                 {
                     var colon = key.LastIndexOf(':');
                     var node = colon < 0 ? instance.transform : instance.transform.Find(key.Substring(0, colon));
-                    JsonUtility.FromJsonOverwrite(fields.ToString(), node.gameObject.GetComponent(typeof(ResourceMgr).Assembly.GetType(key.Substring(colon + 1))));
+                    Overwrite((Newtonsoft.Json.Linq.JObject)fields, node.gameObject.GetComponent(typeof(ResourceMgr).Assembly.GetType(key.Substring(colon + 1))), instance.transform);
                 }
             }
             BindAsset(instance, assetPath);
             return instance;
+        }
+
+        /// <summary>
+        /// Sets the serialized fields of target from their JSON; a reference to an engine object is
+        /// written as a string: a node path below root (the node, or its component of the field's
+        /// type), or the path of a prefab ("Assets/..."), which loads as a blank placeholder.
+        /// </summary>
+        static void Overwrite(Newtonsoft.Json.Linq.JObject fields, object target, Transform root)
+        {
+            foreach (var property in new List<Newtonsoft.Json.Linq.JProperty>(fields.Properties()))
+            {
+                System.Reflection.FieldInfo field = null;
+                for (var type = target.GetType(); field == null && type != null; type = type.BaseType)
+                {
+                    field = type.GetField(property.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                }
+                if (field == null || !typeof(Object).IsAssignableFrom(field.FieldType) || property.Value.Type != Newtonsoft.Json.Linq.JTokenType.String)
+                {
+                    continue;
+                }
+                var path = (string)property.Value;
+                var node = path.StartsWith("Assets/")
+                    ? LoadArt(null, path, () => UnityEngine.StandIn.Placeholder.Mark(new GameObject(), path))
+                    : root.Find(path).gameObject;
+                field.SetValue(target, field.FieldType == typeof(GameObject) ? node : node.GetComponent(field.FieldType));
+                property.Remove();
+            }
+            JsonUtility.FromJsonOverwrite(fields.ToString(), target);
         }
 
         /// <summary>

@@ -65,7 +65,8 @@ namespace TGS
             {
                 new CharacterStruct
                 {
-                    CharacterId = NumberOf(accountID + "@" + serverID).ToString(),
+                    // The game takes a player id from 10000 to int.MaxValue (UIHelper.ShowPlayerInfo).
+                    CharacterId = NumberOf(accountID + "@" + serverID, 10000, int.MaxValue).ToString(),
                     ServerId = serverID,
                     NickName = string.Empty,
                     Level = "1",
@@ -141,10 +142,10 @@ namespace TGS
             answer();
         }
 
-        static long NumberOf(string text)
+        static long NumberOf(string text, long first = 1, long last = 1_000_000_000_000)
         {
             var hash = SHA256.HashData(Encoding.UTF8.GetBytes(text));
-            return (long)(BitConverter.ToUInt64(hash, 0) % 1_000_000_000_000UL) + 1;
+            return first + (long)(BitConverter.ToUInt64(hash, 0) % (ulong)(last - first + 1));
         }
 
         static string Token(string kind, string subject)
