@@ -11,6 +11,7 @@
 //   C2GateHeartBeatReq   -> C2GateHeartBeatAck; C2GameHeartBeatReq (in EntityMessageNtf) -> C2GameHeartBeatAck
 //   PullAnnouncementsReq -> PullAnnouncementsAck (no announcements: this server has none)
 //   CompleteNewbieGuideReq (in EntityMessageNtf) -> CompleteNewbieGuideAck (Gate.Login.cs)
+//   GetRankTop1Req, PullRankListReq (in EntityMessageNtf) -> empty boards (Gate.Rank.cs)
 // The RSA key pair is made at start; its public half is printed as "gate public key <xml>" for the client's
 // GATE_PUB_KEY setting.
 using System;
@@ -133,12 +134,16 @@ sealed partial class Gate
                 break;
             default:
                 HandleLogin(session, entityID, msg, nowMs);
+                HandleRank(session, entityID, msg);
                 break;
         }
     }
 
     /// <summary>The login, in Gate.Login.cs.</summary>
     partial void HandleLogin(Session session, long entityID, IMessage msg, long nowMs);
+
+    /// <summary>The rank boards, in Gate.Rank.cs.</summary>
+    partial void HandleRank(Session session, long entityID, IMessage msg);
 
     void SendToEntity(Session session, long entityID, IMessage msg)
     {

@@ -333,7 +333,7 @@ namespace GARBEZO
         /// A new instance of the prefab at assetPath; framingInstantiate spreads the instantiation
         /// over frames. No prefab's art ships: the instance is the engine's blank placeholder. A
         /// prefab whose settings a screen needs ships in its plainest form, the JSON of its
-        /// components' serialized fields by "Type" or "node/path:Type".
+        /// components' serialized fields by "Type" or "node/path:Type" (a type of the game or the engine).
         /// </summary>
         public static async UniTask<GameObject> LoadGameObjectAsync(string assetPath, bool framingInstantiate = false)
         {
@@ -341,12 +341,16 @@ namespace GARBEZO
             var instance = UnityEngine.StandIn.Placeholder.Mark(new GameObject(Path.GetFileNameWithoutExtension(assetPath ?? string.Empty)), assetPath);
             if (Exists(assetPath))
             {
+                // As a prefab's components are given their fields before they awake, the instance is
+                // inactive while its settings are applied.
+                instance.SetActive(false);
                 foreach (var (key, fields) in Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(GetFullPath(assetPath))))
                 {
                     var colon = key.LastIndexOf(':');
                     var node = colon < 0 ? instance.transform : instance.transform.Find(key.Substring(0, colon));
-                    Overwrite((Newtonsoft.Json.Linq.JObject)fields, node.gameObject.GetComponent(typeof(ResourceMgr).Assembly.GetType(key.Substring(colon + 1))), instance.transform);
+                    Overwrite((Newtonsoft.Json.Linq.JObject)fields, node.gameObject.GetComponent(typeof(ResourceMgr).Assembly.GetType(key.Substring(colon + 1)) ?? typeof(GameObject).Assembly.GetType(key.Substring(colon + 1))), instance.transform);
                 }
+                instance.SetActive(true);
             }
             BindAsset(instance, assetPath);
             return instance;
@@ -374,7 +378,7 @@ namespace GARBEZO
                 var node = path.StartsWith("Assets/")
                     ? LoadArt(null, path, () => UnityEngine.StandIn.Placeholder.Mark(new GameObject(), path))
                     : root.Find(path).gameObject;
-                field.SetValue(target, field.FieldType == typeof(GameObject) ? node : node.GetComponent(field.FieldType));
+                field.SetValue(target, field.FieldType.IsAssignableFrom(typeof(GameObject)) ? node : node.GetComponent(field.FieldType));
                 property.Remove();
             }
             JsonUtility.FromJsonOverwrite(fields.ToString(), target);
