@@ -3,7 +3,9 @@
 // STANDIN_LOGIN_ERRCODE; a successful login then creates the ClientPlayer entity of the request's player id, its data
 // (BSON, one document a meta) holding the request's player id (basic.uid), server id and version, and whether the
 // player has done the newbie intro (functionunlock.isCompleteNewbieGuide): a new player's unless the setting
-// --newbie-done/STANDIN_NEWBIE_DONE is 1/true, or the player has sent CompleteNewbieGuideReq to this gate before.
+// --newbie-done/STANDIN_NEWBIE_DONE is 1/true, or the player has sent CompleteNewbieGuideReq to this gate before;
+// and the buildings the player has built (building.buildings, each at level 1, as a building is when it is unlocked):
+// none for a new player, or the ids of the setting --buildings/STANDIN_BUILDINGS (comma-separated, e.g. 1425001).
 // After the login: PullAnnouncementsReq -> PullAnnouncementsAck (no announcements);
 // CompleteNewbieGuideReq (to the player entity) -> CompleteNewbieGuideAck to that entity, the player then counted done.
 using System;
@@ -17,12 +19,18 @@ sealed partial class Gate
 {
     readonly bool mNewbieGuideDone = IsSet("--newbie-done", "STANDIN_NEWBIE_DONE");
     readonly HashSet<long> mNewbieGuideDonePlayers = new();
+    readonly string[] mBuildings = (Setting("--buildings", "STANDIN_BUILDINGS") ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
 
-    static bool IsSet(string arg, string env)
+    static string Setting(string arg, string env)
     {
         var args = Environment.GetCommandLineArgs();
         var i = Array.IndexOf(args, arg);
-        var value = i >= 0 && i + 1 < args.Length ? args[i + 1] : Environment.GetEnvironmentVariable(env);
+        return i >= 0 && i + 1 < args.Length ? args[i + 1] : Environment.GetEnvironmentVariable(env);
+    }
+
+    static bool IsSet(string arg, string env)
+    {
+        var value = Setting(arg, env);
         return value == "1" || string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
     }
 
@@ -59,6 +67,11 @@ sealed partial class Gate
         {
             return;
         }
+        var buildings = new BsonDocument();
+        foreach (var id in mBuildings)
+        {
+            buildings[id] = new BsonDocument { ["id"] = int.Parse(id), ["level"] = 1 };
+        }
         var data = new BsonDocument
         {
             ["basic"] = new BsonDocument
@@ -73,6 +86,7 @@ sealed partial class Gate
             {
                 ["isCompleteNewbieGuide"] = mNewbieGuideDone || IsNewbieGuideDone(req.playerID),
             },
+            ["building"] = new BsonDocument { ["buildings"] = buildings },
         };
         Send(session, new CreateEntityNtf { ID = req.playerID, entityType = "ClientPlayer", entityData = data.ToBson() });
     }
