@@ -1,0 +1,51 @@
+using System;
+using Logic;
+using Xunit;
+
+namespace Tests.Net
+{
+    /// <summary>
+    /// After the login: GameApp's modules take the created player, and GameStateModule goes on
+    /// to the state the player's data chooses. Engine scenes are not written, so the scene loads
+    /// empty and the flow stops where the scene's own objects are looked for.
+    /// </summary>
+    public sealed class HomeTests : StartFixture
+    {
+        /// <summary>
+        /// Whether the text is logged after this player's creation began (an earlier test's
+        /// player flow may still log in the first frames).
+        /// </summary>
+        bool LoggedAfterPlayerCreated(string text)
+        {
+            var log = Dump();
+            var start = log.IndexOf("GameApp OnPlayerCreatedAsync lastState", StringComparison.Ordinal);
+            return start >= 0 && log.IndexOf(text, start, StringComparison.Ordinal) >= 0;
+        }
+
+        [Fact]
+        public void ReturningPlayerGoesOnToTheHomeSceneLoad()
+        {
+            StartServers("--newbie-done", "1");
+            StartGame();
+
+            Assert.True(StepUntil(() => LoggedAfterPlayerCreated("LoadSceneOperation name:Home"), 120), Dump());
+            // The modules run in turn and a throw ends the loop: GameStateModule changing to
+            // home means every module before it finished.
+            Assert.True(LoggedAfterPlayerCreated("ChangeState [null -> 102] begin"), Dump());
+            Assert.Equal(102, GameApp.I.GetModule<GameStateModule>().AlreadyOrWillEnterStateID());
+            Assert.False(LoggedAfterPlayerCreated("FirstTimeShowcase"), Dump());
+            Assert.True(StepUntil(() => LoggedAfterPlayerCreated("OnPullAnnouncementsAck: 0 announcements received"), 30), Dump());
+        }
+
+        [Fact]
+        public void NewPlayerSeesTheIntroFirst()
+        {
+            StartServers();
+            StartGame();
+
+            Assert.True(StepUntil(() => LoggedAfterPlayerCreated("LoadSceneOperation name:FirstTimeShowcase"), 120), Dump());
+            Assert.True(G.Player.GetMeta<FunctionUnlockMeta>().IsCompleteNewbieGuide);
+            Assert.Null(GameApp.I.GetModule<GameStateModule>().AlreadyOrWillEnterStateID());
+        }
+    }
+}
