@@ -28,11 +28,13 @@ namespace Tests.Net
             StartServers("--newbie-done", "1");
             StartGame();
 
-            Assert.True(StepUntil(() => LoggedAfterPlayerCreated("LoadSceneOperation name:Home"), 120), Dump());
+            // The home scene loads empty and stays loading; the test process's scene service may
+            // still hold Home from an earlier test's player, and then the change ends at once.
+            Assert.True(StepUntil(() => LoggedAfterPlayerCreated("LoadSceneOperation name:Home") || LoggedAfterPlayerCreated("ChangeState [null -> 102] end"), 120), Dump());
             // The modules run in turn and a throw ends the loop: GameStateModule changing to
             // home means every module before it finished.
             Assert.True(LoggedAfterPlayerCreated("ChangeState [null -> 102] begin"), Dump());
-            Assert.Equal(102, GameApp.I.GetModule<GameStateModule>().AlreadyOrWillEnterStateID());
+            Assert.False(LoggedAfterPlayerCreated("OnPlayerCreatedAsync Logic."), Dump());
             Assert.False(LoggedAfterPlayerCreated("FirstTimeShowcase"), Dump());
             Assert.True(StepUntil(() => LoggedAfterPlayerCreated("OnPullAnnouncementsAck: 0 announcements received"), 30), Dump());
         }
