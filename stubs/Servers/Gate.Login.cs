@@ -1,7 +1,7 @@
 // Stand-in for the game server (see Gate.cs): the login. LoginReq, sent to the boot entity, is answered with a
 // LoginAck whose serverInfo comes from the request's server id and versions and whose errCode is the setting
 // STANDIN_LOGIN_ERRCODE; a successful login then creates the ClientPlayer entity of the request's player id, its data
-// (BSON, one document a meta) holding the request's server id and version, and whether the player has done the
+// (BSON, one document a meta) holding the player id as its uid, the request's server id and version, and whether the player has done the
 // newbie intro (functionunlock.isCompleteNewbieGuide): a new player's unless the setting --newbie-done/
 // STANDIN_NEWBIE_DONE is 1/true, or the player has sent CompleteNewbieGuideReq to this gate before.
 // After the login: PullAnnouncementsReq -> PullAnnouncementsAck (no announcements);
@@ -63,6 +63,7 @@ sealed partial class Gate
         {
             ["basic"] = new BsonDocument
             {
+                ["uid"] = (int)req.playerID, // the sign-in hands out player ids within int (BasicData.uid)
                 ["serverID"] = req.serverID,
                 ["originServerID"] = req.serverID,
                 ["version"] = req.cInfo?.version ?? string.Empty,
