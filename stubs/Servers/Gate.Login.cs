@@ -5,7 +5,8 @@
 // newbie intro (functionunlock.isCompleteNewbieGuide): a new player's unless the setting --newbie-done/
 // STANDIN_NEWBIE_DONE is 1/true, or the player has sent CompleteNewbieGuideReq to this gate before.
 // After the login: PullAnnouncementsReq -> PullAnnouncementsAck (no announcements);
-// CompleteNewbieGuideReq (to the player entity) -> CompleteNewbieGuideAck to that entity, the player then counted done.
+// CompleteNewbieGuideReq (to the player entity) -> CompleteNewbieGuideAck to that entity, the player then counted done;
+// GetRankTop1Req -> GetRankTop1Ack: the asking player leads each player board asked for (the server's one player).
 using System;
 using System.Collections.Generic;
 using alteria;
@@ -35,6 +36,22 @@ sealed partial class Gate
                 mNewbieGuideDonePlayers.Add(entityID);
             }
             SendToEntity(session, entityID, new CompleteNewbieGuideAck());
+            return;
+        }
+        if (msg is GetRankTop1Req rankReq)
+        {
+            // The player who asks is this server's one player: it leads every player board asked for, and no union leads a
+            // union board.
+            var top1 = new GetRankTop1Ack { reqServerID = rankReq.reqServerID };
+            foreach (var key in rankReq.rankKeys)
+            {
+                top1.rankKeys.Add(key);
+                if (!GameCommon.Const.RankType.UnionRankTypes.Contains(key.rankType))
+                {
+                    top1.top1Ranklist[key.rankType] = new RankSlotItemData { id = entityID, rank = 1, viewRank = 1 };
+                }
+            }
+            SendToEntity(session, entityID, top1);
             return;
         }
         if (msg is not LoginReq req)

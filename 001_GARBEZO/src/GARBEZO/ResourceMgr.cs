@@ -345,7 +345,8 @@ namespace GARBEZO
                 {
                     var colon = key.LastIndexOf(':');
                     var node = colon < 0 ? instance.transform : instance.transform.Find(key.Substring(0, colon));
-                    Overwrite((Newtonsoft.Json.Linq.JObject)fields, node.gameObject.GetComponent(typeof(ResourceMgr).Assembly.GetType(key.Substring(colon + 1))), instance.transform);
+                    var type = Array.Find(AppDomain.CurrentDomain.GetAssemblies(), a => a.GetType(key.Substring(colon + 1)) != null)?.GetType(key.Substring(colon + 1));
+                    Overwrite((Newtonsoft.Json.Linq.JObject)fields, node.gameObject.GetComponent(type), instance.transform);
                 }
             }
             BindAsset(instance, assetPath);
