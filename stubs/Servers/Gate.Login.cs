@@ -1,11 +1,12 @@
 // Stand-in for the game server (see Gate.cs): the login. LoginReq, sent to the boot entity, is answered with a
 // LoginAck whose serverInfo comes from the request's server id and versions and whose errCode is the setting
 // STANDIN_LOGIN_ERRCODE; a successful login then creates the ClientPlayer entity of the request's player id, its data
-// (BSON, one document a meta) holding the request's server id and version, and whether the player has done the
+// (BSON, one document a meta) holding the player id as its uid, the request's server id and version, and whether the player has done the
 // newbie intro (functionunlock.isCompleteNewbieGuide): a new player's unless the setting --newbie-done/
 // STANDIN_NEWBIE_DONE is 1/true, or the player has sent CompleteNewbieGuideReq to this gate before.
 // After the login: PullAnnouncementsReq -> PullAnnouncementsAck (no announcements);
-// CompleteNewbieGuideReq (to the player entity) -> CompleteNewbieGuideAck to that entity, the player then counted done.
+// CompleteNewbieGuideReq (to the player entity) -> CompleteNewbieGuideAck to that entity, the player then counted done;
+// GetRankTop1Req -> GetRankTop1Ack: the asking player leads each player board asked for (the server's one player).
 using System;
 using System.Collections.Generic;
 using alteria;
@@ -37,6 +38,22 @@ sealed partial class Gate
             SendToEntity(session, entityID, new CompleteNewbieGuideAck());
             return;
         }
+        if (msg is GetRankTop1Req rankReq)
+        {
+            // The player who asks is this server's one player: it leads every player board asked for, and no union leads a
+            // union board.
+            var top1 = new GetRankTop1Ack { reqServerID = rankReq.reqServerID };
+            foreach (var key in rankReq.rankKeys)
+            {
+                top1.rankKeys.Add(key);
+                if (!GameCommon.Const.RankType.UnionRankTypes.Contains(key.rankType))
+                {
+                    top1.top1Ranklist[key.rankType] = new RankSlotItemData { id = entityID, rank = 1, viewRank = 1 };
+                }
+            }
+            SendToEntity(session, entityID, top1);
+            return;
+        }
         if (msg is not LoginReq req)
         {
             return;
@@ -63,6 +80,7 @@ sealed partial class Gate
         {
             ["basic"] = new BsonDocument
             {
+                ["uid"] = (int)req.playerID, // the sign-in hands out player ids within int (BasicData.uid)
                 ["serverID"] = req.serverID,
                 ["originServerID"] = req.serverID,
                 ["version"] = req.cInfo?.version ?? string.Empty,
