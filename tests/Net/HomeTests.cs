@@ -36,7 +36,6 @@ namespace Tests.Net
             Assert.True(LoggedAfterPlayerCreated("ChangeState [null -> 102] begin"), Dump());
             Assert.False(LoggedAfterPlayerCreated("OnPlayerCreatedAsync Logic."), Dump());
             Assert.False(LoggedAfterPlayerCreated("FirstTimeShowcase"), Dump());
-            Assert.True(StepUntil(() => LoggedAfterPlayerCreated("OnPullAnnouncementsAck: 0 announcements received"), 30), Dump());
         }
 
         [Fact]

@@ -30,6 +30,7 @@ namespace Cysharp.Threading.Tasks.Internal
                 if (!sRegistered)
                 {
                     sRegistered = true;
+                    Engine.Resetting += Clear;
                     for (int i = 0; i < PhaseCount; i++)
                     {
                         sAdded[i] = new List<Func<bool>>();
@@ -39,6 +40,19 @@ namespace Cysharp.Threading.Tasks.Internal
                     }
                 }
                 sAdded[phase].Add(item);
+            }
+        }
+
+        // A new run of the engine: what the previous run's tasks left waiting is dropped, as a new player process has none.
+        static void Clear()
+        {
+            lock (sGate)
+            {
+                for (int i = 0; i < PhaseCount; i++)
+                {
+                    sAdded[i].Clear();
+                    sRunning[i].Clear();
+                }
             }
         }
 

@@ -167,9 +167,13 @@ namespace UnityEngine.StandIn
         }
 
         // For tests: destroys every object, clears the quit flag, the phase-callback queues stay.
+        // Raised by Reset, for the host's other loops (UniTask's player loop) to drop what a previous run left in them.
+        public static event Action Resetting;
+
         public static void Reset()
         {
             EnsureMainThread(true);
+            Resetting?.Invoke();
             foreach (var go in s_GameObjects.ToArray())
                 if (go.transform.parent == null) Object.DestroyImmediate(go);
             s_GameObjects.Clear();
