@@ -18,22 +18,11 @@ using MongoDB.Bson;
 
 sealed partial class Gate
 {
-    readonly bool mNewbieGuideDone = IsSet("--newbie-done", "STANDIN_NEWBIE_DONE");
+    readonly bool mNewbieGuideDone = IsSet(Program.Setting("newbie-done", "STANDIN_NEWBIE_DONE", null));
     readonly HashSet<long> mNewbieGuideDonePlayers = new();
-    readonly string[] mBuildings = (Setting("--buildings", "STANDIN_BUILDINGS") ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+    readonly string[] mBuildings = Program.Setting("buildings", "STANDIN_BUILDINGS", string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
 
-    static string Setting(string arg, string env)
-    {
-        var args = Environment.GetCommandLineArgs();
-        var i = Array.IndexOf(args, arg);
-        return i >= 0 && i + 1 < args.Length ? args[i + 1] : Environment.GetEnvironmentVariable(env);
-    }
-
-    static bool IsSet(string arg, string env)
-    {
-        var value = Setting(arg, env);
-        return value == "1" || string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
-    }
+    static bool IsSet(string value) => value == "1" || string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
 
     partial void HandleLogin(Session session, long entityID, IMessage msg, long nowMs)
     {

@@ -20,7 +20,7 @@ static class Program
 {
     static readonly Dictionary<string, string> sSettings = new();
 
-    static string Setting(string name, string env, string fallback)
+    internal static string Setting(string name, string env, string fallback)
     {
         if (sSettings.TryGetValue(name, out var value)) return value;
         return Environment.GetEnvironmentVariable(env) ?? fallback;
