@@ -348,7 +348,11 @@ namespace GARBEZO
                 {
                     var colon = key.LastIndexOf(':');
                     var node = colon < 0 ? instance.transform : instance.transform.Find(key.Substring(0, colon));
-                    var type = Array.Find(AppDomain.CurrentDomain.GetAssemblies(), a => a.GetType(key.Substring(colon + 1)) != null)?.GetType(key.Substring(colon + 1));
+                    Type type = null;
+                    foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+                    {
+                        type ??= assembly.GetType(key.Substring(colon + 1));
+                    }
                     Overwrite((Newtonsoft.Json.Linq.JObject)fields, node.gameObject.GetComponent(type), instance.transform);
                 }
                 instance.SetActive(true);
