@@ -5,7 +5,9 @@
 // newbie intro (functionunlock.isCompleteNewbieGuide): a new player's unless the setting --newbie-done/
 // STANDIN_NEWBIE_DONE is 1/true, or the player has sent CompleteNewbieGuideReq to this gate before; and the buildings
 // the player has built (building.buildings, each at level 1, as a building is when it is unlocked): none for a new
-// player, or the ids of the setting --buildings/STANDIN_BUILDINGS (comma-separated, e.g. 1425001).
+// player, or the ids of the setting --buildings/STANDIN_BUILDINGS (comma-separated, e.g. 1425001); and the player's
+// storages (storage.storageDatas, by storage id), one for each storage type of GameCommon.Const.StorageConst, empty as a
+// new player's are.
 // After the login: PullAnnouncementsReq -> PullAnnouncementsAck (no announcements);
 // CompleteNewbieGuideReq (to the player entity) -> CompleteNewbieGuideAck to that entity, the player then counted done;
 // GetRankTop1Req -> GetRankTop1Ack: the asking player leads each player board asked for (the server's one player).
@@ -78,6 +80,11 @@ sealed partial class Gate
         {
             buildings[id] = new BsonDocument { ["id"] = int.Parse(id), ["level"] = 1 };
         }
+        var storages = new BsonDocument();
+        foreach (var type in GameCommon.Const.StorageConst.STORAGE_PAGE_TYPES)
+        {
+            storages[type.ToString()] = new BsonDocument { ["storageID"] = type };
+        }
         var data = new BsonDocument
         {
             ["basic"] = new BsonDocument
@@ -93,6 +100,7 @@ sealed partial class Gate
                 ["isCompleteNewbieGuide"] = mNewbieGuideDone || IsNewbieGuideDone(req.playerID),
             },
             ["building"] = new BsonDocument { ["buildings"] = buildings },
+            ["storage"] = new BsonDocument { ["storageDatas"] = storages },
         };
         Send(session, new CreateEntityNtf { ID = req.playerID, entityType = "ClientPlayer", entityData = data.ToBson() });
     }
