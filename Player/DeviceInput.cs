@@ -42,8 +42,10 @@ public static class DeviceInput
             {
                 return;
             }
-            var parts = sCommand.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-            if (parts.Length > 1 && parts[0] != "show" && Find(parts[1]) == null && ++sWaited < kWaitFrames)
+            // The path as Do takes it: the rest of the command, for type its first word.
+            var parts = sCommand.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            var path = parts.Length < 2 ? null : parts[0] == "type" ? parts[1].Trim().Split(' ', 2)[0] : parts[1].Trim();
+            if (path != null && parts[0] != "show" && Find(path) == null && ++sWaited < kWaitFrames)
             {
                 return;
             }

@@ -93,7 +93,7 @@ namespace UnityEngine
         {
             if (m_Destroyed || type.IsAbstract || type.IsInterface || type.ContainsGenericParameters || !typeof(Component).IsAssignableFrom(type)
                 || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour) || !InPlaceholder) return null;
-            return AddComponent(type);
+            return AddComponent(type, true);
         }
 
         // A new clone (built inactive in the hierarchy) wakes as Unity's objects do when they enter the scene.
@@ -105,7 +105,11 @@ namespace UnityEngine
 
         // Components
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type componentType)
+        public Component AddComponent(Type componentType) => AddComponent(componentType, false);
+
+        // held: the component stands for one that the placeholder's prefab holds, and wakes with its serialized fields as
+        // Unity's deserializer gives them (StandIn.Placeholder.Deserialize).
+        private Component AddComponent(Type componentType, bool held)
         {
             if (componentType == typeof(Transform) || componentType == typeof(RectTransform))
             {
@@ -114,8 +118,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && !TryGetComponent(t, out _)) AddComponent(t);
+                    if (t != null && !TryGetComponent(t, out _)) AddComponent(t, held);
             var c = (Component)Activator.CreateInstance(componentType, true);
+            if (held) Placeholder.Deserialize(c);
             AttachComponent(c);
             if (m_ActiveInHierarchy && c is MonoBehaviour mb) mb.OnHierarchyActiveChanged(true);
             return c;
