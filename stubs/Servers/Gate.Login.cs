@@ -1,7 +1,8 @@
 // Stand-in for the game server (see Gate.cs): the login. LoginReq, sent to the boot entity, is answered with a
 // LoginAck whose serverInfo comes from the request's server id and versions and whose errCode is the setting
 // STANDIN_LOGIN_ERRCODE; a successful login then creates the ClientPlayer entity of the request's player id, its data
-// (BSON, one document a meta) holding the player id as its uid, the request's server id and version, and whether the player has done the
+// (BSON, one document a meta) holding the player id as its uid, the request's server id and version, the player's pay
+// token for the payment SDK (basic.payToken, made from the server and player ids), and whether the player has done the
 // newbie intro (functionunlock.isCompleteNewbieGuide): a new player's unless the setting --newbie-done/
 // STANDIN_NEWBIE_DONE is 1/true, or the player has sent CompleteNewbieGuideReq to this gate before; and the buildings
 // the player has built (building.buildings, each at level 1, as a building is when it is unlocked): none for a new
@@ -87,6 +88,7 @@ sealed partial class Gate
                 ["originServerID"] = req.serverID,
                 ["version"] = req.cInfo?.version ?? string.Empty,
                 ["loginTime"] = nowMs,
+                ["payToken"] = $"standin-{req.serverID}-{req.playerID}",
             },
             ["functionunlock"] = new BsonDocument
             {
