@@ -1,7 +1,5 @@
 using System.Linq;
 using UI;
-using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Tests.Screens
@@ -10,31 +8,9 @@ namespace Tests.Screens
     /// One tap further from the main screen, on the table rows those screens take: hero
     /// recruitment's card pool, the VIP purchase's price and the announcements' type.
     /// </summary>
-    public sealed class GachaVipAnnTests : StartFixture
+    public sealed class GachaVipAnnTests : ScreenFixture
     {
         const string Top = "UIRoot/UITopResource/content";
-
-        // Starts the game to its player and opens the main screen; the boot scene holds the EventSystem.
-        void StartToMainScreen()
-        {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            StartServers();
-            StartGame();
-            Assert.True(StepUntil(() => Logged("ClientPlayerCreated"), 120), Dump());
-            DeviceInput.Do("show UIMain status=Shop");
-        }
-
-        // Frames until each path is there, then its tap.
-        static void Tap(params string[] paths)
-        {
-            foreach (var path in paths)
-            {
-                Assert.True(StepUntil(() => !DeviceInput.Do("tree " + path).Contains("refused"), 30), path);
-                Assert.Equal($"[Player] clicked {path}", DeviceInput.Do("click " + path));
-            }
-        }
-
-        static bool Shown<T>() where T : UIBase => WndMgr.Get<T>() is { IsActive: true };
 
         [Fact]
         public void RecruitmentOpensWithTheNewPlayersCardPool()

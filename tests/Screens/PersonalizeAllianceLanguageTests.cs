@@ -1,7 +1,5 @@
 using GARBEZO.Localization;
 using UI;
-using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Tests.Screens
@@ -12,22 +10,11 @@ namespace Tests.Screens
     /// 1002, ConstCfg's CreateUnionCostCoin) and the language list (ConstCfg's
     /// SetChangeLanguageList).
     /// </summary>
-    public sealed class PersonalizeAllianceLanguageTests : StartFixture
-    {
-        void StartToMainScreen()
-        {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            StartServers();
-            StartGame();
-            Assert.True(StepUntil(() => Logged("ClientPlayerCreated"), 120), Dump());
-            DeviceInput.Do("show UIMain status=Shop");
-        }
-
-        // Frames until the path is there, then the command on it (a tap, or typing the text).
+    public sealed class PersonalizeAllianceLanguageTests : ScreenFixture
+    {        // Frames until the path is there, then the command on it (a tap, or typing the text).
         static void Do(string path, string text = null)
         {
-            Assert.True(StepUntil(() => !DeviceInput.Do("tree " + path).Contains("refused"), 30), path);
-            Assert.DoesNotContain("refused", DeviceInput.Do(text == null ? "click " + path : $"type {path} {text}"));
+            Assert.DoesNotContain("refused", DoWhenThere(text == null ? "click " + path : $"type {path} {text}", path));
         }
 
         [Fact]

@@ -1,7 +1,5 @@
 using Logic;
 using UI;
-using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Tests.Screens
@@ -11,29 +9,10 @@ namespace Tests.Screens
     /// screen opened as the home state opens it, then taps and typing through the Player's
     /// device input on the screens' blank placeholder prefabs.
     /// </summary>
-    public sealed class ScreenTests : StartFixture
+    public sealed class ScreenTests : ScreenFixture
     {
         const string Menu = "UIRoot/UIMain/content/MenuRoot/Menu";
         const string GMInput = "UIRoot/UIGM/Root/Content/InputGM";
-
-        // Starts the game to its player and opens the main screen; the boot scene holds the EventSystem.
-        void StartToMainScreen()
-        {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            StartServers();
-            StartGame();
-            Assert.True(StepUntil(() => Logged("ClientPlayerCreated"), 120), Dump());
-            DeviceInput.Do("show UIMain status=Shop");
-        }
-
-        // Frames until a command's path is there, then the command.
-        static string DoWhenThere(string command, string path)
-        {
-            Assert.True(StepUntil(() => !DeviceInput.Do("tree " + path).Contains("refused"), 30), path);
-            return DeviceInput.Do(command);
-        }
-
-        static bool Shown<T>() where T : UIBase => WndMgr.Get<T>() is { IsActive: true };
 
         [Fact]
         public void TappingTheHeroButtonOfTheMainScreenOpensTheHeroList()

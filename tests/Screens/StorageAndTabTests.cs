@@ -1,6 +1,5 @@
 using UI;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Tests.Screens
@@ -9,24 +8,9 @@ namespace Tests.Screens
     /// The new player's storages and the screens' tab bars, tapped from the main screen through
     /// the Player's device input: the warehouse's tabs and its overview, the mailbox's tabs.
     /// </summary>
-    public sealed class StorageAndTabTests : StartFixture
+    public sealed class StorageAndTabTests : ScreenFixture
     {
         const string Menu = "UIRoot/UIMain/content/MenuRoot/Menu";
-
-        void StartToMainScreen()
-        {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            StartServers();
-            StartGame();
-            Assert.True(StepUntil(() => Logged("ClientPlayerCreated"), 120), Dump());
-            DeviceInput.Do("show UIMain status=Shop");
-        }
-
-        static string DoWhenThere(string command, string path)
-        {
-            Assert.True(StepUntil(() => !DeviceInput.Do("tree " + path).Contains("refused"), 30), path);
-            return DeviceInput.Do(command);
-        }
 
         static int ActiveTab(string path) => GameObject.Find(path).GetComponent<TabGroupController>().ActivaIndexGet();
 

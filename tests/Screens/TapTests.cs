@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 namespace Tests.Screens
@@ -10,23 +8,12 @@ namespace Tests.Screens
     /// Taps one level further into the screens: a tip on its blank placeholder prefab, and a
     /// path that holds a space, taken by the Player's own frame callback.
     /// </summary>
-    public sealed class TapTests : StartFixture
+    public sealed class TapTests : ScreenFixture
     {
-        // Frames until a command's path is there, then the command.
-        static string DoWhenThere(string command, string path)
-        {
-            Assert.True(StepUntil(() => !DeviceInput.Do("tree " + path).Contains("refused"), 30), path);
-            return DeviceInput.Do(command);
-        }
-
         [Fact]
         public void TheAllianceSearchWithNothingTypedShowsItsTip()
         {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            StartServers();
-            StartGame();
-            Assert.True(StepUntil(() => Logged("ClientPlayerCreated"), 120), Dump());
-            DeviceInput.Do("show UIMain status=Shop");
+            StartToMainScreen();
             DoWhenThere("click UIRoot/UIMain/content/MenuRoot/Menu/Alliance", "UIRoot/UIMain/content/MenuRoot/Menu/Alliance");
 
             DoWhenThere("click UIRoot/UIAllianceList/CentreOther/Animation/BtnSearch", "UIRoot/UIAllianceList/CentreOther/Animation/BtnSearch");
