@@ -43,9 +43,8 @@ public static class DeviceInput
                 return;
             }
             // The path as Do takes it: the rest of the command, for type its first word.
-            var parts = sCommand.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-            var path = parts.Length < 2 ? null : parts[0] == "type" ? parts[1].Trim().Split(' ', 2)[0] : parts[1].Trim();
-            if (path != null && parts[0] != "show" && Find(path) == null && ++sWaited < kWaitFrames)
+            var (verb, rest) = Parse(sCommand);
+            if (rest.Length > 0 && verb != "show" && Find(verb == "type" ? rest.Split(' ', 2)[0] : rest) == null && ++sWaited < kWaitFrames)
             {
                 return;
             }
@@ -80,9 +79,7 @@ public static class DeviceInput
     /// </summary>
     public static string Do(string command)
     {
-        var parts = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-        var verb = parts.Length > 0 ? parts[0] : "";
-        var rest = parts.Length > 1 ? parts[1].Trim() : "";
+        var (verb, rest) = Parse(command);
         switch (verb)
         {
             case "click" when rest.Length > 0:
@@ -96,6 +93,13 @@ public static class DeviceInput
             default:
                 return $"[Player] refused \"{command}\": the commands are click PATH, type PATH TEXT, tree [PATH], show SCREEN";
         }
+    }
+
+    // A command's verb and the rest of it.
+    static (string verb, string rest) Parse(string command)
+    {
+        var parts = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        return (parts.Length > 0 ? parts[0] : "", parts.Length > 1 ? parts[1].Trim() : "");
     }
 
     static string Click(string path)
@@ -156,13 +160,10 @@ public static class DeviceInput
     static void Write(StringBuilder sb, Transform t, int depth)
     {
         sb.Append('\n').Append(' ', depth * 2).Append(t.name);
-        if (t.TryGetComponent<Text>(out var text))
+        var shown = t.TryGetComponent<Text>(out var text) ? text.text ?? "" : t.TryGetComponent<TMP_Text>(out var tmp) ? tmp.text ?? "" : null;
+        if (shown != null)
         {
-            sb.Append(" \"").Append(text.text?.Replace("\n", "\\n")).Append('"');
-        }
-        else if (t.TryGetComponent<TMP_Text>(out var tmp))
-        {
-            sb.Append(" \"").Append(tmp.text?.Replace("\n", "\\n")).Append('"');
+            sb.Append(" \"").Append(shown.Replace("\n", "\\n")).Append('"');
         }
         foreach (Transform child in t)
         {

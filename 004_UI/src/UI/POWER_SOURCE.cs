@@ -1,15 +1,15 @@
 namespace UI
 {
     /// <summary>
-    /// The power sources as UIPowerUpMain names them (UpdateSourcePowerCapNtf.type, CPowerUpMain ids).
-    /// POWER_SOURCE_MIN is the 0 that NumericMeta fires after a batch update; TOTAL and the bound take
-    /// GameCommon.Const.PowerCapSourceType's values (Total 1; its sources end at MemorialCard 14, so the
-    /// code gives BATTLEFORTRESS no value and it follows them).
+    /// The power sources as UIPowerUpMain names them (UpdateSourcePowerCapNtf.type, CPowerUpMain ids),
+    /// on GameCommon.Const.PowerCapSourceType's values: POWER_SOURCE_MIN is its None, the 0 that
+    /// NumericMeta fires after a batch update; TOTAL its Total; the code gives BATTLEFORTRESS, the
+    /// bound of the source list, no value of its own, so it is the bound after the last source, Max.
     /// </summary>
     public enum POWER_SOURCE
     {
-        POWER_SOURCE_MIN = 0,
-        TOTAL = 1,
-        BATTLEFORTRESS = 15,
+        POWER_SOURCE_MIN = (int)GameCommon.Const.PowerCapSourceType.None,
+        TOTAL = (int)GameCommon.Const.PowerCapSourceType.Total,
+        BATTLEFORTRESS = (int)GameCommon.Const.PowerCapSourceType.Max,
     }
 }

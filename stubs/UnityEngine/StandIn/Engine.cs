@@ -166,10 +166,10 @@ namespace UnityEngine.StandIn
             return condition();
         }
 
-        // For tests: destroys every object, clears the quit flag, the phase-callback queues stay.
         // Raised by Reset, for the host's other loops (UniTask's player loop) to drop what a previous run left in them.
         public static event Action Resetting;
 
+        // For tests: destroys every object, clears the quit flag, the phase-callback queues stay.
         public static void Reset()
         {
             EnsureMainThread(true);
