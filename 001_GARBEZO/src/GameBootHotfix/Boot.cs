@@ -1011,7 +1011,7 @@ namespace GameBootHotfix
                 biAttrs.Add("result", "failed");
                 biAttrs.Add("error", "json is empty");
                 Singleton<SdkManager>.Instance.TraceApplicationLog("GameBoot_GetEntranceInfo", biAttrs);
-                throw new LoginFailedMessage("Failed to get entrance info.");
+                return null;
             }
 
             // JSON that parses to null would throw at OnInit; that error is not a
@@ -1413,7 +1413,7 @@ namespace GameBootHotfix
                         if (!int.TryParse(src.version, out var version) || version < minPatchVersion)
                         {
                             var cachedSrc =
-                                BundleSourceMgr.Cached.Get(src.name);
+                                BundleSourceMgr.Cached?.Get(src.name);
                             if (cachedSrc != null && cachedSrc.update_type == src.update_type)
                             {
                                 D.I?.DebugFormat(
