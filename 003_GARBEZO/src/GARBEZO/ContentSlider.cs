@@ -119,7 +119,7 @@ namespace GARBEZO
             Vector3 step = new Vector3(0, sign * distance / frameCount, 0);
 
             RectTransform last = rects[rects.Count - 1];
-            last.gameObject.SetActive(true);
+            rects[1].gameObject.SetActive(true);
 
             for (int i = 0; i < frameCount; i++)
             {
@@ -156,7 +156,7 @@ namespace GARBEZO
             // Example: a head 800 world units wide over 10 frames moves 80 units per frame.
             Vector3 step = new Vector3(sign * distance / frameCount, 0, 0);
 
-            // Unlike the vertical slide, this activates the second panel, which is the one sliding
+            // As in the vertical slide, this activates the second panel, which is the one sliding
             // into view.
             rects[1].gameObject.SetActive(true);
 
