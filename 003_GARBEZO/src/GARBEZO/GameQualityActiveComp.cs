@@ -34,6 +34,15 @@ namespace GARBEZO
 
         private void OnDisable()
         {
+            if (mActive == false && monoBehaviours is not {Length: > 0})
+            {
+                return;
+            }
+            GameQuality.UnregisterQualityChangeHandler(this);
+        }
+
+        private void OnDestroy()
+        {
             GameQuality.UnregisterQualityChangeHandler(this);
         }
 
@@ -57,7 +66,7 @@ namespace GARBEZO
             if (monoBehaviours is not {Length: > 0})
             {
                 // With no behaviours listed, the whole GameObject is toggled. Turning it off runs
-                // OnDisable, which unregisters the handler, so it will not turn itself back on
+                // OnDisable, which keeps the handler registered, so it turns itself back on
                 // when the tier rises.
                 gameObject.SetActive(small);
                 return;
