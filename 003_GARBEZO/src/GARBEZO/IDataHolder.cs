@@ -31,8 +31,14 @@ namespace GARBEZO
                 return false;
             }
 
-            // For a value type T, casting null throws at this point, so null input only works with
-            // reference or nullable T.
+            if (data == null && default(T) != null)
+            {
+                D.I?.ErrorFormat("{0} requires data type {1} but data is null", GetType().FullName,
+                    ((IDataHolder)this).TargetDataType.FullName);
+                return false;
+            }
+
+            // Null only reaches this cast for reference or nullable T.
             return ValidateInputData((T)data);
         }
 
