@@ -42,6 +42,14 @@ namespace DG.Tweening
             return t;
         }
 
+        // The object that the tween is found and killed by (DOTween.Kill, IsTweening).
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            if (t == null) return t;
+            t.target = target;
+            return t;
+        }
+
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             if (t == null) return t;

@@ -181,7 +181,7 @@ namespace GARBEZO.UI
 
                     // Out and back each take half of durationBound, so 0.15 gives 0.075 s to
                     // overshoot and 0.075 s to settle.
-                    var seq = DOTween.Sequence();
+                    var seq = DOTween.Sequence().SetTarget(target.transform);
                     seq.Append(target.transform.DOScale(reachedValue, durationBound / 2));
                     seq.Append(target.transform.DOScale(normal, durationBound / 2));
                 }
@@ -200,8 +200,8 @@ namespace GARBEZO.UI
         private void KillTweens()
         {
             var target = controlTarget != null
-                ? controlTarget.gameObject
-                : gameObject;
+                ? controlTarget
+                : transform;
 
             if (DOTween.IsTweening(target))
             {
