@@ -58,6 +58,7 @@ namespace GARBEZO.UI
 
                 m_BlendType = value;
                 SetVerticesDirty();
+                SetMaterialDirty();
             }
         }
 
@@ -82,7 +83,7 @@ namespace GARBEZO.UI
                 }
                 else
                 {
-                    // Clears the grey material to the default material.
+                    // Clears the grey material so the blend-type or default material applies again.
                     SetSpriteNormal(this);
                 }
             }
@@ -105,7 +106,7 @@ namespace GARBEZO.UI
 
         public static void SetSpriteNormal(UnityEngine.UI.Image sprite)
         {
-            sprite.material = sprite.defaultMaterial;
+            sprite.material = null;
         }
 
         public static void AssignMaterialPipeline(Func<MaterialType, Material> func)
