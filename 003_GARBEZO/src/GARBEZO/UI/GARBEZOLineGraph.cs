@@ -189,7 +189,7 @@ namespace GARBEZO.UI
         private Vector2 GetOtherVertexPos(Vector2 target,Vector2 line)
         {
             //这里求得是直线直接简单向量夹角
-            var cosYIntercept = Mathf.Abs(line.y / line.magnitude);
+            var cosYIntercept = line.sqrMagnitude > 0f ? Mathf.Abs(line.y / line.magnitude) : 0f;
             // cosYIntercept is |sin| and cos is |cos| of the angle to the x axis. The offset below
             // is therefore perpendicular with length m_LineWidth and always on the +y side, so the
             // line thickens upward from the data rather than around it.
@@ -197,7 +197,7 @@ namespace GARBEZO.UI
             Vector2 dir = new Vector2();
             dir.y = target.y + m_LineWidth * cos;
             // A vertical line offsets to -x, and this check avoids dividing by a zero x. A start
-            // equal to the end gives zero magnitude and NaN positions.
+            // equal to the end is treated as horizontal, giving a zero-area quad.
             if (line.x == 0)
             {
                 dir.x = target.x - m_LineWidth * cosYIntercept;
