@@ -427,6 +427,10 @@ namespace GARBEZO.UI
                     _listHrefInfos[i].Boxes.Clear();
                     // StartIndex / 4 gives the string position; m_CharactorPos turns it into the
                     // link's first drawn vertex.
+                    if (_listHrefInfos[i].StartIndex / 4 >= m_CharactorPos.Count)
+                    {
+                        continue;
+                    }
                     var startIndex = m_CharactorPos[_listHrefInfos[i].StartIndex / 4] * 4;
                     if (startIndex >= toFill.currentVertCount)
                     {
@@ -438,7 +442,7 @@ namespace GARBEZO.UI
                     var pos = m_tempVertex.position;
                     var bounds = new Bounds(pos, Vector3.zero);
                     var total = m_CharactorPos[(_listHrefInfos[i].StartIndex + 1) / 4] * 4;
-                    var count = m_CharactorPos[_listHrefInfos[i].EndIndex / 4] * 4;
+                    var count = m_CharactorPos[Mathf.Min(_listHrefInfos[i].EndIndex / 4, m_CharactorPos.Count - 1)] * 4;
                     for (int j = total; j < count; ++j)
                     {
                         if (j >= toFill.currentVertCount)
