@@ -46,7 +46,7 @@ namespace GARBEZO.UI
 
                     // The animation lasts TweenTime seconds, which is limited to 0 to 1 in the
                     // inspector.
-                    TweenHandler = DOTweenModuleUI.DOValue(this, value, TweenTime);
+                    TweenHandler = DOTween.To(() => m_Value, x => Set(x), value, TweenTime);
                 }
                 else
                 {
