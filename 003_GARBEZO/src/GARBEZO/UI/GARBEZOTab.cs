@@ -33,10 +33,9 @@ namespace GARBEZO.UI
 		public override void OnPointerClick(PointerEventData eventData)
 		{
 			base.OnPointerClick(eventData);
-			if (null != m_TabGroup)
+			if (null != m_TabGroup && isOn)
 			{
-				// The base click has already flipped the toggle, so the group records this tab as
-				// current.
+				// The group records this tab as current only when the base click has left it on.
 				m_TabGroup.CurTab = this;
 			}
 
