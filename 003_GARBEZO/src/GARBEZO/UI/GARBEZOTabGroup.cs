@@ -97,7 +97,10 @@ namespace GARBEZO.UI
 			{
 				CurTab.isOn = true;
 				// NotifyToggleOn switches the group's other toggles off.
-				NotifyToggleOn(CurTab);
+				if (m_Toggles.Contains(CurTab))
+				{
+					NotifyToggleOn(CurTab);
+				}
 			}
 
 			if (onTurnOn != null)
