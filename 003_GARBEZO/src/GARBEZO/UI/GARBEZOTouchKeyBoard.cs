@@ -34,7 +34,7 @@ namespace GARBEZO.UI
                 m_InputField.touchScreenKeyboard.active)
             {
                 var ratio = GetKeyboardHeightRatio();
-                if (m_CurrentKeyboardHeightRatio < 0)
+                if (m_CurrentKeyboardHeightRatio < 0 && ratio > 0)
                 {
                     m_CurrentKeyboardHeightRatio = ratio;
                     if (m_ChangRectSize)
