@@ -13,6 +13,7 @@ namespace UnityEngine
         public int lineHeight => fontSize;
         // No glyphs are rasterised here, so none is found.
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { info = default; return false; }
+        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style) { info = default; return false; }
         public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
         public void RequestCharactersInTexture(string characters, int size) { }
         public void RequestCharactersInTexture(string characters) { }

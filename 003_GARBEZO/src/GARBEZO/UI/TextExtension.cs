@@ -22,7 +22,7 @@ namespace GARBEZO.UI
             foreach (char t in array)
             {
                 CharacterInfo characterInfo;
-                myFont.GetCharacterInfo(t, out characterInfo, textComponent.fontSize);
+                myFont.GetCharacterInfo(t, out characterInfo, textComponent.fontSize, textComponent.fontStyle);
                 totalLength += characterInfo.advance;
             }
 
