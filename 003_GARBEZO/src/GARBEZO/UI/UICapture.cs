@@ -24,7 +24,7 @@ namespace GARBEZO.UI
 
         void CaptureFrame(Rect rect)
         {
-            // The texture size is fixed by the first call's rect. Later, larger rects read into
+            // The texture size is set by the rect it was created with. Later, larger rects read into
             // the same texture.
             if (m_Texture2D == null)
             {
@@ -51,6 +51,13 @@ namespace GARBEZO.UI
 
             // This needs CaptureScreen to have run first, because m_Texture2D is created only
             // there.
+            if (m_Texture2D.width != (int)rect.width || m_Texture2D.height != (int)rect.height)
+            {
+                Destroy(m_Texture2D);
+                m_Texture2D = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
+                m_Texture2D.filterMode = FilterMode.Bilinear;
+                m_TargetImage.texture = m_Texture2D;
+            }
             m_Texture2D.ReadPixels(rect, 0, 0);
             m_Texture2D.Apply();
             return SaveImage(out fileName);
