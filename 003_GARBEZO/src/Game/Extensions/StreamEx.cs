@@ -67,7 +67,7 @@ namespace Game.Extensions
         public static int ReadInt(this Stream s)
         {
             var buffer = new byte[4];
-            s.Read(buffer, 0, 4);
+            ReadFully(s, buffer, 4);
             return BitConverter.ToInt32(buffer);
         }
 
@@ -79,7 +79,7 @@ namespace Game.Extensions
         public static long ReadLong(this Stream s)
         {
             var buffer = new byte[8];
-            s.Read(buffer, 0, 8);
+            ReadFully(s, buffer, 8);
             return BitConverter.ToInt64(buffer);
         }
 
@@ -91,7 +91,7 @@ namespace Game.Extensions
         public static float ReadFloat(this Stream s)
         {
             var buffer = new byte[4];
-            s.Read(buffer, 0, 4);
+            ReadFully(s, buffer, 4);
             return BitConverter.ToSingle(buffer, 0);
         }
 
@@ -114,8 +114,20 @@ namespace Game.Extensions
         {
             var length = s.ReadInt();
             var buffer = new byte[length];
-            s.Read(buffer, 0, length);
+            ReadFully(s, buffer, length);
             return Encoding.UTF8.GetString(buffer);
+        }
+
+        private static void ReadFully(Stream s, byte[] buffer, int count)
+        {
+            int offset = 0;
+            while (offset < count)
+            {
+                int read = s.Read(buffer, offset, count - offset);
+                if (read <= 0)
+                    throw new EndOfStreamException();
+                offset += read;
+            }
         }
 
         public static void WriteUInt16(this Stream stream, UInt16 value)
@@ -126,7 +138,7 @@ namespace Game.Extensions
         public static UInt16 ReadUInt16(this Stream s)
         {
             var buffer = new byte[2];
-            s.Read(buffer, 0, 2);
+            ReadFully(s, buffer, 2);
             return BitConverter.ToUInt16(buffer, 0);
         }
 
@@ -138,7 +150,7 @@ namespace Game.Extensions
         public static Int16 ReadInt16(this Stream s)
         {
             var buffer = new byte[2];
-            s.Read(buffer, 0, 2);
+            ReadFully(s, buffer, 2);
             return BitConverter.ToInt16(buffer, 0);
         }
     }
