@@ -144,7 +144,7 @@ namespace GameCommon
                 dataTimeStr += "Z";
             }
             // Throws FormatException if the string does not match; the result is UTC milliseconds.
-            DateTimeOffset dto = DateTimeOffset.ParseExact(dataTimeStr, format, CultureInfo.InvariantCulture,
+            DateTimeOffset dto = DateTimeOffset.ParseExact(dataTimeStr, new[] { format, format.TrimEnd('Z') + "zz'Z'" }, CultureInfo.InvariantCulture,
                 DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
             return dto.ToUnixTimeMilliseconds();
         }
