@@ -48,11 +48,12 @@ namespace GameCommon
             lock (_locker)
             {
                 var t = NowSecond();
-                // A clock going backwards is only logged; the second still changes, so the counter
-                // resets and IDs may repeat.
+                // A clock going backwards is logged and the last second is kept, so the counter
+                // continues within that second.
                 if (t < _lastIdTime)
                 {
                     D.I?.Error($"NowSecond: {t} less {_lastIdTime}", true);
+                    t = _lastIdTime;
                 }
 
                 if (t != _lastIdTime)
