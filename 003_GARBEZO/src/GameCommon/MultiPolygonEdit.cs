@@ -555,7 +555,7 @@ namespace GameCommon
                     edge.toVertexId = fromVertexId;
                 }
             }
-            else
+            else if (edge.fromVertexId == fromVertexId && edge.toVertexId == toVertexId)
             {
                 mEdges.Remove(edge);
             }
