@@ -145,8 +145,9 @@ namespace GameCommon
             {
                 return false;
             }
-            // GetNearestEdge reads hole.Count without a null check, so a null hole throws here
+            // GetNearestEdge reads hole.Count without a null check, so a null hole returns here
             // once the earlier checks pass.
+            if (hole == null) { return true; }
             ret = GetNearestEdge(center, hole, out pi0, out pi1, out distance);
             if (!ret)
             {
