@@ -250,7 +250,10 @@ namespace GameCommon.Pool
                     {
                         // GetCountProperty can return null if Count is not a public instance
                         // property, which would throw here.
-                        if (GetCountProperty(ft).GetValue(v) > 0)
+                        if (GetCountProperty(ft.IsInterface
+                                ? ft.GetInterfaces().First(x => x.IsGenericType &&
+                                                                x.GetGenericTypeDefinition() == typeof(ICollection<>))
+                                : ft).GetValue(v) > 0)
                         {
                             // 集合必须为空
                             failedReasons.Add($"field {field.Name} is collection, but count is not 0");
