@@ -138,9 +138,9 @@ namespace GameCommon
         {
             for (int i = 0; i < Count; i++)
             {
-                // Matches by comparer equality, not identity, and removes only the first match in
+                // Matches by element equality, not priority, and removes only the first match in
                 // array order.
-                if (mComparer.Compare(mHeap[i], ele) == 0)
+                if (EqualityComparer<T>.Default.Equals(mHeap[i], ele))
                 {
                     Swap(i, --Count);
                     if (Count != 0)
