@@ -35,7 +35,10 @@ namespace GameCommon {
 				throw new ArgumentNullException(nameof(collection));
 
 			if (collection.Count <= THRESHOLD) {
-				mListStorage = new List<T>(collection);
+				mListStorage = new List<T>(collection.Count);
+				foreach (var item in collection) {
+					if (!mListStorage.Contains(item)) mListStorage.Add(item);
+				}
 			} else {
 				mHashSetStorage = new HashSet<T>(collection);
 			}
