@@ -57,9 +57,9 @@ namespace GameCommon {
 
 			public void Add(TData t) {
 				if (mDoing) {
-					Adds.AddLast(t);
 					// Adding again cancels a pending removal of the same item.
-					Removes.Remove(t);
+					if (Removes.Remove(t) && Actives.Contains(t)) return;
+					Adds.AddLast(t);
 				} else {
 					Actives.AddLast(t);
 				}
