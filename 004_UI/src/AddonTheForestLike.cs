@@ -60,13 +60,12 @@ public class AddonTheForestLike : AddonBehaviour
 
         foreach (Transform child in Elements)
         {
-            // This return ends the whole loop, so elements listed after this one are not copied,
-            // and the piece object is not destroyed here.
+            // Missing or inactive elements are skipped, and the remaining elements are still copied.
             if (child == null)
-                return;
+                continue;
 
             if (!child.gameObject.activeSelf)
-                return;
+                continue;
 
             // Copies are created as scene roots at the child's world pose, so they are not removed
             // together with this object.
