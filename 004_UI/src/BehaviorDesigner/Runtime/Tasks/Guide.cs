@@ -85,6 +85,7 @@ namespace BehaviorDesigner.Runtime.Tasks
         /// Defaults are object type 1 and an arrow at the top; callers overwrite only owner, path
         /// and arrow.
         /// </summary>
+        [Serializable]
         public class CustomerGuideTargetCfg : IGuideTargetCfg
         {
             public int objectType = 1;
