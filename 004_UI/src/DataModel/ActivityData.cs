@@ -60,12 +60,13 @@ namespace DataModel
                 return extraRewardData.receivedCounts[type];
             }
 
-            // A newer cfgId takes over the record and keeps the old counts of other types; only
+            // A newer cfgId takes over the record and drops the old counts of other types; only
             // this type's count is set.
             if (cfgId > dataCfgId)
             {
                 extraRewardData ??= new ActivityExtraRewardData();
                 extraRewardData.rewardCfgId = cfgId;
+                extraRewardData.receivedCounts.Clear();
                 extraRewardData.receivedCounts[type] = count;
                 return count;
             }
