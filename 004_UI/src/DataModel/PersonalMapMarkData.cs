@@ -56,8 +56,10 @@ namespace DataModel
         /// </summary>
         public void AddMarkData(MapMarkData markData)
         {
+            if (mMarkDataList != null && markDatas.TryGetValue(markData.id, out var oldMarkData))
+                mMarkDataList.Remove(oldMarkData);
             markDatas[markData.id] = markData;
-            // Adding an existing id again leaves a second list entry for the same id.
+            // Adding an existing id again replaces its list entry.
             mMarkDataList?.Add(markData);
         }
 
@@ -78,7 +80,7 @@ namespace DataModel
                 return;
             
             //如果需要更改markData的修改时间，需要移动位置
-            mMarkDataList.Remove(markData);
+            mMarkDataList.RemoveAll(x => x.id == markData.id);
             mMarkDataList.Add(markData);
         }
     }
