@@ -74,6 +74,8 @@ namespace EasyBuildSystem.Features
                 return;
             }
 
+            MgrRoot.SetActive(true);
+
             AreaGridOccupyCalculator calculator = buildAreaBehaviour.OccupyCalculator;
             _showBuildAreaBehaviour = buildAreaBehaviour;
             // Shifts the root by half a cell so each tile sits at a cell center instead of a cell
@@ -162,7 +164,7 @@ namespace EasyBuildSystem.Features
                 list.Clear();
                 AreaRectangleRoundCalculator.GetRoundPoint(step,
                     FormatGrid(outSize.x, _showBuildAreaBehaviour.perSize.x),
-                    FormatGrid(outSize.z, _showBuildAreaBehaviour.perSize.x), boxCollider.transform.rotation * Vector3.back,
+                    FormatGrid(outSize.z, CalculateBuildArea.perW), boxCollider.transform.rotation * Vector3.back,
                     list);
                 var col = PreviewCheckColor[step % PreviewCheckColor.Length];
                 foreach (var roundPoint in list)
