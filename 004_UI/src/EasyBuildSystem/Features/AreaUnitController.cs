@@ -173,7 +173,8 @@ namespace EasyBuildSystem.Features
             PickUpPositionTween.Play();
             // The current height is saved before being enlarged, so Up and CancelSelect can
             // restore it.
-            ResetColliderSize();
+            if (!Mathf.Approximately(this.mPiece.Collider.size.y, selectBoxHeight))
+                ResetColliderSize();
             Vector3 scale = this.mPiece.Collider.size;
             // A taller collider (selectBoxHeight) makes the lifted piece easier to keep under the
             // finger.
