@@ -38,11 +38,11 @@ namespace EasyBuildSystem.Features
             var localRight = localPointMatrix.MultiplyVector(Vector3.right);
             var localUp = localPointMatrix.MultiplyVector(Vector3.up);
             var localForward = localPointMatrix.MultiplyVector(Vector3.forward);
-            // The center is rotated first and then scaled only on x and z; the y part keeps its
-            // unscaled value.
-            center = rotation * center;
+            // The center is scaled on every axis first and then rotated.
             center.x *= scale.x;
+            center.y *= scale.y;
             center.z *= scale.z;
+            center = rotation * center;
 
             float minX = float.MaxValue, minY = float.MaxValue, minZ = float.MaxValue;
             float maxX = float.MinValue, maxY = float.MinValue, maxZ = float.MinValue;
