@@ -74,12 +74,12 @@ namespace EasyBuildSystem.Features
         {
             Vector3 p = InverseTransformPoint(worldPos);
             var col = FormatGrid(p.x);
-            var row = FormatGrid(p.z);
+            var row = Mathf.RoundToInt(p.z / perSize.y);
             return new Vector3(col, 0, row);
         }
 
         /// <summary>
-        /// Both axes use perSize.x, so cells that are not square give a wrong z index. Rounding
+        /// Divides by perSize.x, so it suits the x axis only. Rounding
         /// snaps to the nearest corner, not the containing cell.
         /// </summary>
         protected int FormatGrid(float length)
