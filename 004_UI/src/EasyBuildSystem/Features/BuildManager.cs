@@ -614,7 +614,7 @@ namespace EasyBuildSystem.Features {
         }
 
         public void AddManager<T>(T mgr) where T : BuildManagerBase {
-            var t = typeof(T);
+            var t = mgr.GetType();
             mMgrs[t] = mgr;
         }
 
