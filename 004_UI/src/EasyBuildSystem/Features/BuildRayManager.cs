@@ -34,6 +34,8 @@ namespace EasyBuildSystem.Features
                 raycastLayer);
             if (count > 0)
             {
+                System.Array.Sort(PhysicsConst.RaycastHits, 0, count,
+                    Comparer<RaycastHit>.Create((a, b) => a.distance.CompareTo(b.distance)));
                 for (var i = 0; i < count; i++)
                 {
                     var hit = PhysicsConst.RaycastHits[i];
@@ -42,8 +44,8 @@ namespace EasyBuildSystem.Features
                         var pieceBehaviour = hit.collider.GetComponentInParent<PieceBehaviour>();
                         if (pieceBehaviour != null)
                         {
-                            // The first hit whose category is in filterKey wins. Hits are not
-                            // sorted, so this is not always the nearest one.
+                            // The first hit whose category is in filterKey wins. Hits are
+                            // sorted by distance, so this is the nearest one.
                             if (filterKey.Contains(pieceBehaviour.category))
                             {
                                 return pieceBehaviour;
@@ -84,9 +86,9 @@ namespace EasyBuildSystem.Features
         {
             var ray = this.GetRay;
             var origin = ray.origin;
-            // This moves by (origin.y-h) along the unit direction, which is the true distance only
-            // for a ray pointing straight down.
-            return ray.direction.normalized * (origin.y - h) + origin;
+            // This moves along the ray to where it meets the horizontal plane at height h.
+            new Plane(Vector3.up, new Vector3(origin.x, h, origin.z)).Raycast(ray, out var enter);
+            return ray.GetPoint(enter);
         }
     }
 }
