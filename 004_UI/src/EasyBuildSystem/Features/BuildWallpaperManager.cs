@@ -63,9 +63,10 @@ namespace EasyBuildSystem.Features
                 return null;
             }
 
-            // Any null entry kept by ResetSortID throws here.
+            // Null entries kept by ResetSortID are skipped here.
             foreach (var piece in mPieceBehaviours)
             {
+                if (piece == null) continue;
                 var dis = Vector3.Distance(position, piece.Position);
 
                 if (dis < min)
@@ -82,7 +83,7 @@ namespace EasyBuildSystem.Features
         {
             if (!mPieceDic.TryGetValue(id, out PieceBehaviour pieceBrvaviour)) return null;
               
-            var index = mPieceBehaviours.FindIndex(p => p.ID == id);
+            var index = mPieceBehaviours.FindIndex(p => p != null && p.ID == id);
             if (index != mPieceBehaviours.Count - 1)
             {
                 return mPieceBehaviours[index + 1];
@@ -96,7 +97,7 @@ namespace EasyBuildSystem.Features
         /// </summary>
         public PieceBehaviour FindForeSocket(long id)
         {
-            var index = mPieceBehaviours.FindIndex(p => p.ID == id);
+            var index = mPieceBehaviours.FindIndex(p => p != null && p.ID == id);
             if (index != 0)
             {
                 return mPieceBehaviours[index - 1];
