@@ -45,7 +45,7 @@ namespace EasyBuildSystem.Features
                 }
             }
 
-            return mCategoryEnumDic.GetValueOrDefault(category, FurnitureCategory.none);
+            return category == null ? FurnitureCategory.none : mCategoryEnumDic.GetValueOrDefault(category, FurnitureCategory.none);
         }
 
         public FurnitureCategory FurnitureCategory => GetFurnitureCategory(mCategory);
@@ -146,7 +146,7 @@ namespace EasyBuildSystem.Features
 
         public override int GetHashCode()
         {
-            return mCategory.GetHashCode();
+            return mCategory?.GetHashCode() ?? 0;
         }
 
         public override string ToString()
