@@ -93,15 +93,16 @@ namespace EasyBuildSystem.Features
         /// <summary>
         /// Creates the texture data on first request from the material's texture and caches it; the
         /// result can be null when the material has no Texture2D for that slot, and that null is
-        /// also cached.
+        /// not cached.
         /// </summary>
         public PieceTextureData GetTexture2D(FloorTextureCombineType type)
         {
-            var pieceTextureData = mTexture2D.Find(x => x.mType == type);
+            var pieceTextureData = mTexture2D.Find(x => x != null && x.mType == type);
             if (pieceTextureData == null)
             {
                 pieceTextureData = GenerateTextureDataWithOriginal(type, GetComponent<Renderer>().sharedMaterial);
-                mTexture2D.Add(pieceTextureData);
+                if (pieceTextureData != null)
+                    mTexture2D.Add(pieceTextureData);
             }
             return pieceTextureData;
         }
