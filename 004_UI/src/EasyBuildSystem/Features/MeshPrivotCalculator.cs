@@ -46,7 +46,7 @@ namespace EasyBuildSystem.Features
             Vector3[] vertices = mesh.vertices;
             
             // 计算最小点
-            Vector3 min = Vector3.zero;
+            Vector3 min = Vector3.positiveInfinity;
             foreach (Vector3 vertex in vertices)
             {
                 if (min.x > vertex.x)
