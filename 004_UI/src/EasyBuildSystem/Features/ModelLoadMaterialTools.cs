@@ -29,6 +29,7 @@ namespace EasyBuildSystem.Features
         /// pending loads drop out.
         /// </summary>
         private string mCurrentMaterialDk = string.Empty;
+        private int mGlowVersion;
 
         private static readonly int sRimColor = Shader.PropertyToID("_RimColor");
         private static readonly int sRimWidth = Shader.PropertyToID("_RimWidth");
@@ -45,6 +46,7 @@ namespace EasyBuildSystem.Features
         {
             // Entries from a previous model must go before its renderers are captured again.
             mMeshRenderers.Clear();
+            mGlowVersion++;
             using var _ = ListPool<MeshRenderer>.Get(out var meshs);
             mModel.GetComponentsInChildren(true, meshs);
             foreach (var m in meshs)
@@ -84,10 +86,15 @@ namespace EasyBuildSystem.Features
         public void ChangeMaterialEdgeGlowing()
         {
             ResetMaterial();
+            var version = mGlowVersion;
             // The shader arrives later; if another change or a reset runs first, this callback
-            // still applies the glow over it.
+            // drops its result.
             ResourceMgr.LoadShaderAsync(mModel, "DK_EdgeGlowing".ToDisplayKeyAssetPath()).ContinueWith(shader =>
             {
+                if (version != mGlowVersion)
+                {
+                    return;
+                }
                 // Rim colour and width go through a property block, so the cached copies keep
                 // their own values for those properties.
                 var mpb = new MaterialPropertyBlock();
@@ -100,7 +107,7 @@ namespace EasyBuildSystem.Features
                     for (int j = 0; j < pair.Value.Length; j++)
                     {
                         var source = pair.Value[j];
-                        var mat = GetChangeMaterial(source);
+                        var mat = GetChangeMaterial(source, -2);
                         if (mat == null)
                         {
                             return;
@@ -143,6 +150,7 @@ namespace EasyBuildSystem.Features
         public void ResetMaterial(bool clear = false)
         {
             mCurrentMaterialDk = string.Empty;
+            mGlowVersion++;
             foreach (var pair in mMeshRenderers)
             {
                 pair.Key.sharedMaterials = pair.Value;
