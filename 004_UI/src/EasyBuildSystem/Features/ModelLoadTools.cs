@@ -48,6 +48,7 @@ namespace EasyBuildSystem.Features
 			if (dk == "Model")
 			{
 				OnLoadComplete(mDefaultModel, dk);
+				onFinish?.Invoke();
 				return mDefaultModel;
 			}
 
@@ -66,6 +67,7 @@ namespace EasyBuildSystem.Features
 		{
 			if (mGameObject == null)
 			{
+				currentPrefabsDk = null;
 				return;
 			}
 
@@ -97,12 +99,14 @@ namespace EasyBuildSystem.Features
 			}
 
 			mGameObject = null;
+			currentPrefabsDk = null;
 		}
 
 		private void OnLoadComplete(GameObject obj, string dk)
 		{
-			// A newer key was requested during the load, so this result is given back at once.
-			if (dk != currentPrefabsDk)
+			// A newer request replaced this load, or another load of the same key already finished,
+			// so this result is given back at once.
+			if (dk != currentPrefabsDk || mGameObject != null)
 			{
 				if (dk == "Model")
 				{
@@ -185,7 +189,7 @@ namespace EasyBuildSystem.Features
 		public ModelLoadEffectTools EffectTools => mModelLoadEffectTools;
 		public GameObject GameObject => mGameObject;
 
-		public bool IsDefaultModel => mModelDk == "Model";
+		public bool IsDefaultModel => currentPrefabsDk == "Model";
 
 		public string CurrentPrefabsDk => currentPrefabsDk;
 	}
