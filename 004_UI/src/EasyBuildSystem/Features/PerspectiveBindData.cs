@@ -151,7 +151,7 @@ namespace EasyBuildSystem.Features
                     var wallBY = wallManager?.GetWall(wallId)?.GetComponentInChildren<PerspectiveBindData>();
                     var pc = piece.GetComponentInChildren<PerspectiveBindData>();
                     var perspectiveManager = this.GetManager<PerspectiveManager>();
-                    perspectiveManager.CheckBelongTo(pc, wallBY);
+                    if (wallBY != null) perspectiveManager.CheckBelongTo(pc, wallBY);
                 }
             }
         }
