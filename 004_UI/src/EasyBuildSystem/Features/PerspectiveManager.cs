@@ -71,9 +71,9 @@ namespace EasyBuildSystem.Features
             if (mBelongTo.TryGetValue(instanceID, out var realBindDataInstanceID))
             {
                 if (realBindDataInstanceID == targetID) return;
-                // The earlier owner is only looked up when its ID is positive; it may already be
-                // gone from the dictionary.
-                if (realBindDataInstanceID > 0)
+                // The earlier owner is looked up by its ID, which may be negative for runtime
+                // objects; it may already be gone from the dictionary.
+                if (realBindDataInstanceID != 0)
                     if (mPerspectiveDic.TryGetValue(realBindDataInstanceID, out var belongPerspectiveBindData) &&
                         belongPerspectiveBindData != null)
                         belongPerspectiveBindData.RemoveDependOnBindData(perspectiveBindData);
@@ -148,10 +148,9 @@ namespace EasyBuildSystem.Features
             //房屋范围
             if (roomArea != null)
             {
-                // The room range is built from the main area's bounds, and it reads mainArea,
-                // which is only checked for null in the branch above.
-                mRoomRange = new Rectangle(mainArea.Min.x,mainArea.Min.z, mainArea.length,
-                    mainArea.width);
+                // The room range is built from the room area's bounds.
+                mRoomRange = new Rectangle(roomArea.Min.x,roomArea.Min.z, roomArea.length,
+                    roomArea.width);
             }
         }
 
