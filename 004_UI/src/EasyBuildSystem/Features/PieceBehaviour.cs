@@ -129,7 +129,7 @@ namespace EasyBuildSystem.Features
 			mMeshCollider = MeshColliderRoot.gameObject.AddComponent<BoxCollider>();
 			// With no model yet, the new box keeps its default size and is not refit later by this
 			// method.
-			if (mModelLoadTools.GameObject == null)
+			if (ModelLoadTools.GameObject == null)
 			{
 				return;
 			}
@@ -439,9 +439,12 @@ namespace EasyBuildSystem.Features
 
 		public void ChangePrefabs(string dk)
 		{
-			ModelLoadTools.LoadModelAsync(dk, token: gameObject.GetCancellationTokenOnDestroy(), onFinish: CheckPillarRelief).Forget();
-			// This runs before the async load completes, so it sees the previous model.
-			UnitTransform?.LoadUpdate();
+			ModelLoadTools.LoadModelAsync(dk, token: gameObject.GetCancellationTokenOnDestroy(), onFinish: () =>
+			{
+				CheckPillarRelief();
+				// This runs after the async load completes, so it sees the new model.
+				UnitTransform?.LoadUpdate();
+			}).Forget();
 		}
 
 		private void CheckPillarRelief()
@@ -487,7 +490,7 @@ namespace EasyBuildSystem.Features
 		{
 			// Only a mount point found inside the model counts; otherwise ExtraRoot keeps its
 			// place.
-			if (!(mModelLoadTools.EffectTools.GetMountPoint(rootName) is { FoundInChild: true } r) || r.Transform == null)
+			if (!(ModelLoadTools.EffectTools.GetMountPoint(rootName) is { FoundInChild: true } r) || r.Transform == null)
 			{
 				return;
 			}
