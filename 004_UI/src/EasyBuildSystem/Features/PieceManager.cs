@@ -375,9 +375,10 @@ namespace EasyBuildSystem.Features
             if (cfg == null)
                 return false;
 
-            // Uses the indexer with no fallback, so a config Type missing from the table throws
-            // here.
-            CategoryName categoryName = IndexToCategory[cfg.Type];
+            // Config types missing from the table fall back to furniture.
+            CategoryName categoryName = IndexToCategory.TryGetValue(cfg.Type, out var c)
+                ? c
+                : FurnitureCategory.furniture;
 
 
             if (categoryName == FurnitureCategory.wallfurniture)
