@@ -159,8 +159,9 @@ namespace EasyBuildSystem.Features.Scripts.Extensions
             GameObject valueObj;
             try
             {
-                valueObj = (GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity,
+                var clone = UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity,
                     parent.transform);
+                valueObj = clone is Component component ? component.gameObject : (GameObject)clone;
             }
             catch (Exception e)
             {
