@@ -25,7 +25,7 @@ namespace EasyBuildSystem.Features.Scripts.Extensions
         {
             using var r1 = ListPool<MeshRenderer>.Get(out var meshRenderers);
             meshObj.GetComponentsInChildren(false, meshRenderers);
-            if (meshRenderers.Count == 0)
+            if (meshRenderers.Count == 0 && meshObj.GetComponentInChildren<SkinnedMeshRenderer>() == null)
             {
                 Debug.LogWarning("No MeshRenderer found in children.");
                 return new Bounds(Vector3.zero, Vector3.zero);
