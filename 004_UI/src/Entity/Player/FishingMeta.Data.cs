@@ -356,7 +356,7 @@ namespace Entity.Player
         }
 
         /// <summary>
-        /// Starts from the first id, then takes the highest id whose UnlockLevel is not below
+        /// Starts from the first id, then takes the highest id whose UnlockLevel is at most
         /// FinishLevel. Returns 0 for an unknown type.
         /// </summary>
         public int GetFishTypeShowID(int fishType)
@@ -374,7 +374,7 @@ namespace Entity.Player
                         continue;
                     }
                     
-                    if (fishCfg.UnlockLevel >= FinishLevel && id > showID)
+                    if (fishCfg.UnlockLevel <= FinishLevel && id > showID)
                     {
                         showID = id;
                     }
