@@ -458,7 +458,7 @@ using Game.Extensions;
                 var dataCfg = CKVKCellTemplate.I(special.dataCfgId);
                 // Type 1 tiles add no priority. Type 2 raises its own priority; every other type
                 // raises the priority of each neighbouring tile.
-                if (dataCfg.Type == 1)
+                if (dataCfg == null || dataCfg.Type == 1)
                     continue;
                 
                 var tileID = EncodeTileID(special.x, special.y);
