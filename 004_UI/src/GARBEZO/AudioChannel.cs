@@ -260,6 +260,7 @@ namespace GARBEZO
             {
                 if (priority > other.Priority)
                 {
+                    _pendingStopAudioObjects.Remove(other);
                     obj = other;
                     return true;
                 }
@@ -365,6 +366,7 @@ namespace GARBEZO
             }
             if (audioObj.IsPlaying)
             {
+                _pendingStopAudioObjects.Remove(audioObj);
                 ReleaseAudioObject(audioObj);
             }
 
@@ -372,15 +374,15 @@ namespace GARBEZO
         }
         
         /// <summary>
-        /// Unlike Stop(int), this stops the source without returning it to the idle queue. It goes
-        /// back to the pool only when Update or StopAll releases it.
+        /// Like Stop(int), this stops the source and returns it to the idle queue right away.
         /// </summary>
         public bool Stop(string assetPath)
         {
             var audioObj = FindPlayingAudioObject(assetPath);
             if (audioObj != null)
             {
-                audioObj.Stop();
+                _pendingStopAudioObjects.Remove(audioObj);
+                ReleaseAudioObject(audioObj);
                 return true;
             }
             
