@@ -77,6 +77,7 @@ namespace GARBEZO
             // Stops any current clip and releases its pool item before the object is reused, so a
             // preempted object does not keep its old asset.
             Stop();
+            m_Paused = false;
             this.AudioAssetPath = assetPath;
             this.Priority = priority;
             this.Is3DAudio = is3DAudio;
