@@ -268,10 +268,11 @@ namespace GARBEZO
             if (!mCharacters.TryGetValue(playerID, out var character) || !HasLogin())
             {
                 mSwitchServerId = serverID;
-                // After a multi-account limit the existing pending auth result is reused through
-                // the private overload instead of starting a new one.
+                // After a multi-account limit a fresh auth result is awaited through the private
+                // overload, since the earlier one has already completed.
                 if (mLoginCode == TGS.SDKAuth.AuthV3CallbackCode.AUTH_MULTI_ACCOUNT_LIMITED && mAuthResult != null)
                 {
+                    mAuthResult = new Cysharp.Threading.Tasks.UniTaskCompletionSource<TGS.SDKAuth.AuthV3CallbackCode>();
                     return await LoginAsync(serverID, LoginPlatform);
                 }
                 else
@@ -363,6 +364,8 @@ namespace GARBEZO
             // leave login pending forever.
             cts.CancelAfterSlim(TimeSpan.FromSeconds(3600));
             mAuthResult = new Cysharp.Threading.Tasks.UniTaskCompletionSource<TGS.SDKAuth.AuthV3CallbackCode>();
+            var authResult = mAuthResult;
+            cts.Token.Register(() => authResult.TrySetCanceled());
             // The task returned by AttachExternalCancellation is discarded; mAuthResult itself is
             // not cancelled by it.
             mAuthResult.Task.AttachExternalCancellation(cts.Token); //结果忽略回调
