@@ -450,6 +450,7 @@ namespace GMDebug
             var gm = mGmGetFunc?.Invoke();
             if (gm == null)
             {
+                gmMethodGroup = new Dictionary<string, GMGroupData>();
                 return;
             }
             gmMethodStr = gm.CmdParamInfos;
@@ -550,14 +551,15 @@ namespace GMDebug
                 }));
             }
 
-            groupKey = strs[0];
-            AddGroupName(new GMMethodData
+            var serverMethodData = new GMMethodData
             {
                 Title = strs[0],
                 methodName = strs[1],
                 methodDesc = "",
                 methodParams = strList,
-            });
+            };
+            groupKey = serverMethodData.groupTitle;
+            AddGroupName(serverMethodData);
         }
         
         //根据注释添加Group
