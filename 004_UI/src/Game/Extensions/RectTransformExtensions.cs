@@ -26,12 +26,12 @@ namespace Game.Extensions
 
         public static void SetCenterPosition(this RectTransform trans, Vector2 position)
         {
-            trans.position = position + GetCenterOffset(trans);
+            trans.position = position - GetCenterOffset(trans);
         }
 
         public static void SetCenterLocalPosition(this RectTransform trans, Vector2 position)
         {
-            trans.localPosition = position + GetCenterOffset(trans);
+            trans.localPosition = position - GetCenterOffset(trans);
         }
     }
 }
