@@ -69,7 +69,8 @@ namespace GameCommon.Activity
             var contentId = Cfg.CActvOnline.I(cfgId)?.ContentID??0;
             if (contentId == 0)
                 return 0;
-            if (!Cfg.CActvVoyageOtherReward.Instance.ContentIndexIds.TryGetValue(contentId, out var idLists))
+            var serverRewardId = Cfg.CActvDonate.I(contentId)?.ServerReward??0;
+            if (!Cfg.CActvDonateServerReward.Instance.Group2IDs.TryGetValue(serverRewardId, out var idLists))
                 return 0;
             return idLists.Vals.Count;
         }
