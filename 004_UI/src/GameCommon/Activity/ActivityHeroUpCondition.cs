@@ -81,11 +81,17 @@ namespace GameCommon.Activity
         public override bool CheckAllSubActivityFinished(long activityId)
         {
             int contentId = GetContentId(activityId);
-            // This looks up task configs by content id directly, not through the build-up rows as
-            // GetTotalSubActivityCount does.
-            if (!CActvTask.Instance.ContentIndexIds.TryGetValue(contentId, out var list))
+            // This counts task configs through the build-up rows, as GetTotalSubActivityCount does.
+            if (!CActvBuildup.Instance.ContentIndexIds.TryGetValue(contentId, out var list))
                 return true;
-            return CheckAllSubActivityFinishedBase(activityId, list.Vals.Count);
+            int count = 0;
+            foreach (var cfgItem in list.Vals)
+            {
+                int taskGroup = CActvBuildup.I(cfgItem).TaskGroup;
+                if (taskGroup != 0 && CActvTask.Instance.ContentIndexIds.TryGetValue(taskGroup, out var taskGroupCfgs))
+                    count += taskGroupCfgs.Vals.Count;
+            }
+            return CheckAllSubActivityFinishedBase(activityId, count);
         }
 
         public override Type GetActivityUIType()
