@@ -356,12 +356,11 @@ namespace GameCommon.Activity
             if (!troopInfos.ContainsKey(troopId))
                 return ErrCode.ActivityTransportShipNoTroopId;
             var info = troopInfos[troopId];
-            // The troop is removed from troopInfos before the end-time check, so a call that
-            // returns NotEnd has still removed it there, while the player and plunder indexes keep
-            // it.
-            troopInfos.Remove(troopId);
+            // The troop is removed from troopInfos only after the end-time check, so a call that
+            // returns NotEnd leaves it in troopInfos and in the player and plunder indexes.
             if (info.endTime > GameTime.Time)
                 return ErrCode.ActivityTransportEscortShipNotEnd;
+            troopInfos.Remove(troopId);
             if (playerTroopInfos.TryGetValue(info.playerId, out var tempTroops))
             {
                 tempTroops.Remove(troopId);
@@ -592,9 +591,9 @@ namespace GameCommon.Activity
         {
             if ((activityItem?.transportData?.transportInfos?.Count ?? 0) <= 0)
                 return;
-            // The hero and ship sets are cleared and rebuilt, but soldierUsed is not cleared, so
-            // soldier counts are added on top of the existing values each time this runs.
+            // The hero and ship sets and soldierUsed are cleared and rebuilt each time this runs.
             activityItem.transportData.heroId2TransportIndex.Clear();
+            activityItem.transportData.soldierUsed.Clear();
             activityItem.transportData.shipId2TransportIndex.Clear();
             foreach (var trasportInfo in activityItem.transportData.transportInfos.Values)
             {
