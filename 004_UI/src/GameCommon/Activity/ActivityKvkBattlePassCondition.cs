@@ -270,9 +270,9 @@ namespace GameCommon.Activity
         public IReadOnlyList<int> GetPreviewItemIds(int contentId)
         {
             var groupId = CActvKVKBP.I(contentId)?.Reward ?? 0;
-            // The group is looked up in CBattlePassReward, but each entry is read from
+            // The group is looked up in CActvKVKBPReward, and each entry is read from
             // CActvKVKBPReward.
-            if (!CBattlePassReward.Instance.ContentIndexIds.TryGetValue(groupId, out var ids))
+            if (!CActvKVKBPReward.Instance.ContentIndexIds.TryGetValue(groupId, out var ids))
                 return null;
             
             var list = new List<int>(ids.Vals.Count);
