@@ -114,7 +114,7 @@ namespace GameCommon.Activity
                 return 0;
             }
 
-            if (!CActvLogin.Instance.ContentIndexIds.TryGetValue(contentId, out var subActivityIds))
+            if (!CActvMail.Instance.ContentDay2ID.TryGetValue(contentId, out var subActivityIds))
             {
                 return 0;
             }
