@@ -974,7 +974,8 @@ namespace GameCommon.Activity
         public static KvkBattleState GetKvkActivityState(ActivityItem activityItem, out long stateEndTime)
         {
             int voteOpenHour = activityItem.kvkData?.basicData.voteOpenHour ?? 0;
-            return GetKvkActivityState(activityItem.cfgID, activityItem.startTime, activityItem.endTime,
+            int kvkCfgId = CActvOnline.I(activityItem.cfgID)?.ContentID ?? 0;
+            return GetKvkActivityState(kvkCfgId, activityItem.startTime, activityItem.endTime,
                 voteOpenHour, out stateEndTime);
         }
 
@@ -1077,9 +1078,9 @@ namespace GameCommon.Activity
                     // random point is drawn in [0, total).
                     float random = RandomUtils.Next(0f, weightList.Vals[weightList.Vals.Count - 1]);
                     int i = weightList.Vals.Count - 1;
-                    // Scans down while entries are at or below the point. i + 1 is then the first
+                    // Scans down while entries are above the point. i + 1 is then the first
                     // entry above it, which becomes the event index added to the group ID.
-                    for (; i >= 0 && weightList.Vals[i] <= random; i--)
+                    for (; i >= 0 && weightList.Vals[i] > random; i--)
                     {
                     }
 
