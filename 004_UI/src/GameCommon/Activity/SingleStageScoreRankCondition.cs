@@ -192,9 +192,9 @@ namespace GameCommon.Activity
             System.Collections.Generic.List<int> rewardIds = new System.Collections.Generic.List<int>();
             // The out parameter is set before the early return so it is assigned on every path.
             itemIds = null;
-            // Here contentId is already the score group id, with no translation through the online
-            // table.
-            var groupId = contentId;
+            // Here contentId is the score config id, so it is translated through the score table
+            // to its group id.
+            var groupId = Cfg.CActvScore.I(contentId)?.ScoreGroup ?? 0;
             if (!Cfg.CActvScoreGroup.Instance.ContentIndexIds.TryGetValue(groupId, out var tasks))
                 return null;
 
