@@ -54,8 +54,13 @@ namespace GameCommon.Cfg
                         }
 
                         break;
-                        case 26:
                         case 24:
+                        {
+                            __proto__rm_Memories.Add(reader.ReadInt32());
+                        }
+
+                        break;
+                        case 26:
                         {
                             // Field 3 comes as one length-delimited block of varints. Every value
                             // up to the block's limit is appended, so several blocks add to the
