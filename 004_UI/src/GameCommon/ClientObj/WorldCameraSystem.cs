@@ -144,6 +144,7 @@ namespace Map
             // The first valid center is sent at once, with no distance or time throttle.
             if (mViewCenter == null)
             {
+                LOD = Current.GetLod();
                 ViewCenter = curViewCenter;
                 UpdateViewReq();
                 return;
