@@ -76,11 +76,11 @@ public class GiftUtils
         int triggerDelayType = packCfg.TriggerDelayType;
         switch (triggerDelayType)
         {
-            // Adds the delay to the UTC start time. If the result is later, both ends move by the
-            // same amount, so the length is kept. For example, with start 1000 and a trigger at
-            // 5000, end grows by 4000 and start becomes 5000.
+            // Adds the delay to the start of the UTC day holding the start time. If the result is
+            // later, both ends move by the same amount, so the length is kept. For example, with
+            // start 1000 and a trigger at 5000, end grows by 4000 and start becomes 5000.
             case (int)PackTriggerDelayType.PackTriggerDelayTypeDailyReset: //有延时,下个服务器自然日0点开启
-                var utcStartTime = GameTime.GetUtcDateTime(startTime);
+                var utcStartTime = GameTime.GetUtcDateTime(startTime).Date;
                 var triggerTime = utcStartTime.AddMilliseconds(triggerDelayTime);
                 var triggerTimeStamp = GameTime.GetUtcTimestamp(triggerTime);
                 if (triggerTimeStamp > startTime)
