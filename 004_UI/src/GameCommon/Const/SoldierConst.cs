@@ -192,8 +192,8 @@ namespace GameCommon.Const
                 index2 = count;
             }
 
-            // The given type order is applied first; level and then type only break ties.
-            if (index1 != index2)
+            // Level is applied first; the given type order and then type only break ties.
+            if (index1 != index2 && soldier1.Level == soldier2.Level)
             {
                 return index1 - index2;
             }
