@@ -35,8 +35,8 @@ namespace GameCommon.Gift
             foreach (var cfgIDs in mOfflineTimes)
             {
                 // The keys are sorted ascending, so the loop ends holding the bucket with the
-                // largest key not above offlineTime.
-                if (offlineTime < cfgIDs.Key)
+                // largest key whose day count in milliseconds is not above offlineTime.
+                if (offlineTime < cfgIDs.Key * 86400000L)
                 {
                     break;
                 }
