@@ -3037,7 +3037,7 @@ namespace GameCommon.Hero
                 foreach (var id in skillIDs.Vals)
                 {
                     var cfg = CHeroSkillInfo.I(id);
-                    if (CHeroSkill.Instance.SkillId2TriggerOppo.GetValueOrDefault(id) != (int)SkillTriggerOppo.OnAttacked && !cfg.IsSweetheartBoost)
+                    if (cfg != null && CHeroSkill.Instance.SkillId2TriggerOppo.GetValueOrDefault(id) != (int)SkillTriggerOppo.OnAttacked && !cfg.IsSweetheartBoost)
                     {
                         if (cfg != null && cfg.NeedAutoUse)
                         {
