@@ -70,6 +70,7 @@ namespace GameCommon.Skill
             SkillOwner = skillOwner;
             mInCD = false;
             ExtraEffectiveTimes = 0;
+            TriggerGuaranteed = false;
 
             IsRevive = false;
 
