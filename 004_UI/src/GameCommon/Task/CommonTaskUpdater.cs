@@ -68,7 +68,7 @@ namespace GameCommon.Task
                     case TaskProgressInitType.None:
                         // With no offset, existing tasks would seed to 0 and gain nothing, so only
                         // a positive offset triggers seeding here.
-                        if (mStartInitProgressOffset > 0)
+                        if (mStartInitProgressOffset > 0 && taskCfgIDs != null)
                         {
                             foreach (int taskCfgID in taskCfgIDs)
                             {
@@ -235,8 +235,8 @@ namespace GameCommon.Task
                 if (taskCfg == null)
                     continue;
 
-                // Strictly greater: progress exactly equal to the target is left as is.
-                if (curProgress > taskCfg.Count && !mTaskDataProvider.IsCompleted(taskCfgID, mUniqueId))
+                // Progress at or above the target is marked complete if it is not already.
+                if (curProgress >= taskCfg.Count && !mTaskDataProvider.IsCompleted(taskCfgID, mUniqueId))
                 {
                     mTaskDataProvider.SetTaskProgress(taskCfgID, taskCfg.Count, true, false, mUniqueId);
                 }
