@@ -1249,9 +1249,10 @@ namespace GameCommon.Troop
                             minorCount = 0,
                             healthCount = 0
                         });
-                        // The suppressed count is added to the returned loss totals but not to
+                        // The suppressed count is added to the returned loss totals and to
                         // seriousCount.
                         validHurtCount += count;
+                        seriousCount += count;
                         attackHurtSoldiers[c.Key] = count;
                         hurtCount += count;
                     }
