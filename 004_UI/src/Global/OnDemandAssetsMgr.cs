@@ -407,7 +407,10 @@ namespace Global
             var spendTimes = new Dictionary<string, string>() { { "groupName", groupName } };
             group.DownloadInfo.FillToDictionary(spendTimes);
             Singleton<SdkManager>.Instance.TraceApplicationLog("Streaming_Download_Complete", spendTimes);
-            OnFinish?.Invoke(true);
+            if (groupName == GROUP_NAME)
+            {
+                OnFinish?.Invoke(true);
+            }
         }
 
         private void OnStreamingDownloadException(string groupName, RetrieveResult result)
