@@ -54,11 +54,13 @@ public class InternalModelManager
     }
     
     /// <summary>
-    /// Releases the current model only when the key changed, then always restarts loading,
-    /// cancelling any load still running.
+    /// Releases the current model only when the key changed, then restarts loading,
+    /// cancelling any load still running. A model already loaded for the same key is kept.
     /// </summary>
     public void CheckModel()
     {
+        if (mDisplayData.DisplayKey == mCurDk && mCurModel != null)
+            return;
         if (mDisplayData.DisplayKey != mCurDk)
         {
             ReleaseModel();
