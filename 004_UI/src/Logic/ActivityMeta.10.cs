@@ -791,6 +791,7 @@ namespace Logic
                 return;
             }
             
+            activityData.shipEquipData ??= new();
             activityData.shipEquipData.hasTroop = true;
         }
         
@@ -912,9 +913,9 @@ namespace Logic
                 return false;
             }
             var dayRefreshCount = GetActivityData(activityId).tavernAdventureData?.dayRefreshCount ?? 0;
-            // The red point shows while the day's refresh count is at or below RefreshNum. Missing
+            // The red point shows while the day's refresh count is below RefreshTimes. Missing
             // data counts as zero refreshes.
-            return dayRefreshCount <= tavernAdventureMainCfg.RefreshNum;
+            return dayRefreshCount < tavernAdventureMainCfg.RefreshTimes;
         }
         
         private ErrorCode CheckCanTavernAdventureRefresh(long activityId)
