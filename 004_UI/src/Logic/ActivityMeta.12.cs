@@ -663,6 +663,7 @@ namespace Logic
             if (activity?.unionMergeData?.unionMergeActivityVoteInfos?.Count > 0)
             {
                 var myUnionId = GetMeta<UnionMeta>().UnionID;
+                activity.unionMergeData.voteUnionIds.Clear();
                 foreach (var t in activity.unionMergeData.unionMergeActivityVoteInfos)
                 {
                     // Each vote records the other union's id, the one that is not the player's
@@ -812,7 +813,7 @@ namespace Logic
             var activity = GetActivityData(activityId);
 
             // Missing visit pack data counts as not received.
-            return activity.visitPackData?.dailyReceived ?? false;
+            return activity?.visitPackData?.dailyReceived ?? false;
         }
 
         //通过购买记录判断礼包是否已领取
