@@ -134,6 +134,7 @@ namespace Logic
             if (errorCode != ErrCode.ErrCodeSuccess) return errorCode;
             
             var activityData = GetActivityData(activityId);
+            if (activityData.wonderScoreData == null) return ErrCode.ErrCodeActivityCfgNotFound;
             var basicData = activityData.wonderScoreData.basicData;
             var cfgOnline = CActvOnline.I(activityData.cfgID);
             var cfgWonder = CActvWonder.I(cfgOnline?.ContentID ?? 0);
