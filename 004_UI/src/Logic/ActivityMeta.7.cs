@@ -400,7 +400,7 @@ namespace Logic
             
             var actvData = GetActivityData(activityId);
             // A chanceContentId of 0 or less means no chance reward is waiting.
-            if (actvData.heroChampionRoadData.chanceContentId <= 0)
+            if (actvData?.heroChampionRoadData == null || actvData.heroChampionRoadData.chanceContentId <= 0)
             {
                 return ErrCode.ErrCodeActivityHeroChampionRoadNotChanceReward;
             }
@@ -522,7 +522,7 @@ namespace Logic
             var groupId = secretIdList.Vals[0];
             if (!CHeroSecret.Instance.Group2Ids.TryGetValue(groupId, out var totalSecretIds))
             {
-                return ErrCode.ErrCodeActivityCfgNotFound;
+                return false;
             }
 
             // This uses >=, so holding more ids than the group lists still counts as complete.
