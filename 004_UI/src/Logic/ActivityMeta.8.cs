@@ -201,7 +201,7 @@ namespace Logic
                 return (0, 0);
             
             var invadeData = activityItem.invadeData;
-            if (invadeData == null)
+            if (invadeData?.invadeBasicData == null)
                 return (0, 0);
             
             return ActivityUtils.GetInvadeAttackAndDefendServer(activityItem.cfgID, activityItem.startTime,
@@ -327,7 +327,9 @@ namespace Logic
                 return ErrCode.ErrCodeActivityInvadeStateIsNotOpening;
 
             var playerServerId = Player.ServerID;
-            var invadeData = activityItem.invadeData.invadeBasicData;
+            var invadeData = activityItem.invadeData?.invadeBasicData;
+            if (invadeData == null)
+                return ErrCode.ErrCodeActivityInvadeNotInInvadeServer;
             // Which server attacks is worked out from the config, the start time and both stored
             // server ids, not from invasionServerId alone. Only players on that attack server may
             // start the invasion.
@@ -689,7 +691,7 @@ namespace Logic
                 return ErrCode.ErrCodeActivityAlreadyGetReward;
 
             // A winnerPlayerID of 0 means no winning player has been set yet.
-            if (kvkData.basicData.winnerPlayerID == 0)
+            if ((kvkData?.basicData?.winnerPlayerID ?? 0) == 0)
                 return ErrCode.ErrCodeActivityKvkWinnerPlayerNotFound;
                 
             return ErrCodeCommon.ErrCodeSuccess;
