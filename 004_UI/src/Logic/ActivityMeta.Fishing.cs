@@ -220,9 +220,8 @@ namespace Logic {
         {
             var VarHeroGroupId = heroId.GetHeroGroupIDByCfgID();
 
-            // Compares the hero's group ID with the list. Owned heroes appear in the list under
-            // DressID, so a match holds only where that equals the group ID.
-            if ( !GetActivityFishingBuffHeroIDs( activityId ).Contains( VarHeroGroupId ) )
+            // Compares the hero's group ID with the configured bonus hero IDs.
+            if ( !( CActvIdle.I( GetContentId( activityId ) )?.HeroGain.Contains( VarHeroGroupId ) ?? false ) )
             {
                 return false;
             }
@@ -281,7 +280,7 @@ namespace Logic {
         public int GetActivityGainValue(long activityId, int heroId )
         {
             var VarHeroGroupId = heroId.GetHeroGroupIDByCfgID();
-            if ( GetActivityFishingBuffHeroIDs( activityId ).Contains( VarHeroGroupId ) )
+            if ( CActvIdle.I( GetContentId( activityId ) )?.HeroGain.Contains( VarHeroGroupId ) ?? false )
             {
                 var ret = CActvIdle.I( GetContentId( activityId ) );
                 // Only bonus heroes get the scaled gain. All other heroes get a factor of 1.
