@@ -233,9 +233,9 @@ namespace Logic
                 return ErrCode.ActivityHeroSecretFinalRewardHasReceived;
             }
             
-            // The required count comes from the activity's group, not from the hero's own group,
-            // so a missing config falls back to group 0 and fails the lookup.
-            var activityCfg = CHeroSecretActv.I(GetActivityCfg(activityId)?.ContentID ?? 0);
+            // The required count comes from the hero's own group, so a missing config falls back
+            // to group 0 and fails the lookup.
+            var activityCfg = CHeroSecretActv.Instance.Hero2Id.TryGetValue(heroCfgId, out var heroList) ? CHeroSecretActv.I(heroList.Vals[0]) : null;
             var activityCfgGroup = activityCfg?.Group ?? 0;
             if (!CHeroSecret.Instance.Group2Ids.TryGetValue(activityCfgGroup, out var heroGroup))
             {
