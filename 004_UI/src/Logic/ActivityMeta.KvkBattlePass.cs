@@ -40,7 +40,7 @@ namespace Logic
                 return true;
             }
 
-            if (CheckHasUnReceiveActivityKvkBattlePassTask(activityId, data.kvkBpData.weekTaskGroupId))
+            if (data?.kvkBpData != null && CheckHasUnReceiveActivityKvkBattlePassTask(activityId, data.kvkBpData.weekTaskGroupId))
             {
                 return true;
             }
@@ -522,6 +522,7 @@ namespace Logic
 
             // The server's extra-level counters replace the local ones for both tracks, whichever
             // track was claimed.
+            actData.kvkBpData ??= new ActivityKvkBpData();
             actData.kvkBpData.receivedExtraLevel = ack.receivedExtraLevel;
             actData.kvkBpData.receivedExtraPackLevel = ack.receivedExtraPackLevel;
             // subAct.received follows only the free track. Pack claims are recorded only in
@@ -665,6 +666,7 @@ namespace Logic
             }
 
             // Only the free-track extra level is refreshed from this reply.
+            actData.kvkBpData ??= new ActivityKvkBpData();
             actData.kvkBpData.receivedExtraLevel = ack.receivedExtraLevel;
             EventMgr.I.FireEvent(TEventType.OnRefreshSubActivityUI, ack.activityId, 0);
         }
