@@ -854,7 +854,7 @@ namespace Logic
         /// <returns></returns>
         public long GetBuildingUpgradeGoldCost(int buildingID, BuildingConst.BuildingUpgradeType upgradeType)
         {
-            if (IsBuildingLevelMax(buildingID))
+            if (upgradeType == BuildingConst.BuildingUpgradeType.Level && IsBuildingLevelMax(buildingID))
                 return 0;
             var discount = 100;
             var multiples = 1;
