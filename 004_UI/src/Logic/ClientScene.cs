@@ -55,6 +55,13 @@ namespace Logic
                     return;
                 }
 
+                // The entity may have been destroyed during the load; its scene is then removed.
+                if (IsDestroyed)
+                {
+                    DestroyScene();
+                    return;
+                }
+
                 if (mSceneMode != alteria.SceneMode.Expd)
                 {
                     G.CurScene = scene;
