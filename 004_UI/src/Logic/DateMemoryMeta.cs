@@ -461,14 +461,14 @@ namespace Logic
         {
             var allShowIDs = new HashSet<int>();
 
-            // Unlike the group list above, this excludes Locked groups and keeps Unknown,
+            // Unlike the group list above, this excludes Unknown groups and keeps Locked,
             // CanUnlock and Unlocked ones.
             if (CMemoryGroup.Instance.GroupInfos.TryGetValue(memoryID, out var val))
             {
                 foreach (var ID in val.Vals)
                 {
                     var state = GetMemoryGroupState(ID);
-                    if (state != DateMemoryGroupState.Locked)
+                    if (state != DateMemoryGroupState.Unknown)
                     {
                         // 任意可见状态都加入
                         allShowIDs.Add(ID);
