@@ -245,9 +245,9 @@ namespace Logic
                     int realServerID = M.GetServerId(serverID);
                     var strRealServerID = realServerID.ToString();
 
-                    // This is a substring match on the list text, so "12" also matches inside
+                    // Only whole numbers in the list text match, so "12" does not match inside
                     // "112"; both the mapped ID and the login ID are tried.
-                    var isSameServer = serverIds.Contains(strRealServerID) || serverIds.Contains(serverID.ToString());
+                    var isSameServer = ContainsServerId(serverIds, strRealServerID) || ContainsServerId(serverIds, serverID.ToString());
                     if (!isSameServer)
                     {
                         return;
@@ -255,6 +255,23 @@ namespace Logic
                 }
             }
             GameEvent.EventMgr.I.FireEvent(GameEvent.TEventType.UpdateServerMaintainTime, ntf.releaseTime);
+        }
+
+        private static bool ContainsServerId(string list, string id)
+        {
+            int idx = list.IndexOf(id, StringComparison.Ordinal);
+            while (idx >= 0)
+            {
+                int end = idx + id.Length;
+                bool startOk = idx == 0 || !char.IsDigit(list[idx - 1]);
+                bool endOk = end == list.Length || !char.IsDigit(list[end]);
+                if (startOk && endOk)
+                {
+                    return true;
+                }
+                idx = list.IndexOf(id, idx + 1, StringComparison.Ordinal);
+            }
+            return false;
         }
         #endregion
 
