@@ -885,6 +885,14 @@ namespace Logic {
             D.I?.InfoFormat("OnBatchUpdateKvkWonderBattleInfosNtf: {0}", ntf.kvkWonderBattleInfo.Count);
             // The batch replaces the whole map, so monuments missing from it are dropped. Filter
             // info and the throne timer are then rebuilt from the new set.
+            if (this.Data.expdActivityID > 0) {
+                var sceneMeta = this.GetMeta<SceneMeta>();
+                foreach (var old in this.Data.kvkWonderBattleInfos) {
+                    if (old.Value?.wonderBattleInfo != null && !ntf.kvkWonderBattleInfo.ContainsKey(old.Key)) {
+                        sceneMeta.UpdateWonderBattleInfo(old.Value.wonderBattleInfo, true);
+                    }
+                }
+            }
             this.Data.kvkWonderBattleInfos.Clear();
             foreach (var kv in ntf.kvkWonderBattleInfo) {
                 this.Data.kvkWonderBattleInfos[kv.Key] = kv.Value;
