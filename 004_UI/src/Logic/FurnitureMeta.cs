@@ -320,16 +320,17 @@ namespace Logic
                 }
             }
 
+            HashSet<int> countedAffixCfgIDs = new HashSet<int>();
             foreach (var pair in Data.furnitures)
             {
                 alteria.Furniture furniture = pair.Value;
                 var furnitureCfDecorateCfg = CFurnitureDecorate.I(furniture.cfgID);
                 if (furnitureCfDecorateCfg != null)
                 {
-                    // The ContainsKey check uses the furniture config ID against affix keys; each
-                    // placed copy otherwise adds the config's affixes again.
+                    // Each furniture config's affixes are counted once, however many copies
+                    // are owned.
                     if (furnitureCfDecorateCfg.AffixInfos.Count > 0 &&
-                        !propAffixValues.ContainsKey(furniture.cfgID))
+                        countedAffixCfgIDs.Add(furniture.cfgID))
                     {
                         foreach (var pair2 in furnitureCfDecorateCfg.AffixInfos)
                         {
