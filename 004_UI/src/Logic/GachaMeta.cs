@@ -127,9 +127,9 @@ namespace Logic
 
                 var serverID = GetMeta<BasicMeta>().ServerID;
                 var timeCycleMeta = GetMeta<TimeCycleMeta>();
-                // At or above the max count, the first entry whose StartCount is reached and whose
-                // time cycle is open wins. If none qualifies, the pool adds nothing and is treated
-                // as closed.
+                // At or above the max count, the first entry whose StartCount is reached and at
+                // least the max count, and whose time cycle is open, wins. If none qualifies, the
+                // pool adds nothing and is treated as closed.
                 foreach (var cardID in kv.Value.Vals)
                 {
                     var cfg = CDrawCards.I(cardID);
@@ -137,7 +137,7 @@ namespace Logic
                     // A server-specific cycle overrides the default Time. A cycle of 0 means the
                     // entry is always open.
                     var timeCycle = cfg.ServerTimeCycles.GetValueOrDefault(serverID, cfg.Time);
-                    if (gachaInfo.totalCount < cfg.StartCount || (timeCycle != 0 && !timeCycleMeta.IsTimeCycleOpen(timeCycle)))
+                    if (cfg.StartCount < cardPoolMaxStartCount || gachaInfo.totalCount < cfg.StartCount || (timeCycle != 0 && !timeCycleMeta.IsTimeCycleOpen(timeCycle)))
                     {
                         continue;
                     }
