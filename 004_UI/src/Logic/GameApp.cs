@@ -189,6 +189,7 @@ namespace Logic
             #endregion
 
             Modules.Clear();
+            SortedGameFlowModules.Clear();
 
             D.I?.Info("GameApp stopped");
 
