@@ -167,14 +167,15 @@ namespace Logic
                 D.I?.Info($"下载{loadUrlData.PlayerID} {loadUrlData.LoadUrl}头像成功");
                 loadUrlData.Loaded = true;
                 loadUrlData.LoadedData = data;
-                // The url leaves the pending table only on success; after a failure the entry
-                // stays, so later requests for that url join it and never trigger a new download.
+                // The url leaves the pending table on success and on failure, so a later request
+                // for that url after a failure starts a new download.
                 mOnLoadUrlDic.Remove(loadUrlData.LoadUrl);
             };
 
             Action<string> errCall = errorMsg =>
             {
                 D.I?.Warn($"下载{loadUrlData.PlayerID} {loadUrlData.LoadUrl} 头像失败{errorMsg}",true);
+                mOnLoadUrlDic.Remove(loadUrlData.LoadUrl);
             };
 
             var url = loadUrlData.LoadUrl;
