@@ -381,7 +381,7 @@ namespace Logic
             foreach (var itemCfgID in giftItemIDs.Keys)
             {
                 // 得到礼物的经验
-                var itemID = (long)itemCfgID;
+                var itemID = ItemUtils.NewItemID(itemCfgID, giftItemIDs.GetValueOrDefault(itemCfgID));
                 power += ItemUtils.GetItemGiftExp(itemID);
             }
 
