@@ -435,7 +435,7 @@ namespace Logic
                             continue;
                         if (!includeInInjured && IsInjured(heroData.id))
                             continue;
-                        if (excludeHashIds.Contains(hd.id) || selectHeroIDs.Contains(heroData.id))
+                        if (excludeHashIds.Contains(heroData.id) || selectHeroIDs.Contains(heroData.id))
                             continue;
 
                         // 已有羁绊的需要判断能与激活的羁绊, 否则不考虑
