@@ -181,7 +181,7 @@ namespace Logic
             var playerCacheTask = new PlayerCacheTask()
             {
                 task = new UniTaskCompletionSource<IReadOnlyList<PlayerCacheInfoNew>>(),
-                playerIds = playerIds
+                playerIds = new HashSet<long>(playerIds.Where(id => id >= 10000 && id <= int.MaxValue))
             };
 
             // Without a waitReqID the task is satisfied by any ack that, together with the cache,
@@ -189,6 +189,7 @@ namespace Logic
             if (specialCacheKeys?.Count > 0)
             {
                 playerCacheTask.waitReqID = mReqId; // 特殊更新最新的数据
+                playerCacheTask.playerIds = new HashSet<long>(req.playerIDs);
             }
             
             mPlayerCacheTasks[mReqId] = playerCacheTask;
