@@ -59,26 +59,24 @@ namespace Logic
         }
         
         /// <summary>
-        /// The cache is used only for the default case: skillTriggerScene 0 and useSeasonNumeric
-        /// true. Any other combination is recomputed on every call and never stored, so those
-        /// results cannot overwrite the shared default entry.
+        /// The cache is used only for the default case: skillTriggerScene 0, sceneType None and
+        /// useSeasonNumeric true. Any other combination is recomputed on every call and never
+        /// stored, so those results cannot overwrite the shared default entry.
         /// </summary>
         public NumericValueDictionary GetShipNumeric(int shipId, int skillTriggerScene = 0, HeroRecommendSceneType sceneType = HeroRecommendSceneType.None, bool useSeasonNumeric = true)
         {
-            if (skillTriggerScene != 0 || !useSeasonNumeric)
+            if (skillTriggerScene != 0 || sceneType != HeroRecommendSceneType.None || !useSeasonNumeric)
             {
                 ShipUtils.GetShipMapNumericData(Data, shipId, skillTriggerScene, sceneType, out var infos);
                 return NumericUtils.ConvertAffixToNumericValueDictionary(infos, null, useSeasonNumeric);
             }
             
-            // The cache is looked up by shipId alone. A cached entry is returned whatever
-            // sceneType is passed.
             if (mShipNumericDict.TryGetValue(shipId, out var numeric))
             {
                 return numeric;
             }
 
-            ShipUtils.GetShipMapNumericData(Data, shipId, 0, sceneType, out var infoDict);
+            ShipUtils.GetShipMapNumericData(Data, shipId, 0, HeroRecommendSceneType.None, out var infoDict);
             numeric = NumericUtils.ConvertAffixToNumericValueDictionary(infoDict);
             
             // Add cannot throw here because TryGetValue just missed and nothing between the two
@@ -2047,7 +2045,7 @@ namespace Logic
             var equipData = Data.GetShipEquipData(id);
             if (equipData != null)
             {
-                equipData.durability = ack.durability;
+                UpdateShipEquipDurability(id, ack.durability);
                 equipData.goldRepairCount = ack.goldRepairCount;
             }
             
