@@ -778,10 +778,9 @@ namespace Logic
                 var shopType = keyValuePair.Key;
                 foreach (var shopInfo in keyValuePair.Value.LevelShowIDs)
                 {
-                    // Brackets at or above the current level are skipped here. GetShopTypeItemIDs
-                    // shows a bracket at equal level, so such items first get a badge on the next
-                    // level up.
-                    if (level <= shopInfo.Key)
+                    // Brackets above the current level are skipped here, matching
+                    // GetShopTypeItemIDs, which shows a bracket at equal level.
+                    if (level < shopInfo.Key)
                         continue;
                     if (!mNewShopItemIDs.TryGetValue(shopType, out var shopInfoDict))
                     {
@@ -809,9 +808,9 @@ namespace Logic
                 var shopType = keyValuePair.Key;
                 foreach (var shopInfo in keyValuePair.Value.LevelShowIDs)
                 {
-                    // Uses the same strict comparison as at login. Only items first seen at the
+                    // Uses the same comparison as at login. Only items first seen at the
                     // new level are added as new.
-                    if (newLv <= shopInfo.Key)
+                    if (newLv < shopInfo.Key)
                         continue;
                     if (!mNewShopItemIDs.TryGetValue(shopType, out var shopInfoDict))
                     {
