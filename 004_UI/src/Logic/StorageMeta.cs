@@ -409,13 +409,15 @@ namespace Logic
                     foreach (var qualityKey in qualityDict.Keys.Reverse())
                     {
                         long num = qualityDict[qualityKey];
-                        long itemHas = GetItemNum(itemCfgID, (ItemQualityType)qualityKey);
+                        long itemHas = notUseHighQuality
+                            ? GetItemNum(itemCfgID, (ItemQualityType)qualityKey, notUseLockedItem)
+                            : GetItemNumByID(ItemUtils.NewItemID(itemCfgID, qualityKey), notUseLockedItem);
                         //此道具总和如果大于拥有就是不满足
                         if (num + sum > itemHas)
                         {
                             return ErrCode.ErrCodeStorageNotEnough;
                         }
-                        sum += num;
+                        if (notUseHighQuality) sum += num;
                     }
                 }
             }
