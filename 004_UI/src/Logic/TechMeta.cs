@@ -838,6 +838,7 @@ namespace Logic
                 return;
             }
 
+            Tech_CancelNotification(ack.researchID);
             Data.ResetResearchingInfo(ack.researchID);
             EventMgr.I.FireEvent(TEventType.CancelResearchTech, ack.researchID);
             EventMgr.I.FireEvent(TEventType.RefreshRedPoint, Red.RedPointType.Tech);
