@@ -458,9 +458,9 @@ namespace Logic
 
 		/// <summary>
 		/// There is a free queue only while the number of usable ships exceeds the number of
-		/// troops, temporary ones included.
+		/// troops, temporary ones excluded.
 		/// </summary>
-		public bool HaveFreeQueue => TroopQueueNum > Data.troops.Count;
+		public bool HaveFreeQueue => TroopQueueNum > TroopOccupiedCount;
 
 		public TroopTemplateData GetTroopTemplateData(int templateID)
 		{
