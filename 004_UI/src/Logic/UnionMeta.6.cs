@@ -697,7 +697,7 @@ namespace Logic
 		{
 			// Auto-rally invites may name a rally the client has not pulled yet. The rally is
 			// cached so join checks can find it. An existing entry is not overwritten.
-			if (ntf.isAutoRally && !mRallies.ContainsKey(ntf.rallyID))
+			if (ntf.isAutoRally && ntf.rallyInfo != null && !mRallies.ContainsKey(ntf.rallyID))
 			{
 				mRallies[ntf.rallyID] = ntf.rallyInfo;
 			}
