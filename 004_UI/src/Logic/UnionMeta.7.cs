@@ -95,8 +95,9 @@ namespace Logic
             {
                 // Cooldown is measured from the moment of the last invite, so an invite sent at
                 // time 1000 with a cooldown of 300 allows the next one from time 1300 on.
-                // cdEndTime is never filled here and stays 0 even while the cooldown is running.
+                // cdEndTime is set to the end time of the cooldown.
                 var endTime = time + CConstCfg.Instance.RallyInviteCD;
+                cdEndTime = endTime;
                 return GameTime.Time >= endTime;
             }
 
