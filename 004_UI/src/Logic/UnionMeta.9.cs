@@ -537,6 +537,11 @@ namespace Logic
             }
 
             var tech = GetUnionTechnology(researchID);
+            if (tech == null)
+            {
+                return false;
+            }
+
             // The requirements checked are those of the next level, not of the current one.
             var cfg = CUnionResearchCfg.I(UnionUtils.GenTechID(researchID, tech.level + 1));
             if (cfg == null)
@@ -573,6 +578,11 @@ namespace Logic
             }
 
             var tech = GetUnionTechnology(researchID);
+            if (tech == null)
+            {
+                return false;
+            }
+
             var cfg = CUnionResearchCfg.I(UnionUtils.GenTechID(researchID, tech.level + 1));
             if (cfg == null)
             {
