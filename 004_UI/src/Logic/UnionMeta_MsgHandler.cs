@@ -625,11 +625,15 @@ namespace Logic
                     switch(ntf.result)
                     {
                         // Success moves the leader rank (class 5) from the current leader, who
-                        // drops to class 1, to this player. mUnionInfo is used without a null
-                        // check here.
+                        // drops to class 1, to this player. Member ranks are changed only when
+                        // mUnionInfo is cached.
                         case alteria.ImpeachResultType.Success:
                             {
                                 UIHelper.PopTips("Text_Guild_impeach_success_tips");
+                                if(mUnionInfo == null)
+                                {
+                                    break;
+                                }
                                 //现会长的成员阶级修改
                                 var guildLeader = mUnionInfo.members.Values.FirstOrDefault(m => m.classCfgID == 5);
                                 if(guildLeader != null)
