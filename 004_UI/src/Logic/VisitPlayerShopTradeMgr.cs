@@ -91,6 +91,7 @@ namespace Logic
                     // Once dining seats run out, every remaining customer becomes a furniture
                     // visitor.
                     createVisitFurnitureCustomer = createVisitFurnitureCustomer || leftDiningCount == 0;
+                    if (createVisitFurnitureCustomer && leftVisitFurnitureCount <= 0) break;
 
                     var itemCfgID = createVisitFurnitureCustomer
                         ? sVisitFurnitureItemCfgIDs[RandomUtils.Range(0, sVisitFurnitureItemCfgIDs.Count)]
@@ -126,7 +127,8 @@ namespace Logic
             // customer adds 4, not 5.
             if (CustomerDatas.Count < buyerLimitCount)
             {
-                for (var i = 0; i < Math.Min(buyerLimitCount - CustomerDatas.Count, 4); i++)
+                var topUpCount = Math.Min(buyerLimitCount - CustomerDatas.Count, 4);
+                for (var i = 0; i < topUpCount; i++)
                 {
                     if (CreateBuyer(null, CustomerStatus.WaitToServe) != null)
                     {
@@ -610,7 +612,7 @@ namespace Logic
         private bool RandomVisitFurnitureTimes(CustomerData data, IReadOnlyList<int> matchItemTypes)
         {
             // Existing visit data is never rerolled.
-            if (data.visitFurnitureData != null) return false;
+            if (data.visitFurnitureData != null) return true;
             
             if (matchItemTypes != null && !MatchItemType(GameCommon.ItemUtils.GetItemCfgID(data.buyData.itemID), matchItemTypes))
             {
