@@ -693,6 +693,7 @@ namespace Logic
             // GetWorldTrendStageItem returns null for unknown IDs.
             stageItem.finished = true;
             stageItem.rank = ntf.rank;
+            mSortedWorldTrendStageItems.Sort(WorldTrendStageSortCmp);
 
             GameEvent.EventMgr.I.FireEvent(GameEvent.TEventType.OnWorldTrendStageProgressChanged);
             GameEvent.EventMgr.I.FireEvent(GameEvent.TEventType.RefreshRedPoint, Red.RedPointType.WorldTrend);
