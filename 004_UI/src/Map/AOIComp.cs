@@ -64,8 +64,8 @@ namespace Map
         }
 
         /// <summary>
-        /// The proxy is created once and kept across re-entries; always-watch IDs and radii queued
-        /// before it existed are replayed into it, then cleared.
+        /// A new proxy is created on each entry, since ExitScene drops it; always-watch IDs and radii
+        /// recorded so far are replayed into it.
         /// </summary>
         public void OnPostEnterScene()
         {
@@ -84,7 +84,6 @@ namespace Map
                     {
                         mAoiProxy.AddAlwaysWatch(viewId);
                     }
-                    mAlwaysWatch.Clear();
                 }
 
                 if (mTagRadius?.Count > 0)
@@ -93,7 +92,6 @@ namespace Map
                     {
                         mAoiProxy.SetAOIRadius(kv.Value, kv.Key);
                     }
-                    mTagRadius.Clear();
                 }
             }
             // Re-created on each entry so it only ever holds this unit's own ID.
@@ -118,6 +116,7 @@ namespace Map
             if (mAoiProxy != null)
             {
                 mAoiProxy.SetAOIRadius(radius, tag);
+                (mTagRadius ??= new Dictionary<ulong, float>())[tag] = radius;
                 return;
             }
 
@@ -167,8 +166,7 @@ namespace Map
 
         private HashSet<long> mAlwaysWatch;
         /// <summary>
-        /// Before the proxy exists, IDs are queued in a set, so duplicates collapse and are
-        /// replayed once on entry.
+        /// IDs are kept in a set, so duplicates collapse and are replayed on each entry.
         /// </summary>
         public void AddAlwaysWatch(long viewId)
         {
@@ -179,6 +177,7 @@ namespace Map
                 return;
             }
             mAoiProxy.AddAlwaysWatch(viewId);
+            (mAlwaysWatch ??= new HashSet<long>()).Add(viewId);
         }
 
         public void RemoveAlwaysWatch(long viewId)
@@ -189,6 +188,7 @@ namespace Map
                 return;
             }
             mAoiProxy.RemoveAlwaysWatch(viewId);
+            mAlwaysWatch?.Remove(viewId);
         }
 
         /// <summary>
