@@ -317,9 +317,10 @@ namespace Map
                             }
                             else
                             {
-                                // This branch reads effectRoot even when the effect position came
-                                // from the EffectRoot mount point.
-                                cfg.effectHandler.Up = cfg.effectRoot.transform.up;
+                                // This branch reads effectRoot only when one is configured; a
+                                // position from the EffectRoot mount point keeps the default up.
+                                if (cfg.effectRoot != null)
+                                    cfg.effectHandler.Up = cfg.effectRoot.transform.up;
                             }
                         }
                         else
@@ -343,7 +344,7 @@ namespace Map
                         {
                             var effectHandler = cfg.isOwnCreate ? cfg.effectHandler : displayComp.GetEffectHandler(cfg.effectIdentifier);
                             // The flight ends at the target's horizontal position, and the height
-                            // is the lower of the caster's and the target's.
+                            // is the higher of the caster's and the target's.
                             var targetPos = new Vector3(targetUnit.Position.x, position.Value.y, targetUnit.Position.z);
                             if (!Mathf.Approximately(cfg.cfg.randomOffset, 0))
                             {
@@ -353,7 +354,7 @@ namespace Map
                             }
 
                             //处理特效目标位置高度，如果目标高度高于当前高度，高度取施法目标高度（解决打空中的目标）
-                            targetPos.y = position.Value.y < targetUnit.Position.y? position.Value.y : targetUnit.Position.y;
+                            targetPos.y = position.Value.y < targetUnit.Position.y? targetUnit.Position.y : position.Value.y;
 
                             // The tween component is added asynchronously, so the values captured
                             // here are applied only when it arrives.
@@ -401,7 +402,7 @@ namespace Map
         public void RotationTo(Unit targetUnit, Action endCallback)
         {
             //处理朝向
-            var dir = mOwn.Position - targetUnit.Position;
+            var dir = targetUnit.Position - mOwn.Position;
             dir.y = 0;
 
             var movementComp = mOwn.GetComponent<MovementComp>();
@@ -483,6 +484,7 @@ namespace Map
                 {
                     Stop(data);
                 }
+                mStateDic.Clear();
             }
         }
 
