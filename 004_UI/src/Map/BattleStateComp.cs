@@ -306,6 +306,7 @@ namespace Map
             // Random.Range with int arguments excludes the upper bound, so every index from 0 to
             // Count-1 can be chosen.
             var target = targetList[UnityEngine.Random.Range(0, targetList.Count)];
+            mCurrentTarget = target;
             var unit = GetSystem<UnitSystem>()?.GetUnit(target);
             if (unit == null)
             {
@@ -317,8 +318,8 @@ namespace Map
         }
 
         /// <summary>
-        /// A completion for a target that is no longer tracked is ignored, and nothing new is
-        /// picked, so a stale callback cannot restart the loop.
+        /// A completion for a target that is no longer tracked is ignored unless it is the target
+        /// currently being performed on, so a stale callback cannot restart the loop.
         /// </summary>
         private void CompleteAttack(long target)
         {
@@ -338,6 +339,10 @@ namespace Map
                     RemoveAttack(target);
                 }
 
+                RandomAttackTarget();
+            }
+            else if (AttackState && target == mCurrentTarget)
+            {
                 RandomAttackTarget();
             }
         }
@@ -396,5 +401,6 @@ namespace Map
         private bool mIsInAttack;
         private long mUpdateTimerID;
         private BattlePerformManager mPerformManager;
+        private long mCurrentTarget;
     }
 }
