@@ -14,6 +14,7 @@ namespace Map
     /// </summary>
     public class BattleUnitConfig : MonoBehaviour
     {
+        [Serializable]
         public class BattleUnitData
         {
             public Vector3 offsetPos;
