@@ -57,9 +57,9 @@ namespace Map
             if (unit.UnitType != (int)alteria.UnitType.City)
                 return;
 
-            // Removes by owner only, so a leaving city also drops a newer city recorded for the
-            // same owner.
-            mPlayerID2CityUnitIDs.Remove(unit.OwnerID);
+            // Removes the owner's entry only when it still points at the leaving city.
+            if (mPlayerID2CityUnitIDs.TryGetValue(unit.OwnerID, out long cityUnitID) && cityUnitID == unit.ID)
+                mPlayerID2CityUnitIDs.Remove(unit.OwnerID);
         }
     }
 }
