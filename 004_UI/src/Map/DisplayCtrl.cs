@@ -451,6 +451,12 @@ namespace Map
 
             void ReleaseGameObject()
             {
+                // Skip when the object was already torn down or replaced before the animation ended.
+                if (!ReferenceEquals(mGameObject, go))
+                {
+                    return;
+                }
+
                 if (isFromPool)
                 {
                     var vc = Common.CheckAddComponent<VisibleCtrl>(go);
