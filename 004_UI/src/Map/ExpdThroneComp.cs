@@ -31,11 +31,11 @@ namespace Map
         [MsgHandler(MsgScopeType.Scene)]
         private void OnUpdateKvkVoteOpenHourNtf(alteria.UpdateKvkVoteOpenHourNtf ntf)
         {
-            mExpdThroneInfo.openHour = ntf.voteOpenHour;
             //同时偏移战斗时间
-            var offset = mExpdThroneInfo.openHour * 3600000L;
-            // The offset is added to the current values rather than to a stored base, so every
-            // notify moves the battle window again.
+            var offset = (ntf.voteOpenHour - mExpdThroneInfo.openHour) * 3600000L;
+            mExpdThroneInfo.openHour = ntf.voteOpenHour;
+            // The offset is the change in open hour, so a repeated notify with the same hour
+            // leaves the battle window where it is.
             mExpdThroneInfo.battleStartTime += offset;
             mExpdThroneInfo.battleEndTime += offset;
             GameEvent.EventMgr.I.FireEvent(GameEvent.TEventType.OnExpdThroneInfoChanged, Master.ID);
