@@ -40,9 +40,8 @@ namespace Map
             var tileInfo = GetTileInfo(tileID);
             var tileUnit = GetTileUnit(tileID);
             var tileComp = tileUnit?.GetComponent<ExpdTileComp>();
-            // Resolved before the switch, so every query, even one that ignores it, needs my union
-            // base to exist.
-            long myUnionID = GetSystem<ExpdSystem>().GetMyUnionBase().GetComponent<ExpdUnionBaseComp>().UnionID;
+            // Resolved before the switch; it is null when my union base is absent.
+            long? myUnionID = GetSystem<ExpdSystem>().GetMyUnionBase()?.GetComponent<ExpdUnionBaseComp>()?.UnionID;
             switch (tileDataID)
             {
                 case 1: //旗帜点格子
