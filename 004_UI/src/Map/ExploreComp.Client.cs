@@ -371,8 +371,8 @@ namespace Map
                 return;
             }
             using var pooledTroopIds = ListPool<long>.Get(out var troopIds);
-            // finishTime is declared outside the point loop and never reset, so an earlier point's
-            // smaller time carries over into the keys that come after it.
+            // finishTime is declared outside the point loop and reset for each point, so every
+            // key is queued with its own earliest time.
             var finishTime = 0L;
             foreach (var key in resIds)
             {
@@ -380,6 +380,7 @@ namespace Map
                 if (troopIdsInThisRes.Count > 0)
                 {
                     troopIds.Clear();
+                    finishTime = 0L;
                     // A copy is iterated because settling a troop may change the point's troop
                     // list.
                     troopIds.AddRange(troopIdsInThisRes);
