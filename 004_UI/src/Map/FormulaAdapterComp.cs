@@ -310,7 +310,7 @@ namespace Map
 		/// </summary>
 		public void ReCalcDamageTakenPctAddToNumerics()
 		{
-			CalcDamageTakenPctAddToNumerics(mEnemyNumPercents);
+			CalcDamageTakenPctAddToNumerics(new Dictionary<int, long>(mEnemyNumPercents));
 		}
 
 		/// <summary>
@@ -888,9 +888,17 @@ namespace Map
 			// found counts as power 0.
 			mRallyTroopIDs.Sort((long a, long b) =>
 			{
-				if (a == curID || b == curID)
+				if (a == b)
+				{
+					return 0;
+				}
+				if (a == curID)
 				{
 					return -1;
+				}
+				if (b == curID)
+				{
+					return 1;
 				}
 
 				return ((us?.GetUnit(b)?.GetComponent<NumericComp>().MaxCombatPower).GetValueOrDefault())
