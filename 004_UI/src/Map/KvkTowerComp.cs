@@ -205,8 +205,8 @@ namespace Map
             }
 
             var buildingComp = GetComponent<BuildingBattleTroopComp>();
-            // The tower shares the center's holder, so it has no target.
-            if (buildingComp.DefendUnionId == defendUnionId)
+            // The tower is unheld or shares the center's holder, so it has no target.
+            if (buildingComp.DefendUnionId <= 0 || buildingComp.DefendUnionId == defendUnionId)
             {
                 CancelAutoAttackTimer();
                 mKvkTowerInfo.autoAttackStartTime = 0;
