@@ -263,9 +263,9 @@ public class MarchLine
         var first = (points[1] - points[0]).normalized;
         // Each end is pushed 0.5 outward along its segment; the start moves backwards, the end
         // forwards.
-        points[0] = points[0] + first * 0.5f;
+        points[0] = points[0] - first * 0.5f;
         var last = (points[^2] - points[^1]).normalized;
-        points[^1] += last * 0.5f;
+        points[^1] -= last * 0.5f;
     }
 
     private static float GetLength(Vector3[] points)
