@@ -48,6 +48,9 @@ public class MarchLineManager
     public void DeInit()
     {
         mMaterials = null;
+        if (mDraggingLine != null)
+            MarchViews.TryAdd(DRAGGING_LINE_ID, mDraggingLine);
+        mDraggingLine = null;
         if (MarchViews is {Count: > 0})
         {
             // Keys are copied first because RemoveLine edits the dictionary during the loop.
@@ -101,9 +104,9 @@ public class MarchLineManager
 
     public void RemovePreviewLine()
     {
-        // The view is only hidden, not destroyed, so its pooled object is not returned here.
+        // The view is destroyed, so its pooled object is returned here.
         if (MarchViews.Remove(PREVIEW_LINE_ID, out var view))
-            view?.SetActive(false);
+            view?.Destroy();
     }
 
     public void SetAllMarchViewActive(bool isActive)
