@@ -80,7 +80,7 @@ namespace Map
         {
             // Intelligence monsters show their HUD only to the owning player. A talent-trail
             // config takes priority over the plain task HUD.
-            if (mMonsterUnitInfo.createSource == MonsterCreateSource.Intelligence)
+            if (CreateSource == MonsterCreateSource.Intelligence)
             {
                 if (IntelligenceUtils.IsIntelligenceMonsterOwnPlayer(Master, Logic.G.PlayerID))
                 {
