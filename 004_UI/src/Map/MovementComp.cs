@@ -213,9 +213,12 @@ namespace Map
                 }
             }
             
-            // ntf.movementInfo is dereferenced here without a null check, even though the earlier
-            // code tolerates a null movementInfo.
-            UpdateCurrentFollowUnitID(ntf.movementInfo.followedUnitId);
+            // The follow state is only refreshed when ntf.movementInfo is present, as the earlier
+            // code also tolerates a null movementInfo.
+            if (ntf.movementInfo != null)
+            {
+                UpdateCurrentFollowUnitID(ntf.movementInfo.followedUnitId);
+            }
             UpdateMoveEffect();
             MovementControllerComp?.UpdateLine();
             EventMgr.I.FireEvent(TEventType.OnUnitMovementUpdate, Master.ID);
@@ -848,7 +851,7 @@ namespace Map
                 if (pd <= newNewLength || nd <= newNewLength)
                 {
                     //获取x-new与bisectorDir的垂线交点
-                    var cut = Mathf.Abs(Mathf.Min(pd, nd, newNewLength) * Mathf.Sin(angle * Mathf.Deg2Rad)) * distance > 0 ? 1 : -1;
+                    var cut = Mathf.Abs(Mathf.Min(pd, nd, newNewLength) * Mathf.Sin(angle * Mathf.Deg2Rad)) * (distance > 0 ? 1 : -1);
                     return center + bisectorDir.normalized * cut;
                 }
             }
