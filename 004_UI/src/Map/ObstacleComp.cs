@@ -36,7 +36,7 @@ namespace Map
                     mPauseObstacle = value;
                     if (value)
                         CheckRemoveObstacle();
-                    else
+                    else if (mEnterScene)
                         CheckAddObstacle();
                 }
             }
