@@ -217,8 +217,8 @@ namespace Map
             }
             else
             {
-                // With no path, the start time is handed back in place of a duration.
-                duration = startTime;
+                // With no path, there is no move, so the duration is zero.
+                duration = 0;
                 Agent.ForceChangeMoveState(MoveState.Arrived);
             }
         }
