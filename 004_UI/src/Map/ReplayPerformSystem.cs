@@ -110,6 +110,10 @@ namespace Map
         public override Task Destroy(bool removeFromDB)
         {
             mBDestroy = true;
+            if (mCamera != null && mCamera.enabled)
+            {
+                UIModelDisplayManager.Instance.SetCameraActive(true);
+            }
             FollowUnitPosition.sViewWorldCamera = null;
             FollowUnitPosition.sGlobalScale = 1f;
             if (mGameObject != null)
