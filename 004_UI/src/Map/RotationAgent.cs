@@ -40,9 +40,10 @@ namespace Map
             {
                 Agent.Rotation = targetQuat;
                 rotating = false;
-                // The callback is cleared after one call, so each turn finishes only once.
-                completeEvent?.Invoke();
+                // The callback is cleared before it is called, so each turn finishes only once.
+                Action callback = completeEvent;
                 completeEvent = null;
+                callback?.Invoke();
             }
             else
             {
