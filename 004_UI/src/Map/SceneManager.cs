@@ -93,7 +93,7 @@ namespace Map
                 {
                     // Waiters are released with false before the slower Destroy so they do not
                     // stay blocked on it.
-                    if (mLoadingScenes.Remove(sceneID, out pair))
+                    if (mLoadingScenes.TryGetValue(sceneID, out pair) && ReferenceEquals(pair.Item2, scene) && mLoadingScenes.Remove(sceneID))
                         pair.Item1.TrySetResult(false);
 
                     await scene.Destroy(false);
@@ -101,11 +101,12 @@ namespace Map
                 }
 
                 // 更新状态
-                if (!mLoadingScenes.Remove(sceneID, out pair))
+                if (!mLoadingScenes.TryGetValue(sceneID, out pair) || !ReferenceEquals(pair.Item2, scene))
                 {
                     await scene.Destroy(false);
                     return null;
                 }
+                mLoadingScenes.Remove(sceneID);
 
                 // Registering before TrySetResult(true) lets waiters resuming in CreateSceneAsync
                 // find the scene through GetScene.
@@ -121,7 +122,7 @@ namespace Map
                 D.I?.ErrorFormat("CreateScene {0} failed: maybe Destroy error.\n{1}", sceneID, e);
 
                 // Resolving with false here keeps waiters from hanging when Destroy throws.
-                if (mLoadingScenes.Remove(sceneID, out pair))
+                if (mLoadingScenes.TryGetValue(sceneID, out pair) && ReferenceEquals(pair.Item2, scene) && mLoadingScenes.Remove(sceneID))
                     pair.Item1.TrySetResult(false);
                 return null;
             }
