@@ -156,6 +156,7 @@ namespace Map
             }
 
             mTeleportCenter = unit.Position;
+            mPhase = Phase.Prepare;
 
             // The search radius around the chosen unit comes from GuildTpRadius; the occupy radius
             // is the ship's own when isShip, otherwise the player's city's.
@@ -171,8 +172,8 @@ namespace Map
 
             await UIHelper.GoToWorldByPositionAsync(mTeleportPos, Scene.GetCancellationToken());
 
-            // The phase is set only after the awaits, so the None check at the top does not block
-            // other calls during the delay.
+            // The phase is already Prepare from before the awaits, so the None check at the top
+            // blocks other calls during the delay.
             mPhase = Phase.Prepare;
 
             if (isShip)
@@ -183,10 +184,22 @@ namespace Map
             {
                 StartTeleportCity(teleportItemCfgID);
             }
+
+            // No info panel is open on this path, so a start that did not reach Picking frees the phase here.
+            if (mPhase == Phase.Prepare)
+            {
+                mPhase = Phase.None;
+            }
         }
         
         public async UniTaskVoid GoToWorldRandomPosAndStartTeleportAsync(Vector3 center)
         {
+            if (mPhase != Phase.None)
+            {
+                return;
+            }
+
+            mPhase = Phase.Prepare;
             var cancellationToken = Scene.GetCancellationToken();
             // Waits frame by frame until the player's city exists, because its occupy radius is
             // needed for the search.
@@ -261,6 +274,8 @@ namespace Map
                     return;
             }
 
+            mPhase = Phase.Prepare;
+
             await UniTask.Delay(500, cancellationToken: Scene.GetCancellationToken());
 
             // Building placement searches a fixed 200-unit radius, unlike relocation, which uses
@@ -334,7 +349,7 @@ namespace Map
             var meta = Logic.G.Player.GetMeta<UnionMeta>();
             var errCode = meta.CheckCanTeleportUnionShip();
             // ErrorCode converts to bool and is true on success; on failure the tip is shown and
-            // the phase stays Prepare until the info panel closes.
+            // the phase stays Prepare until the info panel closes or the caller resets it.
             if (!errCode)
             {
                 UIHelper.PopErrCodeTips(errCode);
