@@ -65,10 +65,9 @@ namespace Map
             }
             mUpdateTimerToDelete.Clear();
 
-            // A callback added during this loop changes the dictionary while it is being
-            // enumerated, which throws; the catch below logs that and the rest of this frame's
-            // callbacks are skipped.
-            foreach (var kvp in mUpdateCallbacks)
+            // The loop runs over a copy, so a callback added during it leaves the enumeration
+            // intact and is first called in the next frame.
+            foreach (var kvp in new List<KeyValuePair<long, Action<float>>>(mUpdateCallbacks))
             {
                 try
                 {
@@ -94,7 +93,7 @@ namespace Map
             }
             mFixedTimerToDelete.Clear();
 
-            foreach (var kvp in mFixedUpdateCallbacks)
+            foreach (var kvp in new List<KeyValuePair<long, Action<float>>>(mFixedUpdateCallbacks))
             {
                 try
                 {
