@@ -1342,14 +1342,14 @@ namespace Map
         public bool IsSoul => TroopInfo.isSoul;
 
         /// <summary>
-        /// Settles once with the incoming efficiency and then again with the value the NumericComp
+        /// Settles once with the previous efficiency and then again with the value the NumericComp
         /// currently reports. Both calls use the same load capacity, and afterwards listeners are
         /// told through OnExploreEfficiencyChanged.
         /// </summary>
         public void OnExploreEfficiencyChanged(long oldValue, long newValue)
         {
             var loadCapacity = GetComponent<NumericComp>().LoadCapacity;
-            var exploreEfficiencyPct = NumericUtils.GetFloat(newValue);
+            var exploreEfficiencyPct = NumericUtils.GetFloat(oldValue);
             ExploreSettlement(loadCapacity, exploreEfficiencyPct);
             var exploreEfficiencyPct2 = GetComponent<NumericComp>().ExploreEfficiencyPct;
             ExploreSettlement(loadCapacity, exploreEfficiencyPct2);
