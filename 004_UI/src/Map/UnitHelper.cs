@@ -166,9 +166,9 @@ namespace Map
                 case CUnitType.EXPD_TILE: 
                 {
                     var troopComp = unit.GetComponent<BuildingBattleTroopComp>();
-                    // playerId is filled from DefendLeaderTroopID here, unlike
-                    // UnitToUnitFightSummary, which resolves the leader troop's PlayerID.
-                    fightSummary.playerId = troopComp.DefendLeaderTroopID;
+                    // playerId is the leader troop's PlayerID, as in UnitToUnitFightSummary.
+                    Unit leaderTroopUnit = unit.BelongScene.GetSystem<UnitSystem>()?.GetUnit(troopComp.DefendLeaderTroopID);
+                    fightSummary.playerId = leaderTroopUnit?.PlayerID ?? 0;
                     fightSummary.unionId = troopComp.DefendUnionId;
                 }
                     break;
