@@ -63,9 +63,9 @@ namespace Map
         
         public Unit CreateClientUnit(int unitType, int typeid, SeaAreaFlag originSeaArea, UnitInfo unitInfo, IUnitBuilder unitBuilder)
         {
-            // The builder already registered for the given builder's own type is saved so the
+            // The builder already registered for the given unit type is saved so the
             // finally block can put it back.
-            var prevBuilder = unitBuilder != null? sUnitBuilders.GetValueOrDefault(unitBuilder.UnitType()): null;
+            var prevBuilder = unitBuilder != null? sUnitBuilders.GetValueOrDefault(unitType): null;
             try
             {
                 if (unitBuilder != null)
@@ -79,10 +79,15 @@ namespace Map
             }
             finally
             {
-                // When no builder was registered before, the override stays in the static table
-                // afterwards and affects every scene.
-                if(prevBuilder != null) 
-                    sUnitBuilders[unitType] = prevBuilder;
+                // When no builder was registered before, the override is removed from the static
+                // table so it does not affect other scenes.
+                if (unitBuilder != null)
+                {
+                    if(prevBuilder != null) 
+                        sUnitBuilders[unitType] = prevBuilder;
+                    else
+                        sUnitBuilders.Remove(unitType);
+                }
             }
         }
 
