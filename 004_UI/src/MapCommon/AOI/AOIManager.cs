@@ -76,14 +76,14 @@ namespace MapCommon.AOI
                 mXLandMarkList.Add(curNode);
                 nodeList = mXLandMarkList;
                 pos = curNode.Pos;
-                length = Width / 2 + MAX_AOI_RADIUS;
+                length = mXRight + MAX_AOI_RADIUS;
             } else if (direction == DirectionEnum.ZDirect)
             {
                 curNode = mZNodeList;
                 mZLandMarkList.Add(curNode);
                 nodeList = mZLandMarkList;
                 pos = curNode.Pos;
-                length = Length / 2 + MAX_AOI_RADIUS;
+                length = mZRight + MAX_AOI_RADIUS;
             }
             else
             {
