@@ -158,18 +158,18 @@ namespace MapCommon.AOI
         public void AddNode(ulong tag, AOIProxy proxy)
         {
             var entityID = proxy.EntityID;
-            if (AOIWatched.Contains(entityID))
-                return;
-
-            AddWatched(entityID);
-            proxy.AddWatch(EntityID);
-
             if (!mTagEntityIDs.TryGetValue(tag, out var watchedEntitys))
             {
                 watchedEntitys = new HashSet<long>();
                 mTagEntityIDs[tag] = watchedEntitys;
             }
             watchedEntitys.Add(entityID);
+            if (AOIWatched.Contains(entityID))
+                return;
+
+            AddWatched(entityID);
+            proxy.AddWatch(EntityID);
+
             EnterSet.Add(entityID);
             mManager.NotifyProxyChanged(EntityID);
         }
@@ -177,13 +177,12 @@ namespace MapCommon.AOI
         public void LeaveNode(ulong tag, AOIProxy proxy)
         {
             var entityID = proxy.EntityID;
-            if (!AOIWatched.Contains(entityID))
-                return;
-
             if (mTagEntityIDs.TryGetValue(tag, out var watchedEntitys))
             {
                 watchedEntitys.Remove(entityID);
             }
+            if (!AOIWatched.Contains(entityID) || IsInAnyTag(entityID))
+                return;
 
             RemoveWatched(entityID);
             proxy.RemoveWatch(EntityID);
@@ -224,6 +223,8 @@ namespace MapCommon.AOI
                 if(watchProxy!=null && entityID!=EntityID)
                 {
                     watchProxy.RemoveWatched(EntityID);
+                    foreach (var ids in watchProxy.mTagEntityIDs.Values)
+                        ids.Remove(EntityID);
                     watchProxy.LeaveSet.Add(EntityID);
                     mManager.NotifyProxyChanged(entityID);
                 }
@@ -245,7 +246,9 @@ namespace MapCommon.AOI
 
             AOIWatch.Clear();
             AOIWatched.Clear();
+            mTagEntityIDs.Clear();
             Watch.Clear();
+            Watch.UnionWith(AlwaysWatch);
             OnUnitsEnterAOIEvent = null;
             OnUnitsLeaveAOIEvent = null;
 
@@ -313,6 +316,16 @@ namespace MapCommon.AOI
         private void RemoveWatched(long entityID)
         {
             AOIWatched.Remove(entityID);
+        }
+
+        private bool IsInAnyTag(long entityID)
+        {
+            foreach (var ids in mTagEntityIDs.Values)
+            {
+                if (ids.Contains(entityID))
+                    return true;
+            }
+            return false;
         }
 
         public void GetEntitiesWithRules()
