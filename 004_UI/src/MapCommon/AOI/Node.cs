@@ -67,10 +67,18 @@ namespace MapCommon.AOI
             var id = EntityID;
             while (true)
             {
-                // Reaching the tail returns without relinking, so a node moved past the last node
-                // stays at its old place in the list.
+                // Reaching the tail relinks the node after the last node of the list.
                 if (curNode == null)
+                {
+                    var tail = this;
+                    while (tail.NextNode != null)
+                        tail = tail.NextNode;
+                    if (tail == this)
+                        return;
+                    Remove();
+                    InsertBefore(tail);
                     return;
+                }
                 if (Pos < curNode.Pos)
                     break;
                 if (curNode.EntityID == id)
@@ -121,8 +129,7 @@ namespace MapCommon.AOI
             var id = EntityID;
             while (true)
             {
-                // Reaching the head returns without relinking, the same as the tail case in
-                // ForwardNode.
+                // Reaching the head returns without relinking.
                 if (curNode == null)
                     return;
                 if (Pos > curNode.Pos)
