@@ -21,6 +21,7 @@ namespace Network
         private const string PUB_KEY = "<RSAKeyValue><Modulus>4YPtUG7mIxI3RdWZvlaCJuOfrfI4YvemtmBsHvpmpEs/OWg7qvJWUEYEMbk1nXd7dU73vQx8MivAT+C2xMn2bbe5x/2SecXArHe6QYdH3+oelBzWx/3BbL+9JjeLDRDyZzIBmMzP6GKVmjoXBc/eBK6uFuWeJ1yrbqRXxfj7mF8=</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
 
         private GateClient _gateClient;
+        private readonly object _gateClientLock = new object();
 
         /// <summary>
         /// Operations for the network thread to run; only SendMessage is acted on there.
@@ -230,8 +231,11 @@ namespace Network
                             // operation are discarded and no stale message reaches handlers.
                             if (IsConnected || IsConnecting)
                             {
-                                _gateClient?.Dispose();
-                                _gateClient = null;
+                                lock (_gateClientLock)
+                                {
+                                    _gateClient?.Dispose();
+                                    _gateClient = null;
+                                }
                                 _mainThreadOperators.Clear();
                                 _netThreadOperators.Clear();
                                 IsConnected = false;
@@ -313,7 +317,10 @@ namespace Network
         private void RunNetThreadOperator()
         {
             // The client's own I/O runs before queued sends in each pass.
-            _gateClient?.UpdateInNetThread();
+            lock (_gateClientLock)
+            {
+                _gateClient?.UpdateInNetThread();
+            }
             while (_netThreadOperators.TryDequeue(out var op))
             {
                 try
@@ -325,7 +332,10 @@ namespace Network
                         if (!IsConnected)
                             continue;
 
-                        _gateClient?.Send(op.Message);
+                        lock (_gateClientLock)
+                        {
+                            _gateClient?.Send(op.Message);
+                        }
                     }
                 }
                 catch (Exception e)
