@@ -90,9 +90,8 @@ namespace Network
 
                 using (var writer = new BinaryWriter(tempOutput, new System.Text.UTF8Encoding(false, true), true))
                 {
-                    // Offset is subtracted from len here, but the whole len bytes are written
-                    // below; the two only agree when offset is 0.
-                    var packetSize = len - offset;
+                    // The size prefix is the len bytes written below, starting at offset.
+                    var packetSize = len;
                     var transferUInt = NetHelper.GetTransferUInt((uint) packetSize);
                     writer.Write(transferUInt);
                     writer.Write(arr, offset, len);
