@@ -136,7 +136,7 @@ namespace Network {
                 if (isConnected) {
                     WndMgr.Hide<UIReconnect>();
                     return;
-                } else {
+                } else if (mNeedAutoReconnect && mInForeground) {
                     // Regaining network resets the backoff, and the first retry waits the base
                     // interval. mIsReconnecting is set here, so a disconnect event arriving
                     // meanwhile does not add a second timer.
@@ -315,6 +315,9 @@ namespace Network {
                     // 当后台进行网络重连的时候，可能会有一些原因导致本地FIN被服务器丢弃掉了，那么此时我们认为，本地处于连接，
                     // 服务器已经断连的状况。此时用本地连接去发送会话二状态一app切到后台的话，有可能会导致长达11分钟的没反应时间
                     StopHeartbeat();
+                    if (!mNeedAutoReconnect) {
+                        return;
+                    }
                     // A value of 0 means the app has never entered the background, so the
                     // elapsed-time check is skipped.
                     if (mEnterBackgroundTime > 0) {
