@@ -342,6 +342,7 @@ namespace Network
 
             if (e.BytesTransferred == 0)
             {
+                OnDisconnected((int)SocketError.Disconnecting);
                 return;
             }
 
