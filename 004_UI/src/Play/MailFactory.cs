@@ -82,6 +82,10 @@ namespace Play
             }
 
             var attr = "";
+            if (rewardIds is not null && rewardIds.Count > 0)
+            {
+                attr = JsonConvert.SerializeObject(rewardIds);
+            }
 
             var extdata = "";
             if (detailInfo is not null)
@@ -298,7 +302,7 @@ namespace Play
                 detailInfo.mailTemplateNo = mailTemplateNo;
             }
 
-            // rewardIds and reason are passed on, but CreateNewMail does not read either of them.
+            // rewardIds and reason are passed on; CreateNewMail does not read reason.
             return CreateNewMail(receiverInfo, mailType, fromName, toName, title, content, reason, rewardIds,
                 detailInfo, sender);
         }
