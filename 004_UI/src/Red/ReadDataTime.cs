@@ -251,11 +251,10 @@ namespace Red
                         (long)(dateTime.Date.AddDays(7 - (int)dateTime.DayOfWeek) - UTC_1970).TotalMilliseconds);
                     break;
                 case RecordTimeType.Month:
-                    // Starts on the 1st; the end is this date moved one month then back by the day
-                    // number, for example 15 March gives 15 April minus 15 days, which is 31
-                    // March.
+                    // Starts on the 1st; the end is midnight starting the 1st of the next month,
+                    // for example 15 March gives 1 April.
                     ret = new ReadDateTimeUnit((long)(dateTime.Date.AddDays((-dateTime.Day) + 1) - UTC_1970).TotalMilliseconds,
-                        (long)(dateTime.Date.AddMonths(1).AddDays(-dateTime.Day) - UTC_1970).TotalMilliseconds);
+                        (long)(dateTime.Date.AddDays((-dateTime.Day) + 1).AddMonths(1) - UTC_1970).TotalMilliseconds);
                     break;
                 case RecordTimeType.Forever:
                     // Forever is clamped to start at 10000 with no end, so one read lasts
