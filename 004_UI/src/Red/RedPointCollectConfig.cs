@@ -34,9 +34,9 @@ namespace Red
             var furnitureId = cFurnitureDecorate[(int)fun];
             var furnitureMeta = G.Player.GetMeta<FurnitureMeta>();
             var furnitureCount = furnitureMeta.GetFurnitureCount(furnitureId, true);
-            // The child counts only when the mapped furniture is missing; owning at least one
+            // The child counts only when the mapped furniture is owned; owning no
             // piece hides it from Menu.
-            return furnitureCount <= 0;
+            return furnitureCount > 0;
         }
     }
 }
