@@ -1055,6 +1055,10 @@ namespace Red{
 			var mgr = Logic.G.Player?.GetMeta<Logic.SocialMeta>()?.Mgr;
 			// Collapses all custom rooms to 1 if any has unread messages. The per-room overload
 			// returns the actual count.
+			if (mgr == null)
+			{
+				return 0;
+			}
 			return chatRooms.Any(dataPackage => mgr.RedPointCount(dataPackage.RoomName) > 0) ? 1 : 0;
 		}
 
