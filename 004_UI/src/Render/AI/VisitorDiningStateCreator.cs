@@ -52,6 +52,7 @@ namespace Render.AI
 				base.OnEnter();
 				mPropMountIndex = -1;
 				mPropDisplayKey = string.Empty;
+				mRotateHandle = null;
 				// When the customer acts immediately, seats are accepted without a reachability
 				// check and the customer is warped straight into the seat.
 				bool eatImmediately = Agent.GetComponent<ShopVisitorComp>().IsActImmediately;
