@@ -201,6 +201,15 @@ namespace Render.Collision
                 PickBanColliders(crowd);
             }
 
+            // A unit still banned that is not released this tick stays in the ban set.
+            foreach (var c in AllInCrowdsTemp)
+            {
+                if (c.IsBannedMove && !UnbanColliders.Contains(c))
+                {
+                    BanColliders.Add(c);
+                }
+            }
+
             // 批量设置禁止 / 解除禁止状态（仅在状态变化时调用，避免无谓刷新）
             foreach (var bc in BanColliders)
             {
@@ -440,7 +449,7 @@ namespace Render.Collision
                 {
                     BanColliders.Remove(col);
                     // A unit that nobody blocks is released only if a free step exists; otherwise
-                    // it just stays out of the ban set.
+                    // it keeps its current ban state.
                     if (CanEscape(col, crowd))
                     {
                         UnbanColliders.Add(col);
