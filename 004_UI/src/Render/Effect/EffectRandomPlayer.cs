@@ -55,11 +55,18 @@ namespace Render.Effect
         #region Effect Playing
         private void Random(float dt)
         {
-            // A failed roll schedules nothing, so playback resumes only on the next OnEnable.
-            if(RandomUtils.NextFloat() > probability) return;
+            // A failed roll schedules another roll after the interval instead of a play.
+            bool hit = RandomUtils.NextFloat() <= probability;
             float interval = RandomUtils.Range(intervalMin, intervalMax);
             // The timer takes milliseconds; an interval of 4.5 seconds becomes 4500.
-            mTimer = G.Timer.AddTimer((long)(interval * 1000), Play);
+            if (hit)
+            {
+                mTimer = G.Timer.AddTimer((long)(interval * 1000), Play);
+            }
+            else
+            {
+                mTimer = G.Timer.AddTimer((long)(interval * 1000), Random);
+            }
         }
         
         private void Play(float obj)
