@@ -30,7 +30,10 @@ namespace Render.Expedition
                 GenerateLand();
             }
             
-            mLand.SetActive(true);
+            if (mLand != null)
+            {
+                mLand.SetActive(true);
+            }
         }
 
         void ILODElement.Deactivate()
