@@ -105,7 +105,7 @@ namespace Render.Expedition.Territory
         /// <summary>
         /// Level 1 shows only the fades, levels 2 and 3 show the plane and outlines, and level 0
         /// shows nothing. If Generate returned early because the tile system was missing, mParts
-        /// stays null and this loop throws.
+        /// stays null and nothing is updated.
         /// </summary>
         public void UpdateLOD(int lod)
         {
@@ -113,6 +113,7 @@ namespace Render.Expedition.Territory
             bool showPlane = lod == 2 || lod == 3; // XZ模式显示面
             bool showOutline = lod == 2 || lod == 3; // XZ模式显示勾边
             bool showFade = lod == 1; // TOP模式显示渐变
+            if (mParts == null) return;
             foreach (var part in mParts)
             {
                 part.planeRenderer.enabled = showPlane;
@@ -145,6 +146,7 @@ namespace Render.Expedition.Territory
                                 cts.Cancel();
                                 cts.Dispose();
                             }
+                            UnityEngine.Object.Destroy(part.planeMesh);
                             UnityEngine.Object.Destroy(part.go);
                         }
                         mParts.Clear();
