@@ -191,6 +191,13 @@ namespace Render.FSM
         private void ChangeState(string stateName)
         {
             mActiveState?.OnExit();
+            if (mActiveTransitions != null)
+            {
+                foreach (var transition in mActiveTransitions)
+                {
+                    transition.OnExit(this);
+                }
+            }
             if (!Bundles.TryGetValue(stateName, out var bundle))
             {
                 mActiveState = null;
