@@ -157,7 +157,7 @@ namespace GameCommon.Activity
         {
             var rewardIds = new List<int>();
             itemIds = null;
-            if (!CActvScoreGroup.Instance.ContentIndexIds.TryGetValue(contentId, out var value))
+            if (!CActvScoreGroup.Instance.ContentIndexIds.TryGetValue(CActvScore.I(contentId)?.ScoreGroup ?? 0, out var value))
             {
                 return null;
             }
