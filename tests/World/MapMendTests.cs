@@ -1,0 +1,65 @@
+using alteria;
+using Map;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.World
+{
+    // Map scripts: per-frame timers, the city index per owner, chained turns.
+    public class MapMendTests
+    {
+        [Fact]
+        public void TimerAddedByACallbackRunsFromTheNextFrame()
+        {
+            var timers = new TimerSystem();
+            timers.Initialize();
+            int update = 0, fixedUpdate = 0;
+            long first = 0, firstFixed = 0;
+            first = timers.AddUpdateTimer(_ => { timers.DelUpdateTimer(first); timers.AddUpdateTimer(_ => update++); });
+            firstFixed = timers.AddFixedUpdateTimer(_ => { timers.DelFixedUpdateTimer(firstFixed); timers.AddFixedUpdateTimer(_ => fixedUpdate++); });
+
+            timers.Update(0.1f);
+            timers.FixedUpdate(0.02f);
+            Assert.Equal((0, 0), (update, fixedUpdate));
+
+            timers.Update(0.1f);
+            timers.FixedUpdate(0.02f);
+            Assert.Equal((1, 1), (update, fixedUpdate));
+        }
+
+        [Fact]
+        public void OlderCityLeavingKeepsTheOwnersNewerCity()
+        {
+            var cities = new CitySystem();
+            var older = City(101, 9);
+            cities.OnUnitEnter(older);
+            cities.OnUnitEnter(City(102, 9));
+
+            cities.OnUnitExit(older);
+
+            Assert.True(cities.HasCity(9));
+        }
+
+        [Fact]
+        public void TurnStartedByACompletedTurnReportsItsOwnEnd()
+        {
+            var move = new MoveData(null, 7);
+            move.Agent.Rotation = Quaternion.identity;
+            var done = false;
+            move.RotationTo(Quaternion.LookRotation(Vector3.right),
+                () => move.RotationTo(Quaternion.LookRotation(Vector3.back), () => done = true));
+
+            move.Update(1f);   // 120 degrees a second: the first 90 degree turn ends here
+            move.Update(1f);
+
+            Assert.True(done);
+        }
+
+        private static Unit City(long id, long ownerID)
+        {
+            var unit = new Unit(id, (int)UnitType.City, 1, 1);
+            unit.InitFromData(new UnitInfo { id = id, ownerID = ownerID, name = "city" });
+            return unit;
+        }
+    }
+}
