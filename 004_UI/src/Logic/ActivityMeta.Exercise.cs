@@ -201,6 +201,8 @@ namespace Logic
                 // counts are kept per reward type.
                 extraRewardData.extraRewardData = new ActivityExtraRewardData();
             }
+            if (Data.extraRewardData.rewardCfgId != ntf.cfgId)
+                Data.extraRewardData.receivedCounts.Clear();
             Data.extraRewardData.rewardCfgId = ntf.cfgId;
             Data.extraRewardData.receivedCounts[ntf.type] = ntf.count;
         }
