@@ -250,7 +250,7 @@ namespace EasyBuildSystem.Features
 
 
                 int cX = FormatGrid(end.x);
-                int cZ = FormatGrid(end.z);
+                int cZ = Mathf.RoundToInt(end.z / GPerW);
                 //获取起始点的位置，
                 AreaRectangleRoundCalculator.GetRoundPoint(step, cX, cZ, box.transform.rotation * Vector3.back, coords,
                     branchIndex);
