@@ -432,12 +432,14 @@ namespace Map
         {
             // The mask is taken once from the scene mode and cached for later clicks.
             mRaycastLayerMask??= SceneLayerUtils.GetCameraCullingMask(this.Scene.SceneMode);
-            // Hits are written to a shared buffer; the first hit whose parents carry bind data
-            // wins, and hit order is not sorted by distance.
+            // Hits are written to a shared buffer and sorted by distance; the first hit whose
+            // parents carry bind data wins.
             var size = Physics.RaycastNonAlloc(GetRay, PhysicsConst.RaycastHits, RAY_MAX_DISTANCE,
                 mRaycastLayerMask.Value);
             if (size > 0)
             {
+                System.Array.Sort(PhysicsConst.RaycastHits, 0, size,
+                    System.Collections.Generic.Comparer<RaycastHit>.Create((a, b) => a.distance.CompareTo(b.distance)));
                 for (int i = 0; i < size; i++)
                 {
                     var hit = PhysicsConst.RaycastHits[i];
