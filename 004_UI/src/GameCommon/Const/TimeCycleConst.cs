@@ -68,7 +68,7 @@ namespace GameCommon.Const
                 // the text does not match the format.
                 var dateString = config.Duration + "Z";
                 const string format = "yyyy-MM-dd HH:mm:ssZ";
-                var dateTimeOffset = DateTimeOffset.ParseExact(dateString, format, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
+                var dateTimeOffset = DateTimeOffset.ParseExact(dateString, new[] { format, "yyyy-MM-dd HH:mm:sszz'Z'" }, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
                 return GameTime.GetUtcTimestamp(dateTimeOffset.DateTime);
             }
 
