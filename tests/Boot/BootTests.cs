@@ -54,6 +54,22 @@ namespace Tests.Boot
         }
 
         [Fact]
+        public void ExpiredCachedGatewaysAreFetchedAgainSoARetryBoots()
+        {
+            var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            closed.Start();
+            var port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            PlayerPrefs.SetString("GATEWAY_" + GARBEZO.AppInfos.EnvType.ToString().ToUpper(),
+                $"[{{\"host\":\"127.0.0.1:{port}\",\"path\":\"\",\"schema\":\"http\"}}]");
+            StartServers();
+            StartGame();
+
+            Assert.True(StepUntil(() => Logged("calling HotFix.Main.Startup"), 120), Dump());
+            Assert.True(Logged("Boot retry 1/"), Dump());
+        }
+
+        [Fact]
         public void EntranceAboveTheAppVersionShowsTheUpdateTipWhoseButtonCancelsTheBoot()
         {
             StartServers("--min-version", "99.0");

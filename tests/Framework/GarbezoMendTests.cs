@@ -1,0 +1,45 @@
+using System;
+using GameCommon;
+using Xunit;
+
+namespace Tests.Framework
+{
+    public class GarbezoMendTests
+    {
+        [Fact]
+        public void ADateWithAnHourOffsetIsReadAsTheUtcMomentItNames()
+        {
+            Assert.Equal(new DateTimeOffset(2025, 7, 7, 9, 26, 54, TimeSpan.Zero).ToUnixTimeMilliseconds(),
+                GameTime.GetDateTimeOffsetTimestamp("2025-07-07 17:26:54+08"));
+        }
+
+        sealed class Ticker : IUpdate
+        {
+            public Updater Owner;
+            public int Calls;
+
+            public void Update(float deltaTime)
+            {
+                // The first pass removes and adds it again, as a screen hidden and shown in one frame.
+                if (++Calls == 1)
+                {
+                    Owner.Remove(this);
+                    Owner.Add(this);
+                }
+            }
+        }
+
+        [Fact]
+        public void AnItemRemovedAndAddedAgainDuringAPassIsUpdatedOnceAFrame()
+        {
+            var updater = new Updater();
+            var ticker = new Ticker { Owner = updater };
+            updater.Add(ticker);
+
+            updater.Update(0.1f);
+            updater.Update(0.1f);
+
+            Assert.Equal(2, ticker.Calls);
+        }
+    }
+}
