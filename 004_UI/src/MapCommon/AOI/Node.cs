@@ -23,12 +23,14 @@ namespace MapCommon.AOI
         /// <returns></returns>
         public Node Insert(Node startNode)
         {
+            Node lastNode = null;
             while (startNode != null)
             {
                 // Walks ascending nodes until the first one at or past Pos, firing enter callbacks
                 // for every crossed pair that now overlaps, then links itself in before that node.
                 if (startNode.Pos < Pos)
                 {
+                    lastNode = startNode;
                     // Nodes of the same entity are skipped so a unit never enters its own trigger.
                     if (startNode.EntityID == EntityID)
                     {
@@ -49,12 +51,14 @@ namespace MapCommon.AOI
                 }
                 else
                 {
-                    // If the whole list is smaller than Pos the loop ends with startNode null and
-                    // the node is never linked; the caller gets null back.
                     InsertAfter(startNode);
                     break;
                 }
             }
+            // If the whole list is smaller than Pos the node is linked after the last node; the
+            // caller gets null back.
+            if (startNode == null && lastNode != null)
+                InsertBefore(lastNode);
             return startNode;
         }
 
