@@ -11,7 +11,8 @@ namespace Tests.Screens
     /// SetChangeLanguageList).
     /// </summary>
     public sealed class PersonalizeAllianceLanguageTests : ScreenFixture
-    {        // Frames until the path is there, then the command on it (a tap, or typing the text).
+    {
+        // Frames until the path is there, then the command on it (a tap, or typing the text).
         static void Do(string path, string text = null)
         {
             Assert.DoesNotContain("refused", DoWhenThere(text == null ? "click " + path : $"type {path} {text}", path));

@@ -14,5 +14,17 @@ namespace Global
         /// </summary>
         public static readonly RaycastHit[] RaycastHits = new RaycastHit[MAX_COUNT];
         private const int MAX_COUNT = 64;
+
+        private static readonly System.Collections.Generic.IComparer<RaycastHit> sByDistance =
+            System.Collections.Generic.Comparer<RaycastHit>.Create((a, b) => a.distance.CompareTo(b.distance));
+
+        /// <summary>
+        /// Sorts the first count hits of the buffer by distance, nearest first; RaycastNonAlloc
+        /// leaves them in no particular order.
+        /// </summary>
+        public static void SortRaycastHits(int count)
+        {
+            System.Array.Sort(RaycastHits, 0, count, sByDistance);
+        }
     }
 }

@@ -279,8 +279,7 @@ namespace Logic {
         /// <returns></returns>
         public int GetActivityGainValue(long activityId, int heroId )
         {
-            var VarHeroGroupId = heroId.GetHeroGroupIDByCfgID();
-            if ( CActvIdle.I( GetContentId( activityId ) )?.HeroGain.Contains( VarHeroGroupId ) ?? false )
+            if ( CheckActivityFishingBuffHeroIDs( activityId, heroId ) )
             {
                 var ret = CActvIdle.I( GetContentId( activityId ) );
                 // Only bonus heroes get the scaled gain. All other heroes get a factor of 1.

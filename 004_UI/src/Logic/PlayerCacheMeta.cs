@@ -87,6 +87,7 @@ namespace Logic
             ClearExpireCaches();
             GetPlayerCacheReq req = null;
             var haveReqCount = 0;
+            var waitPlayerIds = new HashSet<long>();
             foreach (var playerId in playerIds)
             {
                 // Ids below 10000 or above int.MaxValue are logged and skipped; they are never
@@ -97,6 +98,7 @@ namespace Logic
                     TraceExceptionUtils.TraceWithCaptureStacktrace("ShowPlayerBasicCacheInfoAsync playerCache is null", false);
                     continue;
                 }
+                waitPlayerIds.Add(playerId);
 
                 if (specialCacheKeys?.Count > 0)
                 {
@@ -181,7 +183,7 @@ namespace Logic
             var playerCacheTask = new PlayerCacheTask()
             {
                 task = new UniTaskCompletionSource<IReadOnlyList<PlayerCacheInfoNew>>(),
-                playerIds = new HashSet<long>(playerIds.Where(id => id >= 10000 && id <= int.MaxValue))
+                playerIds = waitPlayerIds
             };
 
             // Without a waitReqID the task is satisfied by any ack that, together with the cache,

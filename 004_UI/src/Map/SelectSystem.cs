@@ -438,8 +438,7 @@ namespace Map
                 mRaycastLayerMask.Value);
             if (size > 0)
             {
-                System.Array.Sort(PhysicsConst.RaycastHits, 0, size,
-                    System.Collections.Generic.Comparer<RaycastHit>.Create((a, b) => a.distance.CompareTo(b.distance)));
+                PhysicsConst.SortRaycastHits(size);
                 for (int i = 0; i < size; i++)
                 {
                     var hit = PhysicsConst.RaycastHits[i];

@@ -34,8 +34,7 @@ namespace EasyBuildSystem.Features
                 raycastLayer);
             if (count > 0)
             {
-                System.Array.Sort(PhysicsConst.RaycastHits, 0, count,
-                    Comparer<RaycastHit>.Create((a, b) => a.distance.CompareTo(b.distance)));
+                PhysicsConst.SortRaycastHits(count);
                 for (var i = 0; i < count; i++)
                 {
                     var hit = PhysicsConst.RaycastHits[i];

@@ -82,16 +82,9 @@ namespace GameCommon.Activity
         {
             int contentId = GetContentId(activityId);
             // This counts task configs through the build-up rows, as GetTotalSubActivityCount does.
-            if (!CActvBuildup.Instance.ContentIndexIds.TryGetValue(contentId, out var list))
+            if (!CActvBuildup.Instance.ContentIndexIds.ContainsKey(contentId))
                 return true;
-            int count = 0;
-            foreach (var cfgItem in list.Vals)
-            {
-                int taskGroup = CActvBuildup.I(cfgItem).TaskGroup;
-                if (taskGroup != 0 && CActvTask.Instance.ContentIndexIds.TryGetValue(taskGroup, out var taskGroupCfgs))
-                    count += taskGroupCfgs.Vals.Count;
-            }
-            return CheckAllSubActivityFinishedBase(activityId, count);
+            return CheckAllSubActivityFinishedBase(activityId, GetTotalSubActivityCount(Master.GetActivityCfgID(activityId)));
         }
 
         public override Type GetActivityUIType()

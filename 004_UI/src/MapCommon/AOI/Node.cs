@@ -68,23 +68,22 @@ namespace MapCommon.AOI
         public void ForwardNode()
         {
             var curNode = NextNode;
+            Node lastNode = null;
             var id = EntityID;
             while (true)
             {
                 // Reaching the tail relinks the node after the last node of the list.
                 if (curNode == null)
                 {
-                    var tail = this;
-                    while (tail.NextNode != null)
-                        tail = tail.NextNode;
-                    if (tail == this)
+                    if (lastNode == null)
                         return;
                     Remove();
-                    InsertBefore(tail);
+                    InsertBefore(lastNode);
                     return;
                 }
                 if (Pos < curNode.Pos)
                     break;
+                lastNode = curNode;
                 if (curNode.EntityID == id)
                 {
                     curNode = curNode.NextNode;

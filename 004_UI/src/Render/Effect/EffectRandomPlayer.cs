@@ -59,14 +59,7 @@ namespace Render.Effect
             bool hit = RandomUtils.NextFloat() <= probability;
             float interval = RandomUtils.Range(intervalMin, intervalMax);
             // The timer takes milliseconds; an interval of 4.5 seconds becomes 4500.
-            if (hit)
-            {
-                mTimer = G.Timer.AddTimer((long)(interval * 1000), Play);
-            }
-            else
-            {
-                mTimer = G.Timer.AddTimer((long)(interval * 1000), Random);
-            }
+            mTimer = G.Timer.AddTimer((long)(interval * 1000), hit ? Play : Random);
         }
         
         private void Play(float obj)
