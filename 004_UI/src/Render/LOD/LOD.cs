@@ -90,9 +90,9 @@ namespace Render.LOD
         public void Subscribe(ILODSubscriber subscriber)
         {
             Subscribers.Add(subscriber);
-            // Once started, a late subscriber gets the current gear at once; before that it waits
-            // for Start or the next gear change.
-            if (mStarted)
+            // Once started with a gear input, a late subscriber gets the current gear at once;
+            // otherwise it waits for Start or the next gear change.
+            if (mStarted && mGearInput != null)
             {
                 subscriber.SetLOD(mGearInput.CurrentGear, config);
             }
