@@ -88,7 +88,10 @@ namespace Render.Scene
             // CreateUnit can return null, for example when the scene is destroyed, and unit.ID
             // would then throw.
             var unit = GetSystem<UnitSystem>().CreateUnit(12, components);
-            unitID = unit.ID;
+            if (unit != null)
+            {
+                unitID = unit.ID;
+            }
         }
     }
 }
