@@ -287,6 +287,10 @@ namespace Render.Scene
                 SetVisible(mVisible.Value);
                 mVisible = null;
             }
+            else
+            {
+                SetVisible(true);
+            }
 
             mPlayableCtrl = mGameObject.GetComponent<IPlayableCtrl>();
 
