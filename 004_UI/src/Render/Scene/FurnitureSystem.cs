@@ -378,7 +378,7 @@ namespace Render.Scene
             if (CheckPosIds.Count <= 0)
                 return;
 
-            foreach (var item in CheckPosIds)
+            foreach (var item in CheckPosIds.ToArray())
             {
                 var furniture = GetFurniture(item);
                 if (furniture.position.x < 0)
@@ -389,9 +389,10 @@ namespace Render.Scene
                     {
                         var unitComp = GetSystem<UnitSystem>().GetUnit(item);
                         if (unitComp != null)
+                        {
                             unitComp.GetComponent<FurnitureComp>().SetPositionRotation(pos, Quaternion.Euler(rotation));
-
-                        return;
+                            CheckPosIds.Remove(item);
+                        }
                     }
                 }
             }
@@ -584,9 +585,9 @@ namespace Render.Scene
             }
 
             // The data is removed by talent ID, while the event list is looked up by
-            // oldCustomerData.cfgID, which differs from the TavernEvent key used when the lists
+            // oldCustomerData.specialEventCfgID, the TavernEvent key used when the lists
             // were filled.
-            var eventID = oldCustomerData.cfgID;
+            var eventID = oldCustomerData.specialEventCfgID;
             if (mCustomerIds.TryGetValue(eventID, out var eventIDs))
             {
                 eventIDs.Remove(unitID);
