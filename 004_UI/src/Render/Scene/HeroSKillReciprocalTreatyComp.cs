@@ -19,8 +19,9 @@ namespace Render.Scene
 
         public override void OnEnterScene()
         {
-            // The HUD is shown on enter no matter what mHUDVisible holds.
+            // The HUD is shown on enter and remembered in mHUDVisible.
             base.OnEnterScene();
+            mHUDVisible = true;
             SetHUDVisibleImpl(true);
             var disPlayComp = this.GetComponent<DisplayComp>();
             disPlayComp.PlayAnim("BunnyDance");
