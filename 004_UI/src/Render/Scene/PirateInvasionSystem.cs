@@ -92,12 +92,11 @@ namespace Render.Scene
                     continue;
                 }
                 var unit = GetSystem<UnitSystem>().GetUnit(id);
-                // An existing unit uses up a slot. Execution still reaches CreateCustomer below
-                // for it, so creating a unit with an ID already in use depends on UnitSystem's
-                // handling.
+                // An existing unit uses up a slot and is not created again.
                 if (unit != null)
                 {
                     remainCreateDataNum--;
+                    continue;
                 }
 
                 if (remainCreateDataNum <= 0)
