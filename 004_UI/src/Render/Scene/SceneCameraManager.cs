@@ -2,6 +2,7 @@ using UnityEngine;
 using UI;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Services.Pool.UObjectPool;
 using GameCommon.Pool;
 using GameEvent;
@@ -222,12 +223,10 @@ namespace Render.Scene
                 mCameras.TryGetValue(showType, out ctrl);
             }
 
-            // Exit gets the new controller, which may be null when the type has no controller;
-            // Current then keeps the old one even though it has exited.
-            Current?.Exit(ctrl);
-
+            // A type with no controller leaves the current one as it is.
             if (ctrl != null)
             {
+                Current?.Exit(ctrl);
                 if (resetPos)
                 {
                     ctrl.ResetPos(false);
@@ -314,9 +313,9 @@ namespace Render.Scene
                 var split = str.Split(',');
                 if (split.Length != 3)
                     return null;
-                float.TryParse(split[0], out var x);
-                float.TryParse(split[1], out var y);
-                float.TryParse(split[2], out var z);
+                float.TryParse(split[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var x);
+                float.TryParse(split[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var y);
+                float.TryParse(split[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var z);
                 return new Vector3(x, y, z);
             }
             set
@@ -325,9 +324,9 @@ namespace Render.Scene
                 {
                     if (string.IsNullOrEmpty(mDefaultCameraPositionSaveKey))
                         return;
-                    // Written with the current culture's float format, and read back with the same
+                    // Written with the invariant float format, and read back with the same
                     // format.
-                    var str = value.Value.x + "," + value.Value.y + "," + value.Value.z;
+                    var str = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", value.Value.x, value.Value.y, value.Value.z);
                     GamePlayerPrefs.SetByRole(mDefaultCameraPositionSaveKey, str);
                 }
             }
@@ -350,8 +349,8 @@ namespace Render.Scene
                 var split = str.Split(',');
                 if (split.Length == 4)
                 {
-                    return new Quaternion(float.Parse(split[0]), float.Parse(split[1]),
-                        float.Parse(split[2]), float.Parse(split[3]));
+                    return new Quaternion(float.Parse(split[0], CultureInfo.InvariantCulture), float.Parse(split[1], CultureInfo.InvariantCulture),
+                        float.Parse(split[2], CultureInfo.InvariantCulture), float.Parse(split[3], CultureInfo.InvariantCulture));
                 }
                 return null;
             }
@@ -361,7 +360,7 @@ namespace Render.Scene
                 {
                     if (string.IsNullOrEmpty(mDefaultCameraRotationSaveKey))
                         return;
-                    var str = $"{value.Value.x},{value.Value.y},{value.Value.z},{value.Value.w}";
+                    var str = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", value.Value.x, value.Value.y, value.Value.z, value.Value.w);
                     PlayerPrefs.SetString(mDefaultCameraRotationSaveKey, str);
                 }
             }
