@@ -260,7 +260,8 @@ namespace Render.Scene
                     // Radius example: a server at local (30,0,40) with ServerSize 20000 and base
                     // size 5 reaches 50 + 2*5 = 60 from the room centre. The local position is
                     // used because room servers are stored relative to the room.
-                    var serverSize = CServerSegment.I(serverBubble.serverInfo.level).ServerSize / 10000f * serverBaseSize;
+                    var serverSegmentCfg = CServerSegment.I(serverBubble.serverInfo.level);
+                    var serverSize = (serverSegmentCfg != null ? serverSegmentCfg.ServerSize / 10000f : 1f) * serverBaseSize;
                     var distanceFromCenterOfKvkRoom = serverPosition.magnitude + serverSize;
                     maxDistanceFromCenterOfKvkRoom = Mathf.Max(maxDistanceFromCenterOfKvkRoom, distanceFromCenterOfKvkRoom);
                 }
@@ -284,9 +285,9 @@ namespace Render.Scene
                     foreach (var (kvkID, bubble) in bubbles)
                     {
                         var position = bubble.pos.Pos3;
-                        // Indexer lookup: every room here got an entry in CalcKvkRoomsRadius,
-                        // since a SERVER category must exist for any room to be in range.
-                        var radius = kvkRoomsRadius[kvkID];
+                        // Rooms without an entry in CalcKvkRoomsRadius (no SERVER category) get
+                        // a radius of zero.
+                        var radius = kvkRoomsRadius.GetValueOrDefault(kvkID);
 
                         minX = minX == null ? position.x - radius : Mathf.Min(minX.Value, position.x - radius);
                         minZ = minZ == null ? position.z - radius : Mathf.Min(minZ.Value, position.z - radius);
@@ -305,7 +306,8 @@ namespace Render.Scene
                         if (!bubble.serverInfo.visible || bubble.serverInfo.kvkID != 0) continue; // kvk里的服务器范围不算
 
                         var serverPos = bubble.pos.Pos3;
-                        var serverSize = CServerSegment.I(bubble.serverInfo.level).ServerSize / 10000f * serverBaseSize;
+                        var serverSegmentCfg = CServerSegment.I(bubble.serverInfo.level);
+                        var serverSize = (serverSegmentCfg != null ? serverSegmentCfg.ServerSize / 10000f : 1f) * serverBaseSize;
                         minX = minX == null ? serverPos.x - serverSize : Mathf.Min(minX.Value, serverPos.x - serverSize);
                         minZ = minZ == null ? serverPos.z - serverSize : Mathf.Min(minZ.Value, serverPos.z - serverSize);
                         maxX = maxX == null ? serverPos.x + serverSize : Mathf.Max(maxX.Value, serverPos.x + serverSize);
