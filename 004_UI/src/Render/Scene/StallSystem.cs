@@ -161,7 +161,8 @@ namespace Render.Scene
         private void CreateCustomer()
         {
             // Only one guide is created; regenerated data does not reach an existing unit.
-            if (mStallCustomersUnitID > 0) return;
+            if (mStallCustomersUnitID > 0 && GetSystem<UnitSystem>().GetUnit(mStallCustomersUnitID) != null) return;
+            mStallCustomersUnitID = 0;
 
             using var _ = ListPool<UnitComp>.Get(out var comp);
             comp.Add(new DisplayComp { DisplayKey = GameCommon.Cfg.CConstCfg.Instance.StallGuideModel });
