@@ -164,7 +164,7 @@ namespace Render.Scene
         public void UnbindUnit()
         {
             FinishMove(false);
-            FinishRotate(false);
+            FinishRotate(true);
             var scene = new LocalSceneHandle(mUnitHandle.SceneID);
             scene.GetSystem<CollisionSystem>()?.RemoveCollider(ColliderTypes.UNIT_MOVE, this);
             scene.GetSystem<HomeMapSystem>()?.RemoveNavMeshModifier(GetInstanceID());
@@ -211,7 +211,7 @@ namespace Render.Scene
 
         public MovementComp.IRotateHandle RotateTo(float angleY, float speed)
         {
-            FinishRotate(false);
+            FinishRotate(true);
             mRotateInfo = new RotateInfo(this)
             {
                 Speed = speed,
@@ -223,7 +223,7 @@ namespace Render.Scene
 
         public MovementComp.IRotateHandle RotateTo(Vector3 position, float speed)
         {
-            FinishRotate(false);
+            FinishRotate(true);
             // With the target directly above or below, the flattened direction is zero, and
             // LookRotation would fail. The current rotation is kept instead.
             Vector3 dir = position - this.transform.position;
