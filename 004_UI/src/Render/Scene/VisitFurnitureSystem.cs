@@ -90,9 +90,12 @@ namespace Render.Scene
             }
 
             using var furnitures = ListPool<PieceBehaviour>.Get(out var furnitureList);
-            // This re-queries every piece of the chosen config, so the pick can land on a piece
-            // that was full or in excludeFurnitureIDs.
+            // This re-queries every piece of the chosen config, then drops pieces that are full
+            // or in excludeFurnitureIDs.
             pieceManager.GetBehaviorsByCfgID(furnitureCfgID, furnitureList);
+            var chosenCfg = CFurnitureDecorate.I(furnitureCfgID);
+            furnitureList.RemoveAll(p => excludeFurnitureIDs?.Contains(p.ID) == true ||
+                (VisitingFurnitureUnitIDs.TryGetValue(p.ID, out var visitorIDs) && visitorIDs.Count >= chosenCfg.MaxVisitors));
             var index2 = RandomUtils.Range(0, furnitureList.Count);
             return furnitureList[index2];
         }
