@@ -171,12 +171,12 @@ namespace Services.Effect
                 case ParticleSystemCurveMode.Constant:
                     return minMaxCurve.constant;
                 case ParticleSystemCurveMode.Curve:
-                    return minMaxCurve.curve.GetMaxValue();
+                    return minMaxCurve.curve.GetMaxValue() * minMaxCurve.curveMultiplier;
                 case ParticleSystemCurveMode.TwoConstants:
                     return minMaxCurve.constantMax;
                 case ParticleSystemCurveMode.TwoCurves:
-                    float minValue1 = minMaxCurve.curveMin.GetMaxValue();
-                    float minValue2 = minMaxCurve.curveMax.GetMaxValue();
+                    float minValue1 = minMaxCurve.curveMin.GetMaxValue() * minMaxCurve.curveMultiplier;
+                    float minValue2 = minMaxCurve.curveMax.GetMaxValue() * minMaxCurve.curveMultiplier;
                     if ((double) minValue1 > (double) minValue2)
                         return minValue1;
                     return minValue2;
@@ -194,12 +194,12 @@ namespace Services.Effect
                 case ParticleSystemCurveMode.Constant:
                     return minMaxCurve.constant;
                 case ParticleSystemCurveMode.Curve:
-                    return minMaxCurve.curve.GetMinValue();
+                    return minMaxCurve.curve.GetMinValue() * minMaxCurve.curveMultiplier;
                 case ParticleSystemCurveMode.TwoConstants:
                     return minMaxCurve.constantMin;
                 case ParticleSystemCurveMode.TwoCurves:
-                    float minValue1 = minMaxCurve.curveMin.GetMinValue();
-                    float minValue2 = minMaxCurve.curveMax.GetMinValue();
+                    float minValue1 = minMaxCurve.curveMin.GetMinValue() * minMaxCurve.curveMultiplier;
+                    float minValue2 = minMaxCurve.curveMax.GetMinValue() * minMaxCurve.curveMultiplier;
                     if ((double) minValue1 < (double) minValue2)
                         return minValue1;
                     return minValue2;
