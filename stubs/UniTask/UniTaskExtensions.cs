@@ -1,4 +1,4 @@
-// Stand-in for the UniTask plug-in's Cysharp.Threading.Tasks.UniTaskExtensions (Forget, SuppressCancellationThrow, AttachExternalCancellation, ContinueWith, ToUniTask).
+// Stand-in for the UniTask plug-in's Cysharp.Threading.Tasks.UniTaskExtensions (Forget, Forget with a handler, SuppressCancellationThrow, AttachExternalCancellation, ContinueWith, ToUniTask).
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -18,6 +18,24 @@ namespace Cysharp.Threading.Tasks
                 return;
             }
             awaiter.OnCompleted(() => ReportIfFailed(awaiter));
+        }
+
+        // Runs the task to its end; an exception goes to the handler instead.
+        public static void Forget(this UniTask task, Action<Exception> exceptionHandler)
+        {
+            Forget(Catch(task, exceptionHandler));
+        }
+
+        static async UniTask Catch(UniTask task, Action<Exception> exceptionHandler)
+        {
+            try
+            {
+                await task;
+            }
+            catch (Exception ex)
+            {
+                exceptionHandler(ex);
+            }
         }
 
         public static void Forget<T>(this UniTask<T> task)

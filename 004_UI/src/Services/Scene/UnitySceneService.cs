@@ -310,6 +310,7 @@ namespace Services.Scene
             private readonly UniTaskCompletionSource<T> Tcs;
             private T mResult;
             private ValueStopwatch mStopwatch;
+            private bool mResultSet;
 
             public abstract void Execute();
             protected abstract T CancelResult { get; }
@@ -364,11 +365,21 @@ namespace Services.Scene
 
             protected void SetResult(T result)
             {
+                mResultSet = true;
                 mResult = result;
                 mStopwatch.Stop();
                 // The queue moves on before the result is published; see OnCompleteSceneOperation.
                 Service.OnCompleteSceneOperation(this);
                 Tcs.TrySetResult(mResult);
+            }
+
+            protected void SetResultOnException(Exception e, T result)
+            {
+                D.I?.ErrorFormat("scene operation {0} exception [{1}]", ToString(), e);
+                if (!mResultSet)
+                {
+                    SetResult(result);
+                }
             }
         }
         private class PreloadSceneOperation : SceneOperationBase<LoadSceneResult>
@@ -382,7 +393,7 @@ namespace Services.Scene
                 switch (SceneWrapper.State)
                 {
                     case UnitySceneWrapper.LogicState.NOT_LOADED:
-                        LoadSceneAsync().Forget();
+                        LoadSceneAsync().Forget(e => SetResultOnException(e, LoadSceneResult.Exception));
                         break;
                     // A preloaded scene waiting for activation counts as success; preload never
                     // activates it.
@@ -435,10 +446,10 @@ namespace Services.Scene
                 switch (SceneWrapper.State)
                 {
                     case UnitySceneWrapper.LogicState.NOT_LOADED:
-                        LoadSceneAsync().Forget();
+                        LoadSceneAsync().Forget(e => SetResultOnException(e, LoadSceneResult.Exception));
                         break;
                     case UnitySceneWrapper.LogicState.WAITING_ACTIVE:
-                        ActiveSceneAsync().Forget();
+                        ActiveSceneAsync().Forget(e => SetResultOnException(e, LoadSceneResult.Exception));
                         break;
                     case UnitySceneWrapper.LogicState.LOADED:
                         // A scene that is already loaded only takes the new active-scene and
@@ -505,7 +516,7 @@ namespace Services.Scene
                         SetResult(UnloadSceneResult.NotLoaded);
                         break;
                     case UnitySceneWrapper.LogicState.LOADED:
-                        UnloadSceneAsync().Forget();
+                        UnloadSceneAsync().Forget(e => SetResultOnException(e, UnloadSceneResult.Exception));
                         break;
                     default:
                         SetResult(UnloadSceneResult.Exception);
