@@ -114,6 +114,7 @@ namespace TGS
             if (boxId != 3
                 && boxId != 2
                 && !subject.StartsWith("TXT_")
+                && subject.Length > 0
                 && !subject.Substring(0, 1).Equals(MailConst.TitleArgsPrefix))
             {
                 // JSON is tried first, then base64 protobuf. If both fail, TitleExtraInfo stays
@@ -223,7 +224,7 @@ namespace TGS
                 // Layout after the prefix, split by TitleArgsSegment: [0] template number, [1]
                 // title format, [2..] argument keys. Example: 4 segments give args of length 2
                 // from segments 2 and 3. Fewer than 3 segments cache nothing.
-                if (title2.Substring(0, 1).Equals(MailConst.TitleArgsPrefix))
+                if (title2.Length > 0 && title2.Substring(0, 1).Equals(MailConst.TitleArgsPrefix))
                 {
                     try
                     {
