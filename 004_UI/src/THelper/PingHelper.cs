@@ -27,7 +27,7 @@ namespace THelper
         
         public long LastRecordTs { get; private set; }
 
-        int _sampleNum = 1;
+        int _sampleNum = 0;
         public PingNode()
         {
             _recentRecord = new int[RECENT_RECODE_NUM];
@@ -40,14 +40,14 @@ namespace THelper
                 Max = pingVal;
             }
 
-            if (pingVal < Min)
+            if (_sampleNum == 0 || pingVal < Min)
             {
                 Min = pingVal;
             }
 
             float k = (float)_sampleNum / (_sampleNum + 1);
-            // k = n/(n+1). Starting from Average 0 with _sampleNum 1, samples of 100 then 100 give
-            // 50, then 50*2/3 + 100/3 = 66 after truncation.
+            // k = n/(n+1). Starting from _sampleNum 0, the first sample sets Average outright; samples
+            // of 100 then 50 give 100, then 100/2 + 50/2 = 75.
             Average = (int)(Average * k + pingVal * (1 - k));
             _sampleNum++;
 
