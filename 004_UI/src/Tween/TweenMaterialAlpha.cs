@@ -14,7 +14,7 @@ namespace Tween
         /// <summary>
         /// An unassigned list is filled on first use from this object and its children.
         /// </summary>
-        public MeshRenderer [] MeshRenderers => mMeshRenderers ??= GetComponentsInChildren<MeshRenderer>();
+        public MeshRenderer [] MeshRenderers => mMeshRenderers is { Length: > 0 } ? mMeshRenderers : (mMeshRenderers = GetComponentsInChildren<MeshRenderer>());
 
         protected override void OnUpdate (float factor, bool isFinished)
         {
