@@ -387,6 +387,7 @@ public class AutoFollowBubbleTip : MonoBehaviour
     public async UniTask DelayFollowPosition(Vector3 pos, RectTransform rect, ArrowDir arrowDir)
     {
         Vector2 pivot = Vector2.one/2;
+        Vector3 viewPoint = Vector3.zero;
         if (arrowDir == ArrowDir.XAxis || arrowDir == ArrowDir.YAxis || arrowDir == ArrowDir.Auto)
         {
             Camera uiCamera = WndMgr.UICamera;
@@ -400,13 +401,13 @@ public class AutoFollowBubbleTip : MonoBehaviour
             }
             if (uiCamera != null)
             {
-                var screenPos = uiCamera.WorldToViewportPoint(rect.position);
+                viewPoint = uiCamera.WorldToViewportPoint(rect != null ? rect.position : pos);
             }
         }
         
-        // The viewport point passed here is zero, so automatic directions always resolve to Left
-        // and Top for rect targets.
-        await InternalDelayFollowPosition(rect, pos, Vector3.zero, arrowDir);
+        // The viewport point passed here is zero when no UI camera is found, so automatic
+        // directions then resolve to Left and Top.
+        await InternalDelayFollowPosition(rect, pos, viewPoint, arrowDir);
     }
 
 }
