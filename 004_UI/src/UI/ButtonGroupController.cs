@@ -230,7 +230,7 @@ namespace UI
         [Obsolete("特殊用途")]
         public void RemoveButtonClickEvent(int index)
         {
-            clickEventContainer[index] = null;
+            clickEventContainer.Remove(index);
         }
 
         /// <summary>
@@ -259,7 +259,7 @@ namespace UI
         [Obsolete("特殊用途")]
         public void RemoveButtonCancelEvent(int index)
         {
-            cancelEventContainer[index] = null;
+            cancelEventContainer.Remove(index);
         }
 
         /// <summary>
@@ -289,7 +289,7 @@ namespace UI
         [Obsolete("特殊用途")]
         public void RemoveButtonCheckEvent(int index, Func<bool, bool> callback)
         {
-            checkEventContainer[index] = null;
+            checkEventContainer.Remove(index);
         }
 
         public void RefreshButtonStyle(int index, ButtonStyle buttonStyle)
