@@ -158,7 +158,7 @@ namespace UI
             switch (curStyle)
             {
                 case ButtonStyle.None:
-                    if (noneRoot != null)
+                    if (noneRoot != null && noneRoot != cacheGameobject)
                     {
                         noneRoot.SetActive(false);
                     }
