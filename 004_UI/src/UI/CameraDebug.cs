@@ -338,12 +338,15 @@ namespace UI {
 		/// </summary>
 		public void Refresh(CameraDebug.CameraDebugParams param) {
 			P = param;
+			mSliderUIDebugUnit.onValueChanged.RemoveListener(OnSliderUIDebugUnitValueChanged);
 			mGARBEZOTextTitle.text = param.title;
 			
 			mSliderUIDebugUnit.minValue = param.min;
 			mSliderUIDebugUnit.maxValue = param.max;
 
 			mSliderUIDebugUnit.value = param.get();
+			mGARBEZOTextText.text = param.get().ToString();
+			mSliderUIDebugUnit.onValueChanged.AddListener(OnSliderUIDebugUnitValueChanged);
 		}
 		
 		public UIDebugUnit() { }
