@@ -31,7 +31,7 @@ namespace UI
             // Stop only kills the shake while it is still running; a shake that already finished
             // needs nothing.
             if (mShakeTweener == null || !mShakeTweener.IsActive()) return;
-            mShakeTweener.Kill();
+            mShakeTweener.Kill(true);
             mShakeTweener = null;
         }
         
