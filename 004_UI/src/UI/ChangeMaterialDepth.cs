@@ -254,6 +254,7 @@ namespace UI
                     }
 
                     var originalMats = keyValue.Value;
+                    var newMats = originalMats != null ? (Material[])originalMats.Clone() : null;
                     if (originalMats != null && originalMats.Length > 0)
                     {
                         for (int i = 0; i < originalMats.Length; i++)
@@ -268,15 +269,15 @@ namespace UI
                             if (defaultMat != newMat)
                             {
                                 newMat.SetFloat(TMPro.ShaderUtilities.ShaderTag_ZTestMode, (int)CompareFunction.Always);
-                                // Writes into the stored array, which holds the originals; once
-                                // replaced, Dispose gets the copies back.
-                                originalMats[i] = newMat;
+                                // Writes into a copy of the stored array, so the originals stay
+                                // for Dispose.
+                                newMats[i] = newMat;
                             }
                         }
                     }
                     // The renderer's materials property gives instance copies, not the shared
                     // cached materials.
-                    keyValue.Key.materials = originalMats;
+                    keyValue.Key.materials = newMats;
                 }
             }
 
