@@ -240,13 +240,13 @@ namespace UI
                 return;
             }
             mOnInitEvent += callback;
-            // Replays existing children so a late subscriber still sees them all. Keys must run
-            // from 0 with no gaps.
+            // Replays existing children so a late subscriber still sees them all. Keys may have
+            // gaps.
             if (mCacheChildGameObject != null && mCacheChildGameObject.Count > 0)
             {
-                for (int i = 0; i < mCacheChildGameObject.Count; i++)
+                foreach (var pair in new List<KeyValuePair<int, GameObject>>(mCacheChildGameObject))
                 {
-                    callback(i, mCacheChildGameObject[i]);
+                    callback(pair.Key, pair.Value);
                 }
             }
         }
