@@ -79,7 +79,7 @@ namespace UI
 
         public string FormatDateTime(DateTime dateTime, string format, System.Globalization.CultureInfo cultureInfo)
         {
-            return dateTime.ToString(format, new CustomDateTimeFormatter(dateTime, cultureInfo));
+            return new CustomDateTimeFormatter(dateTime, cultureInfo).Format(format, dateTime, cultureInfo);
         }
 
         #endregion
