@@ -59,9 +59,9 @@ namespace UI
                     {
                         if (parent.GetChild(i) == iconImage.transform)
                         {
-                            // Placed just before the icon so it draws behind it; when the icon is
-                            // first, the index is -1.
-                            trans.SetSiblingIndex(i - 1);
+                            // Placed just before the icon so it draws behind it; the icon moves
+                            // up by one.
+                            trans.SetSiblingIndex(i);
                             trans.anchorMax   = rt.anchorMax;
                             trans.anchorMin   = rt.anchorMin;
                             trans.pivot       = rt.pivot;
