@@ -215,7 +215,6 @@ namespace UI
                     continue;
                 }
 
-                lastImageIconOffset = imageOffset;
                 var quad = QuadInfos[index];
 
                 if (i % 4 == 3)
@@ -235,7 +234,7 @@ namespace UI
                     var adjustValue = (quad.SizeY * resizeRate - size - 2) * 0.2f + 1;
                     var offsetY = adjustValue * unitsPerPixel * lineSpacing;
                     quad.RectInfo.offsetY = Mathf.Max(0, offsetY);
-                    quad.RectInfo.vertPosY = verts[i].position.y;
+                    quad.RectInfo.vertPosY = anchor.y;
 
                     var newSize = new Vector2(quad.SizeX, quad.SizeY);
                     quad.RectInfo.size = newSize;
@@ -275,6 +274,11 @@ namespace UI
                             for (int j = 0; j < vs.Length; j++)
                             {
                                 vs[j].position.y -= offsetY;
+                            }
+                            var italic = verts[i - 2].position - verts[i].position;
+                            if (italic.x < 1e-6f || italic.y < 1e-6f)
+                            {
+                                lastImageIconOffset++;
                             }
                             toFill.AddUIVertexQuad(vs);
                         }
@@ -445,17 +449,17 @@ namespace UI
                 var value = m.Value;
                 var match0 = DisplayKeyRegex.Match(value);
                 var match1 = SizeRegex.Match(value);
-                // The value can end with %, which float.Parse rejects with an exception. It is
-                // also culture-sensitive.
-                var size = match1.Success ? float.Parse(match1.Groups[1].Value) : fontSize;
+                // The value can end with %, read as a share of fontSize for size and of 1 for
+                // width and height.
+                var size = match1.Success ? ParseTagValue(match1.Groups[1].Value, fontSize) : fontSize;
                 var match2 = WidthRegex.Match(value);
-                var width = match2.Success ? float.Parse(match2.Groups[1].Value) : 1;
+                var width = match2.Success ? ParseTagValue(match2.Groups[1].Value, 1) : 1;
                 var match3 = HeightRegex.Match(value);
-                var height = match3.Success ? float.Parse(match3.Groups[1].Value) : 1;
+                var height = match3.Success ? ParseTagValue(match3.Groups[1].Value, 1) : 1;
                 var match4 = OffsetXRegex.Match(value);
-                var offsetX = match4.Success ? float.Parse(match4.Groups[1].Value) : 0;
+                var offsetX = match4.Success ? ParseTagValue(match4.Groups[1].Value, 1) : 0;
                 var match5 = OffsetYRegex.Match(value);
-                var offsetY = match5.Success ? float.Parse(match5.Groups[1].Value) : 0;
+                var offsetY = match5.Success ? ParseTagValue(match5.Groups[1].Value, 1) : 0;
 
                 var quad = QuadInfos[i];
                 quad.size = size;
@@ -485,6 +489,15 @@ namespace UI
             }
         }
         
+        private static float ParseTagValue(string value, float percentBase)
+        {
+            if (value.EndsWith("%"))
+            {
+                return float.Parse(value.Substring(0, value.Length - 1), System.Globalization.CultureInfo.InvariantCulture) * 0.01f * percentBase;
+            }
+            return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         /// <summary>
         /// Grows or shrinks the list using pooled instances, so entries are reused across rebuilds.
         /// </summary>
