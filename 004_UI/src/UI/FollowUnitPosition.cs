@@ -86,7 +86,7 @@ public class FollowUnitPosition : MonoBehaviour
         int check = 0;
         while (canvas == null && check < 50)
         {
-            if (rt == null)
+            if (testrt == null)
             {
                 return null;
             }
