@@ -85,6 +85,7 @@ namespace UI
             }
             
             InitConfig(FurnitureConst.SkinPageTypes[index]);
+            InitGiftConfig();
             // The tab is remembered so the window reopens on it.
             PanelTabRecord.TabIndex.FurnitureSkinTab = index;
             Refresh();
