@@ -65,6 +65,7 @@ namespace UI
 			FurnitureMeta meta = G.Player.GetMeta<FurnitureMeta>();
 			int expansionCfgId = meta.GetNextRoomCfgID();
 			var expansionCfg = CExpansions.I(expansionCfgId);
+			if(expansionCfg == null)return;
 			var currentExpansionCfg = CExpansions.I(meta.GetCurrentOpenExpansionCfgID());
 			// The error code casts to true when the player meets the level needed for the next
 			// expansion, and that value picks the free button or the go-upgrade button.
@@ -93,7 +94,7 @@ namespace UI
 			mGARBEZOTextNextcapacity.text = (expansionCfg.Capacity + offset).ToString();
 
 			// Visitor and reputation values fall back to 0 when a config is missing. The capacity
-			// lines above read both configs without such a check.
+			// lines above read the current config without such a check.
 			var visitorCurrect = currentExpansionCfg?.VisitorMax ?? 0;
 			var nextvisitorCurrect = expansionCfg?.VisitorMax ?? 0;
 			mGARBEZOTextCurrentVisitorNum.text = visitorCurrect.ToString();
