@@ -309,7 +309,10 @@ namespace UI
             if (!ReferenceEquals(mLastSelectType,types))
             {
                 furnitureMeta.ClearNewUnlockedFurniture(mLastSelectType);
-                mSelectFurnitureCfgID = 0;
+                if (mLastSelectType != null)
+                {
+                    mSelectFurnitureCfgID = 0;
+                }
                 mLastSelectType       = types;
             }
 
