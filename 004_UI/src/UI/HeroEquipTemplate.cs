@@ -128,8 +128,9 @@ namespace UI
             var cfg = CHeroEquip.I((int) idVal.CfgID);
             if (cfg == null)
             {
-                // With no equipment config, the icon is still shown, but the equip root keeps
-                // whatever visibility it had before.
+                // With no equipment config, the icon is still shown, but the equip root is
+                // hidden.
+                SetEquipRootVisible(false);
                 return;
             }
 
