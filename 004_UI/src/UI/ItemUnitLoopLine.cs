@@ -62,8 +62,12 @@ namespace UI
             {
                 return;
             }
+            looplistView = gameObject.GetComponentInChildren<LoopScrollRect>(true);
+            if (looplistView == null)
+            {
+                return;
+            }
             mBInit = true;
-            looplistView = gameObject.GetComponentInChildren<LoopScrollRect>();
             // The search includes inactive children, so the template cell may be hidden in the
             // prefab. Without one no factory is created, and cells are then never filled by
             // ProvideData.
