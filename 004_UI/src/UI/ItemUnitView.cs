@@ -419,7 +419,7 @@ namespace UI
                         // CfgID is switched to the linked item id, so the amount format and the
                         // tip both use the item config.
                         tempIDValView.CfgID = blueprintCfg.ItemLink;
-                        ShowItemBaseInfo(idValView.ID);
+                        ShowItemBaseInfo(blueprintCfg.ItemLink);
                         // Runs after ShowItemBaseInfo so the blueprint's own frame wins over the
                         // item frame.
                         SetFrameSprite(blueprintCfg.DKBackground);
@@ -518,7 +518,7 @@ namespace UI
             {
                 return;
             }
-            SetItemNameText(cfg.Name);
+            SetItemNameText(cfg.Name, Color.white);
             SetItemTypeIcon(null);
             SetDescLabel(string.Empty);
             SetSubTitle(null);
@@ -538,7 +538,7 @@ namespace UI
             {
                 return;
             }
-            SetItemNameText(cfg.Name);
+            SetItemNameText(cfg.Name, Color.white);
             SetItemTypeIcon(null);
             SetDescLabel(string.Empty);
             SetSubTitle(null);
