@@ -44,7 +44,10 @@ namespace UI
                 return;
             }
             mUrl = url;
-            TgsHelper.Instance.DownloadImage(mUrl, OnDownloadSuccess, OnDownloadFailed);
+            var requestUrl = mUrl;
+            TgsHelper.Instance.DownloadImage(mUrl,
+                bytes => { if (requestUrl == mUrl) OnDownloadSuccess(bytes); },
+                message => { if (requestUrl == mUrl) OnDownloadFailed(message); });
         }
 
         public void SetUrl(string url,string defaultDk=null)
@@ -69,6 +72,8 @@ namespace UI
         {
             var rectLoader = RawImage.rectTransform.rect;
             // The texture starts at the rect size, but LoadImage resizes it to the decoded image.
+            if (mTexture2D != null)
+                Destroy(mTexture2D);
             mTexture2D = new Texture2D((int)rectLoader.width, (int)rectLoader.height);
             ImageConversion.LoadImage(mTexture2D, bytes);
             mTexture2D.Apply();
