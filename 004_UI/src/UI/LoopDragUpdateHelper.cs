@@ -87,8 +87,8 @@ namespace UI
             var pos = mScrollRect.content.anchoredPosition3D;
             if (mScrollRect.vertical)
             {
-                // With both edges enabled, only the top is checked; the bottom branch runs only
-                // when top is off.
+                // Each enabled edge is checked; the bottom is skipped once the top has
+                // started a load.
                 if (mTopUpdate)
                 {
                     if (mScrollRect.ItemTypeStart <= 0 && pos.y < -LOADING_TIP_ITEM_HEIGHT)
@@ -98,7 +98,7 @@ namespace UI
                         InvokeUpdateEvent();
                     }
                 }
-                else if (mBottomUpdate)
+                if (mBottomUpdate && mLoadingTipStatus != LoadingTipStatus.WaitLoad)
                 {
                     var itemCount = mScrollRect.totalCount;
                     if (mScrollRect.ItemTypeEnd >= itemCount - LOADING_TIP_ITEM_COUNT)
@@ -122,7 +122,7 @@ namespace UI
                         InvokeUpdateEvent();
                     }
                 }
-                else if (mBottomUpdate)
+                if (mBottomUpdate && mLoadingTipStatus != LoadingTipStatus.WaitLoad)
                 {
                     var itemCount = mScrollRect.totalCount;
                     if (mScrollRect.ItemTypeEnd >= itemCount - LOADING_TIP_ITEM_COUNT)
