@@ -173,6 +173,10 @@ namespace UI
             else
             {
                 var troop = Troop;
+                if (troop?.TroopInfo?.troopInfo == null)
+                {
+                    return;
+                }
                 long selectId = Data.BelongScene?.GetSystem<SelectSystem>()?.Target ?? 0;
                 // The element is hidden while this troop is following another unit, meaning its
                 // FollowedUnitID is greater than 0.
