@@ -27,6 +27,7 @@ namespace UI
         private long mOpenCd;               // 下一次可开放时间// 冷却cd
         private long mBattleFinishTime;
         private long mUnionID;
+        private bool mReloadingState;
         public MapWidgetUnionTrap(HUDMapManager manager) : base(manager)
         {
             Element.SetPowerRootVisible(false);
@@ -204,7 +205,18 @@ namespace UI
             
             // All countdowns have run out, so the state is reloaded from the component and meta,
             // then the text is cleared.
-            ShowStateInfo();   // 刷新状态
+            if (!mReloadingState)
+            {
+                mReloadingState = true;
+                try
+                {
+                    ShowStateInfo();   // 刷新状态
+                }
+                finally
+                {
+                    mReloadingState = false;
+                }
+            }
             Element.ShowStateInfo("");
         }
     }
