@@ -104,6 +104,10 @@ namespace UI
             {
                 return;
             }
+            if (PopupDatas.Exists(p => p.state != State.Idle))
+            {
+                return;
+            }
             var popupData = PopupDatas[0];
             // Only an Idle head is shown; a Wait or Shown head means a popup is already in flight,
             // which keeps display to one at a time.
