@@ -606,6 +606,7 @@ namespace UI
         /// </summary>
         public void OnSelectSticker(int stickerId)
         {
+            if (!mIsUpdate) return;
             OnUnSelectSticker();
             mSelectStickerId = stickerId;
             if (mStickerIdToDIYIndex.TryGetValue(stickerId, out var index))
@@ -748,19 +749,19 @@ namespace UI
         }
 
         /// <summary>
-        /// The request result is checked only after the cache has been replaced with the edit list.
-        /// On success, ShowBaseInfo redraws from that cache.
+        /// The cache is replaced with the edit list only after the request succeeds.
+        /// ShowBaseInfo then redraws from that cache.
         /// </summary>
         private void OnBtnBtnSaveTrigger(GameObject go, PointerEventData data)
         {
             var res = G.Player.GetMeta<HeroStickerMeta>().ReqUpdateStickerBoardInfosReq(mUpdateStickerBoardList);
-            mStickerBoardInfos.Clear();
-            mStickerBoardInfos.AddRange(mUpdateStickerBoardList);
             if (res != ErrCodeCommon.ErrCodeSuccess)
             {
                 UIHelper.PopErrCodeTips(res);
                 return;
             }
+            mStickerBoardInfos.Clear();
+            mStickerBoardInfos.AddRange(mUpdateStickerBoardList);
             
             ShowBaseInfo();
         }
