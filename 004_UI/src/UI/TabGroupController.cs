@@ -76,7 +76,7 @@ namespace UI
         {
             mPanelVisible = true;
             
-            mNeedDelayRefresh ??= true;
+            mNeedDelayRefresh = true;
             base.OnEnable();
         }
         
@@ -350,17 +350,23 @@ namespace UI
         {
             int n = indexs.Count;
             TabGroupController tab = this;
-            // Only rejects negative entries, for as many levels as the child chain reaches.
+            List<int> path = new List<int>();
+            ParentTabIndexGet(ref path, false);
+            // Rejects negative entries and runs each level's checks on its own path, for as many
+            // levels as the child chain reaches.
             for (int i = 0; i < n && tab != null; tab = tab.childCtrl, i++)
             {
                 if (indexs[i] < 0)
                 {
                     return false;
                 }
+
+                path.Add(indexs[i]);
+                if (tab.CheckButton(path, showTips) != -1)
+                    return false;
             }
 
-            // The whole path goes to this bar's checks only; child bars' checks are not run.
-            return CheckButton(indexs, showTips) == -1;
+            return true;
         }
 
         /// <summary>
