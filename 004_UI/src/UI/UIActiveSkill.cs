@@ -260,7 +260,7 @@ namespace UI
 			// changes are ignored.
 			if (mSelectHeroID == heroID)
 			{
-				RefreshView();
+				RefreshView(false);
 			}
 		}
 
@@ -353,7 +353,7 @@ namespace UI
 					{
 						// A full refresh when the cooldown ends re-enables Use and updates the
 						// rows' cooldown overlays too.
-						RefreshView();
+						RefreshView(false);
 					}, deltaTime => LocalizationMgr.Format("Text_Skill_CoolDown_Time", UIHelper.GetFormatTime(deltaTime)), false);
 				}
 
