@@ -82,8 +82,7 @@ namespace UI
         private List<ActivityCalendarData> mShowActivityList = new List<ActivityCalendarData>();
         /// <summary>
         /// Groups are ordered by descending CActvGroup Order, and a missing group counts as 0. Two
-        /// groups with equal Order compare as equal, so the sorted dictionary treats them as one
-        /// key and Add throws for the second.
+        /// groups with equal Order are ordered by ascending group id, so each keeps its own key.
         /// </summary>
         private SortedDictionary<int, List<ActivityCalendarData>> mShowActivityGroup = new SortedDictionary<int, List<ActivityCalendarData>>(Comparer<int>.Create((a, b) =>
         {
@@ -91,7 +90,7 @@ namespace UI
             var aB = CActvGroup.I(b)?.Order ?? 0;
             // Subtraction is used for the order; it is correct only while both Order values stay
             // small enough not to overflow an int.
-            return aB - aA;
+            return aB != aA ? aB - aA : a.CompareTo(b);
         }));
         
         private long mShowStartTime;
