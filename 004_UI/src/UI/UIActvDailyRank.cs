@@ -914,11 +914,14 @@ namespace UI
             // The player's own entry is found before sorting so its score can be replaced with the
             // local progress score, which may be newer than the last pulled list.
             mPlayerIndex = mPlayerInfos.FindIndex(item => item.playerId == G.Player.ID);
-            // If the player is not in the list, the list is still sorted, but the cell count, the
-            // "my rank" text and the scroll are left untouched.
+            // If the player is not in the list, the list is still sorted and the cells refreshed,
+            // but the "my rank" text is left untouched and its button hidden.
             if (mPlayerIndex < 0)
             {
                 mPlayerInfos.Sort(ActivityHotfixUtils.CompareDailyRankPlayerInfo);
+                mLoopVerticalScrollRectScrollRect.totalCount = mPlayerInfos.Count + 1;
+                mLoopVerticalScrollRectScrollRect.RefreshCells();
+                RefreshMyRank();
                 return;
             }
             
