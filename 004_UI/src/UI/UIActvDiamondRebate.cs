@@ -84,14 +84,14 @@ namespace UI
                 mGoBtnRoot.SetActive(dayRebateNum > 0);
 
                 // Day N unlocks once the rebate stage has run N-1 full RebateTime periods: with
-                // DurationCost 100 and RebateTime 50, day 1 opens after startTime+100 and day 3
-                // after startTime+200. The comparison is strict, so at exactly that instant the
-                // slot still shows as locked.
+                // DurationCost 100 and RebateTime 50, day 1 opens at startTime+100 and day 3
+                // at startTime+200. The comparison is inclusive, so at exactly that instant the
+                // slot already shows as unlocked.
                 CDiamondRebateMainCfg cfg = CDiamondRebateMain.I(activityMeta.GetContentId(mActivityId));
                 if (cfg != null)
                 {
                     // 计算是否解锁
-                    bool unLocked = GameTime.Time > activityData.startTime 
+                    bool unLocked = GameTime.Time >= activityData.startTime 
                                                  + cfg.DurationCost 
                                                  + (mDay - 1) * cfg.RebateTime;
                     
