@@ -286,7 +286,7 @@ namespace UI
             // progress against the final reward. For example, with scores 1000, 5000 and 20000 and
             // progress 7500, the text reads "7,500/20,000" and the slider sits at 0.375. An empty
             // score list would throw here.
-            if (Cfg.CActvDonateServerReward.Instance.Group2Scores.TryGetValue(cfgActvC.ServerReward, out var ruleScore))
+            if (cfgActvC != null && Cfg.CActvDonateServerReward.Instance.Group2Scores.TryGetValue(cfgActvC.ServerReward, out var ruleScore))
             {
                 mGARBEZOTextTxtNum.text = UIHelper.ThreeDigitsCommaSeparated(newProgress) + "/" + UIHelper.ThreeDigitsCommaSeparated(ruleScore.Vals[ruleScore.Vals.Count - 1]);
                 // Progress past the last milestone gives a ratio above 1; the Slider clamps it to
