@@ -72,10 +72,10 @@ namespace UI
                 return;
             }
 
-            // When gifts exist, the first gifter in giftInfo replaces the requester as the shown
-            // player. With several gifters only that one is shown.
+            // When gifts exist on the local player's own card, the first gifter in giftInfo replaces
+            // the requester as the shown player. With several gifters only that one is shown.
             var targetId = playerId;
-            if (playerHelpInfo.giftInfo.Count > 0)
+            if (isSelf && playerHelpInfo.giftInfo.Count > 0)
             {
                 targetId = playerHelpInfo.giftInfo.Keys.First();
             }
