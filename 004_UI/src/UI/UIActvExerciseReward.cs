@@ -31,8 +31,8 @@ namespace UI
         private int mRewardIndex;
 
         /// <summary>
-        /// Both id lists are filled once from config on first use and kept while the window lives,
-        /// so later tab switches reuse them without a second lookup.
+        /// Both id lists are filled from config on first use and kept while the group and rank
+        /// type stay the same, so later tab switches reuse them without a second lookup.
         /// </summary>
         private List<int> mRankItemDatas = new List<int>();
         private List<int> mDamageRewardDatas = new List<int>();
@@ -57,9 +57,17 @@ namespace UI
             // provider both read it to decide which data to show.
             this.mIndex = (int)Data.selectIndex;
             CActvOnlineCfg cfg = CActvOnline.I(Data.CfgID);
+            if (cfg.RankID != this.mRankType)
+            {
+                mRankItemDatas.Clear();
+            }
             this.mRankType = cfg.RankID;
             this.mRankId = Data.ActivityID;
             CActvExerciseCfg actvcfg = CActvExercise.I(ActivityUtils.GetActvExerciseID(Data.CfgID));
+            if (actvcfg.Group != this.mRewardGroupID)
+            {
+                mDamageRewardDatas.Clear();
+            }
             this.mRewardGroupID = actvcfg.Group;
             // The second argument forces the click handler to run even when the tab is already
             // selected, so the first Refresh happens here.
