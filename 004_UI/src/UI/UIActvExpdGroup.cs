@@ -193,6 +193,9 @@ namespace UI
                 // The arrow stays hidden until a reply with at least one entry arrives. A row
                 // reused for another server therefore never shows a stale arrow.
                 this.mGoSpArrow.SetActive(false);
+                this.mPlayerId = 0;
+                this.mGARBEZOTextPlayerName.text = "";
+                this.mGoUIPlayerAvatar.SetActive(false);
                 // The request asks for a single entry, the top player, filtered to this row's
                 // server.
                 Logic.G.Player.GetMeta<Logic.RankMeta>().ReqPullRankList(rankId, activityId, 0, 1, 0, serverId);
@@ -208,14 +211,14 @@ namespace UI
                 if (ack.key.rankType != this.mRankType || ack.reqServerID != this.mServerId)
                     return;
 
-                // An empty rank list leaves the arrow hidden and keeps whatever player id was set
-                // before.
+                // An empty rank list leaves the arrow and the avatar hidden and the id at 0.
                 if (ack.totalRanklist.Count <= 0)
                     return;
 
                 this.mPlayerId = ack.totalRanklist[0].id;
 
                 this.mGoSpArrow.SetActive(true);
+                this.mGoUIPlayerAvatar.SetActive(true);
                 UIHelper.ShowPlayerBasicCacheInfo(this.mPlayerId, this.mGARBEZOTextPlayerName, this.mPlayerAvatar);
             }
 
