@@ -401,7 +401,7 @@ namespace UI
             }
 
             /// <summary>
-            /// A card can take taps only once opened, so cards not yet opened can't be picked.
+            /// Every card takes taps; the owner window decides whether a tap picks it.
             /// </summary>
             private void RefreshView()
             {
@@ -428,7 +428,7 @@ namespace UI
                 mItemUnitViewCard.gameObject.SetActive(isFinish && isGuess);
                 mItemUnitViewCard.Refresh(underpantsCfg.UnderpantsID);
 
-                UIHelper.SetEventEnabled(GameObject, isFinish && isGuess);
+                UIHelper.SetEventEnabled(GameObject, true);
 
                 var heroCfg = CHero.I(underpantsCfg.HeroID);
                 if (heroCfg != null)
