@@ -243,8 +243,8 @@ namespace UI
             {
                 // One base troop plus the extra ones. For example, extraBattleTroopCount 2 gives a
                 // max of 3, and 1 troop placed shows 2 left of 3.
-                var totalTroopCountMax = gvgData.extraBattleTroopCount + 1;
-                var totalTroopCount = gvgData.dirCount.Values.Sum();
+                var totalTroopCountMax = (gvgData?.extraBattleTroopCount ?? 0) + 1;
+                var totalTroopCount = gvgData?.dirCount.Values.Sum() ?? 0;
                 mTextBtnSignTitle.text = LocalizationMgr.Format("Text_GvG_TroopGo", (totalTroopCountMax - totalTroopCount), totalTroopCountMax);
 
                 mBtnInvite.SetActive(true);
