@@ -56,6 +56,7 @@ namespace UI
             // Cleared on every show, so that only an ack for the activity now in Data fills the
             // list again.
             mRankSlotItems.Clear();
+            RefreshView();
             
             // 主动获得下数据
             ReqPullGvGActivityRankInfo();
