@@ -291,6 +291,10 @@ namespace UI
                     ++index;
                 }
             }
+            for (; index < mOptionItems.Count; ++index)
+            {
+                mOptionItems[index].Hide();
+            }
 
 
             // The shown action count is today's remaining action time plus the white-quality
