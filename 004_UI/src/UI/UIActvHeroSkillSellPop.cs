@@ -54,6 +54,7 @@ namespace UI
             private string mMonsterName;
             private EndowItemData mEndowItemData;
             private CancellationToken mCancellationToken;
+            private int mRecordVersion;
 
             //nodes
             private GameObject mGoEffectReward;
@@ -145,9 +146,14 @@ namespace UI
             {
                 // The lookup is bound to the popup's hide token, which stops a cell's text being
                 // written after the popup closes.
+                int version = ++mRecordVersion;
                 PlayerCacheInfoNew cache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(mHeroSkillRecord.playerID, cancellationToken: mCancellationToken);
                 // Cells are reused by the loop scroll, so a slow lookup for an earlier record
                 // could finish after SetData has been called with a new one.
+                if (version != mRecordVersion)
+                {
+                    return;
+                }
                 mTextDesc.text = LocalizationMgr.Format("Text_Actv_Hero_Skill_Sell_Info", cache.playerName, mHeroSkillName, mMonsterName);
             }
 
