@@ -33,6 +33,8 @@ namespace UI
         /// so reopening for another event picks up that event's content.
         /// </summary>
         private int mContentID;
+        // The monster task the view was last drawn with; 0 when there is none.
+        private long mTaskId;
         private UIBtnGift mUIBtnGift;
         private DailyGift mDailyGift;
         private HeroMainSkillTemplate mHeroSkillUnit;
@@ -105,9 +107,9 @@ namespace UI
 
         private void OnUpdateTask(IReadOnlyList<long> delTaskIDs, IReadOnlyList<IntelligenceTaskData> updateTasks)
         {
-            // A task deleted under this activity's id also counts, so the view falls back to the
-            // summon button once the monster's task is gone.
-            if (delTaskIDs.Contains(this.mActivityId)
+            // Deleting the monster task the view shows also counts, so the view falls back to the
+            // summon button once it is gone. The activity's task id is already 0 by this event.
+            if (delTaskIDs.Contains(this.mTaskId)
                 || updateTasks.Any(t => t.actvID == this.mActivityId))
             {
                 RefreshView();
@@ -138,6 +140,7 @@ namespace UI
             // Later steps read usedFree and taskId from this object. Creating it on demand means a
             // missing record reads as not used and no task.
             actvItem.heroVerifyData ??= new ActivityHeroVerifyData();
+            mTaskId = actvItem.heroVerifyData.taskId;
             UIHelper.SetActivityBaseInfo(this.mActivityId, this.mTextTitle, this.mTextDesc, this.mTextTime, 
                 this.mImageBG, this.mBtnInfo, null, this.mGoTime, default, this.mEffectDisplayRole);
             mUIBtnGift.ShowGift(this.mActivityId);
