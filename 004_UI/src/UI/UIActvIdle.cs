@@ -109,6 +109,7 @@ namespace UI
                 // cached top player is cleared only if one was cached, so an empty reply on an
                 // empty view does not redraw.
                 if (mTop1Score != 0 &&
+                    msg.key.rankType == mRankType &&
                     msg.begin == 0 &&
                     msg.totalRanklist.Count <= 0)
                 {
