@@ -286,7 +286,7 @@ namespace UI
             }
 
             //未开启的阶段
-            var openTime = GetStageEndTime(stage);
+            var openTime = GetStageEndTime(stage - 1);
             UIHelper.StartTiming(mGARBEZOTextTxtStageTime, openTime, "Text_Actv_Stage_State_3", onEnd: () => { mGoTitle.SetActive(false); });
         }
 
