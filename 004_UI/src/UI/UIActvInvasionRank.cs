@@ -132,8 +132,6 @@ namespace UI
                 // Binds the template after the callback is set, so a cache result raised during
                 // BindData reaches OnGetPlayerCacheEvent.
                 mUIRankTemplateSlotItem.BindData(rankType, data);
-
-                mGoTxtNone.SetActive(false);
             }
 
             /// <summary>
