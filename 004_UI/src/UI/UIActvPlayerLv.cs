@@ -122,8 +122,11 @@ namespace UI
             mExtraFinishSubIds.Clear();
             // Replaced wholesale on each refresh so ids dropped by the server stop counting as
             // finished.
-            mExtraFinishSubIds.UnionWith(activityData.levelGrowthData.extraFinishSubIds);
-            var minLimitLevel = activityData.levelGrowthData.minLimitLevel;
+            if (activityData.levelGrowthData != null)
+            {
+                mExtraFinishSubIds.UnionWith(activityData.levelGrowthData.extraFinishSubIds);
+            }
+            var minLimitLevel = activityData.levelGrowthData?.minLimitLevel ?? 0;
             var claimedList = new List<UISubActivityData>();
             foreach (var subId in subActivityIds)
             {
