@@ -231,12 +231,15 @@ namespace UI
             if (activity == default)
                 return;
             
-            var actvCfg = CActvScoreGuidInternalReward.I(mRewardCfgIDs.Last());
-            // Clamping at 1 keeps progress above the final threshold from overfilling the bar.
-            if (activity.progressScore >= actvCfg.ScoreCondition)
-                mSliderSlider.value = 1f;
-            else
-                mSliderSlider.value = (float)activity.progressScore / actvCfg.ScoreCondition;
+            if (mRewardCfgIDs.Count > 0)
+            {
+                var actvCfg = CActvScoreGuidInternalReward.I(mRewardCfgIDs.Last());
+                // Clamping at 1 keeps progress above the final threshold from overfilling the bar.
+                if (activity.progressScore >= actvCfg.ScoreCondition)
+                    mSliderSlider.value = 1f;
+                else
+                    mSliderSlider.value = (float)activity.progressScore / actvCfg.ScoreCondition;
+            }
             
             mUIRankTopThree.Refresh();
             
