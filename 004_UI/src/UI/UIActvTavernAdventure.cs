@@ -95,6 +95,7 @@ namespace UI
         protected override void OnHidden()
         {
             base.OnHidden();
+            mGARBEZOTextMarqueeName.transform.DOKill();
             for (int i = 0; i < 9; i++)
             {
                 mGlassBoxs[i].Hide();
@@ -395,11 +396,12 @@ namespace UI
                         // Each pass starts fully off the right edge and ends once the text has
                         // fully left the left edge, so the travel is container width plus text
                         // width.
+                        mGARBEZOTextMarqueeName.transform.DOKill();
                         mGARBEZOTextMarqueeName.transform.localPosition = new Vector3(fromX, 0, 0);
                         var totalTime = (containerWidth + textWidth) / SPEED;
 
-                        // Loops without end. Each new pull adds another tween on the same
-                        // transform, and no existing tween is stopped.
+                        // Loops without end. Any earlier tween on the same transform is stopped
+                        // above before this one starts.
                         mGARBEZOTextMarqueeName.transform.DOLocalMoveX(toX, totalTime)
                             .SetEase(Ease.Linear).SetLoops(-1);
                     });
