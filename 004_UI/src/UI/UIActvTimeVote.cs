@@ -337,9 +337,10 @@ namespace UI
 
 		private void OnBtnChangeTrigger(GameObject go, PointerEventData data)
 		{
-			// The toggle only fires the event to existing rows. The title from RefreshChange is
-			// not refreshed here; rows bound later read mIsShowUtc.
+			// The toggle fires the event to existing rows and refreshes the title from
+			// RefreshChange; rows bound later read mIsShowUtc.
 			mIsShowUtc = !mIsShowUtc;
+			RefreshChange();
 			EventMgr.I.FireEvent(TEventType.TimeVoteChangeShowTime, mIsShowUtc);
 		}
 
