@@ -236,12 +236,22 @@ namespace UI
             RefreshVisitStageList();
         }
 
+        /// <summary>
+        /// A claimed milestone is redrawn once the server acknowledges the claim.
+        /// </summary>
+        private void OnRefreshSubActivityUI(long activityId, int subActivityId)
+        {
+            if (activityId == Data.ActivityId)
+                RefreshVisitStageList();
+        }
+
         #region Method of Event
         protected override void RegisterEvent()
         {
             base.RegisterEvent();
             EventMgr.I.RegisterEvent<long, int>(TEventType.SdkBuySucess,OnSdkBuySuccess, this);
             EventMgr.I.RegisterEvent<long>(TEventType.VisitPackReceiveDailyReward,OnVisitPackReceiveDailyReward, this);
+            EventMgr.I.RegisterEvent<long, int>(TEventType.OnRefreshSubActivityUI, OnRefreshSubActivityUI, this);
         }
         
         /// <summary>
