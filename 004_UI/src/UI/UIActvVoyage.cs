@@ -175,7 +175,7 @@ namespace UI
             var cfgItemId1 = UIHelper.GetItemCfgByID(mItemId1)?.DKIcon;
             var cfgItemId2 = UIHelper.GetItemCfgByID(mItemId2)?.DKIcon;
             UIHelper.SetImageWithDisplayKey(mGARBEZOImageIcon1, cfgItemId1);
-            UIHelper.SetImageWithDisplayKey(mGARBEZOImageIcon1, cfgItemId2);
+            UIHelper.SetImageWithDisplayKey(mGARBEZOImageIcon5, cfgItemId1);
             UIHelper.SetImageWithDisplayKey(mGARBEZOImageIcon, cfgItemId2);
 
             this.mModelDisplayConfigRole.DisplayKey = actvVoyageCfg.DKRoleMedel;
