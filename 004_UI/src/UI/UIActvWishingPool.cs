@@ -261,6 +261,10 @@ namespace UI
             
             this.mGoFxUiUIActvWishingPool.SetActive(true);
 
+            foreach (var marquee in this.mMarqueelightItems) {
+                marquee.Hide();
+            }
+
             var idx = 0;
             // Each reward entry maps a winner's player id to the item won, and each one fills the
             // next marquee row. Entries beyond the number of rows are dropped.
