@@ -212,6 +212,8 @@ namespace UI
                 mAvatar.Show();
                 return;
             }
+            mBtnBtnConfirm.SetActive(true);
+            mGARBEZOImageIcon.gameObject.SetActive(true);
             UIHelper.ShowPlayerBasicCacheInfo(seaId, mGARBEZOTextTxtName, mAvatar);
 
             ErrorCode code = actvMeta.CheckCanReceiveWonderWinnerPlayerReward(mActivityId);
