@@ -55,8 +55,8 @@ namespace UI
 
         /// <summary>
         /// The rank line is drawn at once with rank -1 as a placeholder until a server answer
-        /// arrives. The alliance rank request is sent on every show, and the personal rank only
-        /// when the score changes.
+        /// arrives. The alliance rank request is sent on every show, and the personal rank is
+        /// taken from the cache when present, otherwise requested.
         /// </summary>
         protected override void OnShown()
         {
@@ -65,6 +65,7 @@ namespace UI
             RefreshUI();
             RefreshBtn();
             ShowSelfRank(-1);
+            ReqGetSelfRankSlot();
 
             ReqGetSelfUnionRankSlot();
         }
@@ -315,8 +316,8 @@ namespace UI
             if (!Logic.G.Player.GetMeta<Logic.UnionMeta>().HaveUnion)
                 return;
 
-            UIHelper.ShowUnionRankText(slotData.rank, mGARBEZOTextTxtGuildRank);
-            mGARBEZOTextTxtGuildScore.text = LocalizationMgr.Format("Text_Actv_My_Union_Scoe", UIHelper.ThreeDigitsCommaSeparated(slotData.score));
+            UIHelper.ShowUnionRankText(slotData?.rank ?? -1, mGARBEZOTextTxtGuildRank);
+            mGARBEZOTextTxtGuildScore.text = LocalizationMgr.Format("Text_Actv_My_Union_Scoe", UIHelper.ThreeDigitsCommaSeparated(slotData?.score ?? 0));
         }
 
         private void ReqGetSelfUnionRankSlot()
