@@ -191,6 +191,7 @@ namespace UI
             mTextLevel.text = LocalizationMgr.Format("Text_union_info_level", 1);
             mTextMember.text = LocalizationMgr.Format("Text_union_member_num", unionCache.num, unionCache.maxNum);
             mTextPower.text = LocalizationMgr.Format("Text_union_reputation", UIHelper.ThreeDigitsCommaSeparated(unionCache.totalPower));
+            mTextFlagshipLv.text = string.Empty;
             mTextDeclaration.text = "Text_union_manifesto_desc";
             mTextApplyCondition.text = "Text_union_anyone_can_join";
             mSymbolUnit.Refresh(UIHelper.UnionFlag2Table(unionCache.flag));
