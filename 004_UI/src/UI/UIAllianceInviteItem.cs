@@ -104,13 +104,14 @@ namespace UI
         {
             try
             {
-                var playerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(mData.PlayerID);
+                var data = mData;
+                var playerCache = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(data.PlayerID);
                 if (playerCache != null && playerCache.HaveUnion)
                 {
-                    mData.IsSelected = false;
+                    data.IsSelected = false;
                     // The row may have been reused while the cache read was pending, hence the
                     // check before touching the toggle.
-                    if (mToggleChoose != null)
+                    if (mToggleChoose != null && data == mData)
                     {
                         mToggleChoose.isOn = false;
                     }
@@ -119,7 +120,7 @@ namespace UI
                 }
                 // Set only after the cache check, so a player in an alliance is never marked
                 // selected, even briefly.
-                mData.IsSelected = isOn;
+                data.IsSelected = isOn;
             }
             catch (System.Exception e)
             {
