@@ -548,7 +548,12 @@ namespace UI
 
         private void OnGetUnionWar(GetUnionWarAck obj)
         {
+            bool wasMissing = mRallyData == null;
             RefreshRallyInfo();
+            if (wasMissing)
+            {
+                CheckRallyMemberInfo();
+            }
         }
 
         private void OnScoutSuccess(long playerID, long unitID, int unitType, long uniqueID)
