@@ -33,11 +33,13 @@ namespace UI
         }
 
         /// <summary>
-        /// The x checks come before the y checks, so two members with no player ID compare as -1
-        /// both ways; such pairs have no consistent order.
+        /// Two members with no player ID, or two leader entries, are ordered among themselves by
+        /// troop ID.
         /// </summary>
         public int Compare(UnionWarRallyMember x, UnionWarRallyMember y)
         {
+            if ((x.playerID <= 0 && y.playerID <= 0) || (x.playerID == mLeaderID && y.playerID == mLeaderID))
+                return x.troopID.CompareTo(y.troopID);
             if (x.playerID <= 0)
                 return -1;
             if (y.playerID <= 0)
