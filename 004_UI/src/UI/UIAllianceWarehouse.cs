@@ -266,6 +266,7 @@ namespace UI
 
         private void BindMaterialItemData(int index, MaterialItem model)
         {
+            model.SlotIndex = index;
             model.BindData(mCurDayItemIDs[index]);
         }
 
@@ -421,6 +422,7 @@ namespace UI
         private class MaterialItem : UIWidget
         {
             private int mItemCfgID;
+            public int SlotIndex;
             private GameObject mGoItemEffect;
             private ItemUnitView mItemUnitView;
             private GameObject mBtnStateEmpty;
@@ -489,8 +491,8 @@ namespace UI
                     return;
                 }
 
-                // The picker is always opened for slot 0, whichever empty slot was clicked.
-                var data1 = new UIAllianceWarehouseSelectMaterialData {slotIndex = 0};
+                // The picker is opened for the slot that was clicked.
+                var data1 = new UIAllianceWarehouseSelectMaterialData {slotIndex = SlotIndex};
                 WndMgr.Show<UIAllianceWarehouseSelectMaterial>(data1);
             }
             private void OnAutoLoad()
