@@ -193,9 +193,9 @@ namespace UI
 			// item and its effect plays. Otherwise the coin item is shown.
 			mItemUnitViewGet.Refresh(guildDonateMP > 0 && expdID > 0 ? 1502 : 1024, 0, 0);
 			mGoGetEffect.SetActive(guildDonateMP > 0 && expdID > 0);
-			// The single "get" amount shows MP when it is positive and coin otherwise, matching
-			// the icon chosen above.
-			mTextAmountGet.text = LocalizationMgr.Format("Text_Guild_Exchange_Count", UIHelper.ThreeDigitsCommaSeparated(guildDonateMP > 0 ? guildDonateMP : guildDonateCoin));
+			// The single "get" amount shows MP when it is positive during an active season and
+			// coin otherwise, matching the icon chosen above.
+			mTextAmountGet.text = LocalizationMgr.Format("Text_Guild_Exchange_Count", UIHelper.ThreeDigitsCommaSeparated(guildDonateMP > 0 && expdID > 0 ? guildDonateMP : guildDonateCoin));
 			mTextContributeNum.text = "x" + UIHelper.ThreeDigitsCommaSeparated(guildDonateAward);
 			mTextBeerValue.text = "x" + UIHelper.ThreeDigitsCommaSeparated(guildDonateBeer);
 			mGoMp.SetActive(false);
