@@ -84,7 +84,7 @@ namespace UI
 				return;
 			}
 			
-			sWaitForUdidTask.TrySetResult(data1.Item2);
+			sWaitForUdidTask?.TrySetResult(data1.Item2);
 			sWaitForUdidTask = null;
 			CloseSelf();
 		}
@@ -122,8 +122,11 @@ namespace UI
 				sWaitForUdidTask = new TaskCompletionSource<string>();
 			}
 			WndMgr.Show<UIAppleReviewLogin>();
-			cancellationToken.Register(()=> { sWaitForUdidTask.TrySetCanceled(); sWaitForUdidTask = null;});
-			return await sWaitForUdidTask.Task;
+			var tcs = sWaitForUdidTask;
+			using (cancellationToken.Register(()=> { tcs.TrySetCanceled(); if (sWaitForUdidTask == tcs) sWaitForUdidTask = null;}))
+			{
+				return await tcs.Task;
+			}
 		}
 
 	}
