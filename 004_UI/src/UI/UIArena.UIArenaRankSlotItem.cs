@@ -115,10 +115,15 @@ namespace UI
                 // The field named Rank shows the leaderboard score, while the field named Score is
                 // filled with combat power in the callback below.
                 mGARBEZOTextRank.text = UIHelper.ThreeDigitsCommaSeparated((long)mData.score);
-                // The callback may run after the row was rebound, since it captures the row and
-                // not the data it was started for.
+                // The callback may run after the row was rebound, so it only writes when the row
+                // still holds the data it was started for.
+                var requestData = mData;
                 UIHelper.ShowPlayerBasicCacheInfo(mData.id, mGARBEZOTextTxtName, mPlayerAvatar, null, null, "", true, (cache) =>
                 {
+                    if (mData != requestData)
+                    {
+                        return;
+                    }
                     mGARBEZOTextScore.text = UIHelper.ThreeDigitsCommaSeparated(cache.ArenaCombatPower);
                     mGARBEZOTextTxtServer.text = cache.serverName;
                 });
