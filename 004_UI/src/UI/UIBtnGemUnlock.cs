@@ -33,6 +33,7 @@ namespace UI
         private int mResID;
         private long mNum;
         private long mDiscountNum;
+        private long mOriginalNum;
         private bool mShowTotal;
         /// <summary>
         /// Recomputed on every Refresh from mUseDoubleResIDs, so the initial true holds only until
@@ -201,6 +202,7 @@ namespace UI
             // gemCost, which is 0 or less.
             mNum = showDiscount ? discountCost : gemCost;
             mDiscountNum = discountCost;
+            mOriginalNum = gemCost;
             onClickEvent = callBack;
             onClickCheckEvent = onCheck;
             
@@ -217,7 +219,7 @@ namespace UI
         private void Refresh()
         {
             mTextDiscountCost.text = UIHelper.ThreeDigitsCommaSeparated(mDiscountNum);
-            mTextOriginalCost.text = UIHelper.ThreeDigitsCommaSeparated(mNum);
+            mTextOriginalCost.text = UIHelper.ThreeDigitsCommaSeparated(mOriginalNum);
             var storageMeta = Logic.G.Player.GetMeta<Logic.StorageMeta>();
             // The check here passes false, and the click check passes true with
             // ItemObtainIgnoreData, so the redraw only tests the amount.
