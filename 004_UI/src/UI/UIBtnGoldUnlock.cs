@@ -26,6 +26,9 @@ namespace UI
         public Action onClick;
         private int mPlayerLevelLimit;
         private long mGoldCost;
+        private long mBaseGoldCost;
+        private long mDiscountCost;
+        private int mShowFreeCount;
 
         public UIBtnGoldUnlock()
         {
@@ -73,11 +76,11 @@ namespace UI
         
         private void OnResChanged(int resID, long count, string reason)
         {
-            // mGoldCost already holds the discounted amount when a discount applied, so this
-            // redraw does not use the discount again.
+            // The redraw uses the stored base cost, discount and free threshold, so the
+            // discount is not applied twice.
             if (resID == 1001)
             {
-                Refresh(mGoldCost, mPlayerLevelLimit);
+                Refresh(mBaseGoldCost, mPlayerLevelLimit, mDiscountCost, mShowFreeCount);
             }
         }
 
@@ -118,6 +121,9 @@ namespace UI
             // The click checks this amount, so it is the discounted cost whenever the discount
             // label is shown.
             mGoldCost = showDiscount ? discountCost : goldCost;
+            mBaseGoldCost = goldCost;
+            mDiscountCost = discountCost;
+            mShowFreeCount = showFreeCount;
         }
         
         private void OnClickTrigger(GameObject go, PointerEventData data)
