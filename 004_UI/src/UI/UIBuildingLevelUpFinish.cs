@@ -138,7 +138,7 @@ namespace UI
             }
             // Blueprints are reported only for a fresh build, which is when the level is exactly
             // 1; level-ups and star-ups report none.
-            if (buildingMeta.GetBuildingLevel(Data.BuildingID) != 1)
+            if (Data.UpgradeType != BuildingConst.BuildingUpgradeType.Level || buildingMeta.GetBuildingLevel(Data.BuildingID) != 1)
             {
                 //新建造 等级为1 才会触发
                 return;
