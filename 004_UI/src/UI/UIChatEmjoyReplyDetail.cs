@@ -34,8 +34,8 @@ namespace UI {
 		}
 
 		/// <summary>
-		/// Fetches the IDs fresh for each cell. The index must stay below the count set in OnShown,
-		/// so that list must not shrink between show and scroll.
+		/// Fetches the IDs fresh for each cell. An index past the end of the current list is skipped,
+		/// since that list may shrink between show and scroll.
 		/// </summary>
 		private void RefreshBar(UIChatEmjoyReplyDetailUnit unit, int index) {
 			if (Data?.message == null) {
@@ -43,6 +43,9 @@ namespace UI {
 			}
 
 			var playerIDs = PlayerIDs;
+			if (index >= playerIDs.Count) {
+				return;
+			}
 			unit.Refresh(playerIDs[index]);
 		}
 
