@@ -58,7 +58,7 @@ namespace UI
 			var pos = source.localPosition;
 			pos.y -= size.y;
         
-			var worldPos = source.TransformPoint(pos);
+			var worldPos = source.parent != null ? source.parent.TransformPoint(pos) : pos;
 			target.position = worldPos;
         
 			// Writes the resulting local position back as the anchored position, so the placement
