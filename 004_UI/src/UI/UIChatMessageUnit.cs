@@ -275,6 +275,7 @@ namespace UI
 			SetContentClickEnable(true);
 			
 			bool bNeedBackGround = true;
+			onClickContent = null;
 			// Video, bookmark, location and user-defined payloads that do have a registered widget
 			// are shown without a Refresh call; a payload type outside the listed cases throws.
 			if (contentUnits.TryGetValue((int)type, out var mgr) && mgr != null)
