@@ -154,6 +154,11 @@ namespace UI
                 mTextPrice.gameObject.SetActive(isHaveHero);
                 mGoUnlock.SetActive(!isHaveHero);
             }
+            else
+            {
+                mTextPrice.gameObject.SetActive(true);
+                mGoUnlock.SetActive(false);
+            }
         }
 
         private void OnBtnRootTrigger(GameObject go, PointerEventData data)
