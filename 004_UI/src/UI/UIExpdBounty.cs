@@ -194,9 +194,9 @@ namespace UI
 					return ;
 				}
 				var act = G.Player.GetMeta<ActivityMeta>().GetActivityData(mActivityId);
-				// When unionData or taskDatas is null the comparison is false, so this guard does
-				// not stop the indexing below in that case.
-				if(act.bountyData.unionData?.taskDatas?.Count <= mIndex) return;
+				// When unionData or taskDatas is null the count is taken as zero, so this guard
+				// also stops the indexing below in that case.
+				if((act.bountyData.unionData?.taskDatas?.Count ?? 0) <= mIndex) return;
 				UpdateUnionTaskInfo(act.bountyData.unionData.taskDatas[mIndex]);
 				RefreshView();
 			}
