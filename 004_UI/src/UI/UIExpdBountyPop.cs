@@ -143,9 +143,9 @@ namespace UI
             }
 
             var activityItem = G.Player.GetMeta<ActivityMeta>().GetActivityData(mActivityId);
-            // When the list or union data is null, the lifted comparison is false and the indexing
-            // below still runs; it returns early only on a short list.
-            if (activityItem.bountyData.unionData?.taskDatas?.Count <= mIndex)
+            // A null list or null union data counts as empty, so it returns early like a short
+            // list.
+            if ((activityItem.bountyData.unionData?.taskDatas?.Count ?? 0) <= mIndex)
             {
                 return;
             }
@@ -183,7 +183,7 @@ namespace UI
                 return;
             }
             var activityItem = G.Player.GetMeta<ActivityMeta>().GetActivityData(mActivityId);
-            if (activityItem.bountyData.unionData?.taskDatas?.Count <= mIndex)
+            if ((activityItem.bountyData.unionData?.taskDatas?.Count ?? 0) <= mIndex)
             {
                 return;
             }
