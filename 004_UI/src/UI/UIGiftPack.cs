@@ -153,9 +153,9 @@ namespace UI
                                 mTextName.text = packCfg.Name;
                             }
                         }
-                        // Read through data.GiftData.GiftInfoData directly, not through the
-                        // null-checked giftInfo above.
-                        long previewEndTime = data.GiftData.GiftInfoData.previewEndTime;
+                        // Read through the null-checked giftInfo above; with no gift info the
+                        // value is -1, so no countdown is shown.
+                        long previewEndTime = giftInfo?.previewEndTime ?? -1;
                         // 支持配置-1不显示倒计时
                         if (previewEndTime > GameTime.Time && previewEndTime != GameTime.MaxTimestamp && previewEndTime != -1)
                         {
