@@ -64,7 +64,7 @@ namespace UI
             
             // 自动生成的加载UI操作
             UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Animation/BtnClose", OnBtnCloseTrigger, out mBtnClose);
-            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Animation/Detail/BottomBar/Btn_Upgrade", OnBtnUpgradeTrigger, out mBtnUpgrade);
+            mBtnUpgrade = GameObject.FindByFullPath("Root/Animation/Detail/BottomBar/Btn_Upgrade");
         }
 
 
@@ -76,7 +76,7 @@ namespace UI
             mChildGroupControllerAttr.AddRefreshBarEvent<UIAttrDiffUnit>(BindUnitData);
             // This window passes WidgetContainer, which UIGoodsInfo does not.
             LoopScrollFactory.Create<HeroItem>(mLoopScrollHero, mGoHeroItem, BindHeroItemData, WidgetContainer);
-            // The upgrade button is also registered by OnAutoLoad. This second registration goes
+            // The upgrade button is only looked up by OnAutoLoad. Its click registration goes
             // through the double-confirm listener.
             UIHelper.AddDoubleConfirmListener(GARBEZO.EventTriggerType.PointerClick, mBtnUpgrade, OnBtnUpgradeTrigger);
         }
