@@ -106,8 +106,8 @@ namespace UI
         }
 
         /// <summary>
-        /// Requesting the current key is a no-op. If another effect is present, this call only
-        /// releases it and does not load the new one, so the caller has to call again to load.
+        /// Requesting the current key is a no-op. If another effect is present, this call
+        /// releases it and then loads the new one.
         /// </summary>
         public void AddEffect(string dk)
         {
@@ -116,26 +116,26 @@ namespace UI
             {
                 ReleaseEffect();
             }
-            else
+            mEffectDK = dk;
+            GameObjectPool.Instance
+            .GetWithDisplayKeyAsync(dk)
+            .ContinueWith(obj =>
             {
-                mEffectDK = dk;
-                GameObjectPool.Instance
-                .GetWithDisplayKeyAsync(dk)
-                .ContinueWith(OnLoadComplete)
-                .Forget();
-            }
+                if (mEffectDK == dk) OnLoadComplete(obj);
+                else if (obj != null) GameObjectPool.Instance.Release(obj);
+            })
+            .Forget();
         }
 
         /// <summary>
         /// If ReleaseEffect ran while the load was pending, mEffectDK is null and the freshly
-        /// loaded object is not attached. mEffectObj is still null at that point, so the release
-        /// does not return obj to the pool.
+        /// loaded object is not attached; obj is returned to the pool instead.
         /// </summary>
         private void OnLoadComplete(GameObject obj)
         {
-            if (string.IsNullOrEmpty(mEffectDK))
+            if (string.IsNullOrEmpty(mEffectDK) || mEffectObj != null)
             {
-                ReleaseEffect();
+                if (obj != null) GameObjectPool.Instance.Release(obj);
                 return;
             }
             
