@@ -101,7 +101,7 @@ namespace UI
             // throwing.
             var data = buffComp?.GetBuffData(CConstCfg.Instance.HeroSkillUnableToSeekRevenge);
             mGoShock.SetActive(data != null);
-            if (data != null)
+            if (data != null && data.extraData != null)
             {
                 UIHelper.ShowPlayerBasicCacheInfo<GARBEZOTextMeshPro>(data.extraData.player.id, mGARBEZOTextMeshProShock);
             }
