@@ -280,6 +280,7 @@ namespace UI
             mGoBuyArrow.SetActive(true);
 
             mTextNum.text = $"X{sellData.itemNum}";
+            mTextRatio.text = string.Empty;
             mCustomerBuyDescText.text = "Text_Customer_Sell_UI_Desc";
         }
 
