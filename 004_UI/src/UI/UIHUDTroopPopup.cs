@@ -85,6 +85,8 @@ namespace UI
             // unchanged, and the helper alone gives it meaning.
             bloodUpdate = new BloodUpdateUnitHelper(mGoHPSlider);
             bloodUpdate.Factor = 0.55f;
+
+            UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, mGo, OnBtnInfoBtnTrigger);
         }
 
         /// <summary>
