@@ -307,8 +307,8 @@ namespace UI
                 // numbered name from their id.
                 if (((ShipID)shipID).LevelConfigType == GameCommon.ShipLevelConfigType.Award)
                 {
-                    // The key is returned as is, not run through LocalizationMgr.
-                    return "Text_Ship_Pay_Name";
+                    // The key is run through LocalizationMgr, like the numbered name.
+                    return LocalizationMgr.Get("Text_Ship_Pay_Name");
                 }
                 return LocalizationMgr.Format("Text_Ship_Name", shipID);
             }
