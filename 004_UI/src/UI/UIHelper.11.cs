@@ -288,7 +288,7 @@ namespace UI
                         taskDesc = LocalizationMgr.Format(desc, count, planName);
                         // Count packs a star level and a step as Count = (stars + 1) * 6 + steps,
                         // with step 6 stored as the next multiple of six. For example, Count 13
-                        // shows star 1 step 1, and Count 18 shows star 2 step 6.
+                        // shows star 1 step 1, and Count 18 shows star 1 step 6.
                         break;
                     }
                     case 634:
@@ -345,6 +345,7 @@ namespace UI
                         if (steps == 0)
                         {
                             steps = 6;
+                            stars -= 1;
                         }
 
                         string strLv = LocalizationMgr.Format("Text_Hero_Star_Step", stars, steps);
@@ -724,7 +725,12 @@ namespace UI
 
             var format = string.Format("N{0}", precision);
             if (string.IsNullOrEmpty(monetary.wordKey))
-                return (amount / monetary.divisor).ToString(format).TrimEnd('0').TrimEnd('.');
+            {
+                var text = (amount / monetary.divisor).ToString(format);
+                return precision > 0
+                    ? text.TrimEnd('0').TrimEnd(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator.ToCharArray())
+                    : text;
+            }
             return LocalizationMgr.Format(monetary.wordKey, (amount / monetary.divisor).ToString(format));
         }
 
