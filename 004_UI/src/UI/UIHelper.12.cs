@@ -216,9 +216,9 @@ namespace UI
             // once.
             TimeTranslate(ts / 1000, Times);
 
-            // i never exceeds precisionHigh inside this loop, so precisionHigh is never raised
-            // here.
-            for (int i = precisionLow; i <= precisionHigh; i++)
+            // A non-zero unit above precisionHigh, up to days, raises precisionHigh so that unit
+            // is shown.
+            for (int i = precisionLow; i <= 3; i++)
             {
                 if (Times[i] != 0 && i > precisionHigh)
                 {
