@@ -296,14 +296,14 @@ namespace UI
                         if (logInfo.actParams.Count >= 3)
                         {
                             List<long> playerList = new();
-                            for (int i = 0; i < param1; i += 2)
+                            for (int i = 0; i + 1 < param1; i += 2)
                             {
                                 playerList.Add(long.Parse(logInfo.actParams[i + 1]));
                             }
 
                             var playerListInfo = await PlayerModel.GetPlayerCacheInfoArray(playerList,
                                 CommandType.ST_PlayerCacheInfoArray, login: false);
-                            for (int i = 0; i < param1; i += 2)
+                            for (int i = 0; i + 1 < param1; i += 2)
                             {
                                 playerListInfo.SearchByPlayerId(long.Parse(logInfo.actParams[i + 1]), out var info);
                                 playerName = info.playerName;
@@ -357,14 +357,14 @@ namespace UI
                         if (logInfo.actParams.Count >= 3)
                         {
                             List<long> playerList = new();
-                            for (int i = 0; i < param1; i += 2)
+                            for (int i = 0; i + 1 < param1; i += 2)
                             {
                                 playerList.Add(long.Parse(logInfo.actParams[i + 1]));
                             }
 
                             var playerListInfo = await PlayerModel.GetPlayerCacheInfoArray(playerList,
                                 CommandType.ST_PlayerCacheInfoArray, login: false);
-                            for (int i = 0; i < param1; i += 2)
+                            for (int i = 0; i + 1 < param1; i += 2)
                             {
                                 playerListInfo.SearchByPlayerId(long.Parse(logInfo.actParams[i + 1]), out var info);
                                 playerName = info.playerName;
