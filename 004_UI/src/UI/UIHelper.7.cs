@@ -440,7 +440,11 @@ namespace UI
                 if (skillInfoCfg.Level >= skillLv)
                 {
                     var skillID1CfgID = HeroUtils.GenHeroSkillID(skillID1, nextLevel);
-                    desc += $"{"\n"}{GetHeroSkillDescParams(CHeroSkill.I(skillID1CfgID), colorFormat)}";
+                    var skillID1Cfg = CHeroSkill.I(skillID1CfgID);
+                    if (skillID1Cfg != null)
+                    {
+                        desc += $"{"\n"}{GetHeroSkillDescParams(skillID1Cfg, colorFormat)}";
+                    }
                 }
             }
             sHeroSkillUpDesc.Add(skillCfgID, desc);
