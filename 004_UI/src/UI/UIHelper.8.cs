@@ -153,7 +153,7 @@ namespace UI
 
                 // BuffNum here is the raw value for the current enchantLevel, not the bonus
                 // already added to each affix above.
-                var attrParam = GetAffixInfo(250191, seasonEnchantmentUpgradeCfg.BuffNum, needShowAddPlus);
+                var attrParam = GetAffixInfo(250191, seasonEnchantmentUpgradeCfg?.BuffNum ?? 0, needShowAddPlus);
                 var kvkCfg = CKvkTemplate.I(seasonEnchantmentUpgradeId);
                 var attrGroupStr = LocalizationMgr.Format("Text_HeroEquipEnchantment_InfoText", attrParam, LocalizationMgr.Get(kvkCfg.SeasonName));
                 enchantAffix.Add(attrGroupStr);
