@@ -30,7 +30,7 @@ namespace UI
         public static async UniTask ChangeLanguageAsync(string language)
         {
             var path = $"Assets/Res/Config/ProtoGen/i18n/{language}.bytes";
-            if (!ResourceMgr.Exists(path))
+            if (ResourceMgr.Exists(path))
             {
                 await using var stream = await ResourceMgr.LoadTextUnmanagedStreamAsync(path);
             }
