@@ -545,7 +545,7 @@ namespace UI
                 {
                     // The generic equipment exchange opens the star item exchange. Any other item
                     // uses the hero ID carried in param.
-                    if (sourceData.itemID == CConstCfg.Instance.SoldierEquipExchangeItem)
+                    if (ItemUtils.GetItemCfgID(sourceData.itemID) == CConstCfg.Instance.SoldierEquipExchangeItem)
                     {/*通用装备部件兑换*/
                         ShowPieceExchange(ExchangeType.StarItem, CConstCfg.Instance.BuildingStarItem);
                     }
@@ -942,6 +942,10 @@ namespace UI
                             packCfgIDs.Add(packCfgID);
                         }
                     }
+                }
+                else
+                {
+                    packCfgIDs.AddRange(obtainCfg.Value);
                 }
             }
             else 
