@@ -125,6 +125,12 @@ namespace UI
         private bool mShowInInjured; // 是在待恢复伤兵界面
         private long mHeroID;
         private List<int> mAllHeroCfgIDs;
+        private bool mShowRed = true;
+        private bool mShowSkill;
+        private bool mShowSuggest;
+        private bool mShowTryOut;
+        private bool mShowMust;
+        private bool mInTroop;
 
         public UIHeroCardUnit()
         {
@@ -177,7 +183,7 @@ namespace UI
 
             if (heroCfg.PiecesID == resID)
             {
-                Refresh(HeroCfgID, showInInjured: mShowInInjured);
+                Refresh(HeroCfgID, mShowRed, mShowSkill, mShowSuggest, mShowTryOut, mShowMust, mShowInInjured, mInTroop);
             }
         }
 
@@ -187,7 +193,7 @@ namespace UI
             {
                 if (G.Player.GetMeta<Logic.HeroMeta>().GetHeroWithCfgID(HeroCfgID)?.cfgID == HeroCfgID)
                 {
-                    Refresh(HeroCfgID, showInInjured: mShowInInjured);
+                    Refresh(HeroCfgID, mShowRed, mShowSkill, mShowSuggest, mShowTryOut, mShowMust, mShowInInjured, mInTroop);
                 }
             }
         }
@@ -198,7 +204,7 @@ namespace UI
             {
                 if (G.Player.GetMeta<Logic.HeroMeta>().GetHeroWithCfgID(HeroCfgID)?.cfgID == HeroCfgID)
                 {
-                    Refresh(HeroCfgID, showInInjured: mShowInInjured);
+                    Refresh(HeroCfgID, mShowRed, mShowSkill, mShowSuggest, mShowTryOut, mShowMust, mShowInInjured, mInTroop);
                 }
             }
         }
@@ -207,7 +213,7 @@ namespace UI
         {
             if (heroID == G.Player.GetMeta<Logic.HeroMeta>().GetHeroWithCfgID(HeroCfgID)?.id)
             {
-                Refresh(HeroCfgID, showInInjured: mShowInInjured);
+                Refresh(HeroCfgID, mShowRed, mShowSkill, mShowSuggest, mShowTryOut, mShowMust, mShowInInjured, mInTroop);
             }
         }
 
@@ -249,6 +255,12 @@ namespace UI
 
             mHeroID = heroData?.id ?? 0;
             mShowInInjured = showInInjured;
+            mShowRed = showRed;
+            mShowSkill = showSkill;
+            mShowSuggest = showSuggest;
+            mShowTryOut = showTryOut;
+            mShowMust = showMust;
+            mInTroop = inTroop;
             ShowHurtInfo();
 
             var heroCfg = CHero.I(cfgID);
