@@ -134,7 +134,7 @@ namespace UI
 
             // The item already worn on this hero's part takes priority as the initial selection;
             // otherwise the first item in sorted order is used, or 0 on an empty list.
-            HeroEquipData selectedEquipData = G.Player.GetMeta<HeroMeta>()
+            HeroEquipData selectedEquipData = Data == null ? null : G.Player.GetMeta<HeroMeta>()
                 .GetEquipDataByHeroPart(Data.heroId, Data.partId);
             if (selectedEquipData != null)
             {
@@ -290,7 +290,7 @@ namespace UI
             // Items are gathered in a dictionary keyed by equip id first, so the list holds each
             // item once. Its order comes only from the sort below.
             mEquipList.AddRange(mEquipDic.Values);
-            if (Data.isOnlyEnchant)
+            if (Data != null && Data.isOnlyEnchant)
             {
                 mEquipList.Sort(CompareByHeroEquipDataEnchant);
             }
@@ -453,7 +453,7 @@ namespace UI
             // enchant-only mode shows neither. Get-off is always hidden here, and install also
             // needs a selection.
             bool isShowAllEquip = IsShowAllEquip;
-            mGoDecomposeModal.SetActive(isShowAllEquip && !Data.isOnlyEnchant);
+            mGoDecomposeModal.SetActive(isShowAllEquip && Data?.isOnlyEnchant != true);
             mGoInstallModal.SetActive(!isShowAllEquip && !Data.isOnlyEnchant);
             if (!isShowAllEquip && !Data.isOnlyEnchant)
             {
@@ -464,9 +464,9 @@ namespace UI
             int seasonCfgId = G.Player.GetMeta<ExpdMeta>().ExpdSeasonCfgID;
             // Enchant needs a positive season config id and either enchant-only mode or a target
             // hero.
-            mBtnEnchantment.SetActive(seasonCfgId > 0 && (Data.isOnlyEnchant || Data.heroId > 0));
+            mBtnEnchantment.SetActive(seasonCfgId > 0 && (Data?.isOnlyEnchant == true || Data?.heroId > 0));
             mBtnEnchantment.AddRedPoint(Red.RedPointType.HeroEquipEnchant, mCurSelectEquipId);
-            mBtnBtnInfo.SetActive(Data.isOnlyEnchant);
+            mBtnBtnInfo.SetActive(Data?.isOnlyEnchant == true);
         }
 
         #region Btn
