@@ -192,7 +192,9 @@ namespace UI
                 var itemQualityType = (int)ItemUtils.GetItemQualityType(selectID);
                 // If the hero already has a recorded quality for this gift config, that quality
                 // replaces the item's own and is used to work out the affinity.
-                heroMeta.GetHeroWithCfgID(Data.HeroCfgID)?.giftItemIDs!.TryGetValue(itemCfgID, out itemQualityType);
+                var giftHeroData = heroMeta.GetHeroWithCfgID(Data.HeroCfgID);
+                if (giftHeroData != null && giftHeroData.giftItemIDs!.TryGetValue(itemCfgID, out var recordedQuality))
+                    itemQualityType = recordedQuality;
                 collectVaule = ItemUtils.GetItemFavorAddExp(selectID, itemQualityType);
             }
             
