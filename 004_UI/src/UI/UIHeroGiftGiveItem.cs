@@ -143,7 +143,11 @@ namespace UI
             var itemQualityType = (int)ItemUtils.GetItemQualityType(mItemID);
             // Uses the hero's recorded quality for this gift when one exists, the same rule the
             // window's preview uses, so the number on the cell matches the bar.
-            G.Player.GetMeta<HeroMeta>().GetHeroWithCfgID(mHeroCfgID)?.giftItemIDs!.TryGetValue(itemCfgID, out itemQualityType);
+            var hero = G.Player.GetMeta<HeroMeta>().GetHeroWithCfgID(mHeroCfgID);
+            if (hero != null && hero.giftItemIDs!.TryGetValue(itemCfgID, out var recordedQuality))
+            {
+                itemQualityType = recordedQuality;
+            }
             var collectVaule = ItemUtils.GetItemFavorAddExp(mItemID, itemQualityType);
             mTextPower.text = UIHelper.ThreeDigitsCommaSeparated(collectVaule);
         }
