@@ -305,9 +305,9 @@ namespace UI
             CHeroCfg cHeroCfg = CHero.I(mViewHeroCfgID);
             if (cHeroCfg != null && CHeroFavorLevel.Instance.GroupInfos.TryGetValue(cHeroCfg.FavorData, out var groupInfo))
             {
-                // Enumerable.Range takes a start and a count, so MaxLevel is used here as the
-                // number of levels. For example, 1 and 10 give levels 1 to 10.
-                mFavorLevels = Enumerable.Range(groupInfo.MinLevel, groupInfo.MaxLevel).ToList();
+                // Enumerable.Range takes a start and a count, so the count here is
+                // MaxLevel - MinLevel + 1. For example, 1 and 10 give levels 1 to 10.
+                mFavorLevels = Enumerable.Range(groupInfo.MinLevel, groupInfo.MaxLevel - groupInfo.MinLevel + 1).ToList();
             }
 
             mLoopScrollFavor.totalCount = mFavorLevels.Count;
