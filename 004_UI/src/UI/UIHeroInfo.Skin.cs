@@ -231,7 +231,12 @@ namespace UI
             var needLock = false;
             // A usable skin shows the hero's real skill level, or at least 1. A locked skin shows
             // the skill's max level and is marked as locked.
-            if (canUseSkinIds.Contains(mTempHeroSkinCfgID))
+            var previewSkinCfgID = mTempHeroSkinCfgID;
+            if (previewSkinCfgID == 0)
+            {
+                previewSkinCfgID = GetHeroData()?.dressCfgID ?? 0;
+            }
+            if (canUseSkinIds.Contains(previewSkinCfgID))
             {
                 var heroData = GetHeroData();
                 if (heroData != null)
