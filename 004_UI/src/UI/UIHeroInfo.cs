@@ -618,7 +618,7 @@ namespace UI
         {
             //是否拥有上阵武将使其获得额外比例属性
             CHeroCfg cHero = CHero.I(mViewHeroCfgID);
-            if (!G.Player.GetMeta<HeroMeta>().IsHaveHero(cHero.HeroGroup))
+            if (cHero == null || !G.Player.GetMeta<HeroMeta>().IsHaveHero(cHero.HeroGroup))
             {
                 mBtnBuildingProp.SetActive(false);
                 return;
