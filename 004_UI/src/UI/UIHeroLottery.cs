@@ -190,7 +190,7 @@ namespace UI
     /// </summary>
     private void OnTimeCycleStart(int seaArea, int cfgID, long startTime, long endTime)
     {
-      if( CDrawCards.Instance.AllTicketItemIDs.Contains(cfgID) )
+      if( CDrawCards.Instance.AllTimeCycleIDs.Contains(cfgID) )
       {
         RefreshLottery();
       }
@@ -198,7 +198,7 @@ namespace UI
 
     private void OnTimeCycleEnd(int seaArea, int cfgID, long endTime)
     {
-      if( CDrawCards.Instance.AllTicketItemIDs.Contains(cfgID) )
+      if( CDrawCards.Instance.AllTimeCycleIDs.Contains(cfgID) )
       {
         RefreshLottery();
       }
