@@ -95,12 +95,43 @@ namespace UI
         
         private void OnStorageChanged(HashSet<int> updateItemCfgIDs)
         {
-            if (!updateItemCfgIDs.Contains(Data.cfgID))
+            if (!updateItemCfgIDs.Contains(Data.cfgID) && !IsPieceItemChanged(updateItemCfgIDs))
             {
                 return;
             }
             
             RefreshView();
+        }
+
+        private bool IsPieceItemChanged(HashSet<int> updateItemCfgIDs)
+        {
+            switch (Data.exchangeType)
+            {
+                case ExchangeType.HeroPiece:
+                {
+                    var heroCfg = CHero.I(Data.cfgID);
+                    if (heroCfg == null)
+                    {
+                        return false;
+                    }
+                    if (updateItemCfgIDs.Contains(heroCfg.PiecesID))
+                    {
+                        return true;
+                    }
+                    return HeroConst.UniversalPieceIDs.TryGetValue((ItemQualityType)heroCfg.Quality,
+                        out var pieceCfgId) && updateItemCfgIDs.Contains(pieceCfgId);
+                }
+                case ExchangeType.ShipSkillPiece:
+                {
+                    if (updateItemCfgIDs.Contains(CConstCfg.Instance.ShipSkillCommonPieces))
+                    {
+                        return true;
+                    }
+                    var skillCfg = CShipSkill.I(Data.cfgID);
+                    return skillCfg != null && updateItemCfgIDs.Contains(skillCfg.UpItem);
+                }
+            }
+            return false;
         }
 
         private int mMinNum;
