@@ -181,8 +181,9 @@ namespace UI
                 obtainDesc = "Text_Desc_Shard_Redeem",
             };
             HeroData heroInfo = G.Player.GetMeta<HeroMeta>().GetHeroWithCfgID(Data.heroCfgID);
-            // If the player does not own this hero, the slider and count text keep their previous
-            // values.
+            // If the player does not own this hero, the slider and count text stay cleared.
+            mSliderTarget.value = 0f;
+            mTextSliderCount.text = string.Empty;
             if (null != heroInfo)
             {
                 using (DictionaryPool<int, int>.Get(out var materials))
