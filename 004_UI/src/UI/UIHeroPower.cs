@@ -131,6 +131,12 @@ namespace UI
                 heroExtraInfo = Data.chatShareHeroInfo.heroExtraInfo;
             }
 
+            if (heroData == null)
+            {
+                Refresh();
+                return;
+            }
+
             int soldierType = heroData.SoldierType;
             int affixId = Data.affixId;
             // For these two affix ids, each source is queried twice: once with the id offset by
