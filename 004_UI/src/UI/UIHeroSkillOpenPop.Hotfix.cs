@@ -192,6 +192,11 @@ namespace UI
 			public void Show(long heroID, int skillCfgID, UIHeroSkillOpenPopData data)
 			{
 				Show();
+				// Clear what this row wrote for its previous hero while its ids still apply.
+				if (mData != null)
+				{
+					mTogglePreviewSwitch.isOn = false;
+				}
 				mHeroID = heroID;
 				mSkillCfgID = skillCfgID;
 				mData = data;
@@ -315,7 +320,8 @@ namespace UI
 					extraProp.skillCostNums[mSkillCfgID] = mNeedNum;
 					foreach (var pair in mNumericData)
 					{
-						extraProp.extraNumericData[pair.Key] = pair.Value;
+						extraProp.extraNumericData.TryGetValue(pair.Key, out var current);
+						extraProp.extraNumericData[pair.Key] = current + pair.Value;
 					}
 					mAddNumeric = true;
 				}
@@ -334,7 +340,16 @@ namespace UI
 					{
 						foreach (var pair in mNumericData)
 						{
-							var isRemove = extraProp.extraNumericData.Remove(pair.Key);
+							extraProp.extraNumericData.TryGetValue(pair.Key, out var current);
+							var remain = current - pair.Value;
+							if (remain == 0)
+							{
+								extraProp.extraNumericData.Remove(pair.Key);
+							}
+							else
+							{
+								extraProp.extraNumericData[pair.Key] = remain;
+							}
 						}
 						mAddNumeric = false;
 					}
