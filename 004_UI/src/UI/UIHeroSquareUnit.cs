@@ -110,6 +110,7 @@ namespace UI
                 mGoLevel.SetActive(false);
                 mGoPower.SetActive(false);
                 mGoUIHeroStarUnit.SetActive(false);
+                mGoCorner.SetActive(false);
                 mTextName.text = string.Empty;
                 UIHelper.SetImageWithDisplayKey(mGARBEZOImageImgHead, "DK_Img_C_H_0");
             }
