@@ -119,9 +119,9 @@ namespace UI
             if (!storageMeta.CheckItemEnough(Data.itemCfgID, Data.num))
                 return;
 
-            // extraInfo from the data is not passed along; null is sent in its place.
+            // extraInfo from the data is passed along with the request.
             GameCommon.ErrorCode errorCode = storageMeta.ReqUseItem(Data.targetType, Data.targetID, Data.itemCfgID,
-                Data.num, null);
+                Data.num, Data.extraInfo);
             // The window stays open on any error so the player can see the tip and try again.
             if (errorCode != GameCommon.ErrCodeCommon.ErrCodeSuccess)
             {
