@@ -588,8 +588,7 @@ namespace UI
         }
 
         /// <summary>
-        /// When the item has no obtain IDs, the method returns before clearing the list, so the
-        /// rows from the previous call stay visible.
+        /// When the item has no obtain IDs, the list is cleared and no rows are shown.
         /// </summary>
         public void ShowContent(ItemObtainSourceData sourceData, ItemObtainIgnoreData ignoreData)
         {
@@ -604,6 +603,8 @@ namespace UI
             CItemCfg itemCfg = CItem.I(ItemUtils.GetItemCfgID(sourceData.itemID));
             if (itemCfg == null || itemCfg.ObtainID == null || itemCfg.ObtainID.Count == 0)
             {
+                mShowObtainCfgIDs.Clear();
+                mChildGroupList.RefreshChildCount(0);
                 return;
             }
 
