@@ -116,6 +116,7 @@ namespace UI
                 // The view is left unfilled and no countdown starts, so the player must claim by
                 // hand.
                 D.I?.Error($"UIIdleVictory: levelCfg is null, level:{activityFishingCurLevel}");
+                mEndowItemDatas = new List<EndowItemData>();
                 return;
             }
 
