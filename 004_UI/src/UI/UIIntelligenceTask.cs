@@ -250,7 +250,7 @@ namespace UI
 
         private void OnMailContent(MailDataEx mailContent)
         {
-            if (mailContent is { ReplayInfos: not null })
+            if (mailContent is { ReplayInfos: { fightInfos: {Count: > 0} } })
             {
                 if (mailContent.ReplayInfos is { fightInfos: {Count: > 0} })
                 {
