@@ -109,9 +109,12 @@ namespace UI
             }
             else
             {
-                mTextTopTips.gameObject.SetActive(true);
                 var endtTime = Data.endTimeFunc();
-                UIHelper.StartTiming(mTextTopTips, endtTime, "Text_Shielder_remaining_time_title");
+                if (endtTime > 0)
+                {
+                    mTextTopTips.gameObject.SetActive(true);
+                    UIHelper.StartTiming(mTextTopTips, endtTime, "Text_Shielder_remaining_time_title");
+                }
             }
         }
 
