@@ -153,7 +153,8 @@ namespace UI
                 return;
 
             var itemCfg = GameCommon.Cfg.CItem.I(itemID);
-            Show(LocalizationMgr.Format("Text_Item_Obtain_Tips", LocalizationMgr.Get(itemCfg.Name), num));
+            if (itemCfg != null)
+                Show(LocalizationMgr.Format("Text_Item_Obtain_No_Hero_Tips", LocalizationMgr.Get(itemCfg.Name), num));
         }
 
         private void OnAutoLoad()
