@@ -86,6 +86,7 @@ namespace UI
 				mGoMemoryFragmentHint.SetActive(true);
 				mGoMemoryFragmentOverflow.SetActive(Data.hasTransition);
 				mTextMemoryChipCount.text = $"+{Data.chipCount}";
+				mBtnGather.SetActive(false);
 			}
 			else
 			{
