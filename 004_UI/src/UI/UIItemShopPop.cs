@@ -395,9 +395,10 @@ namespace UI
 			if (int.TryParse(str, out num))
 			{
 				mCurNum = Mathf.Clamp(num, mMinNum, mMaxNum);
-				// Setting the slider updates mCurNum through OnSliderValueChanged. If the clamped
-				// value already equals mCurNum, the text is not rewritten.
+				// The slider callback sees no change once mCurNum is set, so the text, cost and
+				// colours are refreshed here.
 				mSliderNum.value = mCurNum;
+				RefreshNum();
 			}
 		}
 
