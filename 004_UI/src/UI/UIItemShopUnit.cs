@@ -90,6 +90,7 @@ namespace UI
                     return;
                 }
 
+                mShopId = cfg.ShopType;
                 Refresh();
 
                 // The red point is keyed by shop type and item ID in New mode.
@@ -110,8 +111,8 @@ namespace UI
         }
 
         /// <summary>
-        /// mShopId is never assigned here, so it stays 0. Only updates whose list contains that
-        /// value reach Refresh.
+        /// mShopId is the shop type of the bound item, set in Show. Only updates whose list
+        /// contains that value reach Refresh.
         /// </summary>
         private void OnShopPayPointUpdate(List<int> shopIds)
         {
