@@ -101,17 +101,17 @@ namespace UI
             this.mKvkPureEchoWidget = (KvkPureEchoWidget)this.WidgetContainer.AddSingle<KvkPureEchoWidget>(this.mGoKvkPureEchoWidget);
             // Nodes and lines are gathered once at load from all three stage containers, including
             // inactive ones. Later refreshes only show or hide these units and never rebuild them.
-            TechNode[] nodes1 = this.mGoNodesStage1.GetComponentsInChildren<TechNode>();
+            TechNode[] nodes1 = this.mGoNodesStage1.GetComponentsInChildren<TechNode>(true);
             this.AddNodes(nodes1);
-            TechNode[] nodes2 = this.mGoNodesStage2.GetComponentsInChildren<TechNode>();
+            TechNode[] nodes2 = this.mGoNodesStage2.GetComponentsInChildren<TechNode>(true);
             this.AddNodes(nodes2);
-            TechNode[] nodes3 = this.mGoNodesStage3.GetComponentsInChildren<TechNode>();
+            TechNode[] nodes3 = this.mGoNodesStage3.GetComponentsInChildren<TechNode>(true);
             this.AddNodes(nodes3);
-            TechLine[] nodes4 = this.mGoLinesStage1.GetComponentsInChildren<TechLine>();
+            TechLine[] nodes4 = this.mGoLinesStage1.GetComponentsInChildren<TechLine>(true);
             this.AddLines(nodes4);
-            TechLine[] nodes5 = this.mGoLinesStage2.GetComponentsInChildren<TechLine>();
+            TechLine[] nodes5 = this.mGoLinesStage2.GetComponentsInChildren<TechLine>(true);
             this.AddLines(nodes5);
-            TechLine[] nodes6 = this.mGoLinesStage3.GetComponentsInChildren<TechLine>();
+            TechLine[] nodes6 = this.mGoLinesStage3.GetComponentsInChildren<TechLine>(true);
             this.AddLines(nodes6);
         }
 
