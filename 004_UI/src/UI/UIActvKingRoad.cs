@@ -254,7 +254,7 @@ namespace UI
                 return;
             }
 
-            long stageEndTime = GetStageEndTime(stage);
+            long stageEndTime = GetStageEndTime(stage - 1);
             UIHelper.StartTiming(mGARBEZOTextStageTime, stageEndTime, "Text_Actv_Stage_State_3", null, true, () =>
             {
                 mGARBEZOTextStageTime.text = "Text_Actv_Stage_State_1";
