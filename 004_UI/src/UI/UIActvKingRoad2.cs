@@ -587,7 +587,7 @@ public KingRoadPageStage(GameObject go)
 			}
 			else
 			{
-				var stageEndTime = GetStageEndTime(stage);
+				var stageEndTime = GetStageEndTime(stage - 1);
 				UIHelper.StartTiming(this.mGARBEZOTextTxtTime, stageEndTime, "Text_Actv_Stage_State_3", null, true, () =>
 				{
 					mGARBEZOTextTxtTime.text = "Text_Actv_Stage_State_1";
