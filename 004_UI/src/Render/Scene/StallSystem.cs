@@ -101,7 +101,10 @@ namespace Render.Scene
             });
             comp.Add(new StallComp());
             var unit = GetSystem<UnitSystem>().CreateUnit((int)UnitType.Stall, comp);
-            mStallUnitID = unit.ID;
+            if (unit != null)
+            {
+                mStallUnitID = unit.ID;
+            }
         }
 
         private void RemoveStall()
