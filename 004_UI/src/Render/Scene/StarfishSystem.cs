@@ -106,7 +106,8 @@ namespace Render.Scene
 			comps.Add(new MovementComp());
 			comps.Add(new StarfishNpcComp { NpcType = 1/*收购者*/, PlayerCacheInfo = mPlayerCacheInfo, PathSetting = mStarfishSettings.sellNpcSetting });
 			var unit = GetSystem<UnitSystem>().CreateUnit((int)alteria.UnitType.NPC, comps);
-			mAcquirerUnitID = unit.ID;
+			if (unit != null)
+				mAcquirerUnitID = unit.ID;
 		}
 
 		private void DestroyAcquirer()
@@ -132,7 +133,8 @@ namespace Render.Scene
 			comps.Add(new MovementComp());
 			comps.Add(new StarfishNpcComp { NpcType = 2, PathSetting = mStarfishSettings.buyNpcSetting });
 			var unit = GetSystem<UnitSystem>().CreateUnit((int)alteria.UnitType.NPC, comps);
-			mFishermanUnitID = unit.ID;
+			if (unit != null)
+				mFishermanUnitID = unit.ID;
 		}
 
 		private void DestroyFisherman()
