@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using alteria;
+using UI;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Screens
+{
+    /// <summary>
+    /// Widgets that screens share: a label that follows a unit, a reward list refreshed while
+    /// hidden, a text with an image tag sized in percent, and a tab bar shown again.
+    /// </summary>
+    public class WidgetMendTests
+    {
+        [Fact]
+        public void ALabelUnderAPlainTransformFollowsItsUnitWithoutACanvas()
+        {
+            var root = new GameObject("HUD");
+            var label = new GameObject("Label", typeof(RectTransform));
+            label.transform.SetParent(root.transform);
+            var follow = label.AddComponent<FollowUnitPosition>();
+            try
+            {
+                // Setting the unit runs the follow at once.
+                Assert.Null(Record.Exception(() => follow.FollowTrans = new GameObject("Unit").transform));
+            }
+            finally
+            {
+                Object.Destroy(root);
+            }
+        }
+
+        [Fact]
+        public void ARewardListRefreshedWhileHiddenHoldsItsRewards()
+        {
+            var list = new GameObject("RewardList");
+            var scroll = list.AddComponent<LoopHorizontalScrollRect>();
+            list.SetActive(false);
+            try
+            {
+                ItemUnitHelper.RefreshLoopReward(list, new List<EndowItemData> { new EndowItemData { itemType = 1, itemID = 1001, num = 5 } });
+
+                Assert.Equal(1, scroll.totalCount);
+            }
+            finally
+            {
+                Object.Destroy(list);
+            }
+        }
+
+        [Fact]
+        public void AnImageTagSizedInPercentBuildsTheTextMesh()
+        {
+            var text = new GameObject("Text", typeof(RectTransform)).AddComponent<EmojiText>();
+            try
+            {
+                text.font = new Font("Arial");
+                text.text = "Gift <quad size=150% width=1 height=1/>";
+
+                Assert.Null(Record.Exception(() => text.Rebuild(CanvasUpdate.PreRender)));
+            }
+            finally
+            {
+                Object.Destroy(text.gameObject);
+            }
+        }
+
+        [Fact]
+        public void ATabBarShownAgainReopensItsTab()
+        {
+            var bar = new GameObject("Tabs");
+            new GameObject("Tab0").transform.SetParent(bar.transform);
+            new GameObject("Tab1").transform.SetParent(bar.transform);
+            var tabs = bar.AddComponent<TabGroupController>();
+            var opened = new List<int>();
+            tabs.AddAnyButtonClickEvent(opened.Add);
+            try
+            {
+                Engine.Step(); // the first frame opens the first tab
+                tabs.SwitchTab(1);
+                bar.SetActive(false); // the screen hides, and is shown again
+                bar.SetActive(true);
+                opened.Clear();
+
+                Engine.Step();
+
+                Assert.Equal(new[] { 1 }, opened);
+            }
+            finally
+            {
+                Object.Destroy(bar);
+            }
+        }
+    }
+}
