@@ -113,7 +113,7 @@ namespace UI
             WndMgr.Show<UISnockPop>(new UISnockPopData
                 {
                     endTime = buff.endTime,
-                    playerID = buff.extraData.player.id
+                    playerID = buff.extraData?.player.id ?? 0
                 }
             );
         }
