@@ -173,6 +173,12 @@ namespace UI
             mUIHeroHurting.Hide();
         }
 
+        // Redraws the card with the flags it was last refreshed with.
+        private void RefreshAsShown()
+        {
+            Refresh(HeroCfgID, mShowRed, mShowSkill, mShowSuggest, mShowTryOut, mShowMust, mShowInInjured, mInTroop);
+        }
+
         private void OnResChanged(int resID, long count, string reason)
         {
             var heroCfg = CHero.I(HeroCfgID);
@@ -183,7 +189,7 @@ namespace UI
 
             if (heroCfg.PiecesID == resID)
             {
-                Refresh(HeroCfgID, mShowRed, mShowSkill, mShowSuggest, mShowTryOut, mShowMust, mShowInInjured, mInTroop);
+                RefreshAsShown();
             }
         }
 
@@ -193,7 +199,7 @@ namespace UI
             {
                 if (G.Player.GetMeta<Logic.HeroMeta>().GetHeroWithCfgID(HeroCfgID)?.cfgID == HeroCfgID)
                 {
-                    Refresh(HeroCfgID, mShowRed, mShowSkill, mShowSuggest, mShowTryOut, mShowMust, mShowInInjured, mInTroop);
+                    RefreshAsShown();
                 }
             }
         }
@@ -204,7 +210,7 @@ namespace UI
             {
                 if (G.Player.GetMeta<Logic.HeroMeta>().GetHeroWithCfgID(HeroCfgID)?.cfgID == HeroCfgID)
                 {
-                    Refresh(HeroCfgID, mShowRed, mShowSkill, mShowSuggest, mShowTryOut, mShowMust, mShowInInjured, mInTroop);
+                    RefreshAsShown();
                 }
             }
         }
@@ -213,7 +219,7 @@ namespace UI
         {
             if (heroID == G.Player.GetMeta<Logic.HeroMeta>().GetHeroWithCfgID(HeroCfgID)?.id)
             {
-                Refresh(HeroCfgID, mShowRed, mShowSkill, mShowSuggest, mShowTryOut, mShowMust, mShowInInjured, mInTroop);
+                RefreshAsShown();
             }
         }
 

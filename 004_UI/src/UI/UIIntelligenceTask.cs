@@ -252,27 +252,24 @@ namespace UI
         {
             if (mailContent is { ReplayInfos: { fightInfos: {Count: > 0} } })
             {
-                if (mailContent.ReplayInfos is { fightInfos: {Count: > 0} })
+                var taskCfg = CIntelligenceTask.I(mTaskData.cfgID);
+                var battleReplayData = WndMgr.Show<UIBattleReplay>(new UIBattleReplayData()
                 {
-                    var taskCfg = CIntelligenceTask.I(mTaskData.cfgID);
-                    var battleReplayData = WndMgr.Show<UIBattleReplay>(new UIBattleReplayData()
-                    {
-                        replayInfos = mailContent.ReplayInfos,
-                        startNpcDialogueID = taskCfg.DialogueAfter,//剧情ID ，可以为0 代表就是没有剧情
-                        endNpcDialogueID = taskCfg.DialogueBefore,//结束 剧情ID
-                        showSkip = false,//不显示跳过
-                        showBackBtn = false,//没有返回按钮
-                        replayType = UIBattleReplayData.ReplayType.Fighting, // 避免跟联盟对抗的逻辑冲突 单独传ReplayType
-                    });
-                    
-                    //先保存ID 回调回来再请求 服务端结果
-                    var taskID = mTaskData.id;
-                    // The reward is requested only after the replay window closes.
-                    battleReplayData.OnHiddenCallback += () =>
-                    {
-                        G.Player?.GetMeta<IntelligenceMeta>().RequestReceiveTaskReward(taskID);
-                    };
-                }
+                    replayInfos = mailContent.ReplayInfos,
+                    startNpcDialogueID = taskCfg.DialogueAfter,//剧情ID ，可以为0 代表就是没有剧情
+                    endNpcDialogueID = taskCfg.DialogueBefore,//结束 剧情ID
+                    showSkip = false,//不显示跳过
+                    showBackBtn = false,//没有返回按钮
+                    replayType = UIBattleReplayData.ReplayType.Fighting, // 避免跟联盟对抗的逻辑冲突 单独传ReplayType
+                });
+                
+                //先保存ID 回调回来再请求 服务端结果
+                var taskID = mTaskData.id;
+                // The reward is requested only after the replay window closes.
+                battleReplayData.OnHiddenCallback += () =>
+                {
+                    G.Player?.GetMeta<IntelligenceMeta>().RequestReceiveTaskReward(taskID);
+                };
             }
             else
             {

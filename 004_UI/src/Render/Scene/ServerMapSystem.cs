@@ -239,6 +239,12 @@ namespace Render.Scene
             return category;
         }
 
+        // A server's size scale from its segment config; 1 when the level has no config.
+        private static float GetSegmentScale(int level)
+        {
+            return CServerSegment.I(level)?.ServerSize / 10000f ?? 1f;
+        }
+
         // 计算KvkRoom的半径
         private static Dictionary<long, float> CalcKvkRoomsRadius(Dictionary<int, Dictionary<long, ServerBubble>> category)
         {
@@ -260,8 +266,7 @@ namespace Render.Scene
                     // Radius example: a server at local (30,0,40) with ServerSize 20000 and base
                     // size 5 reaches 50 + 2*5 = 60 from the room centre. The local position is
                     // used because room servers are stored relative to the room.
-                    var serverSegmentCfg = CServerSegment.I(serverBubble.serverInfo.level);
-                    var serverSize = (serverSegmentCfg != null ? serverSegmentCfg.ServerSize / 10000f : 1f) * serverBaseSize;
+                    var serverSize = GetSegmentScale(serverBubble.serverInfo.level) * serverBaseSize;
                     var distanceFromCenterOfKvkRoom = serverPosition.magnitude + serverSize;
                     maxDistanceFromCenterOfKvkRoom = Mathf.Max(maxDistanceFromCenterOfKvkRoom, distanceFromCenterOfKvkRoom);
                 }
@@ -306,8 +311,7 @@ namespace Render.Scene
                         if (!bubble.serverInfo.visible || bubble.serverInfo.kvkID != 0) continue; // kvk里的服务器范围不算
 
                         var serverPos = bubble.pos.Pos3;
-                        var serverSegmentCfg = CServerSegment.I(bubble.serverInfo.level);
-                        var serverSize = (serverSegmentCfg != null ? serverSegmentCfg.ServerSize / 10000f : 1f) * serverBaseSize;
+                        var serverSize = GetSegmentScale(bubble.serverInfo.level) * serverBaseSize;
                         minX = minX == null ? serverPos.x - serverSize : Mathf.Min(minX.Value, serverPos.x - serverSize);
                         minZ = minZ == null ? serverPos.z - serverSize : Mathf.Min(minZ.Value, serverPos.z - serverSize);
                         maxX = maxX == null ? serverPos.x + serverSize : Mathf.Max(maxX.Value, serverPos.x + serverSize);
