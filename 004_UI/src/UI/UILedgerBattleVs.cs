@@ -238,7 +238,7 @@ namespace UI
                     this.mSymbolUnitLeft.Refresh(unionInfo.unionFlag);
                     this.mTextNameLeft.text = "[" + unionInfo.unionNickName + "]" + unionInfo.unionName;
                     this.mTextCoordinateLeft.text = string.Format("X:{0} Y:{1}", UIHelper.MapInt(unionInfo.pos.x), UIHelper.MapInt(unionInfo.pos.z));
-                    var unionInfoEn = portData.enemyBattleInfo.unionInfo;
+                    var unionInfoEn = portData.enemyBattleInfo?.unionInfo;
                     if (unionInfoEn != null)
                     {
                         this.mSymbolUnitRight.Show();
