@@ -110,6 +110,7 @@ using System;
             // Every title and state node is turned off first, so only the ones the UI type case
             // turns back on are visible.
             mTextNullTips.gameObject.SetActive(false);
+            mChildGroupReward.gameObject.SetActive(true);
 
             mGoTransport.SetActive(false);
             mGoGained.SetActive(false);
