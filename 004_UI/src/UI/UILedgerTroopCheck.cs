@@ -86,8 +86,11 @@ namespace UI
             mMailTroopInfos.Clear();
             // The share text and icon come from the scouted unit, not from any troop, so they are
             // set even when no troop rows are listed.
-            mRightName = UIHelper.GetUnitName(mailScout.unitType, mailScout.typeID);
-            mRightImage = UIHelper.GetUnitHeadIcon(mailScout.unitType, mailScout.typeID);
+            if (mailScout != null)
+            {
+                mRightName = UIHelper.GetUnitName(mailScout.unitType, mailScout.typeID);
+                mRightImage = UIHelper.GetUnitHeadIcon(mailScout.unitType, mailScout.typeID);
+            }
             if (mailScout != null && mailScout.troops is { Count: > 0 })
             {
                 foreach (var mailTroopInfo in mailScout.troops)
