@@ -212,7 +212,7 @@ namespace UI
             //======显示
             var result = GetContentTranslated(needTranslated);
             var temp1 = mOriginalContent;
-            if (needTranslated && !string.IsNullOrEmpty(result))
+            if (needTranslated && !string.IsNullOrEmpty(result) && result != mOriginalContent)
             {
                 temp1 = temp1 + '\n' + result;
             }
