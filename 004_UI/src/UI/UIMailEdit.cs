@@ -42,6 +42,8 @@ namespace UI
             this.mLoopScrollRecipient = this.GameObject.GetComponent<LoopHorizontalScrollRect>("CentreOther/Animation/UpgradePanel/Member/LoopRecipient");
             this.mInputFieldTitle = this.GameObject.GetComponent<InputField>("CentreOther/Animation/UpgradePanel/InputTitle/InputTitle");
             this.mInputFieldContent = this.GameObject.GetComponent<InputField>("CentreOther/Animation/UpgradePanel/InputComtent/LoopVerticalScroll/Declaration");
+            this.mInputFieldTitle.onEndEdit.AddListener(this.OnTitleEndEdit);
+            this.mInputFieldContent.onEndEdit.AddListener(this.OnContentEndEdit);
 
             UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, this.GameObject, "CentreOther/Animation/UpgradePanel/Member/Add", this.OnBtnAddTrigger, out this.mBtnAdd);
             UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, this.GameObject, "CentreOther/Animation/Title/BtnClose", this.OnBtnCloseTrigger, out this.mBtnClose);
