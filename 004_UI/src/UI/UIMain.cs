@@ -243,6 +243,10 @@ namespace UI
         private void OnChangeMainStatus(UIMainStatus uiMainStatus)
         {
             D.I?.InfoFormat("UIMain.OnChangeMainStatus:{0}", uiMainStatus.ToString());
+            if (uiMainStatus != UIMainStatus.WordMap)
+            {
+                mSeaSurfacePicker.Disable();
+            }
             switch (uiMainStatus)
             {
                 case UIMainStatus.None:
@@ -418,7 +422,9 @@ namespace UI
             }
             // The normal status switch path is reused so that music, parts, buttons and the invite
             // message all agree with the corrected status.
-            OnChangeMainStatus(mUIMainStatus);
+            var status = mUIMainStatus;
+            mUIMainStatus = UIMainStatus.None;
+            OnChangeMainStatus(status);
         }
         
         private void HideAllMainUI()
