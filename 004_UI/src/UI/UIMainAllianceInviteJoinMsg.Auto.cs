@@ -290,7 +290,7 @@ namespace UI
         private void OnBtnBtnInfoTrigger(GameObject go, UnityEngine.EventSystems.PointerEventData data)
         {
             // Viewing the alliance also consumes the invite, with no accept or decline sent. The
-            // widget stays on the old text because ShowNextData is not called.
+            // widget then moves on to the next queued invite.
             if (UnionInviteDatas.Count > 0)
             {
                 UnionInviteDatas.RemoveAt(0);
@@ -301,6 +301,7 @@ namespace UI
                 return;
             }
             UIHelper.ShowUnionInfo(mCurUnionData.unionId);
+            ShowNextData();
         }
 
         private bool IsSendCDOver()
