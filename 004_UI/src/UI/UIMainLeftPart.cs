@@ -751,7 +751,7 @@ namespace UI
                 }
                 // Gift chain entries whose id is in the set filled from activity configs are
                 // skipped, so the same chain does not appear twice.
-                if (mActivityChainIds.Contains(giftinfo.ID)) // 活动数据中包含了该连锁礼包
+                if (mActivityChainIds.Contains(giftinfo.ChainCfgID)) // 活动数据中包含了该连锁礼包
                 {
                     continue;
                 }
