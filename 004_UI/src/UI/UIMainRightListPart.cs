@@ -457,11 +457,19 @@ namespace UI
         }
 
         /// <summary>
-        /// The event path skips the union-rank check done by the parameterless overload. A null
+        /// The event path applies the same union-rank check as the parameterless overload. A null
         /// list would throw.
         /// </summary>
         private void RefreshMergeVoteBtn(List<UnionMergeActivityVoteInfo> voteInfos)
         {
+            var unionMeta = G.Player.GetMeta<UnionMeta>();
+            if (!unionMeta.HaveUnion || unionMeta.ClassID < (int) SigleAllianceBossClass.KBigR4)
+            {
+                mBtnMergeVote.SetActive(false);
+                UIHelper.StopTiming(mMergeVoteTime);
+                return;
+            }
+
             mBtnMergeVote.SetActive(voteInfos.Count > 0);
             if (voteInfos.Count > 0)
             {
@@ -503,11 +511,10 @@ namespace UI
             // Any running countdown is stopped first so repeated refreshes never stack timers on
             // the same text.
             UIHelper.StopTiming(mGARBEZOTextThroneTime);
-            if (seaOfKingPlayer > 0)
+            if (seaOfKingPlayer > 0 && GameCommon.GameTime.Time < time)
             {
                 // The loop callback re-runs this method, so the button hides itself once the
-                // deadline passes. The timer also starts when the deadline is already past, and
-                // each loop then refreshes again.
+                // deadline passes. The timer does not start when the deadline is already past.
                 UIHelper.StartTiming(mGARBEZOTextThroneTime, time, onEnd: RefreshWonderBtn);
             }
         }
