@@ -536,7 +536,6 @@ namespace UI
 		{
 			base.OnHide();
 
-			mSymbolUnit = null;
 			mSliderTweener?.Kill();
 			mSliderTweener = null;
 			UIHelper.StopTiming(mGARBEZOTextOccupy);
