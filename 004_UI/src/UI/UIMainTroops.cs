@@ -545,7 +545,6 @@ namespace UI
 		{
 			base.OnHide();
 
-			mSymbolUnit = null;
 			mSliderTweener?.Kill();
 			mSliderTweener = null;
 			UIHelper.StopTiming(mGARBEZOTextOccupy);
