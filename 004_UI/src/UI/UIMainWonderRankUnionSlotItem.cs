@@ -78,9 +78,10 @@ namespace UI
         //刷新界面
         private void RefreshView()
         {
-            // The name is cleared first because rows are reused; without this a recycled row would
-            // show the previous alliance's name until a name is set.
+            // The name and its pending lookup are cleared first because rows are reused; without
+            // this a recycled row would show, and cache, the previous alliance's name.
             mGARBEZOTextName.text = "";
+            mGARBEZOTextName.AsyncReqId = 0;
             mGoTxtOrder.SetActive(true);
             // ShowRank decides between the three badges and the order text; txt_order is
             // reactivated just before so a row that earlier had a badge can show a number again.
