@@ -122,7 +122,7 @@ namespace UI
 	        mUIAttrUnitDatas.Add(data);
 	        UIAttrUnitData data2 = new UIAttrUnitData();
 	        data2.Name = "";
-	        Cfg.CBlueprintsCfg itemCfg = Cfg.CBlueprints.I(itemCfgID);
+	        Cfg.CBlueprintsCfg itemCfg = Cfg.CBlueprints.I(Data.BpCfgID);
 	        if (itemCfg != null)
 	        {
 		        // When the blueprint config is missing, the power entry keeps a null value but is
