@@ -341,7 +341,7 @@ namespace UI
             {
                 if (id < 10000)
                 {
-                    return unionMeta.GetMapMarkData(id) != null;
+                    return unionMeta.GetMapMarkData(id) == null;
                 }
                 else
                 {
