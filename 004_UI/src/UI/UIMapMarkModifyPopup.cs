@@ -75,6 +75,10 @@ namespace UI
         {
             mShowCfgIds.Clear();
             var cfg = CMapMark.I(Data.markData.cfgId);
+            if (cfg == null)
+            {
+                return;
+            }
             var curShowType = cfg.MarkType;
             mShowCfgIds.AddRange(CMapMark.Instance.Configs.Where(p => p.Value.MarkType == curShowType).Select(p => p.Key));
         }
