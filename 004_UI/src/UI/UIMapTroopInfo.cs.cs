@@ -65,6 +65,7 @@ namespace UI
             // Members from a previous opening are dropped first, so a reused window never shows
             // another troop's rally list before the new reply arrives.
             mMemebers.Clear();
+            mIsRallyTroop = Data.showType == TroopInfoShowType.Rally;
             switch (Data.showType)
             {
                 default:
