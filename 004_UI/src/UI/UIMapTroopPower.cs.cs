@@ -256,9 +256,9 @@ namespace UI
                 var temp = troopMeta.CalcTroopCombatPower(list, Data.soldiers, 
                         0, skillTriggerScene, recommendSceneType, false, useSeasonNumeric:Data.useSeasonNumeric);
   
-                // The clamp happens before the subtraction, so a hero share can still be negative.
-                temp = Math.Max(0, temp);
-                mHeroPower.Add(id, temp - allSoldierPowerCap);
+                // The share is clamped at zero after the subtraction.
+                temp = Math.Max(0, temp - allSoldierPowerCap);
+                mHeroPower.Add(id, temp);
             }
             
             GARBEZO.Utility.ListPool<long>.Release(list);
