@@ -1473,12 +1473,13 @@ namespace UI
             if (showRewards)
             {
                 int activityRewardCount = 0;
+                mExtraRewardDatas = null;
                 if (extraRewardId > 0)
                 {
                     var extraRewardIds = new List<int> { extraRewardId };
-                    // The extra and normal lists are only replaced when they exist now. An old
-                    // list may remain, but the total count below limits binding to the current
-                    // items.
+                    // The extra list is cleared above because binding splits indexes at its
+                    // count. The normal list is only replaced when it exists now; an old one may
+                    // remain, but the total count below limits binding to the current items.
                     mExtraRewardDatas = EndowHelper.GetPreviewEndowItems(extraRewardIds);
                     activityRewardCount = mExtraRewardDatas.Count;
                 }
