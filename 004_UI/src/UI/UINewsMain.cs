@@ -414,7 +414,7 @@ namespace UI
 			{ "UINewsHeadPlayerLevelMax", typeof(UINewsHeadPlayerLevelMax) },
 			{ "UINewsHeadPlayerPlunderMax", typeof(UINewsHeadPlayerPlunderMax) },
 			{ "UINewsHeadPlayerMonsterKill", typeof(UINewsHeadPlayerMonsterKill) },
-			{ "UINewsRankingList", typeof(UINewsRankingList) },
+			{ "UINewsRankingList", typeof(UINewsMiniFrame) },
 			{ "UINewsHeadGuildLairBreakControl", typeof(UINewsHeadGuildLairBreakControl) },
 			{ "UINewsHeadPlayerRepuLeaderChange", typeof(UINewsHeadPlayerRepuLeaderChange) },
 			{ "UINewsHeadGuildLairFightTimes", typeof(UINewsHeadGuildLairFightTimes) },
