@@ -512,6 +512,7 @@ namespace UI
             {
                 if (mCurrentCfg != null && !HasOptions())
                 {
+                    StopTimer();
                     OnNext(0);
                 }
             }
