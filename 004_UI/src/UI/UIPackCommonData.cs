@@ -93,8 +93,20 @@ namespace UI
                     this.CurIndex--;
                 }
 
-                // Removing the last item while it is shown leaves CurIndex past the end, so
-                // SetIndex ignores it and the fields keep the removed gift.
+                // Removing the last item while it is shown moves CurIndex back onto the list;
+                // an emptied list clears the current gift fields.
+                if (this.CurIndex >= mGiftInfos.Count)
+                {
+                    this.CurIndex = Math.Max(0, mGiftInfos.Count - 1);
+                }
+
+                if (mGiftInfos.Count == 0)
+                {
+                    CurGiftID = 0;
+                    CurCfgID = 0;
+                    GiftInfoData = null;
+                }
+
                 SetIndex(this.CurIndex);
             }
         }
