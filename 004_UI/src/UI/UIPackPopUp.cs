@@ -93,8 +93,8 @@ namespace UI
         }
 
         /// <summary>
-        /// A new target can arrive while a slide is running, and PlayAnim is called again without
-        /// stopping the current sequence or token first.
+        /// A new target can arrive while a slide is running, and PlayAnim stops the current
+        /// sequence and token before starting again.
         /// </summary>
         void OnPlayPackTipAnimSetTargetPos(Vector3 pos)
         {
@@ -109,6 +109,7 @@ namespace UI
             // Snap back to the start before building the sequence so every replay slides the full
             // distance.
             mGoRoot.transform.position = mGoStartPos.transform.position;
+            StopAnims();
             mSequence = DOTween.Sequence();
             mSequence.AppendInterval(mMoveAnim.delay);
             mSequence.Append(mGoRoot.transform.DOMove(mMoveAnim.endValueV3, mMoveAnim.duration).SetEase(mMoveAnim.easeType));
