@@ -204,9 +204,9 @@ namespace UI {
         }
 
         /// <summary>
-        /// RefreshView fills the Title tab first, and SwitchTab(0, true) then selects the first
-        /// tab. CurType reads the tab controller, so the list content and the active tab only agree
-        /// after the switch.
+        /// RefreshView fills the list for the tab that is currently active, and SwitchTab(0, true)
+        /// then selects the first tab. CurType reads the tab controller, so the list content and
+        /// the active tab agree before and after the switch.
         /// </summary>
         protected override void OnShown() {
             base.OnShown();
@@ -228,7 +228,7 @@ namespace UI {
         }
 
         private void RefreshView() {
-            OnClickTab(1);
+            OnClickTab((int)CurType);
         }
 
 
