@@ -294,6 +294,8 @@ namespace UI
             // The troop is looked up by id on every redraw, so each bar shows current data rather
             // than a copy kept from the tab click.
             var data = G.Player.GetMeta<TroopMeta>().TryGetTroop(id);
+            if (data == null)
+                return;
             unit.Refresh(data, index);
         }
 
