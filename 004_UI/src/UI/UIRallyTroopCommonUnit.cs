@@ -243,10 +243,18 @@ namespace UI
                     UIHelper.GetAddComponent<ModelDisplayConfig>(mGoTargetModel).DisplayKey = cfg.DKPrefab;
                     break;
             }
-            // targetPos is read without a null check. A non-null expdTpPos switches the coordinate
-            // format to the expedition form.
-            mTargetCoordinate.text = UIHelper.GetUnitShowPosition(infoData.targetPos.V3, expdTpPos != null);
-            mTargetDistance.text = UIHelper.RallyMetreToNauticalMile(infoData, expdTpPos);
+            // A null targetPos clears the coordinate and distance. A non-null expdTpPos switches
+            // the coordinate format to the expedition form.
+            if (infoData.targetPos != null)
+            {
+                mTargetCoordinate.text = UIHelper.GetUnitShowPosition(infoData.targetPos.V3, expdTpPos != null);
+                mTargetDistance.text = UIHelper.RallyMetreToNauticalMile(infoData, expdTpPos);
+            }
+            else
+            {
+                mTargetCoordinate.text = "";
+                mTargetDistance.text = "";
+            }
         }
 
 
