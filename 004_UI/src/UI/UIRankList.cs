@@ -90,10 +90,9 @@ namespace UI
 		
         private void ShowRankInfo()
         {
-			// The row count comes from the leader map, not from the board list. No rows appear
-			// until the reply arrives, and boards in the reply but not in the list are skipped by
-			// ProviderData.
-			mLoopVerticalScrollRectTroopListScroll.totalCount = mRankItemDatas.Count;
+			// The row count comes from the board list, not from the leader map. Boards without a
+			// leader show as empty rows, and boards in the reply but not in the list are skipped.
+			mLoopVerticalScrollRectTroopListScroll.totalCount = mGloryRankList.Count;
 			mLoopVerticalScrollRectTroopListScroll.RefreshCells(true);
 		}
 
@@ -117,8 +116,7 @@ namespace UI
 		
         private void ProviderData(UIRankListTemplateSlot item, int index)
         {
-            // Index comes from the leader count, which can be larger than the board list. Extra
-            // rows stay unbound.
+            // Index comes from the board list count. Rows outside it stay unbound.
             if (index >= mGloryRankList.Count || index < 0)
             {
                 return;
