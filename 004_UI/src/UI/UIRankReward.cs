@@ -93,9 +93,9 @@ namespace UI
             
             mRankId = Data.RankID;
             mIsActvKingRoadRank = false;
-            // A non-empty RankTypes list takes priority; the staged event branch below runs only
-            // when the list is empty.
-            if (Data.RankTypes.Count > 0)
+            // A non-empty RankTypes list is used when there is no event data; the staged event
+            // branch below rebuilds the list itself.
+            if (Data.KingRoadRankRewardData == null && Data.RankTypes.Count > 0)
             {
                 mGoMiddle.SetActive(true);
                 var rankType = Data.RankTypes[0];
