@@ -143,14 +143,15 @@ namespace UI
             // Read once before the lookup so the callback picks between the server-qualified and
             // plain alliance name.
             var showServerName = GameCommon.Const.RankType.ShowServerName(mRankType);
+            var data = mData;
             if (!mData.IsUnionRank)
             {
-                // The callback can fire after the row is rebound, so serverId lands on whatever
-                // mData holds at that moment.
+                // The callback can fire after the row is rebound, so serverId is written onto the
+                // data that was bound when the lookup started.
                 UIHelper.ShowPlayerRankInfo(mRankType, mData.id, mGARBEZOTextTxtName, mPlayerAvatar, playerCacheInfo =>
                 {
                     // 设置服务器ID
-                    mData.serverId = playerCacheInfo.serverID;
+                    data.serverId = playerCacheInfo.serverID;
                     OnGetPlayerCacheEvent?.Invoke(playerCacheInfo);
                 });
             }
@@ -159,10 +160,10 @@ namespace UI
                 UIHelper.ShowUnionBasicCacheInfo(mData.id, mGARBEZOTextTxtName, mSymbolUnit, null, "", uniCacheInfo =>
                 {
                     // 设置联盟显示名字
-                    mData.ShowName = showServerName ? uniCacheInfo.ShowServerName : uniCacheInfo.ShowName;
+                    data.ShowName = showServerName ? uniCacheInfo.ShowServerName : uniCacheInfo.ShowName;
                     // serverId is filled in here, so an alliance click before the lookup returns
                     // uses the value already in the data.
-                    mData.serverId = uniCacheInfo.serverId;
+                    data.serverId = uniCacheInfo.serverId;
                 }, showServerName, false);
             }
         }
