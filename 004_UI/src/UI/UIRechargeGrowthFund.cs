@@ -217,7 +217,7 @@ this.mGARBEZOTextGem = GameObjectExtensions.GetComponent<GARBEZO.UI.GARBEZOText>
         {
             // This refreshes for fund rewards and also for any event whose subCfgID is 0, whatever
             // the gift.
-            if (cfgID == GROWTH_FUND_GIFT_ID || subCfgID == 0)
+            if (giftID == GROWTH_FUND_GIFT_ID || subCfgID == 0)
             {
                 Refresh();
             }
