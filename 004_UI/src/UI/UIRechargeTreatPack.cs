@@ -105,10 +105,9 @@ namespace UI
                 var cfgA = CPack.I(a);
                 var purchaseNumB = giftMeta.GetGiftPurchaseNum(b);
                 var cfgB = CPack.I(b);
-                // When both bundles have BuyCount 0 the comparer still returns -1, so their order
-                // relative to each other is not defined.
+                // When both bundles have BuyCount 0 their order falls back to ascending config ID.
                 if (cfgA.BuyCount == 0)
-                    return -1;
+                    return cfgB.BuyCount == 0 ? a - b : -1;
                 if (cfgB.BuyCount == 0)
                     return 1;
                 if (purchaseNumA >= cfgA.BuyCount && purchaseNumB < cfgB.BuyCount)
