@@ -235,6 +235,7 @@ namespace UI
             }
             
             this.mGoReceive.SetActive(false);
+            this.mIsReceive = false;
             
             // Example: TotalDay 7, AlreadyReceivedDay 3, passDay 5 gives left 4 (button shown) and
             // daySurplus 2 (claimable, not greyed).
