@@ -87,6 +87,7 @@ namespace UI
             mReplayBattleState = ReplayBattleState.Ready;
             mBattleField = battleField;
             mScaleIndex = speedIndex;
+            SetTimeScale(TimeScaleDic[mScaleIndex]);
             mEnterSceneCount = 0;
             RefreshSpeedButton();
             SetMovePosition();
