@@ -335,9 +335,10 @@ namespace UI
 					}
 				}
 
-				// Instantiates only slot mInstantiatedCount; Acquire takes the lowest hidden slot,
-				// so active slots are always filled from the front.
-				if (mInstantiatedCount < mActiveCount)
+				// Instantiates only slot mInstantiatedCount, and keeps going while any slot at or
+				// above it is still waiting to be shown.
+				if (mInstantiatedCount < CAPACITY &&
+				    Array.IndexOf(State, STATE_WAIT_SHOW, mInstantiatedCount) >= 0)
 				{
 					var go = Root.AddChild(Template);
 					Instances[mInstantiatedCount] = go;
