@@ -187,6 +187,10 @@ namespace UI
                 UIHelper.PopTips(LocalizationMgr.Format("Text_Player_Account_Sever_List_Ban", UIHelper.GetFormatTime(residualTime, 
                     true,true,true)));
             }
+            else if (mRoleSwitchData.ForbiddenTime < 0)
+            {
+                UIHelper.PopTips("Text_Player_Account_Ban_Forever_Desc");
+            }
             else
             {
                 WndMgr.Show<UIRoleSwitchTips>(mRoleSwitchData);
