@@ -54,6 +54,8 @@ namespace UI
         private UIPlayerAvatar mAvatar;
         #endregion
 
+        private bool mSwitching;
+
         #region 生命周期
         protected override void OnShown()
         {
@@ -83,14 +85,26 @@ namespace UI
 
         private async UniTaskVoid LoginAsync()
         {
-            // The role list is hidden before the switch starts; the popup itself stays open if the
-            // switch returns false.
-            WndMgr.Hide<UIRoleSwitch>();
-            // The switch runs as a fire-and-forget task, so repeated confirm clicks while it runs
-            // can start more than one switch.
-            if (await GameApp.I.GetModule<LoginModule>().SwitchServerAsync(Data.ServerId, Data.PlayerId))
+            if (mSwitching)
             {
-                CloseSelf();
+                return;
+            }
+            mSwitching = true;
+            try
+            {
+                // The role list is hidden before the switch starts; the popup itself stays open if
+                // the switch returns false.
+                WndMgr.Hide<UIRoleSwitch>();
+                // The switch runs as a fire-and-forget task; confirm clicks while it runs are
+                // ignored.
+                if (await GameApp.I.GetModule<LoginModule>().SwitchServerAsync(Data.ServerId, Data.PlayerId))
+                {
+                    CloseSelf();
+                }
+            }
+            finally
+            {
+                mSwitching = false;
             }
         }
         #endregion
