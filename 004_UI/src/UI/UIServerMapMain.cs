@@ -193,7 +193,7 @@ namespace UI
                 mTextMergeServerInfo.text = LocalizationMgr.Format("Text_ServerMapMain_ServerMerge", newServerIDStr);
                 mGoSearchMiss.SetActive(false);
                 mGoServerMatched.SetActive(false);
-                mBtnJump.SetActive(false);
+                mBtnJump.SetActive(true);
             }
             else
             {
