@@ -154,6 +154,10 @@ namespace UI
             mShipEquipItem.Hide();
             mHeroEquipTemplate.Hide();
             mPlayerAvatar.Hide();
+            mUIItemTemplate.Hide();
+            mHeroSquareUnit.Hide();
+            mHeroEquipInfo = null;
+            mHeroStickerInfo = null;
             mBtnButton.SetActive(false);
             mGARBEZOImageIcon.gameObject.SetActive(false);
 
@@ -163,7 +167,8 @@ namespace UI
                 return;
             }
 
-            // Fields checked after an early return keep whatever the previous message put in them.
+            // Apart from the hero-equip and sticker fields cleared above, fields checked after an
+            // early return keep whatever the previous message put in them.
             // Jump tests mail, help, equip and item first, so this order matters.
             mUnionHelpInfo = info.shareInfo?.unionHelpInfo?.helpInfo;
 
