@@ -181,6 +181,7 @@ namespace UI
             }
 
             // 刷新新数据
+            mShipEquipTermId.Clear();
             infos = UIHelper.GetEquipAffixInfos(equipData, false, false, false, mShipEquipTermId);
             num = infos.Count;
             RefreshShipEquip(infos, 99999, mShipEquipTermId);
