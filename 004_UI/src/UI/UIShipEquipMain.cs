@@ -253,7 +253,7 @@ namespace UI
                 var equipType = equipCfg?.EquipType ?? 0;
                 mGARBEZOTextEquipType.text = UIHelper.GetShipEquipTypeName(equipType);
                 mUIShipAttribute.RefreshByEquipCfgID(equipCfgID, true);
-                mGARBEZOTextEquipName.text = equipCfg.Name;
+                mGARBEZOTextEquipName.text = equipCfg?.Name ?? String.Empty;
 
                 #endregion
             }
