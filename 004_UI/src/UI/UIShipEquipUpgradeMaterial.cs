@@ -147,7 +147,7 @@ namespace UI
                 }
                 // A NewItemID with no config of its own is still listed, so items that can only be
                 // produced also appear in the scroll list.
-                if (!all.ContainsKey(lowId))
+                if (lowId > 0 && !all.ContainsKey(lowId) && !mMaterialList.Contains(lowId))
                 {
                     mMaterialList.Add(lowId);
                 }
