@@ -158,8 +158,12 @@ namespace UI
             alteria.ItemData itemData = storageMeta.GetItemDataByConfigID(mCfgID);
             if (CItem.I(mCfgID).Type != (int)ItemType.GiftPack)
             {
-                // Assumes mShopItemUseInfo and the stored item data exist whenever the use button
-                // is showing.
+                // Without use info there is no target to use the item on, so no request is sent.
+                // Assumes the stored item data exists whenever the use button is showing.
+                if (mShopItemUseInfo == null)
+                {
+                    return;
+                }
                 ErrorCode errorCode = storageMeta.ReqUseItem(mShopItemUseInfo.useTarget, mShopItemUseInfo.targetID, itemData.ID, 1, mShopItemUseInfo.extraInfo);
                 if (!errorCode)
                 {
