@@ -741,7 +741,7 @@ namespace UI
                     else
                     {
                         var buildingUnlock = CBuildingStar.Instance.SoldierUnlockIds.GetValueOrDefault(cfg.Type);
-                        var needBuildingStar = CBuildingStar.I(soldierTypeUnlock != null ? buildingUnlock.Vals.GetValueOrDefault(cfg.Level) : 0);
+                        var needBuildingStar = CBuildingStar.I(buildingUnlock != null ? buildingUnlock.Vals.GetValueOrDefault(cfg.Level) : 0);
                         var mNeedBuilding = CBuilding.I(needBuildingStar.SoldierProduceNeedBuilding);
                         mTextUnlockTips.text = LocalizationMgr.Format($"Text_Soldier_unlock_Need_Star_desc", LocalizationMgr.Get(mNeedBuilding.Name), mNeedBuilding.Level, needBuildingStar.Star);
                     }
@@ -1334,7 +1334,7 @@ namespace UI
                         var buildingUnlock = CBuildingStar.Instance.SoldierUnlockIds.
                             GetValueOrDefault(soldierCfg.Type);
                         var needBuildingStar =
-                            CBuildingStar.I(soldierTypeUnlock != null ? buildingUnlock.Vals.GetValueOrDefault(soldierCfg.Level) : 0);
+                            CBuildingStar.I(buildingUnlock != null ? buildingUnlock.Vals.GetValueOrDefault(soldierCfg.Level) : 0);
                         var mNeedBuilding = CBuilding.I(needBuildingStar.SoldierProduceNeedBuilding);
                         UIHelper.PopTips(LocalizationMgr.Format(
                             "Text_Soldier_unlock_Need_Star_Tip", LocalizationMgr.Get(mNeedBuilding.Name),
