@@ -162,21 +162,27 @@ namespace UI
             // 战力上限
             var soldierCount = mDataProvider.GetSoldierCount(mSoldierID);
             // Capacity scaled by the ratio of target time to the time difference, e.g. capacity
-            // 100, times 30 and 10 give 100*30/20 = 150. Divides by zero when both levels have the
-            // same produce time, as when the soldier is already at the max level.
-            var capacityLimit = (int)(mDataProvider.GetSoldierProduceCapacity(mSoldierType, true) * mDataProvider.GetProduceTime(mTargetSoldierID) /
-                                      (mDataProvider.GetProduceTime(mTargetSoldierID) - mDataProvider.GetProduceTime(mSoldierID)));
+            // 100, times 30 and 10 give 100*30/20 = 150. When both levels have the same produce
+            // time, as when the soldier is already at the max level, only the owned count limits it.
+            var timeDiff = mDataProvider.GetProduceTime(mTargetSoldierID) - mDataProvider.GetProduceTime(mSoldierID);
+            var capacityLimit = timeDiff != 0
+                ? (int)(mDataProvider.GetSoldierProduceCapacity(mSoldierType, true) * mDataProvider.GetProduceTime(mTargetSoldierID) / timeDiff)
+                : soldierCount;
             // Cannot upgrade more soldiers than are owned.
             capacityLimit = Math.Min(capacityLimit, soldierCount);
             // 资源上限
-            var curItemIDs = mDataProvider.GetProduceItem(mSoldierID, "SoldierUpgradePopup-GetMaxUpgradeSoldierCount");
-            // Item lists of both levels are read by the same index, so their order and length must
-            // match; a shorter target count list throws.
-            for (int i = 0; i < curItemIDs.Count; ++i)
+            var targetItemIDs = mDataProvider.GetProduceItem(mTargetSoldierID, "SoldierUpgradePopup-GetMaxUpgradeSoldierCount");
+            var curItemCounts = mDataProvider.GetProduceItemCount(mSoldierID);
+            // Item lists of both levels are read by the same index; items missing from the current
+            // level count as zero, so the full target amount is charged.
+            for (int i = 0; i < targetItemIDs.Count; ++i)
             {
-                var itemCfgID = curItemIDs[i];
-                var cost = mDataProvider.GetProduceItemCount(mTargetSoldierID)[i] -
-                           mDataProvider.GetProduceItemCount(mSoldierID)[i];
+                var itemCfgID = targetItemIDs[i];
+                var cost = mDataProvider.GetProduceItemCount(mTargetSoldierID)[i];
+                if (curItemCounts.Count > i)
+                {
+                    cost -= curItemCounts[i];
+                }
                 // Items whose cost does not rise are free for the upgrade and do not limit the
                 // count.
                 if (cost > 0)
