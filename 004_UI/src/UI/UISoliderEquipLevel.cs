@@ -232,9 +232,8 @@ namespace UI
                 var selfStarLevel = buildingMeta.GetBuildingStarLevel(
                     GameCommon.Const.BuildingConst.GenID(buildingType, 1));
                 mIsUnlock = selfStarLevel < starLevel;
-                // The name is read from the building id built with the equip level, not with 1 as
-                // above.
-                var BuildingName = buildingMeta.GetBuildingCfg(GameCommon.Const.BuildingConst.GenID(buildingType, level)).Name;
+                // The name is read from the building id built with 1, as above.
+                var BuildingName = buildingMeta.GetBuildingCfg(GameCommon.Const.BuildingConst.GenID(buildingType, 1)).Name;
                 mGARBEZOTextTxtUpdateCondition.gameObject.SetActive(mIsUnlock);
                 var (starCount, level1) = GameCommon.Const.BuildingConst.ParseStarInfo(starLevel);
                 if (mIsUnlock)
