@@ -211,9 +211,8 @@ namespace UI
                         // Starts two rows above the target and clamps the start so a full page of
                         // four rows stays filled. For example, with 20 rows, row 19 gives 17,
                         // which clamps to 16, and row 1 clamps to 0. When there are fewer than
-                        // four rows the upper bound goes below 0, and Math.Clamp throws if max is
-                        // less than min.
-                        mLoopScrollTechTree.RefreshCells(Math.Clamp(row-2,0,mTechRows.Count-4));
+                        // four rows the upper bound is held at 0.
+                        mLoopScrollTechTree.RefreshCells(Math.Clamp(row-2,0,Math.Max(0,mTechRows.Count-4)));
                 }
             }
         }
