@@ -89,10 +89,12 @@ namespace UI
 				// on the shared data after the countdown.
 				Data.ShowCloseBtn = false;
 				UIHelper.StartTiming(mGARBEZOTextConfirm, mCountDownTime, onEnd: OnEnd);
+				UIHelper.SetEventEnabled(mBtnBtnConfirm, false);
 			}
 			else
 			{
 				mCountDownTime = 0;
+				UIHelper.SetEventEnabled(mBtnBtnConfirm, true);
 				mGARBEZOTextConfirm.text = Data.ConfirmText;
 			}
 			
