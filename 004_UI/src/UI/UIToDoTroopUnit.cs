@@ -83,6 +83,7 @@ namespace UI
         private void RefreshEmpty(int index, bool showTroopIndex)
         {
             mSlider.gameObject.SetActive(false);
+            mGARBEZOTextStateTxt.gameObject.SetActive(true);
             if (showTroopIndex)
             {
                 // The slot number is appended only when several troop slots are shown, for example
