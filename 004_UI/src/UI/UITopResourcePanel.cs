@@ -186,8 +186,8 @@ namespace UI
             // count of -1 can never match a real list size.
             mOldBuffCount = -1;
             RefreshVipInfo();
-            // This runs after the ShowPlayerHead branch, so its visibility decision for
-            // mGoAvatarRoot is the one that stays.
+            // This runs after the ShowPlayerHead branch, so a head that was not asked for, and
+            // so not refreshed, stays hidden.
             RefreshMenuBtn();
             RefreshBuffList();
             RefreshSoldierInfo();
@@ -238,13 +238,12 @@ namespace UI
         
         private void RefreshMenuBtn()
         {
-            // The menu button and the whole avatar root are shown only when no build mode is
-            // active, the host is UIMain, and Menu is unlocked. Because the avatar root is set
-            // here, this overrides the ShowPlayerHead choice made earlier in OnShown.
+            // The menu button and the avatar root are shown only when no build mode is active,
+            // the host is UIMain, and Menu is unlocked; the avatar root also needs ShowPlayerHead.
             bool show = BuildManager.CurMode == BuildMode.None && Data.HostUIType == typeof(UIMain) &&
                         G.Player.GetMeta<FunctionUnlockMeta>().IsUnlock(FunctionType.Menu);
             mBtnMenu.gameObject.SetActive(show);
-            mGoAvatarRoot.SetActive(show);
+            mGoAvatarRoot.SetActive(show && Data.ShowPlayerHead);
         }
 
         private void RefreshBuffList()
