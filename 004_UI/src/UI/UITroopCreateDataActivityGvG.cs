@@ -127,7 +127,7 @@ namespace UI
             {
                 var selectTroopId = SelectTroopId;
                 GvGTroopInfo gvGTroopInfo = G.Player.GetMeta<ActivityMeta>().GetGvGSignTroopInfo(ActivityID, selectTroopId);
-                if (gvGTroopInfo != null)
+                if (gvGTroopInfo?.troopInfoData != null)
                 {
                     var heroIds = new List<long>();
                     heroIds.AddRange(gvGTroopInfo.troopInfoData.heroIDs);
