@@ -152,7 +152,7 @@ namespace UI
                     break;
                 }
             }
-            GenerateCanSelectSoldierIDsByType(SelectSoldiers.Keys, CanSelectSoldierIDsByType);
+            GenerateCanSelectSoldierIDsByType(CanSelectSoldierIDs, CanSelectSoldierIDsByType);
         }
 
         public override int CurTroopCapacity()
