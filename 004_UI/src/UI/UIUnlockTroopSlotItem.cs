@@ -274,7 +274,7 @@ namespace UI
                     UIHelper.SetImageWithDisplayKey(mGARBEZOImageSpState, "DK_Icon_Buduizhuangtai_Jijie");
                     mGARBEZOTextTextState.text = "Text_union_status_rallying";
                     StartTiming(showData.stateEndTime, showData.stateDuration);
-                    RefreshPosition(showData.sceneID, showData.position);
+                    RefreshPosition(showData.sceneID, null);
                     break;
                 case TroopState.RallyMarching:
                     mGoTextState.SetActive(true);
