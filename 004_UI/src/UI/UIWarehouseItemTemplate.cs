@@ -230,11 +230,11 @@ namespace UI
                         long keyCount = chestMeta.GetKeyCount(mItemData.cfgID);
                         mTextKeyCount.text = keyCount.ToString();
 
-                        // An item count above 0 shows the open hint. A count of 0 or less shows
+                        // A key count above 0 shows the open hint. A count of 0 or less shows
                         // the quest hint and its icon instead.
-                        mGoTipsOpen.SetActive(mItemData.itemNum > 0);
-                        mGoTipsToQuest.SetActive(mItemData.itemNum <= 0);
-                        this.mImageToQuest.gameObject.SetActive(mItemData.itemNum <= 0);
+                        mGoTipsOpen.SetActive(keyCount > 0);
+                        mGoTipsToQuest.SetActive(keyCount <= 0);
+                        this.mImageToQuest.gameObject.SetActive(keyCount <= 0);
                     }
                     break;
             }
