@@ -92,9 +92,8 @@ namespace UI
                 dict.Add(kv.Key, kv.Value);
             }
             mPreviewBuffs = UIHelper.GetPreviewBuffNameAndValList(dict, true);
-            // The child count here is taken from every affix, including skipped ones, not from the
-            // filtered list. Extra rows are left unbound by the guard in OnRefreshUnit.
-            mChildGroupControllerContent.RefreshChildCount(cfg.AffixInfos.Count);
+            // The child count here is taken from the filtered list, so skipped affixes get no row.
+            mChildGroupControllerContent.RefreshChildCount(mPreviewBuffs.Count);
             mGoTextTitle.SetActive(true);
             // The title is given as a localization key, and the text component is expected to
             // resolve it.
