@@ -214,6 +214,7 @@ namespace UI
                 if (playerID <= 0)
                 {
                     mGARBEZOTextName.AsyncReqId = 0;
+                    mGARBEZOTextName.text = "";
                     mGoUIPlayerAvatar.SetActive(false);
                     mGoSelf.SetActive(false);
                     return;
@@ -490,8 +491,8 @@ namespace UI
 
                 // An expedition teleport position, when present, changes how the coordinate is
                 // formatted and what distance is measured.
-                mTargetCoordinate.text = UIHelper.GetUnitShowPosition(rally.target.targetPos.V3, rally.expdTpPos != null);
-                mTargetDistance.text = UIHelper.RallyMetreToNauticalMile(rally.target, rally.expdTpPos);
+                mTargetCoordinate.text = rally.target.targetPos != null ? UIHelper.GetUnitShowPosition(rally.target.targetPos.V3, rally.expdTpPos != null) : "";
+                mTargetDistance.text = rally.target.targetPos != null ? UIHelper.RallyMetreToNauticalMile(rally.target, rally.expdTpPos) : "";
             }
 
 
