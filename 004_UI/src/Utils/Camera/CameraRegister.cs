@@ -159,7 +159,7 @@ namespace Utils.Camera
 
         private void OnActiveRenderPipelineAssetChanged(RenderPipelineAsset from, RenderPipelineAsset to)
         {
-            D.I?.DebugFormat("OnActiveRenderPipelineAssetChanged: {0} -> {1}, set camera[{2}]'s renderer", from.name, to.name, mCamera.name);
+            D.I?.DebugFormat("OnActiveRenderPipelineAssetChanged: {0} -> {1}, set camera[{2}]'s renderer", from?.name, to?.name, mCamera.name);
 
             SetRenderer();
         }
@@ -298,6 +298,7 @@ namespace Utils.Camera
             if (cameraData != null)
             {
                 cameraData.renderType = CameraRenderType.Base;
+                cameraData.cameraStack?.Clear();
                 // A base UI camera turns off its colour and depth texture requests and clears to a
                 // solid colour, because no scene camera renders below it.
                 cameraData.requiresColorOption = CameraOverrideOption.Off;
