@@ -166,8 +166,9 @@ namespace Utils
             var hasCustomScale = this.uiParticleScale != Vector3.zero;
             // The object auto-deactivates only with a custom scale and a configured stop time of
             // zero or more.
-            if(hasCustomScale && ScriptableObjectSingleton<EffectDurationConfig>.Instance.TryGetProperties(displayKey.AssetPath, out stopTime, out var _) && stopTime >= 0)
+            if(hasCustomScale && ScriptableObjectSingleton<EffectDurationConfig>.Instance.TryGetProperties(displayKey.AssetPath, out var configStopTime, out var _) && configStopTime >= 0)
             {
+                stopTime = configStopTime;
                 onFinish = this.OnFinish;
             }
             mEffectHandler = EffectManager.Instance.CreateEffect(displayKey.DisplayKey, mEffectRoot, Vector3.one, stopTime, null, true, onFinish);
