@@ -54,6 +54,8 @@ namespace Utils
         /// </summary>
         void Collect()
         {
+            using var __p = ListPool<IEventSystemHandler>.Get(out var previousHandlers);
+            previousHandlers.AddRange(mHandlers);
             mChildModifiers.Clear();
             mHandlers.Clear();
             using var __0 = ListPool<Transform>.Get(out var needCheckTransforms);
@@ -67,9 +69,9 @@ namespace Utils
                 {
                     if(com is Behaviour b)
                     {
-                        // Only handlers active and enabled at collect time are recorded, so ones
-                        // disabled now are never turned on by SetEnabled.
-                        if(!b.isActiveAndEnabled)
+                        // Only handlers active and enabled at collect time, or already recorded before,
+                        // are recorded, so other ones disabled now are never turned on by SetEnabled.
+                        if(!b.isActiveAndEnabled && !previousHandlers.Contains(com))
                         {
                             continue;
                         }
