@@ -74,6 +74,7 @@ namespace Utils
                 StopAudio(sBgmID);
                 sBgmID = 0;
             }
+            sAudioCfgID = 0;
         }
 
         public static int PlaySound(int id, float volume = 1, Transform attachNode = null)
