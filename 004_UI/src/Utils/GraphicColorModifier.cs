@@ -115,9 +115,12 @@ namespace Utils
                 if (trans.TryGetComponent<Graphic>(out var graphic))
                 {
                     mGraphics.Add(graphic);
-                    // Overwrites the stored color on each collect, so a graphic tinted at that
-                    // moment has its tint recorded as the original.
-                    mOriginalColors[graphic.GetInstanceID()] = graphic.color;
+                    // Records the color only the first time a graphic is seen, so a tint applied
+                    // before a later collect is not taken as the original.
+                    if (!mOriginalColors.ContainsKey(graphic.GetInstanceID()))
+                    {
+                        mOriginalColors[graphic.GetInstanceID()] = graphic.color;
+                    }
                 }
             
                 if (collectChildren)
