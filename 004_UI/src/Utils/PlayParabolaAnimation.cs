@@ -66,6 +66,11 @@ namespace Utils
         public void BeginPlay(Vector3 beginPos, Vector3 endPos, bool isOffset, Action onStart = null, Action onComplete = null)
         {
             StopAllCoroutines();
+            mTweener?.Kill();
+            mTweener = null;
+            var previous = mOnComplete;
+            mOnComplete = null;
+            previous?.Invoke();
             offset = Vector3.zero;
             // Random offset is used when isOffset is false; true means a straight path with no
             // offset.
