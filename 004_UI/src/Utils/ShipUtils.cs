@@ -1232,7 +1232,7 @@ namespace Utils
 				cfgId = cfgId,
 				isNew = true,
 				durability = maxDurability,
-				maxDurability = durableMax,
+				maxDurability = maxDurability,
 				locked = equipCfg.Protect,
 				createTime = GameCommon.GameTime.Time,
 			};
