@@ -81,7 +81,7 @@ namespace Utils {
 
             // The buff counts as used up when the battle started today and its window has closed,
             // so the search moves to the next buff day.
-            bool buffPassed = !battleOn && dayWithBuff && curDate.Date == startDate.Date;
+            bool buffPassed = !battleOn && curTime > battleStartTime && dayWithBuff && curDate.Date == startDate.Date;
             if (dayWithBuff && !buffPassed) {
                 weekdayIndex = weekBuffDict[weekday];
             } else {
