@@ -261,9 +261,15 @@ namespace Utils
             }
             
             var materialAssetPath = displayKey.ToDisplayKeyAssetPath();
+            // Releases the previously loaded material before loading, since unloading releases
+            // every asset owned by this object; a failed load falls back to the originals.
+            var hadMaterial = !string.IsNullOrEmpty(mMaterialDisplayKey);
+            ReleaseMaterial();
             var mat = ResourceMgr.LoadMaterial(this, materialAssetPath);
             if (mat == null)
             {
+                if (hadMaterial)
+                    RestoreMaterial();
                 return;
             }
 
@@ -284,9 +290,6 @@ namespace Utils
                 }
             }
             
-            // Releases the previously loaded material only after the new one loaded, so a failed
-            // load keeps the current one.
-            ReleaseMaterial();
             mMaterialDisplayKey = displayKey;
 
             for( int i = 0; i < mainRendererCount; i++ )
