@@ -905,6 +905,7 @@ namespace alteria {
 			dwarfData = default;
 			// The claimed-reward list is emptied here before packed field 51 refills it.
 			reviveGuideReward.Clear();
+			mReviveGuideRewardSet = null;
 			scoreGuildInternalData = default;
 			gvgData = default;
 			heroChampionRoadData = default;
@@ -1479,9 +1480,8 @@ namespace alteria {
 			underpantsData = null;
 			wishingPoolData = null;
 			dwarfData = null;
-			// Only the list is cleared here. Any set already built by ReviveGuideRewardSet keeps
-			// its current contents.
 			reviveGuideReward.Clear();
+			mReviveGuideRewardSet = null;
 			scoreGuildInternalData = null;
 			gvgData = null;
 			heroChampionRoadData = null;
