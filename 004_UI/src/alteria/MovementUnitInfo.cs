@@ -14,8 +14,8 @@ namespace alteria {
         [BsonIgnore]
         public System.Collections.Generic.List<UnityEngine.Vector3> Path
         {
-            // The cache is built once from points; later changes to points, including a Decode,
-            // are not shown in Path while mPath stays set.
+            // The cache is built once from points; later changes to points, other than by Reset
+            // or Decode, are not shown in Path while mPath stays set.
             get
             {
                 if (mPath == null)
@@ -128,8 +128,8 @@ namespace alteria {
         }
 
         /// <summary>
-        /// Decode refills points but does not reset mPath, so read Path only after assigning it or
-        /// on a fresh instance.
+        /// Decode refills points and clears mPath through Reset, so Path is rebuilt on the next
+        /// read.
         /// </summary>
         public void Decode(GARBEZO.Google.Protobuf.CodedInputStream reader)
         {
@@ -185,6 +185,7 @@ namespace alteria {
 
         public void Reset()
         {
+            mPath = null;
             points.Clear();
             moveDistance = 0f;
             moveTime = 0L;
