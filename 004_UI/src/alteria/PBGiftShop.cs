@@ -77,8 +77,8 @@ namespace alteria
         }
 
         /// <summary>
-        /// Cached on first use and never cleared by Decode or Reset, so a reused instance keeps the
-        /// values built from its earlier data.
+        /// Cached on first use and cleared by Decode and Reset, so a reused instance rebuilds the
+        /// values from its current data.
         /// </summary>
         [global::MongoDB.Bson.Serialization.Attributes.BsonIgnore]
         private BuyGiftExtraInfo mArkGiftExtraInfo;
@@ -128,8 +128,7 @@ namespace alteria
             if (!isArk) return null;
             if (mArkGiftExtraInfo == null)
             {
-                // Built only once; later calls return the same object, even after price or
-                // template data changes.
+                // Built once per Decode or Reset; later calls return the same object until then.
                 mArkGiftExtraInfo = new BuyGiftExtraInfo
                 {
                     arkGiftExtraInfo = new GiftArkExtraInfo
@@ -256,6 +255,8 @@ namespace alteria
             this.previewEndTime = 0L;
             this.isArk = false;
             this.activityId = 0L;
+            this.mArkGiftExtraInfo = null;
+            this.mArkGiftNames = null;
             uint tag;
             while ((tag = reader.ReadTag()) != 0)
             {
@@ -335,6 +336,8 @@ namespace alteria
             this.previewEndTime = 0L;
             this.isArk = false;
             this.activityId = 0L;
+            this.mArkGiftExtraInfo = null;
+            this.mArkGiftNames = null;
         }
     }
 
