@@ -210,7 +210,7 @@ namespace alteria
 
 		public int GetRankTotalBeThumbsUpCounts(int rankType)
 		{
-			return mBasicInfo.rankTotalBeThumbsUpCounts.GetValueOrDefault(rankType);
+			return BasicInfo.rankTotalBeThumbsUpCounts.GetValueOrDefault(rankType);
 		}
 
 		public void AddRankTotalBeThumbsUpCounts(int rankType, int count)
@@ -224,7 +224,7 @@ namespace alteria
 
 		public bool IsNeedHideRankPlayerName(int rankType)
 		{
-			return mBasicInfo.hideNameRankTypes.Contains(rankType);
+			return BasicInfo.hideNameRankTypes.Contains(rankType);
 		}
 
 		#endregion
@@ -324,7 +324,7 @@ namespace alteria
 		public void Decode(CodedInputStream reader)
 		{
 			// Clearing first makes a decode replace the whole map rather than merge into it.
-			cacheInfos.Clear();
+			Reset();
 
 			uint tag;
 			while ((tag = reader.ReadTag()) != 0)
@@ -379,6 +379,13 @@ namespace alteria
 		public void Reset()
 		{
 			cacheInfos.Clear();
+			mUnionInfo = null;
+			mBasicInfo = null;
+			mVisitInfo = null;
+			mAccountInfo = null;
+			mStarfishInfo = null;
+			mArenaInfo = null;
+			mHeroStickerInfo = null;
 
 		}
 	}
