@@ -14,8 +14,8 @@ namespace alteria
         {
             get
             {
-                // The decoded record is cached, so later changes to cacheInfos, including a new
-                // Decode or Reset, are not reflected here until this field is cleared.
+                // The decoded record is cached, so later direct changes to cacheInfos are not
+                // reflected here until a new Decode or Reset clears this field.
                 if (mBasicInfo != null)
                     return mBasicInfo;
                 System.Byte[] bytes;
@@ -115,12 +115,15 @@ namespace alteria
         }
 
         /// <summary>
-        /// The caching fields for BasicInfo, InvadeInfo and KvkInfo are not cleared here, so values
-        /// decoded earlier stay in use.
+        /// The caching fields for BasicInfo, InvadeInfo and KvkInfo are cleared here, so the
+        /// accessors decode the new entries on next use.
         /// </summary>
         public void Decode(global::GARBEZO.Google.Protobuf.CodedInputStream reader)
         {
             cacheInfos.Clear();
+            mBasicInfo = null;
+            mInvadeInfo = null;
+            mKvkInfo = null;
             uint tag;
             while((tag = reader.ReadTag()) != 0)
             {
@@ -164,6 +167,9 @@ namespace alteria
         public void Reset()
         {
             cacheInfos.Clear();
+            mBasicInfo = null;
+            mInvadeInfo = null;
+            mKvkInfo = null;
         }
     }
 }
