@@ -85,7 +85,7 @@ namespace UI
             this.mSoldierDetailInfos.Clear();
             // The troop with player ID 0 is the one taken as the player's own. Only the first
             // match is used.
-            MailTroopInfo selfTroopInfo = mailScout.troops.Find(t => t.playerID == 0);
+            MailTroopInfo selfTroopInfo = mailScout?.troops.Find(t => t.playerID == 0);
             if (selfTroopInfo != null)
             {
                 mSoldierDetailInfos.AddRange(selfTroopInfo.soldierInfos);
