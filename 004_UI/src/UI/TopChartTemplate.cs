@@ -165,10 +165,11 @@ namespace UI
                     mGoIconAllianceSymbol.SetActive(true);
                     UIHelper.ShowUnionBasicCacheInfo(id, mGARBEZOTextTxtName, mSymbolUnit, null, "", (unionCache) =>
                     {
-                        // The alliance callback writes name and server id back into the slot data;
-                        // the upvote request and the info popup read the server id from there.
-                        mData.ShowName = showServerName ? unionCache.ShowServerName : unionCache.ShowName;
-                        mData.serverId = unionCache.serverId;
+                        // The alliance callback writes name and server id back into the data it was
+                        // looked up for; the upvote request and the info popup read the server id
+                        // from there.
+                        data.ShowName = showServerName ? unionCache.ShowServerName : unionCache.ShowName;
+                        data.serverId = unionCache.serverId;
                         mBeRankThumbsUpCount = unionCache.GetRankTotalBeThumbsUpCounts(this.mRankType);
                         mGARBEZOTextTxtNum.text = UIHelper.ThreeDigitsCommaSeparated(mBeRankThumbsUpCount);
                     }, showServerName: showServerName);
