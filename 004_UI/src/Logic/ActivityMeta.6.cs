@@ -287,7 +287,7 @@ namespace Logic
                 {
                     continue;
                 }
-                if (teamInfo.troopInfoData.heroIDs.Contains(heroId))
+                if (teamInfo.troopInfoData?.heroIDs.Contains(heroId) == true)
                 {
                     return true;
                 }
@@ -320,7 +320,7 @@ namespace Logic
                 {
                     continue;
                 }
-                if (teamInfo.troopInfoData.ship?.ID == shipId)
+                if (teamInfo.troopInfoData?.ship?.ID == shipId)
                 {
                     return true;
                 }
