@@ -112,7 +112,7 @@ namespace UI
         {
             // Stationary states (standby, station, fighting, assistance) stop the timer and show a
             // position; timed states start a countdown. Marching, returning, gathering and rally
-            // marching pass no position, so the slider carries the countdown instead.
+            // ready and marching pass no position, so the slider carries the countdown instead.
             switch (showData.troopState)
             {
                 case TroopState.Standby:
@@ -163,9 +163,7 @@ namespace UI
                     UIHelper.SetImageWithDisplayKey(mGARBEZOImageIcon, "DK_Icon_Buduizhuangtai_Jijie", false);
                     mGARBEZOTextStateTxt.text = "Text_union_status_rallying";
                     StartTiming(showData.stateEndTime, showData.stateDuration);
-                    // Rally ready is the one timed state that also passes a position. The position
-                    // text overwrites the countdown text that StartTiming just set.
-                    RefreshPosition(showData.sceneID, showData.position);
+                    RefreshPosition(showData.sceneID);
                     break;
                 case TroopState.RallyMarching:
                     mGARBEZOTextStateTxt.gameObject.SetActive(true);
