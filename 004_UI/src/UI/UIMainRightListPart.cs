@@ -434,14 +434,6 @@ namespace UI
 
         private void RefreshMergeVoteBtn()
         {
-            var unionMeta = G.Player.GetMeta<UnionMeta>();
-            // Only members ranked at or above the enum's KBigR4 class see the vote.
-            if (!unionMeta.HaveUnion || unionMeta.ClassID < (int) SigleAllianceBossClass.KBigR4)
-            {
-                mBtnMergeVote.SetActive(false);
-                return;
-            }
-
             var activityMeta = G.Player.GetMeta<ActivityMeta>();
             // Only the first merge activity is used. If none exists the default id is looked up,
             // and a null activity hides the button.
@@ -457,12 +449,12 @@ namespace UI
         }
 
         /// <summary>
-        /// The event path applies the same union-rank check as the parameterless overload. A null
-        /// list would throw.
+        /// Both the parameterless overload and the event path come here. A null list would throw.
         /// </summary>
         private void RefreshMergeVoteBtn(List<UnionMergeActivityVoteInfo> voteInfos)
         {
             var unionMeta = G.Player.GetMeta<UnionMeta>();
+            // Only members ranked at or above the enum's KBigR4 class see the vote.
             if (!unionMeta.HaveUnion || unionMeta.ClassID < (int) SigleAllianceBossClass.KBigR4)
             {
                 mBtnMergeVote.SetActive(false);
