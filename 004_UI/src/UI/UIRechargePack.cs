@@ -130,9 +130,7 @@ namespace UI
             UIHelper.StopTiming(mTextTime);
             mGoTime.SetActive(false);
             long now = GameCommon.GameTime.Time;
-            long endTime = 0L;
-            if (giftInfo != null)
-                endTime = giftInfo.EndTime;
+            long endTime = giftInfo?.EndTime ?? 0L;
             // The countdown appears only while the end time is still in the future and is not the
             // one fixed value excluded here. Otherwise the time row stays hidden.
             if (endTime - now > 0L && endTime != 253402300799999)

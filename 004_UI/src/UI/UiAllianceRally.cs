@@ -490,9 +490,17 @@ namespace UI
 
 
                 // An expedition teleport position, when present, changes how the coordinate is
-                // formatted and what distance is measured.
-                mTargetCoordinate.text = rally.target.targetPos != null ? UIHelper.GetUnitShowPosition(rally.target.targetPos.V3, rally.expdTpPos != null) : "";
-                mTargetDistance.text = rally.target.targetPos != null ? UIHelper.RallyMetreToNauticalMile(rally.target, rally.expdTpPos) : "";
+                // formatted and what distance is measured. A null targetPos clears both.
+                if (rally.target.targetPos != null)
+                {
+                    mTargetCoordinate.text = UIHelper.GetUnitShowPosition(rally.target.targetPos.V3, rally.expdTpPos != null);
+                    mTargetDistance.text = UIHelper.RallyMetreToNauticalMile(rally.target, rally.expdTpPos);
+                }
+                else
+                {
+                    mTargetCoordinate.text = "";
+                    mTargetDistance.text = "";
+                }
             }
 
 

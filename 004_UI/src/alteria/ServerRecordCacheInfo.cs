@@ -115,15 +115,12 @@ namespace alteria
         }
 
         /// <summary>
-        /// The caching fields for BasicInfo, InvadeInfo and KvkInfo are cleared here, so the
-        /// accessors decode the new entries on next use.
+        /// The caching fields for BasicInfo, InvadeInfo and KvkInfo are cleared here, through
+        /// Reset, so the accessors decode the new entries on next use.
         /// </summary>
         public void Decode(global::GARBEZO.Google.Protobuf.CodedInputStream reader)
         {
-            cacheInfos.Clear();
-            mBasicInfo = null;
-            mInvadeInfo = null;
-            mKvkInfo = null;
+            Reset();
             uint tag;
             while((tag = reader.ReadTag()) != 0)
             {
