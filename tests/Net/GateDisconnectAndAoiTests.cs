@@ -13,7 +13,7 @@ namespace Tests.Net
     /// The gate link when the server closes it, and the map's view (AOI) of units near a trigger's
     /// edge.
     /// </summary>
-    public class NetAoiRenderMendTests
+    public class GateDisconnectAndAoiTests
     {
         [Fact]
         public void GateClosingTheLinkIsReportedAsADisconnect()

@@ -12,7 +12,7 @@ namespace Tests.Screens
     /// Widgets that screens share: a label that follows a unit, a reward list refreshed while
     /// hidden, a text with an image tag sized in percent, and a tab bar shown again.
     /// </summary>
-    public class WidgetMendTests
+    public class WidgetTests
     {
         [Fact]
         public void ALabelUnderAPlainTransformFollowsItsUnitWithoutACanvas()

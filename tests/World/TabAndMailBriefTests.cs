@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.World
 {
     // Widgets and mail: a tab's grey style, a mail brief with an empty subject.
-    public class RenderSceneMendTests
+    public class TabAndMailBriefTests
     {
         [Fact]
         public void GreyTabWithoutOwnRootsStaysOnScreen()

@@ -9,7 +9,7 @@ namespace Tests.Screens
     /// <summary>
     /// The map's HUD elements, taken from their pool as the map widgets take them.
     /// </summary>
-    public class HudHelperMendTests
+    public class HudHelperTests
     {
         [Fact]
         public void TapOnATroopPopupReachesItsOwner()

@@ -16,9 +16,9 @@ namespace Tests.Net
     /// server's ack through the meta's own handler, and the avatar downloads (the stand-in SDK
     /// has no file server, so an avatar download fails at once).
     /// </summary>
-    public sealed class LogicMendTests : IDisposable
+    public sealed class PlayerCacheAndAvatarTests : IDisposable
     {
-        public LogicMendTests()
+        public PlayerCacheAndAvatarTests()
         {
             TypeManager.Instance.Clear();
             TypeManager.Instance.ScanTypes(new[] { typeof(PlayerCacheMeta).Assembly });

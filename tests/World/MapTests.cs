@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.World
 {
     // Map scripts: per-frame timers, the city index per owner, chained turns.
-    public class MapMendTests
+    public class MapTests
     {
         [Fact]
         public void TimerAddedByACallbackRunsFromTheNextFrame()

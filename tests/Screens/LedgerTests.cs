@@ -12,7 +12,7 @@ namespace Tests.Screens
     /// <summary>
     /// The sections of a battle report (the ledger detail's mail), shown from the mail's own data.
     /// </summary>
-    public class LedgerMendTests
+    public class LedgerTests
     {
         [Fact]
         public void UnionSoldierReportWithoutScoutInfoShowsItsEmptyTips()

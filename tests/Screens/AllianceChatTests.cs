@@ -11,7 +11,7 @@ namespace Tests.Screens
     /// <summary>
     /// Chat screens on the started game: the list of players who reacted with an emoji.
     /// </summary>
-    public sealed class AllianceChatMendTests : ScreenFixture
+    public sealed class AllianceChatTests : ScreenFixture
     {
         [Fact]
         public void EmojiReactionListThatShrankWhileOpenRedrawsItsRows()

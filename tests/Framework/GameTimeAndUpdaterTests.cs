@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Framework
 {
-    public class GarbezoMendTests
+    public class GameTimeAndUpdaterTests
     {
         [Fact]
         public void ADateWithAnHourOffsetIsReadAsTheUtcMomentItNames()

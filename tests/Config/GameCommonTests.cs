@@ -12,9 +12,9 @@ using Xunit;
 namespace Tests.Config
 {
     /// <summary>
-    /// Faults of issue 21 in GameCommon, each through the code that had it.
+    /// GameCommon's rules: saved task progress, escort troops in the indexes, memory groups' lists.
     /// </summary>
-    public class GameCommonMendTests
+    public class GameCommonTests
     {
         private sealed class TaskCfg : ITaskCfg
         {

@@ -8,8 +8,8 @@ using Xunit;
 
 namespace Tests.World
 {
-    // Issue 21, group B: the map-mark trim, the home grid's rows and the sound pool.
-    public class DataBuildMendTests
+    // The map-mark trim, the home grid's rows and the sound pool.
+    public class MapMarkGridAndSoundTests
     {
         private static MapMarkData Mark(long id, long ts) => new MapMarkData { id = id, changeTs = ts };
 
