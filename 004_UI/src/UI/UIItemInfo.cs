@@ -160,7 +160,7 @@ namespace UI
                     mGoUIBtnUse.SetActive(true);
                     break;
                 case 3:
-                    if (itemCfg.UseEffect == (int)ItemUseEffect.TaskReroll)
+                    if (itemCfg.UseEffect == ItemUseEffect.TaskReroll)
                     {
                         mBtnUIBtnGoTo.SetActive(true);
                     }
@@ -236,7 +236,7 @@ namespace UI
         {
             CItemCfg itemCfg = CItem.I(mItemCfgID);
             //  10014 UseEffect=23配置的道具为跳转类道具，参数为需要跳转的地方，跳转表ItemObtainSource
-            if (itemCfg.UseEffect == (int)ItemUseEffect.EffectTypeJump)
+            if (itemCfg.UseEffect == ItemUseEffect.EffectTypeJump)
             {
                 // Reads only the first use parameter as the jump target; an empty parameter list
                 // would throw here.

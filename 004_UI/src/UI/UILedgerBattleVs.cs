@@ -269,7 +269,7 @@ namespace UI
                     var target = mMailData.MailTypeDetailInfo.targetInfo;
                     if (target != null)
                     {
-                        var name = UIHelper.GetUnitName((int)target.unitType, target.typeID);
+                        var name = UIHelper.GetUnitName(target.unitType, target.typeID);
                         this.mTextNameRight.text = name;
                     }
                     if (enemyBattleInfo != null && enemyBattleInfo.totalPower > 0)
@@ -382,7 +382,7 @@ namespace UI
                 {
                     //磷矿研究野怪 左侧怪物 右侧玩家
                     var target = mMailData.MailTypeDetailInfo.targetInfo;
-                    if ((int)target.unitType == (int)EUnitType.MineMonster)
+                    if (target.unitType == (int)EUnitType.MineMonster)
                     {
                         this.mTextNameLeft.text = UIHelper.GetExpdMonsterName(playerBattleInfo.name, false);
                         this.mPlayerAvatarLeft.Show(new UIPlayerAvatar.CustomData("DK_img_research_monsteravatar"));
@@ -405,7 +405,7 @@ namespace UI
                 if (enemyBattleInfo?.playerID == 0)
                 {
                     var target = mMailData.MailTypeDetailInfo.targetInfo;
-                    if ((int)target.unitType == (int)EUnitType.MineMonster)
+                    if (target.unitType == (int)EUnitType.MineMonster)
                     {
                         this.mTextNameRight.text = UIHelper.GetExpdMonsterName(enemyBattleInfo.name, false);
                         this.mPlayerAvatarRight.Show(new UIPlayerAvatar.CustomData("DK_img_research_monsteravatar"));

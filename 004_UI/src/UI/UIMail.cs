@@ -180,7 +180,7 @@ namespace UI
             // Rebuilds the shown list from scratch for the clicked box, so entries from the
             // previous tab never remain.
             mShowMailBriefs.Clear();
-            var dict = Singleton<TgsHelper>.Instance.GetMailBriefs((int)boxId);
+            var dict = Singleton<TgsHelper>.Instance.GetMailBriefs(boxId);
             mShowMailBriefs.AddRange(dict.Values);
 
             // The mass box also lists mails from the activity-over box. Delete follows the same
@@ -203,7 +203,7 @@ namespace UI
             mGoGridBtn.SetActive(mShowMailBriefs.Count > 0);
             // The empty hint text depends on the box type and is shown only when the list is
             // empty.
-            mTextEmptyTips.text = ClientText.ClientTextConst.MailTipsKey.GetValueOrDefault((int)boxId);
+            mTextEmptyTips.text = ClientText.ClientTextConst.MailTipsKey.GetValueOrDefault(boxId);
             mTextEmptyTips.gameObject.SetActive(mShowMailBriefs.Count == 0);
         }
 
@@ -240,7 +240,7 @@ namespace UI
         private void OnBtnDeleteTrigger(GameObject go, UnityEngine.EventSystems.PointerEventData data)
         {
             var boxId = mMailTabDatas[mTabGroup.ActivaIndexGet()].MailBoxType;
-            var errorCode = Singleton<TgsHelper>.Instance.DeleteBoxMail((int)boxId);
+            var errorCode = Singleton<TgsHelper>.Instance.DeleteBoxMail(boxId);
             if (boxId == MassMailBoxType)//如果是大喇叭邮件，把已结束活动的大喇叭邮件一起删了
             {
                 errorCode = Singleton<TgsHelper>.Instance.DeleteBoxMail(ActivityOverMailBoxType);

@@ -104,7 +104,7 @@ namespace UI {
             mMemoryIDs = memoryIDs;
             mCardType = cardType;
             // GroupCard gets red point type 0 in place of the upgrade red point.
-            var redPointType = (RedPointType)(mCardType == NormalCard ? RedPointType.MemoryUpgrade : 0);
+            var redPointType = mCardType == NormalCard ? RedPointType.MemoryUpgrade : 0;
             RedPointComponentHelper.AddRedPoint(mGo, redPointType, mMemoryID, redPointMode: RedPointMode.Point);
             RefreshView();
         }

@@ -221,8 +221,8 @@ namespace UI
                 // The weekly-offer tab is shown only before the end time of its time cycle.
                 if (nowTime < weekPackCfgEndTime)
                 {
-                    var order = CPackTypeInfo.I((int)weekID)?.Sort ?? 0;
-                    mShopIDs.Add(((int)weekID, 0, 0, order)); // 周档礼包
+                    var order = CPackTypeInfo.I(weekID)?.Sort ?? 0;
+                    mShopIDs.Add((weekID, 0, 0, order)); // 周档礼包
                 }
             }
             mShopIDs.Sort((a, b) =>

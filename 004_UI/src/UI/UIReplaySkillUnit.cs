@@ -216,7 +216,7 @@ namespace UI
                     heroCfgId = mapHeroData.DressID;
                 }
                 
-                UIHelper.ShowHeroSpine((int)heroCfgId, mEffectDisplayImg, mGARBEZOImageImg);
+                UIHelper.ShowHeroSpine(heroCfgId, mEffectDisplayImg, mGARBEZOImageImg);
             }
             else
             {
