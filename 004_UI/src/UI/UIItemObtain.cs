@@ -148,8 +148,7 @@ namespace UI
                 var isExist = piggyBankCfgs.Vals.Any((int cfgID) =>
                 {
                     var cfg = CPiggyBank.I(cfgID);
-                    var isNeedShow = giftMeta.CheckCanShowGift(cfg.PackID);
-                    return isNeedShow;
+                    return giftMeta.CheckCanShowGift(cfg.PackID);
                 });
                 if (isExist) ShowPart<UIPiggyBankContent>(new UIPiggyBankContentData
                 {

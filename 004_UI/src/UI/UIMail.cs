@@ -162,8 +162,7 @@ namespace UI
             var boxId = mMailTabDatas[tabIndex].MailBoxType;
             if (boxId == AllianceMailBoxType)
             {
-                var isUnlockUnion = G.Player.GetMeta<Logic.FunctionUnlockMeta>().IsUnlock(Const.FunctionType.Union, tips);
-                return isUnlockUnion;
+                return G.Player.GetMeta<Logic.FunctionUnlockMeta>().IsUnlock(Const.FunctionType.Union, tips);
             }
 
             return true;
