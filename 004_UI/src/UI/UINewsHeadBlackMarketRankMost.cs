@@ -35,8 +35,8 @@ namespace UI
         public override void BindData(alteria.DailyNewsInfo dailyNewsInfo)
         {
             // The price arrives as a string and the card stays hidden if it is absent or empty.
-            string num = dailyNewsInfo.content.GetValueOrDefault("highest_price", "");
-            if (string.IsNullOrEmpty(num))
+            string highestPrice = dailyNewsInfo.content.GetValueOrDefault("highest_price", "");
+            if (string.IsNullOrEmpty(highestPrice))
                 return;
 
             if (!IsActive)
@@ -44,8 +44,8 @@ namespace UI
 
             // Both calls must produce the same text; for example a price of 1234567 is formatted
             // as "1,234,567" in each.
-            SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>() { UIHelper.ThreeDigitsCommaSeparated(long.Parse(num)) });
-            mGARBEZOTextTxt.text = LocalizationMgr.Format(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], UIHelper.ThreeDigitsCommaSeparated(long.Parse(num)));
+            SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>() { UIHelper.ThreeDigitsCommaSeparated(long.Parse(highestPrice)) });
+            mGARBEZOTextTxt.text = LocalizationMgr.Format(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], UIHelper.ThreeDigitsCommaSeparated(long.Parse(highestPrice)));
         }
     }
 }

@@ -43,8 +43,8 @@ namespace UI
         /// </summary>
         public override void BindData(alteria.DailyNewsInfo dailyNewsInfo)
         {
-            string str = dailyNewsInfo.content.GetValueOrDefault<string, string>("level_10_count", "");
-            if (string.IsNullOrEmpty(str))
+            string countText = dailyNewsInfo.content.GetValueOrDefault<string, string>("level_10_count", "");
+            if (string.IsNullOrEmpty(countText))
             {
                 return;
             }
@@ -54,8 +54,8 @@ namespace UI
             }
             // The same formatted count goes to both the base content and the local text, and both
             // use the text group picked by cfgId.
-            base.SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string> { UI.UIHelper.ThreeDigitsCommaSeparated(long.Parse(str)) });
-            this.mGARBEZOTextTxt.text = LocalizationMgr.Format(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new object[] { UI.UIHelper.ThreeDigitsCommaSeparated(long.Parse(str)) });
+            base.SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string> { UI.UIHelper.ThreeDigitsCommaSeparated(long.Parse(countText)) });
+            this.mGARBEZOTextTxt.text = LocalizationMgr.Format(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new object[] { UI.UIHelper.ThreeDigitsCommaSeparated(long.Parse(countText)) });
         }
     }
 }

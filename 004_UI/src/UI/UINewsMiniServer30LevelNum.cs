@@ -43,8 +43,8 @@ namespace UI
         /// </summary>
         public override void BindData(alteria.DailyNewsInfo dailyNewsInfo)
         {
-            string str = dailyNewsInfo.content.GetValueOrDefault<string, string>("level_30_count", "");
-            if (string.IsNullOrEmpty(str))
+            string countText = dailyNewsInfo.content.GetValueOrDefault<string, string>("level_30_count", "");
+            if (string.IsNullOrEmpty(countText))
             {
                 return;
             }
@@ -54,8 +54,8 @@ namespace UI
             }
             // cfgId must be a key in CNewsText Groups, or the indexer fails before any text is
             // set.
-            base.SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string> { UI.UIHelper.ThreeDigitsCommaSeparated(long.Parse(str)) });
-            this.mGARBEZOTextTxt.text = LocalizationMgr.Format(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new object[] { UI.UIHelper.ThreeDigitsCommaSeparated(long.Parse(str)) });
+            base.SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string> { UI.UIHelper.ThreeDigitsCommaSeparated(long.Parse(countText)) });
+            this.mGARBEZOTextTxt.text = LocalizationMgr.Format(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new object[] { UI.UIHelper.ThreeDigitsCommaSeparated(long.Parse(countText)) });
         }
     }
 }

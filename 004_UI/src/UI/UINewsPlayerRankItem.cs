@@ -45,8 +45,8 @@ namespace UI
             // an entry never makes its row visible.
             Dictionary<string, long> dictionary = GameCommon.JsonUtility.Deserialize<Dictionary<string, long>>(content);
             long uid = dictionary.GetValueOrDefault<string, long>("user_id", 0L);
-            long num2 = dictionary.GetValueOrDefault<string, long>("rank", 0L);
-            long num3 = dictionary.GetValueOrDefault<string, long>("change_rank", 0L);
+            long rank = dictionary.GetValueOrDefault<string, long>("rank", 0L);
+            long rankChange = dictionary.GetValueOrDefault<string, long>("change_rank", 0L);
             if (uid <= 0L)
             {
                 return;
@@ -64,15 +64,15 @@ namespace UI
             }, "", "", false, false);
             // The rank is stored zero-based and shown one-based: a stored 0 displays as 1. The
             // cast to int drops the high bits of values outside the int range.
-            UIHelper.ShowRank(((int) num2) + 1, this.mGARBEZOTextTxtNum, "");
+            UIHelper.ShowRank(((int) rank) + 1, this.mGARBEZOTextTxtNum, "");
             // Exactly one of Down, Up or Hold is active, chosen by the sign of change_rank.
-            this.mGoDown.SetActive(num3 < 0L);
-            this.mGoUp.SetActive(num3 > 0L);
-            this.mGoHold.SetActive(num3 == 0L);
+            this.mGoDown.SetActive(rankChange < 0L);
+            this.mGoUp.SetActive(rankChange > 0L);
+            this.mGoHold.SetActive(rankChange == 0L);
             // Both labels get the raw value, sign included. Only the label under the active mark
             // is visible.
-            this.mGARBEZOTextTxtDownNum.text = num3.ToString();
-            this.mGARBEZOTextTxtUpNum.text = num3.ToString();
+            this.mGARBEZOTextTxtDownNum.text = rankChange.ToString();
+            this.mGARBEZOTextTxtUpNum.text = rankChange.ToString();
         }
 
         private void OnAutoLoad()
