@@ -108,12 +108,12 @@ namespace UI
             mItemTemplate.Refresh(sourceData.itemID, 0);
             var itemCfg = ItemUtils.GetItemCfgID(sourceData.itemID);
             var qua = ItemUtils.GetItemQualityType(sourceData.itemID);
-            var temp = CItem.I(itemCfg);
+            var itemConfig = CItem.I(itemCfg);
             // A needCount of zero or less means no target amount. The name moves to the top label
             // and the progress text and slider are hidden.
             if (sourceData.needCount > 0)
             {
-                mTextItemName.text = temp.Name;
+                mTextItemName.text = itemConfig.Name;
                 mTextItemNameTop.text = string.Empty;
                 var curCount = G.Player.GetMeta<StorageMeta>().GetItemNum(itemCfg, qua);
                 // The owned count turns red while it is below the target. For example, 40 of 100
@@ -129,7 +129,7 @@ namespace UI
             else
             {
                 mTextItemName.text = string.Empty;
-                mTextItemNameTop.text = temp.Name;
+                mTextItemNameTop.text = itemConfig.Name;
                 mTextNeedNum.text = string.Empty;
                 mSliderNeedNum.gameObject.SetActive(false);
             }

@@ -240,11 +240,11 @@ namespace UI
 			int remainBuyNum = G.Player.GetMeta<ShopMeta>().GetShopItemRemainBuyNum(Data.ShopItemID);
 			// Number of units current funds cover, for example 250 owned at a price of 100 gives
 			// 2. A Price of 0 would throw here.
-			long mItemNumCnt = G.Player.GetMeta<StorageMeta>().GetItemNum(costItemCfg.ID) / shopItemCfg.Price;
-			long mMinnnnn = System.Math.Min(System.Math.Min(shopItemCfg.BuyMax, remainBuyNum), mItemNumCnt);
+			long affordableNum = G.Player.GetMeta<StorageMeta>().GetItemNum(costItemCfg.ID) / shopItemCfg.Price;
+			long maxBuyNum = System.Math.Min(System.Math.Min(shopItemCfg.BuyMax, remainBuyNum), affordableNum);
 			// The floor of 1 keeps the slider usable when nothing is affordable. The red cost text
 			// then signals the shortfall.
-			mMaxNum = System.Math.Max(1, (int)mMinnnnn);
+			mMaxNum = System.Math.Max(1, (int)maxBuyNum);
 
 			mSliderNum.maxValue = mMaxNum;
 			mSliderNum.minValue = mMinNum;
@@ -359,12 +359,12 @@ namespace UI
 			mMinNum = 1;
 			mMaxNum = 1;
 			int exchangeNum = G.Player.GetMeta<ActivityMeta>().GetActivityExchangeNum(Data.ActivityID, Data.ExchangeItemID);
-			long mItemNumCnt = G.Player.GetMeta<StorageMeta>().GetItemNum(actvExchangeCfg.NeedItem) / actvExchangeCfg.NeedItemNum;
+			long affordableNum = G.Player.GetMeta<StorageMeta>().GetItemNum(actvExchangeCfg.NeedItem) / actvExchangeCfg.NeedItemNum;
 			// Limit 0 means unlimited and is capped at 999. Otherwise the cap is what is left
 			// after past exchanges. A negative remainder still becomes 1 through the Max below. A
 			// NeedItemNum of 0 in the line above would throw.
-			long mMinnnnn = System.Math.Min(actvExchangeCfg.Limit == 0 ? 999 : actvExchangeCfg.Limit - exchangeNum, mItemNumCnt);
-			mMaxNum = System.Math.Max(1, (int)mMinnnnn);
+			long maxBuyNum = System.Math.Min(actvExchangeCfg.Limit == 0 ? 999 : actvExchangeCfg.Limit - exchangeNum, affordableNum);
+			mMaxNum = System.Math.Max(1, (int)maxBuyNum);
 
 			mSliderNum.maxValue = mMaxNum;
 			mSliderNum.minValue = mMinNum;

@@ -337,11 +337,11 @@ namespace UI
 
                 // Only the first skill id is shown. FirstOrDefault gives 0 for an empty list,
                 // which fails the > 0 test.
-                var id2 = shipMapData.skillIds.FirstOrDefault();
-                if (id2 > 0 && mMailData.MailTypeDetailInfo.battleExtraInfo != null)
+                var shipSkillId = shipMapData.skillIds.FirstOrDefault();
+                if (shipSkillId > 0 && mMailData.MailTypeDetailInfo.battleExtraInfo != null)
                 {
                     mGoSkill.SetActive(true);
-                    mTextSkillDesc.text = UIHelper.GetHeroSkillDesc(id2);
+                    mTextSkillDesc.text = UIHelper.GetHeroSkillDesc(shipSkillId);
                     // This key is the placeholder text. It stays in place when the replay has no
                     // trigger count, or when the count is 0.
                     mTextSkillNum.text = "Text_Hero_Skill_Null";
@@ -350,15 +350,15 @@ namespace UI
                     {
                         // Only the first ship skill trigger entry is read. If there are none, the
                         // default tuple gives a count of 0.
-                        var num2 = replayFightInfo.GetShowShipSkillTriggerInfos().FirstOrDefault().Item2;
-                        if (num2 > 0)
+                        var triggerCount = replayFightInfo.GetShowShipSkillTriggerInfos().FirstOrDefault().Item2;
+                        if (triggerCount > 0)
                         {
-                            UIHelper.SetLongText(mTextSkillNum, num2);
+                            UIHelper.SetLongText(mTextSkillNum, triggerCount);
                         }
 
                         // The composite hero skill id is split apart, and only its first part is
                         // used to look up the icon config.
-                        var (id, _) = GameCommon.Hero.HeroUtils.ParseHeroSkillID(id2);
+                        var (id, _) = GameCommon.Hero.HeroUtils.ParseHeroSkillID(shipSkillId);
                         CHeroSkillInfoCfg skillInfoCfg = CHeroSkillInfo.I(id);
                         if (skillInfoCfg != null)
                         {
@@ -384,24 +384,24 @@ namespace UI
                     UIHelper.SetImageWithDisplayKey(mImageShipIconEnemy, cfg.DKIcon);
                 }
 
-                var id2 = shipMapDataEnemy.skillIds.FirstOrDefault();
-                if (id2 > 0 && mMailData.MailTypeDetailInfo.battleExtraInfo != null)
+                var shipSkillId = shipMapDataEnemy.skillIds.FirstOrDefault();
+                if (shipSkillId > 0 && mMailData.MailTypeDetailInfo.battleExtraInfo != null)
                 {
                     mGoSkillEnemy.SetActive(true);
-                    mTextSkillDescEnemy.text = UIHelper.GetHeroSkillDesc(id2);
+                    mTextSkillDescEnemy.text = UIHelper.GetHeroSkillDesc(shipSkillId);
                     mTextSkillNumEnemy.text = "Text_Hero_Skill_Null";
                     // The enemy's fight info is chosen with the attacker flag negated, which
                     // mirrors the reader's side above.
                     var replayFightInfo = mMailData.MailTypeDetailInfo.GetReplayFightInfo(!mMailData.MailTypeDetailInfo.battleExtraInfo.isAttacker);
                     if (replayFightInfo != null)
                     {
-                        var num2 = replayFightInfo.GetShowShipSkillTriggerInfos().FirstOrDefault().Item2;
-                        if (num2 > 0)
+                        var triggerCount = replayFightInfo.GetShowShipSkillTriggerInfos().FirstOrDefault().Item2;
+                        if (triggerCount > 0)
                         {
-                            UIHelper.SetLongText(mTextSkillNumEnemy, num2);
+                            UIHelper.SetLongText(mTextSkillNumEnemy, triggerCount);
                         }
 
-                        var (id, _) = GameCommon.Hero.HeroUtils.ParseHeroSkillID(id2);
+                        var (id, _) = GameCommon.Hero.HeroUtils.ParseHeroSkillID(shipSkillId);
                         CHeroSkillInfoCfg skillInfoCfg = CHeroSkillInfo.I(id);
                         if (skillInfoCfg != null)
                         {

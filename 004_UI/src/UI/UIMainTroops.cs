@@ -197,12 +197,12 @@ namespace UI
 		private void UpdateVisible()
 		{
 
-			var num =IsShow(out var isHaveNew) ;
-			GameObject.SetActive(num);
+			var isShow =IsShow(out var isHaveNew) ;
+			GameObject.SetActive(isShow);
             // The pirate warning is always hidden first and is only rebound below when this part
             // is hidden and the main status is Shop.
             mUIPirateInvasionWarning.Hide();
-            if (num)
+            if (isShow)
 			{
                 mTabGroupControllerTabs.RefreshButtonVisible();
 				//改变之后就不允许再第二次改变了吧

@@ -253,12 +253,12 @@ namespace UI
                 list.Add(id);
 
                 // 只显示英雄本身战力
-                var temp = troopMeta.CalcTroopCombatPower(list, Data.soldiers, 
+                var heroPower = troopMeta.CalcTroopCombatPower(list, Data.soldiers, 
                         0, skillTriggerScene, recommendSceneType, false, useSeasonNumeric:Data.useSeasonNumeric);
   
                 // The share is clamped at zero after the subtraction.
-                temp = Math.Max(0, temp - allSoldierPowerCap);
-                mHeroPower.Add(id, temp);
+                heroPower = Math.Max(0, heroPower - allSoldierPowerCap);
+                mHeroPower.Add(id, heroPower);
             }
             
             GARBEZO.Utility.ListPool<long>.Release(list);

@@ -257,11 +257,11 @@ namespace UI
                 var cfg = CHero.I(id);
                 if (cfg == null)
                     continue;
-                var h = heroMeta.GetHeroWithCfgID(id);
-                if (h != null)
+                var hero = heroMeta.GetHeroWithCfgID(id);
+                if (hero != null)
                 {
                     // The indexer throws if SoldierType is not one of the four keys.
-                    AllHeroIDs[h.SoldierType].Add(id);
+                    AllHeroIDs[hero.SoldierType].Add(id);
                 }
                 else if (heroMeta.IsCanFusionHeroWithCfgID(id, false))
                 {
