@@ -200,7 +200,7 @@ namespace UI
 	        unit.SetData(mUIAttrUnitDatas[index]);
         }
 
-        void OnClickTab(int obj)
+        void OnClickTab(int tabIndex)
         {
 	        ShowTabView();
         }

@@ -224,7 +224,7 @@ namespace UI
 			EventMgr.I.UnregisterEvent(this);
 		}
 
-		private void OnClickTab(int obj)
+		private void OnClickTab(int tabIndex)
 		{
 			GenerateShowData();
 			// When the tab has no configs, FirstOrDefault leaves the selection at 0 and no unit

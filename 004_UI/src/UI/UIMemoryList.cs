@@ -346,11 +346,11 @@ namespace UI
             WndMgr.Show<UIMemorialCardPop>();
         }
 
-        private void OnClickTab(int obj)
+        private void OnClickTab(int tabIndex)
         {
             // Tab clicks store the index and refresh; the show-all toggle and sort choice carry
             // over.
-            mTableIndex = obj;
+            mTableIndex = tabIndex;
             Refresh();
         }
         #endregion

@@ -201,9 +201,9 @@ namespace UI
             }
         }
 
-        private void OnClickTab(int obj)
+        private void OnClickTab(int tabIndex)
         {
-            mIndex =  obj;
+            mIndex =  tabIndex;
             Refresh();
         }
 
@@ -211,11 +211,11 @@ namespace UI
         /// Hides both reward panels, then shows the one that matches the tab: 0 is the rally
         /// reward, 1 the attack reward. Any other index leaves both hidden.
         /// </summary>
-        private void OnClickRewardTab(int obj)
+        private void OnClickRewardTab(int tabIndex)
         {
             mGoRallyReward.SetActive(false);
             mGoAttackReward.SetActive(false);
-            switch (obj)
+            switch (tabIndex)
             {
                 case 0:
                     mGoRallyReward.SetActive(true);

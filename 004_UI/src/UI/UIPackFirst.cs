@@ -203,9 +203,9 @@ namespace UI {
         }
 
         private int mIndex = 0;
-        private void OnClickTab(int obj) {
-            mIndex = obj;
-            ShowIndexInfo(obj);
+        private void OnClickTab(int tabIndex) {
+            mIndex = tabIndex;
+            ShowIndexInfo(tabIndex);
         }
 
         /// <summary>
@@ -213,12 +213,12 @@ namespace UI {
         /// it stays 0, and both the claim button handler and the received-text branch read 0 as
         /// "pack tab".
         /// </summary>
-        private void ShowIndexInfo(int obj) {
+        private void ShowIndexInfo(int tabIndex) {
             mTaskId = 0;
-            if (obj == 0) {
+            if (tabIndex == 0) {
                 ShowPackRewardInfo();
             } else {
-                ShowTaskRewardInfo(obj);
+                ShowTaskRewardInfo(tabIndex);
             }
             mGoUIBtnCommon.SetActive(false);
             mGoReceived.SetActive(false);
@@ -245,7 +245,7 @@ namespace UI {
                     if (finished == false)
                     {
                         mGARBEZOTextReceivedTxt.text = GARBEZO.Localization.LocalizationMgr.Format(
-                            "Text_Pack_First_Not_Available", obj + 1);
+                            "Text_Pack_First_Not_Available", tabIndex + 1);
                     }
                     else
                     {
@@ -290,13 +290,13 @@ namespace UI {
         /// Maps a tab index to its task id. Tab 0, or any index outside the task list, gives 0,
         /// which callers treat as "no task".
         /// </summary>
-        private int GetTaskId(int obj)
+        private int GetTaskId(int tabIndex)
         {
-            if (obj == 0)
+            if (tabIndex == 0)
             {
                 return 0;
             }
-            int index = obj - 1;
+            int index = tabIndex - 1;
             if (index < 0 || index >= mTaskIds.Count)
             {
                 return 0;
@@ -305,9 +305,9 @@ namespace UI {
         }
 
         private int mTaskId = 0;
-        private void ShowTaskRewardInfo(int obj)
+        private void ShowTaskRewardInfo(int tabIndex)
         {
-            mTaskId = GetTaskId(obj);
+            mTaskId = GetTaskId(tabIndex);
             mEndowItemDatas.Clear();
             // The first preview reward goes into the main item slot and the rest go to the scroll
             // list. The main item is not hidden when the list is empty, so a task with no rewards
