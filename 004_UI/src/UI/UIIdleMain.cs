@@ -1279,8 +1279,8 @@ public class UIIdleMain : UIBase<UIIdleMainData> {
         }
 
         /// <summary>
-        /// Despite its name, isDefeat is true when the boss HP reached zero; that case plays the
-        /// victory animation.
+        /// isVictory is true when the boss HP reached zero; that case plays the victory
+        /// animation.
         /// </summary>
         private void BattleEnd() {
             // ResetBattle kills the timer sequence first, so OnTimeVernierComplete cannot fire a
@@ -1288,8 +1288,8 @@ public class UIIdleMain : UIBase<UIIdleMainData> {
             ResetBattle();
             // Both the timer running out and the HP reaching zero end up here; the result depends
             // only on the HP at that moment.
-            var isDefeat = mBossHp <= 0;
-            if (isDefeat) {
+            var isVictory = mBossHp <= 0;
+            if (isVictory) {
                 PlayAnim(ANIM_VICTORY);
             } else {
                 PlayAnim(ANIM_DEFEAT);

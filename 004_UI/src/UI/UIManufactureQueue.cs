@@ -74,12 +74,11 @@ namespace UI
         private void RefreshStatus()
         {
 	        ManufactureMeta meta = G.Player.GetMeta<ManufactureMeta>();
-	        // Despite its name, this flag is true when orders remain; the count shows then, and
-	        // the unlock tip only when none remain.
-	        bool queueIsEmpty = meta.LeftOrderCount > 0;
-	        bool showUnlockTip = (!queueIsEmpty) && G.Player.GetMeta<FunctionUnlockMeta>().IsUnlock(FunctionType.MakeSlot,false) && (!meta.IsMaxQueueCount());
+	        // The count shows while orders remain, and the unlock tip only when none remain.
+	        bool hasOrdersLeft = meta.LeftOrderCount > 0;
+	        bool showUnlockTip = (!hasOrdersLeft) && G.Player.GetMeta<FunctionUnlockMeta>().IsUnlock(FunctionType.MakeSlot,false) && (!meta.IsMaxQueueCount());
 	        mTextLeftMfNum.text = string.Format("{0}", meta.LeftOrderCount);
-	        mGoCount.SetActive(queueIsEmpty);
+	        mGoCount.SetActive(hasOrdersLeft);
 	        mGoUnlockTips.SetActive(showUnlockTip);
         }
         private void RefreshItems()

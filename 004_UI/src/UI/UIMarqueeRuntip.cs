@@ -131,13 +131,13 @@ namespace UI
 
             mTextMarquee.transform.localPosition = new Vector3(startPosX, 0, 0);
 
-            // Despite its name this is a duration: total travel divided by 120 units per second,
+            // The duration is the total travel divided by 120 units per second,
             // for example a 600 wide viewport and 360 wide text take 8 seconds per pass.
-            var speed = (rectWidth + preferredWidth) / 120;
+            var duration = (rectWidth + preferredWidth) / 120;
             mSequence = DOTween.Sequence();
             // OnComplete sits on the sequence, so the queue moves on only after all MarqueeCycle
             // loops finish.
-            mSequence.Append(mTextMarquee.transform.DOLocalMoveX(endPosX, speed, false).SetLoops(CMarqueeCfg.MarqueeCycle, LoopType.Restart).SetEase(Ease.Linear))
+            mSequence.Append(mTextMarquee.transform.DOLocalMoveX(endPosX, duration, false).SetLoops(CMarqueeCfg.MarqueeCycle, LoopType.Restart).SetEase(Ease.Linear))
             .OnComplete(OnShowComplete);
         }
 

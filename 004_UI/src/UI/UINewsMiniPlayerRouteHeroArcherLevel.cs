@@ -39,10 +39,8 @@ namespace UI
         public override void BindData(alteria.DailyNewsInfo dailyNewsInfo)
         {
             var userId = dailyNewsInfo.content.GetValueOrDefault("user_id", "");
-            // Despite its name this variable holds the raw string; the parsed number is stored
-            // separately below.
-            var longExplorationChnlLevel = dailyNewsInfo.content.GetValueOrDefault("exploration_chnl_level");
-            if (string.IsNullOrEmpty(userId)  || string.IsNullOrEmpty(longExplorationChnlLevel))
+            var explorationChnlLevel = dailyNewsInfo.content.GetValueOrDefault("exploration_chnl_level");
+            if (string.IsNullOrEmpty(userId)  || string.IsNullOrEmpty(explorationChnlLevel))
             {
                 return;
             }
@@ -52,13 +50,13 @@ namespace UI
             }
             long longUserId = long.Parse(userId);
             // A non-numeric level throws here, before the player lookup starts.
-            long longLongExplorationChnlLevel = long.Parse(longExplorationChnlLevel);
+            long longExplorationChnlLevel = long.Parse(explorationChnlLevel);
             UI.UIHelper.ShowPlayerBasicCacheInfo(longUserId, this.mGARBEZOTextTxt, mPlayerAvatar, null, null, "", true, cache =>
             {
                 var showPlayerName = cache.ShowRankName;
                 // The level goes through thousands grouping, for example 1200 shows as "1,200".
-                SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId],new() { showPlayerName, UIHelper.ThreeDigitsCommaSeparated(longLongExplorationChnlLevel) });
-                this.mGARBEZOTextTxt.text = GARBEZO.Localization.LocalizationMgr.Format(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId],showPlayerName,UIHelper.ThreeDigitsCommaSeparated(longLongExplorationChnlLevel));
+                SetContent(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId],new() { showPlayerName, UIHelper.ThreeDigitsCommaSeparated(longExplorationChnlLevel) });
+                this.mGARBEZOTextTxt.text = GARBEZO.Localization.LocalizationMgr.Format(GameCommon.Cfg.CNewsText.Instance.Groups[dailyNewsInfo.cfgId],showPlayerName,UIHelper.ThreeDigitsCommaSeparated(longExplorationChnlLevel));
             });
         }
     }

@@ -384,10 +384,9 @@ namespace UI
             int number = giftMeta.LeftWeekDonateCount;
             if (number <= 0)
             {
-                // Despite its name, this holds the weekly reset time, matching the weekly donate
-                // limit.
-                long nextDayUpdateTime = G.Player.GetMeta<BasicMeta>().NextWeekUpdateUtcTs;
-                UIHelper.PopTips(LocalizationMgr.Format("Text_Pack_Gift_Num_Tips", UIHelper.GetFormatTime(nextDayUpdateTime - GameCommon.GameTime.Time)));
+                // The weekly reset time, matching the weekly donate limit.
+                long nextWeekUpdateTime = G.Player.GetMeta<BasicMeta>().NextWeekUpdateUtcTs;
+                UIHelper.PopTips(LocalizationMgr.Format("Text_Pack_Gift_Num_Tips", UIHelper.GetFormatTime(nextWeekUpdateTime - GameCommon.GameTime.Time)));
                 return;
             }
 
