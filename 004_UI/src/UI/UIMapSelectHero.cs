@@ -362,10 +362,10 @@ namespace UI
 
             // A card is marked recommended when the hero suits the scene, or when it pairs by
             // talent with a chosen hero.
-            var isReCommond = heroMeta.IsContainRecommendSceneSkill(hero.cfgID, (int)mData.heroRecommendSceneType)
+            var isRecommend = heroMeta.IsContainRecommendSceneSkill(hero.cfgID, (int)mData.heroRecommendSceneType)
                             || mRecommendIds.Contains(id);
             var isInTroop = mData.HeroIsInTroop(id);
-            unit.Refresh(hero.cfgID, false, false, isReCommond, isTryOut, false, !mData.includeInInjured, isInTroop);
+            unit.Refresh(hero.cfgID, false, false, isRecommend, isTryOut, false, !mData.includeInInjured, isInTroop);
             unit.onClick = OnClickUnit;
         }
 

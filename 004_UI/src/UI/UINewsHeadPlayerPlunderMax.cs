@@ -69,7 +69,7 @@ namespace UI
             long userId = long.Parse(userIdStr);
             // Coins are parsed so they can be shown with separators, for example 250000 becomes
             // 250,000. Any non-numeric text throws.
-            var longConis = long.Parse(coinsInc);
+            var longCoins = long.Parse(coinsInc);
             UIHelper.ShowPlayerBasicCacheInfo(userId, mGARBEZOTextTxt, mPlayerAvatar, null, null, "", true, (cache) =>
             {
                 string rankName = cache.ShowRankName;
@@ -77,9 +77,9 @@ namespace UI
                 SetContent(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], new List<string>()
                 {
                     rankName,
-                    longConis.ThreeDigitsCommaSeparated(),
+                    longCoins.ThreeDigitsCommaSeparated(),
                 });
-                mGARBEZOTextTxt.text = LocalizationMgr.Format(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], rankName, longConis.ThreeDigitsCommaSeparated());
+                mGARBEZOTextTxt.text = LocalizationMgr.Format(CNewsText.Instance.Groups[dailyNewsInfo.cfgId], rankName, longCoins.ThreeDigitsCommaSeparated());
             });
         }
     }
