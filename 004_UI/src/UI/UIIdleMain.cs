@@ -921,9 +921,8 @@ public class UIIdleMain : UIBase<UIIdleMainData> {
             // end.
             Player.GetMeta<ActivityMeta>().GetActivityFishingInfo(Data.MainActivityData?.ActivityID ?? 0, out var currentLevel, out var finishLevel, out var groupLevel, out var maxLevel, out var minLevel, out var errLevel);
             
-            // These ±3 offsets match OFFSET_NUM, which is declared further down.
-            var startLevel = currentLevel - 3;
-            var endLevel = currentLevel + 3;
+            var startLevel = currentLevel - OFFSET_NUM;
+            var endLevel = currentLevel + OFFSET_NUM;
             
             mShowLevels.Clear();
             
