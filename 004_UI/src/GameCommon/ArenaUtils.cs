@@ -239,15 +239,15 @@ namespace GameCommon
             {
                 CSoldierCfg soldierCfg = CSoldier.I(item);
                 int soldierPower = soldierCfg.ATK + soldierCfg.DEF;
-                long num1 = (long)(1.0 * restPower / soldierPower);
-                long useCount = num1 * soldierPower;
+                long soldierNum = (long)(1.0 * restPower / soldierPower);
+                long useCount = soldierNum * soldierPower;
                 if (useCount > 0)
                 {
                     count += useCount;
                     restPower -= useCount;
                     // Counts are cast to int; a very large combatPower over a weak soldier can
                     // overflow.
-                    soldiers[item] = (int)num1;
+                    soldiers[item] = (int)soldierNum;
                 }
             }
 
@@ -259,14 +259,14 @@ namespace GameCommon
                 {
                     CSoldierCfg soldierCfg = CSoldier.I(item);
                     int soldierPower = soldierCfg.ATK + soldierCfg.DEF;
-                    long num1 = (long)(1.0 * rest / soldierPower);
-                    long useCount = num1 * soldierPower;
+                    long soldierNum = (long)(1.0 * rest / soldierPower);
+                    long useCount = soldierNum * soldierPower;
                     if (useCount > 0)
                     {
                         count += useCount;
                         rest -= useCount;
                         // Adds to any count from the first pass instead of replacing it.
-                        soldiers[item] = soldiers.GetValueOrDefault(item, 0) + (int)num1;
+                        soldiers[item] = soldiers.GetValueOrDefault(item, 0) + (int)soldierNum;
                     }
 
                     if (rest <= 0) { break; }
