@@ -162,8 +162,7 @@ namespace GameCommon
             var equipCfg = CBlueprints.I(itemCfg.Blueprint);
             if (equipCfg == null) return 0;
             var powerMult = CConstCfg.Instance.ItemPowerMult[quality];
-            int power = (int)(equipCfg.Power * powerMult);
-            return power;
+            return (int)(equipCfg.Power * powerMult);
         }
 
         // 获取物品的好感增加, 需需排除从头开始到Min的经验(不包含min)

@@ -107,8 +107,7 @@ namespace GameCommon.Activity
             var actvStartTime = startTime + 86400000L;
             // Uses the start of today rather than the current time, so the value can be 0 or
             // negative before rankings begin; it is not clamped like the other step helpers.
-            var todayStep = (int)((GameTime.GetUtcTimestamp(GameTime.Today) - actvStartTime) / CConstCfg.Instance.ActvDailyRankStageDuration) + 1;
-            return todayStep;
+            return (int)((GameTime.GetUtcTimestamp(GameTime.Today) - actvStartTime) / CConstCfg.Instance.ActvDailyRankStageDuration) + 1;
         }
 
         /// <summary> 获取玩家今日排行榜id </summary>
@@ -189,8 +188,7 @@ namespace GameCommon.Activity
         // ID=1	免费护船次数	5 修改为 免费护送的次数
         public static int GetTransportEscortLimit(long escortLimit, int contentId)
         {
-            var freeTimes = (CActvTransport.I(contentId)?.EscortFree ?? 0) + (int)escortLimit; // 免费次数
-            return freeTimes;
+            return (CActvTransport.I(contentId)?.EscortFree ?? 0) + (int)escortLimit; // 免费次数
         }
 
         // ID=2	护送护送时间消耗减少	20	每增加1护送免费次数后，护送时间减少X分钟
@@ -198,8 +196,7 @@ namespace GameCommon.Activity
         {
             // The reduction is given in minutes and converted to ms; the result is not floored at
             // 0.
-            var escortTime = (CActvTransport.I(contentId)?.EscortTime ?? 0) - escortTimesConSume * 60 * 1000;
-            return escortTime;
+            return (CActvTransport.I(contentId)?.EscortTime ?? 0) - escortTimesConSume * 60 * 1000;
         }
 
         // ID=3	拦截舰船限制increase	1	每增加X点免费护送次数之后，可主动拦截舰船的次数默认3是之外的次数。（4++）

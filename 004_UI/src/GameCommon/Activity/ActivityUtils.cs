@@ -1299,8 +1299,7 @@ namespace GameCommon.Activity
                 case ActivityConst.Exercise:
                 {
                     CActvExerciseCfg exerciseCfg = CActvExercise.I(GetActvExerciseID(cfgId));
-                    CUnitConfigMonsterCfg monsterCfg = CUnitConfigMonster.I(exerciseCfg.MonsterID);
-                    return monsterCfg;
+                    return CUnitConfigMonster.I(exerciseCfg.MonsterID);
                 }
                 case ActivityConst.ShipEquipSell:
                 {

@@ -15,8 +15,7 @@ namespace GameCommon.MemorialCard
         public static int GenMemorialCardLevelID(int memorialCardCfgId, int level)
         {
             var memorialCardCfg = CMemorialCard.I(memorialCardCfgId);
-            var value = GenMemorialCardLevelIDByGroupID(memorialCardCfg?.PropertyGroup ?? 0, level);
-            return value;
+            return GenMemorialCardLevelIDByGroupID(memorialCardCfg?.PropertyGroup ?? 0, level);
         }
 
         public static int GenMemorialCardLevelIDByGroupID(int groupID, int level)
