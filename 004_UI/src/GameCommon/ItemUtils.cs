@@ -47,7 +47,7 @@ namespace GameCommon
         public static bool IsAutoUseItem(int cfgID)
         {
             var itemCfg = CItem.I(cfgID);
-            return itemCfg != null && itemCfg.UseType == (int)ItemUseType.AUTOUSE;
+            return itemCfg != null && itemCfg.UseType == ItemUseType.AUTOUSE;
         }
         
         public static (int pieceItemID, int price) GetBuyItemCost(int cfgID)

@@ -55,11 +55,11 @@ namespace GameCommon
 
             if (finalPctVal == 0)
             {
-                return ((long)Math.Round(1d * (initVal + addVal) * (NumericConst.SCALE_FACTOR + pctVal) / (double)NumericConst.SCALE_FACTOR, MidpointRounding.AwayFromZero) + finalAbs + maxLimitVal);
+                return ((long)Math.Round(1d * (initVal + addVal) * (NumericConst.SCALE_FACTOR + pctVal) / NumericConst.SCALE_FACTOR, MidpointRounding.AwayFromZero) + finalAbs + maxLimitVal);
             }
 
             // A zero finalPct here means no final scaling, not a factor of zero.
-            return ((long)Math.Round(1d * (initVal + addVal) * (NumericConst.SCALE_FACTOR + pctVal) / (double)NumericConst.SCALE_FACTOR * finalPctVal / NumericConst.SCALE_FACTOR, MidpointRounding.AwayFromZero) + finalAbs + maxLimitVal);
+            return ((long)Math.Round(1d * (initVal + addVal) * (NumericConst.SCALE_FACTOR + pctVal) / NumericConst.SCALE_FACTOR * finalPctVal / NumericConst.SCALE_FACTOR, MidpointRounding.AwayFromZero) + finalAbs + maxLimitVal);
         }
 
         private static long CalcMaxHP(NumericValueDictionary numericValue, long numericType)

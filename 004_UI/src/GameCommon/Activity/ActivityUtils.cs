@@ -731,7 +731,7 @@ namespace GameCommon.Activity
                 
                 // The price is the difference in cumulative cost (total + own price) between the
                 // target and current level. A negative difference is clamped to 0.
-                costGem = (int)(levelCfg.UpgradeTotalPrice + levelCfg.UpgradePrice - lvTotalPrice - lvPrice);
+                costGem = levelCfg.UpgradeTotalPrice + levelCfg.UpgradePrice - lvTotalPrice - lvPrice;
                 if (costGem < 0)
                 {
                     costGem = 0;
@@ -744,10 +744,10 @@ namespace GameCommon.Activity
                 {
                     // Past max, the player first pays up to max level if not there yet, then the
                     // max level's UpgradePrice for each extra level not already received.
-                    costGem += (int) (maxLevelCfg.UpgradeTotalPrice + maxLevelCfg.UpgradePrice - lvTotalPrice - lvPrice);
+                    costGem += maxLevelCfg.UpgradeTotalPrice + maxLevelCfg.UpgradePrice - lvTotalPrice - lvPrice;
                 }
 
-                costGem += (int)((targetLevel - maxLevel - receivedExtraLevel) * maxLevelCfg.UpgradePrice);
+                costGem += (targetLevel - maxLevel - receivedExtraLevel) * maxLevelCfg.UpgradePrice;
                 if (costGem < 0)
                 {
                     costGem = 0;

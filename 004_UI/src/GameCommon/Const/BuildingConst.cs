@@ -73,15 +73,15 @@ namespace GameCommon.Const
         /// </summary>
         public static (int, int) ParseStarLevel(int starId)
         {
-            var longId = (int)(starId / 10000);
-            var level = (int)(starId % 10000);
+            var longId = starId / 10000;
+            var level = starId % 10000;
             return (longId, level);
         }
 
         public static (int star, int subStar) ParseStarInfo(int starLevel)
         {
-            var star = (int)(starLevel / 10);
-            var subStar = (int)(starLevel % 10);
+            var star = starLevel / 10;
+            var subStar = starLevel % 10;
             return (star, subStar);
         }
 

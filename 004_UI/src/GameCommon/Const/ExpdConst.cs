@@ -47,7 +47,7 @@ namespace GameCommon.Const
                     // The preference is read once and then cached, so later changes to the stored
                     // value are not seen until the cache is set through this property. It defaults
                     // to true when nothing is stored.
-                    return (bool)(sMistActive ??= GamePlayerPrefs.GetBool(ENABLE_SHOW_MIST_KEY, true));
+                    return sMistActive ??= GamePlayerPrefs.GetBool(ENABLE_SHOW_MIST_KEY, true);
                 }
                 
                 return true;
@@ -72,7 +72,7 @@ namespace GameCommon.Const
                 {
                     // Same lazy caching as MistActive, but the default is false, so the brief
                     // stays hidden unless it is turned on explicitly.
-                    return (bool)(sBriefActive ??= GamePlayerPrefs.GetBool(ENABLE_SHOW_BRIEF_KEY, false));
+                    return sBriefActive ??= GamePlayerPrefs.GetBool(ENABLE_SHOW_BRIEF_KEY, false);
                 }
                 
                 // Non-debug builds always hide the brief.

@@ -267,7 +267,7 @@ namespace GameCommon.Skill
                             foreach (var affix in skillCfg.AffixInfos)
                             {
                                 long value = affix.Value * countNum;
-                                int affixID = (int) affix.Key;
+                                int affixID = affix.Key;
                                 if (mMultiple > 0)
                                 {
                                     // The result is cast to int, so a scaled value above the int
@@ -284,7 +284,7 @@ namespace GameCommon.Skill
                             foreach (var affix in skillCfg.OtherAffixInfos)
                             {
                                 long value = affix.Value * countNum;
-                                int affixID = (int) affix.Key;
+                                int affixID = affix.Key;
                                 if (mMultiple > 0)
                                 {
                                     value = (int) System.Math.Round(value * mMultiple / 10000.0);
@@ -345,7 +345,7 @@ namespace GameCommon.Skill
                 foreach (var affix in skillCfg.AffixInfos)
                 {
                     long value = affix.Value * countNum;
-                    int affixID = (int) affix.Key;
+                    int affixID = affix.Key;
                     if (mMultiple > 0)
                     {
                         value = (int) System.Math.Round(value * mMultiple / 10000.0);
@@ -360,7 +360,7 @@ namespace GameCommon.Skill
                 foreach (var affix in skillCfg.OtherAffixInfos)
                 {
                     long value = affix.Value * countNum;
-                    int affixID = (int) affix.Key;
+                    int affixID = affix.Key;
                     if (mMultiple > 0)
                     {
                         value = (int) System.Math.Round(value * mMultiple / 10000.0);

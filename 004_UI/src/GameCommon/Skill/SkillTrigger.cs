@@ -117,10 +117,10 @@ namespace GameCommon.Skill
                 return;
             }
             int effectType = (int)skillEffector.SkillEffectType;
-            if (!sCachedSkillEffectors.TryGetValue((int)effectType, out LinkedList<ISkillEffector> skillEffectors))
+            if (!sCachedSkillEffectors.TryGetValue(effectType, out LinkedList<ISkillEffector> skillEffectors))
             {
                 skillEffectors = new LinkedList<ISkillEffector>();
-                sCachedSkillEffectors[(int)effectType] = skillEffectors;
+                sCachedSkillEffectors[effectType] = skillEffectors;
             }
             skillEffectors.AddLast(skillEffector);
         }
@@ -145,7 +145,7 @@ namespace GameCommon.Skill
 
             // Returns null when no trigger class is registered for the type; Skill then never
             // triggers.
-            return CreatSkillTriggerImp((int)skillTriggerTypeId);
+            return CreatSkillTriggerImp(skillTriggerTypeId);
         }
 
         public static void RecycleSkillTrigger(ISkillTrigger skillTrigger)
