@@ -59,7 +59,7 @@ namespace GameCommon.Cfg
                                 {
                                     case 8:
                                     {
-                                        key = (int)reader.ReadInt32();
+                                        key = reader.ReadInt32();
                                         break;
                                     }
                                     case 18:
@@ -102,7 +102,7 @@ namespace GameCommon.Cfg
                                 {
                                     case 8:
                                     {
-                                        key = (int)reader.ReadInt32();
+                                        key = reader.ReadInt32();
                                         break;
                                     }
                                     case 18:
@@ -140,7 +140,7 @@ namespace GameCommon.Cfg
                                 {
                                     case 8:
                                     {
-                                        key = (int)reader.ReadInt32();
+                                        key = reader.ReadInt32();
                                         break;
                                     }
                                     case 18:
@@ -177,7 +177,7 @@ namespace GameCommon.Cfg
                                 {
                                     case 8:
                                     {
-                                        key = (int)reader.ReadInt32();
+                                        key = reader.ReadInt32();
                                         break;
                                     }
                                     case 18:
@@ -214,7 +214,7 @@ namespace GameCommon.Cfg
                                 {
                                     case 8:
                                     {
-                                        key = (int)reader.ReadInt32();
+                                        key = reader.ReadInt32();
                                         break;
                                     }
                                     case 18:

@@ -53,7 +53,7 @@ namespace GameCommon.Cfg
                                 {
                                     case 8:
                                     {
-                                        key = (int)reader.ReadInt32();
+                                        key = reader.ReadInt32();
                                         break;
                                     }
                                     case 18:
@@ -94,7 +94,7 @@ namespace GameCommon.Cfg
                                 {
                                     case 8:
                                     {
-                                        key = (int)reader.ReadInt32();
+                                        key = reader.ReadInt32();
                                         break;
                                     }
                                     case 18:
@@ -135,7 +135,7 @@ namespace GameCommon.Cfg
                                 {
                                     case 8:
                                     {
-                                        key = (int)reader.ReadInt32();
+                                        key = reader.ReadInt32();
                                         break;
                                     }
                                     case 18:
@@ -172,7 +172,7 @@ namespace GameCommon.Cfg
                                 {
                                     case 8:
                                     {
-                                        key = (int)reader.ReadInt32();
+                                        key = reader.ReadInt32();
                                         break;
                                     }
                                     case 18:

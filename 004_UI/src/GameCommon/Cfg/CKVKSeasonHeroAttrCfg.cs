@@ -30,7 +30,7 @@ namespace GameCommon.Cfg {
             uint mTag;
             // A tag of zero means the end of the current message or limit. Tag values are field
             // number times eight plus wire type, so 8 is field 1 as a varint.
-            while ((mTag = (uint)reader.ReadTag()) != 0) {
+            while ((mTag = reader.ReadTag()) != 0) {
                 switch (mTag) {
                     default:
                         // Unknown tags are skipped, so data that has newer fields still loads with
@@ -65,7 +65,7 @@ namespace GameCommon.Cfg {
                             int ainfokey = 0;
                             int ainfovalue = 0;
                             uint aInfosTag;
-                            while ((aInfosTag = (uint)reader.ReadTag()) != 0) {
+                            while ((aInfosTag = reader.ReadTag()) != 0) {
                                 switch (aInfosTag) {
                                     default:
                                     reader.SkipLastField();

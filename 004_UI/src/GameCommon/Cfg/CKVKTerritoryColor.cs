@@ -18,7 +18,7 @@ namespace GameCommon.Cfg {
             CfgCount = 0;
             Dictionary<int, CKVKTerritoryColorCfg> _Configs_tmp = new Dictionary<int, CKVKTerritoryColorCfg>();
             uint mTag;
-            while ((mTag = (uint)reader.ReadTag()) != 0) {
+            while ((mTag = reader.ReadTag()) != 0) {
                 switch (mTag) {
                     default:
                         reader.SkipLastField();
@@ -36,7 +36,7 @@ namespace GameCommon.Cfg {
                             int mConfigsKey = 0;
                             CKVKTerritoryColorCfg mConfigsValue = null;
                             uint ConfigsTag;
-                            while ((ConfigsTag = (uint)reader.ReadTag()) != 0) {
+                            while ((ConfigsTag = reader.ReadTag()) != 0) {
                                 switch (ConfigsTag) {
                                     default:
                                     reader.SkipLastField();

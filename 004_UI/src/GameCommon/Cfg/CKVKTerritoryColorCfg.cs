@@ -17,7 +17,7 @@ namespace GameCommon.Cfg {
             Color = "";
             FailureColor = "";
             uint mTag;
-            while ((mTag = (uint)reader.ReadTag()) != 0) {
+            while ((mTag = reader.ReadTag()) != 0) {
                 switch (mTag) {
                     default:
                         reader.SkipLastField();

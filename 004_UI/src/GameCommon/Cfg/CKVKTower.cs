@@ -21,7 +21,7 @@ namespace GameCommon.Cfg {
             Dictionary<int, CKVKTowerCfg> _Configs_tmp = new Dictionary<int, CKVKTowerCfg>();
             MaxLevel = 0;
             uint mTag;
-            while ((mTag = (uint)reader.ReadTag()) != 0) {
+            while ((mTag = reader.ReadTag()) != 0) {
                 switch (mTag) {
                     default:
                         reader.SkipLastField();
@@ -39,7 +39,7 @@ namespace GameCommon.Cfg {
                             int mConfigsKey = 0;
                             CKVKTowerCfg mConfigsValue = null;
                             uint ConfigsTag;
-                            while ((ConfigsTag = (uint)reader.ReadTag()) != 0) {
+                            while ((ConfigsTag = reader.ReadTag()) != 0) {
                                 switch (ConfigsTag) {
                                     default:
                                     reader.SkipLastField();

@@ -29,7 +29,7 @@ namespace GameCommon.Cfg {
             DKHitEffect = "";
             City = 0;
             uint mTag;
-            while ((mTag = (uint)reader.ReadTag()) != 0) {
+            while ((mTag = reader.ReadTag()) != 0) {
                 switch (mTag) {
                     default:
                         reader.SkipLastField();

@@ -18,7 +18,7 @@ namespace GameCommon.Cfg {
             CfgCount = 0;
             Dictionary<int, CKVKWonderCfg> _Configs_tmp = new Dictionary<int, CKVKWonderCfg>();
             uint mTag;
-            while ((mTag = (uint)reader.ReadTag()) != 0) {
+            while ((mTag = reader.ReadTag()) != 0) {
                 switch (mTag) {
                     default:
                         reader.SkipLastField();
@@ -36,7 +36,7 @@ namespace GameCommon.Cfg {
                             int mConfigsKey = 0;
                             CKVKWonderCfg mConfigsValue = null;
                             uint ConfigsTag;
-                            while ((ConfigsTag = (uint)reader.ReadTag()) != 0) {
+                            while ((ConfigsTag = reader.ReadTag()) != 0) {
                                 switch (ConfigsTag) {
                                     default:
                                     reader.SkipLastField();

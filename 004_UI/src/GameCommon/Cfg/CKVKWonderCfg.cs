@@ -31,7 +31,7 @@ namespace GameCommon.Cfg {
             using var _2 = ListPool<int>.Get(out var OpenDayList_tmp);
             BattleMap = 0;
             uint mTag;
-            while ((mTag = (uint)reader.ReadTag()) != 0) {
+            while ((mTag = reader.ReadTag()) != 0) {
                 switch (mTag) {
                     default:
                         reader.SkipLastField();

@@ -19,7 +19,7 @@ namespace GameCommon.Cfg {
             CfgCount = 0;
             Dictionary<int, CKvkTemplateCfg> _Configs_tmp = new Dictionary<int, CKvkTemplateCfg>();
             uint mTag;
-            while ((mTag = (uint)reader.ReadTag()) != 0) {
+            while ((mTag = reader.ReadTag()) != 0) {
                 switch (mTag) {
                     default:
                         reader.SkipLastField();
@@ -37,7 +37,7 @@ namespace GameCommon.Cfg {
                             int mConfigsKey = 0;
                             CKvkTemplateCfg mConfigsValue = null;
                             uint ConfigsTag;
-                            while ((ConfigsTag = (uint)reader.ReadTag()) != 0) {
+                            while ((ConfigsTag = reader.ReadTag()) != 0) {
                                 switch (ConfigsTag) {
                                     default:
                                     reader.SkipLastField();

@@ -63,7 +63,7 @@ namespace GameCommon.Cfg {
             FogRewrd = 0;
             UnionKVKDonateID = 0;
             uint mTag;
-            while ((mTag = (uint)reader.ReadTag()) != 0) {
+            while ((mTag = reader.ReadTag()) != 0) {
                 switch (mTag) {
                     default:
                         reader.SkipLastField();

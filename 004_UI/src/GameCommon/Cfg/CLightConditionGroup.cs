@@ -21,7 +21,7 @@ namespace GameCommon.Cfg {
             Dictionary<int, CLightConditionGroupCfg> _Configs_tmp = new Dictionary<int, CLightConditionGroupCfg>();
             Dictionary<int, CListInt32InnerMessage> _Group2ItemIds_tmp = new Dictionary<int, CListInt32InnerMessage>();
             uint mTag;
-            while ((mTag = (uint)reader.ReadTag()) != 0) {
+            while ((mTag = reader.ReadTag()) != 0) {
                 switch (mTag) {
                     default:
                         reader.SkipLastField();
@@ -38,7 +38,7 @@ namespace GameCommon.Cfg {
                             int mConfigsKey = 0;
                             CLightConditionGroupCfg mConfigsValue = null;
                             uint ConfigsTag;
-                            while ((ConfigsTag = (uint)reader.ReadTag()) != 0) {
+                            while ((ConfigsTag = reader.ReadTag()) != 0) {
                                 switch (ConfigsTag) {
                                     default:
                                     reader.SkipLastField();
@@ -69,7 +69,7 @@ namespace GameCommon.Cfg {
                             int Group2ItemIdskey = 0;
                             CListInt32InnerMessage Group2ItemIdsvalue = null;
                             uint Group2ItemIdsTag;
-                            while ((Group2ItemIdsTag = (uint)reader.ReadTag()) != 0) {
+                            while ((Group2ItemIdsTag = reader.ReadTag()) != 0) {
                                 switch (Group2ItemIdsTag) {
                                     default:
                                     reader.SkipLastField();

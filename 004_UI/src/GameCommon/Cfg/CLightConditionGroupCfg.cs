@@ -23,7 +23,7 @@ namespace GameCommon.Cfg {
             HeroStar = 0;
             HeroSkinId = 0;
             uint mTag;
-            while ((mTag = (uint)reader.ReadTag()) != 0) {
+            while ((mTag = reader.ReadTag()) != 0) {
                 switch (mTag) {
                     default:
                         reader.SkipLastField();

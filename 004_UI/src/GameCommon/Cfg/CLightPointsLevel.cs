@@ -23,7 +23,7 @@ namespace GameCommon.Cfg {
             // array.
             using var _3 = ListPool<int>.Get(out var SortIdList_tmp);
             uint mTag;
-            while ((mTag = (uint)reader.ReadTag()) != 0) {
+            while ((mTag = reader.ReadTag()) != 0) {
                 switch (mTag) {
                     default:
                         reader.SkipLastField();
@@ -41,7 +41,7 @@ namespace GameCommon.Cfg {
                             int mConfigsKey = 0;
                             CLightPointsLevelCfg mConfigsValue = null;
                             uint ConfigsTag;
-                            while ((ConfigsTag = (uint)reader.ReadTag()) != 0) {
+                            while ((ConfigsTag = reader.ReadTag()) != 0) {
                                 switch (ConfigsTag) {
                                     default:
                                     reader.SkipLastField();

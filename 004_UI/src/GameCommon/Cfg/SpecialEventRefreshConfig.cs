@@ -161,7 +161,7 @@ public sealed class CSpecialEventRefresh : ConfigBase<CSpecialEventRefresh, CSpe
                         int lKey = 0;
                         // Here the value is a plain varint under inner tag 16, not a nested
                         // message, so a missing value gives 0.
-                        int lValue = (int)0;
+                        int lValue = 0;
 
                         uint lTag_Inner;
                         while ((lTag_Inner = reader.ReadTag()) != 0)

@@ -140,7 +140,7 @@ public sealed class CSpecialRewardSettlement : ConfigBase<CSpecialRewardSettleme
                         int lKey = 0;
                         // The value is a plain varint under tag 16; if it is missing, the group
                         // maps to 0.
-                        int lValue = (int)0;
+                        int lValue = 0;
 
                         uint lTag_Inner;
                         while ((lTag_Inner = reader.ReadTag()) != 0)
