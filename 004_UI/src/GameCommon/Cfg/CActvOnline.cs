@@ -145,11 +145,11 @@ namespace GameCommon.Cfg
             using var scope_MarqueeRuntipsActivityIds = ListPool<Int32>.Get(out var tmp_MarqueeRuntipsActivityIds);
             using var scope_ServerFunctionUnlockIds = ListPool<Int32>.Get(out var tmp_ServerFunctionUnlockIds);
             using var scope_ActvRechargePoints = ListPool<Int32>.Get(out var tmp_ActvRechargePoints);
-            uint num;
+            uint tag;
             // A tag of 0 ends the loop, which protobuf never uses for a real field.
-            while ((num = reader.ReadTag()) != 0u)
+            while ((tag = reader.ReadTag()) != 0u)
             {
-                switch (num)
+                switch (tag)
                 {
                     case 8:
                     {
@@ -174,14 +174,14 @@ namespace GameCommon.Cfg
                             // null, so such an entry is stored under key 0 or with a null config.
                             Int32 k = 0;
                             CActvOnlineCfg v = null;
-                            uint num1;
-                            while ((num1 = reader.ReadTag()) != 0u)
+                            uint entryTag;
+                            while ((entryTag = reader.ReadTag()) != 0u)
                             {
-                                if (num1 == 8)
+                                if (entryTag == 8)
                                 {
                                     k = reader.ReadInt32();
                                 }
-                                else if (num1 == 18)
+                                else if (entryTag == 18)
                                 {
                                     if (reader.ReadMessageStart())
                                     {
@@ -214,14 +214,14 @@ namespace GameCommon.Cfg
                         {
                             Int32 k = 0;
                             CListInt32InnerMessage v = null;
-                            uint num2;
-                            while ((num2 = reader.ReadTag()) != 0u)
+                            uint entryTag;
+                            while ((entryTag = reader.ReadTag()) != 0u)
                             {
-                                if (num2 == 8)
+                                if (entryTag == 8)
                                 {
                                     k = reader.ReadInt32();
                                 }
-                                else if (num2 == 18)
+                                else if (entryTag == 18)
                                 {
                                     if (reader.ReadMessageStart())
                                     {
@@ -248,14 +248,14 @@ namespace GameCommon.Cfg
                         {
                             Int32 k = 0;
                             CListInt32InnerMessage v = null;
-                            uint num3;
-                            while ((num3 = reader.ReadTag()) != 0u)
+                            uint entryTag;
+                            while ((entryTag = reader.ReadTag()) != 0u)
                             {
-                                if (num3 == 8)
+                                if (entryTag == 8)
                                 {
                                     k = reader.ReadInt32();
                                 }
-                                else if (num3 == 18)
+                                else if (entryTag == 18)
                                 {
                                     if (reader.ReadMessageStart())
                                     {
@@ -281,14 +281,14 @@ namespace GameCommon.Cfg
                         {
                             Int32 k = 0;
                             CListInt32InnerMessage v = null;
-                            uint num4;
-                            while ((num4 = reader.ReadTag()) != 0u)
+                            uint entryTag;
+                            while ((entryTag = reader.ReadTag()) != 0u)
                             {
-                                if (num4 == 8)
+                                if (entryTag == 8)
                                 {
                                     k = reader.ReadInt32();
                                 }
-                                else if (num4 == 18)
+                                else if (entryTag == 18)
                                 {
                                     if (reader.ReadMessageStart())
                                     {
@@ -314,14 +314,14 @@ namespace GameCommon.Cfg
                         {
                             Int32 k = 0;
                             CListInt32InnerMessage v = null;
-                            uint num5;
-                            while ((num5 = reader.ReadTag()) != 0u)
+                            uint entryTag;
+                            while ((entryTag = reader.ReadTag()) != 0u)
                             {
-                                if (num5 == 8)
+                                if (entryTag == 8)
                                 {
                                     k = reader.ReadInt32();
                                 }
-                                else if (num5 == 18)
+                                else if (entryTag == 18)
                                 {
                                     if (reader.ReadMessageStart())
                                     {
@@ -347,14 +347,14 @@ namespace GameCommon.Cfg
                         {
                             Int32 k = 0;
                             CListInt32InnerMessage v = null;
-                            uint num6;
-                            while ((num6 = reader.ReadTag()) != 0u)
+                            uint entryTag;
+                            while ((entryTag = reader.ReadTag()) != 0u)
                             {
-                                if (num6 == 8)
+                                if (entryTag == 8)
                                 {
                                     k = reader.ReadInt32();
                                 }
-                                else if (num6 == 18)
+                                else if (entryTag == 18)
                                 {
                                     if (reader.ReadMessageStart())
                                     {
@@ -380,14 +380,14 @@ namespace GameCommon.Cfg
                         {
                             Int32 k = 0;
                             CListInt32InnerMessage v = null;
-                            uint num7;
-                            while ((num7 = reader.ReadTag()) != 0u)
+                            uint entryTag;
+                            while ((entryTag = reader.ReadTag()) != 0u)
                             {
-                                if (num7 == 8)
+                                if (entryTag == 8)
                                 {
                                     k = reader.ReadInt32();
                                 }
-                                else if (num7 == 18)
+                                else if (entryTag == 18)
                                 {
                                     if (reader.ReadMessageStart())
                                     {
@@ -448,14 +448,14 @@ namespace GameCommon.Cfg
                         {
                             Int32 k = 0;
                             CListInt32InnerMessage v = null;
-                            uint num8;
-                            while ((num8 = reader.ReadTag()) != 0u)
+                            uint entryTag;
+                            while ((entryTag = reader.ReadTag()) != 0u)
                             {
-                                if (num8 == 8)
+                                if (entryTag == 8)
                                 {
                                     k = reader.ReadInt32();
                                 }
-                                else if (num8 == 18)
+                                else if (entryTag == 18)
                                 {
                                     if (reader.ReadMessageStart())
                                     {
@@ -497,14 +497,14 @@ namespace GameCommon.Cfg
                         {
                             Int32 k = 0;
                             CListInt32InnerMessage v = null;
-                            uint num9;
-                            while ((num9 = reader.ReadTag()) != 0u)
+                            uint entryTag;
+                            while ((entryTag = reader.ReadTag()) != 0u)
                             {
-                                if (num9 == 8)
+                                if (entryTag == 8)
                                 {
                                     k = reader.ReadInt32();
                                 }
-                                else if (num9 == 18)
+                                else if (entryTag == 18)
                                 {
                                     if (reader.ReadMessageStart())
                                     {
@@ -530,14 +530,14 @@ namespace GameCommon.Cfg
                         {
                             Int32 k = 0;
                             CListInt32InnerMessage v = null;
-                            uint num10;
-                            while ((num10 = reader.ReadTag()) != 0u)
+                            uint entryTag;
+                            while ((entryTag = reader.ReadTag()) != 0u)
                             {
-                                if (num10 == 8)
+                                if (entryTag == 8)
                                 {
                                     k = reader.ReadInt32();
                                 }
-                                else if (num10 == 18)
+                                else if (entryTag == 18)
                                 {
                                     if (reader.ReadMessageStart())
                                     {
@@ -1046,10 +1046,10 @@ namespace GameCommon.Cfg
             OpenNeedServerTime = 0L;
             // A plain dictionary, not pooled, because it is kept as AffixInfos after construction.
             Dictionary<Int32, Int32> tmp_AffixInfos = new Dictionary<Int32, Int32>();
-            uint num;
-            while ((num = reader.ReadTag()) != 0u)
+            uint tag;
+            while ((tag = reader.ReadTag()) != 0u)
             {
-                switch (num)
+                switch (tag)
                 {
                     case 8:
                     {
@@ -1336,14 +1336,14 @@ namespace GameCommon.Cfg
                         {
                             Int32 k = 0;
                             Int32 v = 0;
-                            uint num1;
-                            while ((num1 = reader.ReadTag()) != 0u)
+                            uint entryTag;
+                            while ((entryTag = reader.ReadTag()) != 0u)
                             {
-                                if (num1 == 8)
+                                if (entryTag == 8)
                                 {
                                     k = reader.ReadInt32();
                                 }
-                                else if (num1 == 16)
+                                else if (entryTag == 16)
                                 {
                                     v = reader.ReadInt32();
                                 }

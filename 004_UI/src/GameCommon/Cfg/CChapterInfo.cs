@@ -40,12 +40,12 @@ namespace GameCommon.Cfg
       System.Collections.Generic.Dictionary<int, CListInt32InnerMessage> group2Ids = new System.Collections.Generic.Dictionary<int, CListInt32InnerMessage>();
       System.Collections.Generic.Dictionary<int, CListInt32InnerMessage> unlockCondition2Ids = new System.Collections.Generic.Dictionary<int, CListInt32InnerMessage>();
       System.Collections.Generic.Dictionary<int, CListInt32InnerMessage> defeatPack2Ids = new System.Collections.Generic.Dictionary<int, CListInt32InnerMessage>();
-      uint num;
+      uint tag;
       // ReadTag returns 0 at the end of the stream or of the current length limit, which ends the
       // loop.
-      while ((num = reader.ReadTag()) != 0U)
+      while ((tag = reader.ReadTag()) != 0U)
       {
-        switch (num)
+        switch (tag)
         {
           // Tag 8 is field 1 as a varint. The count only presizes the dictionary, and only if no
           // entry has been added yet, so a count that arrives after entries is still stored but

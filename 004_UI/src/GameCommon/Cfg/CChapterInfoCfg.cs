@@ -21,10 +21,10 @@ namespace GameCommon.Cfg
       UnlockChapter = 0;
       DefeatPack = 0;
       ExclusionGroup = 0;
-      uint num;
-      while ((num = reader.ReadTag()) != 0U)
+      uint tag;
+      while ((tag = reader.ReadTag()) != 0U)
       {
-        switch (num)
+        switch (tag)
         {
           case 8:
             ID = reader.ReadInt32();

@@ -34,10 +34,10 @@ namespace GameCommon.Cfg
       CfgCount = 0;
       System.Collections.Generic.Dictionary<int, CChatAIAutoMessageCfg> configs = new System.Collections.Generic.Dictionary<int, CChatAIAutoMessageCfg>();
       System.Collections.Generic.Dictionary<int, CListInt32InnerMessage> timecycle2Id = new System.Collections.Generic.Dictionary<int, CListInt32InnerMessage>();
-      uint num;
-      while ((num = reader.ReadTag()) != 0U)
+      uint tag;
+      while ((tag = reader.ReadTag()) != 0U)
       {
-        switch (num)
+        switch (tag)
         {
           // The count only presizes the dictionary, and only while it is still empty.
           case 8:

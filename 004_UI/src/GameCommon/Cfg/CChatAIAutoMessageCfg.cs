@@ -15,10 +15,10 @@ namespace GameCommon.Cfg
       ID = 0;
       Time = 0;
       NpcID = 0;
-      uint num;
-      while ((num = reader.ReadTag()) != 0U)
+      uint tag;
+      while ((tag = reader.ReadTag()) != 0U)
       {
-        switch (num)
+        switch (tag)
         {
           case 8:
             ID = reader.ReadInt32();

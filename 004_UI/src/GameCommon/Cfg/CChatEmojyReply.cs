@@ -31,10 +31,10 @@ namespace GameCommon.Cfg
     {
       CfgCount = 0;
       System.Collections.Generic.Dictionary<int, CChatEmojyReplyCfg> configs = new System.Collections.Generic.Dictionary<int, CChatEmojyReplyCfg>();
-      uint num;
-      while ((num = reader.ReadTag()) != 0U)
+      uint tag;
+      while ((tag = reader.ReadTag()) != 0U)
       {
-        switch (num)
+        switch (tag)
         {
           // The count only presizes the empty dictionary; zero or negative is ignored.
           case 8:

@@ -13,10 +13,10 @@ namespace GameCommon.Cfg
     {
       ID = 0;
       DKicon = "";
-      uint num;
-      while ((num = reader.ReadTag()) != 0U)
+      uint tag;
+      while ((tag = reader.ReadTag()) != 0U)
       {
-        switch (num)
+        switch (tag)
         {
           // Field 2 is not read; tag 26 is field 3.
           case 8:

@@ -39,10 +39,10 @@ namespace GameCommon.Cfg
       var _AllChestIDs_ = ListPool<int>.Get(out var AllChestIDs);
       try
       {
-        uint num;
-        while ((num = reader.ReadTag()) != 0U)
+        uint tag;
+        while ((tag = reader.ReadTag()) != 0U)
         {
-          switch (num)
+          switch (tag)
           {
             // The count only presizes the dictionary while it is still empty.
             case 8:

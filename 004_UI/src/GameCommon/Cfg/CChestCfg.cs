@@ -36,10 +36,10 @@ namespace GameCommon.Cfg
           var _ShowNums_ = ListPool<int>.Get(out var ShowNums);
           try
           {
-            uint num;
-            while ((num = reader.ReadTag()) != 0U)
+            uint tag;
+            while ((tag = reader.ReadTag()) != 0U)
             {
-              switch (num)
+              switch (tag)
               {
                 case 8:
                   ID = reader.ReadInt32();

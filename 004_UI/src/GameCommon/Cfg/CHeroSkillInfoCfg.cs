@@ -182,12 +182,12 @@ namespace GameCommon.Cfg
 			IsAllowColddown = default;
 			OriginTriggerScene = default;
 
-			uint num;
+			uint tag;
 			// Each case value is a protobuf tag, (field number << 3) | wire type. For example, 8
 			// is field 1 as a varint and 34 is field 4 as length-delimited.
-			while ((num = reader.ReadTag()) != 0u)
+			while ((tag = reader.ReadTag()) != 0u)
 			{
-				switch (num)
+				switch (tag)
 				{
 					case 8U:
 						ID = reader.ReadInt32();

@@ -50,10 +50,10 @@ namespace GameCommon.Cfg
 			var dict_skill_2_hero_skin_i_d = new Dictionary<int, int>();
 			var dict_hero_group_2_main_skill_i_d = new Dictionary<int, int>();
 
-			uint num;
-			while ((num = reader.ReadTag()) != 0u)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0u)
 			{
-				switch (num)
+				switch (tag)
 				{
 					case 8U:
 						CfgCount = reader.ReadInt32();
@@ -73,10 +73,10 @@ namespace GameCommon.Cfg
 						{
 							var key = 0;
 							CHeroSkinCfg value = null;
-							uint num2;
-							while ((num2 = reader.ReadTag()) != 0u)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0u)
 							{
-								switch (num2)
+								switch (entryTag)
 								{
 									case 8U:
 										key = reader.ReadInt32();
@@ -107,10 +107,10 @@ namespace GameCommon.Cfg
 						{
 							var key = 0;
 							CListInt32InnerMessage value = null;
-							uint num2;
-							while ((num2 = reader.ReadTag()) != 0u)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0u)
 							{
-								switch (num2)
+								switch (entryTag)
 								{
 									case 8U:
 										key = reader.ReadInt32();
@@ -139,10 +139,10 @@ namespace GameCommon.Cfg
 						{
 							var key = 0;
 							CListInt32InnerMessage value = null;
-							uint num2;
-							while ((num2 = reader.ReadTag()) != 0u)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0u)
 							{
-								switch (num2)
+								switch (entryTag)
 								{
 									case 8U:
 										key = reader.ReadInt32();
@@ -171,10 +171,10 @@ namespace GameCommon.Cfg
 						{
 							int item_key = 0;
 							int item_value = 0;
-							uint num2;
-							while ((num2 = reader.ReadTag()) != 0u)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0u)
 							{
-								switch (num2)
+								switch (entryTag)
 								{
 									case 8U:
 										item_key = reader.ReadInt32();
@@ -199,10 +199,10 @@ namespace GameCommon.Cfg
 						{
 							int item_key = 0;
 							int item_value = 0;
-							uint num2;
-							while ((num2 = reader.ReadTag()) != 0u)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0u)
 							{
-								switch (num2)
+								switch (entryTag)
 								{
 									case 8U:
 										item_key = reader.ReadInt32();

@@ -41,10 +41,10 @@ namespace GameCommon.Cfg
 			
 			using ObjectPool<List<int>>.PooledObject __pooled_list_up_star_item_i_ds__ = ListPool<int>.Get(out List<int> list_up_star_item_i_ds);
 
-			uint num;
-			while ((num = reader.ReadTag()) != 0u)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0u)
 			{
-				switch (num)
+				switch (tag)
 				{
 					case 8U:
 						CfgCount = reader.ReadInt32();
@@ -63,10 +63,10 @@ namespace GameCommon.Cfg
 						{
 							var key = 0;
 							CHeroStarCfg value = null;
-							uint num2;
-							while ((num2 = reader.ReadTag()) != 0u)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0u)
 							{
-								switch (num2)
+								switch (entryTag)
 								{
 									case 8U:
 										key = reader.ReadInt32();
@@ -96,10 +96,10 @@ namespace GameCommon.Cfg
 						{
 							var key = 0;
 							CDictInt32Int32InnerMessage value = null;
-							uint num2;
-							while ((num2 = reader.ReadTag()) != 0u)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0u)
 							{
-								switch (num2)
+								switch (entryTag)
 								{
 									case 8U:
 										key = reader.ReadInt32();

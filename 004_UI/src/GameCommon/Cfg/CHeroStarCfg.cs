@@ -54,10 +54,10 @@ namespace GameCommon.Cfg
 			
 			var dict_affix_infos = new Dictionary<int, int>();
 
-			uint num;
-			while ((num = reader.ReadTag()) != 0u)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0u)
 			{
-				switch (num)
+				switch (tag)
 				{
 					case 8U:
 						ID = reader.ReadInt32();
@@ -120,10 +120,10 @@ namespace GameCommon.Cfg
 						{
 							int item_key = 0;
 							int item_value = 0;
-							uint num2;
-							while ((num2 = reader.ReadTag()) != 0u)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0u)
 							{
-								switch (num2)
+								switch (entryTag)
 								{
 									case 8U:
 										item_key = reader.ReadInt32();

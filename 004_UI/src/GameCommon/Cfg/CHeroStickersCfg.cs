@@ -80,11 +80,11 @@ namespace GameCommon.Cfg
 			using (ListPool<int>.Get(out List<int> _tempRelatedHeros))
 			{
 				ShowGroup = 0;
-				uint num;//用来接后序遍历读取的tag信息
-				while ((num = reader.ReadTag()) != 0)//读取tag
+				uint tag;//用来接后序遍历读取的tag信息
+				while ((tag = reader.ReadTag()) != 0)//读取tag
 				{
 
-					switch (num)//判断tag信息
+					switch (tag)//判断tag信息
 					{
 
 						case 8u://tag ： id

@@ -46,11 +46,11 @@ namespace GameCommon.Cfg
 				Dictionary<int,CListInt32InnerMessage> _tempGroupIDs = new Dictionary<int,CListInt32InnerMessage>();
 
                 
-				uint num;//用来接后序遍历读取的tag信息
-				while ((num = reader.ReadTag()) != 0)//读取tag
+				uint tag;//用来接后序遍历读取的tag信息
+				while ((tag = reader.ReadTag()) != 0)//读取tag
 				{
 
-					switch (num)//判断tag信息
+					switch (tag)//判断tag信息
 					{
 
 						case 8u://tag ： configCount
@@ -68,12 +68,12 @@ namespace GameCommon.Cfg
 							{
 								int _key = 0;
 								CHeroStrengthenCfg _value = null;
-								uint num2;//用来接后序遍历读取的tag信息
+								uint entryTag;//用来接后序遍历读取的tag信息
 								// Each map entry is its own message. A missing key field leaves
 								// the key at 0, and a missing value field leaves the value null.
-								while ((num2 = reader.ReadTag()) != 0)//读取tag
+								while ((entryTag = reader.ReadTag()) != 0)//读取tag
 								{
-									switch (num2)//判断tag信息
+									switch (entryTag)//判断tag信息
 									{
 										case 8u:
 											_key = reader.ReadInt32();
@@ -103,10 +103,10 @@ namespace GameCommon.Cfg
 							{
 								int _key = 0;
 								CListInt32InnerMessage _value = null;
-								uint num2;//用来接后序遍历读取的tag信息
-								while ((num2 = reader.ReadTag()) != 0)//读取tag
+								uint entryTag;//用来接后序遍历读取的tag信息
+								while ((entryTag = reader.ReadTag()) != 0)//读取tag
 								{
-									switch (num2)//判断tag信息
+									switch (entryTag)//判断tag信息
 									{
 										case 8u:
 											_key = reader.ReadInt32();

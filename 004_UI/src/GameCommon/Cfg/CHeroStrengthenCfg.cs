@@ -41,13 +41,13 @@ namespace GameCommon.Cfg
 
 			Dictionary<int,int> _tempAffixInfos  = new Dictionary<int,int>();
 			UnlockLevel = 0;
-			uint num;//用来接后序遍历读取的tag信息
+			uint tag;//用来接后序遍历读取的tag信息
 			// Stops when ReadTag returns 0, which is where the enclosing ReadMessageStart limit
 			// ends this entry.
-			while ((num = reader.ReadTag()) != 0)//读取tag
+			while ((tag = reader.ReadTag()) != 0)//读取tag
 			{
 
-				switch (num)//判断tag信息
+				switch (tag)//判断tag信息
 				{
 
 					case 8u://tag ： id
@@ -63,10 +63,10 @@ namespace GameCommon.Cfg
 						{
 							int _key = 0;
 							int _value = 0;
-							uint num2;//用来接后序遍历读取的tag信息
-							while ((num2 = reader.ReadTag()) != 0)//读取tag
+							uint entryTag;//用来接后序遍历读取的tag信息
+							while ((entryTag = reader.ReadTag()) != 0)//读取tag
 							{
-								switch (num2)//判断tag信息
+								switch (entryTag)//判断tag信息
 								{
 									case 8u:
 										_key = reader.ReadInt32();

@@ -113,13 +113,13 @@ namespace GameCommon.Cfg
 
 							PropTime = 0;
 							Dictionary<int,int> _tempAffixInfos  = new Dictionary<int,int>();
-							uint num;//用来接后序遍历读取的tag信息
+							uint tag;//用来接后序遍历读取的tag信息
 							// Reads until ReadTag returns 0 at this entry's limit. Fields 2 and 14
 							// are not handled here and fall through to SkipLastField.
-							while ((num = reader.ReadTag()) != 0)//读取tag
+							while ((tag = reader.ReadTag()) != 0)//读取tag
 							{
 
-								switch (num)//判断tag信息
+								switch (tag)//判断tag信息
 								{
 
 									case 8u://tag ： ID
@@ -213,10 +213,10 @@ namespace GameCommon.Cfg
 										{
 											int _key = 0;
 											int _value = 0;
-											uint num2;//用来接后序遍历读取的tag信息
-											while ((num2 = reader.ReadTag()) != 0)//读取tag
+											uint entryTag;//用来接后序遍历读取的tag信息
+											while ((entryTag = reader.ReadTag()) != 0)//读取tag
 											{
-												switch (num2)//判断tag信息
+												switch (entryTag)//判断tag信息
 												{
 													case 8u:
 														_key = reader.ReadInt32();

@@ -32,13 +32,13 @@ namespace GameCommon.Cfg
 			Dictionary<int, CHordeCfgCfg> _tempCfg = new Dictionary<int, CHordeCfgCfg>();
 
                 
-				uint num;//用来接后序遍历读取的tag信息
+				uint tag;//用来接后序遍历读取的tag信息
 				// Reads until ReadTag returns 0. Field 1 carries the count, field 2 repeats once
 				// per entry, and anything else is skipped.
-				while ((num = reader.ReadTag()) != 0)//读取tag
+				while ((tag = reader.ReadTag()) != 0)//读取tag
 				{
 
-					switch (num)//判断tag信息
+					switch (tag)//判断tag信息
 					{
 
 						case 8u://tag ： configCount
@@ -55,10 +55,10 @@ namespace GameCommon.Cfg
 							{
 								int _key = 0;
 								CHordeCfgCfg _value = null;
-								uint num2;//用来接后序遍历读取的tag信息
-								while ((num2 = reader.ReadTag()) != 0)//读取tag
+								uint entryTag;//用来接后序遍历读取的tag信息
+								while ((entryTag = reader.ReadTag()) != 0)//读取tag
 								{
-									switch (num2)//判断tag信息
+									switch (entryTag)//判断tag信息
 									{
 										case 8u:
 											_key = reader.ReadInt32();

@@ -44,11 +44,11 @@ namespace GameCommon.Cfg
 			// The pooled list is copied with ToArray before the using block returns it.
 			using (ListPool<string>.Get(out List<string> _tempIconColor))
 			{
-				uint num;//用来接后序遍历读取的tag信息
-				while ((num = reader.ReadTag()) != 0)//读取tag
+				uint tag;//用来接后序遍历读取的tag信息
+				while ((tag = reader.ReadTag()) != 0)//读取tag
 				{
 
-					switch (num)//判断tag信息
+					switch (tag)//判断tag信息
 					{
 
 						case 8u://tag ： ID

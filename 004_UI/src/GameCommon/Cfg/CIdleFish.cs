@@ -48,14 +48,14 @@ namespace GameCommon.Cfg
 				Dictionary<int,CQualityInfos> _tempQualityInfos = new Dictionary<int,CQualityInfos>();
 
                 
-				uint num;//用来接后序遍历读取的tag信息
+				uint tag;//用来接后序遍历读取的tag信息
 				// Reads until ReadTag returns 0. Field 1 (tag 8) is the count, field 2 (tag 18)
 				// holds the catches, field 3 (tag 26) the fish types, and field 4 (tag 34) the
 				// qualities.
-				while ((num = reader.ReadTag()) != 0)//读取tag
+				while ((tag = reader.ReadTag()) != 0)//读取tag
 				{
 
-					switch (num)//判断tag信息
+					switch (tag)//判断tag信息
 					{
 
 						case 8u://tag ： configCount
@@ -72,10 +72,10 @@ namespace GameCommon.Cfg
 							{
 								int _key = 0;
 								CIdleFishCfg _value = null;
-								uint num2;//用来接后序遍历读取的tag信息
-								while ((num2 = reader.ReadTag()) != 0)//读取tag
+								uint entryTag;//用来接后序遍历读取的tag信息
+								while ((entryTag = reader.ReadTag()) != 0)//读取tag
 								{
-									switch (num2)//判断tag信息
+									switch (entryTag)//判断tag信息
 									{
 										case 8u:
 											_key = reader.ReadInt32();
@@ -103,10 +103,10 @@ namespace GameCommon.Cfg
 							{
 								int _key = 0;
 								CFishTypeInfos _value = null;
-								uint num2;//用来接后序遍历读取的tag信息
-								while ((num2 = reader.ReadTag()) != 0)//读取tag
+								uint entryTag;//用来接后序遍历读取的tag信息
+								while ((entryTag = reader.ReadTag()) != 0)//读取tag
 								{
-									switch (num2)//判断tag信息
+									switch (entryTag)//判断tag信息
 									{
 										case 8u:
 											_key = reader.ReadInt32();
@@ -134,10 +134,10 @@ namespace GameCommon.Cfg
 							{
 								int _key = 0;
 								CQualityInfos _value = null;
-								uint num2;//用来接后序遍历读取的tag信息
-								while ((num2 = reader.ReadTag()) != 0)//读取tag
+								uint entryTag;//用来接后序遍历读取的tag信息
+								while ((entryTag = reader.ReadTag()) != 0)//读取tag
 								{
-									switch (num2)//判断tag信息
+									switch (entryTag)//判断tag信息
 									{
 										case 8u:
 											_key = reader.ReadInt32();

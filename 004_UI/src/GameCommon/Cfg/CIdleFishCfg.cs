@@ -54,12 +54,12 @@ namespace GameCommon.Cfg
 			Size = 0;
 
 			UnlockLevel = 0;
-			uint num;//用来接后序遍历读取的tag信息
+			uint tag;//用来接后序遍历读取的tag信息
 			// Fields 2 and 6 are not read here and are skipped along with any unknown field.
-			while ((num = reader.ReadTag()) != 0)//读取tag
+			while ((tag = reader.ReadTag()) != 0)//读取tag
 			{
 
-				switch (num)//判断tag信息
+				switch (tag)//判断tag信息
 				{
 
 					case 8u://tag ： ID

@@ -28,10 +28,10 @@ namespace GameCommon.Cfg
             CfgCount = default;
             Dictionary<int, CMainMonsterCfg> configs = new Dictionary<int, CMainMonsterCfg>();
 
-            uint num;
-            while ((num = reader.ReadTag()) != 0)
+            uint tag;
+            while ((tag = reader.ReadTag()) != 0)
             {
-                switch (num)
+                switch (tag)
                 {
                     case 8:
                         CfgCount = reader.ReadInt32();

@@ -28,10 +28,10 @@ namespace GameCommon.Cfg
             ID = default;
             Monster = default;
 
-            uint num;
-			while ((num = reader.ReadTag()) != 0)
+            uint tag;
+			while ((tag = reader.ReadTag()) != 0)
             {
-                switch (num)
+                switch (tag)
                 {
                     case 8:
                         ID = reader.ReadInt32();

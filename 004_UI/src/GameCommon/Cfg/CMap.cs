@@ -48,10 +48,10 @@ namespace GameCommon.Cfg
 
             using var sortedOpenAreasProtoObj = GameCommon.Pool.ListPool<int>.Get(out var sortedOpenAreas);
 
-            uint num;
-            while ((num = reader.ReadTag()) != 0)
+            uint tag;
+            while ((tag = reader.ReadTag()) != 0)
             {
-                switch (num)
+                switch (tag)
                 {
                     case 8:
                         CfgCount = reader.ReadInt32();

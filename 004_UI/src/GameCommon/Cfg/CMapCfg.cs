@@ -43,10 +43,10 @@ namespace GameCommon.Cfg
             Dictionary<int, int> serverTimeCycles = new Dictionary<int, int>();
             Dictionary<int, int> serverNextAreas = new Dictionary<int, int>();
 
-            uint num;
-			while ((num = reader.ReadTag()) != 0)
+            uint tag;
+			while ((tag = reader.ReadTag()) != 0)
             {
-                switch (num)
+                switch (tag)
                 {
                     case 8:
                         ID = reader.ReadInt32();

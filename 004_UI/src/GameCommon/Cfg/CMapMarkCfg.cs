@@ -75,10 +75,10 @@ namespace GameCommon.Cfg
             DKprefab = "";
             DKUIprefab = "";
 
-            uint num;
-			while ((num = reader.ReadTag()) != 0)
+            uint tag;
+			while ((tag = reader.ReadTag()) != 0)
             {
-                switch (num)
+                switch (tag)
                 {
                     case 8:
                         ID = reader.ReadInt32();

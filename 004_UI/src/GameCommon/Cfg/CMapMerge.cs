@@ -59,10 +59,10 @@ namespace GameCommon.Cfg
             AllMapMergeID = default;
             Dictionary<int, int> seaArea2FirstSeaArea = new Dictionary<int, int>();
 
-            uint num;
-            while ((num = reader.ReadTag()) != 0)
+            uint tag;
+            while ((tag = reader.ReadTag()) != 0)
             {
-                switch (num)
+                switch (tag)
                 {
                     case 8:
                         CfgCount = reader.ReadInt32();

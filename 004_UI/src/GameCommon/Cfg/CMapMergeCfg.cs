@@ -27,10 +27,10 @@ namespace GameCommon.Cfg
             MergeSeaArea = default;
             FirstAreaID = default;
 
-            uint num;
-			while ((num = reader.ReadTag()) != 0)
+            uint tag;
+			while ((tag = reader.ReadTag()) != 0)
             {
-                switch (num)
+                switch (tag)
                 {
                     case 8:
                         ID = reader.ReadInt32();

@@ -77,10 +77,10 @@ namespace GameCommon.Cfg
             WhetherJump = default;
             NotifyType = default;
 
-            uint num;
-			while ((num = reader.ReadTag()) != 0)
+            uint tag;
+			while ((tag = reader.ReadTag()) != 0)
             {
-                switch (num)
+                switch (tag)
                 {
                     case 8:
                         ID = reader.ReadInt32();

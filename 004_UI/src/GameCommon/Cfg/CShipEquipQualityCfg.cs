@@ -90,12 +90,12 @@ namespace GameCommon.Cfg
 			DKBackground = "";
 			CollectPoints = 0;
 			CompositeProduct = 0;
-			uint num;
+			uint tag;
 			// ReadTag returns 0 at the end of the message or the current length limit, which ends
 			// the loop.
-			while ((num = reader.ReadTag()) != 0)
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					// Unknown tags are skipped rather than rejected, so data with extra fields
 					// still loads.

@@ -35,10 +35,10 @@ namespace GameCommon.Cfg
 			CfgCount = 0;
 			Dictionary<int, CShipEquipSuitCfg> dictionary = new System.Collections.Generic.Dictionary<int, CShipEquipSuitCfg>();
 			Dictionary<int, CListInt32InnerMessage> dictionary2 = new System.Collections.Generic.Dictionary<int, CListInt32InnerMessage>();
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					default:
 					{
@@ -68,10 +68,10 @@ namespace GameCommon.Cfg
 						// map to null.
 						int key = 0;
 						CShipEquipSuitCfg value = null;
-						uint num2;
-						while ((num2 = reader.ReadTag()) != 0)
+						uint entryTag;
+						while ((entryTag = reader.ReadTag()) != 0)
 						{
-							switch (num2)
+							switch (entryTag)
 							{
 								default:
 								{
@@ -110,10 +110,10 @@ namespace GameCommon.Cfg
 						}
 						int key2 = 0;
 						CListInt32InnerMessage value2 = null;
-						uint num3;
-						while ((num3 = reader.ReadTag()) != 0)
+						uint entryTag;
+						while ((entryTag = reader.ReadTag()) != 0)
 						{
-							switch (num3)
+							switch (entryTag)
 							{
 								default:
 								{

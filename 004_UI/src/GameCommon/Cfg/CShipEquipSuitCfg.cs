@@ -34,10 +34,10 @@ namespace GameCommon.Cfg
 			ID = 0;
 			Dictionary<int, int> dictionary = new System.Collections.Generic.Dictionary<int, int>();
 			Dictionary<int, int> dictionary2 = new System.Collections.Generic.Dictionary<int, int>();
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					default:
 						reader.SkipLastField();
@@ -53,10 +53,10 @@ namespace GameCommon.Cfg
 						{
 							int key = 0;
 							int new_Val = 0;
-							uint num2;
-							while ((num2 = reader.ReadTag()) != 0)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0)
 							{
-								switch (num2)
+								switch (entryTag)
 								{
 									default:
 										reader.SkipLastField();
@@ -82,10 +82,10 @@ namespace GameCommon.Cfg
 						{
 							int key2 = 0;
 							int new_Val2 = 0;
-							uint num3;
-							while ((num3 = reader.ReadTag()) != 0)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0)
 							{
-								switch (num3)
+								switch (entryTag)
 								{
 									default:
 										reader.SkipLastField();

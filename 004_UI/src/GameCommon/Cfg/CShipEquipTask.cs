@@ -45,10 +45,10 @@ namespace GameCommon.Cfg
 			{
 				using (ListPool<int>.Get(out var toRecycle2))
 				{
-					uint num;
-					while ((num = reader.ReadTag()) != 0)
+					uint tag;
+					while ((tag = reader.ReadTag()) != 0)
 					{
-						switch (num)
+						switch (tag)
 						{
 							default:
 							{
@@ -72,10 +72,10 @@ namespace GameCommon.Cfg
 								}
 								int key = 0;
 								CShipEquipTaskCfg value = null;
-								uint num2;
-								while ((num2 = reader.ReadTag()) != 0)
+								uint entryTag;
+								while ((entryTag = reader.ReadTag()) != 0)
 								{
-									switch (num2)
+									switch (entryTag)
 									{
 										default:
 										{

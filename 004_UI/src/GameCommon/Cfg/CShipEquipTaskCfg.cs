@@ -66,10 +66,10 @@ namespace GameCommon.Cfg
 			PreTrace = 0;
 			CompletePoint = 0;
 			Order = 0;
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					default:
 						reader.SkipLastField();

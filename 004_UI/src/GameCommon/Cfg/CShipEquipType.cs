@@ -28,10 +28,10 @@ namespace GameCommon.Cfg
 		{
 			CfgCount = 0;
 			Dictionary<int, CShipEquipTypeCfg> dictionary = new System.Collections.Generic.Dictionary<int, CShipEquipTypeCfg>();
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					default:
 					{
@@ -59,10 +59,10 @@ namespace GameCommon.Cfg
 						// into the next.
 						int key = 0;
 						CShipEquipTypeCfg value = null;
-						uint num2;
-						while ((num2 = reader.ReadTag()) != 0)
+						uint entryTag;
+						while ((entryTag = reader.ReadTag()) != 0)
 						{
-							switch (num2)
+							switch (entryTag)
 							{
 								default:
 								{

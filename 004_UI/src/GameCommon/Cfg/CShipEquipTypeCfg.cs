@@ -25,10 +25,10 @@ namespace GameCommon.Cfg
 		{
 			ID = 0;
 			DKIcon = "";
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					default:
 						reader.SkipLastField();

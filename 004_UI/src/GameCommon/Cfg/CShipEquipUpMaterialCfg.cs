@@ -40,10 +40,10 @@ namespace GameCommon.Cfg
 			ToUpMaterialNum = 0;
 			ToUpCoinNum = 0;
 			Dictionary<int, int> dictionary = new System.Collections.Generic.Dictionary<int, int>();
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					default:
 						reader.SkipLastField();
@@ -67,10 +67,10 @@ namespace GameCommon.Cfg
 						{
 							int key = 0;
 							int new_Val = 0;
-							uint num2;
-							while ((num2 = reader.ReadTag()) != 0)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0)
 							{
-								switch (num2)
+								switch (entryTag)
 								{
 									default:
 										reader.SkipLastField();

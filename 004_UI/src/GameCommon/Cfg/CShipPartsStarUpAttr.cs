@@ -22,13 +22,13 @@ namespace GameCommon.Cfg
 
 			var configMapTmp = new Dictionary<int, CShipPartsStarUpAttrCfg>();
 			var groupMaxStarMapTmp = new Dictionary<int, int>();
-			uint num;
+			uint tag;
 			// ReadTag returns 0 at the end of the stream, which ends the loop; tags are field
 			// number times 8 plus wire type, so 8 is field 1 varint and 18 is field 2
 			// length-delimited.
-			while ((num = reader.ReadTag()) != 0)
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					case 8:
 					{
@@ -50,10 +50,10 @@ namespace GameCommon.Cfg
 							int key = 0;
 							CShipPartsStarUpAttrCfg value = null;
 
-							uint num1;
-							while ((num1 = reader.ReadTag()) != 0)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0)
 							{
-								switch (num1)
+								switch (entryTag)
 								{
 									case 8:
 									{
@@ -94,10 +94,10 @@ namespace GameCommon.Cfg
 						{
 							int key = 0;
 							int value = 0;
-							uint num4;
-							while ((num4 = reader.ReadTag()) != 0)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0)
 							{
-								switch (num4)
+								switch (entryTag)
 								{
 									case 8:
 									{

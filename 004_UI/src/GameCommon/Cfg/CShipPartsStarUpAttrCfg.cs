@@ -31,10 +31,10 @@ namespace GameCommon.Cfg
 			// are copied out with ToArray first.
 			using var _ = ListPool<int>.Get(out var starUpNumericValsTmp); 
 
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					case 8:
 						Id = reader.ReadInt32();

@@ -28,10 +28,10 @@ namespace GameCommon.Cfg
 			var group2IdsTmp = new Dictionary<int, CListInt32InnerMessage>();
 			using var __ = ListPool<int>.Get(out var groupsTmp); 
 
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					case 8:
 					{
@@ -50,10 +50,10 @@ namespace GameCommon.Cfg
 							int key = 0;
 							CShipPayCfg value = null;
 
-							uint num1;
-							while ((num1 = reader.ReadTag()) != 0)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0)
 							{
-								switch (num1)
+								switch (entryTag)
 								{
 									case 8:
 									{
@@ -91,10 +91,10 @@ namespace GameCommon.Cfg
 						{
 							int key = 0;
 							CListInt32InnerMessage value = null;
-							uint num4;
-							while ((num4 = reader.ReadTag()) != 0)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0)
 							{
-								switch (num4)
+								switch (entryTag)
 								{
 									case 8:
 									{

@@ -24,10 +24,10 @@ namespace GameCommon.Cfg
 			// Stays 0 when the file has no field 3 (tag 24).
 			MaxLevel = 0;
 
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					case 8:
 					{
@@ -45,10 +45,10 @@ namespace GameCommon.Cfg
 						{
 							int key = 0;
 							CShipSkillStrengthenLevelCfg value = null;
-							uint num1;
-							while ((num1 = reader.ReadTag()) != 0)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0)
 							{
-								switch (num1)
+								switch (entryTag)
 								{
 									case 8:
 									{

@@ -46,10 +46,10 @@ namespace GameCommon.Cfg
 			var affixInfosTmp = new Dictionary<int, int>();
 			using var affixIDsTmpLock = ListPool<int>.Get(out var affixIDsTmp); 
 
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					case 8:
 						ID = reader.ReadInt32();
@@ -78,10 +78,10 @@ namespace GameCommon.Cfg
 								// as field 2; missing fields default to 0.
 								int key = 0;
 								int value = 0;
-								uint num1;
-								while ((num1 = reader.ReadTag()) != 0)
+								uint entryTag;
+								while ((entryTag = reader.ReadTag()) != 0)
 								{
-									switch (num1)
+									switch (entryTag)
 									{
 										case 8:
 										{

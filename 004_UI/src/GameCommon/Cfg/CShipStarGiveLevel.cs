@@ -28,10 +28,10 @@ namespace GameCommon.Cfg
 			// end.
 			using var allIDsTmpLock = ListPool<int>.Get(out var allIDsTmp); 
 
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					case 8:
 					{
@@ -49,10 +49,10 @@ namespace GameCommon.Cfg
 						{
 							int key = 0;
 							CShipStarGiveLevelCfg value = null;
-							uint num1;
-							while ((num1 = reader.ReadTag()) != 0)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0)
 							{
-								switch (num1)
+								switch (entryTag)
 								{
 									case 8:
 									{

@@ -22,10 +22,10 @@ namespace GameCommon.Cfg
 			Id = 0;
 			ShipStar = 0;
 
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					case 8:
 						Id = reader.ReadInt32();

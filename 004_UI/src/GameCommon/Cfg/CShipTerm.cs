@@ -20,10 +20,10 @@ namespace GameCommon.Cfg
 
 			var configMapTmp = new Dictionary<int, CShipTermCfg>();
 
-			uint num;
-			while ((num = reader.ReadTag()) != 0)
+			uint tag;
+			while ((tag = reader.ReadTag()) != 0)
 			{
-				switch (num)
+				switch (tag)
 				{
 					case 8:
 					{
@@ -41,10 +41,10 @@ namespace GameCommon.Cfg
 						{
 							int key = 0;
 							CShipTermCfg value = null;
-							uint num1;
-							while ((num1 = reader.ReadTag()) != 0)
+							uint entryTag;
+							while ((entryTag = reader.ReadTag()) != 0)
 							{
-								switch (num1)
+								switch (entryTag)
 								{
 									case 8:
 									{
