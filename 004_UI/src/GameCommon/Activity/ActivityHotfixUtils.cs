@@ -50,7 +50,7 @@ namespace GameCommon.Activity
             int activityCfgId)
         {
             // 活动开始后才可查看,第一天为开服服务器排行榜的第一天
-            var actvStartTime = startTime + 86400000L;
+            var actvStartTime = startTime + GameTime.ONE_DAY;
             var time = GameTime.Time;
             if (time < actvStartTime)
                 return (0, 0);
@@ -81,7 +81,7 @@ namespace GameCommon.Activity
         public static long GetNextRefreshRankTime(long startTime)
         {
             // 活动开始后才可查看,第一天为开服服务器排行榜的第一天
-            var actvStartTime = startTime + 86400000L;
+            var actvStartTime = startTime + GameTime.ONE_DAY;
             var time = GameTime.Time;
             if (time < actvStartTime) // 未开始
                 return actvStartTime;
@@ -104,7 +104,7 @@ namespace GameCommon.Activity
             if (types.Count <= 0)
                 return 0;
             // 活动开始后才可查看,第一天为开服服务器排行榜的第一天
-            var actvStartTime = startTime + 86400000L;
+            var actvStartTime = startTime + GameTime.ONE_DAY;
             // Uses the start of today rather than the current time, so the value can be 0 or
             // negative before rankings begin; it is not clamped like the other step helpers.
             return (int)((GameTime.GetUtcTimestamp(GameTime.Today) - actvStartTime) / CConstCfg.Instance.ActvDailyRankStageDuration) + 1;

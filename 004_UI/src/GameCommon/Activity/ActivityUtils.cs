@@ -998,7 +998,7 @@ namespace GameCommon.Activity
             // The phases follow one another: preview ends PrepareStartTime plus the vote hour
             // offset (in ms) after start, then each duration is added in turn. Each boundary is
             // inclusive of the earlier phase.
-            long previewStartTime = startTime + cfg.PrepareStartTime + voteOpenHour * 3600000L;
+            long previewStartTime = startTime + cfg.PrepareStartTime + voteOpenHour * GameTime.ONE_HOUR;
             long prepareStartTime = previewStartTime + cfg.PrepareDuration;
             long battleStartTime = prepareStartTime + cfg.BattleDuration;
             long finishStartTime = battleStartTime + cfg.ReviewDuration;

@@ -28,7 +28,7 @@ namespace GameCommon.Gift
         private void OnOfflineDayEvent(int offlineDay)
         {
             // Converts days to milliseconds. For example, 3 days gives 259200000.
-            var offlineTime = offlineDay * 86400000L;
+            var offlineTime = offlineDay * GameTime.ONE_DAY;
             // Stays empty when the time is below the smallest threshold, and then nothing fires.
             HashSet<int> packCfgIDs = new HashSet<int>();
             // 注意，字典插入的Key值都是递增了的，每次取下一个区间时只需在当前区间遍历所有packID确认是否可以Add
@@ -36,7 +36,7 @@ namespace GameCommon.Gift
             {
                 // The keys are sorted ascending, so the loop ends holding the bucket with the
                 // largest key whose day count in milliseconds is not above offlineTime.
-                if (offlineTime < cfgIDs.Key * 86400000L)
+                if (offlineTime < cfgIDs.Key * GameTime.ONE_DAY)
                 {
                     break;
                 }

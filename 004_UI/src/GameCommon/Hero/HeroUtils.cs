@@ -2993,7 +2993,7 @@ namespace GameCommon.Hero
         public static long GetSkillCDLeftNeedItemCount(long leftTime, int itemCfgID)
         {
             // 1小时1物品 （不足 一个 1小时 按1小时算）
-            long needItemNum = leftTime / 3600000L + (leftTime % 3600000L > 0 ? 1 : 0);
+            long needItemNum = leftTime / GameTime.ONE_HOUR + (leftTime % GameTime.ONE_HOUR > 0 ? 1 : 0);
 
             int consumeItemSpeedAmplifyingCoefficient = 1;
 
