@@ -137,9 +137,7 @@ namespace GameCommon.Activity
         public static int GetActvExerciseID(int cfgId)
         {
             var cfg = CActvOnline.I(cfgId);
-            int exerciseID = cfg.ContentID;
-
-            return exerciseID;
+            return cfg.ContentID;
         }
         
         /// <summary>
@@ -1305,9 +1303,7 @@ namespace GameCommon.Activity
                 {
                     var activityMeta = G.Player.GetMeta<ActivityMeta>();
                     int maxShipCfgId = activityMeta.GetShipEquipMonsterId(activityId, out _);
-                    CUnitConfigMonsterCfg monsterCfg = CUnitConfigMonster.I(maxShipCfgId);
-
-                    return monsterCfg;
+                    return CUnitConfigMonster.I(maxShipCfgId);
                 }
                 // These activity types have no unit config and return null without logging an
                 // error.
