@@ -163,7 +163,7 @@ namespace GameCommon.Troop
                         {
                             // Frozen at the start of the round. Every troop in the round divides
                             // by the same count, even after earlier troops have taken their share.
-                            var num = injureTroopIds.Count;
+                            var troopNum = injureTroopIds.Count;
                             removeTroopIds.Clear();
                             foreach(var id in injureTroopIds)
                             {
@@ -181,11 +181,11 @@ namespace GameCommon.Troop
                                         // floor of 1 makes sure each round charges something.
                                         // Example: 5 deaths over 2 troops gives 2 and 2, then the
                                         // next round gives 1.
-                                        var temp = Math.Max(Math.Min(deathNum / num, troopInfo.healthCount), 1);
-                                        troopInfo.deathCount += temp;
-                                        deathNum -= temp;
-                                        troopInfo.healthCount -= temp;
-                                        totalValidNum -= temp;
+                                        var share = Math.Max(Math.Min(deathNum / troopNum, troopInfo.healthCount), 1);
+                                        troopInfo.deathCount += share;
+                                        deathNum -= share;
+                                        troopInfo.healthCount -= share;
+                                        totalValidNum -= share;
                                     }
                                     // Checked again because the death step may have used up this
                                     // troop's healthy soldiers.
@@ -193,21 +193,21 @@ namespace GameCommon.Troop
                                     {
                                         // Same equal-share rule as deaths, with the floor of 1 so
                                         // a small remainder is still given out.
-                                        var temp = Math.Max(Math.Min(seriousNum / num, troopInfo.healthCount), 1);
-                                        troopInfo.seriousCount += temp;
-                                        seriousNum -= temp;
-                                        troopInfo.healthCount -= temp;
-                                        totalValidNum -= temp;
+                                        var share = Math.Max(Math.Min(seriousNum / troopNum, troopInfo.healthCount), 1);
+                                        troopInfo.seriousCount += share;
+                                        seriousNum -= share;
+                                        troopInfo.healthCount -= share;
+                                        totalValidNum -= share;
                                     }
                                     if (troopInfo.healthCount > 0 && minorNum > 0)
                                     {
                                         // Same equal-share rule for minor wounds. This can end
                                         // with a troop reaching zero healthy soldiers.
-                                        var temp = Math.Max(Math.Min(minorNum / num, troopInfo.healthCount), 1);
-                                        troopInfo.minorCount += temp;
-                                        minorNum -= temp;
-                                        troopInfo.healthCount -= temp;
-                                        totalValidNum -= temp;
+                                        var share = Math.Max(Math.Min(minorNum / troopNum, troopInfo.healthCount), 1);
+                                        troopInfo.minorCount += share;
+                                        minorNum -= share;
+                                        troopInfo.healthCount -= share;
+                                        totalValidNum -= share;
                                     }
                                     // A troop with no healthy soldiers left is dropped after the
                                     // round, so the loop never picks it again.
