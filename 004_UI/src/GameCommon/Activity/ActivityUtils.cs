@@ -137,9 +137,7 @@ namespace GameCommon.Activity
         public static int GetActvExerciseID(int cfgId)
         {
             var cfg = CActvOnline.I(cfgId);
-            int exerciseID = cfg.ContentID;
-
-            return exerciseID;
+            return cfg.ContentID;
         }
         
         /// <summary>
@@ -731,7 +729,7 @@ namespace GameCommon.Activity
                 
                 // The price is the difference in cumulative cost (total + own price) between the
                 // target and current level. A negative difference is clamped to 0.
-                costGem = (int)(levelCfg.UpgradeTotalPrice + levelCfg.UpgradePrice - lvTotalPrice - lvPrice);
+                costGem = levelCfg.UpgradeTotalPrice + levelCfg.UpgradePrice - lvTotalPrice - lvPrice;
                 if (costGem < 0)
                 {
                     costGem = 0;
@@ -744,10 +742,10 @@ namespace GameCommon.Activity
                 {
                     // Past max, the player first pays up to max level if not there yet, then the
                     // max level's UpgradePrice for each extra level not already received.
-                    costGem += (int) (maxLevelCfg.UpgradeTotalPrice + maxLevelCfg.UpgradePrice - lvTotalPrice - lvPrice);
+                    costGem += maxLevelCfg.UpgradeTotalPrice + maxLevelCfg.UpgradePrice - lvTotalPrice - lvPrice;
                 }
 
-                costGem += (int)((targetLevel - maxLevel - receivedExtraLevel) * maxLevelCfg.UpgradePrice);
+                costGem += (targetLevel - maxLevel - receivedExtraLevel) * maxLevelCfg.UpgradePrice;
                 if (costGem < 0)
                 {
                     costGem = 0;
@@ -998,7 +996,7 @@ namespace GameCommon.Activity
             // The phases follow one another: preview ends PrepareStartTime plus the vote hour
             // offset (in ms) after start, then each duration is added in turn. Each boundary is
             // inclusive of the earlier phase.
-            long previewStartTime = startTime + cfg.PrepareStartTime + voteOpenHour * 3600000L;
+            long previewStartTime = startTime + cfg.PrepareStartTime + voteOpenHour * GameTime.ONE_HOUR;
             long prepareStartTime = previewStartTime + cfg.PrepareDuration;
             long battleStartTime = prepareStartTime + cfg.BattleDuration;
             long finishStartTime = battleStartTime + cfg.ReviewDuration;
@@ -1299,16 +1297,13 @@ namespace GameCommon.Activity
                 case ActivityConst.Exercise:
                 {
                     CActvExerciseCfg exerciseCfg = CActvExercise.I(GetActvExerciseID(cfgId));
-                    CUnitConfigMonsterCfg monsterCfg = CUnitConfigMonster.I(exerciseCfg.MonsterID);
-                    return monsterCfg;
+                    return CUnitConfigMonster.I(exerciseCfg.MonsterID);
                 }
                 case ActivityConst.ShipEquipSell:
                 {
                     var activityMeta = G.Player.GetMeta<ActivityMeta>();
                     int maxShipCfgId = activityMeta.GetShipEquipMonsterId(activityId, out _);
-                    CUnitConfigMonsterCfg monsterCfg = CUnitConfigMonster.I(maxShipCfgId);
-
-                    return monsterCfg;
+                    return CUnitConfigMonster.I(maxShipCfgId);
                 }
                 // These activity types have no unit config and return null without logging an
                 // error.
