@@ -221,13 +221,13 @@ namespace GameBootHotfix
             }
 
             var okKey = "Text_Btn_Update";
-            var str = LocalizationMgr.Get(okKey);
-            if (ReferenceEquals(str, okKey))
+            var btnText = LocalizationMgr.Get(okKey);
+            if (ReferenceEquals(btnText, okKey))
             {
-                str = "Update";
+                btnText = "Update";
             }
 
-            GameBoot.UILogo.ShowTip(tip, str, () =>
+            GameBoot.UILogo.ShowTip(tip, btnText, () =>
             {
                 if (string.IsNullOrEmpty(GetAppDownloadUrl()))
                 {
@@ -311,8 +311,8 @@ namespace GameBootHotfix
             var tcs = new UniTaskCompletionSource<bool>();
 
             var sizeStr = $"{changedSize / 1024f / 1024f:F2}";
-            var str = LocalizationMgr.Format("Text_Suggested_Updates", sizeStr);
-            GameBoot.UILogo.ShowTip(str, "Text_Suggested_Updates_Up", () =>
+            var tip = LocalizationMgr.Format("Text_Suggested_Updates", sizeStr);
+            GameBoot.UILogo.ShowTip(tip, "Text_Suggested_Updates_Up", () =>
             {
                 tcs.TrySetResult(false);
             }, "Text_Suggested_Updates_Shop", () => { tcs.TrySetResult(true); });

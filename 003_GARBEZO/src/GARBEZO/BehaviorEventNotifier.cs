@@ -51,7 +51,7 @@ namespace GARBEZO
                 string currentCallbackPath = GetCallbackTargetInfo(currentCallback);
                 string newCallbackPath = GetCallbackTargetInfo(newCallback);
                 string goPath = transform.GetHierarchyPath(null);
-                using var _2 = DictionaryPool<string, string>.Get(out var extraParams);
+                using var _ = DictionaryPool<string, string>.Get(out var extraParams);
                 extraParams["gameObjectPath"] = goPath;
                 extraParams["currentCallback"] = currentCallbackPath;
                 extraParams["newCallback"] = newCallbackPath;

@@ -110,9 +110,9 @@ namespace GARBEZO.UI
 
 			if (DeActivate != null && DeActivate.Count > 0)
 			{
-				foreach (var obj2 in DeActivate)
+				foreach (var obj in DeActivate)
 				{
-					obj2.SetActive(!active);
+					obj.SetActive(!active);
 				}
 			}
 		}

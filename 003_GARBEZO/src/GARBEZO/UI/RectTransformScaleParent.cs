@@ -12,13 +12,13 @@ namespace GARBEZO.UI
     [DisallowMultipleComponent]
     public class RectTransformScaleParent : UIBehaviour
     {
-        private bool m_Flag;
+        private bool m_NotifySizeChange;
 
         public event Action OnSizeChanged;
 
-        public void Init(bool flag)
+        public void Init(bool notifySizeChange)
         {
-            m_Flag = flag;
+            m_NotifySizeChange = notifySizeChange;
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace GARBEZO.UI
         /// </summary>
         protected override void OnRectTransformDimensionsChange()
         {
-            if (m_Flag)
+            if (m_NotifySizeChange)
             {
                 OnSizeChanged?.Invoke();
             }

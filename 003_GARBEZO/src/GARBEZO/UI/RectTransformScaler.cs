@@ -34,11 +34,11 @@ namespace GARBEZO.UI
 
             if (ParentObj != null)
             {
-                var p = Common.CheckAddComponent<RectTransformScaleParent>(ParentObj);
-                p.Init(true);
+                var parent = Common.CheckAddComponent<RectTransformScaleParent>(ParentObj);
+                parent.Init(true);
                 // Handle is subscribed only here, in Awake; a later reparent enables notifications
                 // but does not subscribe again.
-                p.OnSizeChanged += Handle;
+                parent.OnSizeChanged += Handle;
             }
         }
 

@@ -34,13 +34,13 @@ namespace Game.Extensions
         public static bool IsSameDirY(this in Vector3 vector, in Vector3 other, float threshold = 0.00001f)
         {
             bool result = false;
-            float val = vector.y % 360f;
-            if (val < 0) val += 360;
-            float val1 = other.y % 360f;
-            if (val1 < 0) val1 += 360;
-            float val2 = Mathf.Abs(val - val1);
-            if (val2 > 180) val2 = 360 - val2;
-            if (val2 < threshold)
+            float angle = vector.y % 360f;
+            if (angle < 0) angle += 360;
+            float otherAngle = other.y % 360f;
+            if (otherAngle < 0) otherAngle += 360;
+            float angleDiff = Mathf.Abs(angle - otherAngle);
+            if (angleDiff > 180) angleDiff = 360 - angleDiff;
+            if (angleDiff < threshold)
             {
                 result = true;
             }

@@ -290,13 +290,13 @@ namespace GameCommon.Pool
             {
                 Type t = field.FieldType;
                 object v = field.GetValue(obj);
-                var w = sCollectionFieldCache.GetValueOrDefault(field);
+                var collectionInfo = sCollectionFieldCache.GetValueOrDefault(field);
                 // A null field is already in its reset state, except a collection the constructor
                 // had created, which is recreated so the object matches a new instance.
                 if (v == null) // 引用类型且值为空或者集合类型但是没有初始值，跳过
                 {
                     // 集合类型且有初始值，为了安全还是要new一个
-                    if (w is { Item1: true, Item2: true })
+                    if (collectionInfo is { Item1: true, Item2: true })
                     {
                         D.I?.WarnFormatWithoutStackTrace("field {0}.{1} is collection with init value must not be null when reset", field.DeclaringType, field.Name);
                         // Activator needs a public parameterless constructor on the field's own
@@ -318,7 +318,7 @@ namespace GameCommon.Pool
                 else // 其他（引用类型且不为null）
                 {
                     // 都是集合类型
-                    if (w is { Item1: true })
+                    if (collectionInfo is { Item1: true })
                     {
                         // 使用IProxyMethodInfo调用ICollection的Clear方法
                         GetClearMethod(t).Invoke(v, Array.Empty<object>());
