@@ -44,23 +44,23 @@ public class KWS_FFT_BakeHeightData
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public bool GetHeight(int frame, int index, out float h)
+    public bool GetHeight(int frame, int index, out float height)
     {
-        h = 0;
+        height = 0;
         if (frame < 0 || frame >= DataPerFrame.Count)
         {
             return false;
         }
 
-        var arr = DataPerFrame[frame].PerHeight;
-        if (index < 0 || index >= arr.Length)
+        var heights = DataPerFrame[frame].PerHeight;
+        if (index < 0 || index >= heights.Length)
         {
             return false;
         }
 
         // Decodes a quantized byte: MinOffsetHeight -2, StepFactor 0.05, byte 40 gives -2 +
         // 40*0.05 = 0.
-        h = MinOffsetHeight + (arr[index] * StepFactor);
+        height = MinOffsetHeight + (heights[index] * StepFactor);
         return true;
     }
 
@@ -104,14 +104,14 @@ public class KWS_FFT_BakeHeightData
 
     public static KWS_FFT_BakeHeightData DeserializeFromData(BinaryReader br)
     {
-        KWS_FFT_BakeHeightData newD = new KWS_FFT_BakeHeightData();
-        newD.MinOffsetHeight = br.ReadSingle();
-        newD.StepFactor = br.ReadSingle();
-        newD.DomainScale = br.ReadSingle();
-        newD.SourceWidth = br.ReadInt32();
-        newD.SourceHeight = br.ReadInt32();
-        newD.WaterHeight = br.ReadSingle();
-        int frameSize = newD.SourceWidth * newD.SourceHeight;
+        KWS_FFT_BakeHeightData bakeData = new KWS_FFT_BakeHeightData();
+        bakeData.MinOffsetHeight = br.ReadSingle();
+        bakeData.StepFactor = br.ReadSingle();
+        bakeData.DomainScale = br.ReadSingle();
+        bakeData.SourceWidth = br.ReadInt32();
+        bakeData.SourceHeight = br.ReadInt32();
+        bakeData.WaterHeight = br.ReadSingle();
+        int frameSize = bakeData.SourceWidth * bakeData.SourceHeight;
         if (frameSize <= 0)
         {
             throw new Exception($"数据异常，frameSize = {frameSize}");
@@ -121,13 +121,13 @@ public class KWS_FFT_BakeHeightData
         // the length mismatch.
         while (br.BaseStream.Position < br.BaseStream.Length)
         {
-            var d = new HeightData();
-            d.PerHeight = new NativeArray<byte>(frameSize, Allocator.Persistent);
-            d.PerHeight.CopyFrom(br.ReadBytes(frameSize));
-            newD.DataPerFrame.Add(d);
+            var frameData = new HeightData();
+            frameData.PerHeight = new NativeArray<byte>(frameSize, Allocator.Persistent);
+            frameData.PerHeight.CopyFrom(br.ReadBytes(frameSize));
+            bakeData.DataPerFrame.Add(frameData);
         }
 
-        return newD;
+        return bakeData;
     }
 
     public static KWS_FFT_BakeHeightData DeserializeFromFile(string path)
@@ -137,10 +137,10 @@ public class KWS_FFT_BakeHeightData
             // Any read or format failure is logged and yields null instead of propagating.
             using var fs = GARBEZO.ResourceMgr.LoadTextUnmanagedStream(path);
             using BinaryReader br = new BinaryReader(fs);
-            var d = DeserializeFromData(br);
+            var bakeData = DeserializeFromData(br);
             br.Close();
             fs.Close();
-            return d;
+            return bakeData;
         }
         catch (Exception e)
         {
