@@ -1017,10 +1017,10 @@ namespace UI
                 // 由于动画播放等原因，不能在隐藏时就将[UIBase]对象删除，因此缓存起来，析构(Destroy)统一在某个时机处理
 
                 // 隐藏时采用最新数据方式更新界面(数据也可以不缓存，而直接用最新的,但会多消耗内存，而不缓存则可能会导致新界面隐藏旧界面的一些状态时导致表现问题)
-                var uiNode2 = ShowSequence.FindLatestNode(ui);
-                if(uiNode2 != null)
+                var latestNode = ShowSequence.FindLatestNode(ui);
+                if(latestNode != null)
                 {
-                    DoShowAsync(uiNode2, null, null, nameof(DoHideAsync), nameof(LayeredContainer), 0).Forget();
+                    DoShowAsync(latestNode, null, null, nameof(DoHideAsync), nameof(LayeredContainer), 0).Forget();
                     return;
                 }
 
@@ -1060,11 +1060,11 @@ namespace UI
                 // window are ignored.
                 if (ShowSequence.IsLatestNode(uiNode))
                 {
-                    var ui2 = uiNode.UI;
+                    var ui = uiNode.UI;
                     if (isGetFocus)
-                        ui2.GetFocus();
+                        ui.GetFocus();
                     else
-                        ui2.LostFocus();
+                        ui.LostFocus();
                 }
 
                 // 获得/失去焦点，处理子节点事件

@@ -267,12 +267,12 @@ namespace GARBEZO.UI
                         endIndex = m_textBuilder.Length * 4 - 1;
                     }
                     // The stored Id is the magnitude, so "[-3#Shop]" reports Id 3.
-                    var temp = GameCommon.Pool.GenericPool<HrefInfo>.Get();
-                    temp.Id = Mathf.Abs(spriteId);
-                    temp.StartIndex = startIndex;
-                    temp.EndIndex = endIndex;
-                    temp.Name = match.Groups[2].Value;
-                    _listHrefInfos.Add(temp);
+                    var hrefInfo = GameCommon.Pool.GenericPool<HrefInfo>.Get();
+                    hrefInfo.Id = Mathf.Abs(spriteId);
+                    hrefInfo.StartIndex = startIndex;
+                    hrefInfo.EndIndex = endIndex;
+                    hrefInfo.Name = match.Groups[2].Value;
+                    _listHrefInfos.Add(hrefInfo);
                 }
                 else
                 {
@@ -292,18 +292,18 @@ namespace GARBEZO.UI
                     // quadScale 1.2 gives size=24.
                     m_textBuilder.Append("<quad size=").Append(this.fontSize * quadScale).Append(" width=").Append(spriteInformationGroup.Width).Append(" />");
 
-                    var temp = GameCommon.Pool.GenericPool<SpriteTagInfo>.Get();
-                    temp.Index = index;
-                    temp.Id = spriteId;
+                    var spriteTagInfo = GameCommon.Pool.GenericPool<SpriteTagInfo>.Get();
+                    spriteTagInfo.Index = index;
+                    spriteTagInfo.Id = spriteId;
                     // Only the group's first entry supplies UVs. The array reference is stored,
                     // replacing the pooled entry's own array.
-                    temp.UVs = spriteInformationGroup.ListSpriteInfor[0].Uv;
+                    spriteTagInfo.UVs = spriteInformationGroup.ListSpriteInfor[0].Uv;
                     // Offsets scale with the group width and are truncated toward zero; for
                     // example, 0.1 * 30 gives 3.
-                    temp.XOffset = (int)(spriteInformationGroup.XOffset * spriteInformationGroup.Width);
-                    temp.YOffset = (int)(spriteInformationGroup.YOffset * spriteInformationGroup.Width);
+                    spriteTagInfo.XOffset = (int)(spriteInformationGroup.XOffset * spriteInformationGroup.Width);
+                    spriteTagInfo.YOffset = (int)(spriteInformationGroup.YOffset * spriteInformationGroup.Width);
 
-                    m_spriteInfo.Add(temp);
+                    m_spriteInfo.Add(spriteTagInfo);
                 }
                 lastIndex = match.Index + match.Length;
             }
@@ -345,7 +345,7 @@ namespace GARBEZO.UI
             // assumed to have a quad. For example, 50 characters with 160 or more vertices map one
             // to one.
             bool bAllChar = (m_Characters.Count - 10) * 4 <= toFill.currentVertCount;
-            foreach (var temp in m_Characters)
+            foreach (var charInfo in m_Characters)
             {
                 // m_CharactorPos maps each string position to the index of its drawn quad.
                 m_CharactorPos.Add(charactorIndex);
@@ -361,7 +361,7 @@ namespace GARBEZO.UI
                 {
                     // Otherwise, zero-width ASCII characters and spaces do not advance the
                     // drawn-quad index.
-                    if (Mathf.Approximately(temp.charWidth, 0f) && _text[checkStringIndex] <= 127)
+                    if (Mathf.Approximately(charInfo.charWidth, 0f) && _text[checkStringIndex] <= 127)
                     {
                         checkStringIndex += 1;
                         continue;
