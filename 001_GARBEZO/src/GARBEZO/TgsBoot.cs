@@ -60,10 +60,10 @@ namespace GARBEZO {
             var nameUrls = GetNameUrl(AppInfos.EnvType);
             // Up to three name servers are passed; extra entries are ignored and missing ones
             // become empty strings. An empty list throws on nameUrls[0].
-            int c = nameUrls.Count;
+            int count = nameUrls.Count;
             var nameUrl = nameUrls[0];
-            var nameUrl2 = c > 1 ? nameUrls[1] : "";
-            var nameUrl3 = c > 2 ? nameUrls[2] : "";
+            var nameUrl2 = count > 1 ? nameUrls[1] : "";
+            var nameUrl3 = count > 2 ? nameUrls[2] : "";
             var info = new TGS.SDKAppInfo {
                 GameId = AppInfos.GameID,
                 ClientKey = GetClientKey(AppInfos.EnvType),
@@ -257,10 +257,10 @@ namespace GARBEZO {
         /// 获取TGS的UDID
         /// </summary>
         public string GetUdid() {
-            var univ = GetUniversalUdid();
+            var universalUdid = GetUniversalUdid();
             // Without any init flag and no stored universal UDID, an empty string is returned and
             // nothing is cached.
-            if (!mInitFoundationSuccess && !mInitSuccess && string.IsNullOrEmpty(univ)) {
+            if (!mInitFoundationSuccess && !mInitSuccess && string.IsNullOrEmpty(universalUdid)) {
                 D.I?.Error($"GetUdid: Foundation not init", true);
                 return string.Empty;
             }
@@ -269,8 +269,8 @@ namespace GARBEZO {
                 return mUdid;
             }
             // TGS的udid丢失后的处理
-            if (!string.IsNullOrEmpty(univ)) {
-                mUdid = univ;
+            if (!string.IsNullOrEmpty(universalUdid)) {
+                mUdid = universalUdid;
                 return mUdid;
             }
             // A new UDID is the SDK value plus the stored suffix (empty if never saved) plus

@@ -1285,10 +1285,10 @@ namespace GameBootHotfix
                         var configJonData = configData.ConfigData;
                         if (configJonData.ContainsKey("pullPatch"))
                         {
-                            var pullPatchConfig = (JsonData)configJonData["pullPatch"];
+                            var pullPatchConfig = configJonData["pullPatch"];
                             if (pullPatchConfig.ContainsKey(pullPatchRetryFuncName))
                             {
-                                var pullPatchRetryConfig = (JsonData)pullPatchConfig[pullPatchRetryFuncName];
+                                var pullPatchRetryConfig = pullPatchConfig[pullPatchRetryFuncName];
                                 if (pullPatchRetryConfig.ContainsKey("checkSpendTimeMax"))
                                 {
                                     var roundTime =

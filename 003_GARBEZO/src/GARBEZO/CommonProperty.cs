@@ -13,7 +13,7 @@ namespace GARBEZO
 			/// <summary>
 			/// A null comparer means the default string equality, which is case-sensitive.
 			/// </summary>
-			public Properties() : base((IEqualityComparer<string>)null)
+			public Properties() : base(null)
 			{
 				
 			}

@@ -27,14 +27,14 @@ namespace GARBEZO
             if (data != null && !(data is T))
             {
                 D.I?.ErrorFormat("{0} requires data type {1} but got {2}", GetType().FullName, 
-                    ((IDataHolder)this).TargetDataType.FullName,  data.GetType().FullName);
+                    TargetDataType.FullName,  data.GetType().FullName);
                 return false;
             }
 
             if (data == null && default(T) != null)
             {
                 D.I?.ErrorFormat("{0} requires data type {1} but data is null", GetType().FullName,
-                    ((IDataHolder)this).TargetDataType.FullName);
+                    TargetDataType.FullName);
                 return false;
             }
 
@@ -51,7 +51,7 @@ namespace GARBEZO
             if (IsInputDataRequired && data == null)
             {
                 D.I?.ErrorFormat("{0} requires data type {1} but data is null", GetType().FullName,
-                    ((IDataHolder)this).TargetDataType.FullName);
+                    TargetDataType.FullName);
                 return false;
             }
 

@@ -42,7 +42,7 @@ namespace GameCommon {
 		public static IEnumerable<int> IterSetBits(this byte[] mistData) {
 			int len = mistData.Length;
 			for (int i = 0; i < len; i++) {
-				byte byteValue = (byte)mistData[i];
+				byte byteValue = mistData[i];
 				if (byteValue == 0) continue;
 
 				for (int j = 0; j < 8; j++) {

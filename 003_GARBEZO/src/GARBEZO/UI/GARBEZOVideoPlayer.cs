@@ -145,7 +145,7 @@ namespace GARBEZO.UI
                 mIsNeedInited = !mIsNeedInited;
                 mRawImage.texture = mVideoPlayer.texture;
                 // Duration is frameCount / frameRate; 300 frames at 30 fps gives 10 seconds.
-                mDuration = (float)((float)mVideoPlayer.frameCount / mVideoPlayer.frameRate);
+                mDuration = (float)mVideoPlayer.frameCount / mVideoPlayer.frameRate;
                 mIsInited = true;
                 OnStartPlay();
             }

@@ -40,7 +40,7 @@ namespace GARBEZO.UI
                 return;
             Sprite overrideSprite = image.overrideSprite;
             // A six-index sprite is already a plain quad, so the default mesh is kept.
-            if ((UnityEngine.Object)overrideSprite == (UnityEngine.Object)null || overrideSprite.triangles.Length == 6)
+            if (overrideSprite == null || overrideSprite.triangles.Length == 6)
                 return;
             // Only the four-vertex quad of a simple image is replaced; any other mesh is left
             // alone.
@@ -60,7 +60,7 @@ namespace GARBEZO.UI
                 // Corners 0 and 2 are bottom-left and top-right, so the ratio spreads the polygon
                 // across the whole rect, stretching it like a simple image.
                 vertice.position = (Vector3)new Vector2(Mathf.Lerp(fourCorners[0].x, fourCorners[2].x, ratioX), Mathf.Lerp(fourCorners[0].y, fourCorners[2].y, ratioY));
-                vertice.color = (Color32)((Graphic)image).color;
+                vertice.color = (Color32)image.color;
                 vertice.uv0 = (Vector4)overrideSprite.uv[index];
                 vertexList.Add(vertice);
             }

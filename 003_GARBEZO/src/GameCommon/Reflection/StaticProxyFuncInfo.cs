@@ -19,16 +19,16 @@ namespace GameCommon.Reflection
         /// the overload that takes parameterTypes in that case.
         /// </summary>
         public StaticProxyFuncInfo(string methodName) : this(typeof(T).GetMethod(methodName),
-            (Func<P1, P2, P3, P4, TResult>)null)
+            null)
         {
         }
 
         public StaticProxyFuncInfo(string methodName, Type[] parameterTypes) : this(
-            typeof(T).GetMethod(methodName, parameterTypes), (Func<P1, P2, P3, P4, TResult>)null)
+            typeof(T).GetMethod(methodName, parameterTypes), null)
         {
         }
 
-        public StaticProxyFuncInfo(MethodInfo info) : this(info, (Func<P1, P2, P3, P4, TResult>)null)
+        public StaticProxyFuncInfo(MethodInfo info) : this(info, null)
         {
         }
 
@@ -127,16 +127,16 @@ namespace GameCommon.Reflection
         private Func<P1, P2, P3, P4, P5, TResult> function;
 
         public StaticProxyFuncInfo(string methodName) : this(typeof(T).GetMethod(methodName),
-            (Func<P1, P2, P3, P4, P5, TResult>)null)
+            null)
         {
         }
 
         public StaticProxyFuncInfo(string methodName, Type[] parameterTypes) : this(
-            typeof(T).GetMethod(methodName, parameterTypes), (Func<P1, P2, P3, P4, P5, TResult>)null)
+            typeof(T).GetMethod(methodName, parameterTypes), null)
         {
         }
 
-        public StaticProxyFuncInfo(MethodInfo info) : this(info, (Func<P1, P2, P3, P4, P5, TResult>)null)
+        public StaticProxyFuncInfo(MethodInfo info) : this(info, null)
         {
         }
 
@@ -226,16 +226,16 @@ namespace GameCommon.Reflection
         private Func<P1, P2, P3, P4, P5, P6, TResult> function;
 
         public StaticProxyFuncInfo(string methodName) : this(typeof(T).GetMethod(methodName),
-            (Func<P1, P2, P3, P4, P5, P6, TResult>)null)
+            null)
         {
         }
 
         public StaticProxyFuncInfo(string methodName, Type[] parameterTypes) : this(
-            typeof(T).GetMethod(methodName, parameterTypes), (Func<P1, P2, P3, P4, P5, P6, TResult>)null)
+            typeof(T).GetMethod(methodName, parameterTypes), null)
         {
         }
 
-        public StaticProxyFuncInfo(MethodInfo info) : this(info, (Func<P1, P2, P3, P4, P5, P6, TResult>)null)
+        public StaticProxyFuncInfo(MethodInfo info) : this(info, null)
         {
         }
 
@@ -326,16 +326,16 @@ namespace GameCommon.Reflection
         private Func<P1, P2, P3, P4, P5, P6, P7, TResult> function;
 
         public StaticProxyFuncInfo(string methodName) : this(typeof(T).GetMethod(methodName),
-            (Func<P1, P2, P3, P4, P5, P6, P7, TResult>)null)
+            null)
         {
         }
 
         public StaticProxyFuncInfo(string methodName, Type[] parameterTypes) : this(
-            typeof(T).GetMethod(methodName, parameterTypes), (Func<P1, P2, P3, P4, P5, P6, P7, TResult>)null)
+            typeof(T).GetMethod(methodName, parameterTypes), null)
         {
         }
 
-        public StaticProxyFuncInfo(MethodInfo info) : this(info, (Func<P1, P2, P3, P4, P5, P6, P7, TResult>)null)
+        public StaticProxyFuncInfo(MethodInfo info) : this(info, null)
         {
         }
 
