@@ -159,7 +159,7 @@ namespace GARBEZO
         /// <summary>
         /// The default is 60 until Init replaces it with the saved rate or the tier's rate.
         /// </summary>
-        static int m_defaultTargetRate = 60;
+        static int m_defaultTargetRate = GameQuality.FpsOptions.FPS_60;
         
         /// <summary>
         /// Each tier caps the screen width, for example 1280 px for MediumQuality. Undefined has no
