@@ -22,15 +22,15 @@ namespace GARBEZO {
         {
             try
             {
-                (string s, ResourceLoadErrorCode errorCode) = GetUObjectLoadExceptionInfo(type, assetPath, message);
+                (string errorMessage, ResourceLoadErrorCode errorCode) = GetUObjectLoadExceptionInfo(type, assetPath, message);
                 return innerException != null
-                    ? new UObjectLoadException(type, assetPath, errorCode, s, innerException)
-                    : new UObjectLoadException(type, assetPath, errorCode, s);
+                    ? new UObjectLoadException(type, assetPath, errorCode, errorMessage, innerException)
+                    : new UObjectLoadException(type, assetPath, errorCode, errorMessage);
             }
             catch (Exception ex)
             {
-                var s = string.IsNullOrEmpty(message) ? "Create Exception." : "Create Exception. " + message; 
-                return new UObjectLoadException(type, assetPath, ResourceLoadErrorCode.UNKNOWN, s, ex);
+                var errorMessage = string.IsNullOrEmpty(message) ? "Create Exception." : "Create Exception. " + message; 
+                return new UObjectLoadException(type, assetPath, ResourceLoadErrorCode.UNKNOWN, errorMessage, ex);
             }
         }
 

@@ -67,11 +67,11 @@ namespace UI
                 return false;
             }
 
-            var ret = new T();
-            Parts.Add(ret);
+            var part = new T();
+            Parts.Add(part);
             // This is added to Parts before being assigned. If the part is not in state None,
             // AssignGameObject returns false and the part stays unloaded.
-            ret.AssignGameObject(gameObject);
+            part.AssignGameObject(gameObject);
             return true;
         }
 
