@@ -232,8 +232,7 @@ namespace UI
 
         private alteria.ActivityWonderScoreData WonderScoreDataGet()
         {
-            var wonderData = Logic.G.Player.GetMeta<ActivityMeta>().GetActivityData(Data.ActivityId)?.wonderScoreData;
-            return wonderData;
+            return Logic.G.Player.GetMeta<ActivityMeta>().GetActivityData(Data.ActivityId)?.wonderScoreData;
         }
 
         private void BindItemData(UIActvWonderScoreTaskUnit model, int index)

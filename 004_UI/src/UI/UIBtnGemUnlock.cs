@@ -289,8 +289,7 @@ namespace UI
                 return false;
             }
             
-            var result = Logic.G.Player.GetMeta<Logic.StorageMeta>().CheckItemEnough(mResID, mNum, null, true, ItemObtainIgnoreData);
-            return result;
+            return Logic.G.Player.GetMeta<Logic.StorageMeta>().CheckItemEnough(mResID, mNum, null, true, ItemObtainIgnoreData);
         }
 
         public void Reset()

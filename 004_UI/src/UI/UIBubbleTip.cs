@@ -570,8 +570,7 @@ namespace UI
                 // 武将碎片
                 return null;
             }
-            var result = GenerateByItemID(id, m_ArrowDir, rect);
-            return result;
+            return GenerateByItemID(id, m_ArrowDir, rect);
         }
 
         private static BubbleTipData GenerateByItemID(long itemId, ArrowDir arrowDir, RectTransform rect)

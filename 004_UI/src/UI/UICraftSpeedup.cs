@@ -271,8 +271,7 @@ namespace UI
                 var gemNum = Utils.M.CalGemCraft(leftTime);
                 mBtnGemSpeedup.ShowGem(gemNum, OnBtnGemSpeedup);
             }
-            var formatStr = UIHelper.FormatTimeStr(deltaTime);
-            return formatStr;
+            return UIHelper.FormatTimeStr(deltaTime);
         }
 
         /// <summary>

@@ -213,8 +213,7 @@ namespace UI
                     var shopMeta = G.Player.GetMeta<ShopMeta>();
                     // Checks whether one more purchase fits the buy limit. The amount actually
                     // needed is worked out later in CalcSupplyItemNeedShopItemInfo.
-                    bool checkBuyItemLimit = shopMeta.CheckBuyItemLimit(cfg.Value[0], buyNum:1);
-                    return checkBuyItemLimit;
+                    return shopMeta.CheckBuyItemLimit(cfg.Value[0], buyNum:1);
                 }
                 case UIParamItemObtain.UIItemObtainJumpType_BuyShopType:/*商城指定货币页*/
                 {

@@ -921,8 +921,7 @@ namespace UI
 
             // Emoji are first turned into bracket tags, then HTML entities are decoded to plain
             // characters.
-            var result = HttpUtility.HtmlDecode(rawText.ReplaceEmojiInStringWithTag(EMOJI_START_TAG, "]"));
-            return result;
+            return HttpUtility.HtmlDecode(rawText.ReplaceEmojiInStringWithTag(EMOJI_START_TAG, "]"));
         }
 
         private static void GetStartEndIndex(string txt, string pattern, List<int> indexs)

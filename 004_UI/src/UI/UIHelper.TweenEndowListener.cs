@@ -40,8 +40,7 @@ namespace UI
             // dictionary holds that level's single property and amount, with the amount truncated
             // to int.
             var levelCfg = CMemorialCardLevel.I(GameCommon.MemorialCard.MemorialCardUtils.GenMemorialCardLevelID(cfgId, lv));
-            var dictionary = new Dictionary<int, int>() { { levelCfg.PropType, (int)levelCfg.PropNum } };
-            return dictionary;
+            return new Dictionary<int, int>() { { levelCfg.PropType, (int)levelCfg.PropNum } };
         }
         
         
