@@ -204,7 +204,7 @@ namespace UI
             G.Player.GetMeta<ActivityMeta>().GetSubActivityData(mActivityId, ref mSubActivityDatas);
             long progress = G.Player.GetMeta<ActivityMeta>().GetActivityProgressScore(mActivityId);
             UIHelper.SetLongText(mTextValueNum, progress);
-            int payNum = (int)G.Player.GetMeta<GiftMeta>().GetGiftPurchaseNum(mActivityId);
+            int payNum = G.Player.GetMeta<GiftMeta>().GetGiftPurchaseNum(mActivityId);
             // The lock shows until at least one purchase of this activity's gift is recorded.
             mGoLock.SetActive(payNum <= 0);
 

@@ -561,7 +561,7 @@ namespace UI
             var gachaCfg = CActvCrafting.I(mContentID);
             int totalCount = CActvCraftingOtherReward.Instance.ContentIndexMaxNum[gachaCfg.OtherRewardGroup];
             // A missing craftData counts as zero crafts. The total is narrowed to int.
-            var craftTimes = (int)(activityItem.craftData?.totalCount ?? 0);
+            var craftTimes = activityItem.craftData?.totalCount ?? 0;
             var craftTimesStr = craftTimes.ThreeDigitsCommaSeparated();
 
             // Once the player reaches or passes the last milestone, the bar is pinned full, and

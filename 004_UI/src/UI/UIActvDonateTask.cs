@@ -208,7 +208,7 @@ namespace UI
             }
             //刷新倒计时
             var time = Singleton<Utils.ClockManager>.Instance.GetNextFireTime(1003);
-            UIHelper.StartTiming(mGARBEZOTextTxtTime, (long)time,
+            UIHelper.StartTiming(mGARBEZOTextTxtTime, time,
                 "Text_Actv_DailyTask_CD", null, true);
             //全部刷新
             mLoopVerticalScrollRectList.RefreshCells();

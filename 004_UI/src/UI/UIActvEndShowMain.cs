@@ -90,9 +90,9 @@ namespace UI
 
             switch (actvOnlineCfg.ActvType)
             {
-                case (int)ActvType.ActivityLuckyWheel:
+                case ActvType.ActivityLuckyWheel:
                     return CActvLuckyWheel.I(actvOnlineCfg.ContentID).ServerRank;
-                case (int)ActvType.ActVSmithingExchange:
+                case ActvType.ActVSmithingExchange:
                     return CActvCrafting.I(actvOnlineCfg.ContentID).ServerRank;
                 default:
                     return 0;

@@ -208,7 +208,7 @@ namespace UI
             {
                 return;
             }
-            Logic.GameApp.I.GetModule<Logic.FunctionJump>().TaskJump((int)actvTaskconfig.TaskType, actvTaskconfig.Parameter1);
+            Logic.GameApp.I.GetModule<Logic.FunctionJump>().TaskJump(actvTaskconfig.TaskType, actvTaskconfig.Parameter1);
         }
         void OnBtnBtnOkTrigger(GameObject go, PointerEventData data)
         {

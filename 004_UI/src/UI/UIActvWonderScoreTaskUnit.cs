@@ -71,7 +71,7 @@ namespace UI
                 // Scans the thresholds from last to first and uses the Score factor of the first
                 // one that is at least scoreMulti. With thresholds [10,5,2] and scoreMulti 3, it
                 // matches index 1 (5). Score[i] must line up with TriggerCondition[i].
-                for (int i = ((IReadOnlyCollection<int>)actvTaskconfig.TriggerCondition).Count - 1; i >= 0 && item.wonderScoreData.scoreMulti > 0; i--)
+                for (int i = actvTaskconfig.TriggerCondition.Count - 1; i >= 0 && item.wonderScoreData.scoreMulti > 0; i--)
                 {
                     if (item.wonderScoreData.scoreMulti <= actvTaskconfig.TriggerCondition[i])
                     {

@@ -38,14 +38,10 @@ namespace UI
             OnAutoLoad();
 
             // 输入框变更监听
-            ((UnityEngine.Events.UnityEvent<string>)((UnityEngine.UI.InputField)mGARBEZOInputFieldPowerR4)
-                .onValueChanged).AddListener(OnInputFieldPowerR4ValueChanged);
-            ((UnityEngine.Events.UnityEvent<string>)((UnityEngine.UI.InputField)mGARBEZOInputFieldPowerR3)
-                .onValueChanged).AddListener(OnInputFieldPowerR3ValueChanged);
-            ((UnityEngine.Events.UnityEvent<string>)((UnityEngine.UI.InputField)mGARBEZOInputFieldPowerR2)
-                .onValueChanged).AddListener(OnInputFieldPowerR2ValueChanged);
-            ((UnityEngine.Events.UnityEvent<string>)((UnityEngine.UI.InputField)mGARBEZOInputFieldTime)
-                .onValueChanged).AddListener(OnInputFieldTimeValueChanged);
+            mGARBEZOInputFieldPowerR4.onValueChanged.AddListener(OnInputFieldPowerR4ValueChanged);
+            mGARBEZOInputFieldPowerR3.onValueChanged.AddListener(OnInputFieldPowerR3ValueChanged);
+            mGARBEZOInputFieldPowerR2.onValueChanged.AddListener(OnInputFieldPowerR2ValueChanged);
+            mGARBEZOInputFieldTime.onValueChanged.AddListener(OnInputFieldTimeValueChanged);
         }
 
         protected override void OnShown()
@@ -115,22 +111,22 @@ namespace UI
         private void RefreshView()
         {
             mSliderSwitchR4.value = mMemberSetting.autoPromoteR4 ? 1f : 0f;
-            ((UnityEngine.UI.InputField)mGARBEZOInputFieldPowerR4).text = string.Format("{0}", mMemberSetting.autoPromoteR4Power);
-            ((UnityEngine.UI.Text)mTextDisplayPowerR4).text =
+            mGARBEZOInputFieldPowerR4.text = string.Format("{0}", mMemberSetting.autoPromoteR4Power);
+            mTextDisplayPowerR4.text =
                 UIHelper.ThreeDigitsCommaSeparated(mMemberSetting.autoPromoteR4Power);
 
             mSliderSwitchR3.value = mMemberSetting.autoPromoteR3 ? 1f : 0f;
-            ((UnityEngine.UI.InputField)mGARBEZOInputFieldPowerR3).text = string.Format("{0}", mMemberSetting.autoPromoteR3Power);
-            ((UnityEngine.UI.Text)mTextDisplayPowerR3).text =
+            mGARBEZOInputFieldPowerR3.text = string.Format("{0}", mMemberSetting.autoPromoteR3Power);
+            mTextDisplayPowerR3.text =
                 UIHelper.ThreeDigitsCommaSeparated(mMemberSetting.autoPromoteR3Power);
 
             mSliderSwitchR2.value = mMemberSetting.autoPromoteR2 ? 1f : 0f;
-            ((UnityEngine.UI.InputField)mGARBEZOInputFieldPowerR2).text = string.Format("{0}", mMemberSetting.autoPromoteR2Power);
-            ((UnityEngine.UI.Text)mTextDisplayPowerR2).text =
+            mGARBEZOInputFieldPowerR2.text = string.Format("{0}", mMemberSetting.autoPromoteR2Power);
+            mTextDisplayPowerR2.text =
                 UIHelper.ThreeDigitsCommaSeparated(mMemberSetting.autoPromoteR2Power);
 
             mSliderSwitchAutoDemote.value = mMemberSetting.autoDemote ? 1f : 0f;
-            ((UnityEngine.UI.InputField)mGARBEZOInputFieldTime).text =
+            mGARBEZOInputFieldTime.text =
                 UIHelper.ThreeDigitsCommaSeparated(mMemberSetting.autoDemoteTime);
 
             mSliderSwitchAutoKick.value = mMemberSetting.autoKick ? 1f : 0f;

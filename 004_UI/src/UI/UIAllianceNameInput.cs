@@ -76,8 +76,8 @@ namespace UI
 
         private void RefreshView()
         {
-            ((UnityEngine.UI.InputField)mInputFieldNickName).text = Data.defaultAllianceNick;
-            ((UnityEngine.UI.InputField)mInputFieldName).text = Data.defaultAllianceName;
+            mInputFieldNickName.text = Data.defaultAllianceNick;
+            mInputFieldName.text = Data.defaultAllianceName;
         }
 
         /// <summary>
@@ -85,24 +85,24 @@ namespace UI
         /// </summary>
         private async Cysharp.Threading.Tasks.UniTaskVoid CheckNickName(string value)
         {
-            if (!string.IsNullOrEmpty(((UnityEngine.UI.InputField)mInputFieldNickName).text))
+            if (!string.IsNullOrEmpty(mInputFieldNickName.text))
             {
-                var (_, msg) = await UIHelper.CheckAllianceNick(((UnityEngine.UI.InputField)mInputFieldNickName).text);
-                ((UnityEngine.UI.Text)mTextLimitTipsNick).text = msg;
+                var (_, msg) = await UIHelper.CheckAllianceNick(mInputFieldNickName.text);
+                mTextLimitTipsNick.text = msg;
             }
             else
             {
-                ((UnityEngine.UI.Text)mTextLimitTipsNick).text = string.Empty;
+                mTextLimitTipsNick.text = string.Empty;
             }
 
-            if (!string.IsNullOrEmpty(((UnityEngine.UI.InputField)mInputFieldName).text))
+            if (!string.IsNullOrEmpty(mInputFieldName.text))
             {
-                var (_, msg) = await UIHelper.CheckAllianceName(((UnityEngine.UI.InputField)mInputFieldName).text);
-                ((UnityEngine.UI.Text)mTextLimitTipsName).text = msg;
+                var (_, msg) = await UIHelper.CheckAllianceName(mInputFieldName.text);
+                mTextLimitTipsName.text = msg;
             }
             else
             {
-                ((UnityEngine.UI.Text)mTextLimitTipsName).text = string.Empty;
+                mTextLimitTipsName.text = string.Empty;
             }
         }
 
@@ -152,7 +152,7 @@ namespace UI
 
                 // Read before awaiting, so the values checked are exactly the values passed to the
                 // callbacks.
-                var nickVal = ((UnityEngine.UI.InputField)mInputFieldNickName).text;
+                var nickVal = mInputFieldNickName.text;
                 var (nickErr, _) = await UIHelper.CheckAllianceNick(nickVal).AttachExternalCancellation(cancellationToken);
                 if (!nickErr)
                 {
@@ -161,7 +161,7 @@ namespace UI
                     return;
                 }
 
-                var nameVal = ((UnityEngine.UI.InputField)mInputFieldName).text;
+                var nameVal = mInputFieldName.text;
                 var (nameErr, _) = await UIHelper.CheckAllianceName(nameVal).AttachExternalCancellation(cancellationToken);
                 if (!nameErr)
                 {

@@ -31,7 +31,7 @@ namespace UI
             OnAutoLoad();
 
             // Bind toggle handler
-            ((UnityEngine.Events.UnityEvent<bool>)((UnityEngine.UI.Toggle)mToggleItem).onValueChanged).AddListener(OnToggleItem);
+            mToggleItem.onValueChanged.AddListener(OnToggleItem);
         }
 
 

@@ -102,7 +102,7 @@ namespace UI
             // Steps the target one class down; the pop-up closes only when the request is sent
             // without error, so a failed request leaves it open with a tip.
             ErrorCode errorCode = G.Player.GetMeta<UnionMeta>().UnionMemberClassAdjustReq(mUnionPlayer.playerID, mUnionPlayer.classCfgID - 1);
-            if ((bool)!errorCode)
+            if (!errorCode)
             {
                 UIHelper.PopErrCodeTips(errorCode);
                 return;
@@ -116,7 +116,7 @@ namespace UI
         {
             // Steps the target one class up; same rule as OpDown, only closed on success.
             ErrorCode errorCode = G.Player.GetMeta<UnionMeta>().UnionMemberClassAdjustReq(mUnionPlayer.playerID, mUnionPlayer.classCfgID + 1);
-            if ((bool)!errorCode)
+            if (!errorCode)
             {
                 UIHelper.PopErrCodeTips(errorCode);
                 return;
@@ -131,7 +131,7 @@ namespace UI
             // Drops the target straight to class 1 whatever their current class is, rather than
             // one step down.
             ErrorCode errorCode = G.Player.GetMeta<UnionMeta>().UnionMemberClassAdjustReq(mUnionPlayer.playerID, 1);
-            if ((bool)!errorCode)
+            if (!errorCode)
             {
                 UIHelper.PopErrCodeTips(errorCode);
                 return;
@@ -155,7 +155,7 @@ namespace UI
             {
                 // Runs only on confirm; cancel leaves the pop-up open.
                 ErrorCode errorCode = G.Player.GetMeta<UnionMeta>().UnionLeaderTransferReq(mUnionPlayer.playerID);
-                if ((bool)!errorCode)
+                if (!errorCode)
                 {
                     UIHelper.PopErrCodeTips(errorCode);
                     return;
@@ -173,7 +173,7 @@ namespace UI
             UIHelper.ShowMsgBoxOptions(null, "Text_Union_Member_Remove_tip", () =>
             {
                 ErrorCode errorCode = G.Player.GetMeta<UnionMeta>().RemoveUnionMemberReq(mUnionPlayer.playerID);
-                if ((bool)!errorCode)
+                if (!errorCode)
                 {
                     UIHelper.PopErrCodeTips(errorCode);
                     return;
@@ -189,7 +189,7 @@ namespace UI
             {
                 // Unlike the other actions, the pop-up closes even when the impeach request fails.
                 ErrorCode errorCode = G.Player.GetMeta<UnionMeta>().ImpeachApply();
-                if ((bool)!errorCode)
+                if (!errorCode)
                 {
                     // A time-limit failure gets its own tip instead of the generic error text.
                     if (errorCode == ErrCode.ErrCodeUnionImpeachTimeLimit)

@@ -503,7 +503,7 @@ namespace UI
                 return;
             }
             var playerId = mRallyData.target.unitType== (int) UnitType.UnitCity 
-                ? (long) mRallyData.target.ownerID
+                ? mRallyData.target.ownerID
                 : 0;
             var mailbox = mRallyData.target.mailbox;
             var targetServerMailBox = new EntityUnitMailBox()

@@ -114,7 +114,7 @@ namespace UI
                 UIHelper.ShowRank(mData.rank, mGARBEZOTextTxtOrder, "");
                 // The field named Rank shows the leaderboard score, while the field named Score is
                 // filled with combat power in the callback below.
-                mGARBEZOTextRank.text = UIHelper.ThreeDigitsCommaSeparated((long)mData.score);
+                mGARBEZOTextRank.text = UIHelper.ThreeDigitsCommaSeparated(mData.score);
                 // The callback may run after the row was rebound, so it only writes when the row
                 // still holds the data it was started for.
                 var requestData = mData;

@@ -512,7 +512,7 @@ namespace UI
             });
             // The top player's score goes in RankText, and combat power goes in Score, the same
             // split as the rows.
-            mGARBEZOTextRankText.text = UIHelper.ThreeDigitsCommaSeparated((long)topRankInfo.score);
+            mGARBEZOTextRankText.text = UIHelper.ThreeDigitsCommaSeparated(topRankInfo.score);
         }
 
         private void OnRefreshArenaCombatPower()

@@ -402,7 +402,7 @@ namespace UI
         //打开Preview
         private void OnBtnHeroTrigger(GameObject go, PointerEventData data)
         {
-            WndMgr.Show<UIHeroPreview>(new UIHeroPreviewData() {HeroCfgID = (int)CConstCfg.Instance.BlackMarketOpenRewardHero});
+            WndMgr.Show<UIHeroPreview>(new UIHeroPreviewData() {HeroCfgID = CConstCfg.Instance.BlackMarketOpenRewardHero});
         }
 
         //关闭UIBlackMarket

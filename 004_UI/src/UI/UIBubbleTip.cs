@@ -130,7 +130,7 @@ namespace UI
                 {
                     return;
                 }
-                if ((UnityEngine.Object)mGARBEZOTextTitle != (UnityEngine.Object)null)
+                if (mGARBEZOTextTitle != null)
                 {
                     if (string.IsNullOrEmpty(data.title))
                     {
@@ -143,7 +143,7 @@ namespace UI
                     }
                 }
 
-                if ((UnityEngine.Object)mGARBEZOTextTF != (UnityEngine.Object)null)
+                if (mGARBEZOTextTF != null)
                 {
                     if (string.IsNullOrEmpty(data.desc))
                     {
@@ -156,7 +156,7 @@ namespace UI
                     }
                 }
 
-                if ((UnityEngine.Object)mGoBtnGoto != (UnityEngine.Object)null)
+                if (mGoBtnGoto != null)
                 {
                     // The button shows only when a jump callback exists; a title alone does not
                     // show it.
@@ -170,7 +170,7 @@ namespace UI
                     }
                 }
 
-                if ((UnityEngine.Object)mGARBEZOTextTxtCondition != (UnityEngine.Object)null)
+                if (mGARBEZOTextTxtCondition != null)
                 {
                     if (string.IsNullOrEmpty(data.condition))
                     {

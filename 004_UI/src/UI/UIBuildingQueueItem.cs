@@ -108,7 +108,7 @@ namespace UI
 
         private void OnNumericChanged(long numericType, long oldValue, long newValue)
         {
-            if (numericType == (long) GameCommon.Numeric.NumericType.BuildingUpgradeSlot)
+            if (numericType == GameCommon.Numeric.NumericType.BuildingUpgradeSlot)
             {
                RefreshUI(); 
             }
@@ -197,7 +197,7 @@ namespace UI
             {
                 return "";
             }
-            return UIHelper.FormatTimeStr((long) leftTime);
+            return UIHelper.FormatTimeStr(leftTime);
         }
 
         private void ReleaseTween()

@@ -129,7 +129,7 @@ namespace UI
             var privateChat = chatMeta.Mgr.GetRoomByPlayerID(playerID);
             if (privateChat != null)
             {
-                return (ChatRoomName)privateChat.RoomName;
+                return privateChat.RoomName;
             }
 
             alteria.PlayerCacheInfoNew playerInfo = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(playerID, new HashSet<string> { "accountInfo" });
@@ -147,7 +147,7 @@ namespace UI
                 };
                 room.members.Add(playerInfo.playerID);
                 var group = chatMeta.AddPrivateChatRoom(room, false).RoomName;
-                return (ChatRoomName)group;
+                return group;
             }
 
             return (ChatRoomName)string.Empty;

@@ -190,7 +190,7 @@ namespace UI
                         mGoTimer.SetActive(true);
                         // startTime and durationTime are both milliseconds on the GameTime.Time
                         // clock.
-                        long endTime = orderData.startTime + (long)orderData.durationTime;
+                        long endTime = orderData.startTime + orderData.durationTime;
                         HandleProgress(orderData.startTime, endTime);
                     }
                     break;
@@ -263,7 +263,7 @@ namespace UI
                         leftTime = orderData.durationTime;
                         break;
                     case OrderState.Making:
-                        leftTime = orderData.startTime + (long)orderData.durationTime - GameTime.Time;
+                        leftTime = orderData.startTime + orderData.durationTime - GameTime.Time;
                         break;
                 }
                 var energySpeedup = manufactureMeta.CalEnergySpeedup(orderData.cfgID, leftTime);

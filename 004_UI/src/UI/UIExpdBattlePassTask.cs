@@ -177,7 +177,7 @@ namespace UI
                 var isExpand = task != null && task.GroupTask > 0;
                 mGoOpen.SetActive(isExpand && mShowExpand);
                 mGoClose.SetActive(isExpand && !mShowExpand);
-                ((Component)mChildGroupSecondary).gameObject.SetActive(mShowExpand);
+                mChildGroupSecondary.gameObject.SetActive(mShowExpand);
 
                 // The sub ID list is cleared on every refresh. When collapsed, the child count is
                 // left as is, because the child group is hidden.
@@ -392,7 +392,7 @@ namespace UI
             {
                 var flyData = new UIResourceFly.FlyPositionData()
                 {
-                    pos = ((Component) mSliderProgress).transform.position
+                    pos = mSliderProgress.transform.position
                 };
                 // The fly amount is the score delta from the event. The flight starts at the level
                 // bar.

@@ -24,7 +24,7 @@ namespace UI
 	/// Result screen showing the furniture id and amount received, with a shortcut into the
 	/// furniture shop.
 	/// </summary>
-	[Identifier((int) UIIdentifier.UIFunitureBuy)]
+	[Identifier(UIIdentifier.UIFunitureBuy)]
 	[UIDescribe("Assets/Res/UI/Prefab/Furniture/UIFunitureBuy.prefab", "Window", UILabel.FurnitureSkin)]
 	public class UIFunitureBuy : UIBase<UIFunitureBuyData>
 	{

@@ -296,7 +296,7 @@ namespace UI
                     var canJump = UIHelper.CheckTaskJump(guideTaskCfg);
                     mBtnGo.SetActive(canJump);
                     
-                    var progress = (long)meta.GetTaskProgress(taskCfgID);
+                    var progress = meta.GetTaskProgress(taskCfgID);
                     // Fill is progress over the target count, e.g. 3 of 10 gives 0.3; progress
                     // above the count can push the value past 1, which the Slider clamps.
                     mSliderCount.value = (float)progress / guideTaskCfg.Count;

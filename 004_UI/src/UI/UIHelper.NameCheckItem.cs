@@ -261,8 +261,8 @@ namespace UI
                 regexContent = string.Format("{0},{1}", groupX, groupY);
                 // The span is located by searching for the "x,y" text with an ordinal search.
                 // posEnd is inclusive, so "12,34" starting at index 3 covers indexes 3 to 7.
-                posBegin = (int)orignStr.IndexOf(regexContent, StringComparison.Ordinal);
-                posEnd = (int)posBegin + regexContent.Length - 1;
+                posBegin = orignStr.IndexOf(regexContent, StringComparison.Ordinal);
+                posEnd = posBegin + regexContent.Length - 1;
                 x = GetIntFromString(groupX.Value);
                 y = GetIntFromString(groupY.Value);
                 if (x > 0 && y > 0)

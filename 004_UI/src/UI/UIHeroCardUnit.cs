@@ -275,7 +275,7 @@ namespace UI
             UIHelper.SetImageWithDisplayKey(mImageBg, UIHelper.GetHeroCardBanner(heroCfg.Quality));
 
             UIHelper.ShowHeroPrefab(dressCfgID, mImageHead);
-            var lab = heroData?.SoldierType ?? (int)heroCfg.Soldier;
+            var lab = heroData?.SoldierType ?? heroCfg.Soldier;
             mGoChange.SetActive(lab != heroCfg.Soldier);  // 类型改变
             UIHelper.SetImageWithDisplayKey(mImageLabIcon, UIHelper.GetSoldierTypeDk(lab));
 

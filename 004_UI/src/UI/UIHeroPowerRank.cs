@@ -202,7 +202,7 @@ namespace UI
 	        // The rank type must be set before PullRankList, since OnPullRankData ignores results
 	        // for any other rank type.
 	        mRankType = heroCfg.Rank;
-	        ((Text) mTextTitle).text = LocalizationMgr.Format("Text_HeroRepuRank_Title", LocalizationMgr.Get(heroCfg.Name));
+	        mTextTitle.text = LocalizationMgr.Format("Text_HeroRepuRank_Title", LocalizationMgr.Get(heroCfg.Name));
 	        PullRankList(0);
         }
 

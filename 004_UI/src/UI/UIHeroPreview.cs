@@ -169,7 +169,7 @@ namespace UI
 			if (!string.IsNullOrEmpty(heroCfg.HeroStrengthTag))
 			{
 				mGoHeroTag.SetActive(true);
-				((Text)mTextTagNum).text = heroCfg.HeroStrengthTag;
+				mTextTagNum.text = heroCfg.HeroStrengthTag;
 			}
 			else
 			{
@@ -196,16 +196,16 @@ namespace UI
 			mHeroSoldierType.Show(heroCfg.Soldier);
 			//武将属性
 			var heroNumeric = mShowHeroData.HeroNumeric;
-			((Text)mTextAtkVal).text = UIHelper.GetAttrPctShowVal(mShowHeroData.AtkPct);
-			((Text)mTextDefVal).text = UIHelper.GetAttrPctShowVal(mShowHeroData.DefPct);
-			((Text)mTextCapVal).text = UIHelper.GetAttrShowVal(1020L, heroNumeric.TroopCapacity);
-			((Text)mTextPopularVal).text = UIHelper.GetAttrShowVal(1002L, heroNumeric.EnergyCap);
+			mTextAtkVal.text = UIHelper.GetAttrPctShowVal(mShowHeroData.AtkPct);
+			mTextDefVal.text = UIHelper.GetAttrPctShowVal(mShowHeroData.DefPct);
+			mTextCapVal.text = UIHelper.GetAttrShowVal(1020L, heroNumeric.TroopCapacity);
+			mTextPopularVal.text = UIHelper.GetAttrShowVal(1002L, heroNumeric.EnergyCap);
 			//武将专属事件
 			bool isHeroEventExist = CHeroSellEvent.Instance.Group2HeroId.Values.Contains(Data.HeroCfgID);
 			mGoHeroEvent.SetActive(isHeroEventExist);
 			if (isHeroEventExist)
 			{
-				((Text)mGARBEZOTextHeroEventDesc).text =  CHero.I(Data.HeroCfgID)?.HeroSellDesc??"";
+				mGARBEZOTextHeroEventDesc.text =  CHero.I(Data.HeroCfgID)?.HeroSellDesc??"";
 			}
 			
 			//对比功能
@@ -216,14 +216,14 @@ namespace UI
 				var leftHeroData = HeroUtils.GetMaxHeroData(Data.FromHeroCfgID, false);
 				// GetMaxHeroData is not null-checked here, unlike the previewed hero above.
 				var leftNumeric = leftHeroData.HeroNumeric;
-				((Text)mTextLeftAttack).text = UIHelper.GetAttrPctShowVal(leftHeroData.AtkPct);
-				((Text)mTextLeftDefense).text = UIHelper.GetAttrPctShowVal(leftHeroData.DefPct);
-				((Text)mTextLeftSoldierCap).text = UIHelper.GetAttrShowVal(1020L, leftNumeric.TroopCapacity);
-				((Text)mTextLeftPopularity).text = UIHelper.GetAttrShowVal(1002L, leftNumeric.EnergyCap);
-				((Text)mTextRightAttack).text = UIHelper.GetAttrPctShowVal(mShowHeroData.AtkPct);
-				((Text)mTextRightDefense).text = UIHelper.GetAttrPctShowVal(mShowHeroData.DefPct);
-				((Text)mTextRightSoldierCap).text = UIHelper.GetAttrShowVal(1020L, heroNumeric.TroopCapacity);
-				((Text)mTextRightPopularity).text = UIHelper.GetAttrShowVal(1002L, heroNumeric.EnergyCap);
+				mTextLeftAttack.text = UIHelper.GetAttrPctShowVal(leftHeroData.AtkPct);
+				mTextLeftDefense.text = UIHelper.GetAttrPctShowVal(leftHeroData.DefPct);
+				mTextLeftSoldierCap.text = UIHelper.GetAttrShowVal(1020L, leftNumeric.TroopCapacity);
+				mTextLeftPopularity.text = UIHelper.GetAttrShowVal(1002L, leftNumeric.EnergyCap);
+				mTextRightAttack.text = UIHelper.GetAttrPctShowVal(mShowHeroData.AtkPct);
+				mTextRightDefense.text = UIHelper.GetAttrPctShowVal(mShowHeroData.DefPct);
+				mTextRightSoldierCap.text = UIHelper.GetAttrShowVal(1020L, heroNumeric.TroopCapacity);
+				mTextRightPopularity.text = UIHelper.GetAttrShowVal(1002L, heroNumeric.EnergyCap);
 			}
 			else
 			{

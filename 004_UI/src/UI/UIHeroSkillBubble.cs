@@ -277,7 +277,7 @@ public class UIHeroSkillBubble : UIBase<UIHeroSkillBubbleData>
                     // A zero day count is left out of the remaining time, which is then placed
                     // into the source-specific timeTxt key.
                     return LocalizationMgr.Format(timeTxt, 
-                        UIHelper.GetFormatTime((long)deltaTime));
+                        UIHelper.GetFormatTime(deltaTime));
                 });
         }
         

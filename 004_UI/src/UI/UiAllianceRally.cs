@@ -34,9 +34,9 @@ namespace UI
 
         private void OnAutoLoad()
         {
-            mGoEmptyMemberTips = (GameObject)this.GameObject.FindByFullPath("Root/Animation/Content/EmptyMemberTips");
-            mGoUIAllianceRallyUnit = (GameObject)this.GameObject.FindByFullPath("Root/Animation/Content/LoopScrollRect/Viewport/Content/UIAllianceRallyUnit");
-            mLoopScrollRectRally = (LoopVerticalScrollRect)this.GameObject.GetComponent<LoopVerticalScrollRect>("Root/Animation/Content/LoopScrollRect");
+            mGoEmptyMemberTips = this.GameObject.FindByFullPath("Root/Animation/Content/EmptyMemberTips");
+            mGoUIAllianceRallyUnit = this.GameObject.FindByFullPath("Root/Animation/Content/LoopScrollRect/Viewport/Content/UIAllianceRallyUnit");
+            mLoopScrollRectRally = this.GameObject.GetComponent<LoopVerticalScrollRect>("Root/Animation/Content/LoopScrollRect");
             UIHelper.AddListener(GARBEZO.EventTriggerType.PointerDown, this.GameObject, "Root/Animation/Top/RuleBtn", OnBtnRuleBtnTrigger, out mBtnRuleBtn);
             UIHelper.AddListener(GARBEZO.EventTriggerType.PointerDown, this.GameObject, "Root/Animation/UIBtnAutoJoin", OnBtnUIBtnAutoJoinTrigger, out mBtnUIBtnAutoJoin);
             UIHelper.AddListener(GARBEZO.EventTriggerType.PointerDown, this.GameObject, "Root/Animation/Down/BtnClose", OnBtnBtnCloseTrigger, out mBtnBtnClose);
@@ -196,9 +196,9 @@ namespace UI
 
             private void OnAutoLoad()
             {
-                mGoUIPlayerAvatar = (GameObject)this.mGo.FindByFullPath("UIPlayerAvatar");
-                mGoSelf = (GameObject)this.mGo.FindByFullPath("Self");
-                mGARBEZOTextName = (GARBEZO.UI.GARBEZOText)this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Name");
+                mGoUIPlayerAvatar = this.mGo.FindByFullPath("UIPlayerAvatar");
+                mGoSelf = this.mGo.FindByFullPath("Self");
+                mGARBEZOTextName = this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Name");
             }
 
             protected override void OnLoad()
@@ -364,22 +364,22 @@ namespace UI
 
             private void OnAutoLoad()
             {
-                mGoTargetAvatar = (GameObject)this.mGo.FindByFullPath("Content/Avatar");
-                mTeamLeaderAvatar = (GameObject)this.mGo.FindByFullPath("Content/Team/UIPlayerAvatar");
-                mGoUiAllianceRallyMemeberUnit = (GameObject)this.mGo.FindByFullPath("Content/Team/TeamAvatar/View/Content/UiAllianceRallyMemeberUnit");
-                mTxtState = (GARBEZO.UI.GARBEZOText)this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Banner/TxtState");
-                mTextTotalPowerNum = (GARBEZO.UI.GARBEZOText)this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Banner/Power/TxtNum");
-                mTargetName = (GARBEZO.UI.GARBEZOText)this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Content/Avatar/Name");
-                mTeamName = (GARBEZO.UI.GARBEZOText)this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Content/Team/TeamName");
-                mTargetCoordinate = (GARBEZO.UI.GARBEZOText)this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Content/Avatar/Location/Coordinate");
-                mTargetDistance = (GARBEZO.UI.GARBEZOText)this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Content/Avatar/Location/Distance");
-                mTeamPlayerNum = (GARBEZO.UI.GARBEZOText)this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Content/Team/Player/Num");
-                mSoldierNum = (GARBEZO.UI.GARBEZOText)this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Content/Team/Soldier/Num");
-                mGroupControllerMember = (ChildGroupController)this.mGo.GetComponent<ChildGroupController>("Content/Team/TeamAvatar/View/Content");
+                mGoTargetAvatar = this.mGo.FindByFullPath("Content/Avatar");
+                mTeamLeaderAvatar = this.mGo.FindByFullPath("Content/Team/UIPlayerAvatar");
+                mGoUiAllianceRallyMemeberUnit = this.mGo.FindByFullPath("Content/Team/TeamAvatar/View/Content/UiAllianceRallyMemeberUnit");
+                mTxtState = this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Banner/TxtState");
+                mTextTotalPowerNum = this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Banner/Power/TxtNum");
+                mTargetName = this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Content/Avatar/Name");
+                mTeamName = this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Content/Team/TeamName");
+                mTargetCoordinate = this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Content/Avatar/Location/Coordinate");
+                mTargetDistance = this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Content/Avatar/Location/Distance");
+                mTeamPlayerNum = this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Content/Team/Player/Num");
+                mSoldierNum = this.mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Content/Team/Soldier/Num");
+                mGroupControllerMember = this.mGo.GetComponent<ChildGroupController>("Content/Team/TeamAvatar/View/Content");
                 // A press anywhere on the row opens the details window. The banner button has its
                 // own listener for leaving or disbanding.
                 UIHelper.AddListener(GARBEZO.EventTriggerType.PointerDown, this.mGo, OnBtnUIAllianceRallyUnitTrigger, false);
-                mBtnBtn = (GameObject)this.mGo.FindByFullPath("Banner/Btn");
+                mBtnBtn = this.mGo.FindByFullPath("Banner/Btn");
                 UIHelper.AddListener(GARBEZO.EventTriggerType.PointerDown, mBtnBtn, OnBtnBtnTrigger, false);
             }
 
