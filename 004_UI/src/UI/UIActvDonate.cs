@@ -247,18 +247,18 @@ namespace UI
             mServerRewardCfgIds.Clear();
             mDonateItemCfgIds.Clear();
             
-            if (Cfg.CActvDonateServerReward.Instance.Group2IDs.TryGetValue(cfgActvC.ServerReward, out var list1))
+            if (Cfg.CActvDonateServerReward.Instance.Group2IDs.TryGetValue(cfgActvC.ServerReward, out var serverRewardIds))
             {
-                mServerRewardCfgIds.AddRange(list1.Vals);
+                mServerRewardCfgIds.AddRange(serverRewardIds.Vals);
             }
             // The loop scroll needs the total count set before RefreshCells so it binds only valid
             // indices.
             mLoopHorizontalScrollRectReward.totalCount = mServerRewardCfgIds.Count;
             mLoopHorizontalScrollRectReward.RefreshCells();
 
-            if (Cfg.CActvDonateItem.Instance.Group2IDs.TryGetValue(cfgActvC.ItemGroup, out var list2))
+            if (Cfg.CActvDonateItem.Instance.Group2IDs.TryGetValue(cfgActvC.ItemGroup, out var donateItemIds))
             {
-                mDonateItemCfgIds.AddRange(list2.Vals);
+                mDonateItemCfgIds.AddRange(donateItemIds.Vals);
             }
             mChildGroupControllerItemGroup.RefreshChildCount(mDonateItemCfgIds.Count);
 
@@ -634,17 +634,17 @@ namespace UI
 	            
 	            // The tip shows the reward and compares the personal condition with the player's
 	            // own donated total, which reads as 0 when no donation data exists.
-	            var data1 = new BubbleTipData();
+	            var tipData = new BubbleTipData();
 	            {
-		            data1.title = "";
-		            data1.arrowDir = ArrowDir.YAxis;
-		            data1.rectTransform = go.transform as RectTransform;
-		            data1.rewardID = cfgActvDonateS.Reward;
-		            data1.condition = LocalizationMgr.Format("Text_Actv_Donate_Claim_Condition",UIHelper.ThreeDigitsCommaSeparated(cfgActvDonateS.PersonalConditon),
+		            tipData.title = "";
+		            tipData.arrowDir = ArrowDir.YAxis;
+		            tipData.rectTransform = go.transform as RectTransform;
+		            tipData.rewardID = cfgActvDonateS.Reward;
+		            tipData.condition = LocalizationMgr.Format("Text_Actv_Donate_Claim_Condition",UIHelper.ThreeDigitsCommaSeparated(cfgActvDonateS.PersonalConditon),
 			            UIHelper.ThreeDigitsCommaSeparated(activityItem.donateData?.totalScore ?? 0));
 	            }
 
-	            WndMgr.Show<UIBubbleTip>(data1);
+	            WndMgr.Show<UIBubbleTip>(tipData);
             }
 
             private void OnBtnBtnReceiveTrigger(GameObject go, PointerEventData data)

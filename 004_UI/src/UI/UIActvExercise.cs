@@ -366,8 +366,8 @@ namespace UI
             // The troop snapshot is requested before the troop-creation window opens.
             Logic.G.Player.GetMeta<Logic.TroopMeta>().ReqGetTroopSnapshot(mActivityId);
             var cfg=CActvExercise.I(Activity.ActivityUtils.GetActvExerciseID(mActivityCfgId));
-            var data1 = new UITroopCreateDataActivity(mActivityId);
-            data1.RecommendSoldierType = cfg.SoldierType;
+            var troopData = new UITroopCreateDataActivity(mActivityId);
+            troopData.RecommendSoldierType = cfg.SoldierType;
             TroopCalcNumericExtraData extraData=null;
             // The hero is recommended and its star bonus applied only when the config sets both a
             // hero and a star value.
@@ -378,15 +378,15 @@ namespace UI
                 var id = Logic.G.Player.GetMeta<Logic.HeroMeta>().GetHeroContainCfgID(cfg.HeroID)?.id ?? 0;
                 if (id > 0)
                 {
-                    data1.RecommendHeroCfgIds.Add(cfg.HeroID);
+                    troopData.RecommendHeroCfgIds.Add(cfg.HeroID);
                     extraData = new TroopCalcNumericExtraData()
                     {
                         heroStarAdditions = { { id, cfg.StarValue } },
                     };
-                    data1.ExtraData = extraData;
+                    troopData.ExtraData = extraData;
                 }
             }
-            WndMgr.Show<UIMapCreateTroop>(new UIMapCreateTroopData(){createData=data1});
+            WndMgr.Show<UIMapCreateTroop>(new UIMapCreateTroopData(){createData=troopData});
         }
 
         /// <summary>

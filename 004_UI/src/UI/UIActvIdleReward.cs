@@ -122,8 +122,8 @@ namespace UI
                 {
                     ++realPos;
                     var progress = activityMeta.GetActivityFishingProgressId(this.mActivityID, level);
-                    var hasProgress = activityItem.finishProgressItems.TryGetValue(progress, out var item1);
-                    var isLevelFinished = hasProgress && item1.finished;
+                    var hasProgress = activityItem.finishProgressItems.TryGetValue(progress, out var progressItem);
+                    var isLevelFinished = hasProgress && progressItem.finished;
                     if (activityMeta.CheckActivityProgressReceived(this.mActivityID, progress))
                         continue;
 
@@ -236,8 +236,8 @@ namespace UI
                 foreach (var level in mLevelItemDatas)
                 {
                     var progress = activityMeta.GetActivityFishingProgressId(this.mActivityID, level);
-                    var hasProgress = activityItem.finishProgressItems.TryGetValue(progress, out var item1);
-                    var isLevelFinished = hasProgress && item1.finished;
+                    var hasProgress = activityItem.finishProgressItems.TryGetValue(progress, out var progressItem);
+                    var isLevelFinished = hasProgress && progressItem.finished;
                     if (activityMeta.CheckActivityProgressReceived(this.mActivityID, progress))
                         continue;
 
@@ -422,8 +422,8 @@ namespace UI
                     if (activityItem == null)
                         return;
                     var progress = G.Player.GetMeta<ActivityMeta>().GetActivityFishingProgressId(this.mActivityID, this.mLevel);
-                    var hasProgress = activityItem.finishProgressItems.TryGetValue(progress, out var item1);
-                    isLevelFinished = hasProgress && item1.finished;
+                    var hasProgress = activityItem.finishProgressItems.TryGetValue(progress, out var progressItem);
+                    isLevelFinished = hasProgress && progressItem.finished;
                     hasReceived = G.Player.GetMeta<ActivityMeta>().CheckActivityProgressReceived(this.mActivityID, progress);
                     this.mGoNotAvailable.SetActive(!isLevelFinished);
 

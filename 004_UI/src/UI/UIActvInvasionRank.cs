@@ -410,14 +410,14 @@ namespace UI
             mTabGroupControllerTabs.SwitchTab(0, true);
         }
 
-        private void OnClickTab(int obj)
+        private void OnClickTab(int tabIndex)
         {
             //重叠时会，清理之，会是的让其看起来有闪动
             mScrollHelper.ReleaseDragState();
             //切换前存储
-            mClickTab = obj;
+            mClickTab = tabIndex;
 
-            switch (obj)
+            switch (tabIndex)
             {
                 case 0:
                     {

@@ -124,13 +124,13 @@ namespace UI
             CloseSelf();
         }
 
-        private void OnClickTab(int obj)
+        private void OnClickTab(int tabIndex)
         {
             mScrollHelper.ReleaseDragState();
-            mClickTab = obj;
+            mClickTab = tabIndex;
             // Tab 0 shows the stage tabs and tab 1 hides them; other tab values keep them visible.
             mGoTabs.SetActive(true);
-            switch (obj)
+            switch (tabIndex)
             {
                 case 0:
                     mGoTabs.SetActive(true);

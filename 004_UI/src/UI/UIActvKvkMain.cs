@@ -134,8 +134,8 @@ namespace UI
                 {
                     tmpList.Add(UIHelper.GetServerName(i));
                 }
-                var s = string.Join("、",tmpList);
-                mGARBEZOTextTxtWorld.text =  LocalizationMgr.Format("Text_Actv_Kvk_Server_Group",s);
+                var serverNames = string.Join("、",tmpList);
+                mGARBEZOTextTxtWorld.text =  LocalizationMgr.Format("Text_Actv_Kvk_Server_Group",serverNames);
             }
             else
             {

@@ -131,9 +131,9 @@ namespace UI
             foreach (var subId in subActivityIds)
             {
                 //限制活动节点
-                var v = CActvGrowth.I(subId);
+                var growthCfg = CActvGrowth.I(subId);
                 // Nodes below the activity's minimum limit level are never shown.
-                if (v.Level < minLimitLevel)
+                if (growthCfg.Level < minLimitLevel)
                 {
                     continue;
                 }
@@ -150,7 +150,7 @@ namespace UI
                     SubActivityId = subId,
                     Finished = finished,
                     Received = got,
-                    Rewards = new List<int>() { v.Reward },
+                    Rewards = new List<int>() { growthCfg.Reward },
                 };
                 if (got)
                 {

@@ -70,12 +70,12 @@ namespace UI
         /// Both pages are hidden first so exactly one is visible. Any index other than 0 or 1
         /// leaves both hidden.
         /// </summary>
-        private void OnClickTab(int obj)
+        private void OnClickTab(int tabIndex)
         {
             mGoPage1.SetActive(false);
             mGoPage2.SetActive(false);
             
-            switch (obj)
+            switch (tabIndex)
             {
                 case 0:
                     mGoPage1.SetActive(true);

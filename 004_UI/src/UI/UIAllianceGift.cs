@@ -298,9 +298,9 @@ namespace UI
             G.Player.GetMeta<UnionMeta>().ReqChangeUnionShowBuyPlayerName(!isOn);
         }
         
-        void OnClickTab(int obj)
+        void OnClickTab(int tabIndex)
         {
-            switch (obj)
+            switch (tabIndex)
             {
                 case 0:
                     this.mGiftType = alteria.UnionGiftType.Rally;

@@ -213,11 +213,11 @@ namespace UI
                 {
                     return;
                 }
-                var data1 = new UIAlliancePirateBubbleData();
-                data1.pirateCfgID = pirateCfg.ID;
-                data1.rectTransform = mBtnInfo.transform as RectTransform;
-                data1.arrowDir = ArrowDir.Top;
-                WndMgr.Show<UIAlliancePirateBubble>(data1);
+                var bubbleData = new UIAlliancePirateBubbleData();
+                bubbleData.pirateCfgID = pirateCfg.ID;
+                bubbleData.rectTransform = mBtnInfo.transform as RectTransform;
+                bubbleData.arrowDir = ArrowDir.Top;
+                WndMgr.Show<UIAlliancePirateBubble>(bubbleData);
             }
 
             private void OnBtnBtnLockedTrigger(GameObject go , PointerEventData data)

@@ -202,13 +202,13 @@ namespace UI
             }
         }
 
-        private void OnPullUnionOnlinePlayerIds(List<long> obj)
+        private void OnPullUnionOnlinePlayerIds(List<long> onlinePlayerIds)
         {
             InvitePlayerIds.Clear();
             // Removes the local player so they cannot invite themselves. This mutates the list
             // passed with the event, so other listeners see it without that id.
-            obj.Remove(G.PlayerID);
-            InvitePlayerIds.AddRange(obj);
+            onlinePlayerIds.Remove(G.PlayerID);
+            InvitePlayerIds.AddRange(onlinePlayerIds);
             // Members already in the attack are dropped; List.Remove takes only the first match,
             // so a duplicated id in the pull would survive once.
             foreach (var id in Data.memberPlayerIDs)

@@ -83,11 +83,11 @@ namespace UI
             ShowRankInfo(true);
         }
         
-        private void OnClickTab(int obj)
+        private void OnClickTab(int tabIndex)
         {
             // Contribution sub-tabs appear only for top tab 2.
-            mGoContributionTabs.SetActive(obj == 2);
-            switch (obj)
+            mGoContributionTabs.SetActive(tabIndex == 2);
+            switch (tabIndex)
             {
                 case 0:
                     mRankType = (int)ERankType.CountryGloryRank;
@@ -103,7 +103,7 @@ namespace UI
                     mTabGroupControllerContr.SwitchTab(jumpIndex);
                     break;
             }            
-            if (obj != 2)
+            if (tabIndex != 2)
             {
                 ChangeRankInfo();
             }
@@ -121,9 +121,9 @@ namespace UI
             PullRankList();
         }
 
-        private void OnClickControlTab(int obj)
+        private void OnClickControlTab(int tabIndex)
         {
-            switch (obj)
+            switch (tabIndex)
             {
                 case 0:
                     mRankType = (int)ERankType.CountryContributionRank;

@@ -492,8 +492,8 @@ namespace UI
                 }
 
                 // The picker is opened for the slot that was clicked.
-                var data1 = new UIAllianceWarehouseSelectMaterialData {slotIndex = SlotIndex};
-                WndMgr.Show<UIAllianceWarehouseSelectMaterial>(data1);
+                var selectData = new UIAllianceWarehouseSelectMaterialData {slotIndex = SlotIndex};
+                WndMgr.Show<UIAllianceWarehouseSelectMaterial>(selectData);
             }
             private void OnAutoLoad()
             {

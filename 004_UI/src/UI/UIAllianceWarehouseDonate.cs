@@ -321,10 +321,10 @@ namespace UI
 			UIHelper.ShowMsgBoxOptions(null, msg, () =>
 			{
 				// The count is read when the player confirms, not when the box opens.
-				var r = G.Player.GetMeta<UnionMeta>().UnionDonateItem(mSelectItemID, mCommonUseCount.Cur);
-				if (!r)
+				var errorCode = G.Player.GetMeta<UnionMeta>().UnionDonateItem(mSelectItemID, mCommonUseCount.Cur);
+				if (!errorCode)
 				{
-					UIHelper.PopErrCodeTips(r);
+					UIHelper.PopErrCodeTips(errorCode);
 				}
 				// The window closes whether or not the donate call succeeded.
 				CloseSelf();

@@ -96,15 +96,15 @@ public class UIExpdRecordPop : UIBase<UIExpdRecordPopData>
 		EventMgr.I.UnregisterEvent(this);
 	}
 
-	private void OnClickTab(int obj)
+	private void OnClickTab(int tabIndex)
 	{
-		mTableIndex = obj;
-		mGoEscort.SetActive(obj == 1);
-		mGoPlunder.SetActive(obj == 0);
-		mGoPlunderOther.SetActive(obj == 2);
+		mTableIndex = tabIndex;
+		mGoEscort.SetActive(tabIndex == 1);
+		mGoPlunder.SetActive(tabIndex == 0);
+		mGoPlunderOther.SetActive(tabIndex == 2);
 		// An index outside 0..2 only toggles visibility off for all three panels and refreshes
 		// nothing.
-		switch (obj)
+		switch (tabIndex)
 		{
 			case 0:
 				RefreshPlunderedInfo();

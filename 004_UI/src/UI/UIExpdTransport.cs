@@ -158,19 +158,19 @@ namespace UI
             EventMgr.I.UnregisterEvent(this);
         }
         
-        private void OnClickTab(int obj)
+        private void OnClickTab(int tabIndex)
         {
             // Clicking the tab that is already selected does nothing, so its refresh and requests
             // are not sent twice.
-            if (mTableIndex == obj)
+            if (mTableIndex == tabIndex)
                 return;
             
-            mTableIndex = obj;
+            mTableIndex = tabIndex;
             
             // Only the model group of the selected tab stays active.
-            mGoEscortModel.SetActive(obj == ESCORT_TABLE_INDEX);
-            mGoPlunderModel.SetActive(obj == PLUNER_TABLE_INDEX);
-            switch (obj)
+            mGoEscortModel.SetActive(tabIndex == ESCORT_TABLE_INDEX);
+            mGoPlunderModel.SetActive(tabIndex == PLUNER_TABLE_INDEX);
+            switch (tabIndex)
             {
                 case ESCORT_TABLE_INDEX:
                     RefreshEscortInfo();

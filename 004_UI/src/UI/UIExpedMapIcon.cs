@@ -178,9 +178,9 @@ namespace UI
                 {
                     foreach (var lodID in lodIDs.Vals)
                     {
-                        var v = tileSystem.GetTileLodData(tileID, lodID);
+                        var lodValue = tileSystem.GetTileLodData(tileID, lodID);
                         // A zero value means the state is absent on this tile, so it adds no icon.
-                        if (v == 0)
+                        if (lodValue == 0)
                         {
                             continue;
                         }

@@ -865,13 +865,13 @@ namespace UI
             var meta  = G.Player.GetMeta<StorageMeta>();
             var type1 = ItemUtils.GetItemQualityType(item1.ID);
             var type2 = ItemUtils.GetItemQualityType(item2.ID);
-            var num1  = meta.GetItemPrice(item1.cfgID, type1);
-            var num2  = meta.GetItemPrice(item2.cfgID, type2);
+            var price1  = meta.GetItemPrice(item1.cfgID, type1);
+            var price2  = meta.GetItemPrice(item2.cfgID, type2);
             // A higher price, based on config and quality, sorts first. When prices are equal,
             // Order sorts descending and then ID ascending.
-            if (num1 != num2)
+            if (price1 != price2)
             {
-                return num2.CompareTo(num1);
+                return price2.CompareTo(price1);
             }
 
             return cfg1.Order == cfg2.Order ? item1.cfgID.CompareTo(item2.cfgID) : cfg2.Order.CompareTo(cfg1.Order);

@@ -623,25 +623,25 @@ namespace UI
                     return;
                 string unionName = G.Player.GetMeta<UnionMeta>().UnionNickName;
                 string playerName = G.Player.GetMeta<BasicMeta>().Name;
-                string text1 = playerName;
+                string displayName = playerName;
                 // The union tag is added only when showUnionName is set and the player belongs to
                 // a union.
                 if (showUnionName && !string.IsNullOrEmpty(unionName))
                 {
-                    text1 = $"[{unionName}]{playerName}";
+                    displayName = $"[{unionName}]{playerName}";
                 }
                 if (!string.IsNullOrEmpty(nameFormat))
                 {
-                    text1 = LocalizationMgr.Format(nameFormat, text1);
+                    displayName = LocalizationMgr.Format(nameFormat, displayName);
                 }
                 if (showServerName)
                 {
                     string serverName = GetServerName(G.Player.GetMeta<BasicMeta>().ServerID);
-                    nameText.text = serverName + " " + text1;
+                    nameText.text = serverName + " " + displayName;
                 }
                 else
                 {
-                    nameText.text = text1;
+                    nameText.text = displayName;
                 }
                 
                 avatarHead?.Show(G.PlayerID);

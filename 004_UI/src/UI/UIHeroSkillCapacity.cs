@@ -73,17 +73,17 @@ public class UIHeroSkillCapacity : UIBase<UIMapCreateTroopCreateData>
     
     private void RefreshTotalCapacity()
     {
-        var w = Data.CreateData;
+        var createData = Data.CreateData;
         // Returns the total and gives the base value through the out parameter. The base is cached
         // so that row 0 can use it later.
-        int soldierCapacity = w.CalcTroopCapacity(out int baseCapacity);
+        int soldierCapacity = createData.CalcTroopCapacity(out int baseCapacity);
         mBaseCapacity = baseCapacity;
         mTotalCapacityUnit.Show();
         mTotalCapacityUnit.Refresh("Text_Hero_Skill_Capacity_Max", soldierCapacity);
         mSoldierTypeList.Clear();
         // Soldier types with zero or negative extra capacity are left out. Sorting the keys gives
         // a stable row order.
-        foreach (var t in w.SoldierTypeExtraCapacities.Where(kv => kv.Value>0))
+        foreach (var t in createData.SoldierTypeExtraCapacities.Where(kv => kv.Value>0))
         {
             mSoldierTypeList.Add(t.Key);
         }
@@ -101,11 +101,11 @@ public class UIHeroSkillCapacity : UIBase<UIMapCreateTroopCreateData>
         }
         else
         {
-            var w = Data.CreateData;
+            var createData = Data.CreateData;
             var soldierType = mSoldierTypeList[index - 1];
             // The value is looked up again at draw time and falls back to 0 if the type is no
             // longer present.
-            int capacity = w.SoldierTypeExtraCapacities.GetValueOrDefault(soldierType, 0);
+            int capacity = createData.SoldierTypeExtraCapacities.GetValueOrDefault(soldierType, 0);
             unit.Refresh(LocalizationMgr.Format("Text_Hero_Skill_Capacity_Special", LocalizationMgr.Get(UIHelper.GetEquipSoliderTypeName(soldierType))), capacity);
         }
     }
