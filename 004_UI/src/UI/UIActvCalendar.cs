@@ -156,7 +156,7 @@ namespace UI
         {
             // Each header column is one day after the range start; 86400000 ms is 24 hours, so
             // index 3 is mShowStartTime plus 3 days.
-            unit.Refresh(mShowStartTime + index * 86400000L);
+            unit.Refresh(mShowStartTime + index * GameTime.ONE_DAY);
         }
 
         private void RefreshShowActivityList()

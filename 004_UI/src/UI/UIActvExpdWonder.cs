@@ -146,9 +146,9 @@ namespace UI
             {
                 // Open day 1 is the start day, so a day's date is the start time plus (day - 1)
                 // whole days in milliseconds. For example, day 3 gives ExpdStartTime + 2 *
-                // 86400000 = ExpdStartTime + 172800000. The long suffix keeps the product from
+                // 86400000 = ExpdStartTime + 172800000. The long ONE_DAY keeps the product from
                 // overflowing int.
-                var startTime = GameCommon.GameTime.GetUtcDateTime(expdMeta.ExpdStartTime + (curOpenDay - 1) * 86400000L);
+                var startTime = GameCommon.GameTime.GetUtcDateTime(expdMeta.ExpdStartTime + (curOpenDay - 1) * GameCommon.GameTime.ONE_DAY);
                 mTextOpenTime.text = LocalizationMgr.Format("Text_KVK_Wonder_battle_date", startTime.ToString("yyyy-MM-dd"));
 
                 int nextOpenDay = expdMeta.GetNextMonumentOpenDay();
@@ -156,7 +156,7 @@ namespace UI
                 // or a day not after today leaves the next-open text empty.
                 if (nextOpenDay > 0 && nextOpenDay > curOpenDay)
                 {
-                    var nextStartTime = GameCommon.GameTime.GetUtcDateTime(expdMeta.ExpdStartTime + (nextOpenDay - 1) * 86400000L);
+                    var nextStartTime = GameCommon.GameTime.GetUtcDateTime(expdMeta.ExpdStartTime + (nextOpenDay - 1) * GameCommon.GameTime.ONE_DAY);
                     mTextNextOpenTime.text = LocalizationMgr.Format("Text_KVK_Wonder_battle_next_date", nextStartTime.ToString("yyyy-MM-dd"));
                 }
             }

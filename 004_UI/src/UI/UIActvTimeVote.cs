@@ -286,7 +286,7 @@ namespace UI
 				mTimeList.Add(i);
 				// Each slot is the battle start plus i hours in milliseconds; hour 6 adds 21600000
 				// ms.
-				DateTime dateTime = GameTime.GetUtcDateTime(Data.battleStartUtcTime + i * 3600000L);
+				DateTime dateTime = GameTime.GetUtcDateTime(Data.battleStartUtcTime + i * GameTime.ONE_HOUR);
 				mDateTimeList.Add(dateTime);
 			}
 		}

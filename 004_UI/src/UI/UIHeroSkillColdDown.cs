@@ -184,7 +184,7 @@ namespace UI
             // Each item takes UseParameter[0] hours off the cooldown, converted to milliseconds.
             // For example, a parameter of 2 with 3 items selected gives 2 * 3600000 * 3 = 21600000
             // ms, which is 6 hours. Unlike ShowNormal, this reads index 0 without a count check.
-            return CItem.I(57002).UseParameter[0] * 3600000L * mSelectingCount;
+            return CItem.I(57002).UseParameter[0] * GameTime.ONE_HOUR * mSelectingCount;
         }
   
         private void OnRepeatRefresh(float dt)
