@@ -497,11 +497,11 @@ namespace UI
         /// </summary>
         public static void ShowEquipTips(IIDVal idVal, ArrowDir arrowDir, RectTransform rect)
         {
-            var _cfgCount = CShipEquip.I((int)idVal.CfgID);
+            var shipEquipCfg = CShipEquip.I((int)idVal.CfgID);
             UIFixedTermEquipPreviewData uiData = new UIFixedTermEquipPreviewData();
             uiData.idVal = idVal;
             uiData.rect = rect;
-            if (_cfgCount == null)
+            if (shipEquipCfg == null)
             {
                 return;
             }
@@ -509,11 +509,11 @@ namespace UI
         }
         public static void ShowHeroEquipTips(IIDVal idVal, ArrowDir arrowDir, RectTransform rect)
         {
-            var _cfgCount = CHeroEquip.I((int)idVal.CfgID);
+            var heroEquipCfg = CHeroEquip.I((int)idVal.CfgID);
             UIHeroEquipPreviewData uiData = new UIHeroEquipPreviewData();
             uiData.idVal = idVal;
             uiData.rect = rect;
-            if (_cfgCount == null)
+            if (heroEquipCfg == null)
             {
                 return;
             }
@@ -726,8 +726,8 @@ namespace UI
                     }
                 case EAwardTyp.EAT_SHIP_EQUIP:
                     {
-                        var _cfgCount = CShipEquip.I((int)tempIDValView.CfgID);
-                        if (_cfgCount == null)
+                        var shipEquipCfg = CShipEquip.I((int)tempIDValView.CfgID);
+                        if (shipEquipCfg == null)
                         {
                             return;
                         }

@@ -315,11 +315,10 @@ namespace UI
             HeroData heroData = GetHeroData();
             if (heroData != null && !mIsShare)
             {
-                // idx1 is the lowest level that can be claimed now, and idx2 is the last claimed
-                // level found. The scroll jumps to the first claimable level, else the last
-                // claimed one, else the top.
-                int idx1 = 0;
-                int idx2 = 0;
+                // The scroll jumps to the lowest level that can be claimed now, else to the last
+                // claimed level found, else to the top.
+                int claimableLevel = 0;
+                int lastClaimedLevel = 0;
                 foreach (int favorLevel in mFavorLevels)
                 {
                     bool claimed = heroData.receivedFavorLevel > 0
@@ -327,25 +326,25 @@ namespace UI
                         : heroData.favorLevelRewards.GetValueOrDefault(favorLevel, false);
                     if (claimed)
                     {
-                        idx2 = favorLevel;
+                        lastClaimedLevel = favorLevel;
                     }
                     else if (heroData.favorLevel >= favorLevel)
                     {
-                        if (idx1 == 0 || favorLevel < idx1)
+                        if (claimableLevel == 0 || favorLevel < claimableLevel)
                         {
-                            idx1 = favorLevel;
+                            claimableLevel = favorLevel;
                         }
                     }
                 }
 
                 int offsetToCurrent = 0;
-                if (idx1 > 0)
+                if (claimableLevel > 0)
                 {
-                    offsetToCurrent = mFavorLevels.IndexOf(idx1);
+                    offsetToCurrent = mFavorLevels.IndexOf(claimableLevel);
                 }
-                else if (idx2 > 0)
+                else if (lastClaimedLevel > 0)
                 {
-                    offsetToCurrent = mFavorLevels.IndexOf(idx2);
+                    offsetToCurrent = mFavorLevels.IndexOf(lastClaimedLevel);
                 }
                 mLoopScrollFavor.RefreshCells(offsetToCurrent);
             }
