@@ -148,10 +148,10 @@ namespace UI
         /// Row indexes are zero-based and levels are one-based. Row 0 shows level 1 and row 2 shows
         /// level 3.
         /// </summary>
-        private void ProviderWonderRewardData(UIActvWonderRewardLevelSlotItem item, int obj)
+        private void ProviderWonderRewardData(UIActvWonderRewardLevelSlotItem item, int index)
         {
-            if(obj < 0 || obj >= 3) return;
-            item.BindData(mSeasonNum, obj + 1);
+            if(index < 0 || index >= 3) return;
+            item.BindData(mSeasonNum, index + 1);
         }
         private void ProvideExclusiveData(int index, UIItemTemplate model)
         {

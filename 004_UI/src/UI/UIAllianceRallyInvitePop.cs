@@ -184,20 +184,20 @@ namespace UI
             unit.SetInviteBtnActive(!SelectInvitePlayerIds.Contains(InvitePlayerIds[index]));
         }
 
-        private void OnClickInviteBtn(UIRallyInviteUnit obj)
+        private void OnClickInviteBtn(UIRallyInviteUnit unit)
         {
             // When IsCanInvite is false the confirm action is skipped, but the player is still
             // marked as selected so the button does not stay clickable.
-            var invitedCnt = Logic.G.Player.GetMeta<UnionMeta>().IsCanInvite(Data.rallyInviteType, Data.id,obj.mPlayerId, out var time);
-            if (invitedCnt)
+            var canInvite = Logic.G.Player.GetMeta<UnionMeta>().IsCanInvite(Data.rallyInviteType, Data.id,unit.mPlayerId, out var time);
+            if (canInvite)
             {
-                Data.confirmAction?.Invoke(obj.mPlayerId);
-                SelectInvitePlayerIds.Add(obj.mPlayerId);
+                Data.confirmAction?.Invoke(unit.mPlayerId);
+                SelectInvitePlayerIds.Add(unit.mPlayerId);
                 OnRefreshInviteMember(false);
             }
             else
             {
-                SelectInvitePlayerIds.Add(obj.mPlayerId);
+                SelectInvitePlayerIds.Add(unit.mPlayerId);
                 OnRefreshInviteMember(false);
             }
         }

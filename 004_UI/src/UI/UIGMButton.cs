@@ -50,11 +50,11 @@ namespace UI
 			GameEvent.EventMgr.I.UnregisterEvent(this);
 		}
 
-		private void OnSwitchDebugUI(bool obj)
+		private void OnSwitchDebugUI(bool isOn)
 		{
 			// Only a false value closes the button; true does nothing here, so reopening has to
 			// happen elsewhere.
-			if (!obj)
+			if (!isOn)
 			{
 				CloseSelf();
 			}
