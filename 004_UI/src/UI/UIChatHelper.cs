@@ -146,8 +146,7 @@ namespace UI
                     GroupType = (string)ChatRoomType.CustomRoom
                 };
                 room.members.Add(playerInfo.playerID);
-                var group = chatMeta.AddPrivateChatRoom(room, false).RoomName;
-                return group;
+                return chatMeta.AddPrivateChatRoom(room, false).RoomName;
             }
 
             return (ChatRoomName)string.Empty;

@@ -477,9 +477,8 @@ namespace UI
             }
 
             var response = G.Player.GetMeta<BuildingMeta>().GetProtectGoldCap();
-            var text = LocalizationMgr.Format("Text_coin_protect__info",
+            return LocalizationMgr.Format("Text_coin_protect__info",
                 ExchangeValue(response, needOmit: true)); //"当金币占有量在{0}以上，只能通过活动获得金币。"
-            return text;
         }
     }
 }
