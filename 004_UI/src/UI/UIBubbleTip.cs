@@ -130,7 +130,7 @@ namespace UI
                 {
                     return;
                 }
-                if ((UnityEngine.Object)mGARBEZOTextTitle != (UnityEngine.Object)null)
+                if (mGARBEZOTextTitle != null)
                 {
                     if (string.IsNullOrEmpty(data.title))
                     {
@@ -143,7 +143,7 @@ namespace UI
                     }
                 }
 
-                if ((UnityEngine.Object)mGARBEZOTextTF != (UnityEngine.Object)null)
+                if (mGARBEZOTextTF != null)
                 {
                     if (string.IsNullOrEmpty(data.desc))
                     {
@@ -156,7 +156,7 @@ namespace UI
                     }
                 }
 
-                if ((UnityEngine.Object)mGoBtnGoto != (UnityEngine.Object)null)
+                if (mGoBtnGoto != null)
                 {
                     // The button shows only when a jump callback exists; a title alone does not
                     // show it.
@@ -170,7 +170,7 @@ namespace UI
                     }
                 }
 
-                if ((UnityEngine.Object)mGARBEZOTextTxtCondition != (UnityEngine.Object)null)
+                if (mGARBEZOTextTxtCondition != null)
                 {
                     if (string.IsNullOrEmpty(data.condition))
                     {
@@ -497,11 +497,11 @@ namespace UI
         /// </summary>
         public static void ShowEquipTips(IIDVal idVal, ArrowDir arrowDir, RectTransform rect)
         {
-            var _cfgCount = CShipEquip.I((int)idVal.CfgID);
+            var shipEquipCfg = CShipEquip.I((int)idVal.CfgID);
             UIFixedTermEquipPreviewData uiData = new UIFixedTermEquipPreviewData();
             uiData.idVal = idVal;
             uiData.rect = rect;
-            if (_cfgCount == null)
+            if (shipEquipCfg == null)
             {
                 return;
             }
@@ -509,11 +509,11 @@ namespace UI
         }
         public static void ShowHeroEquipTips(IIDVal idVal, ArrowDir arrowDir, RectTransform rect)
         {
-            var _cfgCount = CHeroEquip.I((int)idVal.CfgID);
+            var heroEquipCfg = CHeroEquip.I((int)idVal.CfgID);
             UIHeroEquipPreviewData uiData = new UIHeroEquipPreviewData();
             uiData.idVal = idVal;
             uiData.rect = rect;
-            if (_cfgCount == null)
+            if (heroEquipCfg == null)
             {
                 return;
             }
@@ -570,8 +570,7 @@ namespace UI
                 // 武将碎片
                 return null;
             }
-            var result = GenerateByItemID(id, m_ArrowDir, rect);
-            return result;
+            return GenerateByItemID(id, m_ArrowDir, rect);
         }
 
         private static BubbleTipData GenerateByItemID(long itemId, ArrowDir arrowDir, RectTransform rect)
@@ -727,8 +726,8 @@ namespace UI
                     }
                 case EAwardTyp.EAT_SHIP_EQUIP:
                     {
-                        var _cfgCount = CShipEquip.I((int)tempIDValView.CfgID);
-                        if (_cfgCount == null)
+                        var shipEquipCfg = CShipEquip.I((int)tempIDValView.CfgID);
+                        if (shipEquipCfg == null)
                         {
                             return;
                         }

@@ -261,8 +261,8 @@ namespace UI
                 regexContent = string.Format("{0},{1}", groupX, groupY);
                 // The span is located by searching for the "x,y" text with an ordinal search.
                 // posEnd is inclusive, so "12,34" starting at index 3 covers indexes 3 to 7.
-                posBegin = (int)orignStr.IndexOf(regexContent, StringComparison.Ordinal);
-                posEnd = (int)posBegin + regexContent.Length - 1;
+                posBegin = orignStr.IndexOf(regexContent, StringComparison.Ordinal);
+                posEnd = posBegin + regexContent.Length - 1;
                 x = GetIntFromString(groupX.Value);
                 y = GetIntFromString(groupY.Value);
                 if (x > 0 && y > 0)
@@ -865,13 +865,13 @@ namespace UI
             var meta  = G.Player.GetMeta<StorageMeta>();
             var type1 = ItemUtils.GetItemQualityType(item1.ID);
             var type2 = ItemUtils.GetItemQualityType(item2.ID);
-            var num1  = meta.GetItemPrice(item1.cfgID, type1);
-            var num2  = meta.GetItemPrice(item2.cfgID, type2);
+            var price1  = meta.GetItemPrice(item1.cfgID, type1);
+            var price2  = meta.GetItemPrice(item2.cfgID, type2);
             // A higher price, based on config and quality, sorts first. When prices are equal,
             // Order sorts descending and then ID ascending.
-            if (num1 != num2)
+            if (price1 != price2)
             {
-                return num2.CompareTo(num1);
+                return price2.CompareTo(price1);
             }
 
             return cfg1.Order == cfg2.Order ? item1.cfgID.CompareTo(item2.cfgID) : cfg2.Order.CompareTo(cfg1.Order);
