@@ -65,32 +65,32 @@ namespace UI
                 return;
             if ((UnityEngine.Object)this.mAnim != (UnityEngine.Object)null)
             {
-                bool flag = false;
+                bool stillPlaying = false;
                 foreach (AnimationState animationState in this.mAnim)
                 {
                     if (this.mAnim.IsPlaying(animationState.name))
                     {
                         // The sign of speed carries the direction set by PlayAnimation. Speed 1 in
                         // reverse with a delta of 0.02 lowers time by 0.02 per frame.
-                        float num = animationState.speed * realDeltaTime;
-                        animationState.time += num;
-                        // Time is clamped at 0 or length. The flag stays true while any playing
+                        float step = animationState.speed * realDeltaTime;
+                        animationState.time += step;
+                        // Time is clamped at 0 or length. stillPlaying stays true while any playing
                         // state is still inside its range.
-                        if ((double)num < 0.0)
+                        if ((double)step < 0.0)
                         {
                             if ((double)animationState.time > 0.0)
-                                flag = true;
+                                stillPlaying = true;
                             else
                                 animationState.time = 0.0f;
                         }
                         else if ((double)animationState.time < (double)animationState.length)
-                            flag = true;
+                            stillPlaying = true;
                         else
                             animationState.time = animationState.length;
                     }
                 }
                 this.mAnim.Sample();
-                if (flag)
+                if (stillPlaying)
                     return;
                 // Stops per-frame stepping. PlayAnimation enables this component again.
                 this.enabled = false;
@@ -149,10 +149,10 @@ namespace UI
                 {
                     if (string.IsNullOrEmpty(clipName) || state.name == clipName)
                     {
-                        float num = Mathf.Abs(state.speed);
+                        float absSpeed = Mathf.Abs(state.speed);
                         // (float)playDirection is -1 or 1, so the magnitude is kept and only the
                         // sign changes.
-                        state.speed = num * (float)playDirection;
+                        state.speed = absSpeed * (float)playDirection;
                         // Only a state sitting at the starting end is moved to the other end.
                         // Reversing mid-way continues from the current time.
                         if (playDirection == Direction.Reverse && (double)state.time == 0.0)

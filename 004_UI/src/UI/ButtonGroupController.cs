@@ -100,13 +100,13 @@ namespace UI
                 {
                     // The validator runs with tips from ButtonState. A rejected click reapplies
                     // the current selection visuals.
-                    var flag = CanTriggerEvent(index, tips);
-                    if (!flag)
+                    var allowed = CanTriggerEvent(index, tips);
+                    if (!allowed)
                     {
                         ResetSelect();
                     }
 
-                    return flag;
+                    return allowed;
                 });
             }
         }
@@ -171,19 +171,19 @@ namespace UI
 
         public virtual bool CanTriggerEvent(int index, bool tips = false)
         {
-            var flag = true;
+            var canTrigger = true;
             // The per-index check runs first. When it fails, && skips the group check.
             if (checkEventContainer.TryGetValue(index, out var sFun))
             {
-                flag = sFun(tips);
+                canTrigger = sFun(tips);
             }
 
             if (anyButtonCheckEvent != null)
             {
-                flag = flag && anyButtonCheckEvent(index, tips); //分发任意前置条件
+                canTrigger = canTrigger && anyButtonCheckEvent(index, tips); //分发任意前置条件
             }
 
-            return flag;
+            return canTrigger;
         }
 
         public void CancelEvent(int index)

@@ -133,8 +133,8 @@ namespace UI
 
         private void TriggerEvent(GameObject obj, PointerEventData point)
         {
-            var flag = CanClickEvent(true, true);
-            if (!flag)
+            var canClick = CanClickEvent(true, true);
+            if (!canClick)
             {
                 return;
             }

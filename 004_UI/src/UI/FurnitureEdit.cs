@@ -194,7 +194,7 @@ namespace UI
             if (!show)
                 return;
 
-            int n;
+            int itemID;
             long cost;
             var select = BuildManager.SelectedPiece;
             var isCreate = select.IsCreate();
@@ -205,8 +205,8 @@ namespace UI
             {
                 var meta = G.Player.GetMeta<FurnitureMeta>();
 
-                meta.GetCurCreateCost(select.pieceBindData.cfgId, out n, out cost);
-                mItemUnitViewBuyItem.Refresh(n, cost);
+                meta.GetCurCreateCost(select.pieceBindData.cfgId, out itemID, out cost);
+                mItemUnitViewBuyItem.Refresh(itemID, cost);
                 // A zero cost shows the free label in place of the amount.
                 if (cost == 0)
                 {

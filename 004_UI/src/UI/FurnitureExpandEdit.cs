@@ -95,12 +95,12 @@ namespace UI
 				mFollowUnitPositionBtn.FollowTrans = room.UIFollowRoot;
 				// A room gets an expand button only if it is not already a finished room, is not
 				// under construction, and touches at least one unlocked room.
-				bool b = room.mRoomState != EasyBuildSystem.Features.RoomState.Room && room.mRoomState != EasyBuildSystem.Features.RoomState.Building && Logic.G.Player.GetMeta<Logic.FurnitureMeta>().AnyUnLockedRoomNearby(roomID);
-				mGo.SetActive(b);
+				bool canExpand = room.mRoomState != EasyBuildSystem.Features.RoomState.Room && room.mRoomState != EasyBuildSystem.Features.RoomState.Building && Logic.G.Player.GetMeta<Logic.FurnitureMeta>().AnyUnLockedRoomNearby(roomID);
+				mGo.SetActive(canExpand);
 
 				// The room outline follows the same condition as the button, so outlines show only
 				// on rooms that can be expanded.
-				room.SetRangeStrokeVisible(b);
+				room.SetRangeStrokeVisible(canExpand);
 
 			}
 

@@ -154,7 +154,7 @@ namespace UI
 				mGoEffectComplete.SetActive(G.Player.GetMeta<ShipMeta>().SuitEffectIsActivated(shipId, cfgId));
                 //刷新当前舰船的套装装备
                 mShowSuitEquipData.Clear();
-				var m = G.Player.GetMeta<ShipMeta>();
+				var shipMeta = G.Player.GetMeta<ShipMeta>();
                 // Condition keys are sorted so slot icons keep a fixed order by equipment type.
                 using var pool = ListPool<int>.Get(out var keys);
                 keys.AddRange(suitCfg.Conditions.Keys);
@@ -165,13 +165,13 @@ namespace UI
 					// needs.
 					if (suitCfg.Conditions.TryGetValue(type, out var num))
 					{
-						var c = m.GetEquipCountByType(shipId, type);
-						// One slot per required piece; the first c are marked complete. Example:
+						var ownedCount = shipMeta.GetEquipCountByType(shipId, type);
+						// One slot per required piece; the first ownedCount are marked complete. Example:
 						// need 3, own 2 gives complete, complete, incomplete. Owning more than
 						// needed still shows only the required count.
 						for (var index = 0; index < num; index++)
 						{
-							mShowSuitEquipData.Add(new SuitEquipData() { equipType = type, isComplete = index < c });
+							mShowSuitEquipData.Add(new SuitEquipData() { equipType = type, isComplete = index < ownedCount });
 						}
 					}
 				}

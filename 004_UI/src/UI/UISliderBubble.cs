@@ -175,8 +175,8 @@ namespace UI
             var data1 = mCfgIdDict.GetValueOrDefault(cfgId1);
             mCfgIdDict.Remove(cfgId1);
             // The shown gain is capped at the goal.
-            var num1 = data1.Item1 <= data1.Item2 ? data1.Item1 : data1.Item2;
-            WndMgr.Show<UISliderBubble>(new UISliderBubbleData() { cfgId = cfgId1, num = (long)num1, sliderMax = data1.Item2 });
+            var shownNum = data1.Item1 <= data1.Item2 ? data1.Item1 : data1.Item2;
+            WndMgr.Show<UISliderBubble>(new UISliderBubbleData() { cfgId = cfgId1, num = (long)shownNum, sliderMax = data1.Item2 });
         }
 
         public void AddNum(long num, long sliderMax)

@@ -506,8 +506,8 @@ namespace UI
                 return 0;
             }
 
-            var c = CSoldier.I(soldierID);
-            return cap / soldierMeta.GetCureTime(c);
+            var soldierCfg = CSoldier.I(soldierID);
+            return cap / soldierMeta.GetCureTime(soldierCfg);
         }
 
         private void OnSoldierCureInfoChanged()

@@ -84,10 +84,10 @@ namespace UI
 
         public void Update(float dealTime)
         {
-            var c = mCurAnimationCount;
-            if (c < 0) return;
+            var stepsLeft = mCurAnimationCount;
+            if (stepsLeft < 0) return;
 
-            switch (c)
+            switch (stepsLeft)
             {
                 // Last step snaps to the exact target to drop rounding error from repeated adds.
                 case 0:

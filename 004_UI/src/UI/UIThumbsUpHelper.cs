@@ -76,16 +76,16 @@ namespace UI
         {
             // Example: with 3 recorded, 1 pending and a max of 4, the click is refused and nothing
             // changes.
-            var num1 = TodayClickCount.GetValueOrDefault(typ);
-            var num2 = ClickTempCount.GetValueOrDefault(typ);
+            var todayCount = TodayClickCount.GetValueOrDefault(typ);
+            var pendingCount = ClickTempCount.GetValueOrDefault(typ);
             var maxCount = GetMaxThumbsUpCount(typ);
-            if (num1 + num2 >= maxCount)
+            if (todayCount + pendingCount >= maxCount)
             {
                 return false;
             }
 
             // Only the pending count goes up; it is sent and cleared later by CheckSendThumbsUp.
-            ClickTempCount[typ] = num2 + 1;
+            ClickTempCount[typ] = pendingCount + 1;
             
             EventMgr.I.FireEvent(TEventType.OnVisitThumbsUpTotalNumChange, PlayerID);
             

@@ -401,11 +401,11 @@ namespace UI
                     // Writes a 0 entry even for untouched IDs, so every ID passed over ends up as
                     // a key.
                     SelectSoldiers[soldierID] = selectSum;   
-                    int c = Math.Min(soldierSum - selectSum, count);
-                    if (c > 0)
+                    int added = Math.Min(soldierSum - selectSum, count);
+                    if (added > 0)
                     {
-                        count -= c;
-                        SelectSoldiers[soldierID] += c;
+                        count -= added;
+                        SelectSoldiers[soldierID] += added;
                     }
                     if (count <= 0) break;
                 }
@@ -422,11 +422,11 @@ namespace UI
 					int soldierID = CanSelectSoldierIDs[i];
 					int selectSum = SelectSoldiers.GetValueOrDefault(soldierID, 0);
 					SelectSoldiers[soldierID] = selectSum;
-					int c = Math.Min(selectSum, count);
-					if (c > 0)
+					int removed = Math.Min(selectSum, count);
+					if (removed > 0)
 					{
-						SelectSoldiers[soldierID] -= c;
-						count -= c;
+						SelectSoldiers[soldierID] -= removed;
+						count -= removed;
 					}
 					if (count <= 0) break;
 				}

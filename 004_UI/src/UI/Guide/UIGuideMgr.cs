@@ -892,8 +892,8 @@ namespace UI.Guide
             {
                 string tag = pathSplit[0].Trim();
                 string name = pathSplit[1].Trim();
-                var array = GameObject.FindGameObjectsWithTag(tag);
-                foreach (var o in array)
+                var taggedObjects = GameObject.FindGameObjectsWithTag(tag);
+                foreach (var o in taggedObjects)
                 {
                     if (o.name == name)
                     {
