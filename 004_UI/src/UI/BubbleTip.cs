@@ -97,7 +97,7 @@ public class AutoFollowBubbleTip : MonoBehaviour
         }
         else
         {
-            scale = Mathf.Approximately(canvasScaler.matchWidthOrHeight, 1.0f) ? (float)referenceResolution.y / screenHeight : (float)referenceResolution.x / screenWidth;
+            scale = Mathf.Approximately(canvasScaler.matchWidthOrHeight, 1.0f) ? referenceResolution.y / screenHeight : referenceResolution.x / screenWidth;
         }
         
         parentSafeArea = new Rect(parentSafeArea.x * scale, parentSafeArea.y * scale, parentSafeArea.width * scale, parentSafeArea.height * scale);

@@ -201,7 +201,7 @@ namespace UI
 
             if (heroData != null)
             {
-                var heroCfgId = (int)heroData.cfgID;
+                var heroCfgId = heroData.cfgID;
                 haveHero = G.Player.GetMeta<HeroMeta>().IsHaveHero(heroCfgId);
             }
 
@@ -288,7 +288,7 @@ namespace UI
             bool haveHero = false;
             if (mHeroData != null)
             {
-                var heroId = (int)mHeroData.cfgID;
+                var heroId = mHeroData.cfgID;
                 haveHero = G.Player.GetMeta<HeroMeta>().IsHaveHero(heroId);
             }
             

@@ -110,7 +110,7 @@ namespace UI
             // The red dot is keyed by the hero's config id and the part, not by the instance id
             // HeroId.
             var heroData = G.Player.GetMeta<HeroMeta>().GetHeroWithID(HeroId);
-            RedPointComponentHelper.AddRedPoint(mGoRed, Red.RedPointType.HeroEquipPart, (int)heroData.cfgID, PartId);
+            RedPointComponentHelper.AddRedPoint(mGoRed, Red.RedPointType.HeroEquipPart, heroData.cfgID, PartId);
         }
 
         /// <summary>

@@ -88,7 +88,7 @@ namespace UI
                 return;
 
             var heroMeta = G.Player.GetMeta<HeroMeta>();
-            if (heroMeta.IsHaveHero((int)heroData.cfgID))
+            if (heroMeta.IsHaveHero(heroData.cfgID))
             {
                 // The extra-slot index is the slot value minus 2. It is only used for the
                 // SlotSkill cases passed to CheckSkillSlotUnlock.

@@ -466,7 +466,7 @@ namespace UI
         {
             var cfgId = ItemUtils.GetItemCfgID(id);
             var qualityType = ItemUtils.GetItemQualityType(id);
-            var cfg = CItem.I((int)cfgId);
+            var cfg = CItem.I(cfgId);
             if (cfg == null)
             {
                 return;

@@ -105,19 +105,19 @@ namespace UI
 
         void OnRefreshShipSlotBar(int index, UIShipSlotUnit unit)
         {
-            var shipId = mShipIDs.Count > index ? (int)mShipIDs[index] : -1;
+            var shipId = mShipIDs.Count > index ? mShipIDs[index] : -1;
             unit.Refresh((ShipID)shipId, mShowRed);
         }
 
         void OnClickSlot(int index)
         {
-            var shipId = mShipIDs.Count > index ? (int)mShipIDs[index] : -1;
+            var shipId = mShipIDs.Count > index ? mShipIDs[index] : -1;
             mOnClickSlot?.Invoke(shipId);
         }
 
         bool OnCheckSlotUnlock(int index, bool tips)
         {
-            var shipId = mShipIDs.Count > index ? (int)mShipIDs[index] : -1;
+            var shipId = mShipIDs.Count > index ? mShipIDs[index] : -1;
             // Only indexes holding a real ship (ID > 0) count as unlocked. Tips are shown only on
             // failure, and only when requested.
             var ret = shipId > 0;
@@ -131,7 +131,7 @@ namespace UI
 
         bool OnCheckSlotCanUse(int index, bool tips)
         {
-            var shipId = mShipIDs.Count > index ? (int)mShipIDs[index] : -1;
+            var shipId = mShipIDs.Count > index ? mShipIDs[index] : -1;
             // Returns false for invalid ships. The error tip is shown only when tips is true.
             bool useUp = G.Player.GetMeta<ShipMeta>().IsShipInvalid(shipId);
             if (useUp && tips)

@@ -224,7 +224,7 @@ namespace UI
 
         private void RefreshEquipInfo()
         {
-            var selectData = (IIDVal)mUIEquipWarehouse.SelectData;
+            var selectData = mUIEquipWarehouse.SelectData;
             bool isItemData = selectData is ItemData;
             bool isShipEuipData = selectData is ShipEquipData;
 
@@ -1220,7 +1220,7 @@ namespace UI
             /// </summary>
             private void RefreshNormalRoot()
             {
-                var selectData = (IIDVal)mUIEquipWarehouse.SelectData;
+                var selectData = mUIEquipWarehouse.SelectData;
 
                 if (selectData is ShipEquipData shipEquip)
                 {

@@ -81,7 +81,7 @@ public class UIShipEquipTask : UIBase
                 // The chapter tab is shown only while the chapter is unfinished. This value is
                 // read from mChapterTaskCompleted, which is set in OnShown.
                 return !mChapterTaskCompleted;
-            case (int)99:
+            case 99:
                 return UIHelper.IsUnlock(Const.FunctionType.ShipPartsModification);
             default:
                 return true;
@@ -124,7 +124,7 @@ public class UIShipEquipTask : UIBase
                 HidePart<ShipEquipMainTaskPanel>();
                 HidePart<ShipStarsTaskPanel>();
                 break;
-            case (int)99:
+            case 99:
                 ShowPart<ShipStarsTaskPanel>();
                 HidePart<ShipEquipMainTaskPanel>();
                 HidePart<ShipEquipBranchTaskPanel>();

@@ -176,7 +176,7 @@ namespace UI
             mCfgIdDict.Remove(cfgId1);
             // The shown gain is capped at the goal.
             var shownNum = data1.Item1 <= data1.Item2 ? data1.Item1 : data1.Item2;
-            WndMgr.Show<UISliderBubble>(new UISliderBubbleData() { cfgId = cfgId1, num = (long)shownNum, sliderMax = data1.Item2 });
+            WndMgr.Show<UISliderBubble>(new UISliderBubbleData() { cfgId = cfgId1, num = shownNum, sliderMax = data1.Item2 });
         }
 
         public void AddNum(long num, long sliderMax)

@@ -107,7 +107,7 @@ namespace UI {
 			// Gem cost rounds up per started minute of remaining time: 90,000 ms at 10 gems per
 			// minute is 1.5 minutes, giving 15 gems, and 61,000 ms gives 10.17, rounded to 11.
 			var gemCost = (long)Math.Ceiling(1f * leftTime / 60 / 1000 * Data.GemCostPerMinute);
-			mBtnDiamond.ShowGem((long)gemCost, OnGemSpeedupTrigger, null, false);
+			mBtnDiamond.ShowGem(gemCost, OnGemSpeedupTrigger, null, false);
 				
 			// The after-slider previews the selected items applied to the remaining time, floored
 			// at zero so a larger selection shows a full bar.

@@ -96,8 +96,8 @@ namespace UI
 
             private void OnAutoLoad()
             {
-                mTextCost = (GARBEZO.UI.GARBEZOText)mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Text");
-                mImageIconCost = (GARBEZO.UI.GARBEZOImage)mGo.GetComponent<GARBEZO.UI.GARBEZOImage>("Text/Icon");
+                mTextCost = mGo.GetComponent<GARBEZO.UI.GARBEZOText>("Text");
+                mImageIconCost = mGo.GetComponent<GARBEZO.UI.GARBEZOImage>("Text/Icon");
             }
 
             protected override void OnLoad()
@@ -204,20 +204,20 @@ namespace UI
             mGoCostTitle = GameObject.FindByFullPath("Root/Animation/Cost/bg/TxtTitle");
             mGoCostTitleExtra = GameObject.FindByFullPath("Root/Animation/Cost/bg/TxtTitle_Extra");
             mGoKvkPureEchoWidget = GameObject.FindByFullPath("Root/TopPure/KvkPureEchoWidget");
-            mTextTitle = (GARBEZO.UI.GARBEZOText)GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Title/txttitle");
-            mTextFinalLevel = (GARBEZO.UI.GARBEZOText)GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/FinalLevel");
-            mTextBeforeLevel = (GARBEZO.UI.GARBEZOText)GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Level/ValueBefore");
-            mTextAfterLevel = (GARBEZO.UI.GARBEZOText)GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Level/ValueAfter");
-            mTextDesc = (GARBEZO.UI.GARBEZOText)GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/TxtDesc");
-            mTextNameBuff = (GARBEZO.UI.GARBEZOText)GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Buff/Name");
-            mTextBeforeBuff = (GARBEZO.UI.GARBEZOText)GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Buff/Value/ValueBefore");
-            mTextAfterBuff = (GARBEZO.UI.GARBEZOText)GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Buff/Value/ValueAfter");
-            mTextNamePower = (GARBEZO.UI.GARBEZOText)GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Power/Name");
-            mTextBeforePower = (GARBEZO.UI.GARBEZOText)GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Power/Value/ValueBefore");
-            mTextAfterPower = (GARBEZO.UI.GARBEZOText)GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Power/Value/ValueAfter");
-            mSliderResearch = (Slider)GameObject.GetComponent<Slider>("Root/Animation/Researching/ResearchSlider");
-            mTextSlider = (GARBEZO.UI.GARBEZOText)GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Researching/ResearchSlider/Txt");
-            mChildGroupCost = (ChildGroupController)GameObject.GetComponent<ChildGroupController>("Root/Animation/Cost/bg/ChildGroup");
+            mTextTitle = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Title/txttitle");
+            mTextFinalLevel = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/FinalLevel");
+            mTextBeforeLevel = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Level/ValueBefore");
+            mTextAfterLevel = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Level/ValueAfter");
+            mTextDesc = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/TxtDesc");
+            mTextNameBuff = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Buff/Name");
+            mTextBeforeBuff = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Buff/Value/ValueBefore");
+            mTextAfterBuff = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Buff/Value/ValueAfter");
+            mTextNamePower = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Power/Name");
+            mTextBeforePower = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Power/Value/ValueBefore");
+            mTextAfterPower = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Top/Power/Value/ValueAfter");
+            mSliderResearch = GameObject.GetComponent<Slider>("Root/Animation/Researching/ResearchSlider");
+            mTextSlider = GameObject.GetComponent<GARBEZO.UI.GARBEZOText>("Root/Animation/Researching/ResearchSlider/Txt");
+            mChildGroupCost = GameObject.GetComponent<ChildGroupController>("Root/Animation/Cost/bg/ChildGroup");
             UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Animation/Top/BtnInfo", OnBtnInfoTrigger, out mBtnInfo);
             UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Animation/Researching/BtnCancel", OnBtnCancelTrigger, out mBtnCancel);
             UIHelper.AddListener(GARBEZO.EventTriggerType.PointerClick, GameObject, "Root/Animation/Btns/BtnHelp", OnBtnHelpTrigger, out mBtnHelp);

@@ -159,8 +159,7 @@ namespace UI
         public virtual int GetUnlockHeroNum(int shipId)
         {
             var meta = G.Player.GetMeta<ShipMeta>();
-            var num = meta.GetHeroNum(shipId);
-            return num;
+            return meta.GetHeroNum(shipId);
         }
 
 

@@ -147,7 +147,7 @@ namespace UI
         private void RefreshRallyTeamInfo(SpecialUnionWarRallyInfo rallyInfo)
         {
             mRallyTroopUnit.RefreshSoldierNum(rallyInfo.TotalSoldierCount, rallyInfo.rallyCapacity);
-            mRallyTroopUnit.RefreshPlayerNum(rallyInfo.members.Count, (int) rallyInfo.memberCapacity);
+            mRallyTroopUnit.RefreshPlayerNum(rallyInfo.members.Count, rallyInfo.memberCapacity);
             mRallyTroopUnit.RefreshPowerNum(rallyInfo.RallyTotalPower);
         }
 

@@ -38,13 +38,13 @@ namespace UI
 		private void OnAutoLoad()
 		{
 
-			mGoPageReward = GameObject.FindByFullPath("Root/Animation/PageReward") as UnityEngine.GameObject;
-			mGoTabs = GameObject.FindByFullPath("Root/Animation/Tabs/tabs") as UnityEngine.GameObject;
-			mGoPageRank = GameObject.FindByFullPath("Root/Animation/PageRank") as UnityEngine.GameObject;
-			mGoUIRankTemplate = GameObject.FindByFullPath("Root/Animation/PageRank/ScrollList/Viewport/UIRankTemplate") as UnityEngine.GameObject;
-			mGoMyRank = GameObject.FindByFullPath("Root/Animation/PageRank/Down/MyRank") as UnityEngine.GameObject;
-			mGoUIRankAwardTemplate = GameObject.FindByFullPath("Root/Animation/PageReward/Viewport/UIRankAwardTemplate") as UnityEngine.GameObject;
-			mGoTxtNone = GameObject.FindByFullPath("Root/Animation/PageRank/TxtNone") as UnityEngine.GameObject;
+			mGoPageReward = GameObject.FindByFullPath("Root/Animation/PageReward");
+			mGoTabs = GameObject.FindByFullPath("Root/Animation/Tabs/tabs");
+			mGoPageRank = GameObject.FindByFullPath("Root/Animation/PageRank");
+			mGoUIRankTemplate = GameObject.FindByFullPath("Root/Animation/PageRank/ScrollList/Viewport/UIRankTemplate");
+			mGoMyRank = GameObject.FindByFullPath("Root/Animation/PageRank/Down/MyRank");
+			mGoUIRankAwardTemplate = GameObject.FindByFullPath("Root/Animation/PageReward/Viewport/UIRankAwardTemplate");
+			mGoTxtNone = GameObject.FindByFullPath("Root/Animation/PageRank/TxtNone");
 			mLoopVerticalScrollRectPageReward = GameObject.GetComponent<UnityEngine.UI.LoopVerticalScrollRect>("Root/Animation/PageReward");
 			mTabGroupControllerTabs = GameObject.GetComponent<TabGroupController>("Root/Animation/Tabs/tabs");
 			mLoopVerticalScrollRectScrollList = GameObject.GetComponent<UnityEngine.UI.LoopVerticalScrollRect>("Root/Animation/PageRank/ScrollList");

@@ -216,7 +216,7 @@ namespace UI.Guide
                     {
                         // Only the first unlocked, unfinished function guide starts; the others
                         // wait for a later call.
-                        DoTriggerGuide((int)triggerId);
+                        DoTriggerGuide(triggerId);
                         break;
                     }
                 }

@@ -209,8 +209,7 @@ namespace UI.Guide.Action
             // Returns true when the token was cancelled during the wait, instead of throwing.
             async UniTask<bool> WaitForFixedUpdateWithCancel()
             {
-                var cancelled = await UniTask.WaitForFixedUpdate(token).SuppressCancellationThrow();
-                return cancelled;
+                return await UniTask.WaitForFixedUpdate(token).SuppressCancellationThrow();
             }
             TaskStatus status = TaskStatus.Running;
             string cancelReason = string.Empty;
