@@ -126,7 +126,7 @@ namespace UI {
 			}
 			// UseParameter[0] is taken as seconds per item; for example 300 with a count of 3
 			// gives 900,000 ms.
-			return CItem.I(mSpeedupItems[mSelectingIdx].cfgID).UseParameter[0] * 1000L * mSelectingCount;
+			return CItem.I(mSpeedupItems[mSelectingIdx].cfgID).UseParameter[0] * GameTime.ONE_SEC * mSelectingCount;
 		}
 
 		protected override void OnHidden() {
@@ -174,7 +174,7 @@ namespace UI {
 					break;
 				}
 
-				if (cfg.UseParameter[0] * 1000L > leftTime)
+				if (cfg.UseParameter[0] * GameTime.ONE_SEC > leftTime)
 				{
 					break;
 				}

@@ -479,7 +479,7 @@ public class UIToDoList : UIBase {
                 mBtnUIBtnCommonJinhai.SetActive(true);
                 UIHelper.StartTiming(mGARBEZOTextRecruitLeftTime, G.Player.GetMeta<BasicMeta>().NextDayUpdateUtcTs, null, null, true, onEnd: RefreshMichelin, onUpdateFormat:(leftTime) =>
                     {
-                        mSliderSlider.value = (86400000L - leftTime) * 1.0f / 86400000f;
+                        mSliderSlider.value = (GameTime.ONE_DAY - leftTime) * 1.0f / GameTime.ONE_DAY;
                         return UIHelper.GetFormatTime(leftTime);
                     }, false
                 );
