@@ -327,8 +327,8 @@ namespace UI {
 		/// The displayed text comes from get after set, so it shows the value the controller
 		/// actually holds.
 		/// </summary>
-		private void OnSliderUIDebugUnitValueChanged(float arg0) {
-			P.set(arg0);
+		private void OnSliderUIDebugUnitValueChanged(float value) {
+			P.set(value);
 			mGARBEZOTextText.text = P.get().ToString();
 		}
 

@@ -447,19 +447,19 @@ namespace UI
                 moveLen += m.Length - 1;
 
                 var value = m.Value;
-                var match0 = DisplayKeyRegex.Match(value);
-                var match1 = SizeRegex.Match(value);
+                var keyMatch = DisplayKeyRegex.Match(value);
+                var sizeMatch = SizeRegex.Match(value);
                 // The value can end with %, read as a share of fontSize for size and of 1 for
                 // width and height.
-                var size = match1.Success ? ParseTagValue(match1.Groups[1].Value, fontSize) : fontSize;
-                var match2 = WidthRegex.Match(value);
-                var width = match2.Success ? ParseTagValue(match2.Groups[1].Value, 1) : 1;
-                var match3 = HeightRegex.Match(value);
-                var height = match3.Success ? ParseTagValue(match3.Groups[1].Value, 1) : 1;
-                var match4 = OffsetXRegex.Match(value);
-                var offsetX = match4.Success ? ParseTagValue(match4.Groups[1].Value, 1) : 0;
-                var match5 = OffsetYRegex.Match(value);
-                var offsetY = match5.Success ? ParseTagValue(match5.Groups[1].Value, 1) : 0;
+                var size = sizeMatch.Success ? ParseTagValue(sizeMatch.Groups[1].Value, fontSize) : fontSize;
+                var widthMatch = WidthRegex.Match(value);
+                var width = widthMatch.Success ? ParseTagValue(widthMatch.Groups[1].Value, 1) : 1;
+                var heightMatch = HeightRegex.Match(value);
+                var height = heightMatch.Success ? ParseTagValue(heightMatch.Groups[1].Value, 1) : 1;
+                var offsetXMatch = OffsetXRegex.Match(value);
+                var offsetX = offsetXMatch.Success ? ParseTagValue(offsetXMatch.Groups[1].Value, 1) : 0;
+                var offsetYMatch = OffsetYRegex.Match(value);
+                var offsetY = offsetYMatch.Success ? ParseTagValue(offsetYMatch.Groups[1].Value, 1) : 0;
 
                 var quad = QuadInfos[i];
                 quad.size = size;
@@ -468,9 +468,9 @@ namespace UI
                 quad.offsetX = offsetX;
                 quad.offsetY = offsetY;
                 var invalid = false;
-                if (match0.Success)
+                if (keyMatch.Success)
                 {
-                    var info = match0.Groups[1].Value;
+                    var info = keyMatch.Groups[1].Value;
                     // Set is called again only when the key changes. On failure the exception is
                     // logged and the tag is still treated as an image slot.
                     if (quad.info != info && !quad.Set(info))
@@ -607,8 +607,8 @@ namespace UI
             // Generated only to borrow a glyph's UVs, so the line samples font texture pixels and
             // is tinted by lineColor.
             sUnderlineTextGenerator.Populate("￣", setting);
-            var quad2 = sUnderlineTextGenerator.verts;
-            if (quad2.Count == 4)
+            var underlineVerts = sUnderlineTextGenerator.verts;
+            if (underlineVerts.Count == 4)
             {
                 // The line reaches 8 units past each end of the box and is 4 units thick, below
                 // the box's bottom edge.
@@ -619,13 +619,13 @@ namespace UI
 
                 for (int i = 0; i < 4; i++)
                 {
-                    verts[i] = quad2[i];
+                    verts[i] = underlineVerts[i];
                     verts[i].color = lineColor;
                     verts[i].position = TempPos[i];
-                    verts[i].uv0 = quad2[i].uv0;
-                    verts[i].uv1 = quad2[i].uv1;
-                    verts[i].uv2 = quad2[i].uv2;
-                    verts[i].uv3 = quad2[i].uv3;
+                    verts[i].uv0 = underlineVerts[i].uv0;
+                    verts[i].uv1 = underlineVerts[i].uv1;
+                    verts[i].uv2 = underlineVerts[i].uv2;
+                    verts[i].uv3 = underlineVerts[i].uv3;
                 }
                 vh.AddUIVertexQuad(verts);
             }

@@ -318,7 +318,7 @@ namespace UI
 		#endregion
 		
 		#region Net
-		private void OnAddFurnitureHeroDisplay(long arg1, int arg2)
+		private void OnAddFurnitureHeroDisplay(long furnitureId, int heroCfgId)
 		{
 			RefreshDisplayData();
 			// Refilling is skipped after server updates so the scroll position stays where it is.

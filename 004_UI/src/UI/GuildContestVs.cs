@@ -230,7 +230,7 @@ namespace UI
         {
             // Passes the stored state to the report window, including the per-lane result
             // dictionaries by reference.
-            var data2 = new UIActvGuildContestReportData
+            var reportData = new UIActvGuildContestReportData
             {
                 BattleUniqueID = mBattleUniqueID,
                 LeftUnionID = mLeftUnionID,
@@ -241,7 +241,7 @@ namespace UI
                 RightDirBattleResults = mRightDirBattleResults,
                 ActivityID = mActivityID
             };
-            WndMgr.Show<UIActvGuildContestReport>(data2);
+            WndMgr.Show<UIActvGuildContestReport>(reportData);
         }
 
         /// <summary>

@@ -120,16 +120,16 @@ namespace UI
                         Troop.ExploreSettlement();
                         if (Troop.TroopInfo.exploreInfo is { } exploreInfo)
                         {
-                            var info1 = exploreInfo.exploreRewards.Count > 0
+                            var firstReward = exploreInfo.exploreRewards.Count > 0
                                 ? exploreInfo.exploreRewards.FirstOrDefault()
                                 : default;
                             // A key of 0 means there is no reward yet, including the
                             // empty-collection default, so no gather info is shown.
-                            if (info1.Key != 0)
+                            if (firstReward.Key != 0)
                             {
                                 // 显示采集信息
                                 var capacity = Data.GetComponent<NumericComp>().LoadCapacity;
-                                Element.RefreshGatherInfo(info1.Key, info1.Value,
+                                Element.RefreshGatherInfo(firstReward.Key, firstReward.Value,
                                     TroopUtils.GetMaxGatherNum(capacity, exploreInfo.gatheringCfgID));
                                 Element.SetGatherRootVisible(true);
                                 Element.SetPowerRootVisible(false);

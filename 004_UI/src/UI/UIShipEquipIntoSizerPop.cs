@@ -82,9 +82,9 @@ public class UIShipEquipIntoSizerPop : UIBase<UIShipEquipIntoSizerPopData>
     {
         mControllerEffectSizer.RefreshChildCount(GameCommon.Const.ShipConst.SettingTermShowList.Count);
     }
-    void OnRefreshBarTerm(int arg1, UIShipEquipFilterUnit unit)
+    void OnRefreshBarTerm(int index, UIShipEquipFilterUnit unit)
     {
-        int term = GameCommon.Const.ShipConst.SettingTermShowList[arg1];
+        int term = GameCommon.Const.ShipConst.SettingTermShowList[index];
         unit.RefreshDesc(term,UIHelper.GetShipEquipTermEffectName(term));
         unit.SetSelect(mCurSelectTerm == term);
         unit.clickEvent = OnClickTerm;

@@ -1287,12 +1287,12 @@ namespace UI
                 if (oldEquip != null && oldEquip.equipId > 0)
                 {
                     // 如果插槽已经有装备 弹替换提示
-                    var data1 = new UIShipSlotInstallEquipPopData();
-                    data1.shipId = mMain.ShipId;
-                    data1.shipPartId = mMain.ShipPartId;
-                    data1.putOnEquipId = selectInfo.equipId;
-                    data1.sureAction = () => { WndMgr.Hide<UIShipEquipMain>(false); };
-                    WndMgr.Show<UIShipSlotInstallEquipPop>(data1);
+                    var installPopData = new UIShipSlotInstallEquipPopData();
+                    installPopData.shipId = mMain.ShipId;
+                    installPopData.shipPartId = mMain.ShipPartId;
+                    installPopData.putOnEquipId = selectInfo.equipId;
+                    installPopData.sureAction = () => { WndMgr.Hide<UIShipEquipMain>(false); };
+                    WndMgr.Show<UIShipSlotInstallEquipPop>(installPopData);
                 }
                 else
                 {
@@ -1362,9 +1362,9 @@ namespace UI
                     return;
                 }
 
-                var data1 = new UIShipEquipData();
-                data1.equipId = selectInfo.equipId;
-                WndMgr.ShowAsSub<UIShipEquipMain, UIShipEquipUpgrade>(data1);
+                var equipData = new UIShipEquipData();
+                equipData.equipId = selectInfo.equipId;
+                WndMgr.ShowAsSub<UIShipEquipMain, UIShipEquipUpgrade>(equipData);
             }
 
             private void OnBtnFixTrigger(GameObject go, PointerEventData data)
@@ -1381,9 +1381,9 @@ namespace UI
                     return;
                 }
 
-                var data1 = new UIShipEquipData();
-                data1.equipId = selectInfo.equipId;
-                WndMgr.Show<UIShipEquipFix>(data1);
+                var equipData = new UIShipEquipData();
+                equipData.equipId = selectInfo.equipId;
+                WndMgr.Show<UIShipEquipFix>(equipData);
             }
 
             private void OnBtnIntoTrigger(GameObject go, PointerEventData data)

@@ -732,15 +732,15 @@ namespace UI.Guide
                     }
                     break;
                 case GuideExtraType.PlotReward:
-                    var paramArray2 = config.ExtraData.Split('|');
-                    if (paramArray2.Length < 2)
+                    var plotParams = config.ExtraData.Split('|');
+                    if (plotParams.Length < 2)
                     {
                         D.I?.Error($"GuideAction ID : {config.ID} ExtraData Error", true);
                     }
                     else
                     {
-                        int plotID = int.Parse(paramArray2[0]);
-                        int guideIndex = int.Parse(paramArray2[1]);
+                        int plotID = int.Parse(plotParams[0]);
+                        int guideIndex = int.Parse(plotParams[1]);
                         if (Player.GetMeta<GuideMeta>().IsPlotRewardGot(plotID))
                         {
                             jump = true;
