@@ -216,7 +216,7 @@ namespace UI
 
             foreach (var itemData in endow)
             {
-                if (itemData.itemType == (int)ItemUseType.Equip)
+                if (itemData.itemType == ItemUseType.Equip)
                 {
                     var itemCfg = UIHelper.GetItemCfgByID(itemData.ID);
                     // Only the first reward entry of item type 17 is previewed, using the first

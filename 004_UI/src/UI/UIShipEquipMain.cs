@@ -434,7 +434,7 @@ namespace UI
         {
             foreach (var cfgId in arg0)
             {
-                if (CItem.I(cfgId).UseEffect == (int)ItemUseType.EquipmentChest)
+                if (CItem.I(cfgId).UseEffect == ItemUseType.EquipmentChest)
                 {
                     mUIEquipWarehouse.ReloadEquip();
                     RefreshAll();

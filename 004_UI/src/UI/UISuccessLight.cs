@@ -25,7 +25,7 @@ namespace UI
 	/// <summary>
 	/// 点亮成功
 	/// </summary>
-	[GameCommon.IdentifierAttribute((int)-2105280996)]
+	[GameCommon.IdentifierAttribute(-2105280996)]
 	[UIDescribeAttribute("Assets/Res/UI/Prefab/Role/UISuccessLight.prefab", "Window", UILabel.Text_Succeed)]
 	public class UISuccessLight : UIBase<UISuccessLightData>
 	{

@@ -26,7 +26,7 @@ namespace UI
 	/// <summary>
 	/// UIOtherCommodity
 	/// </summary>
-	[GameCommon.IdentifierAttribute((int) 1328501334)]
+	[GameCommon.IdentifierAttribute(1328501334)]
 	[UIDescribeAttribute("Assets/Res/UI/Prefab/Sell/UIOtherCommodity.prefab", "Window", UILabel.TableVending)]
 	public class UISuggestCommodity : UIBase<UISuggestCommodityData>
 	{

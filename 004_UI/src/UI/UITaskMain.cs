@@ -19,7 +19,7 @@ namespace UI
 	/// <summary>
 	/// 任务挑战Main
 	/// </summary>
-	[Identifier((int) 309075516)]
+	[Identifier(309075516)]
 	[UIDescribeAttribute("Assets/Res/UI/Prefab/Task/UITaskMain.prefab", "Window", UILabel.MiddleSceneTab)]
 	public class UITaskMain : UIBase
 	{

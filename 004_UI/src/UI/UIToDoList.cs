@@ -408,7 +408,7 @@ public class UIToDoList : UIBase {
 
     private void BindTechData(int idx, UIToDoTechUnit item)
     {
-        item.Show(mResearchIDs[idx], (int)TechGroupType.LIBRARY);
+        item.Show(mResearchIDs[idx], TechGroupType.LIBRARY);
     }
 
     #endregion
@@ -421,7 +421,7 @@ public class UIToDoList : UIBase {
         mKVKResearchIDs.Clear();
         if (G.Player.GetMeta<ExpdMeta>().ExpdSeasonCfgID > 0)
         {
-            mKVKResearchIDs.Add(techMeta.GetResearchingIds((int)TechGroupType.KVK));
+            mKVKResearchIDs.Add(techMeta.GetResearchingIds(TechGroupType.KVK));
             mChildGroupKVKTech.gameObject.SetActive(true);
         }
         else
@@ -434,7 +434,7 @@ public class UIToDoList : UIBase {
 
     private void BindKVKTechData(int idx, UIToDoTechUnit item)
     {
-        item.Show(mKVKResearchIDs[idx], (int)TechGroupType.KVK);
+        item.Show(mKVKResearchIDs[idx], TechGroupType.KVK);
     }
 
     #endregion
@@ -565,7 +565,7 @@ public class UIToDoList : UIBase {
         if (unlock)
         {
             var techMeta = G.Player.GetMeta<TechMeta>();
-            var researchingID = techMeta.GetResearchingIds((int)TechGroupType.PORT);
+            var researchingID = techMeta.GetResearchingIds(TechGroupType.PORT);
             mPortIDs.Add(researchingID);
         }
 

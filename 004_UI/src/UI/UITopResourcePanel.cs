@@ -349,9 +349,9 @@ namespace UI
             
             var soldierMeta = G.Player.GetMeta<SoldierMeta>();
 
-            var fighter = soldierMeta.GetSoldierCountByType((int)SoldierConst.SoldierType.Fighter);
-            var shooter = soldierMeta.GetSoldierCountByType((int)SoldierConst.SoldierType.Shooter);
-            var hunter = soldierMeta.GetSoldierCountByType((int)SoldierConst.SoldierType.Hunter);
+            var fighter = soldierMeta.GetSoldierCountByType(SoldierConst.SoldierType.Fighter);
+            var shooter = soldierMeta.GetSoldierCountByType(SoldierConst.SoldierType.Shooter);
+            var hunter = soldierMeta.GetSoldierCountByType(SoldierConst.SoldierType.Hunter);
 
             var sb = new StringBuilder();
             sb.Append(LocalizationMgr.Get("Text_Towm_Toop_Desc"));
