@@ -131,11 +131,11 @@ namespace UI
                     titleIndex = i;
 
                     var childCount = mChildCount[i];
-                    var i1 = index - startIndex - 1;
-                    start = i1 * mContentPerCount;
-                    // Example: 7 children, 3 per row, third row (i1 = 2) gives start 6 and end 6,
+                    var row = index - startIndex - 1;
+                    start = row * mContentPerCount;
+                    // Example: 7 children, 3 per row, third row (row = 2) gives start 6 and end 6,
                     // clamped by the child count.
-                    end = Mathf.Min((i1 + 1) * mContentPerCount - 1, childCount - 1);
+                    end = Mathf.Min((row + 1) * mContentPerCount - 1, childCount - 1);
                     return true;
                 }
             }

@@ -33,20 +33,20 @@ namespace UI.Guide.Action
         /// </summary>
         public IEnumerable<UIGuideTask> OnRefresh(CGuideActionCfg cfg, CGuideTargetCfg targetCfg)
         {
-            var vector = new List<UIGuideTask>();
+            var tasks = new List<UIGuideTask>();
 
             mCameraTask.OnRefresh(cfg);
             mFinderTask.OnRefresh(cfg);
             mConditionTask.OnRefresh(cfg);
 
-            vector.Add(mFinderTask);
+            tasks.Add(mFinderTask);
             if (targetCfg.ObjectType == 2)
             {
-                vector.Add(mCameraTask);
+                tasks.Add(mCameraTask);
             }
-            vector.Add(mConditionTask);
+            tasks.Add(mConditionTask);
 
-            return vector;   
+            return tasks;   
         }
 
         /// <summary>
