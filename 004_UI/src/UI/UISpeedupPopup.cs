@@ -107,7 +107,7 @@ namespace UI {
 			// Gem cost rounds up per started minute of remaining time: 90,000 ms at 10 gems per
 			// minute is 1.5 minutes, giving 15 gems, and 61,000 ms gives 10.17, rounded to 11.
 			var gemCost = (long)Math.Ceiling(1f * leftTime / 60 / 1000 * Data.GemCostPerMinute);
-			mBtnDiamond.ShowGem((long)gemCost, OnGemSpeedupTrigger, null, false);
+			mBtnDiamond.ShowGem(gemCost, OnGemSpeedupTrigger, null, false);
 				
 			// The after-slider previews the selected items applied to the remaining time, floored
 			// at zero so a larger selection shows a full bar.
@@ -126,7 +126,7 @@ namespace UI {
 			}
 			// UseParameter[0] is taken as seconds per item; for example 300 with a count of 3
 			// gives 900,000 ms.
-			return CItem.I(mSpeedupItems[mSelectingIdx].cfgID).UseParameter[0] * 1000L * mSelectingCount;
+			return CItem.I(mSpeedupItems[mSelectingIdx].cfgID).UseParameter[0] * GameTime.ONE_SEC * mSelectingCount;
 		}
 
 		protected override void OnHidden() {
@@ -174,7 +174,7 @@ namespace UI {
 					break;
 				}
 
-				if (cfg.UseParameter[0] * 1000L > leftTime)
+				if (cfg.UseParameter[0] * GameTime.ONE_SEC > leftTime)
 				{
 					break;
 				}
