@@ -90,9 +90,9 @@ namespace UI
 
             switch (actvOnlineCfg.ActvType)
             {
-                case ActvType.ActivityLuckyWheel:
+                case (int)ActvType.ActivityLuckyWheel:
                     return CActvLuckyWheel.I(actvOnlineCfg.ContentID).ServerRank;
-                case ActvType.ActVSmithingExchange:
+                case (int)ActvType.ActVSmithingExchange:
                     return CActvCrafting.I(actvOnlineCfg.ContentID).ServerRank;
                 default:
                     return 0;

@@ -111,7 +111,7 @@ namespace UI
             {
                 var player = G.Player;
                 var privilege = player.GetMeta<Play.PrivilegeMeta>();
-                var isUnlocked = privilege.CheckPrivilege(Red.PrivilegeType.IntelligenceAuto);
+                var isUnlocked = privilege.CheckPrivilege((int)Red.PrivilegeType.IntelligenceAuto);
                 var intelligenceMeta = player.GetMeta<IntelligenceMeta>();
 
                 // A run in progress takes precedence over the privilege check, so an active run
@@ -134,7 +134,7 @@ namespace UI
                 long endTime;
                 if (isUnlocked)
                 {
-                    endTime = privilege.GetPrivilegeEndTime(Red.PrivilegeType.IntelligenceAuto);
+                    endTime = privilege.GetPrivilegeEndTime((int)Red.PrivilegeType.IntelligenceAuto);
                     UIHelper.StartTiming(mTextEffectivePeriod, endTime, "Text_Avatar_Frame_Validity_Period", null, true, Refresh);
                 }
                 else

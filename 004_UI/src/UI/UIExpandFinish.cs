@@ -25,7 +25,7 @@ namespace UI
 	/// Shows capacity, visitor cap and reputation before and after an expansion, from the configs
 	/// for lastLevel and curLevel.
 	/// </summary>
-	[Identifier(UIIdentifier.UIExpandFinish)]
+	[Identifier((int) UIIdentifier.UIExpandFinish)]
 	[UIDescribe("Assets/Res/UI/Prefab/Furniture/UIExpandFinish.prefab", "Window", UILabel.FurnitureSkin)]
 	public class UIExpandFinish : UIBase<UIExpandFinishData>
 	{

@@ -24,7 +24,7 @@ namespace UI
 	/// Result screen showing the furniture id and amount received, with a shortcut into the
 	/// furniture shop.
 	/// </summary>
-	[Identifier(UIIdentifier.UIFunitureBuy)]
+	[Identifier((int) UIIdentifier.UIFunitureBuy)]
 	[UIDescribe("Assets/Res/UI/Prefab/Furniture/UIFunitureBuy.prefab", "Window", UILabel.FurnitureSkin)]
 	public class UIFunitureBuy : UIBase<UIFunitureBuyData>
 	{

@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 namespace UI
 {
-    [Identifier(UIIdentifier.EUIInteriorLevelUp)]
+    [Identifier((int)UIIdentifier.EUIInteriorLevelUp)]
     [UIDescribe("Assets/Res/UI/Prefab/Furniture/UIFurnitureLvUp.prefab", nameof(UILayer.Window))]
     public class UIFurnitureLvUp : UIBase<UIFurnitureLvUpData>
     {

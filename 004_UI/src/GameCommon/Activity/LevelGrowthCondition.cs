@@ -13,7 +13,7 @@ namespace GameCommon.Activity
     /// Registered for the level-growth activity type; tracks level-up times and grants an extra
     /// reward for each level reached within that level's time limit.
     /// </summary>
-    [ActivityTriggerCondition(ActivityType.LevelGrowth)]
+    [ActivityTriggerCondition((int) ActivityType.LevelGrowth)]
     public class LevelGrowthCondition : ActivityTriggerConditionBase
     {
 

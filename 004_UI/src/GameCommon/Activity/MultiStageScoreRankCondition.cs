@@ -16,7 +16,7 @@ namespace GameCommon.Activity
     /// Multi-stage score ranking. Task progress is not tracked here; the task interface only
     /// resolves task configs.
     /// </summary>
-    [ActivityTriggerCondition(ActivityType.MultStActv)]
+    [ActivityTriggerCondition((int) ActivityType.MultStActv)]
     public class MultiStageScoreRankCondition : ActivityTriggerConditionBase, ITaskDataProvider
     {
         protected override void OnInit()

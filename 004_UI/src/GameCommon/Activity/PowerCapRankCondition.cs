@@ -14,7 +14,7 @@ namespace GameCommon.Activity
     /// Power ranking: the sub-activities are score thresholds from the score group linked through
     /// the activity's content config.
     /// </summary>
-    [ActivityTriggerCondition(ActivityType.PwCapActv)]
+    [ActivityTriggerCondition((int) ActivityType.PwCapActv)]
     public class PowerCapRankCondition : ActivityTriggerConditionBase
     {
         protected override void OnInit()

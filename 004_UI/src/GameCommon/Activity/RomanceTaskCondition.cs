@@ -15,7 +15,7 @@ namespace GameCommon.Activity
     /// <summary>
     /// Story task chain: finished tasks add score, and score thresholds open progress rewards.
     /// </summary>
-    [ActivityTriggerCondition(ActivityType.RomanceTask)]
+    [ActivityTriggerCondition((int) ActivityType.RomanceTask)]
     public class RomanceTaskCondition : ActivityTriggerConditionBase, ITaskDataProvider
     {
         protected override void OnInit()
