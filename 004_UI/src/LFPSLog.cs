@@ -18,14 +18,14 @@ public static class LFPSLog
             return -1f;
         }
 
-        int num = endIndex - startIndex + 1;
-        if (num == 0)
+        int length = endIndex - startIndex + 1;
+        if (length == 0)
             return list[startIndex];
-        if (num % 2 != 0)
-            return list[startIndex + num / 2];
-        float num1 = list[startIndex + num / 2 - 1];
-        float num2 = list[startIndex + num / 2];
-        return (num1 + num2) * 0.5f;
+        if (length % 2 != 0)
+            return list[startIndex + length / 2];
+        float lowerMiddle = list[startIndex + length / 2 - 1];
+        float upperMiddle = list[startIndex + length / 2];
+        return (lowerMiddle + upperMiddle) * 0.5f;
     }
 
     
@@ -34,10 +34,10 @@ public static class LFPSLog
     /// </summary>
     private static float CalcMean(List<float> list)
     {
-        float num1 = 0.0f;
+        float sum = 0.0f;
         for (int index = 0; index < list.Count; ++index)
-            num1 += list[index];
-        return num1 / list.Count;
+            sum += list[index];
+        return sum / list.Count;
     }
     
     private static void DoSend(List<float> dataList, GameQuality.RenderQuality q, float durationTime)
@@ -57,18 +57,18 @@ public static class LFPSLog
         CalcMedian(dataList, 0, count - 1);
         var d3 = CalcMedian(dataList, count / 2, count - 1);
         var dd = d3 - d1;
-        var num6 = d1 - 1.5f * dd;
-        var num7 = d3 + 1.5f * dd;
-        float num8 = CalcMean(dataList);
-        int num9 = 0;
-        float num10 = 0.0f;
+        var lowerBound = d1 - 1.5f * dd;
+        var upperBound = d3 + 1.5f * dd;
+        float mean = CalcMean(dataList);
+        int outlierCount = 0;
+        float squaredDeviationSum = 0.0f;
         for (int index = 0; index < dataList.Count; ++index)
         {
-            float num11 = dataList[index];
-            float num12 = num11 - num8;
-            num10 += num12 * num12;
-            if (num11 < num6 || num11 > num7)
-                ++num9;
+            float value = dataList[index];
+            float deviation = value - mean;
+            squaredDeviationSum += deviation * deviation;
+            if (value < lowerBound || value > upperBound)
+                ++outlierCount;
         }
     }
 

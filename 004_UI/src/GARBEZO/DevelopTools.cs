@@ -558,16 +558,16 @@ namespace GARBEZO
             }
 
             string result = string.Empty;
-            int num3 = 0;
+            int digitCount = 0;
             while (len > 0)
             {
-                if (num3 > 0 && num3 % 3 == 0)
+                if (digitCount > 0 && digitCount % 3 == 0)
                 {
                     result = "," + result;
                 }
                 result = $"{str[len - 1]}{result}";
                 --len;
-                ++num3;
+                ++digitCount;
             }
 
             return result;

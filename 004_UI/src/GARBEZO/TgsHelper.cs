@@ -529,9 +529,9 @@ namespace GARBEZO
                 mSwitchAccounting = true;
                 TGS.SDKPush.UnregisterCurrentCharacterPushToken();
                 TGS.SDKAuth.AutoSwitch(initParam, this);
-                var result1 = await mAuthResult.Task;
+                var switchResult = await mAuthResult.Task;
                 mSwitchAccounting = false;
-                return result1;
+                return switchResult;
             }
             catch (Exception e)
             {

@@ -936,18 +936,18 @@ namespace Logic
                     return true;
                 }
             }
-            foreach (KeyValuePair<int, alteria.ActivityProgressItem> item2 in item.finishProgressItems)
+            foreach (KeyValuePair<int, alteria.ActivityProgressItem> progressItem in item.finishProgressItems)
             {
-                if (item2.Value.finished && !item2.Value.received)
+                if (progressItem.Value.finished && !progressItem.Value.received)
                 {
                     return true;
                 }
             }
-            foreach (alteria.ActivityStageItem item3 in item.stageItems.Values)
+            foreach (alteria.ActivityStageItem stageItem in item.stageItems.Values)
             {
-                foreach (KeyValuePair<int, alteria.ActivitySubItem> item4 in item3.finishSubItems)
+                foreach (KeyValuePair<int, alteria.ActivitySubItem> stageSubItem in stageItem.finishSubItems)
                 {
-                    if (item4.Value.finished && !item4.Value.received)
+                    if (stageSubItem.Value.finished && !stageSubItem.Value.received)
                     {
                         return true;
                     }

@@ -363,14 +363,14 @@ namespace Logic
             }
 
             UIResourceFly box = WndMgr.Get<UIResourceFly>();
-            bool flag = true;
+            bool notFiltered = true;
             if (box != null)
             {
                 // With no UIResourceFly window open, the reason is never filtered and the window
                 // depends only on popupCount.
-                flag = !box.IsFilterPopupReason(reason);
+                notFiltered = !box.IsFilterPopupReason(reason);
             }
-            if(popupCount > 0 && flag)
+            if(popupCount > 0 && notFiltered)
             {
                 // The window gets the whole input list, including blueprints, heroes and ID 1013,
                 // not just the counted items.

@@ -247,20 +247,20 @@ namespace Red
             var ret = ConditionResult.None;
             foreach (var condition in RedPointConditions)
             {
-                var flag = condition.CheckRedCount(redPointType, param, ref redCount);
+                var conditionResult = condition.CheckRedCount(redPointType, param, ref redCount);
 
                 if (RedDebug)
-                    D.I?.Debug($"RedPointDebug 自身计算: {redPointType} {flag} {condition.GetType().Name}:{redCount}");
+                    D.I?.Debug($"RedPointDebug 自身计算: {redPointType} {conditionResult} {condition.GetType().Name}:{redCount}");
                 
-                switch (flag)
+                switch (conditionResult)
                 {
                     // Pass only records a result and the loop goes on; Interrupt returns straight
                     // away, leaving later conditions unchecked.
                     case ConditionResult.Pass:
-                        ret = flag;
+                        ret = conditionResult;
                         break;
                     case ConditionResult.Interrupt:
-                        return flag;
+                        return conditionResult;
                 }
             }
             // None means no condition passed or interrupted, so the caller falls back to summing

@@ -644,8 +644,8 @@ namespace Render.Scene
 
                     // Two talents of the same hero never fill both daily slots; a candidate is
                     // skipped if any current pick shares its hero.
-                    var flag = mTodayShowNpcIDs.Any(id => { return HeroUtils.CheckTalentIsSameHero((int)id, customId); });
-                    if (!flag)
+                    var sameHeroShown = mTodayShowNpcIDs.Any(id => { return HeroUtils.CheckTalentIsSameHero((int)id, customId); });
+                    if (!sameHeroShown)
                     {
                         mTodayShowNpcIDs.Add(customId);
                         // The slot follows the list count, so the first pick of the day is written
