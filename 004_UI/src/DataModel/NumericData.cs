@@ -61,7 +61,7 @@ namespace DataModel
         /// <returns></returns>
         public long GetAsLong(long numericType)
         {
-            return (long)GetByKey(numericType);
+            return GetByKey(numericType);
         }
 
         /// <summary>

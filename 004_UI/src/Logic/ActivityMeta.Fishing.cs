@@ -138,8 +138,8 @@ namespace Logic {
             if ( activityId > 0 )
             {
                 groupId = GetActivityGroupLevel( activityId );
-                minLevel = CIdleLevel.Instance.GroupMinLevel[( int ) groupId];
-                maxLevel = CIdleLevel.Instance.GroupMaxLevel[( int ) groupId] ;
+                minLevel = CIdleLevel.Instance.GroupMinLevel[groupId];
+                maxLevel = CIdleLevel.Instance.GroupMaxLevel[groupId] ;
                 var VarActivityData = GetActivityData( activityId );
                 finishLevel = VarActivityData?.fishingData?.finishLevel ?? 0;
                 // The current level is the one after the last finished level. For example,

@@ -98,7 +98,7 @@ namespace Logic
         public GameCommon.ErrorCode ReqStartLuckyWheel(long activityId, int count, bool isFree)
         {
             var ret = CheckCanStartLuckyWheel(activityId, count, isFree);
-            if ((GameCommon.ErrorCode)ret != GameCommon.ErrCodeCommon.ErrCodeSuccess)
+            if (ret != GameCommon.ErrCodeCommon.ErrCodeSuccess)
                 return ret;
             SendGameMsg(new StartLuckyWheelReq
             {
@@ -112,7 +112,7 @@ namespace Logic
         public GameCommon.ErrorCode ReqSkipLuckyWheelAnim(long activityId, bool isSKip)
         {
             var ret = CheckCanSkipLuckyWheelAnim(activityId);
-            if ((GameCommon.ErrorCode)ret != GameCommon.ErrCodeCommon.ErrCodeSuccess)
+            if (ret != GameCommon.ErrCodeCommon.ErrCodeSuccess)
                 return ret;
             SendGameMsg(new SkipLuckyWheelAnimReq
             {
@@ -168,7 +168,7 @@ namespace Logic
         private GameCommon.ErrorCode CheckCanStartLuckyWheel(long activityId, int count, bool isFree)
         {
             var errCode = CheckActivityIsValid(activityId, (int)DateType.LuckyWheelNew);
-            if ((GameCommon.ErrorCode)errCode != GameCommon.ErrCodeCommon.ErrCodeSuccess)
+            if (errCode != GameCommon.ErrCodeCommon.ErrCodeSuccess)
                 return errCode;
             var itemInfo = GetActivityData(activityId);
             // A free spin checks only the free count. Daily limits and item cost apply only to
@@ -198,7 +198,7 @@ namespace Logic
                 // ten-spin price.
                 var needItemNum = ActivityUtils.LuckyNeedItemNum(count, luckWheel.ItemNum, luckWheel.ItemNum10);
                 errCode = this.GetMeta<StorageMeta>().CheckItemEnough(luckWheel.Consume, needItemNum);
-                if ((GameCommon.ErrorCode)errCode != GameCommon.ErrCodeCommon.ErrCodeSuccess)
+                if (errCode != GameCommon.ErrCodeCommon.ErrCodeSuccess)
                     return errCode;
             }
 
@@ -217,7 +217,7 @@ namespace Logic
 
         public bool CheckCanShowProgressPackRedPoint(long activityId)
         {
-            if ((GameCommon.ErrorCode)CheckIsActivityOpen(activityId) != GameCommon.ErrCodeCommon.ErrCodeSuccess)
+            if (CheckIsActivityOpen(activityId) != GameCommon.ErrCodeCommon.ErrCodeSuccess)
                 return false;
             return GetFinalRewardStatus(activityId) == ActivityProgressPackDayStatus.UnLock;
         }
@@ -645,7 +645,7 @@ namespace Logic
         private bool CheckCanShowPuzzleRedPoint(long activityId)
         {
             var errCode = CheckActivityIsValid(activityId, (int)DateType.Puzzle);
-            if ((GameCommon.ErrorCode)errCode != GameCommon.ErrCodeCommon.ErrCodeSuccess) return false;
+            if (errCode != GameCommon.ErrCodeCommon.ErrCodeSuccess) return false;
             var cfg = CActvPuzzle.I(GetContentId(activityId));
             if (null != cfg)
             {
@@ -667,7 +667,7 @@ namespace Logic
         public GameCommon.ErrorCode FastFinishActivityPuzzleSquare(long activityId, int subActivityId)
         {
             var errCode = CheckActivityIsValid(activityId, (int)DateType.Puzzle);
-            if ((GameCommon.ErrorCode)errCode != GameCommon.ErrCodeCommon.ErrCodeSuccess) return errCode;
+            if (errCode != GameCommon.ErrCodeCommon.ErrCodeSuccess) return errCode;
 
             var cfg = CActvPuzzleTask.I(subActivityId);
             if (null == cfg)
@@ -679,7 +679,7 @@ namespace Logic
             // Fast finish costs FinishCost of item 1002. The item check runs before the finished
             // and received checks.
             var itemErrCode = this.GetMeta<StorageMeta>().CheckItemEnough(1002, cfg.FinishCost, null, false);
-            if ((GameCommon.ErrorCode)itemErrCode != GameCommon.ErrCodeCommon.ErrCodeSuccess)
+            if (itemErrCode != GameCommon.ErrCodeCommon.ErrCodeSuccess)
                 return itemErrCode;
 
             // Finishing an already finished or already rewarded task is refused locally.
@@ -712,7 +712,7 @@ namespace Logic
 
         private bool CheckCanShowReviveRedPoint(long activityId)
         {
-            if ((GameCommon.ErrorCode)CheckActivityIsValid(activityId, (int)DateType.Revive) !=
+            if (CheckActivityIsValid(activityId, (int)DateType.Revive) !=
                 GameCommon.ErrCodeCommon.ErrCodeSuccess)
                 return false;
 
@@ -728,7 +728,7 @@ namespace Logic
 
         public bool CheckCanShowReviveRateRedPoint(long activityId)
         {
-            if ((GameCommon.ErrorCode)CheckActivityIsValid(activityId, (int)DateType.Revive) !=
+            if (CheckActivityIsValid(activityId, (int)DateType.Revive) !=
                 GameCommon.ErrCodeCommon.ErrCodeSuccess)
                 return false;
             var itemInfo = GetActivityData(activityId);

@@ -693,7 +693,7 @@ namespace Logic
                     else
                     {
                         var itemCfg = CItem.I(shopItemCfg.ItemID);
-                        if (itemCfg != null && itemCfg.UseEffect == (int) ItemUseEffect.EffectTypeHero)
+                        if (itemCfg != null && itemCfg.UseEffect == ItemUseEffect.EffectTypeHero)
                         {
                             // When the extra info is missing, the hero is shown as a first gain
                             // and not a repeat.

@@ -402,7 +402,7 @@ namespace Logic
             // Re-shows the panel on a state change only within SHOW_WARNING_INTERVAL of the last
             // enable. Disabling sets the time to 0, so the check fails once GameTime.Time exceeds
             // the interval.
-            if (GameTime.Time - mLastShowWarningTime <= (long)SHOW_WARNING_INTERVAL)
+            if (GameTime.Time - mLastShowWarningTime <= SHOW_WARNING_INTERVAL)
                 WndMgr.Show<UIWarningRedPanel>();
         }
 

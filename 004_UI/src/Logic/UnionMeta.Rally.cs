@@ -485,7 +485,7 @@ namespace Logic
 			}
 			// The inviter must already be a member of the rally, keyed by the BasicMeta UID rather
 			// than Player.ID.
-			if (!rally.members.ContainsKey((long)GetMeta<BasicMeta>().UID))
+			if (!rally.members.ContainsKey(GetMeta<BasicMeta>().UID))
 			{
 				return ErrCode.ErrCodeUnionRallyNotCreator;
 			}

@@ -61,7 +61,7 @@ namespace THelper
             // gives the mean of the samples so far.
             if (_rrSize == RECENT_RECODE_NUM)
             {
-                ret = (int)_recentRecord.Sum() / RECENT_RECODE_NUM;
+                ret = _recentRecord.Sum() / RECENT_RECODE_NUM;
             }
             else if(_rrSize == 0)
             {
@@ -69,7 +69,7 @@ namespace THelper
             }
             else
             {
-                ret = (int)_recentRecord.Sum() / _rrSize;
+                ret = _recentRecord.Sum() / _rrSize;
             }
             return ret;
         }

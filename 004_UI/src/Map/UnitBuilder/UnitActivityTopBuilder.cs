@@ -20,7 +20,7 @@ namespace Map.UnitBuilder
             var config = CUnitConfigCity.I(typeid);
             // A city config with a different building type is rejected by returning null. This
             // assumes the config exists.
-            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_ACTIVITY_TOP)
+            if (config.BuildingType != CUnitType.BUILDING_TYPE_ACTIVITY_TOP)
             {
                 return null;
             }

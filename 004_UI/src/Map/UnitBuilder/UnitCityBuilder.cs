@@ -19,7 +19,7 @@ namespace Map.UnitBuilder
         {
             var config = CUnitConfigCity.I(typeid);
             // Only HR building configs are accepted. Any other building type returns null.
-            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_CITY)
+            if (config.BuildingType != CUnitType.BUILDING_TYPE_CITY)
             {
                 return null;
             }

@@ -18,7 +18,7 @@ namespace Map.UnitBuilder
         public override IUnitConfigBase GetUnitConfig(int typeid)
         {
             var config = CUnitConfigCity.I(typeid);
-            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_KVK_TEMPLE)
+            if (config.BuildingType != CUnitType.BUILDING_TYPE_KVK_TEMPLE)
             {
                 return null;
             }

@@ -17,7 +17,7 @@ namespace Map.UnitBuilder
         public override IUnitConfigBase GetUnitConfig(int typeid)
         {
             var config = CUnitConfigCity.I(typeid);
-            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_KVK_TOWER)
+            if (config.BuildingType != CUnitType.BUILDING_TYPE_KVK_TOWER)
             {
                 return null;
             }

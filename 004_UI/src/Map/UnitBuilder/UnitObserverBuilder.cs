@@ -17,7 +17,7 @@ namespace Map.UnitBuilder
         public override IUnitConfigBase GetUnitConfig(int typeid)
         {
             var config = CUnitConfigCity.I(typeid);
-            if (config.BuildingType != (int) CUnitType.BUILDING_TYPE_VIEW)
+            if (config.BuildingType != CUnitType.BUILDING_TYPE_VIEW)
             {
                 return null;
             }
