@@ -512,8 +512,7 @@ namespace GARBEZO
                 // instead of starting another.
                 if (mAuthResult != null && mAuthResult.Task.Status == Cysharp.Threading.Tasks.UniTaskStatus.Pending)
                 {
-                    var result = await mAuthResult.Task;
-                    return result;
+                    return await mAuthResult.Task;
                 }
                 SdkManager.Instance.TraceApplicationLog("AutoSwitchAccount");
                 var userData = new LoginUserData
@@ -3187,8 +3186,7 @@ namespace GARBEZO
 
         public string GetCurrentLanguage()
         {
-            var lang = CurrentLanguage;
-            return lang;
+            return CurrentLanguage;
         }
 
         public string GetKey(string srcKey)

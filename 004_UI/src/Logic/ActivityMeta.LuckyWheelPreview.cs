@@ -207,8 +207,7 @@ namespace Logic
 
         private GameCommon.ErrorCode CheckCanSkipLuckyWheelAnim(long activityID)
         {
-            var errCode = CheckActivityIsValid(activityID, (int)GameCommon.Activity.DateType.LuckyWheelNew);
-            return errCode;
+            return CheckActivityIsValid(activityID, (int)GameCommon.Activity.DateType.LuckyWheelNew);
         }
 
         #endregion

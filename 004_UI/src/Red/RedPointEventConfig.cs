@@ -1424,29 +1424,25 @@ namespace Red{
 		[RedPointEvent(RedPointType.MailPersonal)]
 		public static int RedPointMailPersonal()
 		{
-			int ret = RedPointMailByBoxID(2);
-			return ret;
+			return RedPointMailByBoxID(2);
 		}
 
 		[RedPointEvent(RedPointType.MailSent)]
 		public static int RedPointMailSent()
 		{
-			int ret = RedPointMailByBoxID(3);
-			return ret;
+			return RedPointMailByBoxID(3);
 		}
 
 		[RedPointEvent(RedPointType.MailReport)]
 		public static int RedPointMailReport()
 		{
-			int ret = RedPointMailByBoxID(5);
-			return ret;
+			return RedPointMailByBoxID(5);
 		}
 
 		[RedPointEvent(RedPointType.MailUnion)]
 		public static int RedPointMailUnion()
 		{
-			int ret = RedPointMailByBoxID(6);
-			return ret;
+			return RedPointMailByBoxID(6);
 		}
 
 		[RedPointEvent(RedPointType.MailSystem)]
@@ -1454,22 +1450,19 @@ namespace Red{
 		{
 			// The system badge adds two boxes together. For example, 2 in one and 1 in the other
 			// gives 3.
-			int ret = RedPointMailByBoxID(4) + RedPointMailByBoxID(10);
-			return ret;
+			return RedPointMailByBoxID(4) + RedPointMailByBoxID(10);
 		}
 
 		[RedPointEvent(RedPointType.MailWar)]
 		public static int RedPointMailWar()
 		{
-			int ret = RedPointMailByBoxID(7);
-			return ret;
+			return RedPointMailByBoxID(7);
 		}
 
 		[RedPointEvent(RedPointType.MailShip)]
 		public static int RedPointMailShip()
 		{
-			int ret = RedPointMailByBoxID(9);
-			return ret;
+			return RedPointMailByBoxID(9);
 		}
 
 		#endregion

@@ -20,16 +20,14 @@ namespace EasyBuildSystem.Features
             var wrapper = new Wrapper<T>();
             wrapper.Items = array;
 
-            var json = JsonUtility.ToJson(wrapper);
-            return json;
+            return JsonUtility.ToJson(wrapper);
         }
 
         public static string ToJson<T>(T[] array, bool prettyPrint)
         {
             var wrapper = new Wrapper<T>();
             wrapper.Items = array;
-            var json = JsonUtility.ToJson(wrapper, prettyPrint);
-            return json;
+            return JsonUtility.ToJson(wrapper, prettyPrint);
         }
 
         [Serializable]

@@ -106,8 +106,7 @@ namespace EasyBuildSystem.Features
 
         public IPlayableState GetPlayableState(string stateName)
         {
-            var state = mPlayableCtrl?.GetState(stateName);
-            return state;
+            return mPlayableCtrl?.GetState(stateName);
         }
         
         public event Action<string> OnAnimEnd;
@@ -120,8 +119,7 @@ namespace EasyBuildSystem.Features
         public string GetAnimationName(UnitAnimationState state)
         {
             // The controller is not needed, so this also works when only an Animator is present.
-            var animName = UnitAnimationHelper.GetAnimationName(mCurModel, state);
-            return animName;
+            return UnitAnimationHelper.GetAnimationName(mCurModel, state);
         }
     }
 }
