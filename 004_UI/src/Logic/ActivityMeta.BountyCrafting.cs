@@ -351,7 +351,7 @@ namespace Logic
             return ErrCodeCommon.ErrCodeSuccess;
         }
 
-        #region 微动开发之-微动赏金(猜词)--CL#42728
+        #region 微动开发之-微动赏金(猜词)
         
         public ErrorCode ReqStartActivityCrafting(long activityId, int num)
         {
