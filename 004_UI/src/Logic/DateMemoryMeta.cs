@@ -122,16 +122,16 @@ namespace Logic
             var now = GameTime.Time;
             foreach (var kv in Data.activities)
             {
-                var a = kv.Value;
+                var activityItem = kv.Value;
                 // 校验当前ID是否存在配置
-                var activityCfg = CDateEvent.I(a.cfgId);
+                var activityCfg = CDateEvent.I(activityItem.cfgId);
                 if (activityCfg == null)
                 {
                     continue;
                 }
                 // Both ends are inclusive, and activities whose cfgId has no CDateEvent config are
                 // hidden even while open.
-                if (a.startTime <= now && now <= a.endTime)
+                if (activityItem.startTime <= now && now <= activityItem.endTime)
                 {
                     yield return kv.Value;
                 }

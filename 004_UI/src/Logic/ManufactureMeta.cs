@@ -524,7 +524,7 @@ namespace Logic
 
         public bool IsSkillfulByID(int cfgID)
         {
-            bool b = false;
+            bool isSkillful = false;
             BlueprintData bd = Data.GetBlueprintData(cfgID);
             var cfg = CBlueprints.I(cfgID);
             if (cfg != null)
@@ -534,11 +534,11 @@ namespace Logic
                 // exists.
                 if (bd.totalCount >= cfg.CraftingUpDatas[5].Need)
                 {
-                    b = true;
+                    isSkillful = true;
                 }
             }
 
-            return b;
+            return isSkillful;
         }
 
         public List<BlueprintData> GetAllSkillfulBlueprintDatas()
@@ -649,13 +649,13 @@ namespace Logic
         /// <returns></returns>
         public bool IsMaxQueueCount()
         {
-            bool b = false;
+            bool isMax = false;
             if (CSlots.Instance.MaxUnlockData.TryGetValue((int)SlotsConst.SlotType.Manufacture, out int maxSlot))
             {
-                b = SlotCount >= maxSlot;
+                isMax = SlotCount >= maxSlot;
             }
 
-            return b;
+            return isMax;
         }
 
         /// <summary>

@@ -433,16 +433,16 @@ namespace Logic
                 return;
             }
 
-            var d = Mgr.GetChatRoomUnit(roomName);
+            var roomUnit = Mgr.GetChatRoomUnit(roomName);
             // Returns when there is no room, or the room has no data, so the delete event always
             // carries a room with data.
-            if (d?.ChatRoomData == null)
+            if (roomUnit?.ChatRoomData == null)
             {
                 return;
             }
             
             Mgr.DeleteRoom(roomName);
-            EventMgr.I.FireEvent(TEventType.OnChatDeleteRoom, d);
+            EventMgr.I.FireEvent(TEventType.OnChatDeleteRoom, roomUnit);
         }
         #endregion
 

@@ -113,16 +113,16 @@ namespace Logic
         // speedupItems : dictionary of (itemId, count)
         public long GetSpeedUpTime(Dictionary<long, int> speedupItems)
         {
-            long s = 0;
+            long totalTime = 0;
             foreach (var kvp in speedupItems)
             {
                 var itemId = kvp.Key;
                 var count = kvp.Value;
                 var itemCfgId = ItemUtils.GetItemCfgID(itemId);
                 var cfg = CItem.I(itemCfgId);
-                s += (cfg.UseParameter[0] - 0) * 1000L * count;
+                totalTime += (cfg.UseParameter[0] - 0) * 1000L * count;
             }
-            return s;
+            return totalTime;
         }
 
         /// <summary>
@@ -130,16 +130,16 @@ namespace Logic
         /// </summary>
         public long GetSpeedUpTime(List<(long id, int count)> speedupItems)
         {
-            long s = 0;
+            long totalTime = 0;
             foreach (var pair in speedupItems)
             {
                 var itemId = pair.id;
                 var count = pair.count;
                 var itemCfgId = ItemUtils.GetItemCfgID(itemId);
                 var cfg = CItem.I(itemCfgId);
-                s += (cfg.UseParameter[0] - 0) * 1000L * count;
+                totalTime += (cfg.UseParameter[0] - 0) * 1000L * count;
             }
-            return s;
+            return totalTime;
         }
 
         /// <param name="usedItems">使用的加速物品列表</param>
