@@ -62,7 +62,7 @@ namespace Render.Effect
             mTimer = G.Timer.AddTimer((long)(interval * 1000), hit ? Play : Random);
         }
         
-        private void Play(float obj)
+        private void Play(float dt)
         {
             if (viewCamera == null)
             {

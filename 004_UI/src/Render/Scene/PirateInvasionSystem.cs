@@ -48,7 +48,7 @@ namespace Render.Scene
             RefreshAllCustomers();
         }
 
-        private void OnAddPirateInvasionBattleData(PirateInvadeBattleData obj)
+        private void OnAddPirateInvasionBattleData(PirateInvadeBattleData battleData)
         {
             RefreshAllCustomerData();
             RefreshAllCustomers();

@@ -73,7 +73,7 @@ namespace Render.Scene
             base.OnDestroy();
         }
 
-        private void OnLanguageChanged(string obj)
+        private void OnLanguageChanged(string language)
         {
             CheckRoomState();
         }

@@ -88,7 +88,7 @@ namespace Render.Scene
             I = this;
         }
 
-        private void OnLoad(GameObject obj)
+        private void OnLoad(GameObject cameraObj)
         {
             var parameter = new Dictionary<string, string>
             {
@@ -99,19 +99,19 @@ namespace Render.Scene
             // attached.
             if (mBDestroy)
             {
-                UnityEngine.Object.Destroy(obj);
+                UnityEngine.Object.Destroy(cameraObj);
                 return;
             }
 
-            obj.transform.SetParent(G.NormalRoot);
-            mCameraObj = obj;
-            var tr = obj.transform;
+            cameraObj.transform.SetParent(G.NormalRoot);
+            mCameraObj = cameraObj;
+            var tr = cameraObj.transform;
             tr.localPosition = Vector3.zero;
             tr.localRotation = Quaternion.identity;
             tr.localScale = Vector3.one;
             
             mCameras = new Dictionary<GameCameraType, CameraControllerBase>();
-            var binds = obj.GetComponentsInChildren<CameraBindDataBase>(true);
+            var binds = cameraObj.GetComponentsInChildren<CameraBindDataBase>(true);
 
             foreach (var bind in binds)
             {
