@@ -162,8 +162,7 @@ namespace EasyBuildSystem.Features
             // Scale so the ray covers the height difference to plane h. A horizontal direction
             // divides by zero and gives an infinite point.
             var t = Mathf.Abs(cameraPoint.y - h) / Mathf.Abs(delta.y);
-            var result = delta * t + cameraPoint;
-            return result;
+            return delta * t + cameraPoint;
         }
         
         public Vector3 GetViewPosition(Transform cam,float h = 0)
@@ -171,8 +170,7 @@ namespace EasyBuildSystem.Features
             // This projects the camera forward ray onto the plane y = h. A level camera divides by
             // zero.
             var t = Mathf.Abs(cam.position.y - h) / Mathf.Abs(cam.forward.y);
-            var result = cam.forward * t + cam.position;
-            return result;
+            return cam.forward * t + cam.position;
         }
         
         public void UpdateRange(List<Rectangle> ranges)
