@@ -512,8 +512,7 @@ namespace GARBEZO
                 // instead of starting another.
                 if (mAuthResult != null && mAuthResult.Task.Status == Cysharp.Threading.Tasks.UniTaskStatus.Pending)
                 {
-                    var result = await mAuthResult.Task;
-                    return result;
+                    return await mAuthResult.Task;
                 }
                 SdkManager.Instance.TraceApplicationLog("AutoSwitchAccount");
                 var userData = new LoginUserData
@@ -529,9 +528,9 @@ namespace GARBEZO
                 mSwitchAccounting = true;
                 TGS.SDKPush.UnregisterCurrentCharacterPushToken();
                 TGS.SDKAuth.AutoSwitch(initParam, this);
-                var result1 = await mAuthResult.Task;
+                var switchResult = await mAuthResult.Task;
                 mSwitchAccounting = false;
-                return result1;
+                return switchResult;
             }
             catch (Exception e)
             {
@@ -3187,8 +3186,7 @@ namespace GARBEZO
 
         public string GetCurrentLanguage()
         {
-            var lang = CurrentLanguage;
-            return lang;
+            return CurrentLanguage;
         }
 
         public string GetKey(string srcKey)

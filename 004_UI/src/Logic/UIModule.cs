@@ -363,14 +363,14 @@ namespace Logic
             }
 
             UIResourceFly box = WndMgr.Get<UIResourceFly>();
-            bool flag = true;
+            bool notFiltered = true;
             if (box != null)
             {
                 // With no UIResourceFly window open, the reason is never filtered and the window
                 // depends only on popupCount.
-                flag = !box.IsFilterPopupReason(reason);
+                notFiltered = !box.IsFilterPopupReason(reason);
             }
-            if(popupCount > 0 && flag)
+            if(popupCount > 0 && notFiltered)
             {
                 // The window gets the whole input list, including blueprints, heroes and ID 1013,
                 // not just the counted items.
@@ -402,7 +402,7 @@ namespace Logic
             // Re-shows the panel on a state change only within SHOW_WARNING_INTERVAL of the last
             // enable. Disabling sets the time to 0, so the check fails once GameTime.Time exceeds
             // the interval.
-            if (GameTime.Time - mLastShowWarningTime <= (long)SHOW_WARNING_INTERVAL)
+            if (GameTime.Time - mLastShowWarningTime <= SHOW_WARNING_INTERVAL)
                 WndMgr.Show<UIWarningRedPanel>();
         }
 
