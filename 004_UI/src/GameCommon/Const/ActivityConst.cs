@@ -102,7 +102,7 @@ namespace GameCommon.Const
         public const int SeasonActivity = TRIGGER_TYPE_KVK_SEASON;
         public const int VisitPackGift = TRIGGER_TYPE_VISIT_PACK;
         public const int GvG = TRIGGER_TYPE_GVG;
-        // named by ActivityMeta.3 with no TRIGGER_TYPE_ counterpart: the code gives no value, so these follow the last one
+        // named by ActivityMeta.Core with no TRIGGER_TYPE_ counterpart: the code gives no value, so these follow the last one
         public const int ActivityPiecesLimit = 60;
         public const int ActivityTaskFundLottery = 61;
         public static readonly HashSet<int> UnionSubActivityRewardNeedCheckHasUnion = new HashSet<int>
