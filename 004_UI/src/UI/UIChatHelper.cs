@@ -129,7 +129,7 @@ namespace UI
             var privateChat = chatMeta.Mgr.GetRoomByPlayerID(playerID);
             if (privateChat != null)
             {
-                return privateChat.RoomName;
+                return (ChatRoomName)privateChat.RoomName;
             }
 
             alteria.PlayerCacheInfoNew playerInfo = await G.Player.GetMeta<PlayerCacheMeta>().GetPlayerCacheAsync(playerID, new HashSet<string> { "accountInfo" });
@@ -146,7 +146,8 @@ namespace UI
                     GroupType = (string)ChatRoomType.CustomRoom
                 };
                 room.members.Add(playerInfo.playerID);
-                return chatMeta.AddPrivateChatRoom(room, false).RoomName;
+                var group = chatMeta.AddPrivateChatRoom(room, false).RoomName;
+                return (ChatRoomName)group;
             }
 
             return (ChatRoomName)string.Empty;

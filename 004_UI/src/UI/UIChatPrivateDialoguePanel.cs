@@ -202,7 +202,7 @@ namespace UI
         {
             // The room is looked up again by name because the update may have replaced its data
             // object.
-            var chatRoom = mChatRoom.RoomName;
+            var chatRoom = (ChatRoomName)mChatRoom.RoomName;
             // Only updates naming this conversation trigger a redraw.
             if (!list.Contains(chatRoom))
             {

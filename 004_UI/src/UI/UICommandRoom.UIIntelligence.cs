@@ -200,12 +200,12 @@ namespace UI
             private void OnBtnUnderpantsTrigger(GameObject go, PointerEventData data)
             {
                 var activityMeta = G.Player.GetMeta<ActivityMeta>();
-                var activityIds   = activityMeta.GetActivityIdsByType(alteria.ActivityType.IntelligenceLevelUp);
+                var activityIds   = activityMeta.GetActivityIdsByType((int)alteria.ActivityType.IntelligenceLevelUp);
                 // Opens only the first valid level-up activity, the same one RefreshUnderpants
                 // uses for the button.
                 foreach (var activityId in activityIds)
                 {
-                    if (!activityMeta.CheckActivityIsValid(activityId, alteria.ActivityType.IntelligenceLevelUp))
+                    if (!activityMeta.CheckActivityIsValid(activityId, (int)alteria.ActivityType.IntelligenceLevelUp))
                         continue;
 
                     UIHelper.OpenActivityPanel(activityId);
@@ -591,10 +591,10 @@ namespace UI
                 // An id of 0 means no valid activity, which hides the button.
                 long validActivityId = 0;
 
-                var activityIds = activityMeta.GetActivityIdsByType(alteria.ActivityType.IntelligenceLevelUp);
+                var activityIds = activityMeta.GetActivityIdsByType((int)alteria.ActivityType.IntelligenceLevelUp);
                 foreach (var activityId in activityIds)
                 {
-                    if (activityMeta.CheckActivityIsValid(activityId, alteria.ActivityType.IntelligenceLevelUp))
+                    if (activityMeta.CheckActivityIsValid(activityId, (int)alteria.ActivityType.IntelligenceLevelUp))
                     {
                         validActivityId = activityId;
                         break;

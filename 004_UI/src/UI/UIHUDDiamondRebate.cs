@@ -63,7 +63,7 @@ namespace UI
             mSequence?.Kill();
             var now = GameTime.Time;
             var activityMeta = G.Player.GetMeta<ActivityMeta>();
-            var ids = activityMeta.GetActivityIdsByType(eActivityType.Diamond_Rebate);
+            var ids = activityMeta.GetActivityIdsByType((int)eActivityType.Diamond_Rebate);
             mJumpActivityID = 0; 
             foreach(var id in ids)
             {
