@@ -1,5 +1,6 @@
 using System;
 using GameCommon;
+using GARBEZO;
 using Xunit;
 
 namespace Tests.Framework
@@ -40,6 +41,20 @@ namespace Tests.Framework
             updater.Update(0.1f);
 
             Assert.Equal(2, ticker.Calls);
+        }
+
+        [Fact]
+        public void ALinkedHashListRefusesADuplicateKeyAndKeepsItsItems()
+        {
+            var list = new LinkedHashList<string, int>();
+            list.AddFirst("a", 1);
+            list.AddLast("b", 2);
+
+            Assert.Throws<ArgumentException>(() => list.AddFirst("c", 1));
+
+            Assert.Equal(2, list.Count);
+            Assert.Equal("a", list.PopFirst());
+            Assert.Equal("b", list.PopFirst());
         }
     }
 }

@@ -137,11 +137,11 @@ namespace GARBEZO
 
         public void AddFirst(ITEM item, KEY key)
         {
-            // The node is linked before the key is added. So a duplicate key throws after the node
-            // is already in the list, and the list and maps no longer match.
+            // The key is added before the node is linked, so a duplicate key throws with the list
+            // and maps unchanged.
             var node = new LinkedListNode<ITEM>(item);
-            m_StackList.AddFirst(node);
             m_Key2NodeDict.Add(key, node);
+            m_StackList.AddFirst(node);
             m_Node2KeyDict.Add(node, key);
         }
 
