@@ -51,6 +51,7 @@ namespace Tests.Framework
             list.AddLast("b", 2);
 
             Assert.Throws<ArgumentException>(() => list.AddFirst("c", 1));
+            Assert.Throws<ArgumentException>(() => list.AddLast("d", 2));
 
             Assert.Equal(2, list.Count);
             Assert.Equal("a", list.PopFirst());

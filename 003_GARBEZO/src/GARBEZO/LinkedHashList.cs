@@ -148,8 +148,8 @@ namespace GARBEZO
         public void AddLast(ITEM item, KEY key)
         {
             var node = new LinkedListNode<ITEM>(item);
-            m_StackList.AddLast(node);
             m_Key2NodeDict.Add(key, node);
+            m_StackList.AddLast(node);
             m_Node2KeyDict.Add(node, key);
         }
 
