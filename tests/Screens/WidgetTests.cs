@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using alteria;
+using GARBEZO.UI;
 using UI;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -10,7 +11,8 @@ namespace Tests.Screens
 {
     /// <summary>
     /// Widgets that screens share: a label that follows a unit, a reward list refreshed while
-    /// hidden, a text with an image tag sized in percent, and a tab bar shown again.
+    /// hidden, a text with an image tag sized in percent, a fitter that rebuilds its parent's
+    /// layout, and a tab bar shown again.
     /// </summary>
     public class WidgetTests
     {
@@ -64,6 +66,52 @@ namespace Tests.Screens
             finally
             {
                 Object.Destroy(text.gameObject);
+            }
+        }
+
+        // A row that sets each child's width, as a layout that sizes its cells does.
+        sealed class WidthRow : LayoutGroup
+        {
+            public int Passes;
+
+            public override void SetLayoutHorizontal()
+            {
+                Passes++;
+                foreach (var child in rectChildren)
+                {
+                    child.sizeDelta = new Vector2(120f, child.sizeDelta.y);
+                }
+            }
+
+            public override void SetLayoutVertical()
+            {
+            }
+        }
+
+        [Fact]
+        public void AFitterResizedByItsParentsRebuildRebuildsTheParentOnceAFrame()
+        {
+            var row = new GameObject("Row", typeof(RectTransform));
+            var layout = row.AddComponent<WidthRow>();
+            var cell = new GameObject("Cell", typeof(RectTransform));
+            cell.transform.SetParent(row.transform);
+            ((RectTransform)cell.transform).sizeDelta = new Vector2(120f, 40f);
+#pragma warning disable CS0618
+            cell.AddComponent<GARBEZOContentSizeFitter>();
+#pragma warning restore CS0618
+            try
+            {
+                Engine.Step();
+                layout.Passes = 0;
+
+                // The row's rebuild sets the cell back to 120 wide, which calls the fitter again.
+                ((RectTransform)cell.transform).sizeDelta = new Vector2(80f, 40f);
+
+                Assert.Equal(1, layout.Passes);
+            }
+            finally
+            {
+                Object.Destroy(row);
             }
         }
 

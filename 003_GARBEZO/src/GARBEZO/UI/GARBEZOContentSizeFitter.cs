@@ -6,7 +6,7 @@ namespace GARBEZO.UI
     /// <summary>
     /// Each time its own size changes, forces the parent layout to rebuild, at most once per frame.
     /// </summary>
-    [System.Obsolete("不要用这个 有递归的bug!!! 以ContentSizeFitter替代")]
+    [System.Obsolete("以ContentSizeFitter替代")]
     public class GARBEZOContentSizeFitter : ContentSizeFitter
     {
         private DrivenRectTransformTracker m_Tracker;
@@ -39,9 +39,9 @@ namespace GARBEZO.UI
                 rectTransform.parent != null &&
                 rectTransform.parent.GetComponent<RectTransform>() != null)
             {
+                lastFrameCnt = Time.frameCount;
                 LayoutRebuilder.ForceRebuildLayoutImmediate(
                     rectTransform.parent.GetComponent<RectTransform>());
-                lastFrameCnt = Time.frameCount;
             }
         }
     }
