@@ -12,7 +12,7 @@ namespace Tests.Screens
     /// <summary>
     /// Widgets that screens share: a label that follows a unit, a reward list refreshed while
     /// hidden, a text with an image tag sized in percent, a fitter that rebuilds its parent's
-    /// layout, and a tab bar shown again.
+    /// layout, a scaler moved to another parent, and a tab bar shown again.
     /// </summary>
     public class WidgetTests
     {
@@ -112,6 +112,29 @@ namespace Tests.Screens
             finally
             {
                 Object.Destroy(row);
+            }
+        }
+
+        [Fact]
+        public void AScalerMovedToAnotherParentFollowsThatParentsSize()
+        {
+            var first = new GameObject("First", typeof(RectTransform));
+            var second = new GameObject("Second", typeof(RectTransform));
+            var panel = new GameObject("Panel", typeof(RectTransform));
+            ((RectTransform)panel.transform).sizeDelta = new Vector2(200f, 200f);
+            panel.transform.SetParent(first.transform);
+            panel.AddComponent<RectTransformScaler>();
+            try
+            {
+                panel.transform.SetParent(second.transform); // 100 by 100: half scale
+                ((RectTransform)second.transform).sizeDelta = new Vector2(400f, 400f);
+
+                Assert.Equal(2f, panel.transform.localScale.x, 3);
+            }
+            finally
+            {
+                Object.Destroy(first);
+                Object.Destroy(second);
             }
         }
 

@@ -36,8 +36,6 @@ namespace GARBEZO.UI
             {
                 var parent = Common.CheckAddComponent<RectTransformScaleParent>(ParentObj);
                 parent.Init(true);
-                // Handle is subscribed only here, in Awake; a later reparent enables notifications
-                // but does not subscribe again.
                 parent.OnSizeChanged += Handle;
             }
         }
@@ -126,16 +124,20 @@ namespace GARBEZO.UI
             Handle();
 
             ParentObj = transform.parent.gameObject;
-            // The new parent gets a notifier enabled; the old one was disabled just before the
-            // change.
-            Common.CheckAddComponent<RectTransformScaleParent>(ParentObj).Init(true);
+            // The new parent gets a notifier enabled and Handle subscribed; the old one was
+            // disabled and unsubscribed just before the change.
+            var parent = Common.CheckAddComponent<RectTransformScaleParent>(ParentObj);
+            parent.Init(true);
+            parent.OnSizeChanged += Handle;
         }
 
         private void OnBeforeTransformParentChanged()
         {
             if (ParentObj != null)
             {
-                Common.CheckAddComponent<RectTransformScaleParent>(ParentObj).Init(false);
+                var parent = Common.CheckAddComponent<RectTransformScaleParent>(ParentObj);
+                parent.Init(false);
+                parent.OnSizeChanged -= Handle;
                 ParentObj = null;
             }
         }
