@@ -247,10 +247,8 @@ namespace EasyBuildSystem.Features
 
         void AcquireSelectEffect()
         {
-            // Only one highlight exists at a time, and only for the selected piece.
+            // A piece holds one highlight at a time, shared by its selection and its selectable tip.
             if (mSelectEffect.IsValid)
-                return;
-            if (this.GetManager<BuilderSelectManager>().SelectedPiece != this.mPiece)
                 return;
             var size = mPiece.Collider.size;
             // The effect takes the collider footprint but a fixed height of 1.
