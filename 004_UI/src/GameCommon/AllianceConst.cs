@@ -34,8 +34,7 @@ namespace GameCommon
         }
 
         /// <summary>
-        /// UpdateDesc and UpdateManifesto both equal 10 and 11 is unused, so a switch cannot tell
-        /// these two apart and parsing the number 10 gives one name for both.
+        /// Rank permission ids, as a rank's config lists them in CUnionClass.Permission.
         /// </summary>
         public enum AlliancePermissionEnum
         {
@@ -49,7 +48,7 @@ namespace GameCommon
             SetClass = 8,           //阶层管理
             CheckOnline = 9,        //查看在线
             UpdateDesc = 10,        //修改简介
-            UpdateManifesto = 10,   //修改宣言
+            UpdateManifesto = 11,   //修改宣言
             UpdateFlag = 12,        //修改会旗
             UpdateNickname = 13,    //修改外号
             UpdateName = 14,        //修改联盟名称
