@@ -1,11 +1,13 @@
 using alteria;
+using EasyBuildSystem.Features;
 using Map;
+using Render.AI;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.World
 {
-    // Map scripts: per-frame timers, the city index per owner, chained turns.
+    // Map scripts: per-frame timers, the city index per owner, chained turns, a home thief's visit.
     public class MapTests
     {
         [Fact]
@@ -53,6 +55,37 @@ namespace Tests.World
             move.Update(1f);
 
             Assert.True(done);
+        }
+
+        [Fact]
+        public void ThiefWithNoFurnitureToVisitLeavesTheVisitState()
+        {
+            var build = new GameObject("BuildManager").AddComponent<BuildManager>();
+            var pieces = new GameObject("Pieces").AddComponent<PieceManager>();
+            pieces.transform.SetParent(build.transform);
+            build.AddManager(pieces);
+            var scene = new Render.Scene.Scene(1);
+            scene.AddSystem<Render.Scene.EventSystem>();
+            scene.AddSystem<Render.Scene.VisitFurnitureSystem>();
+            scene.InitFromData(new Render.Scene.SceneData("Home"));
+            var thief = new Render.Scene.Unit(7, 0) { BelongScene = scene };
+            thief.AddComponent<Render.Scene.AIComp>();
+            var creator = (ThiefVisitFurnitureStateCreator)ScriptableObject.CreateInstance(typeof(ThiefVisitFurnitureStateCreator));
+            var state = creator.Create("Visit");
+            state.Agent = thief;
+            try
+            {
+                state.OnEnter();
+                state.OnUpdate(0.1f);   // the home has no piece to visit
+                state.OnUpdate(0.1f);
+
+                Assert.True(state.CanExit);
+            }
+            finally
+            {
+                state.OnExit();
+                Object.Destroy(build.gameObject);
+            }
         }
 
         private static Unit City(long id, long ownerID)

@@ -41,8 +41,8 @@ namespace Render.AI
         {
             /// <summary>
             /// Phases run in declaration order only in part: nothing in OnUpdate enters
-            /// StartVisitFurniture, VisitingFurniture or WaitForFrisk's follow-up, so
-            /// FaceToFurniture goes straight to End.
+            /// StartVisitFurniture or VisitingFurniture, so FaceToFurniture goes straight to End,
+            /// and WaitForFrisk ends the state as End does.
             /// </summary>
             private enum Phase
             {
@@ -115,8 +115,8 @@ namespace Render.AI
                         }
                         else
                         {
-                            // No reachable furniture left: the state stays in WaitForFrisk, which
-                            // OnUpdate does not handle, so CanExit is never set here.
+                            // No reachable furniture left: WaitForFrisk lets the state exit on
+                            // the next update.
                             mPhase = Phase.WaitForFrisk;
                         }
 
@@ -196,6 +196,7 @@ namespace Render.AI
 
                         break;
 
+                    case Phase.WaitForFrisk:
                     case Phase.End:
                         CanExit = true;
                         break;
