@@ -163,7 +163,7 @@ namespace UI {
             mTextPointRequireCore.text = string.Empty;
             mTextPointRequireCore.gameObject.SetActive(mIsTechTree);
             mTextPointRequireUnlimited.text = string.Empty;
-            mTextPointRequireUnlimited.gameObject.SetActive(!mIsTechTree);
+            mTextPointRequireUnlimited.gameObject.SetActive(mIsTechTree);
             // Type selects the tier frame: 1, 2, 3 or 4. Any other value leaves every frame
             // hidden.
             switch (kvkResearchCfg.Type)
