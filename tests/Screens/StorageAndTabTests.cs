@@ -1,12 +1,18 @@
+using System.Collections.Generic;
+using Logic;
+using Newtonsoft.Json;
+using TGS;
 using UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Screens
 {
     /// <summary>
     /// The new player's storages and the screens' tab bars, tapped from the main screen through
-    /// the Player's device input: the warehouse's tabs and its overview, the mailbox's tabs.
+    /// the Player's device input: the warehouse's tabs and its overview, the mailbox's tabs, the
+    /// arena's reports.
     /// </summary>
     public sealed class StorageAndTabTests : ScreenFixture
     {
@@ -43,6 +49,32 @@ namespace Tests.Screens
             {
                 Assert.Equal($"[Player] click refused: no active object at {Content}/content/grid_btn/{button}", DeviceInput.Do($"click {Content}/content/grid_btn/{button}"));
             }
+        }
+
+        [Fact]
+        public void ArenaReportsStayNewestFirstAfterAMailNoticeThatAddsNoReport()
+        {
+            StartToMainScreen();
+            var season = G.Player.GetMeta<ArenaMeta>().SeasonNum;
+            // The arena box as the mail service fills it: the older report first.
+            var box = (Dictionary<long, MailBriefEx>)GARBEZO.TgsHelper.Instance.GetMailBriefs(8);
+            foreach (var (id, time) in new[] { (1L, 1_700_000_000L), (2L, 1_700_200_000L) })
+            {
+                var title = new alteria.MailTitleExtraInfo { arenaInfo = new alteria.MailArenaReportExtraInfo { target = new alteria.ArenaPlayer { playerID = G.PlayerID }, seasonNum = season } };
+                title.multiLangTitles["en"] = "Arena";
+                box[id] = new MailBriefEx(new MailBrief { MailId = id, BoxId = 8, Subject = JsonConvert.SerializeObject(title), CreateTime = time });
+            }
+            WndMgr.Show<UIArenaRecord>();
+            Assert.True(StepUntil(Shown<UIArenaRecord>, 30), Dump());
+            const string path = "UIRoot/UIArenaRecord/Root/Loop Vertical Scroll Rect";
+            var list = GameObject.Find(path).GetComponent<LoopVerticalScrollRect>();
+            list.content = GameObject.Find(path + "/Viewport").GetComponent<RectTransform>(); // as the prefab holds it
+
+            // A new mail of another box, then the rows bound again, as a scroll does.
+            GameEvent.EventMgr.I.FireEvent(GameEvent.TEventType.NewMailNtf);
+            list.RefreshCells(true);
+
+            Assert.Equal(UIHelper.FormatTimestamp(1_700_200_000L, "-", 3, false, false), list.FindChild(0).Find("Time/Txt").GetComponent<Text>().text);
         }
     }
 }

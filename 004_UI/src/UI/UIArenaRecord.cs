@@ -354,16 +354,15 @@ namespace UI
 		    int oldShowMailCount = mShowMailBriefs.Count;
 		    mShowMailBriefs.Clear();
 		    mShowMailBriefs.AddRange(showMailBriefs);
-		    // The redraw happens only when the count changes. A new mail that arrives in the same
-		    // call as one leaving keeps the count the same, and the list order and cells then stay
-		    // stale.
-		    if (oldShowMailCount == mShowMailBriefs.Count)
-		        return;
 		    // Sorted by creation time with the newest first.
 		    mShowMailBriefs.Sort((a, b) =>
 		    {
 		        return b.CreateTime.CompareTo(a.CreateTime);
 		    });
+		    // The redraw happens only when the count changes. A new mail that arrives in the same
+		    // call as one leaving keeps the count the same, and the visible cells then stay stale.
+		    if (oldShowMailCount == mShowMailBriefs.Count)
+		        return;
             mLoopVerticalScrollRect.totalCount = mShowMailBriefs.Count;
             mLoopVerticalScrollRect.RefreshCells();
 		}
