@@ -15,6 +15,15 @@ namespace GameCommon.Gift
             mTimePoints = new Dictionary<int, HashSet<int>>();
             mStartTimes = new Dictionary<int, long>();
             mEndTimes = new Dictionary<int, long>();
+            foreach (int packCfgID in TriggerCfgIDs)
+            {
+                int activityID = CPack.I(packCfgID).TriggerParamVals[0];
+                if (!mTimePoints.ContainsKey(activityID))
+                {
+                    mTimePoints[activityID] = new HashSet<int>();
+                }
+                mTimePoints[activityID].Add(packCfgID);
+            }
             
             /*
              * 如果一个时间点触发条件都会实时创建，那要注册的事件会很多比较浪费，但如果不实时创建那么所有的时间点触发条件都需要时刻维护
