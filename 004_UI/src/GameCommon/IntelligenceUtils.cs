@@ -487,9 +487,7 @@ namespace GameCommon
                             if (unitTroop != null)
                             {
                                 var troopComp = unitTroop.GetComponent<TroopComp>();
-                                // Only the Marching state counts here; other troop states return
-                                // false.
-                                if (troopComp != null && troopComp.TroopState == TroopState.Marching)
+                                if (troopComp != null && (troopComp.TroopState == TroopState.Marching || troopComp.TroopState == TroopState.Fighting))
                                 {
                                     return true;
                                 }
