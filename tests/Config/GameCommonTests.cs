@@ -6,13 +6,15 @@ using GameCommon.Activity;
 using GameCommon.Cfg;
 using GameCommon.Const;
 using GameCommon.Task;
+using GameCommon.Unit;
 using GARBEZO.Google.Protobuf;
 using Xunit;
 
 namespace Tests.Config
 {
     /// <summary>
-    /// GameCommon's rules: saved task progress, escort troops in the indexes, memory groups' lists.
+    /// GameCommon's rules: saved task progress, escort troops in the indexes, memory groups' lists,
+    /// a battle's length.
     /// </summary>
     public class GameCommonTests
     {
@@ -81,6 +83,12 @@ namespace Tests.Config
             Assert.Equal(7, cfg.ID);
             Assert.Equal(new[] { 5, 6, 8 }, cfg.Memories);
             Assert.Equal(9, cfg.Power);
+        }
+
+        [Fact]
+        public void BattleOfAUnitWithoutConfig_LastsTwoSecondsInMilliseconds()
+        {
+            Assert.Equal(2000, UnitUtils.GetBattleDuration(0, 1));
         }
     }
 }

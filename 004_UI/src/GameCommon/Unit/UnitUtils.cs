@@ -63,10 +63,10 @@ namespace GameCommon.Unit
         public static int GetBattleDuration(int unitType, int typeId)
         {
             var cfg = GetUnitCfg(unitType, typeId);
-            // Without a config the duration is 2, in the same millisecond unit as the computed
+            // Without a config the duration is 2 s, in the same millisecond unit as the computed
             // path.
             if (cfg == null)
-                return 2;
+                return 2000;
             // Converts the prefab's animation length from seconds to whole milliseconds,
             // truncated. For example, 1.25 s gives 1250.
             return (int)(ModelBattleUtils.GetDuration(cfg.DKPrefab) * 1000f);
