@@ -1,4 +1,5 @@
 using System;
+using GameState;
 using Logic;
 using Xunit;
 
@@ -7,7 +8,8 @@ namespace Tests.Net
     /// <summary>
     /// After the login: GameApp's modules take the created player, and GameStateModule goes on
     /// to the state the player's data chooses. Engine scenes are not written, so the scene loads
-    /// empty and the flow stops where the scene's own objects are looked for.
+    /// empty and the flow stops where the scene's own objects are looked for. The expedition
+    /// map's plugin on the state.
     /// </summary>
     public sealed class HomeTests : StartFixture
     {
@@ -20,6 +22,30 @@ namespace Tests.Net
             var log = Dump();
             var start = log.IndexOf("GameApp OnPlayerCreatedAsync lastState", StringComparison.Ordinal);
             return start >= 0 && log.IndexOf(text, start, StringComparison.Ordinal) >= 0;
+        }
+
+        sealed class SceneState : GSBase, ISceneHolder
+        {
+            public bool Active = true;
+
+            public SceneState() : base(102, null) { }
+            protected override void EnterImpl(IGState fromState) { }
+            protected override void ExitImpl(IGState toState) { }
+            public void ActivateScene() => Active = true;
+            public void DeactivateScene() => Active = false;
+        }
+
+        [Fact]
+        public void ExpeditionRemovedAfterItsMapGivesTheStateItsSceneBack()
+        {
+            var state = new SceneState { Active = false }; // as the expedition map's load leaves it
+            var expedition = new Expedition { Master = state };
+            expedition.Enter();
+
+            // As the state removes the plugin once the expedition map is destroyed.
+            expedition.Exit(GsStatePluginExitReason.MANUAL);
+
+            Assert.True(state.Active);
         }
 
         [Fact]

@@ -27,7 +27,7 @@ namespace GameState {
 
         public override void Exit(GsStatePluginExitReason reason) {
             EventMgr.I.UnregisterEvent(this);
-            if (reason == GsStatePluginExitReason.CLEANUP) {
+            if (reason == GsStatePluginExitReason.MANUAL || reason == GsStatePluginExitReason.CLEANUP) {
                 if (Master is ISceneHolder sceneHolder) {
                     sceneHolder.ActivateScene();
                 }
