@@ -1,3 +1,6 @@
+using alteria;
+using GameCommon;
+using Logic;
 using UI;
 using UnityEngine;
 using Xunit;
@@ -6,7 +9,8 @@ namespace Tests.Screens
 {
     /// <summary>
     /// The new player's storages and the screens' tab bars, tapped from the main screen through
-    /// the Player's device input: the warehouse's tabs and its overview, the mailbox's tabs.
+    /// the Player's device input: the warehouse's tabs and its overview, the mailbox's tabs; the
+    /// popup that an item's upgrade pushes.
     /// </summary>
     public sealed class StorageAndTabTests : ScreenFixture
     {
@@ -27,6 +31,47 @@ namespace Tests.Screens
 
             Assert.True(StepUntil(() => WndMgr.Get<UIItemOverall>() is { IsActive: true }, 30), Dump());
             Assert.False(Logged("WndMgr show UIItemOverall by"), Dump());
+        }
+
+        // Takes the screens pushed to the popup queue and keeps them out of it.
+        sealed class PushTaker : WndMgr.IPushEnvironment
+        {
+            public UIData Taken;
+
+            public void Initialize(System.Action pop) { }
+            public void Uninitialize() { }
+            public bool CheckShow(System.Type uiType, UIData uiData) => false;
+
+            public bool CheckAdd(int curCount, System.Type uiType, UIData uiData, out int priority)
+            {
+                Taken = uiData;
+                priority = 0;
+                return false;
+            }
+        }
+
+        [Fact]
+        public void AnItemUpgradedToAnIdBeyondTheIntRangeIsTheOneItsPopupShows()
+        {
+            TypeManager.Instance.Clear();
+            TypeManager.Instance.ScanTypes(new[] { typeof(StorageMeta).Assembly });
+            HandlerManager.Instance.Clear();
+            HandlerManager.Instance.ScanMsgHandler(typeof(StorageMeta));
+            var pushes = new PushTaker();
+            WndMgr.Init(null, pushes);
+            try
+            {
+                const long itemIDAfter = 5_000_000_001L;
+                MsgDispatcher.Dispatch(new StorageMeta(), new UpgradeItemQualityAck { itemIDAfter = itemIDAfter });
+
+                Assert.Equal(itemIDAfter, Assert.IsType<UIManufactureCollectData>(pushes.Taken).itemID);
+            }
+            finally
+            {
+                WndMgr.DeInit();
+                HandlerManager.Instance.Clear();
+                TypeManager.Instance.Clear();
+            }
         }
 
         [Fact]

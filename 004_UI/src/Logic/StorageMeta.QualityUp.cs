@@ -58,9 +58,7 @@ namespace Logic
             {
                 return;
             }
-            // The popup receives the upgraded item's ID cast to int, so IDs above int.MaxValue
-            // would be truncated.
-            WndMgr.Push<UIManufactureCollect>(new UIManufactureCollectData(){itemID = (int)ack.itemIDAfter,from = ManufactureCollectFrom.UpgradeItemQuality});
+            WndMgr.Push<UIManufactureCollect>(new UIManufactureCollectData(){itemID = ack.itemIDAfter,from = ManufactureCollectFrom.UpgradeItemQuality});
         }
     }
 }

@@ -5,7 +5,7 @@ namespace UI
     /// </summary>
     public class UIManufactureCollectData : UIData
     {
-        public int itemID;
+        public long itemID;
         public ManufactureCollectFrom from;
     }
 
