@@ -1,11 +1,14 @@
 using alteria;
+using GameCommon;
+using GameCommon.Const;
+using GameEvent;
 using Map;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.World
 {
-    // Map scripts: per-frame timers, the city index per owner, chained turns.
+    // Map scripts: per-frame timers, the city index per owner, chained turns, obstacles.
     public class MapTests
     {
         [Fact]
@@ -53,6 +56,37 @@ namespace Tests.World
             move.Update(1f);
 
             Assert.True(done);
+        }
+
+        [Fact]
+        public void ObstacleAddedOnEnterIsRemovedOnExit()
+        {
+            TypeManager.Instance.Clear();
+            TypeManager.Instance.ScanTypes(new[] { typeof(Unit).Assembly });
+            UnitSystem.LoadUnitBuilders();
+            TypeManager.Instance.Clear();
+            var scene = new Scene(1);
+            scene.AddSystem(new UnitSystem());
+            var troop = new Unit(11, CUnitType.TROOP, 1, 1) { BelongScene = scene };
+            var obstacle = new ObstacleComp();
+            obstacle.OnBindMaster(troop);
+            troop.AddComponent(obstacle);
+            obstacle.SetDynamicRangeRadius(new[] { 5, 0 }); // collide radius 5, no occupant
+            int added = 0, removed = 0;
+            var owner = new object();
+            EventMgr.I.RegisterEvent<Unit, int, bool>(TEventType.SceneObstacleAdded, (u, r, moved) => added++, owner);
+            EventMgr.I.RegisterEvent<Unit>(TEventType.SceneObstacleRemoved, u => removed++, owner);
+            try
+            {
+                troop.EnterScene();
+                troop.ExitScene();
+            }
+            finally
+            {
+                EventMgr.I.UnregisterEvent(owner);
+            }
+
+            Assert.Equal((1, 1), (added, removed));
         }
 
         private static Unit City(long id, long ownerID)

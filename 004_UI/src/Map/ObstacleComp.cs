@@ -13,6 +13,7 @@ namespace Map
     public sealed class ObstacleComp : UnitComp, IObstacleComp
     {
         private Vector3 mOldPos;
+        private static uint sObstacleId;
         private uint mObstacleId;       //使用动态空间监听的障碍ID
         private int mOccupantId;        //该对象是否占据了一个Occupant
         private bool mEnterScene;
@@ -107,6 +108,7 @@ namespace Map
             // Static units never fire the obstacle-added event, whatever their collide radius.
             if (!Master.IsStaticUnit && collideRadius > 0)
             {
+                mObstacleId = ++sObstacleId;
                 EventMgr.I.FireEvent(TEventType.SceneObstacleAdded, Master, collideRadius, false);
             }
         }
@@ -125,6 +127,7 @@ namespace Map
 
             if (mObstacleId > 0)
             {
+                mObstacleId = 0;
                 EventMgr.I.FireEvent(TEventType.SceneObstacleRemoved, Master);
             }
         }
