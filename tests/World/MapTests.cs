@@ -1,5 +1,8 @@
 using alteria;
 using EasyBuildSystem.Features;
+using GameCommon;
+using GameCommon.Const;
+using GameEvent;
 using Map;
 using Render.AI;
 using UnityEngine;
@@ -7,7 +10,8 @@ using Xunit;
 
 namespace Tests.World
 {
-    // Map scripts: per-frame timers, the city index per owner, chained turns, a home thief's visit.
+    // Map scripts: per-frame timers, the city index per owner, chained turns, a home thief's visit,
+    // obstacles.
     public class MapTests
     {
         [Fact]
@@ -86,6 +90,37 @@ namespace Tests.World
                 state.OnExit();
                 Object.Destroy(build.gameObject);
             }
+        }
+
+        [Fact]
+        public void ObstacleAddedOnEnterIsRemovedOnExit()
+        {
+            TypeManager.Instance.Clear();
+            TypeManager.Instance.ScanTypes(new[] { typeof(Unit).Assembly });
+            UnitSystem.LoadUnitBuilders();
+            TypeManager.Instance.Clear();
+            var scene = new Scene(1);
+            scene.AddSystem(new UnitSystem());
+            var troop = new Unit(11, CUnitType.TROOP, 1, 1) { BelongScene = scene };
+            var obstacle = new ObstacleComp();
+            obstacle.OnBindMaster(troop);
+            troop.AddComponent(obstacle);
+            obstacle.SetDynamicRangeRadius(new[] { 5, 0 }); // collide radius 5, no occupant
+            int added = 0, removed = 0;
+            var owner = new object();
+            EventMgr.I.RegisterEvent<Unit, int, bool>(TEventType.SceneObstacleAdded, (u, r, moved) => added++, owner);
+            EventMgr.I.RegisterEvent<Unit>(TEventType.SceneObstacleRemoved, u => removed++, owner);
+            try
+            {
+                troop.EnterScene();
+                troop.ExitScene();
+            }
+            finally
+            {
+                EventMgr.I.UnregisterEvent(owner);
+            }
+
+            Assert.Equal((1, 1), (added, removed));
         }
 
         private static Unit City(long id, long ownerID)
