@@ -90,12 +90,12 @@ namespace UI
                                         else if (self_unionID == logInfo.unionID1)
                                         {
                                             logColorID = 2;
-                                            var logColorCfg = CKVKLogColor.I(12);
+                                            var logColorCfg = CKVKLogColor.I(11);
                                             if (logColorCfg != null)
                                             {
                                                 unionNickName = LocalizationMgr.Format(logColorCfg.Color, unionCaches[0].nickName);
                                             }
-                                            var logColorCfg1 = CKVKLogColor.I(11);
+                                            var logColorCfg1 = CKVKLogColor.I(12);
                                             if (logColorCfg1 != null)
                                             {
                                                 unionNickName1 = LocalizationMgr.Format(logColorCfg1.Color, unionCaches[1].nickName);
@@ -104,12 +104,12 @@ namespace UI
                                         else if (self_unionID == logInfo.unionID)
                                         {
                                             logColorID = 3;
-                                            var logColorCfg = CKVKLogColor.I(11);
+                                            var logColorCfg = CKVKLogColor.I(12);
                                             if (logColorCfg != null)
                                             {
                                                 unionNickName = LocalizationMgr.Format(logColorCfg.Color, unionCaches[0].nickName);
                                             }
-                                            var logColorCfg1 = CKVKLogColor.I(12);
+                                            var logColorCfg1 = CKVKLogColor.I(11);
                                             if (logColorCfg1 != null)
                                             {
                                                 unionNickName1 = LocalizationMgr.Format(logColorCfg1.Color, unionCaches[1].nickName);
