@@ -31,8 +31,10 @@ namespace UI
             if (logText != null)
             {
                 // Cleared first so a reused label never shows the previous entry while the lookups
-                // are pending or after one of them fails.
+                // are pending or after one of them fails, and so an earlier fill still waiting on a
+                // lookup finds its mark gone and drops its result.
                 logText.text = string.Empty;
+                logText.AsyncReqId = 0;
                 // With no player there is nothing to compare alliances against, so the label
                 // simply stays empty.
                 if (Logic.G.Player != null)
