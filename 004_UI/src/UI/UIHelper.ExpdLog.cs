@@ -31,8 +31,10 @@ namespace UI
             if (logText != null)
             {
                 // Cleared first so a reused label never shows the previous entry while the lookups
-                // are pending or after one of them fails.
+                // are pending or after one of them fails, and so an earlier fill still waiting on a
+                // lookup finds its mark gone and drops its result.
                 logText.text = string.Empty;
+                logText.AsyncReqId = 0;
                 // With no player there is nothing to compare alliances against, so the label
                 // simply stays empty.
                 if (Logic.G.Player != null)
@@ -90,12 +92,12 @@ namespace UI
                                         else if (self_unionID == logInfo.unionID1)
                                         {
                                             logColorID = 2;
-                                            var logColorCfg = CKVKLogColor.I(12);
+                                            var logColorCfg = CKVKLogColor.I(11);
                                             if (logColorCfg != null)
                                             {
                                                 unionNickName = LocalizationMgr.Format(logColorCfg.Color, unionCaches[0].nickName);
                                             }
-                                            var logColorCfg1 = CKVKLogColor.I(11);
+                                            var logColorCfg1 = CKVKLogColor.I(12);
                                             if (logColorCfg1 != null)
                                             {
                                                 unionNickName1 = LocalizationMgr.Format(logColorCfg1.Color, unionCaches[1].nickName);
@@ -104,12 +106,12 @@ namespace UI
                                         else if (self_unionID == logInfo.unionID)
                                         {
                                             logColorID = 3;
-                                            var logColorCfg = CKVKLogColor.I(11);
+                                            var logColorCfg = CKVKLogColor.I(12);
                                             if (logColorCfg != null)
                                             {
                                                 unionNickName = LocalizationMgr.Format(logColorCfg.Color, unionCaches[0].nickName);
                                             }
-                                            var logColorCfg1 = CKVKLogColor.I(12);
+                                            var logColorCfg1 = CKVKLogColor.I(11);
                                             if (logColorCfg1 != null)
                                             {
                                                 unionNickName1 = LocalizationMgr.Format(logColorCfg1.Color, unionCaches[1].nickName);
