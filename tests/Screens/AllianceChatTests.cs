@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using alteria;
+using GameEvent;
 using Logic;
 using TGS.Chat;
 using UI;
@@ -9,7 +11,8 @@ using Xunit;
 namespace Tests.Screens
 {
     /// <summary>
-    /// Chat screens on the started game: the list of players who reacted with an emoji.
+    /// Alliance screens on the started game: the list of players who reacted with an emoji, and
+    /// a stronghold's garrison.
     /// </summary>
     public sealed class AllianceChatTests : ScreenFixture
     {
@@ -33,6 +36,22 @@ namespace Tests.Screens
 
             // The rows redrawn, as a scroll does.
             Assert.Null(Record.Exception(() => list.RefreshCells()));
+        }
+
+        [Fact]
+        public void OwnAlliancesGarrisonThePlayerHasJoinedOffersNoJoin()
+        {
+            StartToMainScreen();
+            G.Player.GetMeta<UnionMeta>().UnionID = 7;
+            WndMgr.Show<UIUnionShipGarrisonDetailed>(new UIAllianceGarrisonDetailedData { unitID = 5, unitType = 16, mailBox = new EntityUnitMailBox() });
+            Assert.True(StepUntil(Shown<UIUnionShipGarrisonDetailed>, 30), Dump());
+
+            // The game server's answer: the stronghold is held by the player's alliance, the player in its garrison.
+            var info = new SpecialUnionWarRallyInfo { leaderPlayerID = G.PlayerID, target = new TargetInfoData() };
+            info.members[G.PlayerID] = new UnionWarRallyMember { playerID = G.PlayerID };
+            EventMgr.I.FireEvent(TEventType.OnPullDefendTroopsAck, new PullDefendTroopsAck { unitID = 5, unitType = 16, ownerUnionID = 7, info = info });
+
+            Assert.False(GameObject.Find("UIRoot/UIUnionShipGarrisonDetailed/Root/Animation/BtnRoot").transform.Find("UIBtnJoin").gameObject.activeSelf);
         }
     }
 }

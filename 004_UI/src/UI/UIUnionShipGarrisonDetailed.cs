@@ -36,8 +36,7 @@ namespace UI
         private UIRallyTroopCommonUnit mRallyTroopUnit;
 
         /// <summary>
-        /// Never assigned here, so it keeps its default of 0 and the checks below treat the
-        /// stronghold as having no owning alliance.
+        /// The owning alliance from the last defend-troops reply; 0 while none is known.
         /// </summary>
         private long mOccupyUnionID;
 
@@ -240,6 +239,7 @@ namespace UI
             }
 
             mRallyInfo = ack.info;
+            mOccupyUnionID = ack.ownerUnionID;
             RefreshRallyInfo();
         }
 
