@@ -37,5 +37,16 @@ namespace Tests.Screens
                 Object.Destroy(detail);
             }
         }
+
+        [Fact]
+        public void AllBuffRowsAskedAfterTheBattleRowsHoldTheArenaRows()
+        {
+            var fightInfo = new ReplayFightInfo();
+            int battleRows = fightInfo.GetShowNumericInfos().Count;
+
+            // As the buff section asks for every row, arena attack and defence included.
+            Assert.Contains(fightInfo.GetShowNumericInfos(true), row => row.isOnlyShowArena);
+            Assert.Equal(battleRows, fightInfo.GetShowNumericInfos().Count);
+        }
     }
 }

@@ -9,7 +9,7 @@ namespace alteria
 {
     /// <summary>
     /// Replay record of one unit's side of a battle, with lazily built display lists. The
-    /// m-prefixed caches are built once and never invalidated, so Decode or Reset on a reused
+    /// m-prefixed caches are built on first use and never invalidated, so Decode or Reset on a reused
     /// instance leaves earlier display lists in place.
     /// </summary>
     public sealed class ReplayFightInfo : IMessage
@@ -18,8 +18,8 @@ namespace alteria
         
         [BsonIgnore] private GameCommon.Numeric.NumericValueDictionary mNumeric;
         /// <summary>
-        /// Filled on first call to GetShowNumericInfos; the isAll value of that first call decides
-        /// whether the arena-only rows are ever present.
+        /// Filled on first call to GetShowNumericInfos, and filled again when a later call asks
+        /// for all rows and the arena-only rows are missing.
         /// </summary>
         [BsonIgnore] private List<(int typeID, long power, bool isOnlyShowArena)> mShowNumericInfos;
         /// <summary>
@@ -128,9 +128,8 @@ namespace alteria
         // isAll:是否所有要显示的,默认false为显示非攻防攻略实力数据
         public List<(int typeID, long power, bool isOnlyShowArena)> GetShowNumericInfos(bool isAll = false)
         {
-            // The first call decides the cache contents. If it passes isAll false, the arena rows
-            // are never added, even when a later call passes isAll true.
-            if (mShowNumericInfos == null)
+            // A cache built by a non-all call lacks the arena rows, so an all call builds it again.
+            if (mShowNumericInfos == null || isAll && !mShowNumericInfos.Exists(info => info.isOnlyShowArena))
             {
                 GameCommon.Numeric.NumericValueDictionary fightingNumeric = GetFightNumeric();
                 mShowNumericInfos = new List<(int typeID, long power, bool isOnlyShowArena)>();
