@@ -84,7 +84,7 @@ namespace UI
             {
                 activityData.heroUpRouteData ??= new alteria.ActivityHeroUpRouteData();
                 var routeCfg = CRoute.I(RouteCfgID);
-                var result = heroMeta.GetStrongestHeroInfos(num, RecommendSceneType, null, routeCfg.SoldierType, CheckHeroIsInTroop, IncludeInInjured);
+                var result = heroMeta.GetStrongestHeroInfos(num - heroIds.Count, RecommendSceneType, heroIds, routeCfg.SoldierType, CheckHeroIsInTroop, IncludeInInjured);
                 // When the route limits soldier type, only strongest heroes of the route's type
                 // are kept, so fewer than num heroes may be selected.
                 if(RouteUtils.LimitHeroSoldierType(RouteCfgID) > 0)
