@@ -109,12 +109,12 @@ namespace Render.AI
         }
 
         /// <summary>
-        /// One token source is reused across emotes; a replaced popup's earlier task still runs on
-        /// the same token until CloseEmote cancels it.
+        /// Cancels the earlier emote's task, pending pool fetch included, before the new one
+        /// starts on a fresh token.
         /// </summary>
         public void PlayEmote(UnitInteractConfig.Emote emote)
         {
-            PopupEmote.CloseEmote();
+            CloseEmote();
             mEmoteCts ??= new CancellationTokenSource();
             EmoteAsync(emote, mEmoteCts.Token).Forget();
         }
