@@ -149,13 +149,14 @@ namespace UI
             }
             //侦察池塘的侦察详情 没有战斗信息
             var battleExtraInfoPlayer = mMailData.MailTypeDetailInfo.battleExtraInfo?.playerBattleInfo;
+            mMailHeroDatas = new();
             if (battleExtraInfoPlayer != null)
             {
                 var replayFightInfo = mMailData.MailTypeDetailInfo.GetReplayFightInfo(mMailData.MailTypeDetailInfo.battleExtraInfo.isAttacker);
                 if (replayFightInfo != null)
                 {
-                    // The list object is replaced here, not cleared. If the mail has no fight info
-                    // for this side, the list from the previously shown mail is kept.
+                    // The list object is replaced here, not cleared, as it is the fight info's own
+                    // cached list. If the mail has no fight info for this side, the list stays empty.
                     mMailHeroDatas = replayFightInfo.GetShowHeroSkillTriggerInfos();
                 }
             }
