@@ -168,6 +168,7 @@ namespace UI
             
             //有的邮件没有敌方战斗信息
             var battleExtraInfoEnemy = mMailData.MailTypeDetailInfo.battleExtraInfo?.enemyBattleInfo;
+            mMailHeroDatasEnemy = new();
             if (battleExtraInfoEnemy != null)
             {
                 // The enemy side is chosen by negating the attacker flag.
