@@ -842,12 +842,14 @@ namespace UI
             private void OnBtnHelpTrigger(GameObject go, PointerEventData data)
             {
                 BuildingMeta buildMgr = G.Player.GetMeta<BuildingMeta>();
-                int buildingLevel = mUpgradeType == BuildingConst.BuildingUpgradeType.Level
+                // As in RefreshUpgradeInfoUI, the upgrade in progress decides, not the tab's type.
+                var upgradeType = buildMgr.GetBuildingUpgradeInfo(mBuildingID).upgradeType;
+                int buildingLevel = upgradeType == BuildingConst.BuildingUpgradeType.Level
                     ? buildMgr.GetBuildingLevel(mBuildingID) + 1
                     : buildMgr.GetBuildingNextStarLevel(mBuildingID);
                 long endTime = buildMgr.GetBuildingUpgradeEndTime(mBuildingID);
 
-                UnionHelpType helpType = mUpgradeType == BuildingConst.BuildingUpgradeType.Level
+                UnionHelpType helpType = upgradeType == BuildingConst.BuildingUpgradeType.Level
                     ? UnionHelpType.Building
                     : UnionHelpType.BuildingStar;
                 
