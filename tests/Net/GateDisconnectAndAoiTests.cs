@@ -89,5 +89,23 @@ namespace Tests.Net
             watcher.UpdatePosition(Vector3.zero);
             Assert.DoesNotContain(2L, watcher.AOIWatched);
         }
+
+        [Fact]
+        public void UnitMovedPastTheFirstLandmarkIsSeenAgainWhenItComesBack()
+        {
+            var manager = new AOIManager(1000, 1000, Vector3.zero);
+            var watcher = Unit(manager, 1);
+            watcher.SetAOIRadius(300, 1);
+            watcher.Enter(new Vector3(-300, 0, 0));
+            var unit = Unit(manager, 2);
+            unit.Enter(new Vector3(-350, 0, 0));
+            Assert.Contains(2L, watcher.AOIWatched);
+
+            unit.UpdatePosition(new Vector3(-950, 0, 0)); // below the first landmark, -900
+            Assert.DoesNotContain(2L, watcher.AOIWatched);
+
+            unit.UpdatePosition(new Vector3(-350, 0, 0));
+            Assert.Contains(2L, watcher.AOIWatched);
+        }
     }
 }

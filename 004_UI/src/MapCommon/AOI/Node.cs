@@ -129,14 +129,22 @@ namespace MapCommon.AOI
         public void BackNode()
         {
             var curNode = PreNode;
+            Node lastNode = null;
             var id = EntityID;
             while (true)
             {
-                // Reaching the head returns without relinking.
+                // Reaching the head relinks the node before the first node of the list.
                 if (curNode == null)
+                {
+                    if (lastNode == null)
+                        return;
+                    Remove();
+                    InsertAfter(lastNode);
                     return;
+                }
                 if (Pos > curNode.Pos)
                     break;
+                lastNode = curNode;
                 if (curNode.EntityID == id)
                 {
                     curNode = curNode.PreNode;
