@@ -139,6 +139,26 @@ namespace Tests.Screens
         }
 
         [Fact]
+        public void AnExpandingScalerKeepsTheWholeRectWithinItsParent()
+        {
+            var parent = new GameObject("Parent", typeof(RectTransform));
+            var panel = new GameObject("Panel", typeof(RectTransform));
+            ((RectTransform)panel.transform).sizeDelta = new Vector2(200f, 100f);
+            panel.transform.SetParent(parent.transform);
+            panel.AddComponent<RectTransformScaler>().matchMode = RectTransformScaler.MatchMode.Expand;
+            try
+            {
+                ((RectTransform)parent.transform).sizeDelta = new Vector2(400f, 400f); // 400 by 200 fits
+
+                Assert.Equal(2f, panel.transform.localScale.x, 3);
+            }
+            finally
+            {
+                Object.Destroy(parent);
+            }
+        }
+
+        [Fact]
         public void ATabBarShownAgainReopensItsTab()
         {
             var bar = new GameObject("Tabs");

@@ -82,14 +82,14 @@ namespace GARBEZO.UI
                         break;
                     case MatchMode.Expand:
                     {
-                        // Under Expand the smaller ratio becomes the largest scale, so the whole
+                        // Under Expand the larger ratio becomes the smallest scale, so the whole
                         // rect stays within the parent.
-                        scaleFactor = Mathf.Min((float)(canvasSize.x / size.x), (float)(canvasSize.y / size.y));
+                        scaleFactor = Mathf.Max((float)(canvasSize.x / size.x), (float)(canvasSize.y / size.y));
                     }
                         break;
                     case MatchMode.Shrink:
                     {
-                        scaleFactor = Mathf.Max((float)(canvasSize.x / size.x), (float)(canvasSize.y / size.y));
+                        scaleFactor = Mathf.Min((float)(canvasSize.x / size.x), (float)(canvasSize.y / size.y));
                     }
                         break;
                 }
