@@ -18,11 +18,12 @@ namespace GARBEZO.UI
 
         public void Init(bool notifySizeChange)
         {
-            m_NotifySizeChange = notifySizeChange;
+            m_NotifySizeChange = notifySizeChange || OnSizeChanged != null;
         }
 
         /// <summary>
-        /// Raises the event only after Init(true), so a parent left by its scaler stops notifying.
+        /// Raises the event only after Init(true), so a parent left by all its scalers stops
+        /// notifying.
         /// </summary>
         protected override void OnRectTransformDimensionsChange()
         {

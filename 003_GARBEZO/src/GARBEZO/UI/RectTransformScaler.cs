@@ -125,7 +125,7 @@ namespace GARBEZO.UI
 
             ParentObj = transform.parent.gameObject;
             // The new parent gets a notifier enabled and Handle subscribed; the old one was
-            // disabled and unsubscribed just before the change.
+            // unsubscribed just before the change, and disabled if no other scaler listens to it.
             var parent = Common.CheckAddComponent<RectTransformScaleParent>(ParentObj);
             parent.Init(true);
             parent.OnSizeChanged += Handle;
@@ -136,8 +136,8 @@ namespace GARBEZO.UI
             if (ParentObj != null)
             {
                 var parent = Common.CheckAddComponent<RectTransformScaleParent>(ParentObj);
-                parent.Init(false);
                 parent.OnSizeChanged -= Handle;
+                parent.Init(false);
                 ParentObj = null;
             }
         }
