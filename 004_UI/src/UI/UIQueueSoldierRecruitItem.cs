@@ -181,21 +181,21 @@ namespace UI
 
             mGoTextReady.SetActive(false);
             mText.gameObject.SetActive(true);
-            // The bar animates from the elapsed fraction to 1 over the remaining milliseconds,
-            // unless paused. For example, 0.25 with 60000 ms left takes 60 seconds.
             mSliderTime.value = recruitInfo.GetPercent();
-            var duration = leftTime / 1000f;
-            mSliderTimeTween = mSliderTime.DOValue(1, duration).SetEase(DG.Tweening.Ease.Linear);
 
             // When paused, the bar stays at the elapsed fraction and a pause label is shown with no
             // effect and no countdown.
             if (mDataProvider.IsRecruitPaused(mSoldierType))
             {
-                ReleaseTween();
                 mGoEffect.SetActive(false);
                 mText.text = "Text_FalgShip_Queue_pause";
                 return;
             }
+
+            // The bar animates from the elapsed fraction to 1 over the remaining milliseconds. For
+            // example, 0.25 with 60000 ms left takes 60 seconds.
+            var duration = leftTime / 1000f;
+            mSliderTimeTween = mSliderTime.DOValue(1, duration).SetEase(DG.Tweening.Ease.Linear);
 
             if (QueueType == UIQueueSoldier.UIQueueType.Union)
             {
